@@ -1,0 +1,215 @@
+using System.Windows;
+using System.Windows.Media;
+
+internal class TextStyle
+{
+    public Brush FillBrush;
+
+    public Brush StrokeBrush;
+
+    public double StrokeWidth;
+
+    public FontFamily FontFamily;
+
+    public double FontSize;
+
+    public FontWeight FontWeight;
+
+    public FontStyle FontStyle;
+
+    public TextAlignment TextAlignment;
+
+    public TextDecorationCollection TextDecorations;
+
+    public string TextAnchor;
+
+    public double BaselineShift;
+
+    public bool IsEnabled;
+
+    public TextStyle()
+    {
+    }
+
+    /// <summary>
+    /// Reads every supported style from one element. If the element is not a StyledSvgElement, all
+    /// fields keep their defaults.
+    /// </summary>
+    public TextStyle(object element)
+    {
+        StyledSvgElement styledElement = element as StyledSvgElement;
+        if (styledElement == null)
+        {
+            return;
+        }
+        FontSize = FontFamilyResolver.uv(element);
+        FontFamily = FontFamilyResolver.uz(element);
+        Rect bounds;
+        // An empty bounds rectangle is passed to the brush factory, so the brushes are built
+        // without the element's extent.
+        bounds = default(Rect);
+        FillBrush = BrushFactory.xl(styledElement, bounds, false, null);
+        StrokeBrush = BrushFactory.xm(styledElement, bounds, false, null);
+        string strokeWidthText = styledElement.aog("").afa("stroke-width");
+        SvgLength strokeWidthLength;
+        // StrokeWidth stays 0 when the attribute is missing or its length does not parse.
+        if (!string.IsNullOrEmpty(strokeWidthText))
+        {
+            strokeWidthLength = new SvgLength((SvgElementBase)styledElement, "stroke-width", LengthUsage.Other, strokeWidthText);
+            if (strokeWidthLength.eao)
+            {
+                StrokeWidth = strokeWidthLength.ear;
+            }
+        }
+        System.Drawing.StringAlignment alignment = FontFamilyResolver.ux(element).Alignment;
+        // Near and any other value map to Left.
+        switch (alignment)
+        {
+            case System.Drawing.StringAlignment.Center:
+                TextAlignment = TextAlignment.Center;
+                break;
+            case System.Drawing.StringAlignment.Far:
+                TextAlignment = TextAlignment.Right;
+                break;
+            default:
+                TextAlignment = TextAlignment.Left;
+                break;
+        }
+        TextAnchor = styledElement.bti("text-anchor");
+        TextDecorations = FontFamilyResolver.vc(element);
+        FontWeight = FontFamilyResolver.va(element);
+        if (element is ScalableTextElement)
+        {
+            BaselineShift = ((ScalableTextElement)element).ccw(FontSize);
+        }
+        else
+        {
+            BaselineShift = 0d;
+        }
+        string fontStyleText = styledElement.bti("font-style");
+        // Only "italic" and "oblique" change FontStyle; any other value leaves the default.
+        if (fontStyleText == "italic" || fontStyleText == "oblique")
+        {
+            FontStyle = FontStyles.Italic;
+        }
+    }
+
+    /// <summary>
+    /// Builds the effective style by taking each property from the element when it declares it and
+    /// from the parent otherwise. A non-styled element returns the parent instance itself, not a
+    /// copy.
+    /// </summary>
+    public static TextStyle Merge(TextStyle parentStyle, object element)
+    {
+        StyledSvgElement styledElement = element as StyledSvgElement;
+        if (styledElement == null)
+        {
+            return parentStyle;
+        }
+        TextStyle result = new TextStyle();
+        TextStyle elementStyle = new TextStyle(element);
+        if (styledElement.bti("font-size") != "")
+        {
+            result.FontSize = elementStyle.FontSize;
+        }
+        else
+        {
+            result.FontSize = parentStyle.FontSize;
+        }
+        if (styledElement.bti("font-family") != "")
+        {
+            result.FontFamily = elementStyle.FontFamily;
+        }
+        else
+        {
+            result.FontFamily = parentStyle.FontFamily;
+        }
+        if (styledElement.bti("fill") != "")
+        {
+            result.FillBrush = elementStyle.FillBrush;
+        }
+        else
+        {
+            result.FillBrush = parentStyle.FillBrush;
+        }
+        // A stroke of "none" counts as undeclared here, so the parent's stroke brush is inherited.
+        if (styledElement.bti("stroke") != "" && styledElement.bti("stroke") != "none")
+        {
+            result.StrokeBrush = elementStyle.StrokeBrush;
+        }
+        else
+        {
+            result.StrokeBrush = parentStyle.StrokeBrush;
+        }
+        if (styledElement.bti("stroke-width") != "")
+        {
+            result.StrokeWidth = elementStyle.StrokeWidth;
+        }
+        else
+        {
+            result.StrokeWidth = parentStyle.StrokeWidth;
+        }
+        // TextAlignment is derived from the alignment that the resolver reports, but it is gated
+        // on text-anchor because that attribute is the one that declares it.
+        if (styledElement.bti("text-anchor") != "")
+        {
+            result.TextAlignment = elementStyle.TextAlignment;
+        }
+        else
+        {
+            result.TextAlignment = parentStyle.TextAlignment;
+        }
+        // TextAnchor is tested against null rather than "", so an empty anchor value on the
+        // element still overrides the parent.
+        if (elementStyle.TextAnchor != null)
+        {
+            result.TextAnchor = elementStyle.TextAnchor;
+        }
+        else
+        {
+            result.TextAnchor = parentStyle.TextAnchor;
+        }
+        if (styledElement.bti("font-weight") != "")
+        {
+            result.FontWeight = elementStyle.FontWeight;
+        }
+        else
+        {
+            result.FontWeight = parentStyle.FontWeight;
+        }
+        if (styledElement.bti("font-style") != "")
+        {
+            result.FontStyle = elementStyle.FontStyle;
+        }
+        else
+        {
+            result.FontStyle = parentStyle.FontStyle;
+        }
+        if (styledElement.bti("baseline-shift") != "")
+        {
+            result.BaselineShift = elementStyle.BaselineShift;
+        }
+        else
+        {
+            result.BaselineShift = parentStyle.BaselineShift;
+        }
+        // Decorations add up: the parent's entries are copied first, then the element's own are
+        // added to the same collection.
+        TextDecorationCollection decorations = new TextDecorationCollection();
+        if (parentStyle.TextDecorations != null)
+        {
+            foreach (TextDecoration decoration in parentStyle.TextDecorations)
+            {
+                decorations.Add(decoration);
+            }
+        }
+        FontFamilyResolver.vb(element, decorations);
+        // An empty collection becomes null, so callers can treat null as "no decorations".
+        if (decorations.Count == 0)
+        {
+            decorations = null;
+        }
+        result.TextDecorations = decorations;
+        return result;
+    }
+}

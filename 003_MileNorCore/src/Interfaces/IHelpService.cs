@@ -1,0 +1,10 @@
+namespace MileNor.Core.Interfaces
+{
+    public interface IHelpService
+    {
+        /// <summary>
+        /// topic takes names such as HelpTopic.PlayLibraries.
+        /// </summary>
+        string GetHelpTopicUrl(string topic);
+    }
+}

@@ -1,0 +1,8 @@
+namespace MileNor.Core.Models.Settings
+{
+    public enum CutupBatchNamingStrategy
+    {
+        MirrorHierarchy,
+        ConcatenateFolderNames
+    }
+}

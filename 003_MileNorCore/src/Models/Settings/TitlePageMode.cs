@@ -1,0 +1,11 @@
+namespace MileNor.Core.Models.Settings
+{
+    /// <summary>
+    /// AutoGenerate is the first member, so it is the default value.
+    /// </summary>
+    public enum TitlePageMode
+    {
+        AutoGenerate,
+        Custom
+    }
+}

@@ -1,0 +1,13 @@
+namespace MileNor.Core.PlayParser
+{
+    /// <summary>
+    /// Values a parsed shade can take.
+    /// </summary>
+    public enum ShadePosition
+    {
+        None,
+        Left,
+        Right,
+        Line
+    }
+}

@@ -1,0 +1,7 @@
+namespace MileNor.Core.Structs
+{
+    public struct ExportDrawingTags
+    {
+        public const string ExcludeFromParsing = "ExcludeFromParsing";
+    }
+}

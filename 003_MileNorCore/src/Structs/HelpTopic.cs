@@ -1,0 +1,7 @@
+namespace MileNor.Core.Structs
+{
+    public struct HelpTopic
+    {
+        public const string PlayLibraries = "Play Libraries";
+    }
+}

@@ -1,0 +1,9 @@
+using MileNor.Integrations.Core.Models.GoRout;
+
+namespace MileNor.Integrations.Core.Interfaces
+{
+    public interface IGoRoutSettings
+    {
+        GoRoutSettings GoRoutSettings { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace MileNor.Integrations.Core.Models.PlayParser
+{
+    public enum Alignment
+    {
+        Left,
+        Right,
+        Middle
+    }
+}

@@ -35,7 +35,7 @@ public static class RestSharpExtensions
         throw RestException.CreateException(response.ResponseUri, response, message); 
     }
 
-    public static void EnsureResponseWasSuccessful(this IRestClient client, RestRequest request, RestResponse response) {
+    public static void EnsureResponseWasSuccessful(this RestClient client, RestRequest request, RestResponse response) {
         if (response.IsSuccessful())
             return;
 
@@ -45,7 +45,7 @@ public static class RestSharpExtensions
         throw RestException.CreateException(completedUri, response);
     }
 
-    public static void EnsureResponseWasSuccessful(this IRestClient client, RestRequest request, RestResponse response, bool? result, string? message)
+    public static void EnsureResponseWasSuccessful(this RestClient client, RestRequest request, RestResponse response, bool? result, string? message)
     {
         if (response.IsSuccessful() && (result ?? true))
             return;

@@ -6,7 +6,6 @@ namespace Microsoft.Office.Core
    /// The values must stay equal to the Office type library constants, because they cross COM as
    /// plain integers.
    /// </summary>
-   [TypeIdentifier("2df8d04c-5bfa-101b-bde5-00aa0044de52", "Microsoft.Office.Core.MsoFillType")]
    public enum MsoFillType
    {
       msoFillMixed = -2,
@@ -18,7 +17,6 @@ namespace Microsoft.Office.Core
       msoFillPicture = 6,
    }
 
-   [TypeIdentifier("2df8d04c-5bfa-101b-bde5-00aa0044de52", "Microsoft.Office.Core.MsoTriState")]
    public enum MsoTriState
    {
       /// <summary>
@@ -31,7 +29,6 @@ namespace Microsoft.Office.Core
       msoTriStateMixed = -2
    }
 
-   [TypeIdentifier("2df8d04c-5bfa-101b-bde5-00aa0044de52", "Microsoft.Office.Core.MsoZOrderCmd")]
    public enum MsoZOrderCmd
 	{
 		/// <summary>

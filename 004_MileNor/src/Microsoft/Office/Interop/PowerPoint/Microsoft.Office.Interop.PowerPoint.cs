@@ -11,9 +11,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// </summary>
     [ComImport]
     [Guid("91493475-5A91-11CF-8700-00AA0060263B")]
-    [TypeIdentifier]
-    [DefaultMember("Item")]
-    public interface Shapes : System.Collections.IEnumerable
+    public partial interface Shapes : System.Collections.IEnumerable
     {
         [DispId(2)]
         int Count
@@ -43,7 +41,6 @@ namespace Microsoft.Office.Interop.PowerPoint
 
     [ComImport]
     [Guid("9149345A-5A91-11CF-8700-00AA0060263B")]
-    [TypeIdentifier]
     public interface SlideShowSettings
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
@@ -54,7 +51,6 @@ namespace Microsoft.Office.Interop.PowerPoint
 
     [ComImport]
     [Guid("91493453-5A91-11CF-8700-00AA0060263B")]
-    [TypeIdentifier]
     public interface SlideShowWindow
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
@@ -64,8 +60,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
     [ComImport]
     [Guid("91493469-5A91-11CF-8700-00AA0060263B")]
-    [TypeIdentifier]
-    public interface Slides : Collection
+    public partial interface Slides : Collection
     {
         [DispId(11)]
         int Count
@@ -98,9 +93,8 @@ namespace Microsoft.Office.Interop.PowerPoint
 
     [ComImport]
     [Guid("91493442-5A91-11CF-8700-00AA0060263B")]
-    [TypeIdentifier]
     [DefaultMember("Name")]
-    public interface _Application
+    public partial interface _Application
     {
         [DispId(2001)]
         Presentations Presentations
@@ -141,7 +135,6 @@ namespace Microsoft.Office.Interop.PowerPoint
 
     [ComImport]
     [Guid("9149346A-5A91-11CF-8700-00AA0060263B")]
-    [TypeIdentifier]
     public interface _Slide
     {
         [DispId(2003)]

@@ -10,9 +10,8 @@ namespace Microsoft.Office.Interop.Visio
     /// </summary>
     [ComImport]
     [Guid("000D0700-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     [DefaultMember("ActiveDocument")]
-    public interface IVApplication
+    public partial interface IVApplication
     {
         [DispId(0)]
         Document ActiveDocument
@@ -37,7 +36,6 @@ namespace Microsoft.Office.Interop.Visio
     /// Values mirror Visio's constants; visDocTypeInval is zero, the default for an unset field.
     /// </summary>
     [Guid("000D0C40-0000-0000-C000-000000000046")]
-    [TypeIdentifier("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.VisDocumentTypes")]
     public enum VisDocumentTypes
     {
         visDocTypeInval = 0,

@@ -5,7 +5,6 @@ namespace Microsoft.Office.Interop.Visio
     /// must not be renumbered.
     /// </summary>
     [System.Runtime.InteropServices.GuidAttribute("000D0C53-0000-0000-C000-000000000046")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.VisPrintOutRange")]
     public enum VisPrintOutRange
     {
         visPrintAll = 0,
@@ -19,7 +18,6 @@ namespace Microsoft.Office.Interop.Visio
     }
 
     [System.Runtime.InteropServices.GuidAttribute("000D0C2F-0000-0000-C000-000000000046")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.VisSelectMode")]
     public enum VisSelectMode
     {
         /// <summary>
@@ -33,7 +31,6 @@ namespace Microsoft.Office.Interop.Visio
     }
 
     [System.Runtime.InteropServices.GuidAttribute("000D0C41-0000-0000-C000-000000000046")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.VisSelectionTypes")]
     public enum VisSelectionTypes
     {
         /// <summary>
@@ -55,7 +52,6 @@ namespace Microsoft.Office.Interop.Visio
     /// </summary>
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("000D0706-0000-0000-C000-000000000046")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Reflection.DefaultMemberAttribute("Item")]
     public interface IVDocuments : System.Collections.IEnumerable
     {
@@ -71,7 +67,6 @@ namespace Microsoft.Office.Interop.Visio
 
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("000D0705-0000-0000-C000-000000000046")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Reflection.DefaultMemberAttribute("Name")]
     public interface IVDocument
     {
@@ -137,7 +132,6 @@ namespace Microsoft.Office.Interop.Visio
     }
 
     [System.Runtime.InteropServices.GuidAttribute("000D0C46-0000-0000-C000-000000000046")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.VisFlipDirection")]
     public enum VisFlipDirection
     {
         /// <summary>
@@ -147,7 +141,6 @@ namespace Microsoft.Office.Interop.Visio
         visFlipVertical = 2,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.VisDocExIntent")]
     public enum VisDocExIntent
     {
         /// <summary>
@@ -158,7 +151,6 @@ namespace Microsoft.Office.Interop.Visio
         visDocExIntentPrint = 1,
     }
 
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.VisFixedFormatTypes")]
     public enum VisFixedFormatTypes
     {
         /// <summary>
@@ -170,7 +162,6 @@ namespace Microsoft.Office.Interop.Visio
     }
 
     [System.Runtime.InteropServices.GuidAttribute("000D0C3E-0000-0000-C000-000000000046")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("00021a98-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Visio.VisMeasurementSystem")]
     public enum VisMeasurementSystem
     {
         /// <summary>

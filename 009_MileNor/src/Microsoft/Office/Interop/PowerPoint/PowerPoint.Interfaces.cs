@@ -11,10 +11,9 @@ namespace Microsoft.Office.Interop.PowerPoint
    /// member.
    /// </summary>
    [ComImport]
-   [TypeIdentifier]
    [DefaultMember("RGB")]
    [Guid("91493452-5A91-11CF-8700-00AA0060263B")]
-   public interface ColorFormat
+   public partial interface ColorFormat
    {
       [DispId(0)]
       int RGB
@@ -35,9 +34,8 @@ namespace Microsoft.Office.Interop.PowerPoint
    /// dispatched by DispId, not by position.
    /// </summary>
    [ComImport]
-   [TypeIdentifier]
    [Guid("91493495-5A91-11CF-8700-00AA0060263B")]
-   public interface Font
+   public partial interface Font
    {
       //
       // Summary:
@@ -51,9 +49,8 @@ namespace Microsoft.Office.Interop.PowerPoint
 	/// A partial fill interface. Transparency is a single-precision value, and Type is read-only.
 	/// </summary>
 	[ComImport]
-   [TypeIdentifier]
    [Guid("9149347E-5A91-11CF-8700-00AA0060263B")]
-   public interface FillFormat
+   public partial interface FillFormat
    {
       [DispId(17)]
       [MethodImpl(MethodImplOptions.InternalCall)]
@@ -86,9 +83,8 @@ namespace Microsoft.Office.Interop.PowerPoint
 	/// Visible uses MsoTriState, so the true value is msoTrue (-1), not 1.
 	/// </summary>
 	[ComImport]
-   [TypeIdentifier]
    [Guid("9149347F-5A91-11CF-8700-00AA0060263B")]
-   public interface LineFormat
+   public partial interface LineFormat
    {
 		//
 		// Summary:
@@ -101,7 +97,6 @@ namespace Microsoft.Office.Interop.PowerPoint
 	/// This inherits Collection for item access and adds only Count.
 	/// </summary>
 	[ComImport]
-   [TypeIdentifier]
    [DefaultMember("Item")]
    [Guid("91493455-5A91-11CF-8700-00AA0060263B")]
    public interface DocumentWindows : Collection

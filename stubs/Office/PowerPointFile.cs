@@ -20,7 +20,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             var root = new XElement(Root,
                 new XAttribute("width", F(setup.SlideWidth)), new XAttribute("height", F(setup.SlideHeight)),
                 new XAttribute("size", setup.SlideSize), new XAttribute("orientation", setup.SlideOrientation),
-                new XAttribute("final", presentation.Final),
+                new XAttribute("final", presentation.Final), new XAttribute("readOnlyRecommended", presentation.ReadOnlyRecommended),
                 TagsOf(presentation.Tags),
                 new XElement("Master", ShapeOf(presentation.SlideMaster.BackgroundShape), presentation.SlideMaster.ShapeList.Items.Select(ShapeOf)));
             foreach (Slide slide in presentation.Slides)
@@ -51,6 +51,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             setup.SlideSize = E<PpSlideSizeType>(root, "size");
             setup.SlideOrientation = E<MsoOrientation>(root, "orientation");
             presentation.Final = (bool)root.Attribute("final");
+            presentation.ReadOnlyRecommended = (bool)root.Attribute("readOnlyRecommended");
             ReadTags(root, presentation.Tags);
             var master = root.Element("Master");
             var masterShapes = master.Elements("Shape").ToList();

@@ -224,7 +224,7 @@ namespace Microsoft.Office.Interop.Visio
 
         public bool RasterExportUseTransparencyColor { get; set; }
 
-        public int RasterExportTransparencyColor { get; set; } = 0xFFFFFF;
+        public uint RasterExportTransparencyColor { get; set; } = 0xFFFFFF;
 
         public void GetRasterExportResolution(out VisRasterExportResolution pResolution, out double pWidth, out double pHeight, out VisRasterExportResolutionUnits pResolutionUnits)
         {
@@ -401,7 +401,7 @@ namespace Microsoft.Office.Interop.Visio
 
         public short ReadOnly { get; internal set; }
 
-        public int Version => _fullName == null ? (int)VisDocVersions.visVersionUnsaved : (int)VisDocVersions.visVersion140;
+        public VisDocVersions Version => _fullName == null ? VisDocVersions.visVersionUnsaved : VisDocVersions.visVersion140;
 
         internal bool Closed { get; private set; }
 
@@ -548,7 +548,20 @@ namespace Microsoft.Office.Interop.Visio
 
         public int ID { get; }
 
-        public short Index => (short)(Document.Pages.Items.IndexOf(this) + 1);
+        /// <summary>
+        /// The page's place among the document's pages; setting it moves the page.
+        /// </summary>
+        public short Index
+        {
+            get => (short)(Document.Pages.Items.IndexOf(this) + 1);
+            set
+            {
+                var pages = Document.Pages.Items;
+                pages.Remove(this);
+                pages.Insert(Math.Max(0, Math.Min(pages.Count, value - 1)), this);
+                Document.Changed();
+            }
+        }
 
         public Shapes Shapes { get; }
 
@@ -858,7 +871,6 @@ namespace Microsoft.Office.Interop.Visio
             return shape;
         }
 
-        public Array GetLayerNames() => Layers.Items.Select(l => l.Name).ToArray();
     }
 
     public class Masters : IEnumerable

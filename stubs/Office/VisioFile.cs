@@ -171,7 +171,7 @@ namespace Microsoft.Office.Interop.Visio
             var shape = new Shape(page, parent, id, (short)element.Attribute("type"))
             {
                 Name = (string)element.Attribute("name"),
-                OneD = (short)element.Attribute("oneD"),
+                OneDValue = (short)element.Attribute("oneD"),
                 ForeignType = (int)element.Attribute("foreign"),
                 IsContainer = (bool)element.Attribute("container"),
                 ContainerResize = (VisContainerAutoResize)Enum.Parse(typeof(VisContainerAutoResize), (string)element.Attribute("resize")),

@@ -138,7 +138,7 @@ namespace Microsoft.Office.Interop.Visio
 
         internal void SetOneD(double beginX, double beginY, double endX, double endY)
         {
-            OneD = -1;
+            _oneD = -1;
             Set("BeginX", beginX);
             Set("BeginY", beginY);
             Set("EndX", endX);
@@ -187,7 +187,33 @@ namespace Microsoft.Office.Interop.Visio
 
         public short Type { get; internal set; }
 
-        public short OneD { get; internal set; }
+        /// <summary>
+        /// -1 for a 1-D shape (a line between BeginX/BeginY and EndX/EndY), 0 for a 2-D one.
+        /// Changing it keeps the shape where it is.
+        /// </summary>
+        public short OneD
+        {
+            get => _oneD;
+            set
+            {
+                if ((value != 0) == (_oneD != 0)) return;
+                if (value == 0)
+                {
+                    foreach (var cell in new[] { "PinX", "PinY", "Width", "Height", "Angle" }) CellStore.Formulas[cell] = CellStore.Format(Get(cell));
+                    _oneD = 0;
+                }
+                else
+                {
+                    double w = Get("Width") / 2, a = Get("Angle"), x = Get("PinX"), y = Get("PinY");
+                    SetOneD(x - w * Math.Cos(a), y - w * Math.Sin(a), x + w * Math.Cos(a), y + w * Math.Sin(a));
+                }
+                Document?.Changed();
+            }
+        }
+
+        private short _oneD;
+
+        internal short OneDValue { set => _oneD = value; }
 
         public int ForeignType { get; internal set; }
 
@@ -384,18 +410,6 @@ namespace Microsoft.Office.Interop.Visio
         public void VisualBoundingBox(short Flags, out double lpr8Left, out double lpr8Bottom, out double lpr8Right, out double lpr8Top)
             => BoundingBox(Flags, out lpr8Left, out lpr8Bottom, out lpr8Right, out lpr8Top);
 
-        public void Resize(VisResizeDirection Direction, double Distance, VisUnitCodes UnitCode)
-        {
-            double d = Distance * CellStore.UnitFactor((int)UnitCode);
-            switch (Direction)
-            {
-                case VisResizeDirection.visResizeDirE: Set("PinX", Get("PinX") + d / 2); Set("Width", Get("Width") + d); break;
-                case VisResizeDirection.visResizeDirW: Set("PinX", Get("PinX") - d / 2); Set("Width", Get("Width") + d); break;
-                case VisResizeDirection.visResizeDirN: Set("PinY", Get("PinY") + d / 2); Set("Height", Get("Height") + d); break;
-                case VisResizeDirection.visResizeDirS: Set("PinY", Get("PinY") - d / 2); Set("Height", Get("Height") + d); break;
-            }
-        }
-
         public void FlipHorizontal() => FlipOne(true);
 
         public void FlipVertical() => FlipOne(false);
@@ -505,7 +519,7 @@ namespace Microsoft.Office.Interop.Visio
             {
                 _name = _name,
                 _text = _text,
-                OneD = OneD,
+                _oneD = _oneD,
                 ForeignType = ForeignType,
                 Master = Master,
                 PictureFile = PictureFile,
@@ -530,8 +544,6 @@ namespace Microsoft.Office.Interop.Visio
         /// </summary>
         internal List<string> LayerNames;
     }
-
-    public enum VisResizeDirection { visResizeDirE = 0, visResizeDirNE = 1, visResizeDirN = 2, visResizeDirNW = 3, visResizeDirW = 4, visResizeDirSW = 5, visResizeDirS = 6, visResizeDirSE = 7 }
 
     internal struct RectangleD
     {
@@ -629,7 +641,7 @@ namespace Microsoft.Office.Interop.Visio
 
         public short Count => (short)_items.Count;
 
-        public IVPath this[short Index] => _items[Index - 1];
+        public IVPath this[int Index] => _items[Index - 1];
 
         public IEnumerator GetEnumerator() => _items.GetEnumerator();
     }
@@ -743,7 +755,7 @@ namespace Microsoft.Office.Interop.Visio
             foreach (var shape in shapes) _shape.ContainerMembers.Remove(shape.ID);
         }
 
-        public object GetMemberShapes(int Flags) =>
+        public dynamic GetMemberShapes(int Flags) =>
             _shape.ContainerMembers.Where(id => _shape.Page?.Shapes.All().Any(s => s.ID == id) == true).ToArray();
 
         /// <summary>

@@ -49,7 +49,7 @@ namespace OfficeHost
             if (module != null)
             {
                 module.TaskPaneCreated += (s, e) => host.Window.PlaceTaskPane(e.TaskPane, e.Position);
-                host.Try(() => module.OnConnection(app.Application, app.HostType));
+                host.Try(() => module.OnConnection(app.Application, app.HostType, host.Window.Handle));
                 host.Try(module.OnStartupComplete);
                 host.Window.BuildRibbon(host.Tabs);
                 host.Try(() => module.RibbonLoaded(host.Window));
@@ -57,7 +57,7 @@ namespace OfficeHost
             host.Try(app.NewDocument);
             if (module != null)
                 foreach (var manager in module.Components.OfType<ADXPowerPointTaskPanesManager>())
-                    host.Errors.AddRange(manager.WindowOpened());
+                    host.Errors.AddRange(manager.WindowOpened(app.ActiveWindow));
             host.Window.ShowDocument();
             return host;
         }

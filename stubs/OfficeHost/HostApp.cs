@@ -17,6 +17,9 @@ namespace OfficeHost
 
         public abstract string Name { get; }
 
+        /// <summary>The active document window, or null when none is open.</summary>
+        public abstract object ActiveWindow { get; }
+
         /// <summary>Opens one new presentation or drawing in a window, as the host does at its start.</summary>
         public abstract void NewDocument();
 

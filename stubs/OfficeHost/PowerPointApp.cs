@@ -14,6 +14,7 @@ namespace OfficeHost
         public override object Application => _application;
         public override ADXOfficeHostApp HostType => ADXOfficeHostApp.ohaPowerPoint;
         public override ADXRibbons Ribbon => ADXRibbons.msrPowerPointPresentation;
+        public override object ActiveWindow => _application.Windows.Count > 0 ? _application.ActiveWindow : null;
         public override string Name => "PowerPoint";
 
         /// <summary>A new blank presentation with its window and its title slide, as PowerPoint opens at its start.</summary>

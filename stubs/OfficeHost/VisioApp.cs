@@ -13,6 +13,7 @@ namespace OfficeHost
         public override object Application => _application;
         public override ADXOfficeHostApp HostType => ADXOfficeHostApp.ohaVisio;
         public override ADXRibbons Ribbon => ADXRibbons.msrVisioDrawing;
+        public override object ActiveWindow => _application.Windows.Count > 0 ? _application.ActiveWindow : null;
         public override string Name => "Visio";
 
         /// <summary>A new blank drawing with its window and one page, as Visio opens a new drawing.</summary>

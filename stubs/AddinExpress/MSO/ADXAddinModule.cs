@@ -79,6 +79,9 @@ namespace AddinExpress.MSO
 
         public ADXOfficeHostApp HostType { get; private set; }
 
+        /// <summary>The handle of the host's main window, to own the add-in's dialogs.</summary>
+        public IntPtr NativeWindowHandle { get; private set; }
+
         public ADXOfficeHostApp SupportedApps { get; set; }
 
         public string AddinName { get; set; }
@@ -132,10 +135,11 @@ namespace AddinExpress.MSO
 
         /// <summary>What the host calls when it loads the add-in: the application is handed over, the
         /// app-events components are connected to it and AddinInitialize is raised.</summary>
-        public void OnConnection(object application, ADXOfficeHostApp hostType)
+        public void OnConnection(object application, ADXOfficeHostApp hostType, IntPtr hostWindowHandle)
         {
             HostApplication = application;
             HostType = hostType;
+            NativeWindowHandle = hostWindowHandle;
             _messageWindow = new Control();
             _messageWindow.CreateControl();
             foreach (var events in Components.OfType<ADXAppEventsBase>().Where(c => c.Host == hostType))

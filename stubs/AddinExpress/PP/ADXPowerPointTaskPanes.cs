@@ -48,6 +48,9 @@ namespace AddinExpress.PP
 
         public event ADXBeforeTaskPaneShowEventHandler ADXBeforeTaskPaneShow;
 
+        /// <summary>The host's document window the pane belongs to.</summary>
+        public object WindowObj { get; internal set; }
+
         /// <summary>Each show raises ADXBeforeTaskPaneShow first; a pane that the handler hides again stays hidden.</summary>
         protected override void SetVisibleCore(bool value)
         {
@@ -99,15 +102,19 @@ namespace AddinExpress.PP
         public ADXPowerPointVisualStyle VisualStyle { get; set; }
         internal ADXAddinModule Owner { get; private set; }
 
+        /// <summary>The host's active document window, whose panes the items create and return.</summary>
+        internal object ActiveWindow { get; private set; }
+
         public void SetOwner(ADXAddinModule owner)
         {
             Owner = owner;
         }
 
-        /// <summary>The host window is open: each enabled item gets its pane, as the host shows a window's panes.
-        /// Returns the errors of the items whose pane could not be created.</summary>
-        public List<Exception> WindowOpened()
+        /// <summary>A host document window is open and active: each enabled item gets its pane for it, as the host
+        /// shows a window's panes. Returns the errors of the items whose pane could not be created.</summary>
+        public List<Exception> WindowOpened(object window)
         {
+            ActiveWindow = window;
             var errors = new List<Exception>();
             foreach (var item in Items.Where(i => i.Enabled))
             {
@@ -141,20 +148,20 @@ namespace AddinExpress.PP
         public bool IsMinimizedStateAllowed { get; set; } = true;
         public bool UseOfficeThemeForBackground { get; set; } = true;
 
-        /// <summary>One instance per host window; the host example has one window.</summary>
+        /// <summary>One instance per host document window.</summary>
         public List<ADXPowerPointTaskPane> TaskPaneInstances { get; } = new List<ADXPowerPointTaskPane>();
 
-        /// <summary>The pane of the host window, or null while none is created.</summary>
+        /// <summary>The pane of the active host window, or null while none is created.</summary>
         public ADXPowerPointTaskPane TaskPaneInstance
         {
             get
             {
                 TaskPaneInstances.RemoveAll(p => p.IsDisposed);
-                return TaskPaneInstances.FirstOrDefault();
+                return TaskPaneInstances.FirstOrDefault(p => p.WindowObj == Manager?.ActiveWindow);
             }
         }
 
-        /// <summary>Creates the pane of the host window from TaskPaneClassName (a type of the add-in's assembly),
+        /// <summary>Creates the pane of the active host window from TaskPaneClassName (a type of the add-in's assembly),
         /// hands it to the host and shows it; returns the existing pane when there is one.</summary>
         public ADXPowerPointTaskPane CreateTaskPaneInstance()
         {
@@ -164,6 +171,7 @@ namespace AddinExpress.PP
             var owner = Manager?.Owner ?? throw new InvalidOperationException("The task panes manager has no owner module.");
             var type = owner.GetType().Assembly.GetType(TaskPaneClassName, true);
             pane = (ADXPowerPointTaskPane)Activator.CreateInstance(type);
+            pane.WindowObj = Manager.ActiveWindow;
             TaskPaneInstances.Add(pane);
             owner.TaskPaneInstanceCreated(new ADXTaskPaneCreatedEventArgs(pane, Position));
             pane.Visible = true;

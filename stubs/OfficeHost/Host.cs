@@ -42,7 +42,7 @@ namespace OfficeHost
         }
 
         /// <summary>The host's start: the add-in is connected and told that start-up is complete, its ribbon is
-        /// built, then the new document's window opens and the add-in's enabled panes are created for it.</summary>
+        /// built, then the new document's window opens and shows, and the add-in's enabled panes are created for it.</summary>
         public static Host Start(HostApp app, ADXAddinModule module)
         {
             var host = new Host(app, module);
@@ -55,6 +55,7 @@ namespace OfficeHost
                 host.Try(() => module.RibbonLoaded(host.Window));
             }
             host.Try(app.NewDocument);
+            host.Window.Show();
             if (module != null)
                 foreach (var manager in module.Components.OfType<ADXPowerPointTaskPanesManager>())
                     host.Errors.AddRange(manager.WindowOpened(app.ActiveWindow));

@@ -118,13 +118,19 @@ namespace OfficeHost
             visible.ForEach(p => _ribbon.TabPages.Add(p));
         }
 
+        /// <summary>A group's controls stand in columns of three, as on the host's ribbon.</summary>
         private Control MakeGroup(IADXRibbonComponent group)
         {
-            var box = new GroupBox { Text = group.Caption, AutoSize = true, Height = 110 };
-            var controls = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, WrapContents = true, AutoSize = true, MaximumSize = new Size(0, 95) };
+            var box = new GroupBox { Text = group.Caption, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink };
+            var columns = new FlowLayoutPanel { Location = new Point(6, 18), WrapContents = false, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink };
+            FlowLayoutPanel column = null;
             foreach (var child in group.Controls)
-                controls.Controls.Add(MakeControl(child));
-            box.Controls.Add(controls);
+            {
+                if (column == null || column.Controls.Count == 3)
+                    columns.Controls.Add(column = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink });
+                column.Controls.Add(MakeControl(child));
+            }
+            box.Controls.Add(columns);
             Bind(group, box, () => box.Text = group.Caption);
             return box;
         }

@@ -43,7 +43,6 @@ namespace AddinExpress.PP
 
     public class ADXPowerPointTaskPane : Form
     {
-        private bool _hiddenWhileShowing;
         private bool _showing;
 
         public event ADXBeforeTaskPaneShowEventHandler ADXBeforeTaskPaneShow;
@@ -51,20 +50,14 @@ namespace AddinExpress.PP
         /// <summary>The host's document window the pane belongs to.</summary>
         public object WindowObj { get; internal set; }
 
-        /// <summary>Each show raises ADXBeforeTaskPaneShow first; a pane that the handler hides again stays hidden.</summary>
+        /// <summary>Each show raises ADXBeforeTaskPaneShow as the pane comes up; a pane that the handler hides
+        /// again goes straight back down.</summary>
         protected override void SetVisibleCore(bool value)
         {
-            if (!value)
-            {
-                if (_showing)
-                    _hiddenWhileShowing = true;
-                base.SetVisibleCore(false);
-                return;
-            }
-            if (_showing)
+            base.SetVisibleCore(value);
+            if (!value || _showing)
                 return;
             _showing = true;
-            _hiddenWhileShowing = false;
             try
             {
                 ADXAddinModule.RunHandler(() => ADXBeforeTaskPaneShow?.Invoke(this, new ADXBeforeTaskPaneShowEventArgs()));
@@ -73,8 +66,6 @@ namespace AddinExpress.PP
             {
                 _showing = false;
             }
-            if (!_hiddenWhileShowing)
-                base.SetVisibleCore(true);
         }
     }
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using MileNor.Core;
 
+using MileNor.Integrations.Core.Models.PlayParser.XamlGeometry;
 namespace MileNor.Core.PlayParser
 {
     /// <summary>

@@ -6,6 +6,7 @@ using System.Windows.Media;
 
 #nullable enable
 
+using MileNor.Integrations.Core.Models.PlayParser.XamlGeometry;
 namespace MileNor.Core.PlayParser
 {
     /// <summary>

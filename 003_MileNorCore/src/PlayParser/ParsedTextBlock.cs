@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 
+using MileNor.Integrations.Core.Models.PlayParser.XamlGeometry;
 namespace MileNor.Core.PlayParser {
 	/// <summary>
 	/// Holds the players of one side and, after IdentifyDefense, their split into line, linebackers

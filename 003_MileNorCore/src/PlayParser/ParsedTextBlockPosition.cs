@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
 
+using MileNor.Integrations.Core.Models.PlayParser.XamlGeometry;
 namespace MileNor.Core.PlayParser {
 	/// <summary>
 	/// Bounds and Center are struct copies taken here and do not follow later changes to Player.

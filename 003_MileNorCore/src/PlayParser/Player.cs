@@ -7,6 +7,7 @@ using System.Windows.Media;
 
 namespace MileNor.Core.PlayParser
 {
+    using MileNor.Integrations.Core.Models.PlayParser.XamlGeometry;
     /// <summary>
     /// A Player will contain the letter or ID, the circle and possibly a player the routes
     /// </summary>

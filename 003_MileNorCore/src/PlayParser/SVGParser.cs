@@ -7,6 +7,7 @@ using MileNor.Core.DataStructure;
 using System.Windows.Media;
 using System.Windows.Controls;
 
+using MileNor.Integrations.Core.Models.PlayParser.XamlGeometry;
 namespace MileNor.Core.PlayParser
 {
     public static class SvgParser

@@ -7,6 +7,7 @@ using System.Windows.Media;
 
 namespace MileNor.Core.PlayParser
 {
+    using MileNor.Integrations.Core.Models.PlayParser.XamlGeometry;
     public class TreeRoute
     {
         /// <summary>

@@ -1,3 +1,4 @@
+using MileNor.Integrations.Core.Models.PlayParser.XamlGeometry;
 namespace MileNor.Core.PlayParser
 {
 	using System;

@@ -1,29 +1,26 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Controls;
 using Cyvivia.Utility.ReaderSvg;
 using System.Windows.Shapes;
-using System.Windows.Shell;
-using MileNor.Integrations.Core.Models.PlayParser;
-using static DevExpress.Utils.Svg.CommonSvgImages;
+using MileNor.Core.PlayParser;
 
 namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
 {
     /// <summary>
-    /// An ellipse read from a WPF Ellipse. Unlike the circle, it uses separate horizontal and
-    /// vertical radii and sorts itself as Equal, Tall or Flat.
+    /// An ellipse taken from a Path using bounds from the caller. Its area and geometry come from
+    /// the path data, and its outline points come from the bounds.
     /// </summary>
-    public class XamlGeometryEllipse : XamlGeometryClosed
+    public class XamlGeometryEllipsePath : XamlGeometryClosed
     {
-        private Ellipse Ellipse { get; set; }
+        private Path Ellipse { get; set; }
 
-        internal XamlGeometryEllipse(UIElement uiElement) : base(uiElement)
+        internal XamlGeometryEllipsePath(UIElement uiElement,Rect bounds) : base(uiElement)
         {
-            Ellipse = TransformShape(uiElement as Shape) as Ellipse;
-            Bounds = BoundingBoxFromUIElement(Ellipse);
+            Ellipse = uiElement as Path;
+            // The bounds are copied from the argument, not measured from the element.
+            Bounds = new Rect(bounds.Location, bounds.Size);
             Center = CenterFromBounds(Bounds);
             this.ShapeType = ShapeType.Circular;
             Area = GetArea();
@@ -88,33 +85,19 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
 
         public override List<Point> GetPathPoints(double inflate)
         {
-            // The inflate value is added to both the width and the height, so the outline grows by
-            // the same amount on every side.
             return GetEllipticalPoints(((Bounds.Width + inflate) / 2), (Bounds.Height + inflate) / 2, Center, CircularSegments);
         }
 
         private double GetArea()
         {
-            // Pi times the half width times the half height. For a 20 by 10 box this gives 50 pi,
-            // about 157.
-            return (Bounds.Height / 2) * (Bounds.Width / 2) * Math.PI;
+            // This is the real geometric area of the path data.
+            return Ellipse.Data.GetArea();
         }
 
         private Geometry GetGeometry()
         {
-            // The outline polygon is built at zero inflate, so it matches the bounds exactly.
-            var points = GetPathPoints(0);
-
-            var lineSegment = new PolyLineSegment
-            {
-                IsSmoothJoin = true,
-                IsStroked = true,
-                Points = new PointCollection(points.Skip(1)),
-            };
-
-            // The figure is closed, so there is no gap between the last point and the first.
-            var pathFigure = new PathFigure(points.First(), new[] { lineSegment }, true);
-            return new PathGeometry(new[] { pathFigure });
+            // The path's Data object is returned as the same instance.
+            return Ellipse.Data;
         }
     }
 }

@@ -4,28 +4,28 @@ using System.Windows.Media;
 using System.Windows.Controls;
 using Cyvivia.Utility.ReaderSvg;
 using System.Windows.Shapes;
-using MileNor.Integrations.Core.Models.PlayParser;
+using MileNor.Core.PlayParser;
 
 namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
 {
     /// <summary>
-    /// An ellipse taken from a Path using bounds from the caller. Its area and geometry come from
-    /// the path data, and its outline points come from the bounds.
+    /// A circle taken from a Path. The bounds are passed in by the caller because the Path gives no
+    /// simple ellipse size.
     /// </summary>
-    public class XamlGeometryEllipsePath : XamlGeometryClosed
+    public class XamlGeometryCirclePath : XamlGeometryClosed
     {
         private Path Ellipse { get; set; }
 
-        internal XamlGeometryEllipsePath(UIElement uiElement,Rect bounds) : base(uiElement)
+        internal XamlGeometryCirclePath(UIElement uiElement,Rect bounds) : base(uiElement)
         {
             Ellipse = uiElement as Path;
-            // The bounds are copied from the argument, not measured from the element.
+            // The rectangle is copied, so the caller's value is not shared.
             Bounds = new Rect(bounds.Location, bounds.Size);
             Center = CenterFromBounds(Bounds);
             this.ShapeType = ShapeType.Circular;
             Area = GetArea();
             Geometry = GetGeometry();
-            this.DimensionType = GetDimensionType(Bounds.Size);
+            this.DimensionType = DimensionType.Equal;
         }
 
         public override Brush FillBrush
@@ -85,18 +85,22 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
 
         public override List<Point> GetPathPoints(double inflate)
         {
-            return GetEllipticalPoints(((Bounds.Width + inflate) / 2), (Bounds.Height + inflate) / 2, Center, CircularSegments);
+
+            // The outline points come from the height of the passed bounds, while the area and
+            // geometry come from the path data, so the two can differ.
+            return GetCircularPoints(((Bounds.Height + inflate) / 2), Center, CircularSegments);
         }
 
         private double GetArea()
         {
-            // This is the real geometric area of the path data.
+            // This is the area of the path's actual geometry, not pi times r squared.
             return Ellipse.Data.GetArea();
         }
 
         private Geometry GetGeometry()
         {
-            // The path's Data object is returned as the same instance.
+            // The geometry returned is the Path's own Data object, not a copy, so Move replaces
+            // the reference instead of changing this object.
             return Ellipse.Data;
         }
     }

@@ -1,3 +1,4 @@
+using MileNor.Core.PlayParser;
 namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
 {
     using System.Linq;

@@ -6,6 +6,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using Cyvivia.Utility.ReaderSvg;
 
+using MileNor.Core.PlayParser;
 namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
 {
     /// <summary>

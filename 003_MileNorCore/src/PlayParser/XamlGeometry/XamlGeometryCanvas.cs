@@ -3,7 +3,7 @@ using System.Windows.Media;
 using System.Windows.Controls;
 using Cyvivia.Utility.ReaderSvg;
 using System.Windows.Shell;
-using MileNor.Integrations.Core.Models.PlayParser;
+using MileNor.Core.PlayParser;
 using static DevExpress.Utils.Svg.CommonSvgImages;
 
 namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry

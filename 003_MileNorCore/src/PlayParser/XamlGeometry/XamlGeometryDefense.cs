@@ -1,6 +1,6 @@
 using System.Windows;
 
-using MileNor.Integrations.Core.Models.PlayParser;
+using MileNor.Core.PlayParser;
 
 
 namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry

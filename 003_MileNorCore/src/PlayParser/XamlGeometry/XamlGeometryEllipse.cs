@@ -1,31 +1,34 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Controls;
 using Cyvivia.Utility.ReaderSvg;
 using System.Windows.Shapes;
-using MileNor.Integrations.Core.Models.PlayParser;
+using System.Windows.Shell;
+using MileNor.Core.PlayParser;
+using static DevExpress.Utils.Svg.CommonSvgImages;
 
 namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
 {
     /// <summary>
-    /// A circle taken from a Path. The bounds are passed in by the caller because the Path gives no
-    /// simple ellipse size.
+    /// An ellipse read from a WPF Ellipse. Unlike the circle, it uses separate horizontal and
+    /// vertical radii and sorts itself as Equal, Tall or Flat.
     /// </summary>
-    public class XamlGeometryCirclePath : XamlGeometryClosed
+    public class XamlGeometryEllipse : XamlGeometryClosed
     {
-        private Path Ellipse { get; set; }
+        private Ellipse Ellipse { get; set; }
 
-        internal XamlGeometryCirclePath(UIElement uiElement,Rect bounds) : base(uiElement)
+        internal XamlGeometryEllipse(UIElement uiElement) : base(uiElement)
         {
-            Ellipse = uiElement as Path;
-            // The rectangle is copied, so the caller's value is not shared.
-            Bounds = new Rect(bounds.Location, bounds.Size);
+            Ellipse = TransformShape(uiElement as Shape) as Ellipse;
+            Bounds = BoundingBoxFromUIElement(Ellipse);
             Center = CenterFromBounds(Bounds);
             this.ShapeType = ShapeType.Circular;
             Area = GetArea();
             Geometry = GetGeometry();
-            this.DimensionType = DimensionType.Equal;
+            this.DimensionType = GetDimensionType(Bounds.Size);
         }
 
         public override Brush FillBrush
@@ -85,23 +88,33 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
 
         public override List<Point> GetPathPoints(double inflate)
         {
-
-            // The outline points come from the height of the passed bounds, while the area and
-            // geometry come from the path data, so the two can differ.
-            return GetCircularPoints(((Bounds.Height + inflate) / 2), Center, CircularSegments);
+            // The inflate value is added to both the width and the height, so the outline grows by
+            // the same amount on every side.
+            return GetEllipticalPoints(((Bounds.Width + inflate) / 2), (Bounds.Height + inflate) / 2, Center, CircularSegments);
         }
 
         private double GetArea()
         {
-            // This is the area of the path's actual geometry, not pi times r squared.
-            return Ellipse.Data.GetArea();
+            // Pi times the half width times the half height. For a 20 by 10 box this gives 50 pi,
+            // about 157.
+            return (Bounds.Height / 2) * (Bounds.Width / 2) * Math.PI;
         }
 
         private Geometry GetGeometry()
         {
-            // The geometry returned is the Path's own Data object, not a copy, so Move replaces
-            // the reference instead of changing this object.
-            return Ellipse.Data;
+            // The outline polygon is built at zero inflate, so it matches the bounds exactly.
+            var points = GetPathPoints(0);
+
+            var lineSegment = new PolyLineSegment
+            {
+                IsSmoothJoin = true,
+                IsStroked = true,
+                Points = new PointCollection(points.Skip(1)),
+            };
+
+            // The figure is closed, so there is no gap between the last point and the first.
+            var pathFigure = new PathFigure(points.First(), new[] { lineSegment }, true);
+            return new PathGeometry(new[] { pathFigure });
         }
     }
 }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using MileNor.Integrations.Core.Models.PlayParser;
+using MileNor.Core.PlayParser;
 
-namespace MileNor.Integrations.Core.Models.PlayParser.DataStructure
+namespace MileNor.Core.DataStructure
 {
     /// <summary>
     /// Non-generic view of a tree node so trees of different value types can be walked alike.

@@ -11,6 +11,11 @@ namespace MileNor.Core.Activity
 		[JsonProperty("key")]
 		public string Key { get; set; }
 
+		[JsonProperty("productId")]
+		public int ProductId { get; set; }
+
+		[JsonProperty("officeApp")]
+		public string OfficeApp { get; set; }
 
 	}
 

@@ -1,4 +1,4 @@
-using MileNor.Core.Models.Downloads;
+using MileNor.Core.Activity;
 
 namespace MileNor.Core.ClientAPIs
 {

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using MileNor.Core.Extensions;
 using MileNor.Core.Interfaces;
-using MileNor.Core.Models.Activities;
+using MileNor.Core.Activity;
 using RestSharp;
 
 namespace MileNor.Core.ClientAPIs

@@ -1,6 +1,6 @@
 using MileNor.Core.Extensions;
 using MileNor.Core.Interfaces;
-using MileNor.Core.Models.Downloads;
+using MileNor.Core.Activity;
 using RestSharp;
 using System;
 using System.Collections.Generic;

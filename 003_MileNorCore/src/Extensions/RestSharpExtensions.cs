@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using RestSharp;
+using MileNor.Shared.Extensions;
 
 namespace MileNor.Core.Extensions
 {
@@ -47,7 +48,7 @@ namespace MileNor.Core.Extensions
                 throw RestException.CreateException(response.ResponseUri, response, message);
         }
 
-        public static void EnsureResponseWasSuccessful(this IRestClient client, RestRequest request, RestResponse response)
+        public static void EnsureResponseWasSuccessful(this RestClient client, RestRequest request, RestResponse response)
         {
             if (!response.IsSuccessful())
             {
@@ -57,7 +58,7 @@ namespace MileNor.Core.Extensions
             }
         }
 
-        public static void EnsureResponseWasSuccessful(this IRestClient client, RestRequest request, RestResponse response, bool? result, string message)
+        public static void EnsureResponseWasSuccessful(this RestClient client, RestRequest request, RestResponse response, bool? result, string message)
         {
             bool resultOk = result ?? true;
             if (!(response.IsSuccessful() & resultOk))

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
-using MileNor.Core.Models.Downloads;
+using MileNor.Core.Activity;
 
 namespace MileNor.Core.Forms
 {

@@ -1,5 +1,5 @@
 using DevExpress.XtraEditors;
-using MileNor.Core.Models.Downloads;
+using MileNor.Core.Activity;
 using System.Windows.Forms;
 
 namespace MileNor.Core.Forms

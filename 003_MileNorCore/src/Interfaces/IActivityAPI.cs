@@ -1,5 +1,5 @@
 using System.Threading.Tasks;
-using MileNor.Core.Models.Activities;
+using MileNor.Core.Activity;
 
 namespace MileNor.Core.Interfaces
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
-using MileNor.Core.Models.Downloads;
+using MileNor.Core.Activity;
 
 namespace MileNor.Core.Interfaces
 {

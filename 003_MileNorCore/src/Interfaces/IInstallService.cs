@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using MileNor.Core.Models.Downloads;
+using MileNor.Core.Activity;
 
 namespace MileNor.Core.Interfaces
 {

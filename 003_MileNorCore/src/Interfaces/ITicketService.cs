@@ -1,3 +1,4 @@
+using MileNor.Core.Activity;
 using MileNor.Core.Models.Tickets;
 using System;
 using System.Collections.Generic;

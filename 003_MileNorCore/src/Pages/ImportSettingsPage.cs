@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Humanizer;
 using MileNor.Core.Controls;
-using MileNor.Core.Models.Downloads;
+using MileNor.Core.Activity;
 
 namespace MileNor.Core.Pages
 {

@@ -4,7 +4,7 @@ using MileNor.Core.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MileNor.Core.Models.Downloads;
+using MileNor.Core.Activity;
 using MileNor.Core.Properties;
 using System.Windows.Forms;
 using MileNor.Core.Views;

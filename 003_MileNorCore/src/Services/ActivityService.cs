@@ -1,5 +1,5 @@
 using MileNor.Core.Interfaces;
-using MileNor.Core.Models.Activities;
+using MileNor.Core.Activity;
 using System;
 using System.Threading.Tasks;
 

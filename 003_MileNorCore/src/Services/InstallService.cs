@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using MileNor.Core.Helpers;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models;
-using MileNor.Core.Models.Downloads;
+using MileNor.Core.Activity;
 using MileNor.Core.Structs;
 
 namespace MileNor.Core.Services

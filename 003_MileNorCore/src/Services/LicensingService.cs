@@ -9,6 +9,7 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using MileNor.Core.Enums;
 using MileNor.Core.Extensions;
+using MileNor.Shared.Extensions;
 using MileNor.Core.Forms;
 using MileNor.Core.Helpers;
 

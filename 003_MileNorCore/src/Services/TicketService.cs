@@ -1,5 +1,6 @@
 using MileNor.Core.Forms;
 using MileNor.Core.Interfaces;
+using MileNor.Core.Activity;
 using MileNor.Core.Models.Tickets;
 using System;
 using System.Collections.Generic;

@@ -1,0 +1,13 @@
+namespace MileNor.Core.Models.Settings
+{
+    /// <summary>
+    /// How play data is exported: with field names as the header, every record or only the
+    /// selected ones, every column or only the shown ones.
+    /// </summary>
+    public class ExportPlayDataSettings
+    {
+        public bool ExportFieldName { get; set; } = true;
+        public bool ExportAllRecords { get; set; } = true;
+        public bool ExportAllColumns { get; set; } = false;
+    }
+}

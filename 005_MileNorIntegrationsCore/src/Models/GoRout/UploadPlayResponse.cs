@@ -1,3 +1,4 @@
+using MileNor.Playbook.Core.Models;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
 

@@ -1,0 +1,6 @@
+namespace MileNor.Integrations.Core.Interfaces
+{
+    public interface IGoRoutController : IExportPartnerController
+    {
+    }
+}

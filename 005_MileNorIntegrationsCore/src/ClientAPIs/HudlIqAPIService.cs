@@ -7,6 +7,8 @@ using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models.HudlIq;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using RestSharp;
+using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
 
 namespace MileNor.Integrations.Core.ClientAPIs
 {

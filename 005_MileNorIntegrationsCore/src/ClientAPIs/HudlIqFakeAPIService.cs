@@ -9,7 +9,8 @@ using MileNor.Core.Interfaces;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models.HudlIq;
 using MileNor.Integrations.Core.Models.PlayVideoData;
-using DataColumn = MileNor.Integrations.Core.Models.PlayVideoData.DataColumn;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
+using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
 
 namespace MileNor.Integrations.Core.ClientAPIs
 {

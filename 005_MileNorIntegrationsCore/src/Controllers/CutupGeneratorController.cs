@@ -12,6 +12,10 @@ using MileNor.Integrations.Core.Models.CutupGenerator;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Integrations.Core.Services;
 using MileNor.Playbook.Core.Models;
+using FolderDataCatapult = MileNor.Core.Models.PlayVideoData.FolderDataCatapult;
+using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
+using FolderDataQwikCut = MileNor.Core.Models.PlayVideoData.FolderDataQwikCut;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
 
 namespace MileNor.Integrations.Core.Controllers
 {

@@ -1,4 +1,4 @@
-using MileNor.Core.Models.Settings.JALRITECColumnSet;
+using static MileNor.Core.Models.Settings.JALRITECColumnSet;
 using MileNor.Integrations.Core.Enums;
 using MileNor.Integrations.Core.Helpers;
 using MileNor.Integrations.Core.Interfaces;

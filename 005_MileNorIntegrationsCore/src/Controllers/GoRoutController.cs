@@ -1,7 +1,7 @@
 using MileNor.Core.Extensions;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models.PlayParser;
-using MileNor.Core.Models.Settings.JALRITECColumnSet;
+using static MileNor.Core.Models.Settings.JALRITECColumnSet;
 using MileNor.Integrations.Core.Forms;
 using MileNor.Integrations.Core.Helpers;
 using MileNor.Integrations.Core.Interfaces;

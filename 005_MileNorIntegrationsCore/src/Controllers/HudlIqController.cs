@@ -2,7 +2,7 @@ using MileNor.Core.Enums;
 using MileNor.Core.Factories;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models;
-using MileNor.Core.Models.Settings.JALRITECColumnSet;
+using static MileNor.Core.Models.Settings.JALRITECColumnSet;
 using MileNor.Core.Structs;
 using MileNor.Integrations.Core.Enums;
 using MileNor.Core.Helpers;
@@ -24,7 +24,10 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Text;
-using DataColumn = MileNor.Integrations.Core.Models.PlayVideoData.DataColumn;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
+using Angle = MileNor.Core.Models.PlayVideoData.Angle;
+using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
+using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
 
 namespace MileNor.Integrations.Core.Controllers
 {

@@ -1,7 +1,7 @@
 using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core.Enums;
 using MileNor.Core.Interfaces;
-using MileNor.Core.Models.Settings.JALRITECColumnSet;
+using static MileNor.Core.Models.Settings.JALRITECColumnSet;
 using MileNor.Core.Services;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.LibraryItems;
@@ -17,6 +17,11 @@ using System.Linq;
 using System.Text;
 using MileNor.Playbook.Core.Factories;
 using MileNor.Integrations.Core.Helpers;
+using Angle = MileNor.Core.Models.PlayVideoData.Angle;
+using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
+using FolderDataQwikCut = MileNor.Core.Models.PlayVideoData.FolderDataQwikCut;
+using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
 
 namespace MileNor.Integrations.Core.Controllers
 {

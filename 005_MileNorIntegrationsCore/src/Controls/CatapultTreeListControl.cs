@@ -15,6 +15,8 @@ using MileNor.Integrations.Core.Models.PlayVideoData;
 using System.Drawing;
 using DevExpress.Utils;
 using DevExpress.Utils.Svg;
+using FolderDataCatapult = MileNor.Core.Models.PlayVideoData.FolderDataCatapult;
+using FolderDataQwikCut = MileNor.Core.Models.PlayVideoData.FolderDataQwikCut;
 
 namespace MileNor.Integrations.Core.Controls
 {

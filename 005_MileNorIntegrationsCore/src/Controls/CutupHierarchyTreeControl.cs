@@ -12,6 +12,7 @@ using MileNor.Integrations.Core.Models.CutupGenerator;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Integrations.Core.Services;
 using MileNor.Playbook.Core.Models;
+using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
 
 namespace MileNor.Integrations.Core.Controls
 {

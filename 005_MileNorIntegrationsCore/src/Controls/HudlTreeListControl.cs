@@ -11,6 +11,7 @@ using DevExpress.Utils.Svg;
 using DevExpress.Utils;
 using DevExpress.XtraTreeList;
 using MileNor.Core;
+using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
 
 namespace MileNor.Integrations.Core.Controls
 {

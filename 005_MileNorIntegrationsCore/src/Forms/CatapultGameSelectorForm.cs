@@ -10,6 +10,7 @@ using MileNor.Integrations.Core.Controls;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models.CutupGenerator;
 using MileNor.Integrations.Core.Models.PlayVideoData;
+using FolderDataCatapult = MileNor.Core.Models.PlayVideoData.FolderDataCatapult;
 
 namespace MileNor.Integrations.Core.Forms
 {

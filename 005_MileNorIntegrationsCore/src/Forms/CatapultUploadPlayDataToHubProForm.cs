@@ -4,6 +4,7 @@ using DevExpress.XtraEditors;
 using MileNor.Integrations.Core.Controls;
 using MileNor.Integrations.Core.Models.Catapult;
 using MileNor.Integrations.Core.Models.PlayVideoData;
+using FolderDataCatapult = MileNor.Core.Models.PlayVideoData.FolderDataCatapult;
 
 namespace MileNor.Integrations.Core.Forms
 {

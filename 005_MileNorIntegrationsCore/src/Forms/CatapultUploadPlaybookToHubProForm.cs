@@ -8,6 +8,7 @@ using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models.Catapult;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Playbook.Interfaces;
+using FolderDataCatapult = MileNor.Core.Models.PlayVideoData.FolderDataCatapult;
 
 namespace MileNor.Integrations.Core.Forms
 {

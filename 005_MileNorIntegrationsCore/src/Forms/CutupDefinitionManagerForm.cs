@@ -16,6 +16,7 @@ using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models;
 using MileNor.Integrations.Core.Models.CutupGenerator;
 using MileNor.Integrations.Core.Models.PlayVideoData;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
 
 namespace MileNor.Integrations.Core.Forms {
     public partial class CutupDefinitionManagerForm : XtraForm {

@@ -13,6 +13,8 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using MileNor.Core.Models.Settings;
 using MileNor.Integrations.Core.Models.PlayVideoData;
+using PlayDataTypes = MileNor.Core.Models.PlayVideoData.PlayDataTypes;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
 
 namespace MileNor.Integrations.Core.Forms
 {

@@ -4,6 +4,8 @@ using System.Linq;
 using MileNor.Core.Models.Settings;
 using MileNor.Integrations.Core.Forms;
 using MileNor.Integrations.Core.Models.PlayVideoData;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
+using PlayDataTypes = MileNor.Core.Models.PlayVideoData.PlayDataTypes;
 
 namespace MileNor.Integrations.Core.Forms
 {

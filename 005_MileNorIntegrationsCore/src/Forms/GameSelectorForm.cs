@@ -5,6 +5,9 @@ using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models.CutupGenerator;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using DevExpress.XtraEditors;
+using FolderDataCatapult = MileNor.Core.Models.PlayVideoData.FolderDataCatapult;
+using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
+using FolderDataQwikCut = MileNor.Core.Models.PlayVideoData.FolderDataQwikCut;
 
 namespace MileNor.Integrations.Core.Forms
 {

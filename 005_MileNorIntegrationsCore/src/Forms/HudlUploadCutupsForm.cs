@@ -10,6 +10,7 @@ using MileNor.Integrations.Core.Models.Hudl;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Core.Models.Settings;
 using MileNor.Core.Interfaces;
+using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
 
 namespace MileNor.Integrations.Core.Forms
 {

@@ -5,6 +5,7 @@ using MileNor.Core.Interfaces;
 using MileNor.Integrations.Core.Controls;
 using MileNor.Integrations.Core.Models;
 using MileNor.Integrations.Core.Models.PlayVideoData;
+using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
 
 namespace MileNor.Integrations.Core.Forms
 {

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
+using PlayDataTypes = MileNor.Core.Models.PlayVideoData.PlayDataTypes;
 
 namespace MileNor.Integrations.Core.Forms
 {

@@ -10,6 +10,7 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using MileNor.Core.Models.Settings;
 using MileNor.Integrations.Core.Models.PlayVideoData;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
 
 namespace MileNor.Integrations.Core.Forms
 {

@@ -4,6 +4,14 @@ using MileNor.Playbook.Core.Models;
 
 using System.Collections.Generic;
 using MileNor.Integrations.Core.Models.Catapult;
+using Angle = MileNor.Core.Models.PlayVideoData.Angle;
+using AngleSet = MileNor.Core.Models.PlayVideoData.AngleSet;
+using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
+using FolderDataCatapult = MileNor.Core.Models.PlayVideoData.FolderDataCatapult;
+using GamePlan = MileNor.Core.Models.PlayVideoData.GamePlan;
+using SideOfBall = MileNor.Core.Models.PlayVideoData.SideOfBall;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
+using CommandParams = MileNor.Core.Models.PlayVideoData.CommandParams;
 
 #endregion
 

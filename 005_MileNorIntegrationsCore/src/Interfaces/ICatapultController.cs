@@ -2,6 +2,10 @@ using MileNor.Core.Models;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using System.Collections.Generic;
 using MileNor.Playbook.Core.Models;
+using FolderDataCatapult = MileNor.Core.Models.PlayVideoData.FolderDataCatapult;
+using GamePlan = MileNor.Core.Models.PlayVideoData.GamePlan;
+using SideOfBall = MileNor.Core.Models.PlayVideoData.SideOfBall;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

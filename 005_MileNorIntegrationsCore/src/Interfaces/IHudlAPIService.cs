@@ -4,6 +4,11 @@ using MileNor.Playbook.Core.Models;
 #region
 
 using System.Collections.Generic;
+using Angle = MileNor.Core.Models.PlayVideoData.Angle;
+using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
+using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
+using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
 
 #endregion
 

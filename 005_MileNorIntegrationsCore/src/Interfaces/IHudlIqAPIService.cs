@@ -2,6 +2,8 @@ using MileNor.Integrations.Core.Models.HudlIq;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Playbook.Core.Models;
 using System.Collections.Generic;
+using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

@@ -5,6 +5,10 @@ using MileNor.Playbook.Core.Models;
 
 using System.Collections.Generic;
 using MileNor.Core.Models.Settings;
+using Angle = MileNor.Core.Models.PlayVideoData.Angle;
+using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
+using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

@@ -1,5 +1,6 @@
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using System.Collections.Generic;
+using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

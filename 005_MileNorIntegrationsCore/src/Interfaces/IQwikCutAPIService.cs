@@ -3,6 +3,11 @@ using MileNor.Playbook.Core.Models;
 #region
 
 using System.Collections.Generic;
+using Angle = MileNor.Core.Models.PlayVideoData.Angle;
+using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
+using FolderDataQwikCut = MileNor.Core.Models.PlayVideoData.FolderDataQwikCut;
+using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
+using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
 
 #endregion
 

@@ -3,6 +3,7 @@ using MileNor.Integrations.Core.Models;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Playbook.Core.Models;
 using System.Collections.Generic;
+using FolderDataQwikCut = MileNor.Core.Models.PlayVideoData.FolderDataQwikCut;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

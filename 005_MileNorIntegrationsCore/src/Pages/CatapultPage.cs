@@ -40,6 +40,7 @@ using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Integrations.Core.Services;
 
 using MileNor.Shared.Models;
+using FolderDataCatapult = MileNor.Core.Models.PlayVideoData.FolderDataCatapult;
 
 
 namespace MileNor.Integrations.Core.Pages

@@ -29,6 +29,7 @@ using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Playbook.Interfaces;
 using MileNor.Playbook.Core.Models;
 using static MileNor.Core.Models.Settings.JALRITECColumnSet;
+using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
 
 
 namespace MileNor.Integrations.Core.Pages

@@ -9,7 +9,7 @@ namespace MileNor.Integrations.Core.Models.Catapult
     public class CutupsRequest
     {
         [JsonPropertyName("folder")]
-        public PlayVideoData.FolderDataCatapult Folder { get; set; }
+        public MileNor.Core.Models.PlayVideoData.FolderDataCatapult Folder { get; set; }
 
         [JsonPropertyName("angles")]
         public Dictionary<string, string> Angles { get; set; }
@@ -45,6 +45,6 @@ namespace MileNor.Integrations.Core.Models.Catapult
     public class MyJALRITECFolder
     {
         public string Name { get; set; }
-        public PlayVideoData.FolderDataCatapult Folder { get; set; }
+        public MileNor.Core.Models.PlayVideoData.FolderDataCatapult Folder { get; set; }
     }
 }

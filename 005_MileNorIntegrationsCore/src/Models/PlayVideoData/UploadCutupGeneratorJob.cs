@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using MileNor.Core.Models.PlayVideoData;
 
 namespace MileNor.Integrations.Core.Models.PlayVideoData
 {

@@ -4,7 +4,7 @@ using MileNor.Core.Models;
 using MileNor.PlayEditor.Interfaces;
 using MileNor.PlayEditor.Models;
 using MileNor.Playbook.Core.Interfaces;
-using MileNor.Playbook.Core.TemplateItem;
+using MileNor.Core.Playbook.TemplateItem;
 using System;
 using System.IO;
 using System.Linq;

@@ -1,6 +1,7 @@
 using MileNor.Core.Models;
 using MileNor.Core.Models.Export;
 using MileNor.Playbook.Core.Models;
+using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 using System;
 using System.Collections.Generic;
 

@@ -2,8 +2,6 @@ using Aspose.Slides;
 using DevExpress.XtraEditors;
 using MileNor.Core.Helpers;
 using MileNor.Playbook.Core.Interfaces;
-using MileNor.Playbook.Core.TemplateItem;
-using ServiceRegistry;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

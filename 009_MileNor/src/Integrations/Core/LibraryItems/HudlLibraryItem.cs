@@ -1,5 +1,5 @@
 using MileNor.Core;
-using MileNor.Core.Models.Settings.JALRITECColumnSet;
+using static MileNor.Core.Models.Settings.JALRITECColumnSet;
 using MileNor.Playbook.Core.Models;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,11 +1,9 @@
 using Microsoft.Office.Interop.PowerPoint;
 using DevExpress.XtraEditors;
-using MileNor.Core.Diagnostics;
 using MileNor.Core.Extensions;
-using MileNor.Core.Models.Settings.JALRITECColumnSet;
+using static MileNor.Core.Models.Settings.JALRITECColumnSet;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.Models;
-using MileNor.Playbook.Extensions;
 using MileNor.Playbook.Interfaces;
 using System;
 using System.Collections.Generic;

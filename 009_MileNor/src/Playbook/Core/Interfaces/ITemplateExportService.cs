@@ -1,5 +1,6 @@
 using MileNor.Core.Models;
 using MileNor.Playbook.Core.Models;
+using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 using System.Collections.Generic;
 
 namespace MileNor.Playbook.Core.Interfaces

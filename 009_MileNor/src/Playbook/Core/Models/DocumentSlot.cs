@@ -1,6 +1,5 @@
 #nullable enable
 using MileNor.Core.Helpers;
-using MileNor.Playbook.Core.Common;
 using MileNor.Playbook.Core.Enums;
 using MileNor.Playbook.Core.Interfaces;
 using System;

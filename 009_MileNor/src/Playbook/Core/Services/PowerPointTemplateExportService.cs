@@ -10,6 +10,7 @@ using MileNor.Core.Extensions;
 using MileNor.Core.Helpers;
 using MileNor.Core.Interfaces;
 using MileNor.Playbook.Core.Models;
+using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 using MileNor.Playbook.Core.Template;
 using Aspose.Slides;
 using PpSaveAsFileType = Microsoft.Office.Interop.PowerPoint.PpSaveAsFileType;

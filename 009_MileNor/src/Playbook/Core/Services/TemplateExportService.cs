@@ -9,6 +9,7 @@ using MileNor.Core.Models;
 using MileNor.Playbook.Core.Factories;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.Models;
+using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 
 namespace MileNor.Playbook.Core.Services
 {

@@ -7,6 +7,7 @@ using MileNor.Core.Helpers;
 using MileNor.Core.Interfaces;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.Models;
+using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 using MileNor.Playbook.Core.Template;
 using Visio = Microsoft.Office.Interop.Visio;
 

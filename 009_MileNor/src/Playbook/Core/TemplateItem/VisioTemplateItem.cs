@@ -3,9 +3,8 @@ using System.Drawing;
 using System.IO;
 using Aspose.Diagram;
 using Aspose.Diagram.Saving;
-using MileNor.Core.Playbook.TemplateItem;
 
-namespace MileNor.Playbook.Core.TemplateItem
+namespace MileNor.Core.Playbook.TemplateItem
 {
     /// <summary>
     /// Represents a Visio template item, extending LocalTemplateItem with Office-specific thumbnail generation.

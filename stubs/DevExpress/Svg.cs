@@ -1,0 +1,174 @@
+// Stands in for DevExpress.Utils.Svg (SvgImage, palettes, gradients) and DevExpress.Skins /
+// DevExpress.LookAndFeel. An SvgImage keeps its SVG text and is drawn with the Svg package
+// (3.4.7); skins and palettes are kept as values (WinForms draws its own look).
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Text;
+
+namespace DevExpress.Utils.Svg
+{
+    public enum SvgUnitType { None, Pixel, Em, Ex, Percentage, User, Inch, Centimeter, Millimeter, Pica, Point }
+    public enum SvgCoordinateUnits { ObjectBoundingBox, UserSpaceOnUse }
+    public enum SvgGradientSpreadMethod { Pad, Reflect, Repeat }
+
+    public class SvgUnit
+    {
+        public SvgUnit(SvgUnitType type, double value) { UnitType = type; Value = value; }
+        public SvgUnitType UnitType { get; }
+        public double Value { get; }
+        public override string ToString() => Value.ToString(System.Globalization.CultureInfo.InvariantCulture) + (UnitType == SvgUnitType.Percentage ? "%" : string.Empty);
+    }
+
+    public class SvgGradientStop
+    {
+        public SvgUnit Offset { get; private set; }
+        public string StopColor { get; private set; }
+        public double StopOpacity { get; private set; }
+        public static SvgGradientStop Create(SvgUnit offset, string stopColor, double opacity) =>
+            new SvgGradientStop { Offset = offset, StopColor = stopColor, StopOpacity = opacity };
+    }
+
+    public class SvgLinearGradient
+    {
+        public SvgCoordinateUnits GradientUnits { get; private set; }
+        public SvgGradientSpreadMethod SpreadMethod { get; private set; }
+        public SvgUnit X1 { get; private set; }
+        public SvgUnit Y1 { get; private set; }
+        public SvgUnit X2 { get; private set; }
+        public SvgUnit Y2 { get; private set; }
+        public List<SvgGradientStop> Stops { get; } = new List<SvgGradientStop>();
+
+        public static SvgLinearGradient Create(SvgCoordinateUnits units, SvgGradientSpreadMethod spread, SvgUnit x1, SvgUnit y1, SvgUnit x2, SvgUnit y2) =>
+            new SvgLinearGradient { GradientUnits = units, SpreadMethod = spread, X1 = x1, Y1 = y1, X2 = x2, Y2 = y2 };
+    }
+
+    /// <summary>A named colour or gradient of a palette.</summary>
+    public class SvgColor
+    {
+        public SvgColor(string name, Color value) { Name = name; Value = value; }
+        public SvgColor(string name, SvgLinearGradient gradient) { Name = name; Gradient = gradient; }
+        public string Name { get; }
+        public Color Value { get; }
+        public SvgLinearGradient Gradient { get; }
+    }
+
+    public class SvgColorCollection : List<SvgColor> { }
+
+    public class SvgPalette
+    {
+        public SvgColorCollection Colors { get; } = new SvgColorCollection();
+        public SvgColor this[string name] => Colors.Find(c => c.Name == name);
+    }
+
+    public class SvgPaletteKey
+    {
+        public SvgPaletteKey(int index, string name) { Index = index; Name = name; }
+        public int Index { get; }
+        public string Name { get; }
+    }
+
+    /// <summary>An SVG picture, kept as its text and drawn with the Svg package.</summary>
+    public class SvgImage
+    {
+        private readonly string xml;
+        private global::Svg.SvgDocument document;
+
+        public SvgImage(Stream stream)
+        {
+            using (var reader = new StreamReader(stream, Encoding.UTF8, true, 4096, true))
+                xml = reader.ReadToEnd();
+        }
+
+        public static SvgImage FromStream(Stream stream) => new SvgImage(stream);
+
+        private global::Svg.SvgDocument Document
+        {
+            get
+            {
+                if (document == null)
+                {
+                    try { document = global::Svg.SvgDocument.FromSvg<global::Svg.SvgDocument>(xml); }
+                    catch (Exception) { document = null; }
+                }
+                return document;
+            }
+        }
+
+        public double Width => Document?.Width.Value ?? 0;
+        public double Height => Document?.Height.Value ?? 0;
+
+        /// <summary>Draws the picture into a bitmap of the given size; a blank bitmap when it cannot be read.</summary>
+        public Image Render(Size size)
+        {
+            int w = Math.Max(1, size.Width), h = Math.Max(1, size.Height);
+            try
+            {
+                if (Document != null) return Document.Draw(w, h);
+            }
+            catch (Exception) { }
+            return new Bitmap(w, h);
+        }
+
+        public override string ToString() => xml;
+    }
+
+    public static class CommonSvgImages { }
+}
+
+namespace DevExpress.Skins
+{
+    using DevExpress.Utils.Svg;
+
+    public class Skin
+    {
+        public Dictionary<SvgPaletteKey, SvgPalette> CustomSvgPalettes { get; } = new Dictionary<SvgPaletteKey, SvgPalette>();
+    }
+
+    public static class CommonSkins
+    {
+        private static readonly Dictionary<string, Skin> skins = new Dictionary<string, Skin>();
+        public static Skin GetSkin(LookAndFeel.UserLookAndFeel lookAndFeel)
+        {
+            string name = lookAndFeel?.SkinName ?? string.Empty;
+            if (!skins.TryGetValue(name, out var skin)) skins[name] = skin = new Skin();
+            return skin;
+        }
+    }
+
+    public static class SkinManager
+    {
+        public static bool FormSkinsEnabled { get; private set; }
+        public static void EnableFormSkins() => FormSkinsEnabled = true;
+    }
+}
+
+namespace DevExpress.LookAndFeel
+{
+    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, WindowsXP, Skin }
+
+    public static class SkinStyle
+    {
+        public const string WXI = "WXI";
+        public const string Basic = "Basic";
+    }
+
+    /// <summary>The look-and-feel settings; kept as values.</summary>
+    public class UserLookAndFeel
+    {
+        public static UserLookAndFeel Default { get; } = new UserLookAndFeel();
+        public string SkinName { get; set; } = SkinStyle.Basic;
+        public string ActiveSvgPaletteName { get; private set; }
+        public LookAndFeelStyle Style { get; set; } = LookAndFeelStyle.Skin;
+        public bool UseDefaultLookAndFeel { get; set; } = true;
+        public event EventHandler StyleChanged;
+
+        public void SetSkinStyle(string skinName) => SetSkinStyle(skinName, null);
+        public void SetSkinStyle(string skinName, string paletteName)
+        {
+            SkinName = skinName; ActiveSvgPaletteName = paletteName;
+            StyleChanged?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

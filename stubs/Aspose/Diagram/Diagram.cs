@@ -445,6 +445,7 @@ namespace Aspose.Diagram
         internal readonly XElement Row;
         internal Layer(XElement row) { Row = row; }
 
+        public int IX { get { return (int?)Row.Attribute("IX") ?? Row.ElementsBeforeSelf(Vx.Ns + "Row").Count(); } }
         public StrValue Name { get { return new StrValue(Row, "Name"); } }
         public BoolValue Lock { get { return new BoolValue(Row, "Lock"); } }
         public BoolValue Visible { get { return new BoolValue(Row, "Visible"); } }
@@ -559,6 +560,20 @@ namespace Aspose.Diagram
         public UserCollection Users { get { return new UserCollection(Element); } }
         public LayerMem LayerMem { get { return new LayerMem(Element); } }
         public ShapeCollection Shapes { get { return new ShapeCollection(Page, Element.Element(Vx.Ns + "Shapes")); } }
+
+        /// <summary>Writes the shape alone as SVG: a copy on a page of its own size.</summary>
+        public void ToSvg(string fileName, SVGSaveOptions options)
+        {
+            var page = new Page();
+            page.Diagram = Page?.Diagram;
+            page.Shapes.Add(this);
+            var copy = page.Shapes[0];
+            copy.XForm.PinX.Value = XForm.LocPinX.Value;
+            copy.XForm.PinY.Value = XForm.LocPinY.Value;
+            page.PageSheet.PageProps.PageWidth.Value = XForm.Width.Value;
+            page.PageSheet.PageProps.PageHeight.Value = XForm.Height.Value;
+            File.WriteAllText(fileName, PageDrawing.Svg(page));
+        }
 
         public GeomCollection Geoms
         {
@@ -803,6 +818,7 @@ namespace Aspose.Diagram.Saving
 {
     public enum SmoothingMode { Default, HighSpeed, HighQuality, None, AntiAlias }
     public enum InterpolationMode { Default, Low, High, Bilinear, Bicubic, NearestNeighbor, HighQualityBilinear, HighQualityBicubic }
+    public enum CompositingQuality { Default, HighSpeed, HighQuality, GammaCorrected, AssumeLinear }
 
     public abstract class SaveOptions
     {
@@ -821,6 +837,7 @@ namespace Aspose.Diagram.Saving
         public EmfRenderSetting EmfRenderSetting { get; set; }
         public SmoothingMode SmoothingMode { get; set; }
         public InterpolationMode InterpolationMode { get; set; }
+        public CompositingQuality CompositingQuality { get; set; }
         public int ImageBrightness { get; set; }
         public int JpegQuality { get; set; } = 100;
     }

@@ -65,6 +65,23 @@ namespace Aspose.Slides
         ISlideCollection Slides { get; }
         ISlideSize SlideSize { get; }
         IImageCollection Images { get; }
+        IVideoCollection Videos { get; }
+        ILayoutSlideCollection LayoutSlides { get; }
+        IMasterSlideCollection Masters { get; }
+    }
+
+    public interface IMasterSlide { IBackground Background { get; } }
+
+    public interface IMasterSlideCollection : IEnumerable<IMasterSlide> { int Count { get; } }
+
+    /// <summary>The one master the stand-in writes: a plain one, with no background of its own.</summary>
+    public class MasterSlideCollection : IMasterSlideCollection, IMasterSlide
+    {
+        public MasterSlideCollection() { Background = new Background(new PSlide()); }
+        public int Count { get { return 1; } }
+        public IBackground Background { get; private set; }
+        public IEnumerator<IMasterSlide> GetEnumerator() { yield return this; }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 
     public class Presentation : IPresentation
@@ -98,6 +115,7 @@ namespace Aspose.Slides
             Images = new ImageCollection();
             Videos = new VideoCollection();
             LayoutSlides = new LayoutSlideCollection();
+            Masters = new MasterSlideCollection();
         }
 
         public ISlideCollection Slides { get; private set; }
@@ -105,6 +123,7 @@ namespace Aspose.Slides
         public IImageCollection Images { get; private set; }
         public IVideoCollection Videos { get; private set; }
         public ILayoutSlideCollection LayoutSlides { get; private set; }
+        public IMasterSlideCollection Masters { get; private set; }
 
         internal Slide Wrap(PSlide s) { return (Slide)(s.Facade ?? (s.Facade = new Slide(this, s))); }
 
@@ -303,7 +322,7 @@ namespace Aspose.Slides
 
     public class Background : IBackground
     {
-        internal Background(PSlide slide) { FillFormat = new FillFormat(() => slide.BackColor != null ? 2 : 0, v => { if (v != 2) slide.BackColor = null; else if (slide.BackColor == null) slide.BackColor = Color.White; }, () => slide.BackColor ?? Color.White, c => slide.BackColor = c); }
+        internal Background(PSlide slide) { FillFormat = new FillFormat(() => slide.BackImage != null ? 3 : slide.BackColor != null ? 2 : 0, v => { if (v != 3) slide.BackImage = null; if (v != 2) slide.BackColor = null; else if (slide.BackColor == null) slide.BackColor = Color.White; }, () => slide.BackColor ?? Color.White, c => slide.BackColor = c, () => slide.BackImage); }
         public BackgroundType Type { get; set; }
         public IFillFormat FillFormat { get; private set; }
     }
@@ -405,7 +424,7 @@ namespace Aspose.Slides
         IGroupShape AddGroupShape();
     }
 
-    public class ShapeCollection : IShapeCollection
+    internal class ShapeCollection : IShapeCollection
     {
         internal readonly Slide Slide;
         private readonly List<PShape> list;
@@ -497,6 +516,7 @@ namespace Aspose.Slides
         float Width { get; set; }
         float Height { get; set; }
         float Rotation { get; set; }
+        long OfficeInteropShapeId { get; }
         ICustomData CustomData { get; }
         IHyperlink HyperlinkClick { get; set; }
         IPresentation Presentation { get; }
@@ -550,6 +570,9 @@ namespace Aspose.Slides
         public float Width { get { return Data.W; } set { Data.W = value; } }
         public float Height { get { return Data.H; } set { Data.H = value; } }
         public float Rotation { get { return Data.Rotation; } set { Data.Rotation = value; } }
+
+        /// <summary>The shape id in the file (PowerPoint's Shape.Id); 0 until the presentation is saved and reloaded.</summary>
+        public long OfficeInteropShapeId { get { return Data.Id; } }
         public ICustomData CustomData { get; private set; }
 
         public IHyperlink HyperlinkClick
@@ -614,7 +637,7 @@ namespace Aspose.Slides
 
     public class PictureFrame : Shape, IPictureFrame
     {
-        internal PictureFrame(Slide owner, PShape data) : base(owner, data) { PictureFormat = new PictureFillFormat(data); }
+        internal PictureFrame(Slide owner, PShape data) : base(owner, data) { PictureFormat = new PictureFillFormat(() => data.Image); }
         public IPictureFillFormat PictureFormat { get; private set; }
     }
 
@@ -637,10 +660,10 @@ namespace Aspose.Slides
 
     public class PictureFillFormat : IPictureFillFormat, ISlidesPicture
     {
-        private readonly PShape data;
-        internal PictureFillFormat(PShape data) { this.data = data; }
+        private readonly Func<byte[]> image;
+        internal PictureFillFormat(Func<byte[]> image) { this.image = image; }
         public ISlidesPicture Picture { get { return this; } }
-        public IPPImage Image { get { return data.Image == null ? null : new PPImage(data.Image); } }
+        public IPPImage Image { get { byte[] b = image(); return b == null ? null : new PPImage(b); } }
     }
 
     #endregion
@@ -783,9 +806,10 @@ namespace Aspose.Slides
     {
         FillType FillType { get; set; }
         IColorFormat SolidFillColor { get; }
+        IPictureFillFormat PictureFillFormat { get; }
     }
 
-    /// <summary>A fill read and written through the owner's fill mode (0 default, 1 none, 2 solid) and colour.</summary>
+    /// <summary>A fill read and written through the owner's fill mode (0 default, 1 none, 2 solid, 3 picture), colour and picture.</summary>
     public class FillFormat : IFillFormat, IColorFormat
     {
         private readonly Func<int> getMode;
@@ -793,21 +817,23 @@ namespace Aspose.Slides
         private readonly Func<Color> getColor;
         private readonly Action<Color> setColor;
 
-        internal FillFormat(Func<int> getMode, Action<int> setMode, Func<Color> getColor, Action<Color> setColor)
+        internal FillFormat(Func<int> getMode, Action<int> setMode, Func<Color> getColor, Action<Color> setColor, Func<byte[]> getImage = null)
         {
             this.getMode = getMode;
             this.setMode = setMode;
             this.getColor = getColor;
             this.setColor = setColor;
+            PictureFillFormat = new PictureFillFormat(getImage ?? (() => null));
         }
 
         public FillType FillType
         {
-            get { int m = getMode(); return m == 1 ? FillType.NoFill : m == 2 ? FillType.Solid : FillType.NotDefined; }
-            set { setMode(value == FillType.NoFill ? 1 : value == FillType.Solid ? 2 : 0); }
+            get { int m = getMode(); return m == 1 ? FillType.NoFill : m == 2 ? FillType.Solid : m == 3 ? FillType.Picture : FillType.NotDefined; }
+            set { setMode(value == FillType.NoFill ? 1 : value == FillType.Solid ? 2 : value == FillType.Picture ? 3 : 0); }
         }
 
         public IColorFormat SolidFillColor { get { return this; } }
+        public IPictureFillFormat PictureFillFormat { get; private set; }
         public Color Color { get { return getColor(); } set { setColor(value); if (getMode() != 2) setMode(2); } }
     }
 

@@ -37,6 +37,55 @@ namespace Aspose.Diagram
 
         public static string F(double v) { return v.ToString("0.############", CultureInfo.InvariantCulture); }
 
+        /// <summary>The relationships of a page's or master's contents (media, links), kept on its root element.</summary>
+        public static List<VRel> Rels(XElement contents)
+        {
+            var rels = contents.Annotation<List<VRel>>();
+            if (rels == null) contents.AddAnnotation(rels = new List<VRel>());
+            return rels;
+        }
+
+        public static XElement Copy(XElement contents)
+        {
+            var copy = new XElement(contents);
+            copy.AddAnnotation(new List<VRel>(Rels(contents)));
+            return copy;
+        }
+
+        public static XElement ReadWithRels(Package package, PackagePart part)
+        {
+            XElement root;
+            using (var s = part.GetStream()) root = XDocument.Load(s).Root;
+            foreach (var rel in part.GetRelationships())
+            {
+                var r = new VRel { Id = rel.Id, Type = rel.RelationshipType };
+                if (rel.TargetMode == TargetMode.External) r.External = rel.TargetUri;
+                else
+                {
+                    var target = package.GetPart(PackUriHelper.ResolvePartUri(part.Uri, rel.TargetUri));
+                    r.ContentType = target.ContentType;
+                    r.Name = Path.GetFileName(target.Uri.OriginalString);
+                    using (var ts = target.GetStream()) using (var ms = new MemoryStream()) { ts.CopyTo(ms); r.Data = ms.ToArray(); }
+                }
+                Rels(root).Add(r);
+            }
+            return root;
+        }
+
+        public static void WriteRels(Package package, PackagePart part, XElement contents)
+        {
+            foreach (var r in Rels(contents))
+            {
+                if (r.External != null) { part.CreateRelationship(r.External, TargetMode.External, r.Type, r.Id); continue; }
+                string ext = Path.GetExtension(r.Name);
+                int n = 1;
+                while (package.PartExists(new Uri($"/visio/media/media{n}{ext}", UriKind.Relative))) n++;
+                var media = package.CreatePart(new Uri($"/visio/media/media{n}{ext}", UriKind.Relative), r.ContentType);
+                using (var ms = media.GetStream(FileMode.Create, FileAccess.Write)) ms.Write(r.Data, 0, r.Data.Length);
+                part.CreateRelationship(new Uri($"../media/media{n}{ext}", UriKind.Relative), TargetMode.Internal, r.Type, r.Id);
+            }
+        }
+
         public static double D(string v) { return double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : 0; }
 
         public static XElement Cell(XElement owner, string name, bool create)
@@ -62,6 +111,13 @@ namespace Aspose.Diagram
             }
             return section;
         }
+    }
+
+    internal class VRel
+    {
+        public string Id, Type, ContentType, Name;
+        public byte[] Data;
+        public Uri External;
     }
 
     #region Cell values
@@ -155,13 +211,13 @@ namespace Aspose.Diagram
                     foreach (var m in Read(mastersPart).Elements(Vx.Ns + "Master"))
                     {
                         var rel = mastersPart.GetRelationship((string)m.Element(Vx.Ns + "Rel").Attribute(Vx.R + "id"));
-                        Masters.Add(new KeyValuePair<XElement, XElement>(m, Read(package.GetPart(PackUriHelper.ResolvePartUri(mastersPart.Uri, rel.TargetUri)))));
+                        Masters.Add(new KeyValuePair<XElement, XElement>(m, Vx.ReadWithRels(package, package.GetPart(PackUriHelper.ResolvePartUri(mastersPart.Uri, rel.TargetUri)))));
                     }
                 var pagesPart = Related(package, docPart, "pages");
                 foreach (var p in Read(pagesPart).Elements(Vx.Ns + "Page"))
                 {
                     var rel = pagesPart.GetRelationship((string)p.Element(Vx.Ns + "Rel").Attribute(Vx.R + "id"));
-                    Pages.Attach(new Page(p, Read(package.GetPart(PackUriHelper.ResolvePartUri(pagesPart.Uri, rel.TargetUri)))));
+                    Pages.Attach(new Page(p, Vx.ReadWithRels(package, package.GetPart(PackUriHelper.ResolvePartUri(pagesPart.Uri, rel.TargetUri)))));
                 }
             }
         }
@@ -235,6 +291,7 @@ namespace Aspose.Diagram
                         for (int i = 0; i < Masters.Count; i++)
                         {
                             var m = Write(package, $"/visio/masters/master{i + 1}.xml", "master+xml", Masters[i].Value);
+                            Vx.WriteRels(package, m, Masters[i].Value);
                             var rel = part.CreateRelationship(new Uri($"master{i + 1}.xml", UriKind.Relative), TargetMode.Internal, Vx.RelBase + "master");
                             var entry = new XElement(Masters[i].Key);
                             entry.Element(Vx.Ns + "Rel").SetAttributeValue(Vx.R + "id", rel.Id);
@@ -247,7 +304,7 @@ namespace Aspose.Diagram
                     var pagesPart = package.CreatePart(new Uri("/visio/pages/pages.xml", UriKind.Relative), Vx.CtBase + "pages+xml");
                     for (int i = 0; i < Pages.Count; i++)
                     {
-                        Write(package, $"/visio/pages/page{i + 1}.xml", "page+xml", Pages[i].Contents);
+                        Vx.WriteRels(package, Write(package, $"/visio/pages/page{i + 1}.xml", "page+xml", Pages[i].Contents), Pages[i].Contents);
                         var rel = pagesPart.CreateRelationship(new Uri($"page{i + 1}.xml", UriKind.Relative), TargetMode.Internal, Vx.RelBase + "page");
                         var entry = new XElement(Pages[i].Entry);
                         entry.Elements(Vx.Ns + "Rel").Remove();
@@ -301,8 +358,8 @@ namespace Aspose.Diagram
             {
                 foreach (var m in page.Diagram.Masters.Where(m => page.Contents.Descendants(Vx.Ns + "Shape").Any(s => (string)s.Attribute("Master") == (string)m.Key.Attribute("ID"))))
                     if (!diagram.Masters.Any(x => (string)x.Key.Attribute("ID") == (string)m.Key.Attribute("ID")))
-                        diagram.Masters.Add(new KeyValuePair<XElement, XElement>(new XElement(m.Key), new XElement(m.Value)));
-                page = new Page(new XElement(page.Entry), new XElement(page.Contents));
+                        diagram.Masters.Add(new KeyValuePair<XElement, XElement>(new XElement(m.Key), Vx.Copy(m.Value)));
+                page = new Page(new XElement(page.Entry), Vx.Copy(page.Contents));
             }
             int id = pages.Select(p => (int?)p.ID).Max() + 1 ?? 0;
             page.Entry.SetAttributeValue("ID", id);
@@ -507,7 +564,19 @@ namespace Aspose.Diagram
             if (shape.Page?.Diagram != null && page.Diagram != null && copy.Attribute("Master") != null)
                 foreach (var m in shape.Page.Diagram.Masters.Where(m => (string)m.Key.Attribute("ID") == (string)copy.Attribute("Master")))
                     if (!page.Diagram.Masters.Any(x => (string)x.Key.Attribute("ID") == (string)m.Key.Attribute("ID")))
-                        page.Diagram.Masters.Add(new KeyValuePair<XElement, XElement>(new XElement(m.Key), new XElement(m.Value)));
+                        page.Diagram.Masters.Add(new KeyValuePair<XElement, XElement>(new XElement(m.Key), Vx.Copy(m.Value)));
+            // Media the shape points at (a picture's ForeignData) goes with it under new ids.
+            if (shape.Page != null && shape.Page != page)
+                foreach (var a in copy.DescendantsAndSelf().Attributes().Where(x => x.Name.Namespace == Vx.R).ToList())
+                {
+                    var rel = Vx.Rels(shape.Page.Contents).FirstOrDefault(r => r.Id == a.Value);
+                    if (rel == null) continue;
+                    var rels = Vx.Rels(page.Contents);
+                    int n = rels.Count + 1;
+                    while (rels.Any(r => r.Id == "rId" + n)) n++;
+                    rels.Add(new VRel { Id = "rId" + n, Type = rel.Type, ContentType = rel.ContentType, Name = rel.Name, Data = rel.Data, External = rel.External });
+                    a.Value = "rId" + n;
+                }
             list.Add(copy);
             return Count - 1;
         }

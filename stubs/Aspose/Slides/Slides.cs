@@ -871,6 +871,13 @@ namespace Aspose.Slides
         {
             BinaryData = data;
             ContentType = PDoc.DetectType(data);
+            var metafile = PDoc.MetafileSize(data);
+            if (metafile != null)
+            {
+                Width = (int)Math.Round(metafile.Value.Width);
+                Height = (int)Math.Round(metafile.Value.Height);
+                return;
+            }
             try
             {
                 using (var ms = new MemoryStream(data)) using (var img = System.Drawing.Image.FromStream(ms))

@@ -233,10 +233,12 @@ namespace Aspose.Diagram
             using (var s = part.GetStream()) return XDocument.Load(s).Root;
         }
 
-        internal XElement MasterShape(string masterId)
+        /// <summary>The master's shape a page shape inherits from: the one named by MasterShape, else the master's top shape.</summary>
+        internal XElement MasterShape(string masterId, string masterShapeId)
         {
             var m = Masters.FirstOrDefault(x => (string)x.Key.Attribute("ID") == masterId);
-            return m.Value?.Element(Vx.Ns + "Shapes")?.Element(Vx.Ns + "Shape");
+            var shapes = m.Value?.Element(Vx.Ns + "Shapes");
+            return masterShapeId != null ? shapes?.Descendants(Vx.Ns + "Shape").FirstOrDefault(x => (string)x.Attribute("ID") == masterShapeId) : shapes?.Element(Vx.Ns + "Shape");
         }
 
         public void Save(string path, SaveFileFormat format)
@@ -619,8 +621,8 @@ namespace Aspose.Diagram
         {
             get
             {
-                var id = (string)Element.Attribute("Master") ?? (string)Element.Ancestors(Vx.Ns + "Shape").FirstOrDefault()?.Attribute("Master");
-                return id == null ? null : Page?.Diagram?.MasterShape(id);
+                var id = (string)Element.Attribute("Master") ?? (string)Element.Ancestors(Vx.Ns + "Shape").FirstOrDefault(a => a.Attribute("Master") != null)?.Attribute("Master");
+                return id == null ? null : Page?.Diagram?.MasterShape(id, (string)Element.Attribute("MasterShape"));
             }
         }
 
@@ -750,6 +752,8 @@ namespace Aspose.Diagram
             public List<RectangleF> Ellipses = new List<RectangleF>();
             public string Text;
             public RectangleF Bounds;
+            public byte[] Image; // a foreign (picture) shape's media
+            public string ImageType;
         }
 
         // Shapes in page inches, y up, with their geometry mapped to page coordinates.
@@ -764,6 +768,10 @@ namespace Aspose.Diagram
                     var x = s.XForm;
                     double left = ox + x.PinX.Value - x.LocPinX.Value, bottom = oy + x.PinY.Value - x.LocPinY.Value;
                     var item = new Item { Text = s.Text.Value.ToString(), Bounds = new RectangleF((float)left, (float)bottom, (float)x.Width.Value, (float)x.Height.Value) };
+                    var relId = (string)s.Element.Element(Vx.Ns + "ForeignData")?.Element(Vx.Ns + "Rel")?.Attribute(Vx.R + "id");
+                    var media = relId == null ? null : Vx.Rels(page.Contents).FirstOrDefault(r => r.Id == relId);
+                    item.Image = media?.Data;
+                    item.ImageType = media?.ContentType;
                     foreach (Geom g in s.Geoms)
                     {
                         if (g.NoShow.Value == BOOL.True) continue;
@@ -805,6 +813,19 @@ namespace Aspose.Diagram
                     {
                         foreach (var path in item.Paths.Where(p => p.Count > 1)) g.DrawLines(pen, path.ToArray());
                         foreach (var e in item.Ellipses) g.DrawEllipse(pen, e);
+                        if (item.Image != null)
+                            try
+                            {
+                                using (var ms = new MemoryStream(item.Image)) using (var img = Image.FromStream(ms))
+                                {
+                                    var st = g.Save();
+                                    g.TranslateTransform(0, item.Bounds.Y * 2 + item.Bounds.Height);
+                                    g.ScaleTransform(1, -1);
+                                    g.DrawImage(img, item.Bounds);
+                                    g.Restore(st);
+                                }
+                            }
+                            catch (Exception) { g.DrawRectangle(pen, item.Bounds.X, item.Bounds.Y, item.Bounds.Width, item.Bounds.Height); }
                         if (string.IsNullOrEmpty(item.Text)) continue;
                         var state = g.Save();
                         g.TranslateTransform(0, item.Bounds.Y * 2 + item.Bounds.Height);
@@ -821,11 +842,14 @@ namespace Aspose.Diagram
             double w = page.PageSheet.PageProps.PageWidth.Value, h = page.PageSheet.PageProps.PageHeight.Value;
             Func<double, string> f = v => (v * 72).ToString("0.##", CultureInfo.InvariantCulture);
             var sb = new StringBuilder();
-            sb.AppendFormat("<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"{0}pt\" height=\"{1}pt\" viewBox=\"0 0 {0} {1}\">", f(w), f(h));
+            sb.AppendFormat("<svg xmlns=\"http://www.w3.org/2000/svg\" xmlns:xlink=\"http://www.w3.org/1999/xlink\" width=\"{0}pt\" height=\"{1}pt\" viewBox=\"0 0 {0} {1}\">", f(w), f(h));
             foreach (var item in Items(page))
             {
                 foreach (var path in item.Paths.Where(p => p.Count > 1))
                     sb.AppendFormat("<polyline fill=\"none\" stroke=\"#000000\" points=\"{0}\"/>", string.Join(" ", path.Select(p => f(p.X) + "," + f(h - p.Y))));
+                if (item.Image != null)
+                    sb.AppendFormat("<image x=\"{0}\" y=\"{1}\" width=\"{2}\" height=\"{3}\" preserveAspectRatio=\"none\" xlink:href=\"data:{4};base64,{5}\"/>",
+                        f(item.Bounds.X), f(h - item.Bounds.Y - item.Bounds.Height), f(item.Bounds.Width), f(item.Bounds.Height), item.ImageType, Convert.ToBase64String(item.Image));
                 foreach (var e in item.Ellipses)
                     sb.AppendFormat("<ellipse fill=\"none\" stroke=\"#000000\" cx=\"{0}\" cy=\"{1}\" rx=\"{2}\" ry=\"{3}\"/>", f(e.X + e.Width / 2), f(h - e.Y - e.Height / 2), f(e.Width / 2), f(e.Height / 2));
                 if (!string.IsNullOrEmpty(item.Text))

@@ -402,7 +402,7 @@ namespace Aspose.Diagram
 
         public BOOL Background
         {
-            get { var v = (string)Entry.Attribute("Background"); return v == null ? BOOL.Undefined : v == "1" ? BOOL.True : BOOL.False; }
+            get { return (string)Entry.Attribute("Background") == "1" ? BOOL.True : BOOL.False; } // a page without the flag is a foreground page
             set { Entry.SetAttributeValue("Background", value == BOOL.Undefined ? null : value == BOOL.True ? "1" : "0"); }
         }
 

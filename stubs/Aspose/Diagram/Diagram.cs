@@ -37,6 +37,55 @@ namespace Aspose.Diagram
 
         public static string F(double v) { return v.ToString("0.############", CultureInfo.InvariantCulture); }
 
+        /// <summary>The relationships of a page's or master's contents (media, links), kept on its root element.</summary>
+        public static List<VRel> Rels(XElement contents)
+        {
+            var rels = contents.Annotation<List<VRel>>();
+            if (rels == null) contents.AddAnnotation(rels = new List<VRel>());
+            return rels;
+        }
+
+        public static XElement Copy(XElement contents)
+        {
+            var copy = new XElement(contents);
+            copy.AddAnnotation(new List<VRel>(Rels(contents)));
+            return copy;
+        }
+
+        public static XElement ReadWithRels(Package package, PackagePart part)
+        {
+            XElement root;
+            using (var s = part.GetStream()) root = XDocument.Load(s).Root;
+            foreach (var rel in part.GetRelationships())
+            {
+                var r = new VRel { Id = rel.Id, Type = rel.RelationshipType };
+                if (rel.TargetMode == TargetMode.External) r.External = rel.TargetUri;
+                else
+                {
+                    var target = package.GetPart(PackUriHelper.ResolvePartUri(part.Uri, rel.TargetUri));
+                    r.ContentType = target.ContentType;
+                    r.Name = Path.GetFileName(target.Uri.OriginalString);
+                    using (var ts = target.GetStream()) using (var ms = new MemoryStream()) { ts.CopyTo(ms); r.Data = ms.ToArray(); }
+                }
+                Rels(root).Add(r);
+            }
+            return root;
+        }
+
+        public static void WriteRels(Package package, PackagePart part, XElement contents)
+        {
+            foreach (var r in Rels(contents))
+            {
+                if (r.External != null) { part.CreateRelationship(r.External, TargetMode.External, r.Type, r.Id); continue; }
+                string ext = Path.GetExtension(r.Name);
+                int n = 1;
+                while (package.PartExists(new Uri($"/visio/media/media{n}{ext}", UriKind.Relative))) n++;
+                var media = package.CreatePart(new Uri($"/visio/media/media{n}{ext}", UriKind.Relative), r.ContentType);
+                using (var ms = media.GetStream(FileMode.Create, FileAccess.Write)) ms.Write(r.Data, 0, r.Data.Length);
+                part.CreateRelationship(new Uri($"../media/media{n}{ext}", UriKind.Relative), TargetMode.Internal, r.Type, r.Id);
+            }
+        }
+
         public static double D(string v) { return double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : 0; }
 
         public static XElement Cell(XElement owner, string name, bool create)
@@ -62,6 +111,13 @@ namespace Aspose.Diagram
             }
             return section;
         }
+    }
+
+    internal class VRel
+    {
+        public string Id, Type, ContentType, Name;
+        public byte[] Data;
+        public Uri External;
     }
 
     #region Cell values
@@ -155,13 +211,13 @@ namespace Aspose.Diagram
                     foreach (var m in Read(mastersPart).Elements(Vx.Ns + "Master"))
                     {
                         var rel = mastersPart.GetRelationship((string)m.Element(Vx.Ns + "Rel").Attribute(Vx.R + "id"));
-                        Masters.Add(new KeyValuePair<XElement, XElement>(m, Read(package.GetPart(PackUriHelper.ResolvePartUri(mastersPart.Uri, rel.TargetUri)))));
+                        Masters.Add(new KeyValuePair<XElement, XElement>(m, Vx.ReadWithRels(package, package.GetPart(PackUriHelper.ResolvePartUri(mastersPart.Uri, rel.TargetUri)))));
                     }
                 var pagesPart = Related(package, docPart, "pages");
                 foreach (var p in Read(pagesPart).Elements(Vx.Ns + "Page"))
                 {
                     var rel = pagesPart.GetRelationship((string)p.Element(Vx.Ns + "Rel").Attribute(Vx.R + "id"));
-                    Pages.Attach(new Page(p, Read(package.GetPart(PackUriHelper.ResolvePartUri(pagesPart.Uri, rel.TargetUri)))));
+                    Pages.Attach(new Page(p, Vx.ReadWithRels(package, package.GetPart(PackUriHelper.ResolvePartUri(pagesPart.Uri, rel.TargetUri)))));
                 }
             }
         }
@@ -177,10 +233,12 @@ namespace Aspose.Diagram
             using (var s = part.GetStream()) return XDocument.Load(s).Root;
         }
 
-        internal XElement MasterShape(string masterId)
+        /// <summary>The master's shape a page shape inherits from: the one named by MasterShape, else the master's top shape.</summary>
+        internal XElement MasterShape(string masterId, string masterShapeId)
         {
             var m = Masters.FirstOrDefault(x => (string)x.Key.Attribute("ID") == masterId);
-            return m.Value?.Element(Vx.Ns + "Shapes")?.Element(Vx.Ns + "Shape");
+            var shapes = m.Value?.Element(Vx.Ns + "Shapes");
+            return masterShapeId != null ? shapes?.Descendants(Vx.Ns + "Shape").FirstOrDefault(x => (string)x.Attribute("ID") == masterShapeId) : shapes?.Element(Vx.Ns + "Shape");
         }
 
         public void Save(string path, SaveFileFormat format)
@@ -235,6 +293,7 @@ namespace Aspose.Diagram
                         for (int i = 0; i < Masters.Count; i++)
                         {
                             var m = Write(package, $"/visio/masters/master{i + 1}.xml", "master+xml", Masters[i].Value);
+                            Vx.WriteRels(package, m, Masters[i].Value);
                             var rel = part.CreateRelationship(new Uri($"master{i + 1}.xml", UriKind.Relative), TargetMode.Internal, Vx.RelBase + "master");
                             var entry = new XElement(Masters[i].Key);
                             entry.Element(Vx.Ns + "Rel").SetAttributeValue(Vx.R + "id", rel.Id);
@@ -247,7 +306,7 @@ namespace Aspose.Diagram
                     var pagesPart = package.CreatePart(new Uri("/visio/pages/pages.xml", UriKind.Relative), Vx.CtBase + "pages+xml");
                     for (int i = 0; i < Pages.Count; i++)
                     {
-                        Write(package, $"/visio/pages/page{i + 1}.xml", "page+xml", Pages[i].Contents);
+                        Vx.WriteRels(package, Write(package, $"/visio/pages/page{i + 1}.xml", "page+xml", Pages[i].Contents), Pages[i].Contents);
                         var rel = pagesPart.CreateRelationship(new Uri($"page{i + 1}.xml", UriKind.Relative), TargetMode.Internal, Vx.RelBase + "page");
                         var entry = new XElement(Pages[i].Entry);
                         entry.Elements(Vx.Ns + "Rel").Remove();
@@ -301,8 +360,8 @@ namespace Aspose.Diagram
             {
                 foreach (var m in page.Diagram.Masters.Where(m => page.Contents.Descendants(Vx.Ns + "Shape").Any(s => (string)s.Attribute("Master") == (string)m.Key.Attribute("ID"))))
                     if (!diagram.Masters.Any(x => (string)x.Key.Attribute("ID") == (string)m.Key.Attribute("ID")))
-                        diagram.Masters.Add(new KeyValuePair<XElement, XElement>(new XElement(m.Key), new XElement(m.Value)));
-                page = new Page(new XElement(page.Entry), new XElement(page.Contents));
+                        diagram.Masters.Add(new KeyValuePair<XElement, XElement>(new XElement(m.Key), Vx.Copy(m.Value)));
+                page = new Page(new XElement(page.Entry), Vx.Copy(page.Contents));
             }
             int id = pages.Select(p => (int?)p.ID).Max() + 1 ?? 0;
             page.Entry.SetAttributeValue("ID", id);
@@ -343,7 +402,7 @@ namespace Aspose.Diagram
 
         public BOOL Background
         {
-            get { var v = (string)Entry.Attribute("Background"); return v == null ? BOOL.Undefined : v == "1" ? BOOL.True : BOOL.False; }
+            get { return (string)Entry.Attribute("Background") == "1" ? BOOL.True : BOOL.False; } // a page without the flag is a foreground page
             set { Entry.SetAttributeValue("Background", value == BOOL.Undefined ? null : value == BOOL.True ? "1" : "0"); }
         }
 
@@ -445,6 +504,7 @@ namespace Aspose.Diagram
         internal readonly XElement Row;
         internal Layer(XElement row) { Row = row; }
 
+        public int IX { get { return (int?)Row.Attribute("IX") ?? Row.ElementsBeforeSelf(Vx.Ns + "Row").Count(); } }
         public StrValue Name { get { return new StrValue(Row, "Name"); } }
         public BoolValue Lock { get { return new BoolValue(Row, "Lock"); } }
         public BoolValue Visible { get { return new BoolValue(Row, "Visible"); } }
@@ -506,7 +566,19 @@ namespace Aspose.Diagram
             if (shape.Page?.Diagram != null && page.Diagram != null && copy.Attribute("Master") != null)
                 foreach (var m in shape.Page.Diagram.Masters.Where(m => (string)m.Key.Attribute("ID") == (string)copy.Attribute("Master")))
                     if (!page.Diagram.Masters.Any(x => (string)x.Key.Attribute("ID") == (string)m.Key.Attribute("ID")))
-                        page.Diagram.Masters.Add(new KeyValuePair<XElement, XElement>(new XElement(m.Key), new XElement(m.Value)));
+                        page.Diagram.Masters.Add(new KeyValuePair<XElement, XElement>(new XElement(m.Key), Vx.Copy(m.Value)));
+            // Media the shape points at (a picture's ForeignData) goes with it under new ids.
+            if (shape.Page != null && shape.Page != page)
+                foreach (var a in copy.DescendantsAndSelf().Attributes().Where(x => x.Name.Namespace == Vx.R).ToList())
+                {
+                    var rel = Vx.Rels(shape.Page.Contents).FirstOrDefault(r => r.Id == a.Value);
+                    if (rel == null) continue;
+                    var rels = Vx.Rels(page.Contents);
+                    int n = rels.Count + 1;
+                    while (rels.Any(r => r.Id == "rId" + n)) n++;
+                    rels.Add(new VRel { Id = "rId" + n, Type = rel.Type, ContentType = rel.ContentType, Name = rel.Name, Data = rel.Data, External = rel.External });
+                    a.Value = "rId" + n;
+                }
             list.Add(copy);
             return Count - 1;
         }
@@ -549,8 +621,8 @@ namespace Aspose.Diagram
         {
             get
             {
-                var id = (string)Element.Attribute("Master") ?? (string)Element.Ancestors(Vx.Ns + "Shape").FirstOrDefault()?.Attribute("Master");
-                return id == null ? null : Page?.Diagram?.MasterShape(id);
+                var id = (string)Element.Attribute("Master") ?? (string)Element.Ancestors(Vx.Ns + "Shape").FirstOrDefault(a => a.Attribute("Master") != null)?.Attribute("Master");
+                return id == null ? null : Page?.Diagram?.MasterShape(id, (string)Element.Attribute("MasterShape"));
             }
         }
 
@@ -559,6 +631,20 @@ namespace Aspose.Diagram
         public UserCollection Users { get { return new UserCollection(Element); } }
         public LayerMem LayerMem { get { return new LayerMem(Element); } }
         public ShapeCollection Shapes { get { return new ShapeCollection(Page, Element.Element(Vx.Ns + "Shapes")); } }
+
+        /// <summary>Writes the shape alone as SVG: a copy on a page of its own size.</summary>
+        public void ToSvg(string fileName, SVGSaveOptions options)
+        {
+            var page = new Page();
+            page.Diagram = Page?.Diagram;
+            page.Shapes.Add(this);
+            var copy = page.Shapes[0];
+            copy.XForm.PinX.Value = XForm.LocPinX.Value;
+            copy.XForm.PinY.Value = XForm.LocPinY.Value;
+            page.PageSheet.PageProps.PageWidth.Value = XForm.Width.Value;
+            page.PageSheet.PageProps.PageHeight.Value = XForm.Height.Value;
+            File.WriteAllText(fileName, PageDrawing.Svg(page));
+        }
 
         public GeomCollection Geoms
         {
@@ -666,6 +752,8 @@ namespace Aspose.Diagram
             public List<RectangleF> Ellipses = new List<RectangleF>();
             public string Text;
             public RectangleF Bounds;
+            public byte[] Image; // a foreign (picture) shape's media
+            public string ImageType;
         }
 
         // Shapes in page inches, y up, with their geometry mapped to page coordinates.
@@ -680,6 +768,10 @@ namespace Aspose.Diagram
                     var x = s.XForm;
                     double left = ox + x.PinX.Value - x.LocPinX.Value, bottom = oy + x.PinY.Value - x.LocPinY.Value;
                     var item = new Item { Text = s.Text.Value.ToString(), Bounds = new RectangleF((float)left, (float)bottom, (float)x.Width.Value, (float)x.Height.Value) };
+                    var relId = (string)s.Element.Element(Vx.Ns + "ForeignData")?.Element(Vx.Ns + "Rel")?.Attribute(Vx.R + "id");
+                    var media = relId == null ? null : Vx.Rels(page.Contents).FirstOrDefault(r => r.Id == relId);
+                    item.Image = media?.Data;
+                    item.ImageType = media?.ContentType;
                     foreach (Geom g in s.Geoms)
                     {
                         if (g.NoShow.Value == BOOL.True) continue;
@@ -721,6 +813,19 @@ namespace Aspose.Diagram
                     {
                         foreach (var path in item.Paths.Where(p => p.Count > 1)) g.DrawLines(pen, path.ToArray());
                         foreach (var e in item.Ellipses) g.DrawEllipse(pen, e);
+                        if (item.Image != null)
+                            try
+                            {
+                                using (var ms = new MemoryStream(item.Image)) using (var img = Image.FromStream(ms))
+                                {
+                                    var st = g.Save();
+                                    g.TranslateTransform(0, item.Bounds.Y * 2 + item.Bounds.Height);
+                                    g.ScaleTransform(1, -1);
+                                    g.DrawImage(img, item.Bounds);
+                                    g.Restore(st);
+                                }
+                            }
+                            catch (Exception) { g.DrawRectangle(pen, item.Bounds.X, item.Bounds.Y, item.Bounds.Width, item.Bounds.Height); }
                         if (string.IsNullOrEmpty(item.Text)) continue;
                         var state = g.Save();
                         g.TranslateTransform(0, item.Bounds.Y * 2 + item.Bounds.Height);
@@ -737,11 +842,14 @@ namespace Aspose.Diagram
             double w = page.PageSheet.PageProps.PageWidth.Value, h = page.PageSheet.PageProps.PageHeight.Value;
             Func<double, string> f = v => (v * 72).ToString("0.##", CultureInfo.InvariantCulture);
             var sb = new StringBuilder();
-            sb.AppendFormat("<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"{0}pt\" height=\"{1}pt\" viewBox=\"0 0 {0} {1}\">", f(w), f(h));
+            sb.AppendFormat("<svg xmlns=\"http://www.w3.org/2000/svg\" xmlns:xlink=\"http://www.w3.org/1999/xlink\" width=\"{0}pt\" height=\"{1}pt\" viewBox=\"0 0 {0} {1}\">", f(w), f(h));
             foreach (var item in Items(page))
             {
                 foreach (var path in item.Paths.Where(p => p.Count > 1))
                     sb.AppendFormat("<polyline fill=\"none\" stroke=\"#000000\" points=\"{0}\"/>", string.Join(" ", path.Select(p => f(p.X) + "," + f(h - p.Y))));
+                if (item.Image != null)
+                    sb.AppendFormat("<image x=\"{0}\" y=\"{1}\" width=\"{2}\" height=\"{3}\" preserveAspectRatio=\"none\" xlink:href=\"data:{4};base64,{5}\"/>",
+                        f(item.Bounds.X), f(h - item.Bounds.Y - item.Bounds.Height), f(item.Bounds.Width), f(item.Bounds.Height), item.ImageType, Convert.ToBase64String(item.Image));
                 foreach (var e in item.Ellipses)
                     sb.AppendFormat("<ellipse fill=\"none\" stroke=\"#000000\" cx=\"{0}\" cy=\"{1}\" rx=\"{2}\" ry=\"{3}\"/>", f(e.X + e.Width / 2), f(h - e.Y - e.Height / 2), f(e.Width / 2), f(e.Height / 2));
                 if (!string.IsNullOrEmpty(item.Text))
@@ -803,6 +911,7 @@ namespace Aspose.Diagram.Saving
 {
     public enum SmoothingMode { Default, HighSpeed, HighQuality, None, AntiAlias }
     public enum InterpolationMode { Default, Low, High, Bilinear, Bicubic, NearestNeighbor, HighQualityBilinear, HighQualityBicubic }
+    public enum CompositingQuality { Default, HighSpeed, HighQuality, GammaCorrected, AssumeLinear }
 
     public abstract class SaveOptions
     {
@@ -821,6 +930,7 @@ namespace Aspose.Diagram.Saving
         public EmfRenderSetting EmfRenderSetting { get; set; }
         public SmoothingMode SmoothingMode { get; set; }
         public InterpolationMode InterpolationMode { get; set; }
+        public CompositingQuality CompositingQuality { get; set; }
         public int ImageBrightness { get; set; }
         public int JpegQuality { get; set; } = 100;
     }

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+
+namespace MileNor.Core.Models.Settings
+{
+    /// <summary>
+    /// One level of a cutup's folder tree. Type says which of the configs applies: games, down and
+    /// distance ranges, field position ranges, a column's values, a filter or ad hoc folders.
+    /// </summary>
+    public class FolderRule
+    {
+        public string Id { get; set; }
+        public FolderRuleType Type { get; set; }
+        public int Order { get; set; }
+        public bool Enabled { get; set; } = true;
+        public string Name { get; set; }
+        public GamesFolderRule GamesConfig { get; set; }
+        public DownDistanceFolderRule DownDistanceConfig { get; set; }
+        public FieldPositionFolderRule FieldPositionConfig { get; set; }
+        public ColumnFolderRule ColumnConfig { get; set; }
+        public FilterFolderRule FilterConfig { get; set; }
+        public string SortRuleId { get; set; }
+        public string FilterRuleId { get; set; }
+        public bool GenerateTitlePage { get; set; }
+        public TitlePageConfig TitlePageConfig { get; set; }
+    }
+
+    /// <summary>
+    /// A folder per game, with an "all games" folder before or after them when asked for.
+    /// </summary>
+    public class GamesFolderRule
+    {
+        public bool IncludeAllGames { get; set; }
+        public AllGamesPosition AllGamesPosition { get; set; }
+    }
+
+    /// <summary>
+    /// A folder per down and distance range, each range written as its folder shows it.
+    /// </summary>
+    public class DownDistanceFolderRule
+    {
+        public List<string> Ranges { get; set; } = new List<string>();
+    }
+
+    /// <summary>
+    /// A folder per field position range, each range written as its folder shows it.
+    /// </summary>
+    public class FieldPositionFolderRule
+    {
+        public List<string> Ranges { get; set; } = new List<string>();
+    }
+
+    /// <summary>
+    /// A folder per value of one column, named with an optional prefix and sorted as chosen.
+    /// </summary>
+    public class ColumnFolderRule
+    {
+        public string ColumnName { get; set; }
+        public string Prefix { get; set; }
+        public ColumnRuleSortOrder SortOrder { get; set; }
+    }
+
+    /// <summary>
+    /// One folder holding the plays that pass a filter.
+    /// </summary>
+    public class FilterFolderRule
+    {
+        public string Name { get; set; }
+        public string FolderName { get; set; }
+        public string FilterString { get; set; }
+    }
+}

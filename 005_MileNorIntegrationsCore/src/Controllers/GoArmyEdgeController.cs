@@ -1,5 +1,3 @@
-using MileNor.Core.Models.Plays;
-using MileNor.Core.Models.Settings.JALRITECGlobalSet;
 using MileNor.Integrations.Core.Forms;
 using MileNor.Integrations.Core.Helpers;
 using MileNor.Integrations.Core.Interfaces;

@@ -1,6 +1,5 @@
 using MileNor.Core.Extensions;
 using MileNor.Core.Interfaces;
-using MileNor.Core.Models.PlayParser;
 using static MileNor.Core.Models.Settings.JALRITECColumnSet;
 using MileNor.Integrations.Core.Forms;
 using MileNor.Integrations.Core.Helpers;

@@ -1,5 +1,4 @@
 using MileNor.Core.Enums;
-using MileNor.Core.Factories;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models;
 using static MileNor.Core.Models.Settings.JALRITECColumnSet;

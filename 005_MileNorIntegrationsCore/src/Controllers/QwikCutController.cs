@@ -9,7 +9,6 @@ using MileNor.Integrations.Core.Models;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.Models;
-using MileNor.Playbook.Core.Models.PlayFieldExtensions;
 using MileNor.Playbook.Interfaces;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
-using MileNor.Integrations.Core.Implementation;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.ClientAPIs;
 using MileNor.Core.Extensions;

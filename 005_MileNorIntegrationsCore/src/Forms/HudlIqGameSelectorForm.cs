@@ -2,7 +2,6 @@ using DevExpress.XtraEditors;
 using MileNor.Integrations.Core.Helpers;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models.HudlIq;
-using MileNor.UI.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

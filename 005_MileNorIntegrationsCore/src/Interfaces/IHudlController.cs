@@ -1,5 +1,4 @@
 using MileNor.Core.Enums;
-using MileNor.Core.Models.PlayBook;
 using MileNor.Integrations.Core.Controllers;
 using MileNor.Integrations.Core.Models;
 using MileNor.Integrations.Core.Models.Hudl;

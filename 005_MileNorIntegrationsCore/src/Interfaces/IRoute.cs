@@ -1,4 +1,3 @@
-using MileNor.Core.Utility;
 using MileNor.Integrations.Core.Enums;
 using MileNor.Integrations.Core.Models.PlayParser;
 using System.Net.Http;

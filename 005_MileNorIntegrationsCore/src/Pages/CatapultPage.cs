@@ -13,22 +13,17 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList.Nodes;
 
-using MileNor.Core.Controller;
 using MileNor.Core.Controls;
 using MileNor.Core.Enums;
 using MileNor.Core.Extensions;
 using MileNor.Core.Helpers;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models;
-using MileNor.Core.Models.Sports;
 using MileNor.Core.Models.Settings;
-using MileNor.Core.Templates;
-using MileNor.Core.ViewPages;
 
 using MileNor.Playbook.Core.Helpers;
 using MileNor.Playbook.Core.Models;
 using MileNor.Playbook.Interfaces;
-using MileNor.Playbook.Shared.Models;
 
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Forms;

@@ -12,7 +12,6 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using MileNor.Core;
 using MileNor.Core.Controls;
-using MileNor.Core.Models.MultiMedia;
 using MileNor.Core.Models.Settings;
 using MileNor.Integrations.Core.Controls;
 using MileNor.Integrations.Core.Interfaces;

@@ -18,7 +18,6 @@ using MileNor.Core.Controls;
 using MileNor.Core.Helpers;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models.Settings;
-using MileNor.Core.Previews;
 using MileNor.Integrations.Core.Controls;
 using MileNor.Integrations.Core.Forms;
 using MileNor.Integrations.Core.Helpers;

@@ -1,4 +1,3 @@
-using MileNor.Integrations.Core.ViewModels.Interfaces;
 
 namespace MileNor.Integrations.Core.Structs
 {

@@ -1,5 +1,6 @@
 using MileNor.Integrations.Core.Enums;
 using System.Collections.Generic;
+using PlayElement = MileNor.Core.Models.PlayElement;
 
 namespace MileNor.Integrations.Core.Structs
 {

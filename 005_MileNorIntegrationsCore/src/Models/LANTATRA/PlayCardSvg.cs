@@ -1,5 +1,4 @@
 using MileNor.Core.Helpers;
-using MileNor.Shared.Helpers;
 using System;
 using System.Collections.Generic;
 

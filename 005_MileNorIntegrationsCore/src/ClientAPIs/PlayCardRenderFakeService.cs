@@ -20,7 +20,7 @@ namespace MileNor.Integrations.Core.ClientAPIs
     /// </summary>
     public class PlayCardRenderFakeService : IPlayCardRenderService
     {
-        IList<RenderedPlayCard> IPlayCardRenderService.Render(string source, string format, IList<PlayCardPlayRef> plays, Models.PlayDiagramSettings configuration)
+        IList<RenderedPlayCard> IPlayCardRenderService.Render(string source, string format, IList<PlayCardPlayRef> plays, MileNor.Core.Models.PlayDiagramSettings configuration)
         {
             var results = new List<RenderedPlayCard>();
             foreach (var play in plays)

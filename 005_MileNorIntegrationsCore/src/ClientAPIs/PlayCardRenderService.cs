@@ -7,6 +7,7 @@ using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models.HudlIq;
 using MileNor.Integrations.Core.Models.PlayCards;
 using RestSharp;
+using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 
 namespace MileNor.Integrations.Core.ClientAPIs
 {

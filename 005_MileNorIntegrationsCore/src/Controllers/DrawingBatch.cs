@@ -3,6 +3,7 @@ using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models;
 using System.Collections.Generic;
 using WPF = MileNor.Core.Helpers.WPFHelper;
+using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 
 namespace MileNor.Integrations.Core.Controllers
 {

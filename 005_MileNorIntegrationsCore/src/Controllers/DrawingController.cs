@@ -8,6 +8,8 @@ using System.Windows.Media;
 using System.Collections.Generic;
 using System.IO;
 using DRAW = System.Drawing;
+using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
+using PlayerShape = MileNor.Core.Models.PlayerShape;
 
 namespace MileNor.Integrations.Core.Controllers
 {

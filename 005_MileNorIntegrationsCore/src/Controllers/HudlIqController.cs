@@ -27,6 +27,7 @@ using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
 using Angle = MileNor.Core.Models.PlayVideoData.Angle;
 using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
 using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
+using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 
 namespace MileNor.Integrations.Core.Controllers
 {

@@ -22,6 +22,7 @@ using ShapeRange = Microsoft.Office.Interop.PowerPoint.ShapeRange;
 using FillFormat = Microsoft.Office.Interop.PowerPoint.FillFormat;
 using TextFrame = Microsoft.Office.Interop.PowerPoint.TextFrame;
 using Adjustments = Microsoft.Office.Interop.PowerPoint.Adjustments;
+using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 
 namespace MileNor.Integrations.Core.Controllers
 {

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using MileNor.Integrations.Core.Enums;
+using LANTATRAPositionType = MileNor.Core.Models.LANTATRAPositionType;
 
 namespace MileNor.Integrations.Core.Controls
 {

@@ -8,6 +8,7 @@ using MileNor.Integrations.Core.Models.Catapult;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using LANTATRASubFolderType = MileNor.Core.ThunderCloud.LANTATRASubFolderType;
 
 namespace MileNor.Integrations.Core.Forms
 {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using BackgroundSettings = MileNor.Core.Models.BackgroundSettings;
 
 namespace MileNor.Integrations.Core.Forms {
     public partial class ImportDiagramFieldMarkersForm : XtraForm {

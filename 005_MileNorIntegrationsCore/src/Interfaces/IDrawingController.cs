@@ -3,6 +3,7 @@ using MileNor.Integrations.Core.Models;
 using MileNor.Integrations.Core.Models.LANTATRA;
 using System;
 using System.Collections.Generic;
+using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

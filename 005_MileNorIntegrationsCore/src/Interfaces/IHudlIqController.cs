@@ -3,6 +3,7 @@ using MileNor.Integrations.Core.Models;
 using MileNor.Integrations.Core.Models.HudlIq;
 using MileNor.Playbook.Core.Models;
 using System.Collections.Generic;
+using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

@@ -2,6 +2,7 @@ using MileNor.Integrations.Core.Models;
 using MileNor.Integrations.Core.Models.LANTATRA;
 using System.Collections.Generic;
 using System.ComponentModel;
+using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

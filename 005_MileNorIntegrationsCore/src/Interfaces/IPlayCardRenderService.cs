@@ -1,6 +1,7 @@
 using MileNor.Integrations.Core.Models;
 using MileNor.Integrations.Core.Models.PlayCards;
 using System.Collections.Generic;
+using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

@@ -1,6 +1,7 @@
 using MileNor.Integrations.Core.Enums;
 using System.Collections.Generic;
 using System.Linq;
+using PlayerPositionType = MileNor.Core.PlayParser.PlayerPositionType;
 
 namespace MileNor.Integrations.Core.Models.GoArmyEdge
 {

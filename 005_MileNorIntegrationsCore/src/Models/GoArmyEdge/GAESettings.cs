@@ -2,6 +2,7 @@ using MileNor.Core.Interfaces;
 using System.Collections.Generic;
 using MileNor.Integrations.Core.Enums;
 using MileNor.Integrations.Core.Models.PlayParser;
+using PlayerPositionType = MileNor.Core.PlayParser.PlayerPositionType;
 
 namespace MileNor.Integrations.Core.Models.GoArmyEdge
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Serialization;
 using MileNor.Integrations.Core.Enums;
+using LANTATRASubFolderType = MileNor.Core.ThunderCloud.LANTATRASubFolderType;
 
 namespace MileNor.Integrations.Core.Models.HudlIq
 {

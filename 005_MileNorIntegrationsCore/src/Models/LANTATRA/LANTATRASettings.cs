@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 
 namespace MileNor.Integrations.Core.Models.LANTATRA
 {

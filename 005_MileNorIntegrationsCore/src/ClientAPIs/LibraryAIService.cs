@@ -65,6 +65,14 @@ namespace MileNor.Integrations.Core.ClientAPIs
         {
         }
 
+        /// <summary>
+        /// The add-in's own service: the AI model host, licence key and log come from the registry.
+        /// </summary>
+        public LibraryAIService()
+            : this(ServiceRegistry.HostService.AIModelHost, () => ServiceRegistry.LicensingService.Key, APIs.AIModel, null, logFromRegistry: true, requestTimeout: null)
+        {
+        }
+
         private LibraryAIService(string baseUrl,
             Func<string> licenseKey,
             string functionKey,

@@ -1,0 +1,13 @@
+namespace MileNor.Integrations.Core.ClientAPIs
+{
+    /// <summary>
+    /// The function keys sent as x-functions-key to the desktop doors of the broker, conversion
+    /// and AI model services.
+    /// </summary>
+    internal class APIs
+    {
+        public static readonly string DesktopBroker = "<function-key>";
+        public static readonly string DesktopConversion = "<function-key>";
+        public static readonly string AIModel = "<function-key>";
+    }
+}

@@ -1,5 +1,4 @@
 using MileNor.Core.Enums;
-using MileNor.Core.Factories;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models;
 using static MileNor.Core.Models.Settings.JALRITECColumnSet;
@@ -28,6 +27,7 @@ using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
 using Angle = MileNor.Core.Models.PlayVideoData.Angle;
 using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
 using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
+using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 
 namespace MileNor.Integrations.Core.Controllers
 {

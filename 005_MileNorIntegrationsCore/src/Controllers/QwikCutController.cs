@@ -9,7 +9,6 @@ using MileNor.Integrations.Core.Models;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.Models;
-using MileNor.Playbook.Core.Models.PlayFieldExtensions;
 using MileNor.Playbook.Interfaces;
 using System;
 using System.Collections.Generic;
@@ -22,6 +21,7 @@ using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
 using FolderDataQwikCut = MileNor.Core.Models.PlayVideoData.FolderDataQwikCut;
 using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
 using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
+using UploadOptions = MileNor.Core.Models.UploadOptions;
 
 namespace MileNor.Integrations.Core.Controllers
 {

@@ -1,5 +1,4 @@
 using MileNor.Core.Enums;
-using MileNor.Core.Models.PlayBook;
 using MileNor.Integrations.Core.Controllers;
 using MileNor.Integrations.Core.Models;
 using MileNor.Integrations.Core.Models.Hudl;
@@ -7,6 +6,7 @@ using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Playbook.Core.Models;
 using System.Collections.Generic;
 using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
+using UploadOptions = MileNor.Core.Models.UploadOptions;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

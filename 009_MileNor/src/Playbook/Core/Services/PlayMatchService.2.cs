@@ -153,7 +153,7 @@ namespace MileNor.Playbook.Core.Services
             if (log == null || !log.IsDebugEnabled) return;
 
             foreach (var line in lines)
-                log.AddDebug(line);
+                log.AddDebug(line, null);
         }
 
         private static void LogError(IAddInLoggingService log, string message, Exception ex)

@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using MileNor.Playbook.Core.Helpers;
+using MileNor.Core;
 using MileNor.Core.Indexing;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models.AI.Library;
@@ -64,9 +68,9 @@ namespace MileNor.Playbook.Core.Services
             {
                 if (ServiceRegistry.TryGet<IAddInLoggingService>(out var log)) s.Log = log;
                 // HasAIExtension is true only when a licensing service resolves and reports the
-                // PlayMatchingAI extension.
+                // AI Playbook (AIPB) extension.
                 s.HasAIExtension = ServiceRegistry.TryGet<ILicensingService>(out var lic)
-                    && lic.HasExtension(MileNor.Core.Enums.ExtensionTypes.PlayMatchingAI);
+                    && lic.HasExtension(MileNor.Core.Enums.ExtensionTypes.AIPB);
                 // Without the extension, Index and AI are never resolved and stay null, even if
                 // those services are registered.
                 if (s.HasAIExtension)
@@ -80,6 +84,146 @@ namespace MileNor.Playbook.Core.Services
             }
 
             return s;
+        }
+    }
+
+    /// <summary>
+    /// The shared matching run: the local match of every distinct play name, published group by
+    /// group, then (with the AI extension) one AI request whose decisions replace the local ones.
+    /// </summary>
+    public static partial class PlayMatchService
+    {
+        /// <summary>
+        /// Matches the rows (manual rows are left alone) against the library index. Work is done on
+        /// copies of the rows; applyRows runs each result copy-back (on the UI thread, for example)
+        /// and onPublished is called in it with the rows just updated.
+        /// </summary>
+        public static async Task<PlayMatchRunInfo> MatchAsync(
+            IList<PlayMatchRow>           rows,
+            PlayMatchQueryOptions         options,
+            IProgress<string>             progress,
+            CancellationToken             ct,
+            Action<Action>                applyRows,
+            Action<IList<PlayMatchRow>>   onPublished,
+            PlayMatchServices             services)
+        {
+            var info = new PlayMatchRunInfo();
+            options = options ?? new PlayMatchQueryOptions();
+            services = services ?? new PlayMatchServices();
+            applyRows = applyRows ?? (a => a());
+            var index = services.Index;
+            var log = services.Log;
+
+            if (index == null)
+            {
+                info.Message = NoIndexMessage;
+                return info;
+            }
+
+            var shownRows = new Dictionary<PlayMatchRow, PlayMatchRow>();
+            foreach (var row in rows ?? new List<PlayMatchRow>())
+            {
+                if (row == null || row.IsManual) continue;
+                shownRows[CopyInputs(row)] = row;
+            }
+
+            void Publish(IEnumerable<PlayMatchRow> copies)
+            {
+                var pairs = copies.Select(c => new KeyValuePair<PlayMatchRow, PlayMatchRow>(c, shownRows[c])).ToList();
+                applyRows(() =>
+                {
+                    foreach (var pair in pairs) CopyResult(pair.Key, pair.Value);
+                    onPublished?.Invoke(pairs.Select(p => p.Value).ToList());
+                });
+            }
+
+            try
+            {
+                await EnsureIndexAsync(index, progress, ct, log).ConfigureAwait(false);
+
+                var groups = PlayMatchMapping.Group(shownRows.Keys);
+                foreach (var group in groups)
+                {
+                    ct.ThrowIfCancellationRequested();
+                    ChooseVariant(group.Lead, index, options);
+                    LocalPlayMatcher.Decide(group.Lead);
+                    PlayMatchMapping.CopyLeadResult(group);
+                    Publish(group.Rows);
+                }
+
+                // Rows whose text has nothing to match on belong to no group; they publish as no match.
+                Publish(shownRows.Keys.Where(c => !groups.Any(g => g.Rows.Contains(c))));
+
+                info.UsedLocalFallback = true;
+                if (!services.HasAIExtension)
+                {
+                    info.Message = NoExtensionMessage;
+                }
+                else if (services.AI == null || !services.AI.IsAvailable)
+                {
+                    info.Message = FallbackMessage;
+                }
+                else
+                {
+                    var batch = PlayMatchMapping.BuildRequest(groups, index.ToLibraryFile, options.Source);
+                    if (batch.Request.Queries.Count == 0)
+                    {
+                        info.Message = LocalMessage;
+                    }
+                    else
+                    {
+                        LibraryMatchResponse response = null;
+                        try
+                        {
+                            response = await services.AI.MatchAsync(batch.Request, ct).ConfigureAwait(false);
+                        }
+                        catch (OperationCanceledException)
+                        {
+                            throw;
+                        }
+                        catch (Exception ex)
+                        {
+                            LogError(log, "AI play matching failed", ex);
+                        }
+
+                        var applied = PlayMatchMapping.ApplyResponse(batch, response);
+                        if (applied.Failed)
+                        {
+                            info.Message = IsCoachSentence(response?.Error) ? response.Error : FallbackMessage;
+                        }
+                        else if (applied.Shadow)
+                        {
+                            info.Shadow = true;
+                            LogShadow(log, applied.ShadowLines);
+                            info.Message = ShadowMessage;
+                        }
+                        else
+                        {
+                            info.UsedAI = true;
+                            info.UsedLocalFallback = applied.Unavailable > 0 || applied.KeptLocal > 0;
+                            info.Message = applied.Unavailable > 0 ? PartlyMatchedByAIMessage
+                                : applied.KeptLocal > 0 ? KeptLocalMessage
+                                : MatchedByAIMessage;
+                            foreach (var group in batch.Groups.Where(g => g.QueryId != null))
+                                Publish(group.Rows);
+                        }
+                    }
+                }
+
+                if (shownRows.Count > 0 && shownRows.Keys.All(c => string.IsNullOrEmpty(c.ChosenPath)))
+                    info.Message = NoPlaysMatchedMessage;
+            }
+            catch (OperationCanceledException)
+            {
+                throw;
+            }
+            catch (Exception ex)
+            {
+                LogError(log, "Play matching failed", ex);
+                info.Message = MatchFailedMessage;
+            }
+
+            return info;
         }
     }
 }

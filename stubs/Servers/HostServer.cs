@@ -1,0 +1,231 @@
+// Stand-in for the add-ins' servers: a small REST store per Dev endpoint. What a client posts is
+// kept in memory under its route and listed back by a GET of that route; sign-in hands out tokens
+// that the data routes of that host then require; every licence route refuses.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace MileNor.Servers
+{
+    public sealed class HostServer : IDisposable
+    {
+        /// <summary>The Dev endpoints of 003's HostService (Broker's is https and is not served).</summary>
+        public static readonly Dictionary<string, string> DevHosts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "Application", "http://localhost:7207/api/" }, { "Hudl", "http://localhost:7005/api/" },
+            { "Catapult", "http://localhost:7233/api/" }, { "QwikCut", "http://localhost:7025/api/" },
+            { "Video", "http://localhost:7222/api/" }, { "GoRout", "http://localhost:7039/api/" },
+            { "LANTATRA", "http://localhost:7261/api/" }, { "AIModel", "http://localhost:7194/api/" },
+            { "Conversion", "http://localhost:7262/api/" },
+        };
+
+        static readonly string[] TokenHeaders = { "x-ident-cookie", "x-user-token", "Authorization" };
+
+        readonly List<HttpListener> _listeners = new List<HttpListener>();
+        readonly Dictionary<string, List<JToken>> _store = new Dictionary<string, List<JToken>>(StringComparer.OrdinalIgnoreCase);
+        readonly HashSet<string> _tokens = new HashSet<string>();
+        /// <summary>Hosts whose clients sign in through auth/login: their other routes but upload need its token.</summary>
+        readonly HashSet<string> _signInHosts = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "Hudl", "QwikCut" };
+        int _nextId;
+
+        public void Start(string hostKey) => Start(hostKey, DevHosts[hostKey]);
+
+        public void Start(string hostKey, string prefix)
+        {
+            var listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            _listeners.Add(listener);
+            listener.BeginGetContext(OnContext, Tuple.Create(listener, hostKey, new Uri(prefix).AbsolutePath));
+        }
+
+        void OnContext(IAsyncResult ar)
+        {
+            var (listener, hostKey, basePath) = (Tuple<HttpListener, string, string>)ar.AsyncState;
+            HttpListenerContext context;
+            try { context = listener.EndGetContext(ar); }
+            catch (Exception) { return; }
+            listener.BeginGetContext(OnContext, ar.AsyncState);
+            try
+            {
+                lock (_store) Handle(context, hostKey, context.Request.Url.AbsolutePath.Substring(basePath.Length).Trim('/'));
+            }
+            catch (Exception ex)
+            {
+                Reply(context, 500, new JObject { ["message"] = ex.Message });
+            }
+        }
+
+        void Handle(HttpListenerContext context, string hostKey, string route)
+        {
+            var request = context.Request;
+            var method = request.HttpMethod.ToUpperInvariant();
+            var segments = route.Split('/');
+
+            if (segments[0].Equals("licenses", StringComparison.OrdinalIgnoreCase) || segments[0].Equals("accounts", StringComparison.OrdinalIgnoreCase))
+            {
+                Reply(context, 403, new JObject { ["success"] = false, ["message"] = "The licence server's stand-in refuses every licence request." });
+                return;
+            }
+            if (segments[0].Equals("auth", StringComparison.OrdinalIgnoreCase))
+            {
+                SignIn(context, hostKey, ReadJson(request) as JObject ?? new JObject());
+                return;
+            }
+            if (_signInHosts.Contains(hostKey) && !route.Equals("upload", StringComparison.OrdinalIgnoreCase) && !HasToken(request))
+            {
+                Reply(context, 401, new JObject { ["message"] = "Sign in first." });
+                return;
+            }
+
+            var items = Items(hostKey + "/" + route);
+            var body = request.ContentType != null && request.ContentType.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase)
+                ? ReadFiles(request)
+                : ReadJson(request);
+            switch (method)
+            {
+                case "GET":
+                    var found = _store.ContainsKey(hostKey + "/" + route) ? new JArray(items) : FindItem(hostKey, segments, out _);
+                    if (found == null) Reply(context, 404, new JObject { ["message"] = "Nothing stored at " + route });
+                    else Reply(context, 200, found);
+                    break;
+                case "POST":
+                    if (body is JArray array)
+                    {
+                        foreach (var item in array) Add(items, item);
+                        Reply(context, 200, array);
+                    }
+                    else Reply(context, 200, Add(items, body as JObject ?? new JObject()));
+                    break;
+                case "PUT":
+                case "PATCH":
+                    var existing = FindItem(hostKey, segments, out _) as JObject;
+                    if (existing == null) { Reply(context, 404, new JObject { ["message"] = "No item at " + route }); break; }
+                    existing.Merge(body, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
+                    Reply(context, 200, existing);
+                    break;
+                case "DELETE":
+                    var gone = FindItem(hostKey, segments, out var owner);
+                    if (gone == null) Reply(context, 404, new JObject { ["message"] = "No item at " + route });
+                    else { owner.Remove(gone); Reply(context, 200, gone); }
+                    break;
+                default:
+                    Reply(context, 405, new JObject { ["message"] = method + " is not served" });
+                    break;
+            }
+        }
+
+        /// <summary>Signs in the user it is given: the reply carries a new token that the host's other routes then require.</summary>
+        void SignIn(HttpListenerContext context, string hostKey, JObject credentials)
+        {
+            var user = (string)(credentials["email"] ?? credentials["username"] ?? credentials["Email"] ?? credentials["Username"]);
+            if (string.IsNullOrWhiteSpace(user))
+            {
+                Reply(context, 200, new JObject { ["success"] = false, ["message"] = "No user name was given." });
+                return;
+            }
+            var token = Guid.NewGuid().ToString("N");
+            _tokens.Add(token);
+            var reply = new JObject(credentials.Properties().Where(p => !p.Name.Equals("password", StringComparison.OrdinalIgnoreCase)))
+            {
+                ["success"] = true, ["requiresCode"] = false, ["username"] = user,
+                ["identCookie"] = token, ["token"] = token,
+                ["teamId"] = ((uint)user.ToLowerInvariant().GetHashCode()).ToString(),
+            };
+            Reply(context, 200, reply);
+        }
+
+        bool HasToken(HttpListenerRequest request) =>
+            TokenHeaders.Select(h => request.Headers[h]).Where(v => v != null)
+                .Any(v => _tokens.Contains(v.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? v.Substring(7) : v));
+
+        List<JToken> Items(string key)
+        {
+            if (!_store.TryGetValue(key, out var items)) _store[key] = items = new List<JToken>();
+            return items;
+        }
+
+        JToken Add(List<JToken> items, JToken item)
+        {
+            if (item is JObject obj && obj["id"] == null && obj["Id"] == null) obj["id"] = ++_nextId;
+            items.Add(item);
+            return item;
+        }
+
+        /// <summary>An item by the id that ends the route, in the collection of the route before it.</summary>
+        JToken FindItem(string hostKey, string[] segments, out List<JToken> owner)
+        {
+            owner = null;
+            if (segments.Length < 2 || !_store.TryGetValue(hostKey + "/" + string.Join("/", segments.Take(segments.Length - 1)), out owner))
+                return null;
+            var id = segments[segments.Length - 1];
+            return owner.FirstOrDefault(i => i is JObject o && string.Equals((string)(o["id"] ?? o["Id"]), id, StringComparison.OrdinalIgnoreCase));
+        }
+
+        static JToken ReadJson(HttpListenerRequest request)
+        {
+            if (!request.HasEntityBody) return null;
+            using (var reader = new StreamReader(request.InputStream, request.ContentEncoding ?? Encoding.UTF8))
+            {
+                var text = reader.ReadToEnd();
+                return string.IsNullOrWhiteSpace(text) ? null : JToken.Parse(text);
+            }
+        }
+
+        /// <summary>The files of a multipart body, each kept as its field and file name, type, size and content.</summary>
+        static JToken ReadFiles(HttpListenerRequest request)
+        {
+            var boundary = "--" + request.ContentType.Split(';').Select(p => p.Trim())
+                .First(p => p.StartsWith("boundary=", StringComparison.OrdinalIgnoreCase)).Substring(9).Trim('"');
+            byte[] data;
+            using (var memory = new MemoryStream()) { request.InputStream.CopyTo(memory); data = memory.ToArray(); }
+            var text = Encoding.GetEncoding("ISO-8859-1").GetString(data);
+            var files = new JArray();
+            foreach (var part in text.Split(new[] { boundary }, StringSplitOptions.None).Skip(1))
+            {
+                var split = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
+                if (split < 0) continue;
+                var headers = part.Substring(0, split);
+                var content = part.Substring(split + 4);
+                if (content.EndsWith("\r\n")) content = content.Substring(0, content.Length - 2);
+                var bytes = Encoding.GetEncoding("ISO-8859-1").GetBytes(content);
+                files.Add(new JObject
+                {
+                    ["name"] = HeaderValue(headers, "name"), ["fileName"] = HeaderValue(headers, "filename"),
+                    ["contentType"] = headers.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("Content-Type:", StringComparison.OrdinalIgnoreCase))?.Substring(13).Trim(),
+                    ["length"] = bytes.Length, ["content"] = Convert.ToBase64String(bytes),
+                });
+            }
+            return files;
+        }
+
+        static string HeaderValue(string headers, string name)
+        {
+            var key = " " + name + "=\"";
+            var start = headers.IndexOf(key, StringComparison.OrdinalIgnoreCase);
+            if (start < 0) return null;
+            start += key.Length;
+            return headers.Substring(start, headers.IndexOf('"', start) - start);
+        }
+
+        static void Reply(HttpListenerContext context, int status, JToken body)
+        {
+            var bytes = Encoding.UTF8.GetBytes(body.ToString(Formatting.None));
+            context.Response.StatusCode = status;
+            context.Response.ContentType = "application/json; charset=utf-8";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+
+        public void Dispose()
+        {
+            foreach (var listener in _listeners) listener.Close();
+        }
+    }
+}

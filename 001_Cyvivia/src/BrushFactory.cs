@@ -26,11 +26,11 @@ internal class BrushFactory
 	public static System.Windows.Media.Brush CreatePaintBrush(SvgElementBase element, System.Windows.Rect bounds, string property, bool useDrawingImage, List<BitmapSource> bitmaps)
 	{
 		var paint = new PaintContext(element as StyledSvgElement, property);
-		System.Drawing.Brush gdiBrush = paint.wj(bounds);
+		System.Drawing.Brush gdiBrush = paint.CreateBrush(bounds);
 		System.Windows.Media.Brush brush = ApplyPaint(element, bounds, paint, gdiBrush, useDrawingImage, bitmaps);
 		if (brush != null && !(brush is SolidColorBrush) && element is StyledSvgElement styled)
 		{
-			string opacityText = styled.bti(property + "-opacity");
+			string opacityText = styled.GetStyleValue(property + "-opacity");
 			// A value of "1" or an unparsable value leaves opacity unchanged.
 			if (!string.IsNullOrEmpty(opacityText) && !(opacityText == "1") && double.TryParse(opacityText, NumberStyles.Float, CultureInfo.InvariantCulture, out double opacity) && opacity != 1.0)
 			{
@@ -55,17 +55,17 @@ internal class BrushFactory
 		System.Windows.Media.Brush result = null;
 		// Rect, circle and polygon elements get brush coordinates relative to their bounds. All
 		// other elements keep absolute coordinates.
-		bool isPathLike = !(element is RectElement) && !(element is CircleElement) && !(element is PolygonElement);
+		bool isPathLike = !(element is SvgRectangleElement) && !(element is SvgCircleElement) && !(element is SvgPolygonElement);
 		// A brush taken from the context is cleared from it, so a second call with the same
 		// context falls through to conversion.
-		if (paint.vu)
+		if (paint.HasWpfBrush)
 		{
-			if (paint.vv is RadialGradientBrush)
+			if (paint.WpfBrush is RadialGradientBrush)
 			{
-				result = paint.vv;
-				paint.vu = false;
-				paint.vv = null;
-				if (paint.vw && !isPathLike)
+				result = paint.WpfBrush;
+				paint.HasWpfBrush = false;
+				paint.WpfBrush = null;
+				if (paint.IsUserSpace && !isPathLike)
 				{
 					RadialGradientBrush radialBrush = result as RadialGradientBrush;
 					// This is the same flag that selects Absolute mapping in
@@ -95,10 +95,10 @@ internal class BrushFactory
 					radialBrush.GradientOrigin += offsetVector;
 				}
 			}
-			else if (paint.vv is VisualBrush)
+			else if (paint.WpfBrush is VisualBrush)
 			{
 				Canvas canvas = null;
-				VisualBrush visualBrush = paint.vv as VisualBrush;
+				VisualBrush visualBrush = paint.WpfBrush as VisualBrush;
 				if (visualBrush.Visual != null && visualBrush.Visual is Canvas)
 				{
 					canvas = visualBrush.Visual as Canvas;
@@ -116,15 +116,15 @@ internal class BrushFactory
 						var geometryConverter = new GeometryConverter(Cyvivia.Common.ReaderSvg.GeometrySettings.NoOptimization);
 						System.Windows.Controls.Image image = new System.Windows.Controls.Image();
 						DrawingImage drawingImage = new DrawingImage();
-						System.Windows.Media.DrawingGroup drawing = geometryConverter.cst(canvas);
+						System.Windows.Media.DrawingGroup drawing = geometryConverter.ConvertCanvas(canvas);
 						drawingImage.Drawing = drawing;
 						image.Source = drawingImage;
 						visualBrush.Visual = image;
 					}
 				}
-				result = paint.vv;
-				paint.vu = false;
-				paint.vv = null;
+				result = paint.WpfBrush;
+				paint.HasWpfBrush = false;
+				paint.WpfBrush = null;
 			}
 		}
 		else
@@ -133,7 +133,7 @@ internal class BrushFactory
 			if (result is System.Windows.Media.LinearGradientBrush)
 			{
 				System.Windows.Media.LinearGradientBrush linearBrush = result as System.Windows.Media.LinearGradientBrush;
-				if (!paint.vw)
+				if (!paint.IsUserSpace)
 				{
 					// For relative mapping, rect, circle and polygon elements scale against bounds
 					// moved to the origin, except when a drawing image is used.
@@ -218,7 +218,7 @@ internal class BrushFactory
 		}
 		else
 		{
-			bounds = context.vx;
+			bounds = context.Bounds;
 		}
 		try
 		{
@@ -247,7 +247,7 @@ internal class BrushFactory
 		var gdiBrush = brush as System.Drawing.Drawing2D.LinearGradientBrush;
 		var linearBrush = new System.Windows.Media.LinearGradientBrush();
 		linearBrush.SpreadMethod = System.Windows.Media.GradientSpreadMethod.Pad;
-		if (context != null && context.vw)
+		if (context != null && context.IsUserSpace)
 		{
 			linearBrush.MappingMode = System.Windows.Media.BrushMappingMode.Absolute;
 		}
@@ -261,20 +261,20 @@ internal class BrushFactory
 		}
 		// When the gradient element is known, its raw x1..y2 replace the geometry. Units value 1
 		// forces Absolute mapping.
-		if (context != null && context.dgf is GradientPaint)
+		if (context != null && context.Source is GradientPaint)
 		{
-			GradientPaint gradientPaint = context.dgf as GradientPaint;
+			GradientPaint gradientPaint = context.Source as GradientPaint;
 			if (gradientPaint.Element is LinearGradientElement)
 			{
 				LinearGradientElement gradient = gradientPaint.Element as LinearGradientElement;
-				if (gradient.eig.dvq == 1)
+				if (gradient.GradientUnits.EnumValue == 1)
 				{
 					linearBrush.MappingMode = System.Windows.Media.BrushMappingMode.Absolute;
 				}
-				linearBrush.StartPoint = new System.Windows.Point(gradient.ein.dvu.dwr, gradient.eio.dvu.dwr);
-				linearBrush.EndPoint = new System.Windows.Point(gradient.eip.dvu.dwr, gradient.eiq.dvu.dwr);
+				linearBrush.StartPoint = new System.Windows.Point(gradient.X1.AnimVal.Value, gradient.Y1.AnimVal.Value);
+				linearBrush.EndPoint = new System.Windows.Point(gradient.X2.AnimVal.Value, gradient.Y2.AnimVal.Value);
 				// WPF has no tile mode for spread 0, so it maps to Pad, unlike the GDI+ brush.
-				switch (gradientPaint.Element.eii.dvp)
+				switch (gradientPaint.Element.SpreadMethod.EnumValue)
 				{
 					case 1:
 						linearBrush.SpreadMethod = System.Windows.Media.GradientSpreadMethod.Reflect;
@@ -292,7 +292,7 @@ internal class BrushFactory
 		// Absolute.
 		if (gdiBrush.Transform != null && !gdiBrush.Transform.IsIdentity)
 		{
-			PaintSource source = context != null ? context.vy() : null;
+			PaintSource source = context != null ? context.Source : null;
 			ApplyGradientTransform(linearBrush, source, gdiBrush.Transform);
 		}
 		return linearBrush;
@@ -306,9 +306,9 @@ internal class BrushFactory
 			if (gradientPaint.Element is LinearGradientElement)
 			{
 				LinearGradientElement gradient = gradientPaint.Element as LinearGradientElement;
-				var startPoint = new System.Windows.Point(gradient.ein.dvt.dwr, gradient.eio.dvt.dwr);
-				var endPoint = new System.Windows.Point(gradient.eip.dvt.dwr, gradient.eiq.dvt.dwr);
-				MatrixTransform matrixTransform = TransformReader.xy(matrix);
+				var startPoint = new System.Windows.Point(gradient.X1.BaseVal.Value, gradient.Y1.BaseVal.Value);
+				var endPoint = new System.Windows.Point(gradient.X2.BaseVal.Value, gradient.Y2.BaseVal.Value);
+				MatrixTransform matrixTransform = TransformReader.ToMatrixTransform(matrix);
 				brush.StartPoint = matrixTransform.Transform(startPoint);
 				brush.EndPoint = matrixTransform.Transform(endPoint);
 				brush.MappingMode = System.Windows.Media.BrushMappingMode.Absolute;

@@ -26,7 +26,7 @@ class FontFamilyResolver {
             return 12.0f;
         }
         StyledSvgElement styled = element as StyledSvgElement;
-        string sizeText = styled.bti("font-size");
+        string sizeText = styled.GetStyleValue("font-size");
         float size = ParseFontSize(styled, sizeText);
         // Floors the size at 0.004, so a parsed size of 0 or below still gives a usable font.
         if (size < 0.004f) {
@@ -43,7 +43,7 @@ class FontFamilyResolver {
                 // default font size
                 return 12.0f;
             }
-            return (float)new SvgLength(element, "font-size", (LengthUsage)2, sizeText, "12px").ear;
+            return (float)new SvgLength(element, "font-size", (LengthUsage)2, sizeText, "12px").Value;
         } catch {
             // default font size
             return 12.0f;
@@ -57,15 +57,15 @@ class FontFamilyResolver {
         }
         StyledSvgElement styled = element as StyledSvgElement;
         bool useAnchor = true;
-        // A tspan or text run honours text-anchor only when its container's eml.dwu is set.
+        // A tspan or text run honours text-anchor only when its own x is set.
         // Otherwise it keeps Near alignment.
-        if ((object)styled is SvgTSpanElement || (object)styled is TextRunElement) {
-            if (!((TextContainer)(object)styled).eml.dwu) {
+        if ((object)styled is SvgTSpanElement || (object)styled is SvgTextContainer) {
+            if (!((SvgTextContainer)(object)styled).X.IsSet) {
                 useAnchor = false;
             }
         }
         if (useAnchor) {
-            string anchor = styled.bti("text-anchor");
+            string anchor = styled.GetStyleValue("text-anchor");
             // Any other anchor value, including "start", leaves Near alignment.
             if (anchor == "middle") {
                 format.Alignment = global::System.Drawing.StringAlignment.Center;
@@ -76,7 +76,7 @@ class FontFamilyResolver {
         }
         // For rtl, Near and Far swap and Center stays. For example, anchor "end" with rtl ends up
         // Near.
-        if (styled.bti("direction") == "rtl") {
+        if (styled.GetStyleValue("direction") == "rtl") {
             if (format.Alignment == global::System.Drawing.StringAlignment.Far) {
                 format.Alignment = global::System.Drawing.StringAlignment.Near;
             } else if (format.Alignment == global::System.Drawing.StringAlignment.Near) {
@@ -86,7 +86,7 @@ class FontFamilyResolver {
             // would be lost.
             format.FormatFlags = global::System.Drawing.StringFormatFlags.DirectionRightToLeft;
         }
-        if (styled.bti("writing-mode") == "tb") {
+        if (styled.GetStyleValue("writing-mode") == "tb") {
             format.FormatFlags |= global::System.Drawing.StringFormatFlags.DirectionVertical;
         }
         // Counts trailing spaces in measured width, so text ending in spaces is not measured
@@ -109,7 +109,7 @@ class FontFamilyResolver {
             }
             return arialFontFamily;
         }
-        string[] familyNames = styled.bti("font-family").Split(',');
+        string[] familyNames = styled.GetStyleValue("font-family").Split(',');
         string firstName = null;
         foreach (string part in familyNames) {
             if (!string.IsNullOrEmpty(part)) {
@@ -175,7 +175,7 @@ class FontFamilyResolver {
         if (!(element is StyledSvgElement)) {
             return FontWeights.Normal;
         }
-        string weightText = (element as StyledSvgElement).bti("font-weight");
+        string weightText = (element as StyledSvgElement).GetStyleValue("font-weight");
         FontWeight weight = FontWeights.Normal;
         // Matches exact text only. "bolder" and "lighter" map to fixed weights, not weights
         // relative to the parent. Unlisted values are Normal.
@@ -212,7 +212,7 @@ class FontFamilyResolver {
         if (styled == null) {
             return;
         }
-        string decorationText = styled.bti("text-decoration");
+        string decorationText = styled.GetStyleValue("text-decoration");
         if (decorationText == "line-through") {
             toAdd = TextDecorations.Strikethrough;
         } else if (decorationText == "underline") {

@@ -42,7 +42,7 @@ internal class GradientPaint : PaintSource
 		{
 			StopElement stop = (StopElement)stops.Item(i);
 			StopColorReader stopColor = new StopColorReader(stop, "stop-color");
-			colors.Add(stopColor.dge);
+			colors.Add(stopColor.Color);
 		}
 		return colors;
 	}
@@ -57,7 +57,7 @@ internal class GradientPaint : PaintSource
 		float previous = 0f;
 		for (int i = 0; i < stops.Count; i++)
 		{
-			float offset = (float)((StopElement)stops.Item(i)).ejl.dvy;
+			float offset = (float)((StopElement)stops.Item(i)).Offset;
 			offset /= 100f;
 			// Because previous starts at 0, a negative first offset becomes 0. Values above 1 are
 			// kept as read.
@@ -116,10 +116,10 @@ internal class GradientPaint : PaintSource
 
 	private LinearGradientBrush CreateLinearBrush(LinearGradientElement gradient, RectangleF bounds)
 	{
-		float x1 = (float)gradient.ein.dvu.dwr;
-		float x2 = (float)gradient.eip.dvu.dwr;
-		float y1 = (float)gradient.eio.dvu.dwr;
-		float y2 = (float)gradient.eiq.dvu.dwr;
+		float x1 = (float)gradient.X1.AnimVal.Value;
+		float x2 = (float)gradient.X2.AnimVal.Value;
+		float y1 = (float)gradient.Y1.AnimVal.Value;
+		float y2 = (float)gradient.Y2.AnimVal.Value;
 		// If any coordinate is above 1, the values are treated as absolute and bounding-box
 		// mapping is skipped. Values of exactly 1 or below still count as fractions.
 		bool isAbsolute = x1 > 1f || x2 > 1f || y1 > 1f || y2 > 1f;
@@ -129,11 +129,11 @@ internal class GradientPaint : PaintSource
 		float endY = y2;
 		// Units value 2 maps fractions into the shape bounds. Example: x1 = 0.25 with Left 10 and
 		// Width 40 gives startX = 20.
-		if (gradient.eig.dvq.Equals((ushort)2) && !isAbsolute)
+		if (gradient.GradientUnits.EnumValue.Equals((ushort)2) && !isAbsolute)
 		{
 			// With spread value 0, the horizontal extent is always the full bounds width, whatever
 			// x1 and x2 are.
-			if (gradient.eii.dvq.Equals((ushort)0))
+			if (gradient.SpreadMethod.EnumValue.Equals((ushort)0))
 			{
 				endX = bounds.Right;
 				startX = bounds.Left;
@@ -171,7 +171,7 @@ internal class GradientPaint : PaintSource
 		// The rectangle is grown by 1 on every side. The White colours passed here are replaced by
 		// InterpolationColors below.
 		LinearGradientBrush linearGradientBrush = new LinearGradientBrush(new RectangleF(startX - 1f, startY - 1f, width + 2f, height + 2f), Color.White, Color.White, linearGradientMode);
-		XmlNodeList stops = gradient.eim;
+		XmlNodeList stops = gradient.Stops;
 		ColorBlend colorBlend = new ColorBlend();
 		float[] positions = null;
 		Color[] colors = null;
@@ -181,21 +181,21 @@ internal class GradientPaint : PaintSource
 		linearGradientBrush.InterpolationColors = colorBlend;
 		// Spread 1 reflects (TileFlipXY), while 2 and 0 both tile. Any other value keeps the brush
 		// default.
-		if (gradient.eii.dvq.Equals((ushort)1))
+		if (gradient.SpreadMethod.EnumValue.Equals((ushort)1))
 		{
 			linearGradientBrush.WrapMode = WrapMode.TileFlipXY;
 		}
-		else if (gradient.eii.dvq.Equals((ushort)2))
+		else if (gradient.SpreadMethod.EnumValue.Equals((ushort)2))
 		{
 			linearGradientBrush.WrapMode = WrapMode.Tile;
 		}
-		else if (gradient.eii.dvq.Equals((ushort)0))
+		else if (gradient.SpreadMethod.EnumValue.Equals((ushort)0))
 		{
 			linearGradientBrush.WrapMode = WrapMode.Tile;
 		}
 		linearGradientBrush.Transform = CreateTransform(gradient);
 		// Only "linearRGB" turns gamma correction on. A missing value turns it off.
-		if (gradient.bti("color-interpolation") == "linearRGB")
+		if (gradient.GetStyleValue("color-interpolation") == "linearRGB")
 		{
 			linearGradientBrush.GammaCorrection = true;
 		}
@@ -211,17 +211,17 @@ internal class GradientPaint : PaintSource
 	/// </summary>
 	public Matrix CreateTransform(GradientElement gradient)
 	{
-		if (gradient == null || gradient.eih == null)
+		if (gradient == null || gradient.GradientTransform == null)
 		{
 			return new Matrix(1f, 0f, 0f, 1f, 0f, 0f);
 		}
-		TransformElement transformElement = gradient.eih.ecx as TransformElement;
+		TransformElement transformElement = gradient.GradientTransform.BaseVal as TransformElement;
 		if (transformElement == null)
 		{
 			return new Matrix(1f, 0f, 0f, 1f, 0f, 0f);
 		}
-		TransformMatrix values = transformElement.ebr;
-		return new Matrix((float)values.eav, (float)values.eaw, (float)values.eax, (float)values.eay, (float)values.eaz, (float)values.eba);
+		TransformMatrix values = transformElement.Matrix;
+		return new Matrix((float)values.A, (float)values.B, (float)values.C, (float)values.D, (float)values.E, (float)values.F);
 	}
 
 	/// <summary>
@@ -231,18 +231,18 @@ internal class GradientPaint : PaintSource
 	/// </summary>
 	private PathGradientBrush CreateRadialBrush(RadialGradientElement gradient, RectangleF bounds)
 	{
-		float cx = (float)gradient.ejf.dvu.dwr;
-		float cy = (float)gradient.ejg.dvu.dwr;
-		float fx = (float)gradient.eji.dvu.dwr;
-		float fy = (float)gradient.ejj.dvu.dwr;
-		float radius = (float)gradient.ejh.dvu.dwr;
+		float cx = (float)gradient.Cx.AnimVal.Value;
+		float cy = (float)gradient.Cy.AnimVal.Value;
+		float fx = (float)gradient.Fx.AnimVal.Value;
+		float fy = (float)gradient.Fy.AnimVal.Value;
+		float radius = (float)gradient.R.AnimVal.Value;
 		float centerX = cx;
 		float centerY = cy;
 		float focusX = fx;
 		float focusY = fy;
 		float radiusX = radius;
 		float radiusY = radius;
-		ushort units = gradient.eig.dvq;
+		ushort units = gradient.GradientUnits.EnumValue;
 		// In bounding-box units the radius scales separately in x and y, so non-square bounds give
 		// an ellipse.
 		if (units.Equals(CoordinateUnits.ObjectBoundingBox))
@@ -258,7 +258,7 @@ internal class GradientPaint : PaintSource
 		graphicsPath.AddEllipse(centerX - radiusX, centerY - radiusY, 2f * radiusX, 2f * radiusY);
 		PathGradientBrush pathGradientBrush = new PathGradientBrush(graphicsPath);
 		pathGradientBrush.CenterPoint = new PointF(focusX, focusY);
-		XmlNodeList stops = gradient.eim;
+		XmlNodeList stops = gradient.Stops;
 		ColorBlend colorBlend = new ColorBlend();
 		Color[] colors = null;
 		float[] positions = null;
@@ -287,10 +287,10 @@ internal class GradientPaint : PaintSource
 		{
 			return result;
 		}
-		float x1 = (float)linear.ein.dvu.dwr;
-		float x2 = (float)linear.eip.dvu.dwr;
-		float y1 = (float)linear.eio.dvu.dwr;
-		float y2 = (float)linear.eiq.dvu.dwr;
+		float x1 = (float)linear.X1.AnimVal.Value;
+		float x2 = (float)linear.X2.AnimVal.Value;
+		float y1 = (float)linear.Y1.AnimVal.Value;
+		float y2 = (float)linear.Y2.AnimVal.Value;
 		result.X = x1;
 		result.Y = y1;
 		result.Width = x2 - x1;
@@ -309,16 +309,16 @@ internal class GradientPaint : PaintSource
 		{
 			return null;
 		}
-		float cx = (float)radial.ejf.dvu.dwr;
-		float cy = (float)radial.ejg.dvu.dwr;
-		float fx = (float)radial.eji.dvu.dwr;
-		float fy = (float)radial.ejj.dvu.dwr;
-		float radius = (float)radial.ejh.dvu.dwr;
+		float cx = (float)radial.Cx.AnimVal.Value;
+		float cy = (float)radial.Cy.AnimVal.Value;
+		float fx = (float)radial.Fx.AnimVal.Value;
+		float fy = (float)radial.Fy.AnimVal.Value;
+		float radius = (float)radial.R.AnimVal.Value;
 		float centerX = cx;
 		float centerY = cy;
 		float radiusX = radius;
 		float radiusY = radius;
-		ushort units = radial.eig.dvq;
+		ushort units = radial.GradientUnits.EnumValue;
 		if (units.Equals(CoordinateUnits.ObjectBoundingBox))
 		{
 			centerX = bounds.Left + cx * bounds.Width;

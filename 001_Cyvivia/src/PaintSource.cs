@@ -9,7 +9,7 @@ internal abstract class PaintSource
 	/// </summary>
 	public static PaintSource ResolvePaint(SvgDocument document, string id)
 	{
-		XmlNode xmlNode = document.brt(id);
+		XmlNode xmlNode = document.GetReferencedElement(id);
 		if (xmlNode is GradientElement)
 		{
 			return new GradientPaint((GradientElement)xmlNode);

@@ -28,7 +28,7 @@ internal class PathBuilder
 			System.Drawing.PointF pathPoint = pathPoints[i];
 			int pointType = pathTypes[i];
 			var point = new System.Windows.Point(pathPoint.X, pathPoint.Y);
-			switch (pointType & TransformReader.PathFlags.yi)
+			switch (pointType & TransformReader.PathFlags.TypeMask)
 			{
 				case 0:
 					if (figure != null)

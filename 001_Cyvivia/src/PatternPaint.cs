@@ -26,30 +26,30 @@ internal class PatternPaint : PaintSource
 	/// </summary>
 	private SvgRootElement CreateSvgRoot()
 	{
-		SvgRootElement root = _pattern.eaf.CreateElement("", "svg", "http://www.w3.org/2000/svg") as SvgRootElement;
-		XmlNodeList children = _pattern.eje;
+		SvgRootElement root = _pattern.OwnerSvgDocument.CreateElement("", "svg", "http://www.w3.org/2000/svg") as SvgRootElement;
+		XmlNodeList children = _pattern.PatternChildren;
 		if (children.Count > 0)
 		{
 			_originalParent = children[0].ParentNode as XmlElement;
 		}
 		for (int i = 0; i < children.Count; i++)
 		{
-			root.bjg(children[i]);
+			root.AppendChild(children[i]);
 		}
-		if (_pattern.bik("viewBox"))
+		if (_pattern.HasAttribute("viewBox"))
 		{
-			root.bhz("viewBox", _pattern.bhy("viewBox"));
+			root.SetAttribute("viewBox", _pattern.GetAttribute("viewBox"));
 		}
-		root.bhz("x", "0");
-		root.bhz("y", "0");
-		root.bhz("width", _pattern.bhy("width"));
-		root.bhz("height", _pattern.bhy("height"));
+		root.SetAttribute("x", "0");
+		root.SetAttribute("y", "0");
+		root.SetAttribute("width", _pattern.GetAttribute("width"));
+		root.SetAttribute("height", _pattern.GetAttribute("height"));
 		// Bounding-box content units override any copied viewBox with 0 0 1 1.
-		if (_pattern.eit.dvq.Equals(CoordinateUnits.ObjectBoundingBox))
+		if (_pattern.PatternContentUnits.EnumValue.Equals(CoordinateUnits.ObjectBoundingBox))
 		{
-			root.bhz("viewBox", "0 0 1 1");
+			root.SetAttribute("viewBox", "0 0 1 1");
 		}
-		_pattern.bjg(root);
+		_pattern.AppendChild(root);
 		return root;
 	}
 
@@ -59,11 +59,11 @@ internal class PatternPaint : PaintSource
 	/// </summary>
 	private void RestoreChildren(SvgRootElement root)
 	{
-		while (((SvgElementBase)root).dzu.Count > 0)
+		while (((SvgElementBase)root).Children.Count > 0)
 		{
-			_originalParent.AppendChild(((SvgElementBase)root).dzu[0]);
+			_originalParent.AppendChild(((SvgElementBase)root).Children[0]);
 		}
-		_pattern.bjf(root);
+		_pattern.RemoveChild(root);
 	}
 
 	/// <summary>
@@ -73,14 +73,14 @@ internal class PatternPaint : PaintSource
 	/// </summary>
 	private float ResolveLength(SvgLength length, LengthUsage usage, RectangleF bounds)
 	{
-		ushort units = _pattern.eis.dvq;
+		ushort units = _pattern.PatternUnits.EnumValue;
 		if (units.Equals(CoordinateUnits.UserSpaceOnUse))
 		{
-			return (float)length.ear;
+			return (float)length.Value;
 		}
-		float value = (float)length.eas;
+		float value = (float)length.ValueInSpecifiedUnits;
 		value = ((usage == LengthUsage.Horizontal) ? (value * bounds.Width) : (value * bounds.Height));
-		if (length.eaq == Unit.Percentage)
+		if (length.UnitType == Unit.Percentage)
 		{
 			value /= 100f;
 		}
@@ -93,17 +93,17 @@ internal class PatternPaint : PaintSource
 	private RectangleF GetTileBounds(RectangleF bounds)
 	{
 		var result = new RectangleF(0f, 0f, 0f, 0f);
-		result.Width = ResolveLength(_pattern.eix.dvu as SvgLength, LengthUsage.Horizontal, bounds);
-		result.Height = ResolveLength(_pattern.eiy.dvu as SvgLength, LengthUsage.Vertical, bounds);
+		result.Width = ResolveLength(_pattern.Width.AnimVal as SvgLength, LengthUsage.Horizontal, bounds);
+		result.Height = ResolveLength(_pattern.Height.AnimVal as SvgLength, LengthUsage.Vertical, bounds);
 		return result;
 	}
 
 	private System.Drawing.Drawing2D.Matrix GetPatternTransform(RectangleF bounds)
 	{
-		TransformMatrix values = ((TransformElement)_pattern.eiu.ecy).ebr;
-		System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix((float)values.eav, (float)values.eaw, (float)values.eax, (float)values.eay, (float)values.eaz, (float)values.eba);
-		float offsetX = ResolveLength(_pattern.eiv.dvu as SvgLength, LengthUsage.Horizontal, bounds);
-		float offsetY = ResolveLength(_pattern.eiw.dvu as SvgLength, LengthUsage.Vertical, bounds);
+		TransformMatrix values = ((TransformElement)_pattern.PatternTransform.AnimVal).Matrix;
+		System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix((float)values.A, (float)values.B, (float)values.C, (float)values.D, (float)values.E, (float)values.F);
+		float offsetX = ResolveLength(_pattern.X.AnimVal as SvgLength, LengthUsage.Horizontal, bounds);
+		float offsetY = ResolveLength(_pattern.Y.AnimVal as SvgLength, LengthUsage.Vertical, bounds);
 		// The x/y offset is prepended, so it applies before the pattern transform.
 		matrix.Translate(offsetX, offsetY, MatrixOrder.Prepend);
 		return matrix;
@@ -115,31 +115,31 @@ internal class PatternPaint : PaintSource
 	/// </summary>
 	public System.Windows.Media.Brush BuildVisualBrush()
 	{
-		if (_pattern != null && _pattern.eje.Count > 0)
+		if (_pattern != null && _pattern.PatternChildren.Count > 0)
 		{
 			Canvas canvas = new Canvas();
-			canvas.Width = _pattern.eix.dvt.dwr;
-			canvas.Height = _pattern.eiy.dvt.dwr;
+			canvas.Width = _pattern.Width.BaseVal.Value;
+			canvas.Height = _pattern.Height.BaseVal.Value;
 			_ = new Cyvivia.ReaderSvg();
-			string overflow = _pattern.bti("overflow");
+			string overflow = _pattern.GetStyleValue("overflow");
 			if (overflow != null && (overflow.Equals("hidden", StringComparison.OrdinalIgnoreCase) || overflow.Equals("scroll", StringComparison.OrdinalIgnoreCase)))
 			{
 				canvas.ClipToBounds = true;
 			}
 			// With an href, this pattern's own content is ignored. Its own transform, if present,
 			// replaces the referenced brush's transform.
-			if (_pattern.eiz != null && !string.IsNullOrEmpty(_pattern.eiz.dwd))
+			if (!string.IsNullOrEmpty(_pattern.Href))
 			{
-				string href = _pattern.bjp(_pattern.eiz.dwd);
-				PatternPaint referenced = ResolvePaint(_pattern.eaf, href) as PatternPaint;
+				string href = _pattern.GetReferenceId(_pattern.Href);
+				PatternPaint referenced = ResolvePaint(_pattern.OwnerSvgDocument, href) as PatternPaint;
 				if (referenced != null)
 				{
 					System.Windows.Media.Brush referencedBrush = referenced.BuildVisualBrush();
 					if (referencedBrush != null)
 					{
-						if (_pattern.eiu != null && _pattern.eiu.ecx != null)
+						if (_pattern.PatternTransform != null && _pattern.PatternTransform.BaseVal != null)
 						{
-							System.Windows.Media.Matrix transform = TransformReader.yc(_pattern.eiu.ecx as TransformElement);
+							System.Windows.Media.Matrix transform = TransformReader.ToMatrix(_pattern.PatternTransform.BaseVal as TransformElement);
 							referencedBrush.Transform = new MatrixTransform(transform);
 						}
 						return referencedBrush;
@@ -153,7 +153,7 @@ internal class PatternPaint : PaintSource
 			visualBrush.Viewport = new System.Windows.Rect(0.0, 0.0, canvas.Width, canvas.Height);
 			// Units value 2 stretches the content into a viewport relative to the bounding box.
 			// Other values keep absolute size.
-			if (_pattern.eit.dvp == 2)
+			if (_pattern.PatternContentUnits.EnumValue == 2)
 			{
 				visualBrush.Stretch = Stretch.Fill;
 				visualBrush.ViewportUnits = BrushMappingMode.RelativeToBoundingBox;
@@ -164,16 +164,16 @@ internal class PatternPaint : PaintSource
 				visualBrush.ViewportUnits = BrushMappingMode.Absolute;
 			}
 			System.Windows.Media.Matrix transformMatrix;
-			if (_pattern.eiu != null && _pattern.eiu.ecx != null)
+			if (_pattern.PatternTransform != null && _pattern.PatternTransform.BaseVal != null)
 			{
-				transformMatrix = TransformReader.yc(_pattern.eiu.ecx as TransformElement);
+				transformMatrix = TransformReader.ToMatrix(_pattern.PatternTransform.BaseVal as TransformElement);
 			}
 			else
 			{
 				transformMatrix = System.Windows.Media.Matrix.Identity;
 			}
-			double offsetX = _pattern.eiv.dvt.dwr;
-			double offsetY = _pattern.eiw.dvt.dwr;
+			double offsetX = _pattern.X.BaseVal.Value;
+			double offsetY = _pattern.Y.BaseVal.Value;
 			// x/y are added to the translation after the transform, unlike the prepend in
 			// GetPatternTransform.
 			if (offsetX != 0.0 || offsetY != 0.0)

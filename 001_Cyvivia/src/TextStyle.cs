@@ -42,26 +42,26 @@ internal class TextStyle
         {
             return;
         }
-        FontSize = FontFamilyResolver.uv(element);
-        FontFamily = FontFamilyResolver.uz(element);
+        FontSize = FontFamilyResolver.GetFontSize(element);
+        FontFamily = FontFamilyResolver.GetFontFamily(element);
         Rect bounds;
         // An empty bounds rectangle is passed to the brush factory, so the brushes are built
         // without the element's extent.
         bounds = default(Rect);
-        FillBrush = BrushFactory.xl(styledElement, bounds, false, null);
-        StrokeBrush = BrushFactory.xm(styledElement, bounds, false, null);
-        string strokeWidthText = styledElement.aog("").afa("stroke-width");
+        FillBrush = BrushFactory.CreateFillBrush(styledElement, bounds, false, null);
+        StrokeBrush = BrushFactory.CreateStrokeBrush(styledElement, bounds, false, null);
+        string strokeWidthText = styledElement.GetStyle("").GetValue("stroke-width");
         SvgLength strokeWidthLength;
         // StrokeWidth stays 0 when the attribute is missing or its length does not parse.
         if (!string.IsNullOrEmpty(strokeWidthText))
         {
             strokeWidthLength = new SvgLength((SvgElementBase)styledElement, "stroke-width", LengthUsage.Other, strokeWidthText);
-            if (strokeWidthLength.eao)
+            if (strokeWidthLength.IsSet)
             {
-                StrokeWidth = strokeWidthLength.ear;
+                StrokeWidth = strokeWidthLength.Value;
             }
         }
-        System.Drawing.StringAlignment alignment = FontFamilyResolver.ux(element).Alignment;
+        System.Drawing.StringAlignment alignment = FontFamilyResolver.CreateStringFormat(element).Alignment;
         // Near and any other value map to Left.
         switch (alignment)
         {
@@ -75,18 +75,18 @@ internal class TextStyle
                 TextAlignment = TextAlignment.Left;
                 break;
         }
-        TextAnchor = styledElement.bti("text-anchor");
-        TextDecorations = FontFamilyResolver.vc(element);
-        FontWeight = FontFamilyResolver.va(element);
+        TextAnchor = styledElement.GetStyleValue("text-anchor");
+        TextDecorations = FontFamilyResolver.CreateTextDecorations(element);
+        FontWeight = FontFamilyResolver.GetFontWeight(element);
         if (element is ScalableTextElement)
         {
-            BaselineShift = ((ScalableTextElement)element).ccw(FontSize);
+            BaselineShift = ((ScalableTextElement)element).GetBaselineShift(FontSize);
         }
         else
         {
             BaselineShift = 0d;
         }
-        string fontStyleText = styledElement.bti("font-style");
+        string fontStyleText = styledElement.GetStyleValue("font-style");
         // Only "italic" and "oblique" change FontStyle; any other value leaves the default.
         if (fontStyleText == "italic" || fontStyleText == "oblique")
         {
@@ -108,7 +108,7 @@ internal class TextStyle
         }
         TextStyle result = new TextStyle();
         TextStyle elementStyle = new TextStyle(element);
-        if (styledElement.bti("font-size") != "")
+        if (styledElement.GetStyleValue("font-size") != "")
         {
             result.FontSize = elementStyle.FontSize;
         }
@@ -116,7 +116,7 @@ internal class TextStyle
         {
             result.FontSize = parentStyle.FontSize;
         }
-        if (styledElement.bti("font-family") != "")
+        if (styledElement.GetStyleValue("font-family") != "")
         {
             result.FontFamily = elementStyle.FontFamily;
         }
@@ -124,7 +124,7 @@ internal class TextStyle
         {
             result.FontFamily = parentStyle.FontFamily;
         }
-        if (styledElement.bti("fill") != "")
+        if (styledElement.GetStyleValue("fill") != "")
         {
             result.FillBrush = elementStyle.FillBrush;
         }
@@ -133,7 +133,7 @@ internal class TextStyle
             result.FillBrush = parentStyle.FillBrush;
         }
         // A stroke of "none" counts as undeclared here, so the parent's stroke brush is inherited.
-        if (styledElement.bti("stroke") != "" && styledElement.bti("stroke") != "none")
+        if (styledElement.GetStyleValue("stroke") != "" && styledElement.GetStyleValue("stroke") != "none")
         {
             result.StrokeBrush = elementStyle.StrokeBrush;
         }
@@ -141,7 +141,7 @@ internal class TextStyle
         {
             result.StrokeBrush = parentStyle.StrokeBrush;
         }
-        if (styledElement.bti("stroke-width") != "")
+        if (styledElement.GetStyleValue("stroke-width") != "")
         {
             result.StrokeWidth = elementStyle.StrokeWidth;
         }
@@ -151,7 +151,7 @@ internal class TextStyle
         }
         // TextAlignment is derived from the alignment that the resolver reports, but it is gated
         // on text-anchor because that attribute is the one that declares it.
-        if (styledElement.bti("text-anchor") != "")
+        if (styledElement.GetStyleValue("text-anchor") != "")
         {
             result.TextAlignment = elementStyle.TextAlignment;
         }
@@ -169,7 +169,7 @@ internal class TextStyle
         {
             result.TextAnchor = parentStyle.TextAnchor;
         }
-        if (styledElement.bti("font-weight") != "")
+        if (styledElement.GetStyleValue("font-weight") != "")
         {
             result.FontWeight = elementStyle.FontWeight;
         }
@@ -177,7 +177,7 @@ internal class TextStyle
         {
             result.FontWeight = parentStyle.FontWeight;
         }
-        if (styledElement.bti("font-style") != "")
+        if (styledElement.GetStyleValue("font-style") != "")
         {
             result.FontStyle = elementStyle.FontStyle;
         }
@@ -185,7 +185,7 @@ internal class TextStyle
         {
             result.FontStyle = parentStyle.FontStyle;
         }
-        if (styledElement.bti("baseline-shift") != "")
+        if (styledElement.GetStyleValue("baseline-shift") != "")
         {
             result.BaselineShift = elementStyle.BaselineShift;
         }
@@ -203,7 +203,7 @@ internal class TextStyle
                 decorations.Add(decoration);
             }
         }
-        FontFamilyResolver.vb(element, decorations);
+        FontFamilyResolver.ApplyTextDecorations(element, decorations);
         // An empty collection becomes null, so callers can treat null as "no decorations".
         if (decorations.Count == 0)
         {

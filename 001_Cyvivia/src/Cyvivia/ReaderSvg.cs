@@ -208,7 +208,7 @@ namespace Cyvivia
             {
             }
 
-            ReaderRegistry.Register(this);
+            ReaderRegistry.EnsureInitialized(this);
             _readVisioMetadata = true;
 
             try
@@ -1266,8 +1266,8 @@ namespace Cyvivia
                 }
                 else
                 {
-                    Path path = PathBuilder.CreatePath(graphicsPath);
-                    path.Fill = BrushFactory.CreateFill(svgElement, path.Data.Bounds, _isReadingGeometry, _bitmapImages);
+                    Path path = PathBuilder.ConvertPath(graphicsPath);
+                    path.Fill = BrushFactory.CreateFillBrush(svgElement, path.Data.Bounds, _isReadingGeometry, _bitmapImages);
                     StyleApplier.ApplyStroke(path, svgElement as StyledSvgElement, path.Data.Bounds, _isReadingGeometry, OverrideMiterLimit, _bitmapImages);
 
                     element = path;
@@ -1730,7 +1730,7 @@ namespace Cyvivia
 
         private void LoadFromUrl(string url)
         {
-            FontFamilyResolver.UseOnlyInstalledFonts = UseOnlyInstalledFontFamilies;
+            FontFamilyResolver.UseFallbackFont = UseOnlyInstalledFontFamilies;
 
             // A name ending in svgz is fetched as a stream and decompressed. Any other path goes
             // to the document loader directly. A failed open leaves the document empty.
@@ -1849,7 +1849,7 @@ namespace Cyvivia
                     GroupOptimizer.TransformShapes((Canvas)_lastReadViewbox.Child);
 
                 if (LicenseChecker.Current.IsEvaluation)
-                    ElementCleaner.Clean(_lastReadViewbox);
+                    ElementCleaner.AddScaledPathToViewbox(_lastReadViewbox);
             }
             else
             {
@@ -1894,7 +1894,7 @@ namespace Cyvivia
                 GroupOptimizer.TransformShapes((Canvas)_lastReadViewbox.Child);
 
             if (LicenseChecker.Current.IsEvaluation)
-                ElementCleaner.Clean(_lastReadViewbox);
+                ElementCleaner.AddScaledPathToViewbox(_lastReadViewbox);
 
             if (_progressTracker.IsEnabled)
                 _progressTracker.CompleteStage(ProcessingShapesStage);
@@ -2158,7 +2158,7 @@ namespace Cyvivia
         {
             Path path = null;
 
-            string data = pathElement.GetAttributeValue("d");
+            string data = pathElement.GetAttribute("d");
 
             // Prefixing "F1" selects the non-zero fill rule in the WPF path syntax. Only an
             // explicit evenodd keeps the default, which is EvenOdd.
@@ -2177,7 +2177,7 @@ namespace Cyvivia
                 path.Stroke = Brushes.Black;
                 path.StrokeThickness = 1;
 
-                path.Fill = BrushFactory.CreateFill(pathElement, bounds, _isReadingGeometry, _bitmapImages);
+                path.Fill = BrushFactory.CreateFillBrush(pathElement, bounds, _isReadingGeometry, _bitmapImages);
                 StyleApplier.ApplyStroke(path, pathElement, path.Data.Bounds, _isReadingGeometry, OverrideMiterLimit, _bitmapImages);
             }
 
@@ -2553,7 +2553,7 @@ namespace Cyvivia
             var rectangle = new Rectangle();
             var bounds = new Rect(x, y, width, height);
 
-            rectangle.Fill = BrushFactory.CreateFill(rectElement, bounds, _isReadingGeometry, _bitmapImages);
+            rectangle.Fill = BrushFactory.CreateFillBrush(rectElement, bounds, _isReadingGeometry, _bitmapImages);
             StyleApplier.ApplyStroke(rectangle, rectElement, bounds, _isReadingGeometry, OverrideMiterLimit, _bitmapImages);
 
             // SVG rectangles are stroked on the edge, while the WPF stroke is drawn inside the
@@ -2569,11 +2569,11 @@ namespace Cyvivia
                 // Brushes are shifted to the new origin so gradients stay where the SVG defined
                 // them. Geometry output skips this shift.
                 if (!_isReadingGeometry)
-                    BrushFactory.OffsetBrush(rectangle.Stroke, x, y);
+                    BrushFactory.OffsetVisualBrush(rectangle.Stroke, x, y);
             }
 
             if (!_isReadingGeometry)
-                BrushFactory.OffsetBrush(rectangle.Fill, x, y);
+                BrushFactory.OffsetVisualBrush(rectangle.Fill, x, y);
 
             string lineJoin = rectElement.GetStyleValue("stroke-linejoin");
             // A round or bevel join gets a slight corner radius of a tenth of the stroke
@@ -2622,7 +2622,7 @@ namespace Cyvivia
             if (_pointCollectionConverter == null)
                 _pointCollectionConverter = TypeDescriptor.GetConverter(typeof(PointCollection));
 
-            string pointsText = polylineElement.GetAttributeValue("points");
+            string pointsText = polylineElement.GetAttribute("points");
             var points = (PointCollection)_pointCollectionConverter.ConvertFromInvariantString(pointsText);
 
             polyline.Points = points;
@@ -2631,7 +2631,7 @@ namespace Cyvivia
 
             Rect bounds = BoundsCalculator.GetPointsBounds(points);
 
-            polyline.Fill = BrushFactory.CreateFill(polylineElement, bounds, _isReadingGeometry, _bitmapImages);
+            polyline.Fill = BrushFactory.CreateFillBrush(polylineElement, bounds, _isReadingGeometry, _bitmapImages);
             StyleApplier.ApplyStroke(polyline, polylineElement, bounds, _isReadingGeometry, OverrideMiterLimit, _bitmapImages);
 
             return polyline;
@@ -2644,14 +2644,14 @@ namespace Cyvivia
             if (_pointCollectionConverter == null)
                 _pointCollectionConverter = TypeDescriptor.GetConverter(typeof(PointCollection));
 
-            string pointsText = polygonElement.GetAttributeValue("points");
+            string pointsText = polygonElement.GetAttribute("points");
             var points = (PointCollection)_pointCollectionConverter.ConvertFromInvariantString(pointsText);
 
             polygon.Points = points;
 
             Rect bounds = BoundsCalculator.GetPointsBounds(points);
 
-            polygon.Fill = BrushFactory.CreateFill(polygonElement, bounds, _isReadingGeometry, _bitmapImages);
+            polygon.Fill = BrushFactory.CreateFillBrush(polygonElement, bounds, _isReadingGeometry, _bitmapImages);
             polygon.Stroke = Brushes.Black;
             polygon.StrokeThickness = 1;
 
@@ -2676,7 +2676,7 @@ namespace Cyvivia
 
             var bounds = new Rect(left, top, width, height);
 
-            ellipse.Fill = BrushFactory.CreateFill(ellipseElement, bounds, _isReadingGeometry, _bitmapImages);
+            ellipse.Fill = BrushFactory.CreateFillBrush(ellipseElement, bounds, _isReadingGeometry, _bitmapImages);
             StyleApplier.ApplyStroke(ellipse, ellipseElement, bounds, _isReadingGeometry, OverrideMiterLimit, _bitmapImages);
 
             // Same half-stroke growth as for rectangles. For example, rx 10 with stroke 2 gives
@@ -2689,11 +2689,11 @@ namespace Cyvivia
                 height += ellipse.StrokeThickness;
 
                 if (!_isReadingGeometry)
-                    BrushFactory.OffsetBrush(ellipse.Stroke, left, top);
+                    BrushFactory.OffsetVisualBrush(ellipse.Stroke, left, top);
             }
 
             if (!_isReadingGeometry)
-                BrushFactory.OffsetBrush(ellipse.Fill, left, top);
+                BrushFactory.OffsetVisualBrush(ellipse.Fill, left, top);
 
             Canvas.SetLeft(ellipse, left);
             Canvas.SetTop(ellipse, top);
@@ -2733,7 +2733,7 @@ namespace Cyvivia
 
             var bounds = new Rect(left, top, size, size);
 
-            ellipse.Fill = BrushFactory.CreateFill(circleElement, bounds, _isReadingGeometry, _bitmapImages);
+            ellipse.Fill = BrushFactory.CreateFillBrush(circleElement, bounds, _isReadingGeometry, _bitmapImages);
             StyleApplier.ApplyStroke(ellipse, circleElement, bounds, _isReadingGeometry, OverrideMiterLimit, _bitmapImages);
 
             if (ellipse.Stroke != null && ellipse.StrokeThickness > 0)
@@ -2745,11 +2745,11 @@ namespace Cyvivia
                 size += ellipse.StrokeThickness;
 
                 if (!_isReadingGeometry)
-                    BrushFactory.OffsetBrush(ellipse.Stroke, left, top);
+                    BrushFactory.OffsetVisualBrush(ellipse.Stroke, left, top);
             }
 
             if (!_isReadingGeometry)
-                BrushFactory.OffsetBrush(ellipse.Fill, left, top);
+                BrushFactory.OffsetVisualBrush(ellipse.Fill, left, top);
 
             Canvas.SetLeft(ellipse, left);
             Canvas.SetTop(ellipse, top);
@@ -2914,7 +2914,7 @@ namespace Cyvivia
             if (pathElement == null || textPath.Children.Count == 0)
                 return null;
 
-            string data = pathElement.GetAttributeValue("d");
+            string data = pathElement.GetAttribute("d");
             PathGeometry pathGeometry = PathGeometry.CreateFromGeometry(ParseGeometry(data));
 
             double pathLength = GetPathLength(pathGeometry);
@@ -2923,7 +2923,7 @@ namespace Cyvivia
             // sits on the path.
             double baseline = style.FontFamily.Baseline * style.FontSize;
 
-            double offset = textPath.StartOffset.SpecifiedValue;
+            double offset = textPath.StartOffset.ValueInSpecifiedUnits;
             // A percentage start offset is converted into a length along the path. For example,
             // 25% of a 400-long path starts at 100.
             if (textPath.StartOffset.UnitType == Unit.Percentage)

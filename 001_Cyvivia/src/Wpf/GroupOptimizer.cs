@@ -138,7 +138,11 @@ internal static class GroupOptimizer
         foreach (UIElement child in children)
         {
             Matrix placement = GetPlacement(child) * groupPlacement;
-            if (placement.M11 == 1 && placement.M12 == 0 && placement.M21 == 0 && placement.M22 == 1)
+            // Elements placed by Canvas.Left/Top (rectangles, ellipses, text, images) keep a plain
+            // shift there; elements drawn at absolute coordinates (paths, lines) keep it in their
+            // render transform.
+            bool placedByPosition = !double.IsNaN(Canvas.GetLeft(child)) || !double.IsNaN(Canvas.GetTop(child));
+            if (placedByPosition && placement.M11 == 1 && placement.M12 == 0 && placement.M21 == 0 && placement.M22 == 1)
             {
                 child.RenderTransform = Transform.Identity;
                 Canvas.SetLeft(child, placement.OffsetX);

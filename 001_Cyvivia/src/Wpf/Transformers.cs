@@ -133,7 +133,7 @@ internal static class ScaleTransformFinder
 
 /// <summary>
 /// A copy of a shape with a transform applied to its points rather than set as its RenderTransform.
-/// Lines and polylines stay lines and polylines; other shapes become paths.
+/// Lines, polylines, polygons, rectangles and ellipses keep their kind; other shapes become paths.
 /// </summary>
 internal class ShapeTransformer
 {
@@ -148,8 +148,24 @@ internal class ShapeTransformer
     {
         Matrix m = transformation != null ? transformation.Value : Matrix.Identity;
         Shape result;
+        double left = Canvas.GetLeft(_shape);
+        double top = Canvas.GetTop(_shape);
 
-        if (_shape is Line)
+        if (_shape is Rectangle || _shape is Ellipse)
+        {
+            // Rectangles and ellipses stay what they are: they take the box that the transform
+            // makes of their bounds, so quarter turns and mirrors keep them exact.
+            Rect box = new MatrixTransform(m).TransformBounds(new Rect(0, 0, Size(_shape.Width), Size(_shape.Height)));
+            var rectangle = _shape as Rectangle;
+            result = rectangle != null
+                ? new Rectangle { RadiusX = rectangle.RadiusX * Math.Abs(m.M11), RadiusY = rectangle.RadiusY * Math.Abs(m.M22) }
+                : (Shape)new Ellipse();
+            result.Width = box.Width;
+            result.Height = box.Height;
+            left = (double.IsNaN(left) ? 0 : left) + box.X;
+            top = (double.IsNaN(top) ? 0 : top) + box.Y;
+        }
+        else if (_shape is Line)
         {
             var line = (Line)_shape;
             Point start = m.Transform(new Point(line.X1, line.Y1));
@@ -175,8 +191,8 @@ internal class ShapeTransformer
         result.StrokeMiterLimit = _shape.StrokeMiterLimit;
         result.Opacity = _shape.Opacity;
         result.Visibility = _shape.Visibility;
-        Canvas.SetLeft(result, Canvas.GetLeft(_shape));
-        Canvas.SetTop(result, Canvas.GetTop(_shape));
+        Canvas.SetLeft(result, left);
+        Canvas.SetTop(result, top);
         return result;
     }
 
@@ -259,20 +275,26 @@ internal class PanelTransformer
 
         foreach (UIElement child in _panel.Children)
         {
-            var placement = new MatrixTransform(GroupOptimizer.GetPlacement(child) * m);
+            // The child keeps its Canvas.Left/Top, so the matrix given to it takes that shift off
+            // again: its placement, then the transform, then back by its position.
+            double left = Canvas.GetLeft(child);
+            double top = Canvas.GetTop(child);
+            Matrix childMatrix = GroupOptimizer.GetPlacement(child) * m;
+            childMatrix.Translate(double.IsNaN(left) ? 0 : -left, double.IsNaN(top) ? 0 : -top);
+            var childTransform = new MatrixTransform(childMatrix);
+
             UIElement transformed;
             if (child is Shape)
-                transformed = new ShapeTransformer((Shape)child).Transform(placement);
+                transformed = new ShapeTransformer((Shape)child).Transform(childTransform);
             else if (child is Panel)
-                transformed = (UIElement)new PanelTransformer((Panel)child).Transform(placement);
+                transformed = (UIElement)new PanelTransformer((Panel)child).Transform(childTransform);
             else
             {
                 transformed = (UIElement)System.Windows.Markup.XamlReader.Parse(System.Windows.Markup.XamlWriter.Save(child));
-                transformed.RenderTransform = placement;
+                transformed.RenderTransformOrigin = new Point(0, 0);
+                transformed.RenderTransform = childTransform;
             }
 
-            transformed.ClearValue(Canvas.LeftProperty);
-            transformed.ClearValue(Canvas.TopProperty);
             result.Children.Add(transformed);
         }
 

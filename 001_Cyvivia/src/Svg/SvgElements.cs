@@ -483,18 +483,12 @@ internal class SvgImageElement : SvgTransformable
 /// <summary>
 /// A foreignObject; Visio puts an embedded image into its v:foreignData child's v:data attribute.
 /// </summary>
-internal class SvgVisioImage : SvgTransformable
+internal class SvgVisioImage : SvgImageElement
 {
     public SvgVisioImage(string prefix, string localName, string namespaceURI, XmlDocument document)
         : base(prefix, localName, namespaceURI, document)
     {
     }
-
-    public SvgAnimated<SvgLength> X { get { return Length("x", LengthUsage.Horizontal); } }
-    public SvgAnimated<SvgLength> Y { get { return Length("y", LengthUsage.Vertical); } }
-    public SvgAnimated<SvgLength> Width { get { return Length("width", LengthUsage.Horizontal); } }
-    public SvgAnimated<SvgLength> Height { get { return Length("height", LengthUsage.Vertical); } }
-    public SvgAnimated<AspectRatio> PreserveAspectRatio { get { return AspectRatioAttribute; } }
 
     public string ImageData
     {

@@ -56,7 +56,7 @@ internal static class GeometryTransformer
         return false;
     }
 
-    private static PointCollection TransformPoints(PointCollection points, Matrix m)
+    internal static PointCollection TransformPoints(PointCollection points, Matrix m)
     {
         var result = new PointCollection(points.Count);
         foreach (Point point in points)
@@ -173,9 +173,9 @@ internal class ShapeTransformer
             result = new Line { X1 = start.X, Y1 = start.Y, X2 = end.X, Y2 = end.Y };
         }
         else if (_shape is Polyline)
-            result = new Polyline { Points = Transform(((Polyline)_shape).Points, m), FillRule = ((Polyline)_shape).FillRule };
+            result = new Polyline { Points = GeometryTransformer.TransformPoints(((Polyline)_shape).Points, m), FillRule = ((Polyline)_shape).FillRule };
         else if (_shape is Polygon)
-            result = new Polygon { Points = Transform(((Polygon)_shape).Points, m), FillRule = ((Polygon)_shape).FillRule };
+            result = new Polygon { Points = GeometryTransformer.TransformPoints(((Polygon)_shape).Points, m), FillRule = ((Polygon)_shape).FillRule };
         else
             result = new Path { Data = GeometryTransformer.Transform(new MatrixTransform(m), GetGeometry(_shape)) };
 
@@ -233,15 +233,6 @@ internal class ShapeTransformer
     private static double Size(double value)
     {
         return double.IsNaN(value) ? 0 : value;
-    }
-
-    private static PointCollection Transform(PointCollection points, Matrix m)
-    {
-        var result = new PointCollection(points.Count);
-        foreach (Point point in points)
-            result.Add(m.Transform(point));
-
-        return result;
     }
 }
 

@@ -88,6 +88,8 @@ namespace DevExpress.XtraBars
         public LinkPersistInfo(BarItem item, bool beginGroup) { Item = item; BeginGroup = beginGroup; }
         public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, string caption, bool beginGroup, bool visible, bool mostRecentlyUsed, int width)
             : this(item, beginGroup) { UserCaption = caption; Visible = visible; Width = width; }
+        public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, string caption, bool beginGroup, bool visible, bool mostRecentlyUsed, int width, Image glyph, BarItemPaintStyle paintStyle, string keyTip, string dropDownKeyTip)
+            : this(userDefine, item, caption, beginGroup, visible, mostRecentlyUsed, width) { }
         public BarItem Item { get; }
         public bool BeginGroup { get; }
         public string UserCaption { get; }
@@ -134,6 +136,7 @@ namespace DevExpress.XtraBars
         public BarItemAppearances ItemAppearance { get; } = new BarItemAppearances();
         public BarItemLinkCollection Links { get; } = new BarItemLinkCollection();
         public Keys ItemShortcut { get; set; }
+        public XtraEditors.Controls.BorderStyles Border { get; set; }
 
         public string Caption { get => caption; set { caption = value; Refresh(); } }
         public string Hint { get => hint; set { hint = value; Refresh(); } }
@@ -282,7 +285,6 @@ namespace DevExpress.XtraBars
     /// <summary>Text in a bar.</summary>
     public class BarStaticItem : BarItem
     {
-        public XtraEditors.Controls.BorderStyles Border { get; set; }
         public BarStaticItemSize AutoSize { get; set; }
         public int Width { get; set; }
         public StringAlignment TextAlignment { get; set; }
@@ -605,8 +607,9 @@ namespace DevExpress.XtraBars
 
         public BarManager Manager { get; set; }
         public string Name { get; set; }
+        public object Tag { get; set; }
         public LinksInfo LinksPersistInfo { get; } = new LinksInfo();
-        public bool MultiColumn { get; set; }
+        public DefaultBoolean MultiColumn { get; set; }
         public PopupMenuOptionsMultiColumn OptionsMultiColumn { get; } = new PopupMenuOptionsMultiColumn();
         public bool Visible => strip != null && strip.Visible;
         public BarItemLinkCollection ItemLinks { get { var c = new BarItemLinkCollection(); foreach (var l in LinksPersistInfo) c.AddRange(l.Item.Links); return c; } }
@@ -644,10 +647,22 @@ namespace DevExpress.XtraBars.Alerter
 {
     public enum AlertFormLocation { TopLeft, TopRight, BottomLeft, BottomRight }
 
+    public class AlertInfo
+    {
+        public AlertInfo(string caption, string text) { Caption = caption; Text = text; }
+        public AlertInfo(string caption, string text, Utils.Svg.SvgImage svgImage) : this(caption, text) { SvgImage = svgImage; }
+        public AlertInfo(string caption, string text, Image image) : this(caption, text) { Image = image; }
+        public string Caption { get; set; }
+        public string Text { get; set; }
+        public Image Image { get; set; }
+        public Utils.Svg.SvgImage SvgImage { get; set; }
+    }
+
     public class AlertHtmlElementMouseEventArgs : EventArgs
     {
         public AlertHtmlElementMouseEventArgs(Form form, string elementId) { AlertForm = form; ElementId = elementId; }
         public Form AlertForm { get; }
+        public Form HtmlPopup => AlertForm;
         public string ElementId { get; }
         public Utils.Html.DxHtmlElement Element => new Utils.Html.DxHtmlElement { Id = ElementId };
     }
@@ -668,6 +683,7 @@ namespace DevExpress.XtraBars.Alerter
         public event AlertHtmlElementMouseEventHandler HtmlElementMouseClick;
 
         public void Show(Form owner, string caption, string text) => Show(owner, caption, text, (Image)null);
+        public void Show(Form owner, AlertInfo info) => Show(owner, info.Caption, info.Text, info.Image ?? info.SvgImage?.Render(new Size(32, 32)));
 
         public void Show(Form owner, string caption, string text, Image image)
         {

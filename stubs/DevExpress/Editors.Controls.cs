@@ -167,6 +167,7 @@ namespace DevExpress.XtraEditors.Controls
     {
         internal event EventHandler Changed;
         public void AddRange(CheckedListBoxItem[] items) { foreach (var i in items) Items.Add(i); Changed?.Invoke(this, EventArgs.Empty); }
+        public List<object> GetCheckedValues() => this.Where(i => i.CheckState == CheckState.Checked).Select(i => i.Value).ToList();
         public CheckedListBoxItem Add(object value) { var i = value as CheckedListBoxItem ?? new CheckedListBoxItem(value); base.Add(i); return i; }
         public CheckedListBoxItem Add(object value, bool isChecked) { var i = new CheckedListBoxItem(value, isChecked); base.Add(i); return i; }
         public CheckedListBoxItem Add(object value, string description) { var i = new CheckedListBoxItem(value, description); base.Add(i); return i; }
@@ -401,15 +402,6 @@ namespace DevExpress.XtraEditors
             }
         }
     }
-
-    public class HyperlinkClickEventArgs : EventArgs
-    {
-        public string Link { get; set; }
-        public string Text { get; set; }
-        public MouseEventArgs MouseArgs { get; set; }
-    }
-
-    public delegate void HyperlinkClickEventHandler(object sender, HyperlinkClickEventArgs e);
 
     /// <summary>A label; Appearance and AutoSizeMode are applied to the WinForms label.</summary>
     public class LabelControl : Label

@@ -40,6 +40,7 @@ namespace DevExpress.XtraEditors.Repository
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public FormatInfo EditFormat { get; } = new FormatInfo();
         public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
+        public DefaultBoolean AllowNullInput { get; set; }
         public int EditValueChangedDelay { get; set; }
         public object Tag { get; set; }
 
@@ -197,7 +198,7 @@ namespace DevExpress.XtraEditors.Repository
         public PictureSizeMode SizeMode { get => sizeMode; set { sizeMode = value; OnPropertiesChanged(); } }
         public bool ShowMenu { get; set; } = true;
         public CameraMenuItemVisibility ShowCameraMenuItem { get; set; }
-        public bool ShowEditMenuItem { get; set; }
+        public DefaultBoolean ShowEditMenuItem { get; set; }
         public DefaultBoolean ShowZoomSubMenu { get; set; }
         public ContentAlignment PictureAlignment { get; set; } = ContentAlignment.MiddleCenter;
         public System.Drawing.Drawing2D.InterpolationMode PictureInterpolationMode { get; set; }
@@ -291,6 +292,8 @@ namespace DevExpress.XtraEditors
         public bool IsModified { get; set; }
         public bool ReadOnly { get => properties.ReadOnly; set => properties.ReadOnly = value; }
         public string ToolTip { get => toolTip; set { toolTip = value; Hints.Set(Inner ?? this, value); } }
+        private ToolTipController toolTipController;
+        public ToolTipController ToolTipController { get => toolTipController; set { toolTipController = value; value?.Attach(Inner ?? this); } }
         public virtual string EditorTypeName => GetType().Name;
 
         public event EventHandler EditValueChanged;

@@ -110,6 +110,7 @@ namespace DevExpress.XtraGrid
         public int ImageIndex { get; set; } = -1;
         public string Hint { get; set; }
         internal NavigatorButtonType Type;
+        public NavigatorButtonType ButtonType => Type;
     }
 
     public class NavigatorButtons
@@ -521,6 +522,8 @@ namespace DevExpress.XtraGrid.Views.Base
     public class CellValueChangedEventArgs : EventArgs
     {
         public CellValueChangedEventArgs(int rowHandle, GridColumn column, object value) { RowHandle = rowHandle; Column = column; Value = value; }
+        public CellValueChangedEventArgs(int rowHandle, GridColumn column, object value, object oldValue) : this(rowHandle, column, value) { OldValue = oldValue; }
+        public object OldValue { get; }
         public int RowHandle { get; }
         public GridColumn Column { get; }
         public object Value { get; }
@@ -594,10 +597,9 @@ namespace DevExpress.XtraGrid.Views.Base
     public abstract class BaseView : Component, ISupportInitialize
     {
         private int updating;
-        public GridControl GridControl { get; internal set; }
+        public GridControl GridControl { get; set; }
         public string Name { get; set; }
         public BorderStyles BorderStyle { get; set; }
-        public AppearanceObject PaintAppearance { get; } = new AppearanceObject();
 
         public event EventHandler Click;
         public event EventHandler DoubleClick;
@@ -641,6 +643,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public void EndDataUpdate() => EndUpdate();
         public virtual void LayoutChanged() { }
         public void Invalidate() => Grid?.Invalidate();
+        public void Focus() => Grid?.Focus();
         public void BeginInit() { }
         public void EndInit() { }
     }
@@ -998,7 +1001,8 @@ namespace DevExpress.XtraGrid.Views.Base
             int index = GetDataSourceRowIndex(rowHandle);
             if (index < 0 || column == null) return;
             var row = list[index];
-            CellValueChanging?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value));
+            var oldValue = GetListSourceRowCellValue(index, column);
+            CellValueChanging?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value, oldValue));
             if (column.IsUnbound && CustomUnboundColumnData != null)
                 CustomUnboundColumnData(this, new CustomColumnDataEventArgs(column, index, row, value, false));
             else
@@ -1011,7 +1015,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 if (row is DataRowView drv) drv.EndEdit();
             }
             Grid?.InvalidateRow(rowHandle);
-            CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value));
+            CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value, oldValue));
         }
 
         public void SetRowCellValue(int rowHandle, string fieldName, object value) => SetRowCellValue(rowHandle, Columns[fieldName], value);
@@ -1376,6 +1380,15 @@ namespace DevExpress.XtraGrid.Views.Grid
         public AppearanceObject EvenRow { get; } = new AppearanceObject();
         public AppearanceObject OddRow { get; } = new AppearanceObject();
         public AppearanceObject Empty { get; } = new AppearanceObject();
+
+        public GridViewAppearances()
+        {
+            FocusedRow.BackColor = SystemColors.Highlight; FocusedRow.ForeColor = SystemColors.HighlightText;
+            SelectedRow.BackColor = SystemColors.Highlight; SelectedRow.ForeColor = SystemColors.HighlightText;
+            FocusedCell.BackColor = SystemColors.Highlight; FocusedCell.ForeColor = SystemColors.HighlightText;
+            Row.ForeColor = SystemColors.WindowText;
+            foreach (var a in new[] { FocusedRow, SelectedRow, FocusedCell, Row }) { a.Options.UseBackColor = false; a.Options.UseForeColor = false; }
+        }
     }
 
     public class GroupSummaryCollection : List<object> { }
@@ -1430,13 +1443,17 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class DragOverGridEventArgs : EventArgs
     {
         public Utils.DragDrop.InsertType InsertType { get; set; }
+        public Rectangle InsertIndicatorLocation { get; set; }
         public DragDropEffects Effect { get; set; }
         public bool Handled { get; set; }
-        public object Default { get; set; }
+        public Utils.DragDrop.DragDropActions Action { get; set; }
+        public int HitRowHandle { get; set; } = GridControl.InvalidRowHandle;
+
+        /// <summary>Where a drag over a grid would drop: the row under the point and before or after it.</summary>
         public static DragOverGridEventArgs GetDragOverGridEventArgs(Utils.DragDrop.DragOverEventArgs e)
         {
-            var r = new DragOverGridEventArgs { Default = e.Default, InsertType = e.InsertType };
-            return r;
+            e.Default();
+            return new DragOverGridEventArgs { InsertType = e.InsertType, InsertIndicatorLocation = e.InsertIndicatorLocation, Action = e.Action, HitRowHandle = e.HitIndex };
         }
     }
 
@@ -1456,10 +1473,12 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridOptionsEditForm OptionsEditForm { get; } = new GridOptionsEditForm();
         public GridOptionsMenu OptionsMenu { get; } = new GridOptionsMenu();
         public GridViewAppearances Appearance { get; } = new GridViewAppearances();
+        public GridViewAppearances PaintAppearance => Appearance;
         public DrawFocusRectStyle FocusRectStyle { get; set; }
         public string GroupFormat { get; set; }
         public GroupSummaryCollection GroupSummary { get; } = new GroupSummaryCollection();
-        public int GroupCount => Columns.Count(c => c.GroupIndex >= 0);
+        private int groupCount;
+        public int GroupCount { get => Math.Max(groupCount, Columns.Count(c => c.GroupIndex >= 0)); set => groupCount = value; }
         public IEnumerable<GridColumn> GroupedColumns => Columns.Where(c => c.GroupIndex >= 0).OrderBy(c => c.GroupIndex);
         public int ColumnPanelRowHeight { get => columnPanelRowHeight; set { columnPanelRowHeight = value; OnColumnsChanged(); } }
         public int RowHeight { get => rowHeight; set { rowHeight = value; OnColumnsChanged(); } }

@@ -141,6 +141,7 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public bool ShowFocusRect { get; set; } = true;
         public int ItemCount => Items.Count;
+        public void MakeItemVisible(int index) { if (index >= 0 && index < Items.Count && (index < TopIndex || index >= TopIndex + Math.Max(1, ClientSize.Height / Math.Max(1, ItemHeight)))) TopIndex = index; }
         public object GetItem(int index) => index >= 0 && index < Items.Count ? Items[index] : null;
         public string GetItemText(int index) => GetItemText(GetItem(index));
         public object GetItemValue(int index) => FilterItemOnProperty(GetItem(index), ValueMember);
@@ -404,7 +405,19 @@ namespace DevExpress.Utils.DragDrop
         public Cursor Cursor { get; set; }
         public bool AllowDrop { get; set; } = true;
         public T GetData<T>() where T : class => Data as T;
-        public object Default { get; internal set; }
+        public Rectangle InsertIndicatorLocation { get; set; }
+        internal int HitIndex = -1;
+        internal DragDropBehavior Behavior;
+
+        /// <summary>Applies what the behavior would do by itself: the default action and insert place, or for a drop the default move.</summary>
+        public void Default()
+        {
+            if (Behavior == null) return;
+            InsertType = Behavior.InsertAt(Behavior.ToClient(Location), out HitIndex, out var indicator);
+            InsertIndicatorLocation = indicator;
+            if (Action == DragDropActions.None) Action = DragDropActions.Move;
+            if (!(this is DragOverEventArgs) && !(this is DragEnterEventArgs)) { Behavior.DefaultDrop(this); Handled = true; }
+        }
     }
 
     public class DragOverEventArgs : DragDropEventArgs { }
@@ -473,7 +486,7 @@ namespace DevExpress.Utils.DragDrop
             if (Math.Abs(e.X - downAt.X) < SystemInformation.DragSize.Width && Math.Abs(e.Y - downAt.Y) < SystemInformation.DragSize.Height) return;
             mouseDown = false;
             if (control is DataGridView g && g.IsCurrentCellInEditMode) return;
-            var begin = new BeginDragDropEventArgs { Source = Target, Data = DraggedData(), Location = e.Location };
+            var begin = new BeginDragDropEventArgs { Behavior = this, Source = Target, Data = DraggedData(), Location = control.PointToScreen(e.Location) };
             BeginDragDrop?.Invoke(this, begin);
             if (begin.Cancel || begin.Data == null) return;
             var payload = new Payload { Source = this, Data = begin.Data };
@@ -486,17 +499,19 @@ namespace DevExpress.Utils.DragDrop
         private DragOverEventArgs Args(DragEventArgs e, out Payload payload)
         {
             payload = e.Data.GetDataPresent(typeof(Payload).FullName) ? e.Data.GetData(typeof(Payload).FullName) as Payload : null;
-            var p = control.PointToClient(new Point(e.X, e.Y));
-            var args = new DragOverEventArgs { Inner = e, Data = payload?.Data, Source = payload?.Source.Target, Target = Target, Location = p, KeyState = (Keys)e.KeyState, Action = DragDropActions.Move };
-            args.InsertType = InsertAt(p, out _);
-            args.Default = args.InsertType;
+            var screen = new Point(e.X, e.Y);
+            var args = new DragOverEventArgs { Inner = e, Behavior = this, Data = payload?.Data, Source = payload?.Source.Target, Target = Target, Location = screen, KeyState = (Keys)e.KeyState, Action = DragDropActions.Move };
+            args.InsertType = InsertAt(ToClient(screen), out args.HitIndex, out var indicator);
+            args.InsertIndicatorLocation = indicator;
             return args;
         }
 
-        /// <summary>Before or after the row, item or node under the point.</summary>
-        private InsertType InsertAt(Point p, out int index)
+        internal Point ToClient(Point screen) => control.PointToClient(screen);
+
+        /// <summary>Before or after the row, item or node under a client point, with the line where the drop would go.</summary>
+        internal InsertType InsertAt(Point p, out int index, out Rectangle indicator)
         {
-            index = -1;
+            index = -1; indicator = Rectangle.Empty;
             switch (control)
             {
                 case DataGridView g:
@@ -504,14 +519,19 @@ namespace DevExpress.Utils.DragDrop
                     if (hit.RowIndex < 0) { index = g.RowCount; return InsertType.After; }
                     index = hit.RowIndex;
                     var r = g.GetRowDisplayRectangle(hit.RowIndex, false);
-                    return p.Y > r.Top + r.Height / 2 ? InsertType.After : InsertType.Before;
+                    bool after = p.Y > r.Top + r.Height / 2;
+                    indicator = new Rectangle(r.Left, after ? r.Bottom - 1 : r.Top, r.Width, 2);
+                    return after ? InsertType.After : InsertType.Before;
                 case ListBox l:
                     index = l.IndexFromPoint(p);
                     if (index < 0) { index = l.Items.Count; return InsertType.After; }
                     var b = l.GetItemRectangle(index);
-                    return p.Y > b.Top + b.Height / 2 ? InsertType.After : InsertType.Before;
+                    bool below = p.Y > b.Top + b.Height / 2;
+                    indicator = new Rectangle(b.Left, below ? b.Bottom - 1 : b.Top, b.Width, 2);
+                    return below ? InsertType.After : InsertType.Before;
                 case TreeView t:
                     var n = t.GetNodeAt(p);
+                    if (n != null) indicator = n.Bounds;
                     return n == null ? InsertType.None : InsertType.AsChild;
                 default: return InsertType.None;
             }
@@ -521,7 +541,7 @@ namespace DevExpress.Utils.DragDrop
         {
             var args = Args(e, out var payload);
             if (!Properties.AllowDrop) { e.Effect = DragDropEffects.None; return; }
-            if (enter) { var en = new DragEnterEventArgs { Data = args.Data, Source = args.Source, Target = Target, Location = args.Location, Action = args.Action, InsertType = args.InsertType }; DragEnter?.Invoke(this, en); args.Action = en.Action; args.InsertType = en.InsertType; }
+            if (enter) { var en = new DragEnterEventArgs { Behavior = this, Data = args.Data, Source = args.Source, Target = Target, Location = args.Location, Action = args.Action, InsertType = args.InsertType }; DragEnter?.Invoke(this, en); if (!en.AllowDrop) { e.Effect = DragDropEffects.None; return; } args.Action = en.Action; args.InsertType = en.InsertType; }
             DragOver?.Invoke(this, args);
             if (payload == null && !args.Handled && DragOver == null && DragDrop == null) args.Action = DragDropActions.None;
             e.Effect = args.Action == DragDropActions.None ? DragDropEffects.None : args.Action == DragDropActions.Copy ? DragDropEffects.Copy : DragDropEffects.Move;
@@ -531,11 +551,16 @@ namespace DevExpress.Utils.DragDrop
         private void OnDrop(object sender, DragEventArgs e)
         {
             var over = Args(e, out var payload);
-            var args = new DragDropEventArgs { Inner = e, Data = over.Data, Source = over.Source, Target = Target, Location = over.Location, InsertType = over.InsertType, Action = e.Effect == DragDropEffects.Copy ? DragDropActions.Copy : DragDropActions.Move, KeyState = over.KeyState };
+            var args = new DragDropEventArgs { Inner = e, Behavior = this, Data = over.Data, Source = over.Source, Target = Target, Location = over.Location, InsertType = over.InsertType, Action = e.Effect == DragDropEffects.Copy ? DragDropActions.Copy : DragDropActions.Move, KeyState = over.KeyState, HitIndex = over.HitIndex };
             if (payload != null) payload.Source.lastTarget = Target;
             DragDrop?.Invoke(this, args);
-            if (args.Handled || payload == null || payload.Source != this) return;
-            InsertAt(args.Location, out int index);
+            if (!args.Handled) DefaultDrop(args);
+        }
+
+        internal void DefaultDrop(DragDropEventArgs args)
+        {
+            if (args.Source != Target) return;
+            InsertAt(ToClient(args.Location), out int index, out _);
             MoveWithin(args.Data, index, args.InsertType);
         }
 
@@ -586,7 +611,26 @@ namespace DevExpress.Utils.Behaviors
     }
 }
 
-namespace DevExpress.Drawing
-{
-    public enum DXImageFormat { Png, Jpeg, Bmp, Gif, Tiff }
-}
+// Namespaces that the parts import without using a type from them.
+namespace DevExpress.XtraEditors.DXErrorProvider { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraEditors.Container { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraEditors.ViewInfo { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraGrid.StyleFormatConditions { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraBars.Command { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraLayout { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraLayout.Converter { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraDataLayout { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraVerticalGrid { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraVerticalGrid.Rows { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraPrinting { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraPrinting.Preview { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraPrinting.BarCode.Native { internal static class NamespaceMarker { } }
+namespace DevExpress.XtraReports.UI { internal static class NamespaceMarker { } }
+namespace DevExpress.Office.Services { internal static class NamespaceMarker { } }
+namespace DevExpress.Office.Drawing { internal static class NamespaceMarker { } }
+namespace DevExpress.Services { internal static class NamespaceMarker { } }
+namespace DevExpress.Docs { internal static class NamespaceMarker { } }
+namespace DevExpress.DashboardWeb { internal static class NamespaceMarker { } }
+namespace DevExpress.CodeParser { internal static class NamespaceMarker { } }
+namespace DevExpress.Pdf.Native { internal static class NamespaceMarker { } }
+namespace DevExpress.Pdf.Drawing { internal static class NamespaceMarker { } }

@@ -115,6 +115,22 @@ namespace DevExpress.Utils.Svg
     }
 
     public static class CommonSvgImages { }
+
+    public interface ISvgPaletteProvider { }
+
+    /// <summary>Draws an SvgImage into a bitmap at a scale.</summary>
+    public class SvgBitmap
+    {
+        private readonly SvgImage image;
+        public SvgBitmap(SvgImage image) { this.image = image; }
+
+        public Image Render(ISvgPaletteProvider palette, double scale, Utils.DefaultBoolean useDefaultPalette, Utils.DefaultBoolean allowGrayed)
+        {
+            var w = Math.Max(1, (int)Math.Round(image.Width * scale));
+            var h = Math.Max(1, (int)Math.Round(image.Height * scale));
+            return image.Render(new Size(w, h));
+        }
+    }
 }
 
 namespace DevExpress.Skins

@@ -228,8 +228,8 @@ namespace DevExpress.XtraTreeList
     public enum HitInfoType { None, Empty, Cell, Button, StateImage, SelectImage, Column, Row, RowIndent, NodeCheckBox }
     public enum DragNodesMode { None, Single, Multiple }
     public enum TreeListMenuType { User, Column, Node, Summary }
-    public enum NodeCheckBoxStyle { Default, Check, Radio }
-    public enum TreeListRowImagesShowMode { Default, InIndent, InCell }
+    public enum RowImagesShowMode { Default, InIndent, InCell }
+    public enum DefaultNodeCheckBoxStyle { Default, Check, Radio }
     public enum DrawFocusRectStyle { None, CellFocus, RowFocus, RowFullFocus }
 
     public class TreeListHitInfo
@@ -259,9 +259,10 @@ namespace DevExpress.XtraTreeList
     {
         internal Action Changed;
         private bool showCheckBoxes, showRoot = true, showHorzLines = true;
-        public NodeCheckBoxStyle CheckBoxStyle { get; set; }
+        private DefaultNodeCheckBoxStyle checkBoxStyle;
+        public DefaultNodeCheckBoxStyle CheckBoxStyle { get => checkBoxStyle; set { checkBoxStyle = value; Changed?.Invoke(); } }
         public DrawFocusRectStyle FocusRectStyle { get; set; }
-        public TreeListRowImagesShowMode RowImagesShowMode { get; set; }
+        public RowImagesShowMode RowImagesShowMode { get; set; }
         public bool ShowCheckBoxes { get => showCheckBoxes; set { showCheckBoxes = value; Changed?.Invoke(); } }
         public bool ShowColumns { get; set; } = true;
         public bool ShowHorzLines { get => showHorzLines; set { showHorzLines = value; Changed?.Invoke(); } }
@@ -345,6 +346,10 @@ namespace DevExpress.XtraTreeList
         public Point Point { get; }
         public TreeListMenuType MenuType { get; }
         public bool Allow { get; set; } = true;
+        internal XtraBars.PopupMenu CustomMenu;
+
+        /// <summary>Shows a bar pop-up menu in place of the tree's own menu.</summary>
+        public void ShowCustomMenu(XtraBars.PopupMenu menu) => CustomMenu = menu;
     }
 
     public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
@@ -403,6 +408,7 @@ namespace DevExpress.XtraTreeList
         public int TreeLevelWidth { get => view.Indent; set => view.Indent = Math.Max(1, value); }
         public int RowHeight { get => view.ItemHeight; set { if (value > 0) view.ItemHeight = value; } }
         public object MenuManager { get; set; }
+        public Rectangle CustomizationFormBounds { get; set; }
         public LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new LookAndFeel.UserLookAndFeel();
         public override bool AllowDrop { get => base.AllowDrop; set { base.AllowDrop = value; view.AllowDrop = value; } }
 
@@ -453,7 +459,7 @@ namespace DevExpress.XtraTreeList
 
         private void ApplyOptions()
         {
-            view.CheckBoxes = OptionsView.ShowCheckBoxes;
+            view.CheckBoxes = OptionsView.ShowCheckBoxes || OptionsView.CheckBoxStyle != DefaultNodeCheckBoxStyle.Default;
             view.ShowRootLines = OptionsView.ShowRoot;
             view.ShowPlusMinus = true;
         }
@@ -721,7 +727,8 @@ namespace DevExpress.XtraTreeList
             var menu = new TreeListMenu(this);
             var args = new PopupMenuShowingEventArgs(menu, hit, p, hit.Node != null ? TreeListMenuType.Node : TreeListMenuType.User);
             PopupMenuShowing?.Invoke(this, args);
-            if (args.Allow && args.Menu != null && args.Menu.Items.Count > 0) args.Menu.ShowPopup(view, e.Location);
+            if (args.CustomMenu != null) args.CustomMenu.ShowPopup(view.PointToScreen(e.Location));
+            else if (args.Allow && args.Menu != null && args.Menu.Items.Count > 0) args.Menu.ShowPopup(view, e.Location);
         }
     }
 }

@@ -120,6 +120,7 @@ namespace DevExpress.Utils
     }
 
     public class AppearanceObjectEx : AppearanceObject { }
+    public class SerializableAppearanceObject : AppearanceObject { }
 
     /// <summary>Display format: a .NET format string applied to values.</summary>
     public class FormatInfo
@@ -135,10 +136,30 @@ namespace DevExpress.Utils
         }
     }
 
+    public class ToolTipItemImageOptions
+    {
+        public Image Image { get; set; }
+        public Svg.SvgImage SvgImage { get; set; }
+        public Size SvgImageSize { get; set; }
+
+        /// <summary>The size the picture has: the bitmap's, or the SVG's own size.</summary>
+        public Size GetImageSize()
+        {
+            if (Image != null) return Image.Size;
+            if (SvgImage != null) return new Size((int)Math.Round(SvgImage.Width), (int)Math.Round(SvgImage.Height));
+            return Size.Empty;
+        }
+
+        internal Image GetImage() => Image ?? SvgImage?.Render(SvgImageSize.IsEmpty ? GetImageSize() : SvgImageSize);
+    }
+
     public class ToolTipItem
     {
         public string Text { get; set; }
-        public Image Image { get; set; }
+        public ToolTipItemImageOptions ImageOptions { get; } = new ToolTipItemImageOptions();
+        public Image Image { get => ImageOptions.Image; set => ImageOptions.Image = value; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public DefaultBoolean AllowHtmlText { get; set; }
     }
 
     public class ToolTipTitleItem : ToolTipItem { }
@@ -148,15 +169,48 @@ namespace DevExpress.Utils
     {
         public new ToolTipItem Add(ToolTipItem item) { base.Add(item); return item; }
         public ToolTipItem Add(string text) => Add(new ToolTipItem { Text = text });
-        public ToolTipItem AddSeparator() => Add(new ToolTipSeparatorItem());
     }
 
-    /// <summary>A tool tip made of items; shown as its items' text, one per line.</summary>
-    public class SuperToolTip
+    /// <summary>A tool tip made of items (title, text, pictures, separators); drawn item under item.</summary>
+    public class SuperToolTip : IDisposable
     {
         public ToolTipItemCollection Items { get; } = new ToolTipItemCollection();
         public bool AllowHtmlText { get; set; }
-        public override string ToString() => string.Join(Environment.NewLine, Items.Where(i => !string.IsNullOrEmpty(i.Text)).Select(i => i.Text));
+        public int MaxWidth { get; set; } = 210;
+        public Padding Padding { get; set; }
+        public override string ToString() => string.Join(Environment.NewLine, Items.Where(i => !string.IsNullOrEmpty(i.Text)).Select(i => StripTags(i.Text)));
+        internal static string StripTags(string text) => System.Text.RegularExpressions.Regex.Replace(text ?? string.Empty, "<[^>]+>", string.Empty);
+
+        /// <summary>Lays out the items: each item's picture, then its text, one under the other.</summary>
+        internal Size Measure(Graphics g, Font font) => Layout(g, font, null);
+
+        internal void Draw(Graphics g, Font font, Rectangle bounds) => Layout(g, font, g == null ? null : new Point?(bounds.Location));
+
+        private Size Layout(Graphics g, Font font, Point? origin)
+        {
+            int x0 = 6 + Padding.Left, y = 6 + Padding.Top, width = 0;
+            foreach (var item in Items)
+            {
+                if (item is ToolTipSeparatorItem) { if (origin.HasValue) g.DrawLine(SystemPens.ControlDark, origin.Value.X + 4, origin.Value.Y + y + 3, origin.Value.X + Math.Max(width, 40), origin.Value.Y + y + 3); y += 8; continue; }
+                var image = item.ImageOptions.GetImage();
+                if (image != null)
+                {
+                    if (origin.HasValue) g.DrawImage(image, origin.Value.X + x0, origin.Value.Y + y, image.Width, image.Height);
+                    width = Math.Max(width, x0 + image.Width);
+                    if (string.IsNullOrEmpty(item.Text)) { y += image.Height + 4; continue; }
+                }
+                var f = item is ToolTipTitleItem || item.Appearance.FontStyleDelta.HasFlag(FontStyle.Bold) ? new Font(font, FontStyle.Bold) : font;
+                string text = StripTags(item.Text);
+                int tx = x0 + (image != null ? image.Width + 6 : 0);
+                var size = TextRenderer.MeasureText(g ?? Graphics.FromHwnd(IntPtr.Zero), text, f, new Size(Math.Max(MaxWidth, 50), int.MaxValue), TextFormatFlags.WordBreak);
+                if (origin.HasValue) TextRenderer.DrawText(g, text, f, new Rectangle(origin.Value.X + tx, origin.Value.Y + y, size.Width + 2, size.Height), SystemColors.InfoText, TextFormatFlags.WordBreak);
+                width = Math.Max(width, tx + size.Width);
+                y += Math.Max(size.Height, image?.Height ?? 0) + 4;
+            }
+            return new Size(width + 8 + Padding.Right, y + 4 + Padding.Bottom);
+        }
+
+        public void Dispose() { }
     }
 
     public class ToolTipControlInfo
@@ -188,6 +242,15 @@ namespace DevExpress.Utils
 
     public delegate void ToolTipControllerGetActiveObjectInfoEventHandler(object sender, ToolTipControllerGetActiveObjectInfoEventArgs e);
 
+    public class HyperlinkClickEventArgs : EventArgs
+    {
+        public string Link { get; set; }
+        public string Text { get; set; }
+        public MouseEventArgs MouseArgs { get; set; }
+    }
+
+    public delegate void HyperlinkClickEventHandler(object sender, HyperlinkClickEventArgs e);
+
     public class ToolTipControllerShowEventArgs : EventArgs
     {
         public ToolTipControllerShowEventArgs() { }
@@ -208,17 +271,30 @@ namespace DevExpress.Utils
     /// <summary>Shows hints over the controls that name it, through a WinForms ToolTip.</summary>
     public class ToolTipController : Component
     {
-        private readonly ToolTip toolTip = new ToolTip();
+        private readonly ToolTip toolTip = new ToolTip { OwnerDraw = true };
         private readonly HashSet<Control> controls = new HashSet<Control>();
         private object lastObject;
+        private SuperToolTip shownSuperTip;
 
-        public ToolTipController() { }
+        public ToolTipController()
+        {
+            toolTip.Popup += (s, e) => { if (shownSuperTip != null) using (var g = e.AssociatedControl?.CreateGraphics()) e.ToolTipSize = shownSuperTip.Measure(g, SystemFonts.StatusFont); };
+            toolTip.Draw += (s, e) =>
+            {
+                if (shownSuperTip == null) { e.DrawBackground(); e.DrawBorder(); e.DrawText(); return; }
+                e.Graphics.FillRectangle(SystemBrushes.Info, e.Bounds);
+                e.Graphics.DrawRectangle(SystemPens.ControlDark, new Rectangle(e.Bounds.X, e.Bounds.Y, e.Bounds.Width - 1, e.Bounds.Height - 1));
+                shownSuperTip.Draw(e.Graphics, SystemFonts.StatusFont, e.Bounds);
+            };
+        }
         public ToolTipController(IContainer container) : this() { container?.Add(this); }
 
         public static ToolTipController DefaultController { get; } = new ToolTipController();
 
         public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
         public event ToolTipControllerBeforeShowEventHandler BeforeShow;
+        public event HyperlinkClickEventHandler HyperlinkClick;
+        public bool KeepWhileHovered { get; set; }
 
         public int RoundRadius { get; set; }
         public bool Rounded { get; set; }
@@ -252,8 +328,10 @@ namespace DevExpress.Utils
         {
             BeforeShow?.Invoke(this, args);
             if (!args.Show || control == null) return;
-            toolTip.ToolTipTitle = args.Title ?? string.Empty;
-            toolTip.Show(args.ToolTip ?? args.SuperTip?.ToString() ?? string.Empty, control, at);
+            shownSuperTip = args.SuperTip;
+            toolTip.ToolTipTitle = args.SuperTip != null ? string.Empty : args.Title ?? string.Empty;
+            string text = args.SuperTip != null ? (args.SuperTip.ToString().Length > 0 ? args.SuperTip.ToString() : " ") : SuperToolTip.StripTags(args.ToolTip);
+            toolTip.Show(text, control, at);
         }
 
         public void ShowHint(ToolTipControllerShowEventArgs args)
@@ -266,6 +344,14 @@ namespace DevExpress.Utils
         {
             var control = args.SelectedControl ?? Form.ActiveForm;
             ShowHint(args, control, control == null ? screenPoint : control.PointToClient(screenPoint));
+        }
+
+        /// <summary>Shows the hint for an object under the mouse, through BeforeShow.</summary>
+        public void ShowHint(ToolTipControlInfo info)
+        {
+            var control = Form.ActiveForm?.GetChildAtPoint(Form.ActiveForm.PointToClient(Control.MousePosition)) ?? controls.FirstOrDefault(c => c.ClientRectangle.Contains(c.PointToClient(Control.MousePosition))) ?? Form.ActiveForm;
+            control = controls.FirstOrDefault(c => c.Visible && c.ClientRectangle.Contains(c.PointToClient(Control.MousePosition))) ?? control;
+            ShowHint(new ToolTipControllerShowEventArgs { SelectedControl = control, SelectedObject = info.Object, ToolTip = info.Text, Title = info.Title, SuperTip = info.SuperTip }, Control.MousePosition + new Size(12, 18));
         }
 
         public void ShowHint(string text, Point screenPoint) => ShowHint(new ToolTipControllerShowEventArgs { ToolTip = text }, screenPoint);
@@ -362,6 +448,7 @@ namespace DevExpress.Utils
         public IList<string> Keys => keys;
 
         public void Add(string key, Svg.SvgImage image) { keys.Add(key); images.Add(image); }
+        public void Add(string key, object image) => Add(key, image as Svg.SvgImage);
         public void Add(Svg.SvgImage image) { keys.Add(string.Empty); images.Add(image); }
         public int IndexOf(string key) => keys.IndexOf(key);
         public int IndexOf(Svg.SvgImage image) => images.IndexOf(image);
@@ -620,8 +707,11 @@ namespace DevExpress.Utils.Design
 namespace DevExpress.Utils.Html
 {
     /// <summary>An HTML template for alert windows; kept as text.</summary>
-    public class HtmlTemplate
+    public class HtmlTemplate : IDisposable
     {
+        public HtmlTemplate() { }
+        public HtmlTemplate(string template, string styles) { Template = template; Styles = styles; }
+        public void Dispose() { }
         public string Template { get; set; }
         public string Styles { get; set; }
         public void Assign(HtmlTemplate other) { Template = other?.Template; Styles = other?.Styles; }

@@ -1,4 +1,4 @@
-using MileNor.Core.Models.Settings.JALRITECColumnSet;
+using static MileNor.Core.Models.Settings.JALRITECColumnSet;
 using MileNor.Integrations.Core.Enums;
 using MileNor.Integrations.Core.Helpers;
 using MileNor.Integrations.Core.Interfaces;
@@ -8,6 +8,8 @@ using System.Windows.Media;
 using System.Collections.Generic;
 using System.IO;
 using DRAW = System.Drawing;
+using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
+using PlayerShape = MileNor.Core.Models.PlayerShape;
 
 namespace MileNor.Integrations.Core.Controllers
 {

@@ -45,6 +45,8 @@ namespace OfficeHost
         /// built, then the new document's window opens and shows, and the add-in's enabled panes are created for it.</summary>
         public static Host Start(HostApp app, ADXAddinModule module)
         {
+            if (module != null && (module.SupportedApps & app.HostType) == 0)
+                throw new InvalidOperationException($"The add-in {module.AddinName} does not support {app.Name}.");
             var host = new Host(app, module);
             if (module != null)
             {

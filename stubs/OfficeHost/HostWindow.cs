@@ -58,7 +58,7 @@ namespace OfficeHost
         }
 
         /// <summary>The host re-reads every control of the add-in's ribbon.</summary>
-        public void Invalidate()
+        void IRibbonUI.Invalidate()
         {
             OnUi(() =>
             {

@@ -3,6 +3,7 @@ using MileNor.Integrations.Core.Models.PlayParser;
 using System.Net.Http;
 using System.Windows;
 using System.Windows.Media;
+using DepthSide = MileNor.Core.Models.DepthSide;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

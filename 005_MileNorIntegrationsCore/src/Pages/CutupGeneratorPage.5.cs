@@ -22,7 +22,6 @@ using MileNor.Integrations.Core.Controls;
 using MileNor.Integrations.Core.Forms;
 using MileNor.Integrations.Core.Helpers;
 using MileNor.Core.Helpers;
-using DevExpress.Pdf.Native;
 using System.Net.Http;
 
 

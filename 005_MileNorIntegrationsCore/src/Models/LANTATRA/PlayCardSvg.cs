@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 
 using DevExpress.Data.Filtering;
-using DevExpress.Pdf;
 using System.Text.Json.Serialization;
 using MileNor.Integrations.Core.Models.PlayParser;
 

@@ -7,6 +7,7 @@ using System.Text.Json.Serialization;
 using MileNor.Core.Helpers;
 using MileNor.Integrations.Core.Enums;
 using MileNor.Integrations.Core.Interfaces;
+using DepthSide = MileNor.Core.Models.DepthSide;
 
 namespace MileNor.Integrations.Core.Models.LANTATRA
 {

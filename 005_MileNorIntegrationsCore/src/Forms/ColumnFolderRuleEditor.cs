@@ -16,7 +16,7 @@ namespace MileNor.Integrations.Core.Forms
 		/// <summary>
 		/// Private so the form is only shown modally through Edit, which owns and disposes it.
 		/// </summary>
-		private ColumnFolderRuleEditor( IEnumerable< PlayVideoData.DataColumn > columns , 
+		private ColumnFolderRuleEditor( IEnumerable< MileNor.Core.Models.PlayVideoData.DataColumn > columns , 
 			MileNor.Core.Models.Settings.ColumnFolderRule existing, string currentName,
 			IList<MileNor.Core.Models.Settings.SortRule> sortRules, string currentSortRuleId,
 			IList<MileNor.Core.Models.Settings.FolderRule> filterRules, string currentFilterRuleId,
@@ -39,7 +39,7 @@ namespace MileNor.Integrations.Core.Forms
 		}
 
 		public static FolderRuleEditResult< MileNor.Core.Models.Settings.ColumnFolderRule > Edit(
-			IEnumerable< PlayVideoData.DataColumn > columns, 
+			IEnumerable< MileNor.Core.Models.PlayVideoData.DataColumn > columns, 
 			MileNor.Core.Models.Settings.ColumnFolderRule existing = null,
 			string currentName = null,
 			IList<MileNor.Core.Models.Settings.SortRule> sortRules = null,
@@ -79,7 +79,7 @@ namespace MileNor.Integrations.Core.Forms
 				Name = txtName.Text?.Trim(),
 				ColumnConfig = new MileNor.Core.Models.Settings.ColumnFolderRule
 				{
-					ColumnName = ( cmbColumn.SelectedItem as PlayVideoData.DataColumn )?.FieldKey
+					ColumnName = ( cmbColumn.SelectedItem as MileNor.Core.Models.PlayVideoData.DataColumn )?.FieldKey
 				}
 			};
 			var tempSortRule = cmbSortRule.SelectedItem as MileNor.Core.Models.Settings.SortRule;
@@ -181,7 +181,7 @@ namespace MileNor.Integrations.Core.Forms
 
 		private void BtnOk_Click( object sender, EventArgs e )
 		{
-			if ( cmbColumn.SelectedItem is PlayVideoData.DataColumn column )
+			if ( cmbColumn.SelectedItem is MileNor.Core.Models.PlayVideoData.DataColumn column )
 			{
 				_result = new MileNor.Core.Models.Settings.ColumnFolderRule
 				{
@@ -443,7 +443,7 @@ namespace MileNor.Integrations.Core.Forms
 		private DevExpress.XtraEditors.ComboBoxEdit cmbFilterRule;
 		private DevExpress.XtraEditors.CheckEdit chkGenerateTitlePage;
 		private DevExpress.XtraEditors.SimpleButton btnTitlePageSettings;
-		private readonly IEnumerable< PlayVideoData.DataColumn > _columns;
+		private readonly IEnumerable< MileNor.Core.Models.PlayVideoData.DataColumn > _columns;
 		private MileNor.Core.Models.Settings.ColumnFolderRule _result;
 		private IList<MileNor.Core.Models.Settings.SortRule> _sortRules;
 		private string _selectedSortRuleId;

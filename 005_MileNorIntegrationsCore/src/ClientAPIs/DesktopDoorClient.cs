@@ -55,7 +55,7 @@ namespace MileNor.Integrations.Core.ClientAPIs
                     // timeout.
                     if (_client == null || _clientBaseUrl != current)
                     {
-                        _client = new RestClient(new RestClientOptions(current) { Timeout = _timeout });
+                        _client = new RestClient(new RestClientOptions(current) { MaxTimeout = (int)_timeout.TotalMilliseconds });
                         // A missing function key is sent as an empty header rather than left off.
                         _client.AddDefaultHeader("x-functions-key", _functionKey ?? string.Empty);
                         _clientBaseUrl = current;

@@ -103,7 +103,7 @@ namespace MileNor.Integrations.Core.ClientAPIs
                     {
                         var options = new RestClientOptions(_baseUrl)
                         {
-                            Timeout = _matchTimeout > DefaultMatchTimeout ? _matchTimeout : DefaultMatchTimeout
+                            MaxTimeout = (int)(_matchTimeout > DefaultMatchTimeout ? _matchTimeout : DefaultMatchTimeout).TotalMilliseconds
                         };
 
                         var client = new RestClient(options);
@@ -288,7 +288,7 @@ namespace MileNor.Integrations.Core.ClientAPIs
                     {
                         var request = new RestRequest(resource, Method.Post)
                         {
-                            Timeout = timeout
+                            Timeout = (int)timeout.TotalMilliseconds
                         };
 
                         request.AddStringBody(json, DataFormat.Json);

@@ -8,7 +8,6 @@ using MileNor.Integrations.Core.Models.Catapult;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using LANTATRASubFolderType = MileNor.Core.ThunderCloud.LANTATRASubFolderType;
 
 namespace MileNor.Integrations.Core.Forms
 {

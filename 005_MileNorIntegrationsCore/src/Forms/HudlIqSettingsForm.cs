@@ -27,11 +27,11 @@ namespace MileNor.Integrations.Core.Forms
         private DevExpress.XtraEditors.SimpleButton btnExport;
 
         // Mappings for folder structure radio group (index -> SubFolderType)
-        private System.Collections.Generic.Dictionary<int, MileNor.Core.ThunderCloud.LANTATRASubFolderType> SubFolderTypeMapping = new System.Collections.Generic.Dictionary<int, MileNor.Core.ThunderCloud.LANTATRASubFolderType>()
+        private System.Collections.Generic.Dictionary<int, MileNor.Integrations.Core.Enums.LANTATRASubFolderType> SubFolderTypeMapping = new System.Collections.Generic.Dictionary<int, MileNor.Integrations.Core.Enums.LANTATRASubFolderType>()
         {
-            { 0, MileNor.Core.ThunderCloud.LANTATRASubFolderType.None },
-            { 1, MileNor.Core.ThunderCloud.LANTATRASubFolderType.SeasonWeek },
-            { 2, MileNor.Core.ThunderCloud.LANTATRASubFolderType.Custom }
+            { 0, MileNor.Integrations.Core.Enums.LANTATRASubFolderType.None },
+            { 1, MileNor.Integrations.Core.Enums.LANTATRASubFolderType.SeasonWeek },
+            { 2, MileNor.Integrations.Core.Enums.LANTATRASubFolderType.Custom }
         };
 
         private System.ComponentModel.IContainer components = null;
@@ -73,11 +73,11 @@ namespace MileNor.Integrations.Core.Forms
             }
         }
 
-        private MileNor.Core.ThunderCloud.LANTATRASubFolderType SubFolder
+        private MileNor.Integrations.Core.Enums.LANTATRASubFolderType SubFolder
         {
             // Any index missing from the mapping falls back to Custom. This includes -1 when no
             // radio item is selected.
-            get { return this.SubFolderTypeMapping.TryGetValue(this.rgFolderStructure.SelectedIndex, out var type) ? type : MileNor.Core.ThunderCloud.LANTATRASubFolderType.Custom; }
+            get { return this.SubFolderTypeMapping.TryGetValue(this.rgFolderStructure.SelectedIndex, out var type) ? type : MileNor.Integrations.Core.Enums.LANTATRASubFolderType.Custom; }
             set
             {
                 var kvp = this.SubFolderTypeMapping.FirstOrDefault(x => x.Value == value);
@@ -255,7 +255,7 @@ namespace MileNor.Integrations.Core.Forms
 
         private static bool TryGetMapping(out string key)
         {
-            IEnumerable<MileNor.Integrations.Core.Models.PlayVideoData.DataColumn> columns = null;
+            IEnumerable<MileNor.Core.Models.PlayVideoData.DataColumn> columns = null;
             if (ServiceRegistry.TryGet<MileNor.Integrations.Core.Interfaces.IHudlIqController>(out var controller))
             {
                 columns = controller.Columns;
@@ -263,7 +263,7 @@ namespace MileNor.Integrations.Core.Forms
 
             // Without a registered controller, an empty column list is still passed, so the
             // mapping dialog opens with no columns rather than failing.
-            return CatapultLANTATRAColumnMappingForm.TryGetMapping(columns ?? Enumerable.Empty<MileNor.Integrations.Core.Models.PlayVideoData.DataColumn>(), out key, "Hudl IQ");
+            return CatapultLANTATRAColumnMappingForm.TryGetMapping(columns ?? Enumerable.Empty<MileNor.Core.Models.PlayVideoData.DataColumn>(), out key, "Hudl IQ");
         }
 
         private void txtLantatraPlayId_Properties_ButtonClick(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)
@@ -358,7 +358,7 @@ namespace MileNor.Integrations.Core.Forms
 
                     // Unknown folder layouts are turned into Custom here, because the SubFolder
                     // setter alone would fall back to None.
-                    this.SubFolder = this.SubFolderTypeMapping.ContainsValue(settingsFile.SubFolder) ? settingsFile.SubFolder : MileNor.Core.ThunderCloud.LANTATRASubFolderType.Custom;
+                    this.SubFolder = this.SubFolderTypeMapping.ContainsValue(settingsFile.SubFolder) ? settingsFile.SubFolder : MileNor.Integrations.Core.Enums.LANTATRASubFolderType.Custom;
                     this.CustomFolderName = settingsFile.CustomFolderName;
                     this.SearchLibrary = settingsFile.SearchLibrary;
                     this.PlayIdKey = settingsFile.LANTATRAPlayId;

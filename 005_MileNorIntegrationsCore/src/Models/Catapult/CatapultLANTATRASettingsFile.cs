@@ -1,7 +1,6 @@
 using MileNor.Integrations.Core.Enums;
 using System.IO;
 using System.Text.Json;
-using LANTATRASubFolderType = MileNor.Core.ThunderCloud.LANTATRASubFolderType;
 
 namespace MileNor.Integrations.Core.Models.Catapult
 {

@@ -3,7 +3,6 @@ using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using System.Collections.Generic;
 using System.Linq;
-using LANTATRASubFolderType = MileNor.Core.ThunderCloud.LANTATRASubFolderType;
 using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 
 namespace MileNor.Integrations.Core.Models.Catapult

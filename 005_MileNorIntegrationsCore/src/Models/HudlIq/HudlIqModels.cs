@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Serialization;
 using MileNor.Integrations.Core.Enums;
-using LANTATRASubFolderType = MileNor.Core.ThunderCloud.LANTATRASubFolderType;
 
 namespace MileNor.Integrations.Core.Models.HudlIq
 {

@@ -3,6 +3,7 @@ using MileNor.Core.Models;
 using MileNor.Core.Models.Settings;
 using MileNor.PlayEditor.Forms;
 using MileNor.PlayEditor.Interfaces;
+using IPlayEditorItem = MileNor.PlayEditor.Interfaces.IPlayEditorItem;
 using MileNor.PlayEditor.Models;
 using MileNor.Playbook.Core.Interfaces;
 using System;

@@ -4,6 +4,8 @@ using MileNor.Core.Extensions;
 using MileNor.Core.Models;
 using MileNor.PlayEditor.Models;
 using MileNor.PlayEditor.Interfaces;
+using IPlayEditorItem = MileNor.PlayEditor.Interfaces.IPlayEditorItem;
+using IPlayEditorLibrary = MileNor.PlayEditor.Interfaces.IPlayEditorLibrary;
 using System;
 using System.Collections.Generic;
 using System.IO;

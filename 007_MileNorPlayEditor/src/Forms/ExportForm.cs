@@ -1,7 +1,6 @@
 using DevExpress.Skins;
 using DevExpress.XtraEditors;
 using MileNor.Core.Helpers;
-using MileNor.PlayEditor.Helpers;
 using MileNor.PlayEditor.Interfaces;
 using System;
 using System.IO;

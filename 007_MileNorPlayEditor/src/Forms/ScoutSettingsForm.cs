@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using MileNor.Core.Integrations;
 using MileNor.Core.Interfaces;
 using MileNor.Playbook.Core.Enums;
 using DevExpress.XtraEditors;

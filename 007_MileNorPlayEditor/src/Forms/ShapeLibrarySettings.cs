@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using MileNor.Core.Integrations;
 using MileNor.PlayEditor.Interfaces;
 using DevExpress.XtraEditors;
 using MileNor.PlayEditor.Models;

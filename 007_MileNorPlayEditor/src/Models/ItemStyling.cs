@@ -1,3 +1,4 @@
+using MileNor.Core.PlayEditing;
 using MileNor.PlayEditor.Interfaces;
 
 namespace MileNor.PlayEditor.Models

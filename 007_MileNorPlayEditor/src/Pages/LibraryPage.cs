@@ -8,6 +8,8 @@ using MileNor.Core.Forms;
 using MileNor.Core.Models;
 using MileNor.PlayEditor.Forms;
 using MileNor.PlayEditor.Interfaces;
+using IPlayEditorItem = MileNor.PlayEditor.Interfaces.IPlayEditorItem;
+using IPlayEditorLibrary = MileNor.PlayEditor.Interfaces.IPlayEditorLibrary;
 using MileNor.PlayEditor.Properties;
 using MileNor.PlayEditor.Models;
 using System;

@@ -11,6 +11,8 @@ using MileNor.Core.Interfaces;
 using MileNor.Core.Models;
 using MileNor.PlayEditor.Forms;
 using MileNor.PlayEditor.Interfaces;
+using IPlayEditorItem = MileNor.PlayEditor.Interfaces.IPlayEditorItem;
+using IPlayEditorLibrary = MileNor.PlayEditor.Interfaces.IPlayEditorLibrary;
 using MileNor.PlayEditor.Models;
 using System;
 using System.Collections;

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Visio;
 using MileNor.Core;
-using MileNor.Core.Common;
 using MileNor.Core.Extensions;
 using MileNor.Core.Helpers;
 using MileNor.Core.Interfaces;

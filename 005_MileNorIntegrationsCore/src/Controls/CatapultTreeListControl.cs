@@ -7,7 +7,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
-using MileNor.Integrations.Core.Implementation;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.ClientAPIs;
 using MileNor.Core.Extensions;
@@ -15,6 +14,8 @@ using MileNor.Integrations.Core.Models.PlayVideoData;
 using System.Drawing;
 using DevExpress.Utils;
 using DevExpress.Utils.Svg;
+using FolderDataCatapult = MileNor.Core.Models.PlayVideoData.FolderDataCatapult;
+using FolderDataQwikCut = MileNor.Core.Models.PlayVideoData.FolderDataQwikCut;
 
 namespace MileNor.Integrations.Core.Controls
 {

@@ -1,11 +1,12 @@
 using MileNor.Core.Enums;
-using MileNor.Core.Models.PlayBook;
 using MileNor.Integrations.Core.Controllers;
 using MileNor.Integrations.Core.Models;
 using MileNor.Integrations.Core.Models.Hudl;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Playbook.Core.Models;
 using System.Collections.Generic;
+using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
+using UploadOptions = MileNor.Core.Models.UploadOptions;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

@@ -50,9 +50,10 @@ namespace Microsoft.Office.Interop.Visio
             [6] = new[] { "LayerMember" },
             [8] = new[] { "NoObjHandles", "NonPrinting", "NoCtlHandles", "NoAlignBox", "UpdateAlignBox", "HideText" },
             [9] = new[] { "TxtPinX", "TxtPinY", "TxtWidth", "TxtHeight", "TxtLocPinX", "TxtLocPinY", "TxtAngle" },
-            [10] = new[] { "PageWidth", "PageHeight", "ShdwOffsetX", "ShdwOffsetY", "PageScale", "DrawingScale", "DrawingSizeType", "DrawingScaleType", "InhibitSnap", "DrawingResizeType" },
+            [10] = new[] { "PageWidth", "PageHeight", "ShdwOffsetX", "ShdwOffsetY", "PageScale", "DrawingScale", "DrawingSizeType", "DrawingScaleType", "InhibitSnap" }
+                .Concat(Enumerable.Range(9, 29).Select(i => "PageCell" + i)).Concat(new[] { "DrawingResizeType" }).ToArray(),
             [11] = new[] { "LeftMargin", "RightMargin", "TopMargin", "BottomMargin", "VerticalAlign", "TextBkgnd" },
-            [12] = new[] { "PageLeftMargin", "PageRightMargin", "PageTopMargin", "PageBottomMargin", "ScaleX", "ScaleY", "PagesX", "PagesY",
+            [25] = new[] { "PageLeftMargin", "PageRightMargin", "PageTopMargin", "PageBottomMargin", "ScaleX", "ScaleY", "PagesX", "PagesY",
                 "CenterX", "CenterY", "OnPage", "PrintGrid", "PrintPageOrientation12", "PaperKind", "PaperSource", "PrintPageOrientation15", "PrintPageOrientation" },
             [15] = new[] { "LockWidth", "LockHeight", "LockMoveX", "LockMoveY", "LockAspect", "LockDelete", "LockBegin", "LockEnd", "LockRotate",
                 "LockCrop", "LockVtxEdit", "LockTextEdit", "LockFormat", "LockGroup", "LockCalcWH", "LockSelect" },

@@ -240,6 +240,11 @@ namespace Microsoft.Office.Interop.Visio
         public Cell get_CellsSRC(short Section, short Row, short Column) =>
             new Cell(this, CellStore.NameOf(CellStore, Section, Row, Column), Section, Row, Column);
 
+        /// <summary>
+        /// The default member, CellsSRC: shape[section, row, cell].
+        /// </summary>
+        public Cell this[short Section, short Row, short Column] => get_CellsSRC(Section, Row, Column);
+
         public CellsByName Cells => new CellsByName(this);
 
         public CellsByName CellsU => new CellsByName(this);
@@ -848,6 +853,11 @@ namespace Microsoft.Office.Interop.Visio
         }
 
         public CellsByColumn CellsC => new CellsByColumn(this);
+
+        /// <summary>
+        /// The default member, CellsC: layer[cell].
+        /// </summary>
+        public Cell this[short Column] => get_CellsC(Column);
 
         public void Add(Shape SheetObject, short fPresMems)
         {

@@ -17,7 +17,7 @@ namespace Microsoft.Office.Interop.Visio
     {
         visRowFirst = 0, visRowComponent = 0, visRowVertex = 1, visRowXFormOut = 1, visRowLine = 2, visRowFill = 3,
         visRowXForm1D = 4, visRowEvent = 5, visRowLayerMem = 6, visRowStyle = 7, visRowMisc = 8, visRowTextXForm = 9,
-        visRowPage = 10, visRowText = 11, visRowPrintProperties = 12, visRowLock = 15, visRowShapeLayout = 16
+        visRowPage = 10, visRowText = 11, visRowPrintProperties = 25, visRowLock = 15, visRowShapeLayout = 16
     }
 
     public enum VisCellIndices
@@ -36,7 +36,7 @@ namespace Microsoft.Office.Interop.Visio
         visLayerColor = 2, visLayerVisible = 4, visLayerPrint = 5, visLayerActive = 6, visLayerLock = 7,
         visLockWidth = 0, visLockHeight = 1, visLockMoveX = 2, visLockMoveY = 3, visLockAspect = 4, visLockDelete = 5,
         visPageWidth = 0, visPageHeight = 1, visPageScale = 4, visPageDrawingScale = 5, visPageDrawSizeType = 6,
-        visPageDrawResizeType = 9,
+        visPageDrawResizeType = 38,
         visPrintPropertiesPageOrientation = 16,
         visTxtBlkLeftMargin = 0, visTxtBlkRightMargin = 1, visTxtBlkTopMargin = 2, visTxtBlkBottomMargin = 3,
         visCtlX = 0, visCtlY = 1, visX = 0, visY = 1

@@ -16,13 +16,13 @@ using DevExpress.XtraEditors.Repository;
 namespace DevExpress.XtraBars
 {
     public enum BarButtonStyle { Default, Check, DropDown, CheckDropDown }
-    public enum BarCanDockStyle { None = 0, Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
+    public enum BarCanDockStyle { None = 0, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
     public enum BarDockControlBorder { None, Top, Bottom, Left, Right }
     public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
-    public enum BarItemImageToTextAlignment { None, BeforeText, AfterText, AboveText, BelowText }
+    public enum BarItemImageToTextAlignment { None, BeforeText }
     public enum BarItemLinkAlignment { Default, Left, Right, Far = Right }
     public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
-    public enum BarItemVisibility { Always, Never, OnlyInCustomizing, OnlyInRuntime }
+    public enum BarItemVisibility { Always, Never, OnlyInCustomizing }
     public enum BarLinkUserDefines { None = 0, Caption = 1, PaintStyle = 2, Width = 4, KeyTip = 8 }
     public enum BarStaticItemSize { None, Content, Spring }
 
@@ -31,7 +31,6 @@ namespace DevExpress.XtraBars
     public class BarItemAppearances
     {
         public AppearanceObject Normal { get; } = new AppearanceObject();
-        public AppearanceObject Hovered { get; } = new AppearanceObject();
         public AppearanceObject Pressed { get; } = new AppearanceObject();
         public AppearanceObject Disabled { get; } = new AppearanceObject();
     }
@@ -76,7 +75,6 @@ namespace DevExpress.XtraBars
         public bool BeginGroup { get; set; }
         public string Caption => Item.Caption;
         internal ToolStripItem ToolStripItem { get; set; }
-        public Rectangle ScreenBounds => ToolStripItem?.Owner == null ? Rectangle.Empty : ToolStripItem.Owner.RectangleToScreen(ToolStripItem.Bounds);
         public void Focus() => ToolStripItem?.Select();
     }
 
@@ -135,7 +133,6 @@ namespace DevExpress.XtraBars
         public BarItemImageToTextAlignment ImageToTextAlignment { get; set; }
         public BarItemAppearances ItemAppearance { get; } = new BarItemAppearances();
         public BarItemLinkCollection Links { get; } = new BarItemLinkCollection();
-        public Keys ItemShortcut { get; set; }
         public XtraEditors.Controls.BorderStyles Border { get; set; }
 
         public string Caption { get => caption; set { caption = value; Refresh(); } }
@@ -495,14 +492,10 @@ namespace DevExpress.XtraBars
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
         public int MaxItemId { get; set; }
         public object Images { get; set; }
-        public object LargeImages { get; set; }
         public bool AllowCustomization { get; set; } = true;
         public bool AllowShowToolbarsPopup { get; set; } = true;
         public bool AllowQuickCustomization { get; set; } = true;
-        public bool ShowFullMenus { get; set; }
         public ToolTipController ToolTipController { get; set; }
-        public Bar MainMenu { get; set; }
-        public Bar StatusBar { get; set; }
 
         public event ItemClickEventHandler ItemClick;
         internal void RaiseItemClick(ItemClickEventArgs e) => ItemClick?.Invoke(this, e);
@@ -619,7 +612,6 @@ namespace DevExpress.XtraBars
 
         public BarItemLink AddItem(BarItem item) { LinksPersistInfo.Add(new LinkPersistInfo(item)); return null; }
         public void AddItems(BarItem[] items) { foreach (var i in items) AddItem(i); }
-        public void ClearLinks() => LinksPersistInfo.Clear();
 
         public void ShowPopup(Point screenPoint) => ShowPopup(Manager, screenPoint);
 

@@ -13,15 +13,15 @@ using DevExpress.Utils.Svg;
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D, Office2003 }
-    public enum ButtonPredefines { Glyph, Close, Right, Left, Up, Down, OK, Plus, Minus, Redo, Undo, Combo, SpinUp, SpinDown, SpinRight, SpinLeft, Ellipsis, Delete, DropDown, Search, Clear, Separator }
+    public enum BorderStyles { Default, NoBorder, Simple, Flat, UltraFlat, Style3D, Office2003 }
+    public enum ButtonPredefines { Glyph, Close, Right, Left, Up, Down, OK, Plus, Minus, Redo, Undo, Combo, Ellipsis, Delete, DropDown, Search, Clear, Separator }
     public enum TextEditStyles { Standard, DisableTextEditor, HideTextEditor }
     public enum PaintStyles { Default, Light }
     public enum PictureSizeMode { Clip, Stretch, Zoom, Squeeze, StretchHorizontal, StretchVertical }
     public enum CameraMenuItemVisibility { Auto, Always, Never }
     public enum EditValueChangedFiringMode { Default, Buffered }
     public enum ShowDropDown { SingleClick, DoubleClick, Never }
-    public enum StyleIndeterminate { Inactive, Unchecked, Checked, Grayed }
+    public enum StyleIndeterminate { Inactive, Unchecked, Checked }
 
     /// <summary>A button of a ButtonEdit; shown as a small WinForms button beside the text.</summary>
     public class EditorButton
@@ -241,7 +241,7 @@ namespace DevExpress.XtraEditors.Controls
         public void EndInit() { }
     }
 
-    public enum ImageLayoutMode { Default, Stretch, ZoomInside, ZoomOutside, Squeeze, TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight, StretchHorizontal, StretchVertical }
+    public enum ImageLayoutMode { Default, Stretch, ZoomInside, Squeeze, TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight, StretchHorizontal, StretchVertical }
 
     public class ImageSliderImages : System.Collections.ObjectModel.Collection<Image>
     {
@@ -274,10 +274,10 @@ namespace DevExpress.XtraEditors
 
     public enum ImageLocation { Default, TopCenter, TopLeft, TopRight, MiddleCenter, MiddleLeft, MiddleRight, BottomCenter, BottomLeft, BottomRight }
     public enum LabelAutoSizeMode { Default, None, Horizontal, Vertical }
-    public enum DropDownArrowStyle { Default, SplitButton, Show, Hide }
+    public enum DropDownArrowStyle { Default, Show, Hide }
     public enum SplitFixedPanel { None, Panel1, Panel2 }
     public enum SplitPanelVisibility { Both, Panel1, Panel2 }
-    public enum FilterEditorViewMode { Visual, Text, VisualAndText, TextAndVisual }
+    public enum FilterEditorViewMode { Visual, Text, VisualAndText }
 
     /// <summary>Shows the hints that the parts set through the ToolTip properties.</summary>
     internal static class Hints
@@ -303,9 +303,6 @@ namespace DevExpress.XtraEditors
         public object Images { get => ImageList; set => ImageList = value; }
         public ImageLocation Location { get; set; }
         public ImageAlignToText ImageToTextAlignment { get; set; }
-        public int ImageToTextIndent { get; set; }
-        public Image LargeImage { get; set; }
-        public int LargeImageIndex { get; set; } = -1;
 
         internal Image GetImage()
         {
@@ -342,8 +339,6 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new LookAndFeel.UserLookAndFeel();
         public FormBorderEffect FormBorderEffect { get; set; }
-        public bool AllowFormGlass { get; set; }
-        public DefaultBoolean ShowMdiChildCaptionInParentTitle { get; set; }
 
         protected override void OnLoad(EventArgs e)
         {
@@ -353,7 +348,7 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    public enum FormBorderEffect { Default, None, Shadow, Glow }
+    public enum FormBorderEffect { Default, None, Shadow }
 
     public class XtraUserControl : UserControl
     {
@@ -366,7 +361,6 @@ namespace DevExpress.XtraEditors
         public static DefaultBoolean AllowRoundedWindowCorners { get; set; }
         public static bool PerMonitorDpiAware { get; private set; }
         public static void SetPerMonitorDpiAware() => PerMonitorDpiAware = true;
-        public static void SetDPIAware() => PerMonitorDpiAware = true;
         public static void EnableFormSkins() { }
         public static Font DefaultFont { get; set; } = Control.DefaultFont;
     }
@@ -421,7 +415,6 @@ namespace DevExpress.XtraEditors
         public SuperToolTip SuperTip { get; set; }
         public ImageOptions ImageOptions { get; } = new ImageOptions();
         public LineOrientation LineOrientation { get; set; }
-        public bool LineVisible { get; set; }
         public ImageAlignToText ImageAlignToText { get; set; }
         public new BorderStyles BorderStyle { get; set; }
         public event HyperlinkClickEventHandler HyperlinkClick;
@@ -492,12 +485,10 @@ namespace DevExpress.XtraEditors
 
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public AppearanceObject AppearanceHovered { get; } = new AppearanceObject();
-        public AppearanceObject AppearancePressed { get; } = new AppearanceObject();
         public SimpleButtonImageOptions ImageOptions { get; } = new SimpleButtonImageOptions();
         public PaintStyles PaintStyle { get; set; }
         public DefaultBoolean ShowFocusRectangle { get; set; }
         public bool AllowFocus { get => GetStyle(ControlStyles.Selectable); set => SetStyle(ControlStyles.Selectable, value); }
-        public bool AllowHtmlDraw { get; set; }
         public SuperToolTip SuperTip { get; set; }
         public object MenuManager { get; set; }
         public LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new LookAndFeel.UserLookAndFeel();

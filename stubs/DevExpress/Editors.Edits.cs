@@ -35,8 +35,6 @@ namespace DevExpress.XtraEditors.Repository
         public BorderStyles BorderStyle { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceReadOnly { get; } = new AppearanceObject();
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public FormatInfo EditFormat { get; } = new FormatInfo();
         public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
@@ -82,7 +80,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         private string nullValuePrompt;
         public string NullValuePrompt { get => nullValuePrompt; set { nullValuePrompt = value; OnPropertiesChanged(); } }
-        public bool NullValuePromptShowForEmptyValue { get; set; }
         public int MaxLength { get; set; }
         public char PasswordChar { get; set; }
         public bool UseSystemPasswordChar { get; set; }
@@ -128,7 +125,6 @@ namespace DevExpress.XtraEditors.Repository
         public DefaultBoolean AllowDropDownWhenReadOnly { get; set; }
         public ShowDropDown ShowDropDown { get; set; }
         public AppearanceObject AppearanceDropDown { get; } = new AppearanceObject();
-        public bool Sorted { get; set; }
 
         public event EventHandler SelectedIndexChanged;
         internal void RaiseSelectedIndexChanged(object sender) => SelectedIndexChanged?.Invoke(sender, EventArgs.Empty);
@@ -140,7 +136,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemImageComboBox : RepositoryItemComboBox
     {
         public new ImageComboBoxItemCollection Items { get; } = new ImageComboBoxItemCollection();
-        public object SmallImages { get; set; }
         public override string GetDisplayText(object value) => Items.GetItem(value)?.Description ?? base.GetDisplayText(value);
     }
 
@@ -153,7 +148,6 @@ namespace DevExpress.XtraEditors.Repository
         public object ValueGrayed { get; set; }
         public bool AllowGrayed { get; set; }
         public StyleIndeterminate NullStyle { get; set; }
-        public HorzAlignment GlyphAlignment { get; set; }
         public event EventHandler CheckedChanged;
         internal void RaiseCheckedChanged(object sender) => CheckedChanged?.Invoke(sender, EventArgs.Empty);
 
@@ -214,7 +208,6 @@ namespace DevExpress.XtraEditors.Repository
         }
         public RadioGroupItemCollection Items { get; } = new RadioGroupItemCollection();
         public int Columns { get => columns; set { columns = value; OnPropertiesChanged(); } }
-        public bool EnableFocusRect { get; set; }
         public event EventHandler SelectedIndexChanged;
         internal void RaiseSelectedIndexChanged(object sender) => SelectedIndexChanged?.Invoke(sender, EventArgs.Empty);
     }
@@ -294,7 +287,6 @@ namespace DevExpress.XtraEditors
         public string ToolTip { get => toolTip; set { toolTip = value; Hints.Set(Inner ?? this, value); } }
         private ToolTipController toolTipController;
         public ToolTipController ToolTipController { get => toolTipController; set { toolTipController = value; value?.Attach(Inner ?? this); } }
-        public virtual string EditorTypeName => GetType().Name;
 
         public event EventHandler EditValueChanged;
         public event ChangingEventHandler EditValueChanging;
@@ -355,7 +347,6 @@ namespace DevExpress.XtraEditors
         }
 
         public void SelectAll() { if (Inner is TextBoxBase t) t.SelectAll(); }
-        public virtual bool DoValidate() => true;
 
         protected override void OnGotFocus(EventArgs e)
         {
@@ -543,7 +534,6 @@ namespace DevExpress.XtraEditors
         }
 
         public void ShowPopup() => ComboBox.DroppedDown = true;
-        public void ClosePopup() => ComboBox.DroppedDown = false;
     }
 
     /// <summary>A combo box whose items are description/value pairs.</summary>

@@ -78,7 +78,6 @@ namespace DevExpress.XtraGrid
         public void Add(GridColumnSortInfo info) { Put(info); view.OnSortChanged(); }
         public void Add(GridColumn column, ColumnSortOrder order) => Add(new GridColumnSortInfo(column, order));
         public void AddRange(GridColumnSortInfo[] infos) { foreach (var i in infos) Put(i); view.OnSortChanged(); }
-        public void ClearAndAddRange(GridColumnSortInfo[] infos) { items.Clear(); AddRange(infos); }
         public void Clear() { items.Clear(); view.OnSortChanged(); }
         public void RemoveAt(int index) { items.RemoveAt(index); view.OnSortChanged(); }
         public void Remove(GridColumn column) { items.RemoveAll(i => i.Column == column); view.OnSortChanged(); }
@@ -195,8 +194,6 @@ namespace DevExpress.XtraGrid
     public class GridControl : UserControl, ISupportInitialize
     {
         public const int InvalidRowHandle = int.MinValue;
-        public const int AutoFilterRowHandle = -2147483647;
-        public const int NewItemRowHandle = -2147483647;
 
         private object dataSource;
         private BaseView mainView;
@@ -260,7 +257,6 @@ namespace DevExpress.XtraGrid
             }
         }
 
-        public BaseView FocusedView => mainView;
         public BaseView DefaultView => mainView;
 
         public void RefreshDataSource() => (mainView as ColumnView)?.RefreshData();
@@ -379,16 +375,13 @@ namespace DevExpress.XtraGrid.Columns
         public bool AllowSize { get; set; } = true;
         public DefaultBoolean AllowSort { get; set; }
         public bool AllowFocus { get; set; } = true;
-        public bool AllowMove { get; set; } = true;
         public DefaultBoolean AllowGroup { get; set; }
-        public bool FixedWidth { get; set; }
         public bool ShowCaption { get; set; } = true;
     }
 
     public class OptionsColumnFilter
     {
         public bool AllowFilter { get; set; } = true;
-        public bool AllowAutoFilter { get; set; } = true;
     }
 
     public class GridColumnImageOptions
@@ -421,7 +414,6 @@ namespace DevExpress.XtraGrid.Columns
         public int MinWidth { get; set; } = 20;
         public int MaxWidth { get; set; }
         public RepositoryItem ColumnEdit { get; set; }
-        public RepositoryItem RealColumnEdit => ColumnEdit;
         public OptionsColumn OptionsColumn { get; } = new OptionsColumn();
         public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
@@ -431,7 +423,6 @@ namespace DevExpress.XtraGrid.Columns
         public ColumnSortMode SortMode { get; set; }
         public UnboundColumnType UnboundType { get; set; }
         public Type UnboundDataType { get; set; }
-        public string UnboundExpression { get; set; }
         public int GroupIndex { get; set; } = -1;
         public int AbsoluteIndex => View?.Columns.IndexOf(this) ?? -1;
         public Type ColumnType => UnboundDataType ?? View?.GetColumnType(this) ?? typeof(object);
@@ -464,10 +455,6 @@ namespace DevExpress.XtraGrid.Columns
         private ColumnSortOrder pendingSort;
         internal ColumnSortOrder PendingSort => pendingSort;
 
-        public int SortIndex
-        {
-            get { if (View == null) return -1; var a = View.SortInfo.ToArray(); return Array.FindIndex(a, i => i.Column == this); }
-        }
 
         public void BestFit() => View?.BestFitColumn(this);
         public override string ToString() => GetCaption();
@@ -483,11 +470,9 @@ namespace DevExpress.XtraGrid.Columns
         public GridColumn this[int index] => items[index];
         public GridColumn this[string fieldName] => ColumnByFieldName(fieldName);
         public GridColumn ColumnByFieldName(string fieldName) => items.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.Ordinal)) ?? items.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.OrdinalIgnoreCase));
-        public GridColumn ColumnByName(string name) => items.FirstOrDefault(c => c.Name == name);
 
         public void Add(GridColumn column) { Put(column); view.OnColumnsChanged(); }
         public void AddRange(GridColumn[] columns) { foreach (var c in columns) Put(c); view.OnColumnsChanged(); }
-        public GridColumn AddField(string fieldName) { var c = new GridColumn { FieldName = fieldName }; Add(c); return c; }
         public GridColumn AddVisible(string fieldName) { var c = new GridColumn { FieldName = fieldName, Visible = true }; Add(c); return c; }
         public GridColumn AddVisible(string fieldName, string caption) { var c = new GridColumn { FieldName = fieldName, Caption = caption, Visible = true }; Add(c); return c; }
         public void Remove(GridColumn column) { items.Remove(column); view.SortInfo.Remove(column); view.OnColumnsChanged(); }
@@ -508,7 +493,7 @@ namespace DevExpress.XtraGrid.Columns
 
 namespace DevExpress.XtraGrid.Views.Base
 {
-    public enum ShowFilterPanelMode { Default, ShowAlways, Never }
+    public enum ShowFilterPanelMode { Default, Never }
 
     public class FocusedRowChangedEventArgs : EventArgs
     {
@@ -570,7 +555,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public object Row { get; }
         public object Value { get; set; }
         public bool IsGetData { get; }
-        public bool IsSetData => !IsGetData;
     }
 
     public delegate void CustomColumnDataEventHandler(object sender, CustomColumnDataEventArgs e);
@@ -588,7 +572,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public object CellValue { get; }
         public string DisplayText { get; set; }
         public bool Handled { get; set; }
-        public void DefaultDraw() { }
     }
 
     public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);
@@ -639,8 +622,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public void BeginUpdate() => updating++;
         public void EndUpdate() { if (updating > 0) updating--; if (updating == 0) LayoutChanged(); }
-        public void BeginDataUpdate() => BeginUpdate();
-        public void EndDataUpdate() => EndUpdate();
         public virtual void LayoutChanged() { }
         public void Invalidate() => Grid?.Invalidate();
         public void Focus() => Grid?.Focus();
@@ -753,7 +734,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public void RefreshData() { Rebuild(false); Grid?.Invalidate(); }
         public void RefreshRow(int rowHandle) => Grid?.InvalidateRow(rowHandle);
-        public void RefreshRowCell(int rowHandle, GridColumn column) => Grid?.Invalidate();
         public override void LayoutChanged() { if (!IsUpdating) { ApplyColumns(); Rebuild(false); } }
 
         internal void OnSortChanged() { if (!IsUpdating) Rebuild(false); }
@@ -883,8 +863,6 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         public string FilterString => activeFilterString;
-        public bool ActiveFilterEnabled { get; set; } = true;
-        public void ClearColumnsFilter() => ActiveFilterString = string.Empty;
 
         /// <summary>Shows the filter editor; its text becomes ActiveFilterString when the user accepts it.</summary>
         public void ShowFilterEditor(GridColumn defaultColumn)
@@ -929,11 +907,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public int GetDataSourceRowIndex(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Length ? rows[rowHandle] : -1;
         public int GetRowHandle(int dataSourceIndex) { int h = Array.IndexOf(rows, dataSourceIndex); return h < 0 ? GridControl.InvalidRowHandle : h; }
-        public int GetVisibleRowHandle(int visibleIndex) => visibleIndex >= 0 && visibleIndex < rows.Length ? visibleIndex : GridControl.InvalidRowHandle;
-        public int GetVisibleIndex(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Length ? rowHandle : -1;
         public bool IsDataRow(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Length;
-        public bool IsGroupRow(int rowHandle) => false;
-        public bool IsValidRowHandle(int rowHandle) => IsDataRow(rowHandle);
         public int GetDataRowHandleByGroupRowHandle(int groupRowHandle) => groupRowHandle;
 
         public object GetRow(int rowHandle)
@@ -981,7 +955,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public object GetFocusedRowCellValue(string fieldName) => GetRowCellValue(focusedRowHandle, fieldName);
         public string GetRowCellDisplayText(int rowHandle, GridColumn column) => GetDisplayText(column, GetRowCellValue(rowHandle, column), GetDataSourceRowIndex(rowHandle));
         public string GetRowCellDisplayText(int rowHandle, string fieldName) => GetRowCellDisplayText(rowHandle, Columns[fieldName]);
-        public string GetFocusedDisplayText() => FocusedColumn == null ? string.Empty : GetRowCellDisplayText(focusedRowHandle, FocusedColumn);
 
         /// <summary>The text a cell shows: the column's format or editor, then CustomColumnDisplayText.</summary>
         internal string GetDisplayText(GridColumn column, object value, int listSourceRowIndex)
@@ -1042,7 +1015,6 @@ namespace DevExpress.XtraGrid.Views.Base
             }
         }
 
-        public bool IsFocusedView => true;
         public bool IsEditing => Grid?.IsCurrentCellInEditMode ?? false;
 
         internal void SetFocusedRow(int handle, int previous, bool force)
@@ -1103,26 +1075,16 @@ namespace DevExpress.XtraGrid.Views.Base
             SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Add, rowHandle));
         }
 
-        public void UnselectRow(int rowHandle)
-        {
-            if (Grid != null && rowHandle >= 0 && rowHandle < Grid.RowCount) Grid.Rows[rowHandle].Selected = false;
-            selectedHandles.Remove(rowHandle);
-            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Remove, rowHandle));
-        }
 
         public void SelectAll() { if (OptionsSelection.MultiSelect) Grid?.SelectAll(); OnGridSelectionChanged(); }
         public void ClearSelection() { Grid?.ClearSelection(); selectedHandles.Clear(); OnGridSelectionChanged(); }
         public void MakeRowVisible(int rowHandle) { var g = Grid; if (g != null && rowHandle >= 0 && rowHandle < g.RowCount) { try { g.FirstDisplayedScrollingRowIndex = rowHandle; } catch (Exception) { } } }
-        public void MoveFirst() => FocusedRowHandle = 0;
-        public void MoveLast() => FocusedRowHandle = rows.Length - 1;
         public void MoveNext() => FocusedRowHandle = Math.Min(rows.Length - 1, focusedRowHandle + 1);
-        public void MovePrev() => FocusedRowHandle = Math.Max(0, focusedRowHandle - 1);
 
         // ---- editing -----------------------------------------------------------------------
 
         public bool PostEditor() { Grid?.CommitEdit(DataGridViewDataErrorContexts.Commit); return true; }
         public void CloseEditor() { var g = Grid; if (g != null && g.IsCurrentCellInEditMode) g.EndEdit(); }
-        public void HideEditor() => Grid?.CancelEdit();
         public void ShowEditor() => Grid?.BeginEdit(true);
         public bool UpdateCurrentRow() { CloseEditor(); return true; }
 
@@ -1148,12 +1110,6 @@ namespace DevExpress.XtraGrid.Views.Base
             if (!(list is IBindingList)) Rebuild(false);
         }
 
-        public void DeleteSelectedRows()
-        {
-            foreach (var i in GetSelectedRows().Select(GetDataSourceRowIndex).Where(i => i >= 0).OrderByDescending(i => i).ToList())
-                if (list != null && !list.IsReadOnly && !list.IsFixedSize) list.RemoveAt(i);
-            if (!(list is IBindingList)) Rebuild(false);
-        }
 
         public void AddNewRow()
         {
@@ -1178,8 +1134,6 @@ namespace DevExpress.XtraGrid.Views.Base
         private readonly ColumnView view;
         internal DataController(ColumnView view) { this.view = view; }
         public IList ListSource => view.List;
-        public int ListSourceRowCount => view.List?.Count ?? 0;
-        public object GetListSourceRow(int index) => view.List != null && index >= 0 && index < view.List.Count ? view.List[index] : null;
     }
 
     public class ColumnViewOptionsBehavior
@@ -1192,8 +1146,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool AutoSelectAllInEditor { get; set; } = true;
         public GridEditingMode EditingMode { get; set; }
         public EditorShowMode EditorShowMode { get; set; }
-        public bool AllowIncrementalSearch { get; set; }
-        public bool AutoPopulateColumns { get; set; } = true;
     }
 
     public class ColumnViewOptionsSelection
@@ -1202,14 +1154,12 @@ namespace DevExpress.XtraGrid.Views.Base
         public GridMultiSelectMode MultiSelectMode { get; set; }
         public bool EnableAppearanceFocusedCell { get; set; } = true;
         public bool EnableAppearanceFocusedRow { get; set; } = true;
-        public bool EnableAppearanceHideSelection { get; set; } = true;
         public int CheckBoxSelectorColumnWidth { get; set; }
     }
 
     public class ColumnViewOptionsFilter
     {
         public FilterEditorViewMode DefaultFilterEditorView { get; set; }
-        public bool AllowFilterEditor { get; set; } = true;
     }
 
     public class DXMouseEventArgs : MouseEventArgs
@@ -1288,7 +1238,7 @@ namespace DevExpress.XtraGrid.Menu
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
-    public enum GridHitTest { None, Row, RowCell, Column, ColumnButton, RowIndicator, EmptyRow, ColumnPanel, GroupPanel }
+    public enum GridHitTest { None, Row, RowCell, Column, RowIndicator, EmptyRow }
 
     public class GridHitInfo
     {
@@ -1298,10 +1248,7 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
         public Point HitPoint { get; internal set; }
         public bool InRow => HitTest == GridHitTest.Row || HitTest == GridHitTest.RowCell || HitTest == GridHitTest.RowIndicator;
         public bool InRowCell => HitTest == GridHitTest.RowCell;
-        public bool InDataRow => InRow && RowHandle >= 0;
         public bool InColumn => HitTest == GridHitTest.Column;
-        public bool InColumnPanel => HitTest == GridHitTest.Column || HitTest == GridHitTest.ColumnPanel;
-        public bool InGroupRow => false;
         public bool IsValid => HitTest != GridHitTest.None;
     }
 }
@@ -1310,10 +1257,10 @@ namespace DevExpress.XtraGrid.Views.Grid
 {
     using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 
-    public enum GridMultiSelectMode { RowSelect, CellSelect, CheckBoxRowSelect }
+    public enum GridMultiSelectMode { RowSelect, CheckBoxRowSelect }
     public enum DrawFocusRectStyle { None, CellFocus, RowFocus, RowFullFocus }
-    public enum GridEditingMode { Default, Inplace, EditForm, EditFormInplace, EditFormInplaceHideCurrentRow }
-    public enum GridMenuType { User, Summary, Column, Group, Row, AutoFilter }
+    public enum GridEditingMode { Default, EditFormInplace }
+    public enum GridMenuType { User, Summary, Column, Group, Row }
 
     public class GridOptionsView
     {
@@ -1326,10 +1273,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public DefaultBoolean ShowVerticalLines { get; set; }
         public ShowFilterPanelMode ShowFilterPanelMode { get; set; }
         public bool ShowGroupPanelColumnsAsSingleRow { get; set; }
-        public bool ShowFooter { get; set; }
         public bool ShowAutoFilterRow { get; set; }
-        public bool EnableAppearanceEvenRow { get; set; }
-        public bool EnableAppearanceOddRow { get; set; }
         internal Action Changed;
     }
 
@@ -1373,12 +1317,9 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class GridViewAppearances
     {
         public AppearanceObject Row { get; } = new AppearanceObject();
-        public AppearanceObject HeaderPanel { get; } = new AppearanceObject();
         public AppearanceObject FocusedRow { get; } = new AppearanceObject();
         public AppearanceObject FocusedCell { get; } = new AppearanceObject();
         public AppearanceObject SelectedRow { get; } = new AppearanceObject();
-        public AppearanceObject EvenRow { get; } = new AppearanceObject();
-        public AppearanceObject OddRow { get; } = new AppearanceObject();
         public AppearanceObject Empty { get; } = new AppearanceObject();
 
         public GridViewAppearances()
@@ -1398,11 +1339,10 @@ namespace DevExpress.XtraGrid.Views.Grid
         public RowStyleEventArgs(int rowHandle, AppearanceObject appearance) { RowHandle = rowHandle; Appearance = appearance; }
         public int RowHandle { get; }
         public AppearanceObject Appearance { get; }
-        public bool HighPriority { get; set; }
         public GridRowCellState State { get; internal set; }
     }
 
-    [Flags] public enum GridRowCellState { Default = 0, Focused = 1, Selected = 2, FocusedCell = 4, GridFocused = 8 }
+    [Flags] public enum GridRowCellState { Default = 0, Focused = 1, Selected = 2, FocusedCell = 4 }
 
     public delegate void RowStyleEventHandler(object sender, RowStyleEventArgs e);
 
@@ -1493,7 +1433,6 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         public void ClearGrouping() { foreach (var c in Columns) c.GroupIndex = -1; }
         public void ExpandAllGroups() { }
-        public void CollapseAllGroups() { }
 
         internal override void Attach(GridControl control)
         {

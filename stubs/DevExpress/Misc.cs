@@ -90,11 +90,6 @@ namespace DevExpress.XtraTab
             set { if (value != null && base.TabPages.Contains(value)) SelectedTab = value; }
         }
 
-        public int SelectedTabPageIndex
-        {
-            get => TabPages.IndexOf(SelectedTabPage);
-            set { if (value >= 0 && value < TabPages.Count) SelectedTabPage = TabPages[value]; }
-        }
 
         internal void UpdateVisibility(XtraTabPage page)
         {
@@ -144,7 +139,6 @@ namespace DevExpress.XtraEditors
         public void MakeItemVisible(int index) { if (index >= 0 && index < Items.Count && (index < TopIndex || index >= TopIndex + Math.Max(1, ClientSize.Height / Math.Max(1, ItemHeight)))) TopIndex = index; }
         public object GetItem(int index) => index >= 0 && index < Items.Count ? Items[index] : null;
         public string GetItemText(int index) => GetItemText(GetItem(index));
-        public object GetItemValue(int index) => FilterItemOnProperty(GetItem(index), ValueMember);
         public ToolTipController ToolTipController { get => toolTipController; set { toolTipController = value; value?.Attach(this); } }
         public void BeginInit() { }
         public void EndInit() { }
@@ -241,7 +235,6 @@ namespace DevExpress.XtraWaitForm
         public int BarAnimationElementThickness { get => bar.Height; set => bar.Height = Math.Max(2, value); }
         public Utils.Animation.WaitingAnimatorType WaitAnimationType { get; set; }
         public bool ShowCaption { get; set; } = true;
-        public bool ShowDescription { get; set; } = true;
     }
 
     /// <summary>The form a SplashScreenManager shows while work runs.</summary>
@@ -254,7 +247,6 @@ namespace DevExpress.XtraWaitForm
             StartPosition = FormStartPosition.CenterParent;
         }
 
-        public virtual void SetCaption(string caption) { Text = caption; }
         public virtual void SetDescription(string description) { }
         public virtual void ProcessCommand(Enum cmd, object arg) { }
     }
@@ -313,16 +305,14 @@ namespace DevExpress.XtraSplashScreen
             }
         }
 
-        public void SetWaitFormDescription(string description) { if (current is XtraWaitForm.WaitForm w) w.SetDescription(description); }
-        public void SetWaitFormCaption(string caption) { if (current is XtraWaitForm.WaitForm w) w.SetCaption(caption); }
     }
 }
 
 namespace DevExpress.XtraRichEdit
 {
-    public enum RichEditViewType { PrintLayout, Draft, Simple }
+    public enum RichEditViewType { PrintLayout, Simple }
     public enum DocumentCapability { Default, Disabled, Enabled, Hidden }
-    public enum DocumentFormat { Undefined, PlainText, Rtf, Html, OpenXml, Doc }
+    public enum DocumentFormat { Undefined, PlainText, Rtf, Html, OpenXml }
     public enum RichEditRulerVisibility { Auto, Visible, Hidden }
 
     public class RichEditBehaviorOptions { public DocumentCapability ShowPopupMenu { get; set; } }
@@ -424,7 +414,7 @@ namespace DevExpress.Utils.DragDrop
     public class DragEnterEventArgs : DragDropEventArgs { }
     public class DragLeaveEventArgs : EventArgs { }
     public class EndDragDropEventArgs : DragDropEventArgs { }
-    public class BeginDragDropEventArgs : DragDropEventArgs { public bool Cancel { get; set; } public Image PreviewImage { get; set; } }
+    public class BeginDragDropEventArgs : DragDropEventArgs { public bool Cancel { get; set; } }
 
     public delegate void DragDropEventHandler(object sender, DragDropEventArgs e);
     public delegate void DragOverEventHandler(object sender, DragOverEventArgs e);
@@ -605,7 +595,6 @@ namespace DevExpress.Utils.Behaviors
             behaviors.Add(b);
         }
 
-        public T GetBehavior<T>(object target) where T : Behavior => behaviors.OfType<T>().FirstOrDefault(b => b.Target == target);
         public void BeginInit() { }
         public void EndInit() { }
     }

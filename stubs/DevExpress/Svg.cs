@@ -9,7 +9,7 @@ using System.Text;
 
 namespace DevExpress.Utils.Svg
 {
-    public enum SvgUnitType { None, Pixel, Em, Ex, Percentage, User, Inch, Centimeter, Millimeter, Pica, Point }
+    public enum SvgUnitType { None, Pixel, Percentage, User, Point }
     public enum SvgCoordinateUnits { ObjectBoundingBox, UserSpaceOnUse }
     public enum SvgGradientSpreadMethod { Pad, Reflect, Repeat }
 
@@ -162,7 +162,7 @@ namespace DevExpress.Skins
 
 namespace DevExpress.LookAndFeel
 {
-    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, WindowsXP, Skin }
+    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, Skin }
 
     public static class SkinStyle
     {
@@ -177,7 +177,6 @@ namespace DevExpress.LookAndFeel
         public string SkinName { get; set; } = SkinStyle.Basic;
         public string ActiveSvgPaletteName { get; private set; }
         public LookAndFeelStyle Style { get; set; } = LookAndFeelStyle.Skin;
-        public bool UseDefaultLookAndFeel { get; set; } = true;
         public event EventHandler StyleChanged;
 
         public void SetSkinStyle(string skinName) => SetSkinStyle(skinName, null);

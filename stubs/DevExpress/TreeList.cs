@@ -228,7 +228,7 @@ namespace DevExpress.XtraTreeList
     public enum HitInfoType { None, Empty, Cell, Button, StateImage, SelectImage, Column, Row, RowIndent, NodeCheckBox }
     public enum DragNodesMode { None, Single, Multiple }
     public enum TreeListMenuType { User, Column, Node, Summary }
-    public enum RowImagesShowMode { Default, InIndent, InCell }
+    public enum RowImagesShowMode { Default, InCell }
     public enum DefaultNodeCheckBoxStyle { Default, Check, Radio }
     public enum DrawFocusRectStyle { None, CellFocus, RowFocus, RowFullFocus }
 
@@ -248,7 +248,6 @@ namespace DevExpress.XtraTreeList
         public bool AllowRecursiveNodeChecking { get; set; }
         public bool Editable { get; set; } = true;
         public bool ReadOnly { get; set; }
-        public bool AllowExpandOnDblClick { get; set; } = true;
     }
 
     public class TreeListOptionsDragAndDrop { public DragNodesMode DragNodesMode { get; set; } }
@@ -269,7 +268,6 @@ namespace DevExpress.XtraTreeList
         public bool ShowIndicator { get; set; } = true;
         public bool ShowRoot { get => showRoot; set { showRoot = value; Changed?.Invoke(); } }
         public bool ShowVertLines { get; set; } = true;
-        public bool ShowIndentAsRowStyle { get; set; }
     }
 
     public class NodeEventArgs : EventArgs
@@ -552,7 +550,6 @@ namespace DevExpress.XtraTreeList
             finally { syncing = false; }
         }
 
-        public int GetNodeIndex(TreeListNode node) => node?.TreeNode.Index ?? -1;
 
         /// <summary>Every node, depth first.</summary>
         public List<TreeListNode> GetNodeList()
@@ -589,10 +586,7 @@ namespace DevExpress.XtraTreeList
         public void CollapseAll() => view.CollapseAll();
         public void MakeNodeVisible(TreeListNode node) => node?.TreeNode.EnsureVisible();
         public void InvalidateNode(TreeListNode node) { if (node != null) ApplyStyle(node); view.Invalidate(); }
-        public void RefreshNode(TreeListNode node) => InvalidateNode(node);
         public void CheckAll() { foreach (var n in GetNodeList()) n.Checked = true; }
-        public void UncheckAll() { foreach (var n in GetNodeList()) n.Checked = false; }
-        public List<TreeListNode> GetAllCheckedNodes() => GetNodeList().Where(n => n.Checked).ToList();
 
         public void BeginUnboundLoad() { updating++; view.BeginUpdate(); }
         public void EndUnboundLoad() { if (updating > 0) { updating--; view.EndUpdate(); } }

@@ -15,12 +15,12 @@ namespace DevExpress.Utils
     public enum HorzAlignment { Default, Near, Center, Far }
     public enum VertAlignment { Default, Top, Center, Bottom }
     public enum WordWrap { Default, NoWrap, Wrap }
-    public enum Trimming { Default, None, Character, Word, EllipsisCharacter, EllipsisWord, EllipsisPath }
+    public enum Trimming { Default, None, Word, EllipsisCharacter }
     public enum FormatType { None, Numeric, DateTime, Custom }
     public enum EditorShowMode { Default, MouseDown, MouseUp, Click, MouseDownFocused }
-    public enum ToolTipLocation { Default, BottomLeft, BottomCenter, BottomRight, TopLeft, TopCenter, TopRight, LeftTop, LeftCenter, LeftBottom, RightTop, RightCenter, RightBottom, Fixed }
-    public enum ToolTipType { Default, Standard, SuperTip, Flyout }
-    public enum ToolTipIconType { None, Application, Asterisk, Error, Exclamation, Hand, Information, Question, Warning, WindLogo }
+    public enum ToolTipLocation { Default, BottomLeft, BottomCenter, BottomRight, TopLeft, TopCenter, TopRight, LeftCenter, RightCenter, Fixed }
+    public enum ToolTipType { Default, Standard, SuperTip }
+    public enum ToolTipIconType { None, Application, Asterisk, Error, Exclamation, Hand, Information, Question, Warning }
 
     /// <summary>Options saying which appearance values are in force.</summary>
     public class AppearanceOptions
@@ -30,7 +30,6 @@ namespace DevExpress.Utils
         public bool UseBackColor { get; set; }
         public bool UseBorderColor { get; set; }
         public bool UseTextOptions { get; set; }
-        public bool UseImage { get; set; }
     }
 
     public class TextOptions
@@ -53,14 +52,11 @@ namespace DevExpress.Utils
         public TextOptions TextOptions { get; } = new TextOptions();
 
         public Color BackColor { get => backColor; set { backColor = value; Options.UseBackColor = true; OnChanged(); } }
-        public Color BackColor2 { get => backColor2; set { backColor2 = value; OnChanged(); } }
         public Color ForeColor { get => foreColor; set { foreColor = value; Options.UseForeColor = true; OnChanged(); } }
         public Color BorderColor { get => borderColor; set { borderColor = value; Options.UseBorderColor = true; OnChanged(); } }
         public Font Font { get => font ?? Control.DefaultFont; set { font = value; Options.UseFont = value != null; OnChanged(); } }
-        public int FontSizeDelta { get; set; }
         public FontStyle FontStyleDelta { get; set; }
 
-        public Font GetFont() => Font;
         public Color GetForeColor() => foreColor.IsEmpty ? SystemColors.ControlText : foreColor;
 
         public void Assign(AppearanceObject other)
@@ -224,7 +220,6 @@ namespace DevExpress.Utils
         public SuperToolTip SuperTip { get; set; }
         public ToolTipType ToolTipType { get; set; }
         public ToolTipLocation ToolTipLocation { get; set; }
-        public Point ToolTipPosition { get; set; }
         public bool Interval { get; set; }
     }
 
@@ -246,7 +241,6 @@ namespace DevExpress.Utils
     {
         public string Link { get; set; }
         public string Text { get; set; }
-        public MouseEventArgs MouseArgs { get; set; }
     }
 
     public delegate void HyperlinkClickEventHandler(object sender, HyperlinkClickEventArgs e);
@@ -261,7 +255,6 @@ namespace DevExpress.Utils
         public SuperToolTip SuperTip { get; set; }
         public ToolTipType ToolTipType { get; set; }
         public ToolTipLocation ToolTipLocation { get; set; }
-        public ToolTipIconType IconType { get; set; }
         public bool Show { get; set; } = true;
         public bool AllowHtmlText { get; set; }
     }
@@ -289,7 +282,6 @@ namespace DevExpress.Utils
         }
         public ToolTipController(IContainer container) : this() { container?.Add(this); }
 
-        public static ToolTipController DefaultController { get; } = new ToolTipController();
 
         public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
         public event ToolTipControllerBeforeShowEventHandler BeforeShow;
@@ -509,12 +501,11 @@ namespace DevExpress.Utils
         public ContextItemAlignment Alignment { get; set; }
     }
 
-    public enum ContextItemAlignment { TopNear, TopFar, BottomNear, BottomFar, Center, CenterNear, CenterFar }
+    public enum ContextItemAlignment { TopNear, Center }
 
     public class ContextButtonImageOptionsCollection
     {
         public ContextItemImageOptions ItemNormal { get; } = new ContextItemImageOptions();
-        public ContextItemImageOptions ItemHovered { get; } = new ContextItemImageOptions();
     }
 
     public class ContextItemImageOptions
@@ -571,8 +562,6 @@ namespace DevExpress.Utils
         public void DrawString(string s, Font font, Brush brush, Rectangle r) => Graphics.DrawString(s, font, brush, r);
         public void DrawString(string s, Font font, Brush brush, RectangleF r, StringFormat sf) => Graphics.DrawString(s, font, brush, r, sf);
         public void DrawString(string s, Font font, Color color, Rectangle r, StringFormat sf) => Graphics.DrawString(s, font, GetSolidBrush(color), r, sf);
-        public SizeF CalcTextSize(string s, Font font) => Graphics.MeasureString(s, font);
-        public void DrawSvgImage(Svg.SvgImage image, Rectangle r, object palette) { var bmp = image?.Render(r.Size); if (bmp != null) Graphics.DrawImage(bmp, r); }
         public void Dispose()
         {
             foreach (var p in pens.Values) p.Dispose();
@@ -583,7 +572,7 @@ namespace DevExpress.Utils
 
 namespace DevExpress.Utils.Drawing
 {
-    public enum ObjectState { Normal = 0, Hot = 1, Pressed = 2, Disabled = 4, Selected = 8 }
+    public enum ObjectState { Normal = 0, Pressed = 2, Disabled = 4, Selected = 8 }
 }
 
 namespace DevExpress.Utils.Menu
@@ -684,7 +673,7 @@ namespace DevExpress.Utils.Menu
         }
     }
 
-    public enum MenuViewType { Menu, RibbonMiniToolbar, Toolbar }
+    public enum MenuViewType { Menu, Toolbar }
 
     public interface IDXMenuManager { }
 
@@ -735,7 +724,7 @@ namespace DevExpress.Utils.Text.Internal
 
 namespace DevExpress.Utils.Animation
 {
-    public enum WaitingAnimatorType { Default, Ring, Bar, Line }
+    public enum WaitingAnimatorType { Default, Bar, Line }
 }
 
 namespace DevExpress.Utils.DirectXPaint.Svg

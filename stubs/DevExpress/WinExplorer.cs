@@ -17,12 +17,6 @@ namespace DevExpress.XtraGrid.Views.WinExplorer
     public class WinExplorerViewColumns
     {
         public GridColumn TextColumn { get; set; }
-        public GridColumn DescriptionColumn { get; set; }
-        public GridColumn CheckBoxColumn { get; set; }
-        public GridColumn ExtraLargeImageColumn { get; set; }
-        public GridColumn LargeImageColumn { get; set; }
-        public GridColumn MediumImageColumn { get; set; }
-        public GridColumn SmallImageColumn { get; set; }
     }
 
     public class WinExplorerViewOptionsView

@@ -1,5 +1,11 @@
 using System.Diagnostics.Tracing;
 using System.Security.Cryptography;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using MileNor.Core.Enums;
+using MileNor.Core.Structs;
 
 namespace MileNor.Core
 {
@@ -11,5 +17,42 @@ namespace MileNor.Core
         public Constants()
         {
         }
+
+        public static readonly Font DefaultFont = SystemFonts.DefaultFont;
+
+        public static readonly string[] PowerPointImageExtensions =
+        {
+            ImageExtensions.Png, ImageExtensions.Jpg, ImageExtensions.Jpeg, ImageExtensions.Jfif, ImageExtensions.Jpe,
+            ImageExtensions.Gif, ImageExtensions.Bmp, ImageExtensions.Dib, ImageExtensions.Rle,
+            ImageExtensions.Tif, ImageExtensions.Tiff, ImageExtensions.Emf, ImageExtensions.Wmf, ImageExtensions.Svg
+        };
+
+        public static readonly string[] VisioImageExtensions =
+        {
+            ImageExtensions.Png, ImageExtensions.Jpg, ImageExtensions.Jpeg, ImageExtensions.Gif, ImageExtensions.Bmp,
+            ImageExtensions.Dib, ImageExtensions.Tif, ImageExtensions.Tiff, ImageExtensions.Emf, ImageExtensions.Wmf, ImageExtensions.Svg
+        };
+
+        // Every extension that VideoExtensions lists.
+        public static readonly string[] PowerPointMediaExtensions = typeof(VideoExtensions)
+            .GetFields(BindingFlags.Public | BindingFlags.Static)
+            .Select(f => (string)f.GetValue(null))
+            .ToArray();
+
+        // Slide sizes of a video export, in points.
+        public static readonly Dictionary<VideoExportSlideSize, float> VideoExportWidth = new Dictionary<VideoExportSlideSize, float>
+        {
+            { VideoExportSlideSize.Standard, 720f },
+            { VideoExportSlideSize.Widescreen, 960f },
+        };
+
+        public static readonly Dictionary<VideoExportSlideSize, float> VideoExportHeight = new Dictionary<VideoExportSlideSize, float>
+        {
+            { VideoExportSlideSize.Standard, 540f },
+            { VideoExportSlideSize.Widescreen, 540f },
+        };
+
+        // Hudl angles tried, in order, for a Two Minute Warning clip.
+        public static readonly string[] Hudl2MWAngles = { "Sideline", "End Zone" };
     }
 }

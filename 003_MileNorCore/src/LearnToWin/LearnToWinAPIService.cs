@@ -63,9 +63,9 @@ namespace MileNor.Core.LearnToWin
             // Attach parameters
             request.AddJsonBody(login);
 
-            // Make the POST request and put response into IRestResponse
-            IRestResponse<LoginResult> irestResponse =
-                client.Execute<LoginResult>(request, Method.POST);
+            // Make the POST request and put response into RestResponse
+            RestResponse<LoginResult> irestResponse =
+                client.Execute<LoginResult>(request, Method.Post);
 
             if (irestResponse.IsSuccessful)
             {
@@ -93,8 +93,8 @@ namespace MileNor.Core.LearnToWin
 
             RestRequest request = new("get-playbook-folders");
 
-            IRestResponse<Folders> irestResponse =
-                    client.Execute<Folders>(request, Method.GET);
+            RestResponse<Folders> irestResponse =
+                    client.Execute<Folders>(request, Method.Get);
 
             if (irestResponse.IsSuccessful)
             {
@@ -134,7 +134,7 @@ namespace MileNor.Core.LearnToWin
 
             request.AddJsonBody(addData);
 
-            IRestResponse<AddFolderResult> irestResponse = client.Execute<AddFolderResult>(request, Method.POST);
+            RestResponse<AddFolderResult> irestResponse = client.Execute<AddFolderResult>(request, Method.Post);
 
             if (irestResponse.IsSuccessful)
             {
@@ -162,7 +162,7 @@ namespace MileNor.Core.LearnToWin
 
             // The folder id is put into the path, not the query string.
             RestRequest request = new(string.Format("content-list/{0}", id));
-            IRestResponse<Files> irestResponse = client.Execute<Files>(request, Method.GET);
+            RestResponse<Files> irestResponse = client.Execute<Files>(request, Method.Get);
 
             if (irestResponse.IsSuccessful)
             {
@@ -204,9 +204,9 @@ namespace MileNor.Core.LearnToWin
 
                 RestRequest request = new(string.Format("group-list?page={0}", page));
 
-                // Make the GET request and put response into IRestResponse
-                IRestResponse<Groups> irestResponse =
-                        client.Execute<Groups>(request, Method.GET);
+                // Make the GET request and put response into RestResponse
+                RestResponse<Groups> irestResponse =
+                        client.Execute<Groups>(request, Method.Get);
 
                 if (irestResponse.IsSuccessful)
                 {
@@ -264,7 +264,7 @@ namespace MileNor.Core.LearnToWin
                 {
                     // The response body is streamed straight into the open file instead of being
                     // buffered in memory.
-                    request.ResponseWriter = (responseStream) =>
+                    request = new RestRequest(file.RemoteURL) { ResponseWriter = (responseStream) =>
                     {
                         // Disposing the response stream here releases it as soon as the copy has
                         // finished.
@@ -272,10 +272,10 @@ namespace MileNor.Core.LearnToWin
                         {
                             responseStream.CopyTo(writer);
                         }
+                        return null;
+                    } };
 
-                    };
-
-                    var bytes = client.DownloadData(request, true);
+                    var bytes = client.DownloadData(request);
                 }
 
                 // return url/filename
@@ -309,8 +309,8 @@ namespace MileNor.Core.LearnToWin
 
             RestRequest request = new(string.Format("get-signed-s3-url/put?keys[]={0}", keyName));
 
-            IRestResponse<SignedS3Url> irestResponse =
-                client.Execute<SignedS3Url>(request, Method.GET);
+            RestResponse<SignedS3Url> irestResponse =
+                client.Execute<SignedS3Url>(request, Method.Get);
 
             if (irestResponse.IsSuccessful)
             {
@@ -339,8 +339,8 @@ namespace MileNor.Core.LearnToWin
                     request.AddParameter("media_type", extension == ".png" ? "image" : "video");
                     request.AddParameter("title", Path.GetFileName(filename));
 
-                    IRestResponse response2 =
-                        client.Execute(request, Method.POST);
+                    RestResponse response2 =
+                        client.Execute(request, Method.Post);
 
                     if (!response2.IsSuccessful)
                     {

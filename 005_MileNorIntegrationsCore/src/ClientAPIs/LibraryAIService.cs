@@ -65,6 +65,14 @@ namespace MileNor.Integrations.Core.ClientAPIs
         {
         }
 
+        /// <summary>
+        /// The add-in's own service: the AI model host, licence key and log come from the registry.
+        /// </summary>
+        public LibraryAIService()
+            : this(ServiceRegistry.HostService.AIModelHost, () => ServiceRegistry.LicensingService.Key, APIs.AIModel, null, logFromRegistry: true, requestTimeout: null)
+        {
+        }
+
         private LibraryAIService(string baseUrl,
             Func<string> licenseKey,
             string functionKey,
@@ -95,7 +103,7 @@ namespace MileNor.Integrations.Core.ClientAPIs
                     {
                         var options = new RestClientOptions(_baseUrl)
                         {
-                            Timeout = _matchTimeout > DefaultMatchTimeout ? _matchTimeout : DefaultMatchTimeout
+                            MaxTimeout = (int)(_matchTimeout > DefaultMatchTimeout ? _matchTimeout : DefaultMatchTimeout).TotalMilliseconds
                         };
 
                         var client = new RestClient(options);
@@ -280,7 +288,7 @@ namespace MileNor.Integrations.Core.ClientAPIs
                     {
                         var request = new RestRequest(resource, Method.Post)
                         {
-                            Timeout = timeout
+                            Timeout = (int)timeout.TotalMilliseconds
                         };
 
                         request.AddStringBody(json, DataFormat.Json);

@@ -255,7 +255,7 @@ namespace MileNor.Integrations.Core.Forms
 
         private static bool TryGetMapping(out string key)
         {
-            IEnumerable<MileNor.Integrations.Core.Models.PlayVideoData.DataColumn> columns = null;
+            IEnumerable<MileNor.Core.Models.PlayVideoData.DataColumn> columns = null;
             if (ServiceRegistry.TryGet<MileNor.Integrations.Core.Interfaces.IHudlIqController>(out var controller))
             {
                 columns = controller.Columns;
@@ -263,7 +263,7 @@ namespace MileNor.Integrations.Core.Forms
 
             // Without a registered controller, an empty column list is still passed, so the
             // mapping dialog opens with no columns rather than failing.
-            return CatapultLANTATRAColumnMappingForm.TryGetMapping(columns ?? Enumerable.Empty<MileNor.Integrations.Core.Models.PlayVideoData.DataColumn>(), out key, "Hudl IQ");
+            return CatapultLANTATRAColumnMappingForm.TryGetMapping(columns ?? Enumerable.Empty<MileNor.Core.Models.PlayVideoData.DataColumn>(), out key, "Hudl IQ");
         }
 
         private void txtLantatraPlayId_Properties_ButtonClick(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)

@@ -1,9 +1,9 @@
-using MileNor.Core.Utility;
 using MileNor.Integrations.Core.Enums;
 using MileNor.Integrations.Core.Models.PlayParser;
 using System.Net.Http;
 using System.Windows;
 using System.Windows.Media;
+using DepthSide = MileNor.Core.Models.DepthSide;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

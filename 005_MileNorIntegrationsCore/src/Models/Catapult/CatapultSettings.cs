@@ -3,6 +3,7 @@ using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using System.Collections.Generic;
 using System.Linq;
+using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 
 namespace MileNor.Integrations.Core.Models.Catapult
 {

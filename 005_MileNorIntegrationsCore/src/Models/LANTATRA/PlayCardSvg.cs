@@ -1,10 +1,8 @@
 using MileNor.Core.Helpers;
-using MileNor.Shared.Helpers;
 using System;
 using System.Collections.Generic;
 
 using DevExpress.Data.Filtering;
-using DevExpress.Pdf;
 using System.Text.Json.Serialization;
 using MileNor.Integrations.Core.Models.PlayParser;
 

@@ -42,9 +42,11 @@ namespace OfficeHost
         }
 
         /// <summary>The host's start: the add-in is connected and told that start-up is complete, its ribbon is
-        /// built, then the new document's window opens and the add-in's enabled panes are created for it.</summary>
+        /// built, then the new document's window opens and shows, and the add-in's enabled panes are created for it.</summary>
         public static Host Start(HostApp app, ADXAddinModule module)
         {
+            if (module != null && (module.SupportedApps & app.HostType) == 0)
+                throw new InvalidOperationException($"The add-in {module.AddinName} does not support {app.Name}.");
             var host = new Host(app, module);
             if (module != null)
             {
@@ -55,6 +57,7 @@ namespace OfficeHost
                 host.Try(() => module.RibbonLoaded(host.Window));
             }
             host.Try(app.NewDocument);
+            host.Window.Show();
             if (module != null)
                 foreach (var manager in module.Components.OfType<ADXPowerPointTaskPanesManager>())
                     host.Errors.AddRange(manager.WindowOpened(app.ActiveWindow));

@@ -1,6 +1,7 @@
 using Aspose.Slides;
 using DevExpress.XtraEditors;
 using MileNor.Core.Helpers;
+using static MileNor.Core.ServiceRegistry;
 using MileNor.Playbook.Core.Interfaces;
 using System;
 using System.Collections.Generic;

@@ -105,7 +105,7 @@ namespace OfficeHost
         /// <summary>The slides or pages of the active document and their shapes, as text.</summary>
         public string Dump()
         {
-            return string.Join(Environment.NewLine, App.Describe());
+            return string.Join(Environment.NewLine, App.Describe().Select(line => line.TrimEnd('\t')));
         }
 
         public void Shutdown()

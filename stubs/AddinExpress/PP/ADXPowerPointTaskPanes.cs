@@ -101,12 +101,14 @@ namespace AddinExpress.PP
             Owner = owner;
         }
 
-        /// <summary>A host document window is open and active: each enabled item gets its pane for it, as the host
-        /// shows a window's panes. Returns the errors of the items whose pane could not be created.</summary>
+        /// <summary>A host document window is open and active: in PowerPoint each enabled item gets its pane for it,
+        /// as the host shows a window's panes. Returns the errors of the items whose pane could not be created.</summary>
         public List<Exception> WindowOpened(object window)
         {
             ActiveWindow = window;
             var errors = new List<Exception>();
+            if (Owner?.HostType != ADXOfficeHostApp.ohaPowerPoint)
+                return errors;
             foreach (var item in Items.Where(i => i.Enabled))
             {
                 try

@@ -84,7 +84,16 @@ namespace OfficeHost
         /// <summary>Shows the active document's slides or pages and shapes.</summary>
         public void ShowDocument()
         {
-            var rows = _host.App.Describe().Select(line => line.Split('\t')).ToList();
+            List<string[]> rows;
+            try
+            {
+                rows = _host.App.Describe().Select(line => line.Split('\t')).ToList();
+            }
+            catch (Exception ex)
+            {
+                _status.Text = ex.Message;
+                return;
+            }
             var current = _document.Items.Cast<ListViewItem>().Select(i => string.Join("\t", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text)));
             if (current.SequenceEqual(rows.Select(r => string.Join("\t", r))))
                 return;

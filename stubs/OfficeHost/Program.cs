@@ -31,7 +31,16 @@ namespace OfficeHost
             }
 
             Application.EnableVisualStyles();
-            var host = Host.Start(CreateApp(hostName), addin);
+            Host host;
+            try
+            {
+                host = Host.Start(CreateApp(hostName), addin);
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine(ex);
+                return 1;
+            }
             host.Errors.ForEach(e => Console.Error.WriteLine(e));
             foreach (var click in clicks)
             {

@@ -13,7 +13,17 @@ namespace AddinExpress.Loader
         public static ADXAddinModule CreateModule(string assemblyPath)
         {
             var assembly = Assembly.LoadFrom(assemblyPath);
-            var types = assembly.GetTypes().Where(t => typeof(ADXAddinModule).IsAssignableFrom(t) && !t.IsAbstract).ToList();
+            Type[] all;
+            try
+            {
+                all = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                // Types that need an assembly this runtime lacks (WPF under Mono) are passed over.
+                all = e.Types.Where(t => t != null).ToArray();
+            }
+            var types = all.Where(t => typeof(ADXAddinModule).IsAssignableFrom(t) && !t.IsAbstract).ToList();
             if (types.Count != 1)
                 throw new InvalidOperationException($"{assemblyPath} holds {types.Count} add-in modules; one is needed.");
             return CreateModule(types[0]);

@@ -108,7 +108,7 @@ namespace OfficeHost
         {
             base.OnKeyDown(e);
             if (_host.Module != null && !e.Handled)
-                e.Handled = _host.Module.KeyDown((int)e.KeyCode, 0, e.Shift, e.Control, e.Alt);
+                e.Handled = _host.Module.KeyDown((int)e.KeyCode, 0, e.Shift, e.Control);
         }
 
         protected override void OnFormClosing(FormClosingEventArgs e)

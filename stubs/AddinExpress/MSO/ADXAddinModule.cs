@@ -36,15 +36,14 @@ namespace AddinExpress.MSO
 
     public class ADXKeyDownEventArgs : EventArgs
     {
-        public ADXKeyDownEventArgs(int virtualKey, int keystrokeFlags, bool shift, bool ctrl, bool alt)
+        public ADXKeyDownEventArgs(int virtualKey, int keystrokeFlags, bool shift, bool ctrl)
         {
-            VirtualKey = virtualKey; KeystrokeFlags = keystrokeFlags; Shift = shift; Ctrl = ctrl; Alt = alt;
+            VirtualKey = virtualKey; KeystrokeFlags = keystrokeFlags; Shift = shift; Ctrl = ctrl;
         }
         public int VirtualKey { get; }
         public int KeystrokeFlags { get; }
         public bool Shift { get; }
         public bool Ctrl { get; }
-        public bool Alt { get; }
         public bool Handled { get; set; }
     }
 
@@ -164,11 +163,11 @@ namespace AddinExpress.MSO
         }
 
         /// <summary>A key went down in the host window; returns true when the add-in handled it.</summary>
-        public bool KeyDown(int virtualKey, int keystrokeFlags, bool shift, bool ctrl, bool alt)
+        public bool KeyDown(int virtualKey, int keystrokeFlags, bool shift, bool ctrl)
         {
             if (!HandleShortcuts || OnKeyDown == null)
                 return false;
-            var e = new ADXKeyDownEventArgs(virtualKey, keystrokeFlags, shift, ctrl, alt);
+            var e = new ADXKeyDownEventArgs(virtualKey, keystrokeFlags, shift, ctrl);
             Run(() => OnKeyDown(this, e));
             return e.Handled;
         }

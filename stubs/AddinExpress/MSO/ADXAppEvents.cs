@@ -2,7 +2,6 @@
 // ADXVisioAppEvents): each connects to the host Application's events of the same name and raises its own
 // event with the host's object when the host fires them.
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
@@ -16,9 +15,8 @@ namespace AddinExpress.MSO
 
     public class ADXHostBeforeActionEventArgs : EventArgs
     {
-        public ADXHostBeforeActionEventArgs(object hostObject, bool cancel) { HostObject = hostObject; Cancel = cancel; }
+        public ADXHostBeforeActionEventArgs(object hostObject) { HostObject = hostObject; }
         public object HostObject { get; }
-        public bool Cancel { get; set; }
     }
 
     public abstract class ADXAppEventsBase : Component
@@ -42,17 +40,9 @@ namespace AddinExpress.MSO
                     continue;
                 var parameters = theirs.EventHandlerType.GetMethod("Invoke").GetParameters()
                     .Select(p => Expression.Parameter(p.ParameterType, p.Name)).ToArray();
-                var result = Expression.Variable(typeof(object[]), "result");
-                var body = new List<Expression>
-                {
-                    Expression.Assign(result, Expression.Call(Expression.Constant(this), forward, Expression.Constant(mine.Name),
-                        Expression.NewArrayInit(typeof(object), parameters.Select(p => Expression.Convert(p, typeof(object))))))
-                };
-                for (int i = 0; i < parameters.Length; i++)
-                    if (parameters[i].IsByRef)
-                        body.Add(Expression.Assign(parameters[i], Expression.Convert(Expression.ArrayIndex(result, Expression.Constant(i)), parameters[i].Type)));
-                body.Add(Expression.Empty());
-                theirs.AddEventHandler(application, Expression.Lambda(theirs.EventHandlerType, Expression.Block(new[] { result }, body), parameters).Compile());
+                var call = Expression.Call(Expression.Constant(this), forward, Expression.Constant(mine.Name),
+                    Expression.NewArrayInit(typeof(object), parameters.Select(p => Expression.Convert(p, typeof(object)))));
+                theirs.AddEventHandler(application, Expression.Lambda(theirs.EventHandlerType, call, parameters).Compile());
             }
         }
 
@@ -61,7 +51,7 @@ namespace AddinExpress.MSO
             return type.GetEvent(name) ?? type.GetInterfaces().Select(i => i.GetEvent(name)).FirstOrDefault(e => e != null);
         }
 
-        private object[] Forward(string name, object[] args)
+        private void Forward(string name, object[] args)
         {
             var handler = (Delegate)GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(this);
             object Arg(int i) => i < args.Length ? args[i] : null;
@@ -74,13 +64,9 @@ namespace AddinExpress.MSO
                     ADXAddinModule.RunHandler(() => h(this, Arg(0), Arg(1)));
                     break;
                 case ADXHostBeforeAction_EventHandler h:
-                    var e = new ADXHostBeforeActionEventArgs(Arg(0), Arg(1) is bool cancel && cancel);
-                    ADXAddinModule.RunHandler(() => h(this, e));
-                    if (args.Length > 1 && args[1] is bool)
-                        args[1] = e.Cancel;
+                    ADXAddinModule.RunHandler(() => h(this, new ADXHostBeforeActionEventArgs(Arg(0))));
                     break;
             }
-            return args;
         }
     }
 

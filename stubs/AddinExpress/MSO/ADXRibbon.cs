@@ -152,19 +152,15 @@ namespace AddinExpress.MSO
 
     public class ADXRibbonButton : ADXRibbonComponent
     {
-        private bool _pressed;
-
         public ADXRibbonButton() : this(null) { }
         public ADXRibbonButton(IContainer container) : base(container) { }
-
-        public bool Pressed { get => _pressed; set => Set(ref _pressed, value); }
 
         public event ADXRibbonOnAction_EventHandler OnClick;
 
         /// <summary>The host reports a click on the button.</summary>
         public void Click()
         {
-            ADXAddinModule.RunHandler(() => OnClick?.Invoke(this, this, Pressed));
+            ADXAddinModule.RunHandler(() => OnClick?.Invoke(this, this, false));
         }
     }
 

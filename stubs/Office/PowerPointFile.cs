@@ -1,12 +1,18 @@
-// Stands in for PowerPoint's presentation files: Save/SaveAs write the presentation in the
-// stand-in's own plain XML format, and Presentations.Open and Slides.InsertFromFile read it back.
+// Stands in for PowerPoint's presentation files: Save/SaveAs write a real .pptx (through the Aspose
+// stand-in's OpenXml core, so that the parts' Aspose/Syncfusion code reads what PowerPoint saved and
+// the other way round) holding also the stand-in's own plain XML of the presentation, which keeps
+// what .pptx shapes here do not (freeform points, arrowheads, dashes...) for as long as the slides
+// are unchanged by another program. Other extensions get the plain XML alone. Presentations.Open and
+// Slides.InsertFromFile read either.
 using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Xml.Linq;
+using DocumentFormat.OpenXml.Packaging;
 using Microsoft.Office.Core;
+using OpenXmlStandIn;
 
 namespace Microsoft.Office.Interop.PowerPoint
 {
@@ -14,7 +20,211 @@ namespace Microsoft.Office.Interop.PowerPoint
     {
         private const string Root = "StandInPresentation";
 
+        private const string PartId = "rIdStandIn";
+
+        private static bool IsPackage(string fileName) =>
+            new[] { ".pptx", ".pptm", ".potx", ".potm", ".ppsx", ".ppsm" }.Contains(Path.GetExtension(fileName).ToLowerInvariant());
+
         public static void Write(Presentation presentation, string fileName)
+        {
+            var root = ToXml(presentation);
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
+            if (!IsPackage(fileName))
+            {
+                root.Save(fileName);
+                return;
+            }
+            using (var ms = new MemoryStream())
+            {
+                ToPDoc(presentation).Save(ms);
+                ms.Position = 0;
+                root.SetAttributeValue("signature", Signature(PDoc.Load(new MemoryStream(ms.ToArray()))));
+                using (var pd = PresentationDocument.Open(ms, true))
+                {
+                    var part = pd.PresentationPart.AddNewPart<CustomXmlPart>("application/xml", PartId);
+                    using (var stream = part.GetStream(FileMode.Create)) root.Save(stream);
+                }
+                File.WriteAllBytes(fileName, ms.ToArray());
+            }
+        }
+
+        public static void Read(Presentation presentation, string fileName)
+        {
+            var bytes = File.ReadAllBytes(fileName);
+            XElement root = null;
+            if (bytes.Length > 1 && bytes[0] == 'P' && bytes[1] == 'K')
+            {
+                PDoc doc;
+                try
+                {
+                    doc = PDoc.Load(new MemoryStream(bytes));
+                    using (var pd = PresentationDocument.Open(new MemoryStream(bytes), false))
+                        if (pd.PresentationPart.Parts.FirstOrDefault(p => p.RelationshipId == PartId).OpenXmlPart is OpenXmlPart part)
+                            using (var stream = part.GetStream()) root = XElement.Load(stream);
+                }
+                catch (Exception e) when (!(e is COMException))
+                {
+                    throw new COMException($"PowerPoint can't read {fileName}: {e.Message}");
+                }
+                if (root == null || (string)root.Attribute("signature") != Signature(doc))
+                {
+                    FromPDoc(presentation, doc);
+                    return;
+                }
+            }
+            else
+            {
+                try
+                {
+                    root = XElement.Load(new MemoryStream(bytes));
+                }
+                catch (System.Xml.XmlException)
+                {
+                }
+            }
+            if (root == null || root.Name != Root) throw new COMException($"PowerPoint can't read {fileName}: it is not a presentation.");
+            FromXml(presentation, root);
+        }
+
+        /// <summary>
+        /// What another program may change in the .pptx: slides, their tags, and each shape's name,
+        /// place, size, text and tags.
+        /// </summary>
+        private static string Signature(PDoc doc) =>
+            string.Join("\n", doc.Slides.Select(slide => slide.Name + "|" + Tags(slide.Tags) + "|" +
+                string.Join(";", slide.Shapes.SelectMany(s => s.Flatten()).Select(s =>
+                    string.Join(",", s.Name, Math.Round(s.X), Math.Round(s.Y), Math.Round(s.W), Math.Round(s.H), s.Text, Tags(s.Tags))))));
+
+        private static string Tags(PTags tags) => string.Join(",", tags.Select(t => t.Key.ToUpperInvariant() + "=" + t.Value));
+
+        private static PDoc ToPDoc(Presentation presentation)
+        {
+            var doc = new PDoc { Width = presentation.PageSetup.SlideWidth, Height = presentation.PageSetup.SlideHeight };
+            foreach (Slide slide in presentation.Slides)
+            {
+                var s = new PSlide { Name = slide.Name, Id = (uint)slide.SlideID };
+                CopyTags(slide.Tags, s.Tags);
+                var background = slide.FollowMasterBackground == MsoTriState.msoTrue ? presentation.SlideMaster.BackgroundShape : slide.BackgroundShape;
+                var fill = (FillFormatClass)background.Fill;
+                if (fill.Type == MsoFillType.msoFillPicture && File.Exists(fill.PictureFile)) s.BackImage = File.ReadAllBytes(fill.PictureFile);
+                else if (fill.Visible != MsoTriState.msoFalse && slide.FollowMasterBackground != MsoTriState.msoTrue) s.BackColor = StandInImage.FromRgb(fill.ForeColor.RGB);
+                var notes = slide.NotesText;
+                if (!string.IsNullOrEmpty(notes)) s.Notes = notes;
+                s.Shapes.AddRange(slide.ShapeList.Items.Select(ToPShape));
+                doc.Slides.Add(s);
+            }
+            return doc;
+        }
+
+        private static void CopyTags(Tags from, PTags to)
+        {
+            for (int i = 1; i <= from.Count; i++) to.Set(from.Name(i), from.Value(i));
+        }
+
+        private static PShape ToPShape(Shape shape)
+        {
+            var p = new PShape
+            {
+                Kind = shape.ShapeType == MsoShapeType.msoGroup ? PKind.Group : shape.ShapeType == MsoShapeType.msoPicture ? PKind.Picture
+                    : shape.ShapeType == MsoShapeType.msoMedia ? PKind.Video : PKind.Auto,
+                Id = (uint)shape.Id, Name = shape.Name, X = shape.LeftValue, Y = shape.TopValue, W = shape.WidthValue, H = shape.HeightValue,
+                Rotation = shape.Rotation, FlipH = shape.HorizontalFlip == MsoTriState.msoTrue, FlipV = shape.VerticalFlip == MsoTriState.msoTrue,
+                Geometry = shape.ShapeType == MsoShapeType.msoLine ? "line" : shape.ShapeType == MsoShapeType.msoFreeform ? "custom"
+                    : shape.AutoShapeType == MsoAutoShapeType.msoShapeOval ? "ellipse" : shape.AutoShapeType == MsoAutoShapeType.msoShapeIsoscelesTriangle ? "triangle"
+                    : shape.AutoShapeType == MsoAutoShapeType.msoShape5pointStar ? "star5" : shape.AutoShapeType == MsoAutoShapeType.msoShapeRoundedRectangle ? "roundRect" : "rect",
+                Anchor = shape.TextFrame.VerticalAnchor == MsoVerticalAnchor.msoAnchorTop ? "t" : shape.TextFrame.VerticalAnchor == MsoVerticalAnchor.msoAnchorBottom ? "b" : "ctr",
+                Fill = shape.Fill.Visible == MsoTriState.msoFalse ? 1 : 2, FillColor = StandInImage.FromRgb(shape.Fill.ForeColor.RGB),
+                Line = shape.Line.Visible == MsoTriState.msoFalse ? 1 : 2, LineColor = StandInImage.FromRgb(shape.Line.ForeColor.RGB), LineWidth = shape.Line.Weight,
+            };
+            if (shape.PictureFile != null && File.Exists(shape.PictureFile)) p.Image = File.ReadAllBytes(shape.PictureFile);
+            var font = shape.TextFrame.TextRange.Font;
+            if (shape.TextValue.Length > 0)
+                p.Paras = shape.TextValue.Split('\r').Select(t => new PPara
+                {
+                    Runs = { new PRun { Text = t, Size = font.Size, Bold = font.Bold == MsoTriState.msoTrue, Italic = font.Italic == MsoTriState.msoTrue,
+                        Underline = font.Underline == MsoTriState.msoTrue, Color = StandInImage.FromRgb(font.Color.RGB), Font = font.Name } }
+                }).ToList();
+            CopyTags(shape.Tags, p.Tags);
+            p.Children.AddRange(shape.GroupList.Items.Select(ToPShape));
+            return p;
+        }
+
+        private static void FromPDoc(Presentation presentation, PDoc doc)
+        {
+            presentation.PageSetup.SlideWidth = doc.Width;
+            presentation.PageSetup.SlideHeight = doc.Height;
+            foreach (var s in doc.Slides)
+            {
+                var slide = presentation.Slides.Add(presentation.Slides.Count + 1, PpSlideLayout.ppLayoutBlank);
+                if (!string.IsNullOrEmpty(s.Name)) slide.Name = s.Name;
+                foreach (var t in s.Tags) slide.Tags.Add(t.Key, t.Value);
+                var fill = slide.BackgroundShape.Fill;
+                if (s.BackImage != null)
+                {
+                    slide.FollowMasterBackground = MsoTriState.msoFalse;
+                    fill.UserPicture(PictureFile(s.BackImage, "image/png"));
+                }
+                else if (s.BackColor != null)
+                {
+                    slide.FollowMasterBackground = MsoTriState.msoFalse;
+                    fill.ForeColor.RGB = Rgb(s.BackColor.Value);
+                }
+                if (!string.IsNullOrEmpty(s.Notes)) slide.NotesText = s.Notes;
+                foreach (var shape in s.Shapes) slide.ShapeList.Add(FromPShape(presentation, shape));
+            }
+        }
+
+        private static int Rgb(System.Drawing.Color c) => c.R + (c.G << 8) + (c.B << 16);
+
+        private static string PictureFile(byte[] bytes, string type)
+        {
+            var extension = type.Contains("jpeg") ? ".jpg" : type.Contains("gif") ? ".gif" : type.Contains("bmp") ? ".bmp" : type.Contains("emf") ? ".emf" : type.Contains("wmf") ? ".wmf" : type.Contains("svg") ? ".svg" : ".png";
+            var path = Path.Combine(Path.GetTempPath(), "StandInPowerPoint", Guid.NewGuid().ToString("N") + extension);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, bytes);
+            return path;
+        }
+
+        private static Shape FromPShape(Presentation presentation, PShape p)
+        {
+            var type = p.Kind == PKind.Group ? MsoShapeType.msoGroup : p.Kind == PKind.Picture ? MsoShapeType.msoPicture : p.Kind == PKind.Video ? MsoShapeType.msoMedia
+                : p.Geometry == "line" ? MsoShapeType.msoLine : p.Geometry == "custom" ? MsoShapeType.msoFreeform : MsoShapeType.msoAutoShape;
+            var auto = p.Geometry == "ellipse" ? MsoAutoShapeType.msoShapeOval : p.Geometry == "triangle" ? MsoAutoShapeType.msoShapeIsoscelesTriangle
+                : p.Geometry == "star5" ? MsoAutoShapeType.msoShape5pointStar : p.Geometry == "roundRect" ? MsoAutoShapeType.msoShapeRoundedRectangle
+                : p.Geometry == "custom" ? MsoAutoShapeType.msoShapeNotPrimitive : MsoAutoShapeType.msoShapeRectangle;
+            var shape = new Shape(presentation, type, auto, p.X, p.Y, p.W, p.H) { Name = p.Name };
+            shape.Rotation = p.Rotation;
+            shape.SetFlipState(p.FlipH, p.FlipV);
+            shape.TextFrame.VerticalAnchor = p.Anchor == "t" ? MsoVerticalAnchor.msoAnchorTop : p.Anchor == "b" ? MsoVerticalAnchor.msoAnchorBottom : MsoVerticalAnchor.msoAnchorMiddle;
+            if (p.Fill == 1) shape.Fill.Visible = MsoTriState.msoFalse;
+            else if (p.Fill == 2) shape.Fill.ForeColor.RGB = Rgb(p.FillColor);
+            if (p.Line == 1) shape.Line.Visible = MsoTriState.msoFalse;
+            else if (p.Line == 2) shape.Line.ForeColor.RGB = Rgb(p.LineColor);
+            shape.Line.Weight = p.LineWidth;
+            if (p.Image != null) shape.PictureFile = PictureFile(p.Image, p.ImageType ?? "image/png");
+            shape.TextValue = p.Text;
+            var run = p.Paras.SelectMany(para => para.Runs).FirstOrDefault();
+            if (run != null)
+            {
+                var font = shape.TextFrame.TextRange.Font;
+                if (run.Size.HasValue) font.Size = run.Size.Value;
+                if (run.Font != null) font.Name = run.Font;
+                if (run.Color.HasValue) font.Color.RGB = Rgb(run.Color.Value);
+                font.Bold = run.Bold ? MsoTriState.msoTrue : MsoTriState.msoFalse;
+                font.Italic = run.Italic ? MsoTriState.msoTrue : MsoTriState.msoFalse;
+                font.Underline = run.Underline ? MsoTriState.msoTrue : MsoTriState.msoFalse;
+            }
+            foreach (var t in p.Tags) shape.Tags.Add(t.Key, t.Value);
+            foreach (var child in p.Children)
+            {
+                var c = FromPShape(presentation, child);
+                c.Owner = shape.GroupList;
+                shape.GroupList.Items.Add(c);
+            }
+            return shape;
+        }
+
+        private static XElement ToXml(Presentation presentation)
         {
             var setup = presentation.PageSetup;
             var root = new XElement(Root,
@@ -27,24 +237,13 @@ namespace Microsoft.Office.Interop.PowerPoint
                 root.Add(new XElement("Slide",
                     new XAttribute("name", slide.Name), new XAttribute("layout", slide.Layout),
                     new XAttribute("followMaster", slide.FollowMasterBackground),
+                    new XAttribute("notes", slide.NotesText ?? ""),
                     TagsOf(slide.Tags), ShapeOf(slide.BackgroundShape), slide.ShapeList.Items.Select(ShapeOf)));
-            var directory = Path.GetDirectoryName(Path.GetFullPath(fileName));
-            Directory.CreateDirectory(directory);
-            root.Save(fileName);
+            return root;
         }
 
-        public static void Read(Presentation presentation, string fileName)
+        private static void FromXml(Presentation presentation, XElement root)
         {
-            XElement root;
-            try
-            {
-                root = XElement.Load(fileName);
-            }
-            catch (System.Xml.XmlException)
-            {
-                root = null;
-            }
-            if (root == null || root.Name != Root) throw new COMException($"PowerPoint can't read {fileName}: it is not a presentation saved by the stand-in.");
             var setup = presentation.PageSetup;
             setup.SlideWidth = (float)root.Attribute("width");
             setup.SlideHeight = (float)root.Attribute("height");
@@ -62,6 +261,8 @@ namespace Microsoft.Office.Interop.PowerPoint
                 var slide = presentation.Slides.Add(presentation.Slides.Count + 1, E<PpSlideLayout>(element, "layout"));
                 slide.Name = (string)element.Attribute("name");
                 slide.FollowMasterBackground = E<MsoTriState>(element, "followMaster");
+                var notes = (string)element.Attribute("notes");
+                if (!string.IsNullOrEmpty(notes)) slide.NotesText = notes;
                 ReadTags(element, slide.Tags);
                 var shapes = element.Elements("Shape").ToList();
                 ReadShape(shapes[0], slide.BackgroundShape);

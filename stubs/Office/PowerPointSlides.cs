@@ -62,7 +62,18 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public MsoTriState HasNotesPage => MsoTriState.msoTrue;
 
-        public SlideRange NotesPage => new SlideRange(new List<Slide> { _notesPage ?? (_notesPage = new Slide(Presentation, 0, true)) });
+        public SlideRange NotesPage => new SlideRange(new List<Slide> { NotesSlide });
+
+        private Slide NotesSlide => _notesPage ?? (_notesPage = new Slide(Presentation, 0, true));
+
+        /// <summary>
+        /// The text of the notes page's body placeholder.
+        /// </summary>
+        internal string NotesText
+        {
+            get => _notesPage?.ShapeList.Items.FirstOrDefault(s => s.PlaceholderFormat.Type == PpPlaceholderType.ppPlaceholderBody)?.TextValue;
+            set => NotesSlide.ShapeList.Items.First(s => s.PlaceholderFormat.Type == PpPlaceholderType.ppPlaceholderBody).TextValue = value ?? "";
+        }
 
         public void Export(string FileName, string FilterName, int ScaleWidth = 0, int ScaleHeight = 0)
         {
@@ -109,6 +120,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             };
             BackgroundShape.CopyFormatTo(copy.BackgroundShape);
             Tags.CopyTo(copy.Tags);
+            if (NotesText != null) copy.NotesText = NotesText;
             foreach (Shape shape in ShapeList) copy.ShapeList.AddCopy(shape);
             return copy;
         }

@@ -1,5 +1,6 @@
-// Stands in for Visio's files and built-in stencils: Save/SaveAs write a document in the stand-in's
-// own plain XML format, Open/OpenEx/AddEx read it back, and the built-in stencils ("Basic
+// Stands in for Visio's files and built-in stencils: Save/SaveAs write .vsdx/.vstx/.vssx names as real
+// Visio packages (VisioPackage.cs) and other names in the stand-in's own plain XML format,
+// Open/OpenEx/AddEx read either back, and the built-in stencils ("Basic
 // Shapes.vss", the containers stencil) are written by the stand-in with their masters. Also draws
 // Visio shapes for Page.Export and Shape.Export.
 using System;
@@ -85,6 +86,12 @@ namespace Microsoft.Office.Interop.Visio
 
         public static void Write(Document document, string fileName)
         {
+            if (VisioPackage.IsPackage(fileName))
+            {
+                Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(fileName)));
+                VisioPackage.Write(document, fileName);
+                return;
+            }
             var root = new XElement(Root,
                 new XAttribute("type", document.Type), new XAttribute("title", document.Title ?? ""),
                 SheetOf(document.DocumentSheet, "DocumentSheet"),
@@ -101,6 +108,11 @@ namespace Microsoft.Office.Interop.Visio
 
         public static void Read(Document document, string fileName)
         {
+            if (VisioPackage.IsZip(fileName))
+            {
+                VisioPackage.Read(document, fileName);
+                return;
+            }
             XElement root = null;
             try
             {

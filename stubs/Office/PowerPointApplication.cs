@@ -34,6 +34,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         public event EApplication_PresentationOpenEventHandler PresentationOpen;
         public event EApplication_PresentationCloseEventHandler PresentationClose;
         public event EApplication_PresentationSaveEventHandler PresentationSave;
+        public event EApplication_PresentationBeforeSaveEventHandler PresentationBeforeSave;
         public event EApplication_NewPresentationEventHandler NewPresentation;
         public event EApplication_SlideSelectionChangedEventHandler SlideSelectionChanged;
 
@@ -111,6 +112,16 @@ namespace Microsoft.Office.Interop.PowerPoint
         internal void OnNewPresentation(Presentation presentation) => NewPresentation?.Invoke(presentation);
         internal void OnPresentationClose(Presentation presentation) => PresentationClose?.Invoke(presentation);
         internal void OnPresentationSave(Presentation presentation) => PresentationSave?.Invoke(presentation);
+
+        /// <summary>
+        /// Raises PresentationBeforeSave; true when a handler cancelled the save.
+        /// </summary>
+        internal bool OnPresentationBeforeSave(Presentation presentation)
+        {
+            bool cancel = false;
+            PresentationBeforeSave?.Invoke(presentation, ref cancel);
+            return cancel;
+        }
         internal void OnSelectionChange(Selection selection) => WindowSelectionChange?.Invoke(selection);
         internal void OnSlideSelectionChanged(SlideRange slides) => SlideSelectionChanged?.Invoke(slides);
 
@@ -247,6 +258,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             if (ReadOnly == MsoTriState.msoTrue && string.Equals(System.IO.Path.GetFullPath(FileName), _fullName, StringComparison.OrdinalIgnoreCase))
                 throw new COMException("The presentation is read-only.");
+            if (Application.OnPresentationBeforeSave(this)) return;
             Write(FileName, FileFormat);
             _fullName = System.IO.Path.GetFullPath(FileName);
             ReadOnly = MsoTriState.msoFalse;

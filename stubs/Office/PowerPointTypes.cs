@@ -125,5 +125,6 @@ namespace Microsoft.Office.Interop.PowerPoint
     public delegate void EApplication_PresentationCloseEventHandler(Presentation Pres);
     public delegate void EApplication_PresentationSaveEventHandler(Presentation Pres);
     public delegate void EApplication_NewPresentationEventHandler(Presentation Pres);
+    public delegate void EApplication_PresentationBeforeSaveEventHandler(Presentation Pres, ref bool Cancel);
     public delegate void EApplication_SlideSelectionChangedEventHandler(SlideRange SldRange);
 }

@@ -40,6 +40,9 @@ namespace Microsoft.Office.Interop.Visio
         public event EApplication_WindowActivatedEventHandler WindowActivated;
         public event EApplication_WindowTurnedToPageEventHandler WindowTurnedToPage;
         public event EApplication_BeforeWindowClosedEventHandler BeforeWindowClosed;
+        public event EApplication_WindowOpenedEventHandler WindowOpened;
+        public event EApplication_ViewChangedEventHandler ViewChanged;
+        public event EApplication_BeforeDocumentSaveEventHandler BeforeDocumentSave;
 
         public Documents Documents { get; }
 
@@ -135,6 +138,7 @@ namespace Microsoft.Office.Interop.Visio
         {
             var window = new Window(this, document, VisWinTypes.visDrawing, _nextHandle++);
             WindowList.Add(window);
+            WindowOpened?.Invoke(window);
             ActivateWindow(window);
             return window;
         }
@@ -174,6 +178,8 @@ namespace Microsoft.Office.Interop.Visio
         internal void OnBeforeDocumentClose(Document document) => BeforeDocumentClose?.Invoke(document);
         internal void OnSelectionChanged(Window window) => SelectionChanged?.Invoke(window);
         internal void OnWindowTurnedToPage(Window window) => WindowTurnedToPage?.Invoke(window);
+        internal void OnViewChanged(Window window) => ViewChanged?.Invoke(window);
+        internal void OnBeforeDocumentSave(Document document) => BeforeDocumentSave?.Invoke(document);
     }
 
     public partial interface IVApplication
@@ -411,6 +417,7 @@ namespace Microsoft.Office.Interop.Visio
         {
             if (_fullName == null) throw new COMException("The document has not been saved yet: use SaveAs.");
             if (ReadOnly != 0) throw new COMException("The document is read-only.");
+            Application.OnBeforeDocumentSave(this);
             VisioFile.Write(this, _fullName);
             Saved = true;
             Application.OnDocumentSaved(this, false);
@@ -420,6 +427,7 @@ namespace Microsoft.Office.Interop.Visio
         {
             var path = System.IO.Path.GetFullPath(FileName);
             if (ReadOnly != 0 && string.Equals(path, _fullName, StringComparison.OrdinalIgnoreCase)) throw new COMException("The document is read-only.");
+            Application.OnBeforeDocumentSave(this);
             VisioFile.Write(this, path);
             _fullName = path;
             ReadOnly = 0;
@@ -999,7 +1007,20 @@ namespace Microsoft.Office.Interop.Visio
 
         public string Caption { get; set; } = "";
 
-        public double Zoom { get; set; } = 1;
+        /// <summary>
+        /// The window's zoom; changing it raises ViewChanged.
+        /// </summary>
+        public double Zoom
+        {
+            get => _zoom;
+            set
+            {
+                _zoom = value;
+                Application.OnViewChanged(this);
+            }
+        }
+
+        private double _zoom = 1;
 
         public Window ParentWindow { get; internal set; }
 

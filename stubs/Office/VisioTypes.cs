@@ -128,4 +128,7 @@ namespace Microsoft.Office.Interop.Visio
     public delegate void EApplication_WindowActivatedEventHandler(Window Window);
     public delegate void EApplication_WindowTurnedToPageEventHandler(Window Window);
     public delegate void EApplication_BeforeWindowClosedEventHandler(Window Window);
+    public delegate void EApplication_WindowOpenedEventHandler(Window Window);
+    public delegate void EApplication_ViewChangedEventHandler(Window Window);
+    public delegate void EApplication_BeforeDocumentSaveEventHandler(Document Doc);
 }

@@ -155,7 +155,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             presentation.PageSetup.SlideHeight = doc.Height;
             foreach (var s in doc.Slides)
             {
-                var slide = presentation.Slides.Add(presentation.Slides.Count + 1, PpSlideLayout.ppLayoutBlank);
+                var slide = ((SlidesClass)presentation.Slides).AddEmpty(presentation.Slides.Count + 1, PpSlideLayout.ppLayoutBlank);
                 if (!string.IsNullOrEmpty(s.Name)) slide.Name = s.Name;
                 foreach (var t in s.Tags) slide.Tags.Add(t.Key, t.Value);
                 var fill = slide.BackgroundShape.Fill;
@@ -258,7 +258,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             foreach (var element in masterShapes.Skip(1)) presentation.SlideMaster.ShapeList.Add(NewShape(presentation, element));
             foreach (var element in root.Elements("Slide"))
             {
-                var slide = presentation.Slides.Add(presentation.Slides.Count + 1, E<PpSlideLayout>(element, "layout"));
+                var slide = ((SlidesClass)presentation.Slides).AddEmpty(presentation.Slides.Count + 1, E<PpSlideLayout>(element, "layout"));
                 slide.Name = (string)element.Attribute("name");
                 slide.FollowMasterBackground = E<MsoTriState>(element, "followMaster");
                 var notes = (string)element.Attribute("notes");

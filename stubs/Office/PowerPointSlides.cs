@@ -147,10 +147,48 @@ namespace Microsoft.Office.Interop.PowerPoint
             }
         }
 
+        /// <summary>
+        /// A new slide at Index with the placeholders of its layout (title and subtitle, title and
+        /// body, title only, or none for a blank slide).
+        /// </summary>
         public Slide Add(int Index, PpSlideLayout Layout)
         {
-            var slide = new Slide(_presentation, _presentation.NextSlideId++) { Layout = Layout };
-            Insert(Index, slide);
+            var slide = AddEmpty(Index, Layout);
+            float w = _presentation.PageSetup.SlideWidth, h = _presentation.PageSetup.SlideHeight;
+            void Placeholder(PpPlaceholderType type, string name, float top, float height)
+            {
+                var shape = slide.ShapeList.AddPlaceholder(type, name);
+                shape.LeftValue = w * 0.075f;
+                shape.TopValue = top;
+                shape.WidthValue = w * 0.85f;
+                shape.HeightValue = height;
+                shape.Fill.Visible = MsoTriState.msoFalse;
+                shape.Line.Visible = MsoTriState.msoFalse;
+            }
+            switch (Layout)
+            {
+                case PpSlideLayout.ppLayoutTitle:
+                    Placeholder(PpPlaceholderType.ppPlaceholderCenterTitle, "Title 1", h * 0.3f, h * 0.2f);
+                    Placeholder(PpPlaceholderType.ppPlaceholderSubtitle, "Subtitle 2", h * 0.55f, h * 0.15f);
+                    break;
+                case PpSlideLayout.ppLayoutText:
+                    Placeholder(PpPlaceholderType.ppPlaceholderTitle, "Title 1", h * 0.05f, h * 0.18f);
+                    Placeholder(PpPlaceholderType.ppPlaceholderBody, "Content Placeholder 2", h * 0.27f, h * 0.65f);
+                    break;
+                case PpSlideLayout.ppLayoutTitleOnly:
+                    Placeholder(PpPlaceholderType.ppPlaceholderTitle, "Title 1", h * 0.05f, h * 0.18f);
+                    break;
+            }
+            return slide;
+        }
+
+        /// <summary>
+        /// A new slide with no shapes (for a slide read from a file).
+        /// </summary>
+        internal Slide AddEmpty(int index, PpSlideLayout layout)
+        {
+            var slide = new Slide(_presentation, _presentation.NextSlideId++) { Layout = layout };
+            Insert(index, slide);
             _presentation.Changed();
             return slide;
         }

@@ -31,7 +31,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
     public enum PpSlideSizeType { ppSlideSizeOnScreen = 1, ppSlideSizeCustom = 7, ppSlideSizeOnScreen16x9 = 15 }
 
-    public enum PpPlaceholderType { ppPlaceholderMixed = -2, ppPlaceholderTitle = 1, ppPlaceholderBody = 2 }
+    public enum PpPlaceholderType { ppPlaceholderMixed = -2, ppPlaceholderTitle = 1, ppPlaceholderBody = 2, ppPlaceholderCenterTitle = 3, ppPlaceholderSubtitle = 4 }
 
     public enum PpMouseActivation { ppMouseClick = 1, ppMouseOver = 2 }
 

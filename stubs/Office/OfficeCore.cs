@@ -37,8 +37,6 @@ namespace Microsoft.Office.Core
         msoLineSysDot = 11, msoLineSysDashDot = 12
     }
 
-    public enum MsoLineCapStyle { msoLineCapMixed = -2, msoLineCapSquare = 1, msoLineCapRound = 2, msoLineCapFlat = 3 }
-
     public enum MsoLineJoinStyle { msoLineJoinMixed = -2, msoLineJoinRound = 1, msoLineJoinBevel = 2, msoLineJoinMiter = 3 }
 
     public enum MsoFlipCmd { msoFlipHorizontal = 0, msoFlipVertical = 1 }
@@ -66,20 +64,14 @@ namespace Microsoft.Office.Core
     public enum MsoAutoSize { msoAutoSizeMixed = -2, msoAutoSizeNone = 0, msoAutoSizeShapeToFitText = 1, msoAutoSizeTextToFitShape = 2 }
 
     /// <summary>
-    /// The host's built-in commands by id: ExecuteMso runs the ones the stand-in knows (recorded in
-    /// Executed), GetPressedMso reads a toggle's state.
+    /// The host's built-in commands by id: ExecuteMso runs a command, which for a toggle (the
+    /// ones GetPressedMso reads) turns it on or off.
     /// </summary>
     public class CommandBars
     {
         private readonly Dictionary<string, bool> _pressed = new Dictionary<string, bool>();
 
-        public List<string> Executed { get; } = new List<string>();
-
-        public void ExecuteMso(string idMso)
-        {
-            Executed.Add(idMso);
-            _pressed[idMso] = !GetPressedMso(idMso);
-        }
+        public void ExecuteMso(string idMso) => _pressed[idMso] = !GetPressedMso(idMso);
 
         public bool GetPressedMso(string idMso) => _pressed.TryGetValue(idMso, out var pressed) && pressed;
     }

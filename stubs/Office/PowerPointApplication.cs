@@ -33,7 +33,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         public event EApplication_WindowActivateEventHandler WindowActivate;
         public event EApplication_PresentationOpenEventHandler PresentationOpen;
         public event EApplication_PresentationCloseEventHandler PresentationClose;
-        public event EApplication_PresentationSaveEventHandler PresentationSave;
         public event EApplication_PresentationBeforeSaveEventHandler PresentationBeforeSave;
         public event EApplication_NewPresentationEventHandler NewPresentation;
         public event EApplication_SlideSelectionChangedEventHandler SlideSelectionChanged;
@@ -111,7 +110,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         internal void OnPresentationOpen(Presentation presentation) => PresentationOpen?.Invoke(presentation);
         internal void OnNewPresentation(Presentation presentation) => NewPresentation?.Invoke(presentation);
         internal void OnPresentationClose(Presentation presentation) => PresentationClose?.Invoke(presentation);
-        internal void OnPresentationSave(Presentation presentation) => PresentationSave?.Invoke(presentation);
 
         /// <summary>
         /// Raises PresentationBeforeSave; true when a handler cancelled the save.
@@ -130,10 +128,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         /// </summary>
         internal static List<Shape> Clipboard { get; set; } = new List<Shape>();
 
-        /// <summary>
-        /// The shape whose formatting PickUp took, for Apply.
-        /// </summary>
-        internal static Shape FormatClipboard { get; set; }
+
     }
 
     /// <summary>
@@ -263,7 +258,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             _fullName = System.IO.Path.GetFullPath(FileName);
             ReadOnly = MsoTriState.msoFalse;
             Saved = MsoTriState.msoTrue;
-            Application.OnPresentationSave(this);
         }
 
         public void SaveCopyAs(string FileName, PpSaveAsFileType FileFormat = PpSaveAsFileType.ppSaveAsDefault, MsoTriState EmbedTrueTypeFonts = MsoTriState.msoTriStateMixed)
@@ -286,7 +280,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             Closed = true;
         }
 
-        public DocumentWindow NewWindow() => Application.OpenWindow(this);
     }
 
     public class PageSetup
@@ -487,8 +480,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         public SlideRange SlideRange => new SlideRange(_window.View.Slide is Slide slide ? new List<Slide> { slide } : new List<Slide>());
 
         public TextRange TextRange => _shapes.Count > 0 ? _shapes[0].TextFrame.TextRange : throw new COMException("No text is selected.");
-
-        public void Unselect() => Set(PpSelectionType.ppSelectionNone, new List<Shape>());
 
         internal void Set(PpSelectionType type, List<Shape> shapes)
         {

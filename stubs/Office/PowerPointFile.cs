@@ -294,7 +294,7 @@ namespace Microsoft.Office.Interop.PowerPoint
                 new XAttribute("width", F(shape.WidthValue)), new XAttribute("height", F(shape.HeightValue)),
                 new XAttribute("rotation", F(shape.Rotation)), new XAttribute("hflip", shape.HorizontalFlip), new XAttribute("vflip", shape.VerticalFlip),
                 new XAttribute("visible", shape.Visible), new XAttribute("lockAspect", shape.LockAspectRatio), new XAttribute("connector", shape.Connector),
-                new XAttribute("placeholder", shape.PlaceholderFormat.Type), new XAttribute("alt", shape.AlternativeText), new XAttribute("title", shape.Title),
+                new XAttribute("placeholder", shape.PlaceholderFormat.Type), new XAttribute("title", shape.Title),
                 shape.PictureFile == null ? null : new XAttribute("picture", shape.PictureFile),
                 new XElement("Text", new XAttribute("font", font.Name), new XAttribute("size", F(font.Size)), new XAttribute("bold", font.Bold),
                     new XAttribute("italic", font.Italic), new XAttribute("underline", font.Underline), new XAttribute("color", font.Color.RGB),
@@ -308,8 +308,7 @@ namespace Microsoft.Office.Interop.PowerPoint
                 new XElement("Line", new XAttribute("visible", line.Visible), new XAttribute("fore", line.ForeColor.RGB), new XAttribute("weight", F(line.Weight)),
                     new XAttribute("dash", line.DashStyle), new XAttribute("transparency", F(line.Transparency)),
                     new XAttribute("begin", line.BeginArrowheadStyle), new XAttribute("end", line.EndArrowheadStyle),
-                    new XAttribute("beginLength", line.BeginArrowheadLength), new XAttribute("endLength", line.EndArrowheadLength),
-                    new XAttribute("beginWidth", line.BeginArrowheadWidth), new XAttribute("endWidth", line.EndArrowheadWidth)),
+                    new XAttribute("endLength", line.EndArrowheadLength), new XAttribute("endWidth", line.EndArrowheadWidth)),
                 TagsOf(shape.Tags),
                 new XElement("Adjustments", Enumerable.Range(1, shape.Adjustments.Count).Select(i => new XElement("A", F(shape.Adjustments[i])))),
                 new XElement("Nodes", shape.NodeList.Select(n => new XElement("N", new XAttribute("x", F(n.X)), new XAttribute("y", F(n.Y)), new XAttribute("segment", n.SegmentType)))),
@@ -336,7 +335,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             shape.LockAspectRatio = E<MsoTriState>(element, "lockAspect");
             shape.Connector = E<MsoTriState>(element, "connector");
             shape.PlaceholderFormat.Type = E<PpPlaceholderType>(element, "placeholder");
-            shape.AlternativeText = (string)element.Attribute("alt");
             shape.Title = (string)element.Attribute("title");
             shape.PictureFile = (string)element.Attribute("picture");
             var text = element.Element("Text");
@@ -376,9 +374,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             line.Transparency = (float)lineElement.Attribute("transparency");
             line.BeginArrowheadStyle = E<MsoArrowheadStyle>(lineElement, "begin");
             line.EndArrowheadStyle = E<MsoArrowheadStyle>(lineElement, "end");
-            line.BeginArrowheadLength = E<MsoArrowheadLength>(lineElement, "beginLength");
             line.EndArrowheadLength = E<MsoArrowheadLength>(lineElement, "endLength");
-            line.BeginArrowheadWidth = E<MsoArrowheadWidth>(lineElement, "beginWidth");
             line.EndArrowheadWidth = E<MsoArrowheadWidth>(lineElement, "endWidth");
             ReadTags(element, shape.Tags);
             int a = 1;

@@ -53,7 +53,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public MsoPatternType Pattern { get; private set; } = MsoPatternType.msoPatternMixed;
 
-        public string PictureFile { get; private set; }
+        internal string PictureFile { get; private set; }
 
         public void Solid()
         {
@@ -132,8 +132,6 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public MsoPatternType Pattern => _fills[0].Pattern;
 
-        public string PictureFile => _fills[0].PictureFile;
-
         public void Solid() { foreach (var f in _fills) f.Solid(); }
 
         public void Background() { foreach (var f in _fills) f.Background(); }
@@ -178,11 +176,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public MsoArrowheadStyle EndArrowheadStyle { get; set; } = MsoArrowheadStyle.msoArrowheadNone;
 
-        public MsoArrowheadLength BeginArrowheadLength { get; set; } = MsoArrowheadLength.msoArrowheadLengthMedium;
-
         public MsoArrowheadLength EndArrowheadLength { get; set; } = MsoArrowheadLength.msoArrowheadLengthMedium;
-
-        public MsoArrowheadWidth BeginArrowheadWidth { get; set; } = MsoArrowheadWidth.msoArrowheadWidthMedium;
 
         public MsoArrowheadWidth EndArrowheadWidth { get; set; } = MsoArrowheadWidth.msoArrowheadWidthMedium;
 
@@ -197,9 +191,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             other.DashStyle = DashStyle;
             other.BeginArrowheadStyle = BeginArrowheadStyle;
             other.EndArrowheadStyle = EndArrowheadStyle;
-            other.BeginArrowheadLength = BeginArrowheadLength;
             other.EndArrowheadLength = EndArrowheadLength;
-            other.BeginArrowheadWidth = BeginArrowheadWidth;
             other.EndArrowheadWidth = EndArrowheadWidth;
             other.Transparency = Transparency;
         }

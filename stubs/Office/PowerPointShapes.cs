@@ -239,8 +239,6 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public string Name { get; set; }
 
-        public string AlternativeText { get; set; } = "";
-
         public string Title { get; set; } = "";
 
         public MsoShapeType Type => ShapeType;
@@ -314,8 +312,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
 
         public void IncrementRotation(float Increment) => Rotation += Increment;
-
-        public void IncrementLeft(float Increment) => Left += Increment;
 
         public void IncrementTop(float Increment) => Top += Increment;
 
@@ -481,13 +477,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             => StandInImage.Write(PathName, Math.Max(1, WidthValue), Math.Max(1, HeightValue), ScaleWidth, ScaleHeight,
                 g => { g.TranslateTransform(-LeftValue, -TopValue); StandInImage.DrawShape(g, this); });
 
-        public void PickUp() => Application.FormatClipboard = this;
-
-        public void Apply()
-        {
-            if (Application.FormatClipboard != null) Application.FormatClipboard.CopyFormatTo(this);
-        }
-
         internal void CopyFormatTo(Shape target)
         {
             ((FillFormatClass)Fill).CopyTo((FillFormatClass)target.Fill);
@@ -508,7 +497,6 @@ namespace Microsoft.Office.Interop.PowerPoint
                 Connector = Connector,
                 PictureFile = PictureFile,
                 TextValue = TextValue,
-                AlternativeText = AlternativeText,
                 Title = Title
             };
             CopyFormatTo(copy);
@@ -771,25 +759,13 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public MsoTriState EndConnected => EndConnectedShape != null ? MsoTriState.msoTrue : MsoTriState.msoFalse;
 
-        public Shape BeginConnectedShape { get; private set; }
+        public Shape BeginConnectedShape { get; internal set; }
 
-        public Shape EndConnectedShape { get; private set; }
+        public Shape EndConnectedShape { get; internal set; }
 
-        public int BeginConnectionSite { get; private set; }
+        public int BeginConnectionSite { get; internal set; }
 
-        public int EndConnectionSite { get; private set; }
-
-        public void BeginConnect(Shape ConnectedShape, int ConnectionSite)
-        {
-            BeginConnectedShape = ConnectedShape;
-            BeginConnectionSite = ConnectionSite;
-        }
-
-        public void EndConnect(Shape ConnectedShape, int ConnectionSite)
-        {
-            EndConnectedShape = ConnectedShape;
-            EndConnectionSite = ConnectionSite;
-        }
+        public int EndConnectionSite { get; internal set; }
 
         public void BeginDisconnect()
         {
@@ -829,7 +805,6 @@ namespace Microsoft.Office.Interop.PowerPoint
     {
         public string Address { get; set; } = "";
 
-        public string SubAddress { get; set; } = "";
     }
 
     public class LinkFormat

@@ -101,7 +101,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         void Background();
         void Patterned(MsoPatternType Pattern);
         MsoPatternType Pattern { get; }
-        string PictureFile { get; }
     }
 
     public partial interface LineFormat
@@ -112,9 +111,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         MsoLineDashStyle DashStyle { get; set; }
         MsoArrowheadStyle BeginArrowheadStyle { get; set; }
         MsoArrowheadStyle EndArrowheadStyle { get; set; }
-        MsoArrowheadLength BeginArrowheadLength { get; set; }
         MsoArrowheadLength EndArrowheadLength { get; set; }
-        MsoArrowheadWidth BeginArrowheadWidth { get; set; }
         MsoArrowheadWidth EndArrowheadWidth { get; set; }
         float Transparency { get; set; }
     }
@@ -123,7 +120,6 @@ namespace Microsoft.Office.Interop.PowerPoint
     public delegate void EApplication_WindowActivateEventHandler(Presentation Pres, DocumentWindow Wn);
     public delegate void EApplication_PresentationOpenEventHandler(Presentation Pres);
     public delegate void EApplication_PresentationCloseEventHandler(Presentation Pres);
-    public delegate void EApplication_PresentationSaveEventHandler(Presentation Pres);
     public delegate void EApplication_NewPresentationEventHandler(Presentation Pres);
     public delegate void EApplication_PresentationBeforeSaveEventHandler(Presentation Pres, ref bool Cancel);
     public delegate void EApplication_SlideSelectionChangedEventHandler(SlideRange SldRange);

@@ -233,23 +233,6 @@ namespace Microsoft.Office.Interop.Visio
             return rows.Count - 1;
         }
 
-        public int AddRow(int section, int row, short tag)
-        {
-            switch (section)
-            {
-                case 242: return AddNamedRow(section, "Row_" + (UserRows.Count + 1));
-                case 243: return AddNamedRow(section, "Row_" + (PropRows.Count + 1));
-                case 9: return ControlRows++;
-                case 7: return ConnectionRows++;
-                case 3: return CharRows++;
-            }
-            int g = section - 10;
-            if (g < 0 || g >= Geometry.Count) throw new COMException($"Section {section} does not exist.");
-            int index = row < 0 || row > Geometry[g].Count ? Geometry[g].Count : row;
-            Geometry[g].Insert(index, tag);
-            return index;
-        }
-
         public void DeleteRow(int section, int row)
         {
             string prefix;
@@ -274,8 +257,6 @@ namespace Microsoft.Office.Interop.Visio
             else if (section == 7) ConnectionRows = 0;
             else if (section >= 10 && section - 10 < Geometry.Count) Geometry.RemoveAt(section - 10);
         }
-
-        public bool SectionExists(int section) => RowCount(section) > 0;
 
         internal void CopyTo(CellStore other)
         {
@@ -598,20 +579,9 @@ namespace Microsoft.Office.Interop.Visio
             set => ResultIU = value;
         }
 
-        public int ResultInt(object UnitsNameOrCode, short fRound) => (int)(fRound != 0 ? Math.Round(get_Result(UnitsNameOrCode)) : Math.Truncate(get_Result(UnitsNameOrCode)));
+        internal double get_Result(object UnitsNameOrCode) => Store.Number(Name) / CellStore.UnitFactor(UnitsNameOrCode);
 
-        public double get_Result(object UnitsNameOrCode) => Store.Number(Name) / CellStore.UnitFactor(UnitsNameOrCode);
+        internal void set_Result(object UnitsNameOrCode, double value) => Store.SetFormula(Name, CellStore.Format(value * CellStore.UnitFactor(UnitsNameOrCode)));
 
-        public void set_Result(object UnitsNameOrCode, double value) => Store.SetFormula(Name, CellStore.Format(value * CellStore.UnitFactor(UnitsNameOrCode)));
-
-        public string get_ResultStr(object UnitsNameOrCode)
-        {
-            var value = Store.Evaluate(Name);
-            return value is string s ? s : CellStore.Format(CellStore.ToNumber(value) / CellStore.UnitFactor(UnitsNameOrCode));
-        }
-
-        public string get_ResultStrU(object UnitsNameOrCode) => get_ResultStr(UnitsNameOrCode);
-
-        public void set_ResultFromInt(object UnitsNameOrCode, int value) => set_Result(UnitsNameOrCode, value);
     }
 }

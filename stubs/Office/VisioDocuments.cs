@@ -33,8 +33,6 @@ namespace Microsoft.Office.Interop.Visio
 
         public event EApplication_DocumentCreatedEventHandler DocumentCreated;
         public event EApplication_DocumentOpenedEventHandler DocumentOpened;
-        public event EApplication_DocumentSavedEventHandler DocumentSaved;
-        public event EApplication_DocumentSavedEventHandler DocumentSavedAs;
         public event EApplication_BeforeDocumentCloseEventHandler BeforeDocumentClose;
         public event EApplication_SelectionChangedEventHandler SelectionChanged;
         public event EApplication_WindowActivatedEventHandler WindowActivated;
@@ -170,11 +168,6 @@ namespace Microsoft.Office.Interop.Visio
 
         internal void OnDocumentCreated(Document document) => DocumentCreated?.Invoke(document);
         internal void OnDocumentOpened(Document document) => DocumentOpened?.Invoke(document);
-        internal void OnDocumentSaved(Document document, bool saveAs)
-        {
-            DocumentSaved?.Invoke(document);
-            if (saveAs) DocumentSavedAs?.Invoke(document);
-        }
         internal void OnBeforeDocumentClose(Document document) => BeforeDocumentClose?.Invoke(document);
         internal void OnSelectionChanged(Window window) => SelectionChanged?.Invoke(window);
         internal void OnWindowTurnedToPage(Window window) => WindowTurnedToPage?.Invoke(window);
@@ -397,10 +390,6 @@ namespace Microsoft.Office.Interop.Visio
 
         public string Title { get; set; } = "";
 
-        public string Subject { get; set; } = "";
-
-        public string Creator { get; set; } = "";
-
         public short Index => (short)(Application.Documents.Items.IndexOf(this) + 1);
 
         public bool Saved { get; set; } = true;
@@ -420,7 +409,6 @@ namespace Microsoft.Office.Interop.Visio
             Application.OnBeforeDocumentSave(this);
             VisioFile.Write(this, _fullName);
             Saved = true;
-            Application.OnDocumentSaved(this, false);
         }
 
         public short SaveAs(string FileName)
@@ -432,7 +420,6 @@ namespace Microsoft.Office.Interop.Visio
             _fullName = path;
             ReadOnly = 0;
             Saved = true;
-            Application.OnDocumentSaved(this, true);
             return 0;
         }
 
@@ -640,8 +627,6 @@ namespace Microsoft.Office.Interop.Visio
         public Shape DrawPolyline(ref double[] xyArray, short Flags) => Poly(xyArray, (short)VisRowTags.visTagLineTo);
 
         public Shape DrawBezier(ref double[] xyArray, short degree, short Flags) => Poly(xyArray, (short)VisRowTags.visTagNURBSTo);
-
-        public Shape DrawSpline(ref double[] xyArray, double Tolerance, short Flags) => Poly(xyArray, (short)VisRowTags.visTagNURBSTo);
 
         private Shape Poly(double[] xy, short tag)
         {
@@ -905,8 +890,6 @@ namespace Microsoft.Office.Interop.Visio
         public Master get_ItemU(object Index) => this[Index];
 
         public void GetNames(out Array NameArray) => NameArray = Items.Select(m => m.Name).ToArray();
-
-        public void GetNamesU(out Array NameArray) => GetNames(out NameArray);
 
         internal Master Add(string name)
         {

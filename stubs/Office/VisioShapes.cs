@@ -42,8 +42,6 @@ namespace Microsoft.Office.Interop.Visio
 
         public Shape get_ItemFromID(int nID) => All().FirstOrDefault(s => s.ID == nID) ?? throw new COMException($"Invalid sheet identifier: {nID}.");
 
-        public Shape ItemFromID => throw new COMException("Use get_ItemFromID.");
-
         internal IEnumerable<Shape> All() => Items.SelectMany(s => new[] { s }.Concat(s.ShapeList.All()));
 
         public IEnumerator GetEnumerator() => Items.ToList().GetEnumerator();
@@ -156,7 +154,7 @@ namespace Microsoft.Office.Interop.Visio
 
         public Page ContainingPage => Page;
 
-        public Shape ContainingShape => ParentShapes?.Owner as Shape;
+        internal Shape ContainingShape => ParentShapes?.Owner as Shape;
 
         /// <summary>
         /// The page, group or master the shape is in.
@@ -182,8 +180,6 @@ namespace Microsoft.Office.Interop.Visio
             get => Name;
             set => Name = value;
         }
-
-        public string NameID => "Sheet." + ID;
 
         public short Type { get; internal set; }
 
@@ -229,11 +225,7 @@ namespace Microsoft.Office.Interop.Visio
             }
         }
 
-        public Characters Characters => new Characters(this);
-
         public Shapes Shapes => ShapeList;
-
-        public Cell get_Cells(string localeSpecificCellName) => new Cell(this, localeSpecificCellName);
 
         public Cell get_CellsU(string localeIndependentCellName) => new Cell(this, localeIndependentCellName);
 
@@ -265,7 +257,7 @@ namespace Microsoft.Office.Interop.Visio
 
         public short get_CellsRowIndex(string localeSpecificCellName) => (short)CellStore.RowIndex(localeSpecificCellName);
 
-        public short get_CellsRowIndexU(string localeIndependentCellName) => (short)CellStore.RowIndex(localeIndependentCellName);
+        internal short get_CellsRowIndexU(string localeIndependentCellName) => (short)CellStore.RowIndex(localeIndependentCellName);
 
         public CellsRowIndexByName CellsRowIndex => new CellsRowIndexByName(this);
 
@@ -275,21 +267,7 @@ namespace Microsoft.Office.Interop.Visio
 
         public short get_RowType(short Section, short Row) => CellStore.RowType(Section, Row);
 
-        public short get_SectionExists(short Section, short fExistsLocally) => (short)(CellStore.SectionExists(Section) ? -1 : 0);
-
         public short AddNamedRow(short Section, string RowName, short RowTag) => (short)CellStore.AddNamedRow(Section, RowName);
-
-        public short AddRow(short Section, short Row, short RowTag) => (short)CellStore.AddRow(Section, Row, RowTag);
-
-        public short AddSection(short Section)
-        {
-            if (Section >= (short)VisSectionIndices.visSectionFirstComponent && Section <= (short)VisSectionIndices.visSectionLastComponent)
-            {
-                CellStore.Geometry.Add(new List<short> { (short)VisRowTags.visTagComponent });
-                return (short)(CellStore.Geometry.Count + 9);
-            }
-            return Section;
-        }
 
         public void DeleteRow(short Section, short Row) => CellStore.DeleteRow(Section, Row);
 
@@ -374,18 +352,6 @@ namespace Microsoft.Office.Interop.Visio
             py = Get("PinY") + lx * sin + ly * cos;
         }
 
-        public void XYFromPage(double xPage, double yPage, out double x, out double y)
-        {
-            if (ContainingShape != null) ContainingShape.XYFromPage(xPage, yPage, out xPage, out yPage);
-            double dx = xPage - Get("PinX"), dy = yPage - Get("PinY");
-            double angle = -Get("Angle"), cos = Math.Cos(angle), sin = Math.Sin(angle);
-            double lx = dx * cos - dy * sin, ly = dx * sin + dy * cos;
-            if (Get("FlipX") != 0) lx = -lx;
-            if (Get("FlipY") != 0) ly = -ly;
-            x = lx + Get("LocPinX");
-            y = ly + Get("LocPinY");
-        }
-
         internal RectangleD PageBounds()
         {
             if (OneD != 0 && ContainingShape == null)
@@ -430,8 +396,6 @@ namespace Microsoft.Office.Interop.Visio
         public void BringToFront() => ZOrder(true, true);
 
         public void SendToBack() => ZOrder(false, true);
-
-        public void BringForward() => ZOrder(true, false);
 
         public void SendBackward() => ZOrder(false, false);
 
@@ -617,27 +581,6 @@ namespace Microsoft.Office.Interop.Visio
         public short this[string name] => _shape.get_CellsRowIndexU(name);
     }
 
-    public class Characters
-    {
-        private readonly Shape _shape;
-
-        internal Characters(Shape shape) => _shape = shape;
-
-        public string Text
-        {
-            get => _shape.Text;
-            set => _shape.Text = value;
-        }
-
-        public int Begin { get; set; }
-
-        public int End
-        {
-            get => _shape.Text.Length;
-            set { }
-        }
-    }
-
     public class Paths : IEnumerable
     {
         private readonly List<IVPath> _items;
@@ -715,8 +658,6 @@ namespace Microsoft.Office.Interop.Visio
 
         public string Address { get; set; } = "";
 
-        public string SubAddress { get; set; } = "";
-
         public string Description { get; set; } = "";
     }
 
@@ -741,8 +682,6 @@ namespace Microsoft.Office.Interop.Visio
 
         public void SetMargin(VisUnitCodes MarginUnits, double Margin) => this.Margin = Margin * CellStore.UnitFactor((int)MarginUnits);
 
-        public double GetMargin(VisUnitCodes MarginUnits) => Margin / CellStore.UnitFactor((int)MarginUnits);
-
         public void AddMember(object ShapeOrSelection, VisMemberAddOptions Options)
         {
             var shapes = ShapeOrSelection is Selection selection ? selection.Items : new List<Shape> { (Shape)ShapeOrSelection };
@@ -754,19 +693,13 @@ namespace Microsoft.Office.Interop.Visio
             _shape.Document?.Changed();
         }
 
-        public void RemoveMember(object ShapeOrSelection)
-        {
-            var shapes = ShapeOrSelection is Selection selection ? selection.Items : new List<Shape> { (Shape)ShapeOrSelection };
-            foreach (var shape in shapes) _shape.ContainerMembers.Remove(shape.ID);
-        }
-
         public dynamic GetMemberShapes(int Flags) =>
             _shape.ContainerMembers.Where(id => _shape.Page?.Shapes.All().Any(s => s.ID == id) == true).ToArray();
 
         /// <summary>
         /// Grows or shrinks the container round its members, with its margin.
         /// </summary>
-        public void FitToContents()
+        internal void FitToContents()
         {
             var box = RectangleD.Empty;
             foreach (var id in _shape.ContainerMembers)
@@ -844,15 +777,13 @@ namespace Microsoft.Office.Interop.Visio
         /// <summary>
         /// The layer's own cells (visLayerVisible, visLayerPrint, visLayerLock...).
         /// </summary>
-        public Cell get_CellsC(short Column)
+        internal Cell get_CellsC(short Column)
         {
             string name = Column == (short)VisCellIndices.visLayerVisible ? "Visible" : Column == (short)VisCellIndices.visLayerPrint ? "Print"
                 : Column == (short)VisCellIndices.visLayerLock ? "Lock" : Column == (short)VisCellIndices.visLayerActive ? "Active"
                 : Column == (short)VisCellIndices.visLayerColor ? "Color" : "C" + Column;
             return new Cell(this, name, (short)VisSectionIndices.visSectionLayer, Row, Column);
         }
-
-        public CellsByColumn CellsC => new CellsByColumn(this);
 
         /// <summary>
         /// The default member, CellsC: layer[cell].
@@ -885,15 +816,6 @@ namespace Microsoft.Office.Interop.Visio
             }
             _page.Layers.Items.Remove(this);
         }
-    }
-
-    public class CellsByColumn
-    {
-        private readonly Layer _layer;
-
-        internal CellsByColumn(Layer layer) => _layer = layer;
-
-        public Cell this[short Column] => _layer.get_CellsC(Column);
     }
 
     /// <summary>
@@ -974,8 +896,6 @@ namespace Microsoft.Office.Interop.Visio
         public void BringToFront() { foreach (var s in Items.OrderBy(s => s.ParentShapes.Items.IndexOf(s)).ToList()) s.BringToFront(); }
 
         public void SendToBack() { foreach (var s in Items.OrderByDescending(s => s.ParentShapes.Items.IndexOf(s)).ToList()) s.SendToBack(); }
-
-        public void BringForward() { foreach (var s in Items.OrderByDescending(s => s.ParentShapes.Items.IndexOf(s)).ToList()) s.BringForward(); }
 
         public void SendBackward() { foreach (var s in Items.OrderBy(s => s.ParentShapes.Items.IndexOf(s)).ToList()) s.SendBackward(); }
 

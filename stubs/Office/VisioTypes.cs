@@ -122,7 +122,6 @@ namespace Microsoft.Office.Interop.Visio
 
     public delegate void EApplication_DocumentOpenedEventHandler(Document Doc);
     public delegate void EApplication_DocumentCreatedEventHandler(Document Doc);
-    public delegate void EApplication_DocumentSavedEventHandler(Document Doc);
     public delegate void EApplication_BeforeDocumentCloseEventHandler(Document Doc);
     public delegate void EApplication_SelectionChangedEventHandler(Window Window);
     public delegate void EApplication_WindowActivatedEventHandler(Window Window);

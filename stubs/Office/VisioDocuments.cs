@@ -745,12 +745,7 @@ namespace Microsoft.Office.Interop.Visio
 
         public void Export(string FileName)
         {
-            double w = PageWidth, h = PageHeight;
-            StandInImage.Write(FileName, w * 96, h * 96, 0, 0, g =>
-            {
-                g.Clear(System.Drawing.Color.White);
-                VisioImage.DrawShapes(g, Shapes.Items, new RectangleD(0, 0, w, h), 96);
-            });
+            VisioImage.Export(FileName, Shapes.Items, new RectangleD(0, 0, PageWidth, PageHeight), true);
         }
 
         /// <summary>

@@ -209,6 +209,60 @@ namespace Microsoft.Office.Interop.Visio
     /// </summary>
     internal static class VisioImage
     {
+        /// <summary>
+        /// Writes the shapes inside area (inches, page coordinates) to fileName: an SVG drawing
+        /// (in points, one group per shape with its name as title) for a .svg name, else a picture.
+        /// </summary>
+        public static void Export(string fileName, IEnumerable<Shape> shapes, RectangleD area, bool page = false)
+        {
+            var list = shapes.ToList();
+            if (!fileName.EndsWith(".svg", StringComparison.OrdinalIgnoreCase))
+            {
+                double dpi = list.FirstOrDefault()?.Application?.Settings.Dpi ?? 96;
+                StandInImage.Write(fileName, Math.Max(0.01, area.Width) * dpi, Math.Max(0.01, area.Height) * dpi, 0, 0, g =>
+                {
+                    if (page) g.Clear(System.Drawing.Color.White);
+                    DrawShapes(g, list, area, dpi);
+                });
+                return;
+            }
+            XNamespace svg = "http://www.w3.org/2000/svg";
+            string F(double v) => v.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
+            string Point(Shape s, double x, double y)
+            {
+                s.XYToPage(x, y, out var px, out var py);
+                return F((px - area.Left) * 72) + "," + F((area.Top - py) * 72);
+            }
+            XElement Element(Shape s)
+            {
+                var store = s.CellStore;
+                var g = new XElement(svg + "g", new XAttribute("id", "shape" + s.ID), new XElement(svg + "title", s.Name));
+                string fill = store.Number("FillPattern") != 0 ? ColorText(VisioColor((int)store.Number("FillForegnd"), System.Drawing.Color.White)) : "none";
+                string stroke = store.Number("LinePattern") != 0 ? ColorText(VisioColor((int)store.Number("LineColor"), System.Drawing.Color.Black)) : "none";
+                foreach (var path in s.LocalPaths().Where(p => p.Count > 1))
+                {
+                    bool closed = path.Count > 2 && path[0] == path[path.Count - 1];
+                    g.Add(new XElement(svg + "path", new XAttribute("d", "M" + string.Join(" L", path.Select(p => Point(s, p.X, p.Y))) + (closed ? " Z" : "")),
+                        new XAttribute("fill", closed ? fill : "none"), new XAttribute("stroke", stroke), new XAttribute("stroke-width", F(store.Number("LineWeight") * 72))));
+                }
+                if (!string.IsNullOrEmpty(s.Text))
+                {
+                    var box = s.PageBounds();
+                    g.Add(new XElement(svg + "text", new XAttribute("x", F(((box.Left + box.Right) / 2 - area.Left) * 72)), new XAttribute("y", F((area.Top - (box.Bottom + box.Top) / 2) * 72)),
+                        new XAttribute("text-anchor", "middle"), new XAttribute("font-size", F(store.Number("Char.Size") * 72)),
+                        new XAttribute("fill", ColorText(VisioColor((int)store.Number("Char.Color"), System.Drawing.Color.Black))), s.Text));
+                }
+                g.Add(s.ShapeList.Items.Select(Element));
+                return g;
+            }
+            var root = new XElement(svg + "svg", new XAttribute("width", F(area.Width) + "in"), new XAttribute("height", F(area.Height) + "in"),
+                new XAttribute("viewBox", $"0 0 {F(area.Width * 72)} {F(area.Height * 72)}"), list.Select(Element));
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(fileName)));
+            root.Save(fileName);
+        }
+
+        private static string ColorText(System.Drawing.Color c) => $"#{c.R:X2}{c.G:X2}{c.B:X2}";
+
         public static void DrawShapes(Graphics g, IEnumerable<Shape> shapes, RectangleD area, double dpi)
         {
             PointF ToImage(double x, double y) => new PointF((float)((x - area.Left) * dpi), (float)((area.Top - y) * dpi));

@@ -454,8 +454,7 @@ namespace Microsoft.Office.Interop.Visio
             Application?.Forget(this);
         }
 
-        public void Export(string FileName) => StandInImage.Write(FileName, Math.Max(0.01, PageBounds().Width) * 96, Math.Max(0.01, PageBounds().Height) * 96, 0, 0,
-            g => VisioImage.DrawShapes(g, new[] { this }, PageBounds(), 96));
+        public void Export(string FileName) => VisioImage.Export(FileName, new[] { this }, PageBounds());
 
         /// <summary>
         /// Replaces the picture of a foreign (imported) shape.
@@ -1023,8 +1022,7 @@ namespace Microsoft.Office.Interop.Visio
 
         public void Export(string FileName)
         {
-            var box = PageBounds();
-            StandInImage.Write(FileName, Math.Max(0.01, box.Width) * 96, Math.Max(0.01, box.Height) * 96, 0, 0, g => VisioImage.DrawShapes(g, Items, box, 96));
+            VisioImage.Export(FileName, Items, PageBounds());
         }
 
         public IEnumerator GetEnumerator() => Items.ToList().GetEnumerator();

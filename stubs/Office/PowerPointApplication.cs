@@ -168,8 +168,8 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             var presentation = new Presentation(Application, null);
             _items.Add(presentation);
-            if (WithWindow != MsoTriState.msoFalse) Application.OpenWindow(presentation);
             Application.OnNewPresentation(presentation);
+            if (WithWindow != MsoTriState.msoFalse) Application.OpenWindow(presentation);
             return presentation;
         }
 

@@ -304,8 +304,8 @@ namespace Microsoft.Office.Interop.Visio
             if (document.Type == VisDocumentTypes.visTypeTemplate) document.Type = VisDocumentTypes.visTypeDrawing;
             document.Saved = true;
             Items.Add(document);
-            if (!stencil && (Flags & (int)VisOpenSaveArgs.visAddHidden) == 0) _application.OpenWindow(document);
             _application.OnDocumentCreated(document);
+            if (!stencil && (Flags & (int)VisOpenSaveArgs.visAddHidden) == 0) _application.OpenWindow(document);
             return document;
         }
 
@@ -326,13 +326,13 @@ namespace Microsoft.Office.Interop.Visio
             document.ReadOnly = (short)((Flags & (short)VisOpenSaveArgs.visOpenRO) != 0 ? -1 : 0);
             document.Saved = true;
             Items.Add(document);
+            _application.OnDocumentOpened(document);
             bool hidden = (Flags & (short)VisOpenSaveArgs.visOpenHidden) != 0;
             if (document.Type == VisDocumentTypes.visTypeStencil)
             {
                 if ((Flags & (short)VisOpenSaveArgs.visOpenDocked) != 0 && _application.ActiveWindow != null) _application.ActiveWindow.Stencils.Add(document.FullName);
             }
             else if (!hidden) _application.OpenWindow(document);
-            _application.OnDocumentOpened(document);
             return document;
         }
 

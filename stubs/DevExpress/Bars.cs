@@ -409,7 +409,6 @@ namespace DevExpress.XtraBars
             BaseEdit editor;
             switch (item)
             {
-                case RepositoryItemImageComboBox _: editor = new ImageComboBoxEdit(); break;
                 case RepositoryItemComboBox _: editor = new ComboBoxEdit(); break;
                 case RepositoryItemSpinEdit _: editor = new SpinEdit(); break;
                 case RepositoryItemColorPickEdit _: editor = new ColorPickEdit(); break;

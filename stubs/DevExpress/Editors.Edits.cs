@@ -536,13 +536,6 @@ namespace DevExpress.XtraEditors
         public void ShowPopup() => ComboBox.DroppedDown = true;
     }
 
-    /// <summary>A combo box whose items are description/value pairs.</summary>
-    public class ImageComboBoxEdit : ComboBoxEdit
-    {
-        protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemImageComboBox();
-        public new RepositoryItemImageComboBox Properties => (RepositoryItemImageComboBox)base.Properties;
-    }
-
     /// <summary>A check box editor.</summary>
     public class CheckEdit : BaseEdit
     {

@@ -264,7 +264,14 @@ namespace DevExpress.XtraGrid
         public void BeginUpdate() => mainView?.BeginUpdate();
         public void EndUpdate() => mainView?.EndUpdate();
         public void BeginInit() { }
-        public void EndInit() { }
+        public void EndInit() => (mainView as ColumnView)?.ApplyColumns();
+
+        /// <summary>Options set after the view was attached take effect when the grid is shown.</summary>
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            (mainView as ColumnView)?.ApplyColumns();
+        }
 
         protected override void Dispose(bool disposing)
         {
@@ -626,7 +633,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public void Invalidate() => Grid?.Invalidate();
         public void Focus() => Grid?.Focus();
         public void BeginInit() { }
-        public void EndInit() { }
+        public void EndInit() => LayoutChanged();
     }
 
     /// <summary>A view with columns and rows: keeps the row order (filter and sort) and reads and writes cells.</summary>
@@ -1083,7 +1090,22 @@ namespace DevExpress.XtraGrid.Views.Base
 
         // ---- editing -----------------------------------------------------------------------
 
-        public bool PostEditor() { Grid?.CommitEdit(DataGridViewDataErrorContexts.Commit); return true; }
+        /// <summary>An editor opened for a button click in a cell; PostEditor writes its value back.</summary>
+        internal BaseEdit ButtonEditor;
+        internal int ButtonEditorRow;
+        internal GridColumn ButtonEditorColumn;
+
+        public bool PostEditor()
+        {
+            if (ButtonEditor != null)
+            {
+                var edit = ButtonEditor; ButtonEditor = null;
+                if (!Equals(GetRowCellValue(ButtonEditorRow, ButtonEditorColumn), edit.EditValue)) SetRowCellValue(ButtonEditorRow, ButtonEditorColumn, edit.EditValue);
+                return true;
+            }
+            Grid?.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            return true;
+        }
         public void CloseEditor() { var g = Grid; if (g != null && g.IsCurrentCellInEditMode) g.EndEdit(); }
         public void ShowEditor() => Grid?.BeginEdit(true);
         public bool UpdateCurrentRow() { CloseEditor(); return true; }
@@ -1448,6 +1470,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             g.CellBeginEdit += OnCellBeginEdit;
             g.CellValidating += OnCellValidating;
             g.CellContentClick += OnCellContentClick;
+            g.CellMouseClick += OnCellMouseClick;
+            g.CellClick += OnCellClick;
             g.CurrentCellDirtyStateChanged += OnDirtyStateChanged;
             g.MouseUp += OnGridMouseUpMenu;
             ApplyColumns();
@@ -1469,6 +1493,8 @@ namespace DevExpress.XtraGrid.Views.Grid
                 g.CellBeginEdit -= OnCellBeginEdit;
                 g.CellValidating -= OnCellValidating;
                 g.CellContentClick -= OnCellContentClick;
+                g.CellMouseClick -= OnCellMouseClick;
+                g.CellClick -= OnCellClick;
                 g.CurrentCellDirtyStateChanged -= OnDirtyStateChanged;
                 g.MouseUp -= OnGridMouseUpMenu;
             }
@@ -1508,7 +1534,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                 col.MinimumWidth = Math.Max(2, c.MinWidth);
                 col.Resizable = c.OptionsColumn.AllowSize && OptionsCustomization.AllowColumnResizing ? DataGridViewTriState.True : DataGridViewTriState.False;
                 col.SortMode = DataGridViewColumnSortMode.Programmatic;
-                col.ReadOnly = !OptionsBehavior.Editable || OptionsBehavior.ReadOnly || !c.OptionsColumn.AllowEdit || c.OptionsColumn.ReadOnly || (c.ColumnEdit?.ReadOnly ?? false);
                 var headerImage = c.ImageOptions.GetImage();
                 if (headerImage != null && string.IsNullOrEmpty(col.HeaderText)) col.HeaderText = " ";
                 c.AppearanceCell.ApplyTo(col.DefaultCellStyle);
@@ -1521,7 +1546,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             g.ColumnHeadersVisible = OptionsView.ShowColumnHeaders;
             g.RowHeadersVisible = OptionsView.ShowIndicator;
             g.MultiSelect = OptionsSelection.MultiSelect;
-            g.ReadOnly = !OptionsBehavior.Editable || OptionsBehavior.ReadOnly;
             g.AllowUserToOrderColumns = OptionsCustomization.AllowColumnMoving;
             g.AutoSizeColumnsMode = OptionsView.ColumnAutoWidth ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
             g.AutoSizeRowsMode = OptionsView.RowAutoHeight ? DataGridViewAutoSizeRowsMode.AllCells : DataGridViewAutoSizeRowsMode.None;
@@ -1603,17 +1627,58 @@ namespace DevExpress.XtraGrid.Views.Grid
             SetRowCellValue(e.RowIndex, column, value);
         }
 
+        /// <summary>A change in a cell editor raises its repository item's EditValueChanged; check boxes and lists post at once.</summary>
         private void OnDirtyStateChanged(object sender, EventArgs e)
         {
             var g = Grid;
+            if (!g.IsCurrentCellDirty || g.CurrentCell == null) return;
+            var column = ColumnAt(g.CurrentCell.ColumnIndex);
+            var editor = column == null ? null : EditorFor(g.CurrentCell.RowIndex, column, true);
+            editor?.RaiseEditValueChanged((object)g.EditingControl ?? g);
             if (g.IsCurrentCellDirty && (g.CurrentCell is DataGridViewCheckBoxCell || g.CurrentCell is DataGridViewComboBoxCell)) g.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
+
+        /// <summary>Whether a cell may be edited now, by the options in force at this moment.</summary>
+        private bool CanEdit(int rowHandle, GridColumn c) =>
+            c != null && OptionsBehavior.Editable && !OptionsBehavior.ReadOnly && c.OptionsColumn.AllowEdit && !c.OptionsColumn.ReadOnly && !(EditorFor(rowHandle, c, true)?.ReadOnly ?? false);
 
         private void OnCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
         {
             var column = ColumnAt(e.ColumnIndex);
             FocusedColumn = column;
-            if (!RaiseShowingEditor()) e.Cancel = true;
+            if (!CanEdit(e.RowIndex, column) || !RaiseShowingEditor()) { e.Cancel = true; return; }
+            // The row's own list editor (CustomRowCellEditForEditing / CustomRowCellEdit) fills the drop-down.
+            if (column != null && Grid.Rows[e.RowIndex].Cells[e.ColumnIndex] is DataGridViewComboBoxCell cell)
+            {
+                var editor = EditorFor(e.RowIndex, column, true);
+                if (editor is RepositoryItemImageComboBox icb) cell.DataSource = icb.Items.ToList();
+                else if (editor is RepositoryItemComboBox cb && !ReferenceEquals(editor, column.ColumnEdit)) { cell.Items.Clear(); foreach (var i in cb.Items) cell.Items.Add(i); }
+            }
+        }
+
+        private const int CellButtonWidth = 18;
+
+        private bool HasCellButton(GridColumn column, int rowHandle) =>
+            column != null && EditorFor(rowHandle, column, false) is RepositoryItemButtonEdit b && !(b is RepositoryItemComboBox) && b.TextEditStyle != TextEditStyles.HideTextEditor && b.Buttons.Count > 0;
+
+        /// <summary>A click on a cell's editor button opens an editor on the cell's value and raises ButtonClick with it.</summary>
+        private void OnCellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.Button != MouseButtons.Left) return;
+            var column = ColumnAt(e.ColumnIndex);
+            if (!HasCellButton(column, e.RowIndex)) return;
+            var bounds = Grid.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false);
+            if (e.X < bounds.Width - CellButtonWidth) return;
+            var item = (RepositoryItemButtonEdit)EditorFor(e.RowIndex, column, true);
+            Grid.EndEdit();
+            FocusedRowHandle = e.RowIndex;
+            FocusedColumn = column;
+            if (!RaiseShowingEditor()) return;
+            var edit = (BaseEdit)XtraBars.RepositoryEditors.Create(item);
+            edit.EditValue = GetRowCellValue(e.RowIndex, column);
+            ButtonEditor = edit; ButtonEditorRow = e.RowIndex; ButtonEditorColumn = column;
+            item.RaiseButtonPressed(edit, item.Buttons[0]);
+            PostEditor();
         }
 
         private void OnCellValidating(object sender, DataGridViewCellValidatingEventArgs e)
@@ -1660,9 +1725,16 @@ namespace DevExpress.XtraGrid.Views.Grid
                 e.Handled = true;
                 return;
             }
-            if (CustomDrawCell == null) return;
             var column = ColumnAt(e.ColumnIndex);
-            if (column == null) return;
+            if (HasCellButton(column, e.RowIndex))
+            {
+                e.Paint(e.CellBounds, DataGridViewPaintParts.All);
+                var b = new Rectangle(e.CellBounds.Right - CellButtonWidth - 1, e.CellBounds.Top + 1, CellButtonWidth, e.CellBounds.Height - 3);
+                ButtonRenderer.DrawButton(e.Graphics, b, "…", e.CellStyle.Font, false, System.Windows.Forms.VisualStyles.PushButtonState.Normal);
+                e.Handled = true;
+                return;
+            }
+            if (CustomDrawCell == null || column == null) return;
             var appearance = new AppearanceObject();
             appearance.BackColor = Grid.Rows[e.RowIndex].Selected ? e.CellStyle.SelectionBackColor : e.CellStyle.BackColor;
             appearance.ForeColor = Grid.Rows[e.RowIndex].Selected ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor;
@@ -1681,6 +1753,16 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         private void OnCurrentCellChanged(object sender, EventArgs e) => OnGridCurrentRowChanged();
+
+        /// <summary>A click on an editable cell opens its editor, as the DevExpress grid does.</summary>
+        private void OnCellClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.ColumnIndex < 0 || Grid.IsCurrentCellInEditMode) return;
+            var cell = Grid.Rows[e.RowIndex].Cells[e.ColumnIndex];
+            if (cell is DataGridViewButtonCell || !CanEdit(e.RowIndex, ColumnAt(e.ColumnIndex))) return;
+            if ((Control.ModifierKeys & (Keys.Control | Keys.Shift)) != 0) return;
+            Grid.BeginEdit(!(cell is DataGridViewCheckBoxCell));
+        }
         private void OnSelectionChanged(object sender, EventArgs e) => OnGridSelectionChanged();
 
         /// <summary>A header click cycles the column's sort unless sorting is off.</summary>

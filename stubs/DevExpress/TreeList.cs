@@ -443,6 +443,8 @@ namespace DevExpress.XtraTreeList
 
         internal void UpdateImages(TreeListNode node)
         {
+            var list = view.ImageList;
+            if (list != null && view.ItemHeight < list.ImageSize.Height + 2) view.ItemHeight = list.ImageSize.Height + 2;
             if (selectImageList != null)
             {
                 node.TreeNode.ImageIndex = node.ImageIndex < 0 ? int.MaxValue : node.ImageIndex;

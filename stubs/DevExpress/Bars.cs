@@ -465,7 +465,6 @@ namespace DevExpress.XtraBars
         internal Bars(BarManager manager) { this.manager = manager; }
         public new void Add(Bar bar) { bar.Manager = manager; base.Add(bar); manager.Build(); }
         public void AddRange(Bar[] bars) { foreach (var b in bars) { b.Manager = manager; base.Add(b); } manager.Build(); }
-        public Bar this[string name] => this.FirstOrDefault(b => b.BarName == name);
     }
 
     public class BarItems : List<BarItem>

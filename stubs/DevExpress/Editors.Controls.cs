@@ -36,11 +36,15 @@ namespace DevExpress.XtraEditors.Controls
             ImageOptions = imageOptions ?? new EditorButtonImageOptions(); ToolTip = toolTip; Tag = tag; SuperTip = superTip;
         }
 
+        private string caption;
+        private bool enabled = true, visible = true;
+        internal Action Changed;
+
         public ButtonPredefines Kind { get; set; }
-        public string Caption { get; set; }
+        public string Caption { get => caption; set { caption = value; Changed?.Invoke(); } }
         public int Width { get; set; } = -1;
-        public bool Enabled { get; set; } = true;
-        public bool Visible { get; set; } = true;
+        public bool Enabled { get => enabled; set { enabled = value; Changed?.Invoke(); } }
+        public bool Visible { get => visible; set { visible = value; Changed?.Invoke(); } }
         public bool IsLeft { get; set; }
         public string ToolTip { get; set; }
         public object Tag { get; set; }
@@ -82,11 +86,14 @@ namespace DevExpress.XtraEditors.Controls
     {
         internal event EventHandler Changed;
         public void AddRange(EditorButton[] buttons) { foreach (var b in buttons) Add(b); }
-        public EditorButton this[ButtonPredefines kind] => this.FirstOrDefault(b => b.Kind == kind);
         protected override void InsertItem(int index, EditorButton item) { base.InsertItem(index, item); Renumber(); }
         protected override void RemoveItem(int index) { base.RemoveItem(index); Renumber(); }
         protected override void ClearItems() { base.ClearItems(); Renumber(); }
-        private void Renumber() { for (int i = 0; i < Count; i++) this[i].Index = i; Changed?.Invoke(this, EventArgs.Empty); }
+        private void Renumber()
+        {
+            for (int i = 0; i < Count; i++) { this[i].Index = i; this[i].Changed = () => Changed?.Invoke(this, EventArgs.Empty); }
+            Changed?.Invoke(this, EventArgs.Empty);
+        }
     }
 
     public class ButtonPressedEventArgs : EventArgs

@@ -74,7 +74,7 @@ namespace DevExpress.XtraGrid
 
         public int Count => items.Count;
         public GridColumnSortInfo this[int index] => items[index];
-        public GridColumnSortInfo this[GridColumn column] => items.FirstOrDefault(i => i.Column == column);
+        internal GridColumnSortInfo this[GridColumn column] => items.FirstOrDefault(i => i.Column == column);
         public void Add(GridColumnSortInfo info) { Put(info); view.OnSortChanged(); }
         public void Add(GridColumn column, ColumnSortOrder order) => Add(new GridColumnSortInfo(column, order));
         public void AddRange(GridColumnSortInfo[] infos) { foreach (var i in infos) Put(i); view.OnSortChanged(); }

@@ -59,7 +59,6 @@ namespace DevExpress.Utils.Svg
     public class SvgPalette
     {
         public SvgColorCollection Colors { get; } = new SvgColorCollection();
-        public SvgColor this[string name] => Colors.Find(c => c.Name == name);
     }
 
     public class SvgPaletteKey

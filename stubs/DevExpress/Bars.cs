@@ -142,8 +142,6 @@ namespace DevExpress.XtraBars
 
         public event ItemClickEventHandler ItemClick;
 
-        public void PerformClick() => PerformClick(Links.FirstOrDefault());
-
         internal virtual void PerformClick(BarItemLink link)
         {
             if (!enabled) return;
@@ -204,14 +202,12 @@ namespace DevExpress.XtraBars
         public BarButtonStyle ButtonStyle { get; set; }
         public bool ActAsDropDown { get; set; }
         public PopupControl DropDownControl { get; set; }
-        public bool AllowAllUp { get; set; }
         public int GroupIndex { get; set; }
-        public event ItemClickEventHandler DownChanged;
 
         public bool Down
         {
             get => down;
-            set { if (down == value) return; down = value; Refresh(); DownChanged?.Invoke(this, new ItemClickEventArgs(this, Links.FirstOrDefault())); }
+            set { if (down == value) return; down = value; Refresh(); }
         }
 
         protected override ToolStripItem CreateToolStripItem(bool inMenu, BarItemLink link)
@@ -240,7 +236,7 @@ namespace DevExpress.XtraBars
         {
             if (ButtonStyle == BarButtonStyle.Check || ButtonStyle == BarButtonStyle.CheckDropDown)
             {
-                if (!down || AllowAllUp || GroupIndex == 0) Down = !down;
+                if (!down || GroupIndex == 0) Down = !down;
                 if (down && GroupIndex != 0 && Manager != null)
                     foreach (var other in Manager.Items.OfType<BarButtonItem>().Where(b => b != this && b.GroupIndex == GroupIndex)) other.Down = false;
             }
@@ -606,7 +602,6 @@ namespace DevExpress.XtraBars
         public BarItemLinkCollection ItemLinks { get { var c = new BarItemLinkCollection(); foreach (var l in LinksPersistInfo) c.AddRange(l.Item.Links); return c; } }
 
         public event CancelEventHandler BeforePopup;
-        public event EventHandler CloseUp;
 
         public BarItemLink AddItem(BarItem item) { LinksPersistInfo.Add(new LinkPersistInfo(item)); return null; }
         public void AddItems(BarItem[] items) { foreach (var i in items) AddItem(i); }
@@ -621,7 +616,6 @@ namespace DevExpress.XtraBars
             strip?.Dispose();
             strip = new ContextMenuStrip();
             BarManager.FillItems(strip.Items, LinksPersistInfo, true);
-            strip.Closed += (s, a) => CloseUp?.Invoke(this, EventArgs.Empty);
             if (strip.Items.Count > 0) strip.Show(screenPoint);
         }
 

@@ -32,7 +32,7 @@ namespace DevExpress.XtraEditors.Controls
             EditorButtonImageOptions imageOptions, object shortcut, AppearanceObject appearance, AppearanceObject appearanceHovered,
             AppearanceObject appearancePressed, AppearanceObject appearanceDisabled, string toolTip, object tag, SuperToolTip superTip, object toolTipAnchor)
         {
-            Kind = kind; Caption = caption; Width = width; Enabled = enabled; Visible = visible; IsLeft = isLeft;
+            Kind = kind; Caption = caption; Width = width; Enabled = enabled; Visible = visible;
             ImageOptions = imageOptions ?? new EditorButtonImageOptions(); ToolTip = toolTip; Tag = tag; SuperTip = superTip;
         }
 
@@ -45,7 +45,6 @@ namespace DevExpress.XtraEditors.Controls
         public int Width { get; set; } = -1;
         public bool Enabled { get => enabled; set { enabled = value; Changed?.Invoke(); } }
         public bool Visible { get => visible; set { visible = value; Changed?.Invoke(); } }
-        public bool IsLeft { get; set; }
         public string ToolTip { get; set; }
         public object Tag { get; set; }
         public SuperToolTip SuperTip { get; set; }
@@ -103,15 +102,6 @@ namespace DevExpress.XtraEditors.Controls
     }
 
     public delegate void ButtonPressedEventHandler(object sender, ButtonPressedEventArgs e);
-
-    public class ChangingEventArgs : CancelEventArgs
-    {
-        public ChangingEventArgs(object oldValue, object newValue) { OldValue = oldValue; NewValue = newValue; }
-        public object OldValue { get; }
-        public object NewValue { get; set; }
-    }
-
-    public delegate void ChangingEventHandler(object sender, ChangingEventArgs e);
 
     public class RadioGroupItem
     {
@@ -235,11 +225,10 @@ namespace DevExpress.XtraEditors.Controls
             }
         }
 
-        public Image CurrentImage => current >= 0 && current < Images.Count ? Images[current] : null;
 
         private void Show()
         {
-            picture.Image = CurrentImage;
+            picture.Image = current >= 0 && current < Images.Count ? Images[current] : null;
             if (!Appearance.BackColor.IsEmpty) picture.BackColor = Appearance.BackColor;
             prev.Enabled = current > 0; next.Enabled = current < Images.Count - 1;
         }
@@ -304,9 +293,12 @@ namespace DevExpress.XtraEditors
         public Image Image { get => image; set { image = value; OnChanged(); } }
         public SvgImage SvgImage { get => svgImage; set { svgImage = value; OnChanged(); } }
         public Size SvgImageSize { get => svgImageSize; set { svgImageSize = value; OnChanged(); } }
-        public int ImageIndex { get; set; } = -1;
-        public string ImageKey { get; set; }
-        public object ImageList { get; set; }
+        private int imageIndex = -1;
+        private string imageKey;
+        private object imageList;
+        public int ImageIndex { get => imageIndex; set { imageIndex = value; OnChanged(); } }
+        public string ImageKey { get => imageKey; set { imageKey = value; OnChanged(); } }
+        public object ImageList { get => imageList; set { imageList = value; OnChanged(); } }
         public object Images { get => ImageList; set => ImageList = value; }
         public ImageLocation Location { get; set; }
         public ImageAlignToText ImageToTextAlignment { get; set; }
@@ -366,8 +358,7 @@ namespace DevExpress.XtraEditors
     public static class WindowsFormsSettings
     {
         public static DefaultBoolean AllowRoundedWindowCorners { get; set; }
-        public static bool PerMonitorDpiAware { get; private set; }
-        public static void SetPerMonitorDpiAware() => PerMonitorDpiAware = true;
+        public static void SetPerMonitorDpiAware() { }
         public static void EnableFormSkins() { }
         public static Font DefaultFont { get; set; } = Control.DefaultFont;
     }
@@ -416,15 +407,8 @@ namespace DevExpress.XtraEditors
         }
 
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceHovered { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
-        public bool AllowHtmlString { get; set; }
-        public SuperToolTip SuperTip { get; set; }
         public ImageOptions ImageOptions { get; } = new ImageOptions();
-        public LineOrientation LineOrientation { get; set; }
-        public ImageAlignToText ImageAlignToText { get; set; }
         public new BorderStyles BorderStyle { get; set; }
-        public event HyperlinkClickEventHandler HyperlinkClick;
 
         private string toolTip;
         public string ToolTip { get => toolTip; set { toolTip = value; Hints.Set(this, value); } }
@@ -462,24 +446,8 @@ namespace DevExpress.XtraEditors
         protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); FitHeight(); }
         protected override void OnSizeChanged(EventArgs e) { base.OnSizeChanged(e); FitHeight(); }
         protected override void OnFontChanged(EventArgs e) { base.OnFontChanged(e); FitHeight(); }
-
-        protected override void OnClick(EventArgs e)
-        {
-            base.OnClick(e);
-            if (AllowHtmlString && HyperlinkClick != null && Text != null)
-            {
-                int start = Text.IndexOf("<href=", StringComparison.OrdinalIgnoreCase);
-                if (start >= 0)
-                {
-                    int end = Text.IndexOf('>', start);
-                    string link = end > start ? Text.Substring(start + 6, end - start - 6).Trim('"', '\'') : string.Empty;
-                    HyperlinkClick(this, new HyperlinkClickEventArgs { Link = link, Text = Text });
-                }
-            }
-        }
     }
 
-    public enum LineOrientation { Default, Horizontal, Vertical }
 
     /// <summary>A button with DevExpress image options.</summary>
     public class SimpleButton : Button
@@ -491,7 +459,6 @@ namespace DevExpress.XtraEditors
         }
 
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceHovered { get; } = new AppearanceObject();
         public SimpleButtonImageOptions ImageOptions { get; } = new SimpleButtonImageOptions();
         public PaintStyles PaintStyle { get; set; }
         public DefaultBoolean ShowFocusRectangle { get; set; }
@@ -530,7 +497,6 @@ namespace DevExpress.XtraEditors
         public object DropDownControl { get; set; }
         public DropDownArrowStyle DropDownArrowStyle { get; set; }
         public bool ActAsDropDown { get; set; }
-        public event EventHandler ArrowButtonClick;
 
         private bool ArrowShown => DropDownArrowStyle != DropDownArrowStyle.Hide;
 
@@ -546,7 +512,6 @@ namespace DevExpress.XtraEditors
         {
             if (ArrowShown && mevent.Button == MouseButtons.Left && (ActAsDropDown || mevent.X >= Width - ArrowWidth))
             {
-                ArrowButtonClick?.Invoke(this, EventArgs.Empty);
                 ShowDropDown();
                 return;
             }
@@ -578,7 +543,6 @@ namespace DevExpress.XtraEditors
         private bool isChecked;
         public event EventHandler CheckedChanged;
         public int GroupIndex { get; set; } = -1;
-        public bool AllowAllUp { get; set; }
 
         public bool Checked
         {
@@ -597,7 +561,7 @@ namespace DevExpress.XtraEditors
 
         protected override void OnClick(EventArgs e)
         {
-            if (!isChecked || GroupIndex < 0 || AllowAllUp) Checked = !isChecked;
+            if (!isChecked || GroupIndex < 0) Checked = !isChecked;
             base.OnClick(e);
         }
     }
@@ -634,9 +598,7 @@ namespace DevExpress.XtraEditors
         }
 
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
         public BorderStyles BorderStyle { get; set; }
-        public bool ShowCaption { get; set; } = true;
 
         public void BeginInit() { }
         public void EndInit() { }
@@ -649,7 +611,6 @@ namespace DevExpress.XtraEditors
         private int minSize = 25;
 
         public int MinSize { get => minSize; set { minSize = value; MinSizeChanged?.Invoke(value); } }
-        public bool ShowCaption { get; set; }
         public void BeginInit() { }
         public void EndInit() { }
     }

@@ -34,7 +34,6 @@ namespace DevExpress.XtraEditors.Repository
         public bool AllowFocused { get; set; } = true;
         public BorderStyles BorderStyle { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public FormatInfo EditFormat { get; } = new FormatInfo();
         public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
@@ -43,10 +42,8 @@ namespace DevExpress.XtraEditors.Repository
         public object Tag { get; set; }
 
         public event EventHandler EditValueChanged;
-        public event ChangingEventHandler EditValueChanging;
 
         internal void RaiseEditValueChanged(object sender) => EditValueChanged?.Invoke(sender, EventArgs.Empty);
-        internal void RaiseEditValueChanging(object sender, ChangingEventArgs e) => EditValueChanging?.Invoke(sender, e);
 
         public virtual string GetDisplayText(object value) => DisplayFormat.GetDisplayText(value);
 
@@ -81,9 +78,6 @@ namespace DevExpress.XtraEditors.Repository
         private string nullValuePrompt;
         public string NullValuePrompt { get => nullValuePrompt; set { nullValuePrompt = value; OnPropertiesChanged(); } }
         public int MaxLength { get; set; }
-        public char PasswordChar { get; set; }
-        public bool UseSystemPasswordChar { get; set; }
-        public CharacterCasing CharacterCasing { get; set; }
         public MaskSettings MaskSettings { get; } = new MaskSettings();
         public bool UseMaskAsDisplayFormat { get; set; }
         public bool UseReadOnlyAppearance { get; set; } = true;
@@ -121,7 +115,6 @@ namespace DevExpress.XtraEditors.Repository
         }
 
         public ComboBoxItemCollection Items { get; } = new ComboBoxItemCollection();
-        public int DropDownRows { get; set; } = 7;
         public DefaultBoolean AllowDropDownWhenReadOnly { get; set; }
         public ShowDropDown ShowDropDown { get; set; }
         public AppearanceObject AppearanceDropDown { get; } = new AppearanceObject();
@@ -145,8 +138,6 @@ namespace DevExpress.XtraEditors.Repository
         public string Caption { get => caption; set { caption = value; OnPropertiesChanged(); } }
         public object ValueChecked { get; set; } = true;
         public object ValueUnchecked { get; set; } = false;
-        public object ValueGrayed { get; set; }
-        public bool AllowGrayed { get; set; }
         public StyleIndeterminate NullStyle { get; set; }
         public event EventHandler CheckedChanged;
         internal void RaiseCheckedChanged(object sender) => CheckedChanged?.Invoke(sender, EventArgs.Empty);
@@ -162,7 +153,7 @@ namespace DevExpress.XtraEditors.Repository
             return CheckState.Indeterminate;
         }
 
-        internal object FromCheckState(CheckState state) => state == CheckState.Checked ? ValueChecked : state == CheckState.Unchecked ? ValueUnchecked : ValueGrayed;
+        internal object FromCheckState(CheckState state) => state == CheckState.Checked ? ValueChecked : state == CheckState.Unchecked ? ValueUnchecked : null;
     }
 
     public class RepositoryItemSpinEdit : RepositoryItemButtonEdit
@@ -182,8 +173,6 @@ namespace DevExpress.XtraEditors.Repository
         public ScrollBars ScrollBars { get => scrollBars; set { scrollBars = value; OnPropertiesChanged(); } }
         public bool WordWrap { get => wordWrap; set { wordWrap = value; OnPropertiesChanged(); } }
         public int LinesCount { get; set; }
-        public bool AcceptsReturn { get; set; } = true;
-        public bool AcceptsTab { get; set; } = true;
     }
 
     public class RepositoryItemPictureEdit : RepositoryItem
@@ -222,7 +211,7 @@ namespace DevExpress.XtraEditors.Repository
         public CheckedListBoxItemCollection Items { get; } = new CheckedListBoxItemCollection();
         public bool AllowMultiSelect { get; set; }
         public bool SelectAllItemVisible { get; set; } = true;
-        public char SeparatorChar { get; set; } = ',';
+        internal const char SeparatorChar = ',';
     }
 
     public class RepositoryItemCollection : List<RepositoryItem>
@@ -282,14 +271,12 @@ namespace DevExpress.XtraEditors
         public SuperToolTip SuperTip { get; set; }
         public BorderStyles BorderStyle { get; set; }
         public LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new LookAndFeel.UserLookAndFeel();
-        public bool IsModified { get; set; }
         public bool ReadOnly { get => properties.ReadOnly; set => properties.ReadOnly = value; }
         public string ToolTip { get => toolTip; set { toolTip = value; Hints.Set(Inner ?? this, value); } }
         private ToolTipController toolTipController;
         public ToolTipController ToolTipController { get => toolTipController; set { toolTipController = value; value?.Attach(Inner ?? this); } }
 
         public event EventHandler EditValueChanged;
-        public event ChangingEventHandler EditValueChanging;
 
         public virtual object EditValue
         {
@@ -297,19 +284,11 @@ namespace DevExpress.XtraEditors
             set => SetEditValue(value, true);
         }
 
-        public virtual object OldEditValue { get; private set; }
-
         /// <summary>Stores a new value, shows it (unless it came from the inner control) and raises the change events.</summary>
         internal bool SetEditValue(object value, bool updateDisplay)
         {
             if (Equals(editValue, value)) { if (updateDisplay) ShowValue(); return false; }
-            var changing = new ChangingEventArgs(editValue, value);
-            EditValueChanging?.Invoke(this, changing);
-            properties.RaiseEditValueChanging(this, changing);
-            if (changing.Cancel) { ShowValue(); return false; }
-            OldEditValue = editValue;
-            editValue = changing.NewValue;
-            IsModified = true;
+            editValue = value;
             if (updateDisplay) ShowValue();
             OnEditValueChanged();
             return true;
@@ -382,14 +361,8 @@ namespace DevExpress.XtraEditors
             if (TextBox == null) return;
             TextBox.ReadOnly = Properties.ReadOnly;
             if (Properties.MaxLength > 0) TextBox.MaxLength = Properties.MaxLength;
-            if (Properties.PasswordChar != '\0') TextBox.PasswordChar = Properties.PasswordChar;
-            TextBox.UseSystemPasswordChar = Properties.UseSystemPasswordChar;
-            TextBox.CharacterCasing = Properties.CharacterCasing;
         }
 
-        public int SelectionStart { get => TextBox?.SelectionStart ?? 0; set { if (TextBox != null) TextBox.SelectionStart = value; } }
-        public int SelectionLength { get => TextBox?.SelectionLength ?? 0; set { if (TextBox != null) TextBox.SelectionLength = value; } }
-        public string SelectedText { get => TextBox?.SelectedText ?? string.Empty; set { if (TextBox != null) TextBox.SelectedText = value; } }
     }
 
     /// <summary>A text editor with buttons beside the text.</summary>
@@ -413,7 +386,7 @@ namespace DevExpress.XtraEditors
         /// <summary>The button kinds that the inner control draws itself.</summary>
         protected virtual bool IsOwnButton(EditorButton b) => false;
 
-        public void PerformClick(EditorButton button) => Properties.RaiseButtonPressed(this, button);
+        internal void PerformClick(EditorButton button) => Properties.RaiseButtonPressed(this, button);
 
         private void BuildButtons()
         {
@@ -520,7 +493,6 @@ namespace DevExpress.XtraEditors
             {
                 box.DropDownStyle = Properties.TextEditStyle == TextEditStyles.Standard ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
                 box.Enabled = !Properties.ReadOnly || Properties.AllowDropDownWhenReadOnly == DefaultBoolean.True;
-                box.MaxDropDownItems = Math.Max(1, Properties.DropDownRows);
                 if (!box.Items.Cast<object>().SequenceEqual(Properties.Items))
                 {
                     box.BeginUpdate();
@@ -591,7 +563,6 @@ namespace DevExpress.XtraEditors
             base.OnPropertiesChanged();
             CheckBox.Text = Properties.Caption ?? string.Empty;
             CheckBox.AutoCheck = !Properties.ReadOnly;
-            CheckBox.ThreeState = Properties.AllowGrayed;
         }
 
         public override string Text { get => Properties.Caption; set => Properties.Caption = value; }
@@ -781,7 +752,6 @@ namespace DevExpress.XtraEditors
             if (TextBox == null) return;
             TextBox.ScrollBars = Properties.ScrollBars;
             TextBox.WordWrap = Properties.WordWrap;
-            TextBox.AcceptsTab = Properties.AcceptsTab;
             TextBox.BorderStyle = Properties.BorderStyle == BorderStyles.NoBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.Fixed3D;
         }
 
@@ -899,7 +869,7 @@ namespace DevExpress.XtraEditors
             list.ItemCheck += (s, e) => BeginInvoke((Action)(() =>
             {
                 for (int i = 0; i < Properties.Items.Count; i++) Properties.Items[i].CheckState = list.GetItemCheckState(i);
-                EditValue = string.Join(Properties.SeparatorChar + " ", Properties.Items.Where(x => x.CheckState == CheckState.Checked).Select(x => x.Value));
+                EditValue = string.Join(RepositoryItemCheckedComboBoxEdit.SeparatorChar + " ", Properties.Items.Where(x => x.CheckState == CheckState.Checked).Select(x => x.Value));
             }));
             var drop = new ToolStripDropDown { Padding = Padding.Empty };
             drop.Items.Add(new ToolStripControlHost(list) { Padding = Padding.Empty, Margin = Padding.Empty });
@@ -909,7 +879,7 @@ namespace DevExpress.XtraEditors
         protected override void UpdateDisplay()
         {
             var text = EditValue?.ToString() ?? string.Empty;
-            var values = text.Split(new[] { Properties.SeparatorChar }, StringSplitOptions.RemoveEmptyEntries).Select(v => v.Trim()).ToList();
+            var values = text.Split(new[] { RepositoryItemCheckedComboBoxEdit.SeparatorChar }, StringSplitOptions.RemoveEmptyEntries).Select(v => v.Trim()).ToList();
             foreach (var item in Properties.Items) item.CheckState = values.Contains(item.Value?.ToString()) ? CheckState.Checked : CheckState.Unchecked;
             TextBox.Text = text;
         }

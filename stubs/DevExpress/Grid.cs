@@ -257,7 +257,6 @@ namespace DevExpress.XtraGrid
             }
         }
 
-        public BaseView DefaultView => mainView;
 
         public void RefreshDataSource() => (mainView as ColumnView)?.RefreshData();
         public void ForceInitialize() { }
@@ -414,7 +413,7 @@ namespace DevExpress.XtraGrid.Columns
         public string Name { get; set; }
         public string FieldName { get; set; } = string.Empty;
         public string Caption { get => caption; set { caption = value; View?.OnColumnsChanged(); } }
-        public string GetCaption() => string.IsNullOrEmpty(caption) ? FieldName : caption;
+        internal string GetCaption() => string.IsNullOrEmpty(caption) ? FieldName : caption;
         public string ToolTip { get; set; }
         public object Tag { get; set; }
         public int Width { get => width; set { width = value; View?.OnColumnsChanged(); } }
@@ -433,7 +432,7 @@ namespace DevExpress.XtraGrid.Columns
         public int GroupIndex { get; set; } = -1;
         public int AbsoluteIndex => View?.Columns.IndexOf(this) ?? -1;
         public Type ColumnType => UnboundDataType ?? View?.GetColumnType(this) ?? typeof(object);
-        public bool IsUnbound => UnboundType != UnboundColumnType.Bound;
+        internal bool IsUnbound => UnboundType != UnboundColumnType.Bound;
 
         public bool Visible
         {
@@ -476,7 +475,7 @@ namespace DevExpress.XtraGrid.Columns
         public int Count => items.Count;
         public GridColumn this[int index] => items[index];
         public GridColumn this[string fieldName] => ColumnByFieldName(fieldName);
-        public GridColumn ColumnByFieldName(string fieldName) => items.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.Ordinal)) ?? items.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.OrdinalIgnoreCase));
+        internal GridColumn ColumnByFieldName(string fieldName) => items.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.Ordinal)) ?? items.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.OrdinalIgnoreCase));
 
         public void Add(GridColumn column) { Put(column); view.OnColumnsChanged(); }
         public void AddRange(GridColumn[] columns) { foreach (var c in columns) Put(c); view.OnColumnsChanged(); }
@@ -663,16 +662,13 @@ namespace DevExpress.XtraGrid.Views.Base
         public event FocusedRowChangedEventHandler FocusedRowChanged;
         public event SelectionChangedEventHandler SelectionChanged;
         public event CellValueChangedEventHandler CellValueChanged;
-        public event CellValueChangedEventHandler CellValueChanging;
         public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
         public event CustomColumnSortEventHandler CustomColumnSort;
         public event CustomColumnDataEventHandler CustomUnboundColumnData;
         public event EventHandler StartSorting;
-        public event EventHandler EndSorting;
         public event CancelEventHandler ShowingEditor;
         public event BaseContainerValidateEditorEventHandler ValidatingEditor;
         public event FilterControlEventHandler FilterEditorCreated;
-        public event EventHandler ColumnFilterChanged;
 
         // ---- data source -------------------------------------------------------------------
 
@@ -721,7 +717,7 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         /// <summary>One visible column per field of the data source.</summary>
-        public void PopulateColumns()
+        internal void PopulateColumns()
         {
             if (properties == null) return;
             BeginUpdate();
@@ -768,7 +764,6 @@ namespace DevExpress.XtraGrid.Views.Base
                     keyed.Sort((a, b) => { int c = CompareRows(a.r, b.r, sorts); return c != 0 ? c : a.i.CompareTo(b.i); });
                     order = keyed.Select(k => k.r);
                     rows = order.ToArray();
-                    EndSorting?.Invoke(this, EventArgs.Empty);
                 }
                 else rows = order.ToArray();
 
@@ -865,7 +860,6 @@ namespace DevExpress.XtraGrid.Views.Base
                 if (value.Length > 0) CriteriaConverter.Validate(value, Columns.Select(c => c.FieldName));
                 activeFilterString = value;
                 Rebuild(false);
-                ColumnFilterChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -914,7 +908,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public int GetDataSourceRowIndex(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Length ? rows[rowHandle] : -1;
         public int GetRowHandle(int dataSourceIndex) { int h = Array.IndexOf(rows, dataSourceIndex); return h < 0 ? GridControl.InvalidRowHandle : h; }
-        public bool IsDataRow(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Length;
+        internal bool IsDataRow(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Length;
         public int GetDataRowHandleByGroupRowHandle(int groupRowHandle) => groupRowHandle;
 
         public object GetRow(int rowHandle)
@@ -958,10 +952,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public object GetRowCellValue(int rowHandle, GridColumn column) => GetListSourceRowCellValue(GetDataSourceRowIndex(rowHandle), column);
         public object GetRowCellValue(int rowHandle, string fieldName) => GetListSourceRowCellValue(GetDataSourceRowIndex(rowHandle), fieldName);
-        public object GetFocusedRowCellValue(GridColumn column) => GetRowCellValue(focusedRowHandle, column);
-        public object GetFocusedRowCellValue(string fieldName) => GetRowCellValue(focusedRowHandle, fieldName);
         public string GetRowCellDisplayText(int rowHandle, GridColumn column) => GetDisplayText(column, GetRowCellValue(rowHandle, column), GetDataSourceRowIndex(rowHandle));
-        public string GetRowCellDisplayText(int rowHandle, string fieldName) => GetRowCellDisplayText(rowHandle, Columns[fieldName]);
 
         /// <summary>The text a cell shows: the column's format or editor, then CustomColumnDisplayText.</summary>
         internal string GetDisplayText(GridColumn column, object value, int listSourceRowIndex)
@@ -982,7 +973,6 @@ namespace DevExpress.XtraGrid.Views.Base
             if (index < 0 || column == null) return;
             var row = list[index];
             var oldValue = GetListSourceRowCellValue(index, column);
-            CellValueChanging?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value, oldValue));
             if (column.IsUnbound && CustomUnboundColumnData != null)
                 CustomUnboundColumnData(this, new CustomColumnDataEventArgs(column, index, row, value, false));
             else
@@ -998,9 +988,6 @@ namespace DevExpress.XtraGrid.Views.Base
             CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value, oldValue));
         }
 
-        public void SetRowCellValue(int rowHandle, string fieldName, object value) => SetRowCellValue(rowHandle, Columns[fieldName], value);
-        public void SetFocusedRowCellValue(GridColumn column, object value) => SetRowCellValue(focusedRowHandle, column, value);
-        public void SetFocusedRowCellValue(string fieldName, object value) => SetRowCellValue(focusedRowHandle, fieldName, value);
 
         private static object ConvertTo(object value, Type type)
         {
@@ -1133,7 +1120,7 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
 
-        public void AddNewRow()
+        internal void AddNewRow()
         {
             if (list is IBindingList bl && bl.AllowNew) { bl.AddNew(); (list as ICancelAddNew)?.EndNew(list.Count - 1); }
             Rebuild(false);
@@ -1189,13 +1176,6 @@ namespace DevExpress.XtraGrid.Views.Base
         public DXMouseEventArgs(MouseButtons button, int clicks, int x, int y, int delta) : base(button, clicks, x, y, delta) { }
         public DXMouseEventArgs(MouseEventArgs e) : base(e.Button, e.Clicks, e.X, e.Y, e.Delta) { }
         public bool Handled { get; set; }
-        public static DXMouseEventArgs GetMouseArgs(EventArgs e) => e as DXMouseEventArgs ?? (e is MouseEventArgs m ? new DXMouseEventArgs(m) : new DXMouseEventArgs(Control.MouseButtons, 1, 0, 0, 0));
-        public static DXMouseEventArgs GetMouseArgs(Control control, EventArgs e)
-        {
-            if (e is MouseEventArgs m) return new DXMouseEventArgs(m);
-            var p = control.PointToClient(Control.MousePosition);
-            return new DXMouseEventArgs(Control.MouseButtons, 1, p.X, p.Y, 0);
-        }
     }
 
     /// <summary>Turns DevExpress filter criteria into DataColumn expressions.</summary>

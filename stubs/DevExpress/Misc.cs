@@ -412,14 +412,12 @@ namespace DevExpress.Utils.DragDrop
 
     public class DragOverEventArgs : DragDropEventArgs { }
     public class DragEnterEventArgs : DragDropEventArgs { }
-    public class DragLeaveEventArgs : EventArgs { }
     public class EndDragDropEventArgs : DragDropEventArgs { }
     public class BeginDragDropEventArgs : DragDropEventArgs { public bool Cancel { get; set; } }
 
     public delegate void DragDropEventHandler(object sender, DragDropEventArgs e);
     public delegate void DragOverEventHandler(object sender, DragOverEventArgs e);
     public delegate void DragEnterEventHandler(object sender, DragEnterEventArgs e);
-    public delegate void DragLeaveEventHandler(object sender, DragLeaveEventArgs e);
     public delegate void EndDragDropEventHandler(object sender, EndDragDropEventArgs e);
     public delegate void BeginDragDropEventHandler(object sender, BeginDragDropEventArgs e);
 
@@ -437,7 +435,6 @@ namespace DevExpress.Utils.DragDrop
         public event DragDropEventHandler DragDrop;
         public event DragOverEventHandler DragOver;
         public event DragEnterEventHandler DragEnter;
-        public event DragLeaveEventHandler DragLeave;
         public event EndDragDropEventHandler EndDragDrop;
         public event BeginDragDropEventHandler BeginDragDrop;
 
@@ -455,7 +452,6 @@ namespace DevExpress.Utils.DragDrop
             control.MouseMove += OnMouseMove;
             control.DragEnter += (s, e) => OnDrag(e, true);
             control.DragOver += (s, e) => OnDrag(e, false);
-            control.DragLeave += (s, e) => DragLeave?.Invoke(this, new DragLeaveEventArgs());
             control.DragDrop += OnDrop;
         }
 

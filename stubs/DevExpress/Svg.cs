@@ -174,15 +174,12 @@ namespace DevExpress.LookAndFeel
     {
         public static UserLookAndFeel Default { get; } = new UserLookAndFeel();
         public string SkinName { get; set; } = SkinStyle.Basic;
-        public string ActiveSvgPaletteName { get; private set; }
         public LookAndFeelStyle Style { get; set; } = LookAndFeelStyle.Skin;
-        public event EventHandler StyleChanged;
 
         public void SetSkinStyle(string skinName) => SetSkinStyle(skinName, null);
         public void SetSkinStyle(string skinName, string paletteName)
         {
-            SkinName = skinName; ActiveSvgPaletteName = paletteName;
-            StyleChanged?.Invoke(this, EventArgs.Empty);
+            SkinName = skinName;
         }
     }
 }

@@ -97,11 +97,6 @@ namespace DevExpress.XtraTreeList.Nodes
         private bool hasChildren;
         public bool Visible { get; set; } = true;
         public bool Selected { get => TreeList?.FocusedNode == this; set { if (value && TreeList != null) TreeList.FocusedNode = this; } }
-        public bool Focused => TreeList?.FocusedNode == this;
-        public TreeListNode FirstNode => Nodes.FirstNode;
-        public TreeListNode LastNode => Nodes.LastNode;
-        public TreeListNode PrevNode => TreeNode.PrevNode?.Tag as TreeListNode;
-        public TreeListNode NextNode => TreeNode.NextNode?.Tag as TreeListNode;
         public int Index => TreeNode.Index;
 
         public bool Expanded
@@ -160,7 +155,6 @@ namespace DevExpress.XtraTreeList.Nodes
 
         public void Remove() => TreeList?.DeleteNode(this);
         public void ExpandAll() => TreeNode.ExpandAll();
-        public void Collapse() => TreeNode.Collapse();
         public void Expand() => TreeNode.Expand();
         public override string ToString() => TreeNode.Text;
     }
@@ -176,8 +170,6 @@ namespace DevExpress.XtraTreeList.Nodes
         public TreeList TreeList => tree;
         public int Count => nodes.Cast<TreeNode>().Count(n => n.Tag is TreeListNode);
         public TreeListNode this[int index] => List[index];
-        public TreeListNode FirstNode => List.FirstOrDefault();
-        public TreeListNode LastNode => List.LastOrDefault();
         public int IndexOf(TreeListNode node) => List.IndexOf(node);
         public bool Contains(TreeListNode node) => node != null && List.Contains(node);
         public void RemoveAt(int index) => tree.DeleteNode(this[index]);
@@ -415,8 +407,6 @@ namespace DevExpress.XtraTreeList
 
         public event BeforeExpandEventHandler BeforeExpand;
         public event BeforeCollapseEventHandler BeforeCollapse;
-        public event NodeEventHandler AfterExpand;
-        public event NodeEventHandler AfterCollapse;
         public event NodeEventHandler AfterFocusNode;
         public event FocusedNodeChangedEventHandler FocusedNodeChanged;
         public event CheckNodeEventHandler BeforeCheckNode;
@@ -480,9 +470,6 @@ namespace DevExpress.XtraTreeList
             return node;
         }
 
-        public TreeListNode AppendNode(object nodeData, int parentNodeId) => AppendNode(nodeData, FindNodeByID(parentNodeId));
-
-        public TreeListNode FindNodeByID(int id) => GetNodeList().FirstOrDefault(n => n.Id == id);
 
         /// <summary>A node flagged HasChildren with no children gets a hidden child so the TreeView shows its expand button.</summary>
         internal void UpdatePlaceholder(TreeListNode node)
@@ -585,7 +572,6 @@ namespace DevExpress.XtraTreeList
         }
 
         public void ExpandAll() => view.ExpandAll();
-        public void CollapseAll() => view.CollapseAll();
         public void MakeNodeVisible(TreeListNode node) => node?.TreeNode.EnsureVisible();
         public void InvalidateNode(TreeListNode node) { if (node != null) ApplyStyle(node); view.Invalidate(); }
         public void CheckAll() { foreach (var n in GetNodeList()) n.Checked = true; }
@@ -642,7 +628,6 @@ namespace DevExpress.XtraTreeList
             BeforeExpand?.Invoke(this, args);
             if (!args.CanExpand) { e.Cancel = true; return; }
             UpdatePlaceholder(node);
-            BeginInvokeIfCreated(() => AfterExpand?.Invoke(this, new NodeEventArgs(node)));
         }
 
         private void OnBeforeCollapse(object sender, TreeViewCancelEventArgs e)
@@ -656,11 +641,8 @@ namespace DevExpress.XtraTreeList
             }
             var args = new BeforeCollapseEventArgs(node);
             BeforeCollapse?.Invoke(this, args);
-            if (!args.CanCollapse) { e.Cancel = true; return; }
-            BeginInvokeIfCreated(() => AfterCollapse?.Invoke(this, new NodeEventArgs(node)));
+            if (!args.CanCollapse) e.Cancel = true;
         }
-
-        private void BeginInvokeIfCreated(Action action) { if (IsHandleCreated) BeginInvoke(action); else action(); }
 
         private void OnAfterSelect(object sender, TreeViewEventArgs e)
         {

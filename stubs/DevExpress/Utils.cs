@@ -219,7 +219,6 @@ namespace DevExpress.Utils
         public string Title { get; set; }
         public SuperToolTip SuperTip { get; set; }
         public ToolTipType ToolTipType { get; set; }
-        public ToolTipLocation ToolTipLocation { get; set; }
         public bool Interval { get; set; }
     }
 
@@ -254,7 +253,6 @@ namespace DevExpress.Utils
         public string Title { get; set; }
         public SuperToolTip SuperTip { get; set; }
         public ToolTipType ToolTipType { get; set; }
-        public ToolTipLocation ToolTipLocation { get; set; }
         public bool Show { get; set; } = true;
         public bool AllowHtmlText { get; set; }
     }
@@ -292,8 +290,6 @@ namespace DevExpress.Utils
         public bool Rounded { get; set; }
         public bool AllowHtmlText { get; set; }
         public ToolTipType ToolTipType { get; set; }
-        public int InitialDelay { get => toolTip.InitialDelay; set => toolTip.InitialDelay = value; }
-        public int AutoPopDelay { get => toolTip.AutoPopDelay; set => toolTip.AutoPopDelay = value; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         /// <summary>Called by the controls that have this controller: asks the handlers what is under the mouse.</summary>
@@ -523,8 +519,6 @@ namespace DevExpress.Utils
         public int DataSourceIndex { get; }
         public Size DesiredThumbnailSize { get; }
         public Image ThumbnailImage { get; set; }
-        public Image CreateThumbnailImage(Image image) => image == null ? null : new Bitmap(image, DesiredThumbnailSize);
-        public Image CreateThumbnailImage(Image image, Size size) => image == null ? null : new Bitmap(image, size);
     }
 
     public delegate void ThumbnailImageEventHandler(object sender, ThumbnailImageEventArgs e);
@@ -597,7 +591,7 @@ namespace DevExpress.Utils.Menu
 
         public event EventHandler Click;
 
-        public void GenerateClickEvent() => Click?.Invoke(this, EventArgs.Empty);
+        internal void GenerateClickEvent() => Click?.Invoke(this, EventArgs.Empty);
 
         internal virtual ToolStripItem CreateToolStripItem()
         {
@@ -650,8 +644,6 @@ namespace DevExpress.Utils.Menu
         public DXPopupMenu(EventHandler beforePopup) { if (beforePopup != null) BeforePopup += beforePopup; }
 
         public event EventHandler BeforePopup;
-        public event EventHandler CloseUp;
-        public MenuViewType MenuViewType { get; set; }
 
         internal static void Fill(ToolStripItemCollection target, IEnumerable<DXMenuItem> items)
         {
@@ -668,12 +660,10 @@ namespace DevExpress.Utils.Menu
             BeforePopup?.Invoke(this, EventArgs.Empty);
             var strip = new ContextMenuStrip();
             Fill(strip.Items, Items);
-            strip.Closed += (s, e) => CloseUp?.Invoke(this, EventArgs.Empty);
             if (strip.Items.Count > 0) strip.Show(control, point);
         }
     }
 
-    public enum MenuViewType { Menu, Toolbar }
 
     public interface IDXMenuManager { }
 

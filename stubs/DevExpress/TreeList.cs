@@ -412,6 +412,7 @@ namespace DevExpress.XtraTreeList
         public event CheckNodeEventHandler BeforeCheckNode;
         public event NodeEventHandler AfterCheckNode;
         public event GetCustomNodeCellStyleEventHandler NodeCellStyle;
+        /// <summary>The TreeView draws its own expand buttons; kept for the handlers that hide them.</summary>
         public event CustomDrawNodeButtonEventHandler CustomDrawNodeButton;
         public event PopupMenuShowingEventHandler PopupMenuShowing;
 
@@ -633,12 +634,6 @@ namespace DevExpress.XtraTreeList
         private void OnBeforeCollapse(object sender, TreeViewCancelEventArgs e)
         {
             if (syncing || !(e.Node.Tag is TreeListNode node)) return;
-            if (CustomDrawNodeButton != null)
-            {
-                var draw = new CustomDrawNodeButtonEventArgs(node);
-                CustomDrawNodeButton(this, draw);
-                if (draw.Handled) { e.Cancel = true; return; }
-            }
             var args = new BeforeCollapseEventArgs(node);
             BeforeCollapse?.Invoke(this, args);
             if (!args.CanCollapse) e.Cancel = true;

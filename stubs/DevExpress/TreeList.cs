@@ -556,8 +556,10 @@ namespace DevExpress.XtraTreeList
             set
             {
                 if (value == focusedNode) return;
-                view.SelectedNode = value?.TreeNode;
-                if (value == null) SetFocused(null);
+                selecting = true;
+                try { view.SelectedNode = value?.TreeNode; }
+                finally { selecting = false; }
+                SetFocused(value);
             }
         }
 
@@ -639,9 +641,11 @@ namespace DevExpress.XtraTreeList
             if (!args.CanCollapse) e.Cancel = true;
         }
 
+        private bool selecting;
+
         private void OnAfterSelect(object sender, TreeViewEventArgs e)
         {
-            if (syncing) return;
+            if (syncing || selecting) return;
             SetFocused(e.Node?.Tag as TreeListNode);
         }
 

@@ -755,7 +755,9 @@ namespace DevExpress.XtraGrid.Views.Base
                 IEnumerable<int> order = Enumerable.Range(0, count);
                 var passing = Filter(count);
                 if (passing != null) order = order.Where(passing.Contains);
-                var sorts = SortInfo.ToArray();
+                // Grouped columns sort first, as the grid groups its rows by them.
+                var sorts = Columns.Where(c => c.GroupIndex >= 0 && SortInfo[c] == null).OrderBy(c => c.GroupIndex)
+                    .Select(c => new GridColumnSortInfo(c, ColumnSortOrder.Ascending)).Concat(SortInfo).ToArray();
                 if (sorts.Length > 0)
                 {
                     StartSorting?.Invoke(this, EventArgs.Empty);
@@ -1421,7 +1423,10 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GroupSummaryCollection GroupSummary { get; } = new GroupSummaryCollection();
         private int groupCount;
         public int GroupCount { get => Math.Max(groupCount, Columns.Count(c => c.GroupIndex >= 0)); set => groupCount = value; }
-        public IEnumerable<GridColumn> GroupedColumns => Columns.Where(c => c.GroupIndex >= 0).OrderBy(c => c.GroupIndex);
+        /// <summary>The columns with a GroupIndex, or else the first GroupCount sorted columns.</summary>
+        public IEnumerable<GridColumn> GroupedColumns => Columns.Any(c => c.GroupIndex >= 0)
+            ? Columns.Where(c => c.GroupIndex >= 0).OrderBy(c => c.GroupIndex)
+            : SortInfo.Take(groupCount).Select(i => i.Column);
         public int ColumnPanelRowHeight { get => columnPanelRowHeight; set { columnPanelRowHeight = value; OnColumnsChanged(); } }
         public int RowHeight { get => rowHeight; set { rowHeight = value; OnColumnsChanged(); } }
 

@@ -90,7 +90,7 @@ namespace DevExpress.XtraBars
             : this(userDefine, item, caption, beginGroup, visible, mostRecentlyUsed, width) { }
         public BarItem Item { get; }
         public bool BeginGroup { get; }
-        public string UserCaption { get; }
+        internal string UserCaption { get; }
         public bool Visible { get; } = true;
         public int Width { get; }
     }
@@ -645,9 +645,9 @@ namespace DevExpress.XtraBars.Alerter
     public class AlertHtmlElementMouseEventArgs : EventArgs
     {
         public AlertHtmlElementMouseEventArgs(Form form, string elementId) { AlertForm = form; ElementId = elementId; }
-        public Form AlertForm { get; }
+        internal Form AlertForm { get; }
         public Form HtmlPopup => AlertForm;
-        public string ElementId { get; }
+        internal string ElementId { get; }
         public Utils.Html.DxHtmlElement Element => new Utils.Html.DxHtmlElement { Id = ElementId };
     }
 

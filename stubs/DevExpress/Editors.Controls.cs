@@ -119,7 +119,7 @@ namespace DevExpress.XtraEditors.Controls
     {
         internal event EventHandler Changed;
         public void AddRange(RadioGroupItem[] items) { foreach (var i in items) Items.Add(i); OnChanged(); }
-        public int GetItemIndexByValue(object value)
+        internal int GetItemIndexByValue(object value)
         {
             for (int i = 0; i < Count; i++) if (Equals(this[i].Value, value)) return i;
             return -1;

@@ -34,7 +34,7 @@ namespace DevExpress.XtraEditors.Repository
         public bool AllowFocused { get; set; } = true;
         public BorderStyles BorderStyle { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public FormatInfo DisplayFormat { get; } = new FormatInfo();
+        internal FormatInfo DisplayFormat { get; } = new FormatInfo();
         public FormatInfo EditFormat { get; } = new FormatInfo();
         public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
         public DefaultBoolean AllowNullInput { get; set; }
@@ -60,7 +60,7 @@ namespace DevExpress.XtraEditors.Repository
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public void Set(string key, object value) => values[key] = value;
         public object Get(string key) => values.TryGetValue(key, out var v) ? v : null;
-        public string MaskExpression => Get("mask") as string;
+        internal string MaskExpression => Get("mask") as string;
     }
 
     public class ContextImageOptions

@@ -35,7 +35,7 @@ namespace DevExpress.Data
         public SelectionChangedEventArgs() : this(CollectionChangeAction.Refresh, -1) { }
         public SelectionChangedEventArgs(CollectionChangeAction action, int controllerRow) { Action = action; ControllerRow = controllerRow; }
         public CollectionChangeAction Action { get; }
-        public int ControllerRow { get; }
+        internal int ControllerRow { get; }
     }
 
     public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
@@ -128,7 +128,7 @@ namespace DevExpress.XtraGrid
         public NavigatorButton Append { get; } = new NavigatorButton();
         public NavigatorButton Remove { get; } = new NavigatorButton();
         public NavigatorButton Edit { get; } = new NavigatorButton();
-        public NavigatorButton EndEdit { get; } = new NavigatorButton();
+        internal NavigatorButton EndEdit { get; } = new NavigatorButton();
         public NavigatorButton CancelEdit { get; } = new NavigatorButton();
         internal IEnumerable<NavigatorButton> All => new[] { First, PrevPage, Prev, Next, NextPage, Last, Append, Remove, Edit, EndEdit, CancelEdit };
     }
@@ -382,7 +382,7 @@ namespace DevExpress.XtraGrid.Columns
         public DefaultBoolean AllowSort { get; set; }
         public bool AllowFocus { get; set; } = true;
         public DefaultBoolean AllowGroup { get; set; }
-        public bool ShowCaption { get; set; } = true;
+        internal bool ShowCaption { get; set; } = true;
     }
 
     public class OptionsColumnFilter
@@ -425,7 +425,7 @@ namespace DevExpress.XtraGrid.Columns
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
         public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
         public GridColumnImageOptions ImageOptions { get; } = new GridColumnImageOptions();
-        public FormatInfo DisplayFormat { get; } = new FormatInfo();
+        internal FormatInfo DisplayFormat { get; } = new FormatInfo();
         public ColumnSortMode SortMode { get; set; }
         public UnboundColumnType UnboundType { get; set; }
         public Type UnboundDataType { get; set; }
@@ -504,7 +504,7 @@ namespace DevExpress.XtraGrid.Views.Base
     public class FocusedRowChangedEventArgs : EventArgs
     {
         public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle) { PrevFocusedRowHandle = prevFocusedRowHandle; FocusedRowHandle = focusedRowHandle; }
-        public int PrevFocusedRowHandle { get; }
+        internal int PrevFocusedRowHandle { get; }
         public int FocusedRowHandle { get; }
     }
 
@@ -575,7 +575,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public AppearanceObject Appearance { get; }
         public int RowHandle { get; }
         public GridColumn Column { get; }
-        public object CellValue { get; }
+        internal object CellValue { get; }
         public string DisplayText { get; set; }
         public bool Handled { get; set; }
     }
@@ -954,7 +954,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public object GetRowCellValue(int rowHandle, GridColumn column) => GetListSourceRowCellValue(GetDataSourceRowIndex(rowHandle), column);
         public object GetRowCellValue(int rowHandle, string fieldName) => GetListSourceRowCellValue(GetDataSourceRowIndex(rowHandle), fieldName);
-        public string GetRowCellDisplayText(int rowHandle, GridColumn column) => GetDisplayText(column, GetRowCellValue(rowHandle, column), GetDataSourceRowIndex(rowHandle));
+        internal string GetRowCellDisplayText(int rowHandle, GridColumn column) => GetDisplayText(column, GetRowCellValue(rowHandle, column), GetDataSourceRowIndex(rowHandle));
 
         /// <summary>The text a cell shows: the column's format or editor, then CustomColumnDisplayText.</summary>
         internal string GetDisplayText(GridColumn column, object value, int listSourceRowIndex)
@@ -969,7 +969,7 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         /// <summary>Writes a cell value into the data source and raises CellValueChanged.</summary>
-        public void SetRowCellValue(int rowHandle, GridColumn column, object value)
+        internal void SetRowCellValue(int rowHandle, GridColumn column, object value)
         {
             int index = GetDataSourceRowIndex(rowHandle);
             if (index < 0 || column == null) return;
@@ -1183,7 +1183,7 @@ namespace DevExpress.XtraGrid.Views.Base
     /// <summary>Turns DevExpress filter criteria into DataColumn expressions.</summary>
     internal static class CriteriaConverter
     {
-        public static string ToDataExpression(string criteria)
+        internal static string ToDataExpression(string criteria)
         {
             string s = criteria;
             s = Regex(s, @"Contains\(\s*(\[[^\]]+\])\s*,\s*'((?:[^']|'')*)'\s*\)", "$1 LIKE '%$2%'");
@@ -1246,12 +1246,12 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 
     public class GridHitInfo
     {
-        public GridHitTest HitTest { get; internal set; }
+        internal GridHitTest HitTest { get; set; }
         public int RowHandle { get; internal set; } = GridControl.InvalidRowHandle;
         public GridColumn Column { get; internal set; }
-        public Point HitPoint { get; internal set; }
+        internal Point HitPoint { get; set; }
         public bool InRow => HitTest == GridHitTest.Row || HitTest == GridHitTest.RowCell || HitTest == GridHitTest.RowIndicator;
-        public bool InRowCell => HitTest == GridHitTest.RowCell;
+        internal bool InRowCell => HitTest == GridHitTest.RowCell;
         public bool InColumn => HitTest == GridHitTest.Column;
         public bool IsValid => HitTest != GridHitTest.None;
     }
@@ -1355,7 +1355,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public RowCellStyleEventArgs(int rowHandle, GridColumn column, object cellValue, AppearanceObject appearance) { RowHandle = rowHandle; Column = column; CellValue = cellValue; Appearance = appearance; }
         public int RowHandle { get; }
         public GridColumn Column { get; }
-        public object CellValue { get; }
+        internal object CellValue { get; }
         public AppearanceObject Appearance { get; }
         public GridRowCellState State { get; internal set; }
     }
@@ -1391,7 +1391,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public DragDropEffects Effect { get; set; }
         public bool Handled { get; set; }
         public Utils.DragDrop.DragDropActions Action { get; set; }
-        public int HitRowHandle { get; set; } = GridControl.InvalidRowHandle;
+        internal int HitRowHandle { get; set; } = GridControl.InvalidRowHandle;
 
         /// <summary>Where a drag over a grid would drop: the row under the point and before or after it.</summary>
         public static DragOverGridEventArgs GetDragOverGridEventArgs(Utils.DragDrop.DragOverEventArgs e)

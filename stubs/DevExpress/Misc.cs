@@ -228,13 +228,13 @@ namespace DevExpress.XtraWaitForm
         public string Caption { get => caption.Text; set => caption.Text = value; }
         public string Description { get => description.Text; set => description.Text = value; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
+        internal AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
         public AppearanceObject AppearanceDescription { get; } = new AppearanceObject();
         public float AnimationSpeed { get; set; }
         public int AnimationToTextDistance { get; set; }
         public int BarAnimationElementThickness { get => bar.Height; set => bar.Height = Math.Max(2, value); }
         public Utils.Animation.WaitingAnimatorType WaitAnimationType { get; set; }
-        public bool ShowCaption { get; set; } = true;
+        internal bool ShowCaption { get; set; } = true;
     }
 
     /// <summary>The form a SplashScreenManager shows while work runs.</summary>
@@ -261,7 +261,7 @@ namespace DevExpress.XtraSplashScreen
     {
         private static Form current;
         public static SplashScreenManager Default { get; private set; }
-        public static bool IsSplashFormVisible => current != null && !current.IsDisposed && current.Visible;
+        internal static bool IsSplashFormVisible => current != null && !current.IsDisposed && current.Visible;
 
         public static void ShowForm(Form parentForm, Type formType, bool useFadeIn, bool useFadeOut, bool throwExceptionIfAlreadyOpened, SplashFormStartPosition position)
         {
@@ -391,7 +391,7 @@ namespace DevExpress.Utils.DragDrop
         public Point Location { get; set; }
         public InsertType InsertType { get; set; }
         public bool Handled { get; set; }
-        public Keys KeyState { get; set; }
+        internal Keys KeyState { get; set; }
         public Cursor Cursor { get; set; }
         public bool AllowDrop { get; set; } = true;
         public T GetData<T>() where T : class => Data as T;
@@ -436,7 +436,7 @@ namespace DevExpress.Utils.DragDrop
         public event DragOverEventHandler DragOver;
         public event DragEnterEventHandler DragEnter;
         public event EndDragDropEventHandler EndDragDrop;
-        public event BeginDragDropEventHandler BeginDragDrop;
+        internal event BeginDragDropEventHandler BeginDragDrop;
 
         private sealed class Payload { public DragDropBehavior Source; public object Data; }
 

@@ -25,7 +25,7 @@ namespace DevExpress.Utils.Svg
     {
         public SvgUnit Offset { get; private set; }
         public string StopColor { get; private set; }
-        public double StopOpacity { get; private set; }
+        internal double StopOpacity { get; private set; }
         public static SvgGradientStop Create(SvgUnit offset, string stopColor, double opacity) =>
             new SvgGradientStop { Offset = offset, StopColor = stopColor, StopOpacity = opacity };
     }
@@ -154,7 +154,7 @@ namespace DevExpress.Skins
 
     public static class SkinManager
     {
-        public static bool FormSkinsEnabled { get; private set; }
+        internal static bool FormSkinsEnabled { get; private set; }
         public static void EnableFormSkins() => FormSkinsEnabled = true;
     }
 }
@@ -173,7 +173,7 @@ namespace DevExpress.LookAndFeel
     public class UserLookAndFeel
     {
         public static UserLookAndFeel Default { get; } = new UserLookAndFeel();
-        public string SkinName { get; set; } = SkinStyle.Basic;
+        internal string SkinName { get; set; } = SkinStyle.Basic;
         public LookAndFeelStyle Style { get; set; } = LookAndFeelStyle.Skin;
 
         public void SetSkinStyle(string skinName) => SetSkinStyle(skinName, null);

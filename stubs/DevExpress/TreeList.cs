@@ -228,10 +228,10 @@ namespace DevExpress.XtraTreeList
     {
         public TreeListNode Node { get; internal set; }
         public TreeListColumn Column { get; internal set; }
-        public HitInfoType HitInfoType { get; internal set; }
-        public Point MousePoint { get; internal set; }
+        internal HitInfoType HitInfoType { get; set; }
+        internal Point MousePoint { get; set; }
         public bool InRow => Node != null;
-        public bool InRowCell => HitInfoType == HitInfoType.Cell;
+        internal bool InRowCell => HitInfoType == HitInfoType.Cell;
     }
 
     public class TreeListOptionsBehavior
@@ -273,7 +273,7 @@ namespace DevExpress.XtraTreeList
     public class FocusedNodeChangedEventArgs : NodeEventArgs
     {
         public FocusedNodeChangedEventArgs(TreeListNode oldNode, TreeListNode node) : base(node) { OldNode = oldNode; }
-        public TreeListNode OldNode { get; }
+        internal TreeListNode OldNode { get; }
     }
 
     public delegate void FocusedNodeChangedEventHandler(object sender, FocusedNodeChangedEventArgs e);
@@ -297,7 +297,7 @@ namespace DevExpress.XtraTreeList
     public class CheckNodeEventArgs : NodeEventArgs
     {
         public CheckNodeEventArgs(TreeListNode node, CheckState prevState, CheckState state) : base(node) { PrevState = prevState; State = state; }
-        public CheckState PrevState { get; }
+        internal CheckState PrevState { get; }
         public CheckState State { get; set; }
         public bool CanCheck { get; set; } = true;
     }

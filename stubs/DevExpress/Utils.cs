@@ -28,7 +28,7 @@ namespace DevExpress.Utils
         public bool UseFont { get; set; }
         public bool UseForeColor { get; set; }
         public bool UseBackColor { get; set; }
-        public bool UseBorderColor { get; set; }
+        internal bool UseBorderColor { get; set; }
         public bool UseTextOptions { get; set; }
     }
 
@@ -46,7 +46,7 @@ namespace DevExpress.Utils
         private Color backColor, foreColor, borderColor, backColor2;
         private Font font;
 
-        public event EventHandler Changed;
+        internal event EventHandler Changed;
 
         public AppearanceOptions Options { get; } = new AppearanceOptions();
         public TextOptions TextOptions { get; } = new TextOptions();
@@ -57,7 +57,7 @@ namespace DevExpress.Utils
         public Font Font { get => font ?? Control.DefaultFont; set { font = value; Options.UseFont = value != null; OnChanged(); } }
         public FontStyle FontStyleDelta { get; set; }
 
-        public Color GetForeColor() => foreColor.IsEmpty ? SystemColors.ControlText : foreColor;
+        internal Color GetForeColor() => foreColor.IsEmpty ? SystemColors.ControlText : foreColor;
 
         public void Assign(AppearanceObject other)
         {
@@ -463,7 +463,7 @@ namespace DevExpress.Utils
     /// <summary>Turns the image lists the parts hand to controls into WinForms image lists.</summary>
     internal static class ImageListHelper
     {
-        public static ImageList ToImageList(object images, Size? size = null)
+        internal static ImageList ToImageList(object images, Size? size = null)
         {
             switch (images)
             {
@@ -517,7 +517,7 @@ namespace DevExpress.Utils
     {
         public ThumbnailImageEventArgs(int dataSourceIndex, Size desiredThumbnailSize) { DataSourceIndex = dataSourceIndex; DesiredThumbnailSize = desiredThumbnailSize; }
         public int DataSourceIndex { get; }
-        public Size DesiredThumbnailSize { get; }
+        internal Size DesiredThumbnailSize { get; }
         public Image ThumbnailImage { get; set; }
     }
 
@@ -539,7 +539,7 @@ namespace DevExpress.Utils
             if (!pens.TryGetValue((color, width), out var p)) pens[(color, width)] = p = new Pen(color, width);
             return p;
         }
-        public Brush GetSolidBrush(Color color)
+        internal Brush GetSolidBrush(Color color)
         {
             if (!brushes.TryGetValue(color, out var b)) brushes[color] = b = new SolidBrush(color);
             return b;
@@ -692,7 +692,7 @@ namespace DevExpress.Utils.Html
         public HtmlTemplate(string template, string styles) { Template = template; Styles = styles; }
         public void Dispose() { }
         public string Template { get; set; }
-        public string Styles { get; set; }
+        internal string Styles { get; set; }
         public void Assign(HtmlTemplate other) { Template = other?.Template; Styles = other?.Styles; }
     }
 

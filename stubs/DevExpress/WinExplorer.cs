@@ -42,9 +42,9 @@ namespace DevExpress.XtraGrid.Views.WinExplorer
         public WinExplorerViewStyleOptions Small { get; } = new WinExplorerViewStyleOptions();
         public WinExplorerViewStyleOptions Medium { get; } = new WinExplorerViewStyleOptions();
         public WinExplorerViewStyleOptions Large { get; } = new WinExplorerViewStyleOptions();
-        public WinExplorerViewStyleOptions ExtraLarge { get; } = new WinExplorerViewStyleOptions();
+        internal WinExplorerViewStyleOptions ExtraLarge { get; } = new WinExplorerViewStyleOptions();
         public WinExplorerViewStyleOptions List { get; } = new WinExplorerViewStyleOptions();
-        public WinExplorerViewStyleOptions Tiles { get; } = new WinExplorerViewStyleOptions();
+        internal WinExplorerViewStyleOptions Tiles { get; } = new WinExplorerViewStyleOptions();
     }
 
     public class WinExplorerViewHitInfo
@@ -52,14 +52,14 @@ namespace DevExpress.XtraGrid.Views.WinExplorer
         public int RowHandle { get; internal set; } = GridControl.InvalidRowHandle;
         public bool InItem => RowHandle >= 0;
         public bool IsValid => true;
-        public Point HitPoint { get; internal set; }
+        internal Point HitPoint { get; set; }
     }
 
     public class WinExplorerViewItemDoubleClickEventArgs : EventArgs
     {
         public WinExplorerViewItemDoubleClickEventArgs(int rowHandle, MouseEventArgs mouseInfo) { RowHandle = rowHandle; MouseInfo = mouseInfo; }
         public int RowHandle { get; }
-        public MouseEventArgs MouseInfo { get; }
+        internal MouseEventArgs MouseInfo { get; }
         public bool Handled { get; set; }
     }
 

@@ -225,7 +225,6 @@ namespace DevExpress.XtraEditors.Controls
             }
         }
 
-
         private void Show()
         {
             picture.Image = current >= 0 && current < Images.Count ? Images[current] : null;
@@ -447,7 +446,6 @@ namespace DevExpress.XtraEditors
         protected override void OnSizeChanged(EventArgs e) { base.OnSizeChanged(e); FitHeight(); }
         protected override void OnFontChanged(EventArgs e) { base.OnFontChanged(e); FitHeight(); }
     }
-
 
     /// <summary>A button with DevExpress image options.</summary>
     public class SimpleButton : Button

@@ -362,7 +362,6 @@ namespace DevExpress.XtraEditors
             TextBox.ReadOnly = Properties.ReadOnly;
             if (Properties.MaxLength > 0) TextBox.MaxLength = Properties.MaxLength;
         }
-
     }
 
     /// <summary>A text editor with buttons beside the text.</summary>

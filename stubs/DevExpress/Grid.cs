@@ -1,4 +1,4 @@
-// Stands in for DevExpress.XtraGrid (GridControl, GridView, WinExplorerView, GridColumn, their options,
+// Stands in for DevExpress.XtraGrid (GridControl, GridView, GridColumn, their options,
 // hit info, menus and event args) and DevExpress.Data (sort order, unbound types, selection
 // events). The GridControl hosts a WinForms DataGridView in virtual mode; the view reads its rows
 // from the DataSource (DataTable, DataView, BindingSource, IListSource or IList), filters them by
@@ -257,7 +257,6 @@ namespace DevExpress.XtraGrid
             }
         }
 
-
         public void RefreshDataSource() => (mainView as ColumnView)?.RefreshData();
         public void ForceInitialize() { }
         public void BeginUpdate() => mainView?.BeginUpdate();
@@ -460,7 +459,6 @@ namespace DevExpress.XtraGrid.Columns
         }
         private ColumnSortOrder pendingSort;
         internal ColumnSortOrder PendingSort => pendingSort;
-
 
         public void BestFit() => View?.BestFitColumn(this);
         public override string ToString() => GetCaption();
@@ -990,7 +988,6 @@ namespace DevExpress.XtraGrid.Views.Base
             CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value, oldValue));
         }
 
-
         private static object ConvertTo(object value, Type type)
         {
             if (value == null || value == DBNull.Value) return type == typeof(object) || !type.IsValueType || Nullable.GetUnderlyingType(type) != null ? (value is DBNull && !type.IsValueType && type != typeof(object) ? null : value) : Activator.CreateInstance(type);
@@ -1071,7 +1068,6 @@ namespace DevExpress.XtraGrid.Views.Base
             SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Add, rowHandle));
         }
 
-
         public void SelectAll() { if (OptionsSelection.MultiSelect) Grid?.SelectAll(); OnGridSelectionChanged(); }
         public void ClearSelection() { Grid?.ClearSelection(); selectedHandles.Clear(); OnGridSelectionChanged(); }
         public void MakeRowVisible(int rowHandle) { var g = Grid; if (g != null && rowHandle >= 0 && rowHandle < g.RowCount) { try { g.FirstDisplayedScrollingRowIndex = rowHandle; } catch (Exception) { } } }
@@ -1120,7 +1116,6 @@ namespace DevExpress.XtraGrid.Views.Base
             list.RemoveAt(i);
             if (!(list is IBindingList)) Rebuild(false);
         }
-
 
         internal void AddNewRow()
         {

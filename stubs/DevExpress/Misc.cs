@@ -90,7 +90,6 @@ namespace DevExpress.XtraTab
             set { if (value != null && base.TabPages.Contains(value)) SelectedTab = value; }
         }
 
-
         internal void UpdateVisibility(XtraTabPage page)
         {
             bool shown = base.TabPages.Contains(page);
@@ -304,7 +303,6 @@ namespace DevExpress.XtraSplashScreen
                 w.Refresh();
             }
         }
-
     }
 }
 

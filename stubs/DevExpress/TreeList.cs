@@ -471,7 +471,6 @@ namespace DevExpress.XtraTreeList
             return node;
         }
 
-
         /// <summary>A node flagged HasChildren with no children gets a hidden child so the TreeView shows its expand button.</summary>
         internal void UpdatePlaceholder(TreeListNode node)
         {
@@ -539,7 +538,6 @@ namespace DevExpress.XtraTreeList
             }
             finally { syncing = false; }
         }
-
 
         /// <summary>Every node, depth first.</summary>
         public List<TreeListNode> GetNodeList()

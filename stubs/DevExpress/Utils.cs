@@ -280,7 +280,6 @@ namespace DevExpress.Utils
         }
         public ToolTipController(IContainer container) : this() { container?.Add(this); }
 
-
         public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
         public event ToolTipControllerBeforeShowEventHandler BeforeShow;
         public event HyperlinkClickEventHandler HyperlinkClick;
@@ -663,7 +662,6 @@ namespace DevExpress.Utils.Menu
             if (strip.Items.Count > 0) strip.Show(control, point);
         }
     }
-
 
     public interface IDXMenuManager { }
 

@@ -90,7 +90,7 @@ namespace DevExpress.XtraBars
             : this(userDefine, item, caption, beginGroup, visible, mostRecentlyUsed, width) { }
         public BarItem Item { get; }
         public bool BeginGroup { get; }
-        public string UserCaption { get; }
+        internal string UserCaption { get; }
         public bool Visible { get; } = true;
         public int Width { get; }
     }
@@ -141,8 +141,6 @@ namespace DevExpress.XtraBars
         public BarItemVisibility Visibility { get => visibility; set { visibility = value; Refresh(); } }
 
         public event ItemClickEventHandler ItemClick;
-
-        public void PerformClick() => PerformClick(Links.FirstOrDefault());
 
         internal virtual void PerformClick(BarItemLink link)
         {
@@ -204,14 +202,12 @@ namespace DevExpress.XtraBars
         public BarButtonStyle ButtonStyle { get; set; }
         public bool ActAsDropDown { get; set; }
         public PopupControl DropDownControl { get; set; }
-        public bool AllowAllUp { get; set; }
         public int GroupIndex { get; set; }
-        public event ItemClickEventHandler DownChanged;
 
         public bool Down
         {
             get => down;
-            set { if (down == value) return; down = value; Refresh(); DownChanged?.Invoke(this, new ItemClickEventArgs(this, Links.FirstOrDefault())); }
+            set { if (down == value) return; down = value; Refresh(); }
         }
 
         protected override ToolStripItem CreateToolStripItem(bool inMenu, BarItemLink link)
@@ -240,7 +236,7 @@ namespace DevExpress.XtraBars
         {
             if (ButtonStyle == BarButtonStyle.Check || ButtonStyle == BarButtonStyle.CheckDropDown)
             {
-                if (!down || AllowAllUp || GroupIndex == 0) Down = !down;
+                if (!down || GroupIndex == 0) Down = !down;
                 if (down && GroupIndex != 0 && Manager != null)
                     foreach (var other in Manager.Items.OfType<BarButtonItem>().Where(b => b != this && b.GroupIndex == GroupIndex)) other.Down = false;
             }
@@ -409,7 +405,6 @@ namespace DevExpress.XtraBars
             BaseEdit editor;
             switch (item)
             {
-                case RepositoryItemImageComboBox _: editor = new ImageComboBoxEdit(); break;
                 case RepositoryItemComboBox _: editor = new ComboBoxEdit(); break;
                 case RepositoryItemSpinEdit _: editor = new SpinEdit(); break;
                 case RepositoryItemColorPickEdit _: editor = new ColorPickEdit(); break;
@@ -466,7 +461,6 @@ namespace DevExpress.XtraBars
         internal Bars(BarManager manager) { this.manager = manager; }
         public new void Add(Bar bar) { bar.Manager = manager; base.Add(bar); manager.Build(); }
         public void AddRange(Bar[] bars) { foreach (var b in bars) { b.Manager = manager; base.Add(b); } manager.Build(); }
-        public Bar this[string name] => this.FirstOrDefault(b => b.BarName == name);
     }
 
     public class BarItems : List<BarItem>
@@ -608,7 +602,6 @@ namespace DevExpress.XtraBars
         public BarItemLinkCollection ItemLinks { get { var c = new BarItemLinkCollection(); foreach (var l in LinksPersistInfo) c.AddRange(l.Item.Links); return c; } }
 
         public event CancelEventHandler BeforePopup;
-        public event EventHandler CloseUp;
 
         public BarItemLink AddItem(BarItem item) { LinksPersistInfo.Add(new LinkPersistInfo(item)); return null; }
         public void AddItems(BarItem[] items) { foreach (var i in items) AddItem(i); }
@@ -623,7 +616,6 @@ namespace DevExpress.XtraBars
             strip?.Dispose();
             strip = new ContextMenuStrip();
             BarManager.FillItems(strip.Items, LinksPersistInfo, true);
-            strip.Closed += (s, a) => CloseUp?.Invoke(this, EventArgs.Empty);
             if (strip.Items.Count > 0) strip.Show(screenPoint);
         }
 
@@ -653,9 +645,9 @@ namespace DevExpress.XtraBars.Alerter
     public class AlertHtmlElementMouseEventArgs : EventArgs
     {
         public AlertHtmlElementMouseEventArgs(Form form, string elementId) { AlertForm = form; ElementId = elementId; }
-        public Form AlertForm { get; }
+        internal Form AlertForm { get; }
         public Form HtmlPopup => AlertForm;
-        public string ElementId { get; }
+        internal string ElementId { get; }
         public Utils.Html.DxHtmlElement Element => new Utils.Html.DxHtmlElement { Id = ElementId };
     }
 

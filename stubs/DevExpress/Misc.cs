@@ -90,7 +90,6 @@ namespace DevExpress.XtraTab
             set { if (value != null && base.TabPages.Contains(value)) SelectedTab = value; }
         }
 
-
         internal void UpdateVisibility(XtraTabPage page)
         {
             bool shown = base.TabPages.Contains(page);
@@ -228,13 +227,13 @@ namespace DevExpress.XtraWaitForm
         public string Caption { get => caption.Text; set => caption.Text = value; }
         public string Description { get => description.Text; set => description.Text = value; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
+        internal AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
         public AppearanceObject AppearanceDescription { get; } = new AppearanceObject();
         public float AnimationSpeed { get; set; }
         public int AnimationToTextDistance { get; set; }
         public int BarAnimationElementThickness { get => bar.Height; set => bar.Height = Math.Max(2, value); }
         public Utils.Animation.WaitingAnimatorType WaitAnimationType { get; set; }
-        public bool ShowCaption { get; set; } = true;
+        internal bool ShowCaption { get; set; } = true;
     }
 
     /// <summary>The form a SplashScreenManager shows while work runs.</summary>
@@ -261,7 +260,7 @@ namespace DevExpress.XtraSplashScreen
     {
         private static Form current;
         public static SplashScreenManager Default { get; private set; }
-        public static bool IsSplashFormVisible => current != null && !current.IsDisposed && current.Visible;
+        internal static bool IsSplashFormVisible => current != null && !current.IsDisposed && current.Visible;
 
         public static void ShowForm(Form parentForm, Type formType, bool useFadeIn, bool useFadeOut, bool throwExceptionIfAlreadyOpened, SplashFormStartPosition position)
         {
@@ -304,7 +303,6 @@ namespace DevExpress.XtraSplashScreen
                 w.Refresh();
             }
         }
-
     }
 }
 
@@ -391,7 +389,7 @@ namespace DevExpress.Utils.DragDrop
         public Point Location { get; set; }
         public InsertType InsertType { get; set; }
         public bool Handled { get; set; }
-        public Keys KeyState { get; set; }
+        internal Keys KeyState { get; set; }
         public Cursor Cursor { get; set; }
         public bool AllowDrop { get; set; } = true;
         public T GetData<T>() where T : class => Data as T;
@@ -412,14 +410,12 @@ namespace DevExpress.Utils.DragDrop
 
     public class DragOverEventArgs : DragDropEventArgs { }
     public class DragEnterEventArgs : DragDropEventArgs { }
-    public class DragLeaveEventArgs : EventArgs { }
     public class EndDragDropEventArgs : DragDropEventArgs { }
     public class BeginDragDropEventArgs : DragDropEventArgs { public bool Cancel { get; set; } }
 
     public delegate void DragDropEventHandler(object sender, DragDropEventArgs e);
     public delegate void DragOverEventHandler(object sender, DragOverEventArgs e);
     public delegate void DragEnterEventHandler(object sender, DragEnterEventArgs e);
-    public delegate void DragLeaveEventHandler(object sender, DragLeaveEventArgs e);
     public delegate void EndDragDropEventHandler(object sender, EndDragDropEventArgs e);
     public delegate void BeginDragDropEventHandler(object sender, BeginDragDropEventArgs e);
 
@@ -437,9 +433,8 @@ namespace DevExpress.Utils.DragDrop
         public event DragDropEventHandler DragDrop;
         public event DragOverEventHandler DragOver;
         public event DragEnterEventHandler DragEnter;
-        public event DragLeaveEventHandler DragLeave;
         public event EndDragDropEventHandler EndDragDrop;
-        public event BeginDragDropEventHandler BeginDragDrop;
+        internal event BeginDragDropEventHandler BeginDragDrop;
 
         private sealed class Payload { public DragDropBehavior Source; public object Data; }
 
@@ -455,7 +450,6 @@ namespace DevExpress.Utils.DragDrop
             control.MouseMove += OnMouseMove;
             control.DragEnter += (s, e) => OnDrag(e, true);
             control.DragOver += (s, e) => OnDrag(e, false);
-            control.DragLeave += (s, e) => DragLeave?.Invoke(this, new DragLeaveEventArgs());
             control.DragDrop += OnDrop;
         }
 

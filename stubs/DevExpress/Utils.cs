@@ -28,7 +28,7 @@ namespace DevExpress.Utils
         public bool UseFont { get; set; }
         public bool UseForeColor { get; set; }
         public bool UseBackColor { get; set; }
-        public bool UseBorderColor { get; set; }
+        internal bool UseBorderColor { get; set; }
         public bool UseTextOptions { get; set; }
     }
 
@@ -46,7 +46,7 @@ namespace DevExpress.Utils
         private Color backColor, foreColor, borderColor, backColor2;
         private Font font;
 
-        public event EventHandler Changed;
+        internal event EventHandler Changed;
 
         public AppearanceOptions Options { get; } = new AppearanceOptions();
         public TextOptions TextOptions { get; } = new TextOptions();
@@ -57,7 +57,7 @@ namespace DevExpress.Utils
         public Font Font { get => font ?? Control.DefaultFont; set { font = value; Options.UseFont = value != null; OnChanged(); } }
         public FontStyle FontStyleDelta { get; set; }
 
-        public Color GetForeColor() => foreColor.IsEmpty ? SystemColors.ControlText : foreColor;
+        internal Color GetForeColor() => foreColor.IsEmpty ? SystemColors.ControlText : foreColor;
 
         public void Assign(AppearanceObject other)
         {
@@ -219,7 +219,6 @@ namespace DevExpress.Utils
         public string Title { get; set; }
         public SuperToolTip SuperTip { get; set; }
         public ToolTipType ToolTipType { get; set; }
-        public ToolTipLocation ToolTipLocation { get; set; }
         public bool Interval { get; set; }
     }
 
@@ -254,7 +253,6 @@ namespace DevExpress.Utils
         public string Title { get; set; }
         public SuperToolTip SuperTip { get; set; }
         public ToolTipType ToolTipType { get; set; }
-        public ToolTipLocation ToolTipLocation { get; set; }
         public bool Show { get; set; } = true;
         public bool AllowHtmlText { get; set; }
     }
@@ -282,7 +280,6 @@ namespace DevExpress.Utils
         }
         public ToolTipController(IContainer container) : this() { container?.Add(this); }
 
-
         public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
         public event ToolTipControllerBeforeShowEventHandler BeforeShow;
         public event HyperlinkClickEventHandler HyperlinkClick;
@@ -292,8 +289,6 @@ namespace DevExpress.Utils
         public bool Rounded { get; set; }
         public bool AllowHtmlText { get; set; }
         public ToolTipType ToolTipType { get; set; }
-        public int InitialDelay { get => toolTip.InitialDelay; set => toolTip.InitialDelay = value; }
-        public int AutoPopDelay { get => toolTip.AutoPopDelay; set => toolTip.AutoPopDelay = value; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         /// <summary>Called by the controls that have this controller: asks the handlers what is under the mouse.</summary>
@@ -467,7 +462,7 @@ namespace DevExpress.Utils
     /// <summary>Turns the image lists the parts hand to controls into WinForms image lists.</summary>
     internal static class ImageListHelper
     {
-        public static ImageList ToImageList(object images, Size? size = null)
+        internal static ImageList ToImageList(object images, Size? size = null)
         {
             switch (images)
             {
@@ -521,10 +516,8 @@ namespace DevExpress.Utils
     {
         public ThumbnailImageEventArgs(int dataSourceIndex, Size desiredThumbnailSize) { DataSourceIndex = dataSourceIndex; DesiredThumbnailSize = desiredThumbnailSize; }
         public int DataSourceIndex { get; }
-        public Size DesiredThumbnailSize { get; }
+        internal Size DesiredThumbnailSize { get; }
         public Image ThumbnailImage { get; set; }
-        public Image CreateThumbnailImage(Image image) => image == null ? null : new Bitmap(image, DesiredThumbnailSize);
-        public Image CreateThumbnailImage(Image image, Size size) => image == null ? null : new Bitmap(image, size);
     }
 
     public delegate void ThumbnailImageEventHandler(object sender, ThumbnailImageEventArgs e);
@@ -545,7 +538,7 @@ namespace DevExpress.Utils
             if (!pens.TryGetValue((color, width), out var p)) pens[(color, width)] = p = new Pen(color, width);
             return p;
         }
-        public Brush GetSolidBrush(Color color)
+        internal Brush GetSolidBrush(Color color)
         {
             if (!brushes.TryGetValue(color, out var b)) brushes[color] = b = new SolidBrush(color);
             return b;
@@ -597,7 +590,7 @@ namespace DevExpress.Utils.Menu
 
         public event EventHandler Click;
 
-        public void GenerateClickEvent() => Click?.Invoke(this, EventArgs.Empty);
+        internal void GenerateClickEvent() => Click?.Invoke(this, EventArgs.Empty);
 
         internal virtual ToolStripItem CreateToolStripItem()
         {
@@ -650,8 +643,6 @@ namespace DevExpress.Utils.Menu
         public DXPopupMenu(EventHandler beforePopup) { if (beforePopup != null) BeforePopup += beforePopup; }
 
         public event EventHandler BeforePopup;
-        public event EventHandler CloseUp;
-        public MenuViewType MenuViewType { get; set; }
 
         internal static void Fill(ToolStripItemCollection target, IEnumerable<DXMenuItem> items)
         {
@@ -668,12 +659,9 @@ namespace DevExpress.Utils.Menu
             BeforePopup?.Invoke(this, EventArgs.Empty);
             var strip = new ContextMenuStrip();
             Fill(strip.Items, Items);
-            strip.Closed += (s, e) => CloseUp?.Invoke(this, EventArgs.Empty);
             if (strip.Items.Count > 0) strip.Show(control, point);
         }
     }
-
-    public enum MenuViewType { Menu, Toolbar }
 
     public interface IDXMenuManager { }
 
@@ -702,7 +690,7 @@ namespace DevExpress.Utils.Html
         public HtmlTemplate(string template, string styles) { Template = template; Styles = styles; }
         public void Dispose() { }
         public string Template { get; set; }
-        public string Styles { get; set; }
+        internal string Styles { get; set; }
         public void Assign(HtmlTemplate other) { Template = other?.Template; Styles = other?.Styles; }
     }
 

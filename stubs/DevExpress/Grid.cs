@@ -1,4 +1,4 @@
-// Stands in for DevExpress.XtraGrid (GridControl, GridView, WinExplorerView, GridColumn, their options,
+// Stands in for DevExpress.XtraGrid (GridControl, GridView, GridColumn, their options,
 // hit info, menus and event args) and DevExpress.Data (sort order, unbound types, selection
 // events). The GridControl hosts a WinForms DataGridView in virtual mode; the view reads its rows
 // from the DataSource (DataTable, DataView, BindingSource, IListSource or IList), filters them by
@@ -35,7 +35,7 @@ namespace DevExpress.Data
         public SelectionChangedEventArgs() : this(CollectionChangeAction.Refresh, -1) { }
         public SelectionChangedEventArgs(CollectionChangeAction action, int controllerRow) { Action = action; ControllerRow = controllerRow; }
         public CollectionChangeAction Action { get; }
-        public int ControllerRow { get; }
+        internal int ControllerRow { get; }
     }
 
     public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
@@ -74,7 +74,7 @@ namespace DevExpress.XtraGrid
 
         public int Count => items.Count;
         public GridColumnSortInfo this[int index] => items[index];
-        public GridColumnSortInfo this[GridColumn column] => items.FirstOrDefault(i => i.Column == column);
+        internal GridColumnSortInfo this[GridColumn column] => items.FirstOrDefault(i => i.Column == column);
         public void Add(GridColumnSortInfo info) { Put(info); view.OnSortChanged(); }
         public void Add(GridColumn column, ColumnSortOrder order) => Add(new GridColumnSortInfo(column, order));
         public void AddRange(GridColumnSortInfo[] infos) { foreach (var i in infos) Put(i); view.OnSortChanged(); }
@@ -128,7 +128,7 @@ namespace DevExpress.XtraGrid
         public NavigatorButton Append { get; } = new NavigatorButton();
         public NavigatorButton Remove { get; } = new NavigatorButton();
         public NavigatorButton Edit { get; } = new NavigatorButton();
-        public NavigatorButton EndEdit { get; } = new NavigatorButton();
+        internal NavigatorButton EndEdit { get; } = new NavigatorButton();
         public NavigatorButton CancelEdit { get; } = new NavigatorButton();
         internal IEnumerable<NavigatorButton> All => new[] { First, PrevPage, Prev, Next, NextPage, Last, Append, Remove, Edit, EndEdit, CancelEdit };
     }
@@ -257,14 +257,19 @@ namespace DevExpress.XtraGrid
             }
         }
 
-        public BaseView DefaultView => mainView;
-
         public void RefreshDataSource() => (mainView as ColumnView)?.RefreshData();
         public void ForceInitialize() { }
         public void BeginUpdate() => mainView?.BeginUpdate();
         public void EndUpdate() => mainView?.EndUpdate();
         public void BeginInit() { }
-        public void EndInit() { }
+        public void EndInit() => (mainView as ColumnView)?.ApplyColumns();
+
+        /// <summary>Options set after the view was attached take effect when the grid is shown.</summary>
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            (mainView as ColumnView)?.ApplyColumns();
+        }
 
         protected override void Dispose(bool disposing)
         {
@@ -376,7 +381,7 @@ namespace DevExpress.XtraGrid.Columns
         public DefaultBoolean AllowSort { get; set; }
         public bool AllowFocus { get; set; } = true;
         public DefaultBoolean AllowGroup { get; set; }
-        public bool ShowCaption { get; set; } = true;
+        internal bool ShowCaption { get; set; } = true;
     }
 
     public class OptionsColumnFilter
@@ -407,7 +412,7 @@ namespace DevExpress.XtraGrid.Columns
         public string Name { get; set; }
         public string FieldName { get; set; } = string.Empty;
         public string Caption { get => caption; set { caption = value; View?.OnColumnsChanged(); } }
-        public string GetCaption() => string.IsNullOrEmpty(caption) ? FieldName : caption;
+        internal string GetCaption() => string.IsNullOrEmpty(caption) ? FieldName : caption;
         public string ToolTip { get; set; }
         public object Tag { get; set; }
         public int Width { get => width; set { width = value; View?.OnColumnsChanged(); } }
@@ -419,14 +424,14 @@ namespace DevExpress.XtraGrid.Columns
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
         public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
         public GridColumnImageOptions ImageOptions { get; } = new GridColumnImageOptions();
-        public FormatInfo DisplayFormat { get; } = new FormatInfo();
+        internal FormatInfo DisplayFormat { get; } = new FormatInfo();
         public ColumnSortMode SortMode { get; set; }
         public UnboundColumnType UnboundType { get; set; }
         public Type UnboundDataType { get; set; }
         public int GroupIndex { get; set; } = -1;
         public int AbsoluteIndex => View?.Columns.IndexOf(this) ?? -1;
         public Type ColumnType => UnboundDataType ?? View?.GetColumnType(this) ?? typeof(object);
-        public bool IsUnbound => UnboundType != UnboundColumnType.Bound;
+        internal bool IsUnbound => UnboundType != UnboundColumnType.Bound;
 
         public bool Visible
         {
@@ -455,7 +460,6 @@ namespace DevExpress.XtraGrid.Columns
         private ColumnSortOrder pendingSort;
         internal ColumnSortOrder PendingSort => pendingSort;
 
-
         public void BestFit() => View?.BestFitColumn(this);
         public override string ToString() => GetCaption();
     }
@@ -469,7 +473,7 @@ namespace DevExpress.XtraGrid.Columns
         public int Count => items.Count;
         public GridColumn this[int index] => items[index];
         public GridColumn this[string fieldName] => ColumnByFieldName(fieldName);
-        public GridColumn ColumnByFieldName(string fieldName) => items.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.Ordinal)) ?? items.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.OrdinalIgnoreCase));
+        internal GridColumn ColumnByFieldName(string fieldName) => items.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.Ordinal)) ?? items.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.OrdinalIgnoreCase));
 
         public void Add(GridColumn column) { Put(column); view.OnColumnsChanged(); }
         public void AddRange(GridColumn[] columns) { foreach (var c in columns) Put(c); view.OnColumnsChanged(); }
@@ -498,7 +502,7 @@ namespace DevExpress.XtraGrid.Views.Base
     public class FocusedRowChangedEventArgs : EventArgs
     {
         public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle) { PrevFocusedRowHandle = prevFocusedRowHandle; FocusedRowHandle = focusedRowHandle; }
-        public int PrevFocusedRowHandle { get; }
+        internal int PrevFocusedRowHandle { get; }
         public int FocusedRowHandle { get; }
     }
 
@@ -569,7 +573,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public AppearanceObject Appearance { get; }
         public int RowHandle { get; }
         public GridColumn Column { get; }
-        public object CellValue { get; }
+        internal object CellValue { get; }
         public string DisplayText { get; set; }
         public bool Handled { get; set; }
     }
@@ -626,7 +630,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public void Invalidate() => Grid?.Invalidate();
         public void Focus() => Grid?.Focus();
         public void BeginInit() { }
-        public void EndInit() { }
+        public void EndInit() => LayoutChanged();
     }
 
     /// <summary>A view with columns and rows: keeps the row order (filter and sort) and reads and writes cells.</summary>
@@ -656,16 +660,13 @@ namespace DevExpress.XtraGrid.Views.Base
         public event FocusedRowChangedEventHandler FocusedRowChanged;
         public event SelectionChangedEventHandler SelectionChanged;
         public event CellValueChangedEventHandler CellValueChanged;
-        public event CellValueChangedEventHandler CellValueChanging;
         public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
         public event CustomColumnSortEventHandler CustomColumnSort;
         public event CustomColumnDataEventHandler CustomUnboundColumnData;
         public event EventHandler StartSorting;
-        public event EventHandler EndSorting;
         public event CancelEventHandler ShowingEditor;
         public event BaseContainerValidateEditorEventHandler ValidatingEditor;
         public event FilterControlEventHandler FilterEditorCreated;
-        public event EventHandler ColumnFilterChanged;
 
         // ---- data source -------------------------------------------------------------------
 
@@ -714,7 +715,7 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         /// <summary>One visible column per field of the data source.</summary>
-        public void PopulateColumns()
+        internal void PopulateColumns()
         {
             if (properties == null) return;
             BeginUpdate();
@@ -752,7 +753,9 @@ namespace DevExpress.XtraGrid.Views.Base
                 IEnumerable<int> order = Enumerable.Range(0, count);
                 var passing = Filter(count);
                 if (passing != null) order = order.Where(passing.Contains);
-                var sorts = SortInfo.ToArray();
+                // Grouped columns sort first, as the grid groups its rows by them.
+                var sorts = Columns.Where(c => c.GroupIndex >= 0 && SortInfo[c] == null).OrderBy(c => c.GroupIndex)
+                    .Select(c => new GridColumnSortInfo(c, ColumnSortOrder.Ascending)).Concat(SortInfo).ToArray();
                 if (sorts.Length > 0)
                 {
                     StartSorting?.Invoke(this, EventArgs.Empty);
@@ -761,7 +764,6 @@ namespace DevExpress.XtraGrid.Views.Base
                     keyed.Sort((a, b) => { int c = CompareRows(a.r, b.r, sorts); return c != 0 ? c : a.i.CompareTo(b.i); });
                     order = keyed.Select(k => k.r);
                     rows = order.ToArray();
-                    EndSorting?.Invoke(this, EventArgs.Empty);
                 }
                 else rows = order.ToArray();
 
@@ -858,7 +860,6 @@ namespace DevExpress.XtraGrid.Views.Base
                 if (value.Length > 0) CriteriaConverter.Validate(value, Columns.Select(c => c.FieldName));
                 activeFilterString = value;
                 Rebuild(false);
-                ColumnFilterChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -907,7 +908,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public int GetDataSourceRowIndex(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Length ? rows[rowHandle] : -1;
         public int GetRowHandle(int dataSourceIndex) { int h = Array.IndexOf(rows, dataSourceIndex); return h < 0 ? GridControl.InvalidRowHandle : h; }
-        public bool IsDataRow(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Length;
+        internal bool IsDataRow(int rowHandle) => rowHandle >= 0 && rowHandle < rows.Length;
         public int GetDataRowHandleByGroupRowHandle(int groupRowHandle) => groupRowHandle;
 
         public object GetRow(int rowHandle)
@@ -951,10 +952,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public object GetRowCellValue(int rowHandle, GridColumn column) => GetListSourceRowCellValue(GetDataSourceRowIndex(rowHandle), column);
         public object GetRowCellValue(int rowHandle, string fieldName) => GetListSourceRowCellValue(GetDataSourceRowIndex(rowHandle), fieldName);
-        public object GetFocusedRowCellValue(GridColumn column) => GetRowCellValue(focusedRowHandle, column);
-        public object GetFocusedRowCellValue(string fieldName) => GetRowCellValue(focusedRowHandle, fieldName);
-        public string GetRowCellDisplayText(int rowHandle, GridColumn column) => GetDisplayText(column, GetRowCellValue(rowHandle, column), GetDataSourceRowIndex(rowHandle));
-        public string GetRowCellDisplayText(int rowHandle, string fieldName) => GetRowCellDisplayText(rowHandle, Columns[fieldName]);
+        internal string GetRowCellDisplayText(int rowHandle, GridColumn column) => GetDisplayText(column, GetRowCellValue(rowHandle, column), GetDataSourceRowIndex(rowHandle));
 
         /// <summary>The text a cell shows: the column's format or editor, then CustomColumnDisplayText.</summary>
         internal string GetDisplayText(GridColumn column, object value, int listSourceRowIndex)
@@ -969,13 +967,12 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         /// <summary>Writes a cell value into the data source and raises CellValueChanged.</summary>
-        public void SetRowCellValue(int rowHandle, GridColumn column, object value)
+        internal void SetRowCellValue(int rowHandle, GridColumn column, object value)
         {
             int index = GetDataSourceRowIndex(rowHandle);
             if (index < 0 || column == null) return;
             var row = list[index];
             var oldValue = GetListSourceRowCellValue(index, column);
-            CellValueChanging?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value, oldValue));
             if (column.IsUnbound && CustomUnboundColumnData != null)
                 CustomUnboundColumnData(this, new CustomColumnDataEventArgs(column, index, row, value, false));
             else
@@ -990,10 +987,6 @@ namespace DevExpress.XtraGrid.Views.Base
             Grid?.InvalidateRow(rowHandle);
             CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(rowHandle, column, value, oldValue));
         }
-
-        public void SetRowCellValue(int rowHandle, string fieldName, object value) => SetRowCellValue(rowHandle, Columns[fieldName], value);
-        public void SetFocusedRowCellValue(GridColumn column, object value) => SetRowCellValue(focusedRowHandle, column, value);
-        public void SetFocusedRowCellValue(string fieldName, object value) => SetRowCellValue(focusedRowHandle, fieldName, value);
 
         private static object ConvertTo(object value, Type type)
         {
@@ -1075,7 +1068,6 @@ namespace DevExpress.XtraGrid.Views.Base
             SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Add, rowHandle));
         }
 
-
         public void SelectAll() { if (OptionsSelection.MultiSelect) Grid?.SelectAll(); OnGridSelectionChanged(); }
         public void ClearSelection() { Grid?.ClearSelection(); selectedHandles.Clear(); OnGridSelectionChanged(); }
         public void MakeRowVisible(int rowHandle) { var g = Grid; if (g != null && rowHandle >= 0 && rowHandle < g.RowCount) { try { g.FirstDisplayedScrollingRowIndex = rowHandle; } catch (Exception) { } } }
@@ -1083,7 +1075,22 @@ namespace DevExpress.XtraGrid.Views.Base
 
         // ---- editing -----------------------------------------------------------------------
 
-        public bool PostEditor() { Grid?.CommitEdit(DataGridViewDataErrorContexts.Commit); return true; }
+        /// <summary>An editor opened for a button click in a cell; PostEditor writes its value back.</summary>
+        internal BaseEdit ButtonEditor;
+        internal int ButtonEditorRow;
+        internal GridColumn ButtonEditorColumn;
+
+        public bool PostEditor()
+        {
+            if (ButtonEditor != null)
+            {
+                var edit = ButtonEditor; ButtonEditor = null;
+                if (!Equals(GetRowCellValue(ButtonEditorRow, ButtonEditorColumn), edit.EditValue)) SetRowCellValue(ButtonEditorRow, ButtonEditorColumn, edit.EditValue);
+                return true;
+            }
+            Grid?.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            return true;
+        }
         public void CloseEditor() { var g = Grid; if (g != null && g.IsCurrentCellInEditMode) g.EndEdit(); }
         public void ShowEditor() => Grid?.BeginEdit(true);
         public bool UpdateCurrentRow() { CloseEditor(); return true; }
@@ -1110,8 +1117,7 @@ namespace DevExpress.XtraGrid.Views.Base
             if (!(list is IBindingList)) Rebuild(false);
         }
 
-
-        public void AddNewRow()
+        internal void AddNewRow()
         {
             if (list is IBindingList bl && bl.AllowNew) { bl.AddNew(); (list as ICancelAddNew)?.EndNew(list.Count - 1); }
             Rebuild(false);
@@ -1167,19 +1173,12 @@ namespace DevExpress.XtraGrid.Views.Base
         public DXMouseEventArgs(MouseButtons button, int clicks, int x, int y, int delta) : base(button, clicks, x, y, delta) { }
         public DXMouseEventArgs(MouseEventArgs e) : base(e.Button, e.Clicks, e.X, e.Y, e.Delta) { }
         public bool Handled { get; set; }
-        public static DXMouseEventArgs GetMouseArgs(EventArgs e) => e as DXMouseEventArgs ?? (e is MouseEventArgs m ? new DXMouseEventArgs(m) : new DXMouseEventArgs(Control.MouseButtons, 1, 0, 0, 0));
-        public static DXMouseEventArgs GetMouseArgs(Control control, EventArgs e)
-        {
-            if (e is MouseEventArgs m) return new DXMouseEventArgs(m);
-            var p = control.PointToClient(Control.MousePosition);
-            return new DXMouseEventArgs(Control.MouseButtons, 1, p.X, p.Y, 0);
-        }
     }
 
     /// <summary>Turns DevExpress filter criteria into DataColumn expressions.</summary>
     internal static class CriteriaConverter
     {
-        public static string ToDataExpression(string criteria)
+        internal static string ToDataExpression(string criteria)
         {
             string s = criteria;
             s = Regex(s, @"Contains\(\s*(\[[^\]]+\])\s*,\s*'((?:[^']|'')*)'\s*\)", "$1 LIKE '%$2%'");
@@ -1242,12 +1241,12 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 
     public class GridHitInfo
     {
-        public GridHitTest HitTest { get; internal set; }
+        internal GridHitTest HitTest { get; set; }
         public int RowHandle { get; internal set; } = GridControl.InvalidRowHandle;
         public GridColumn Column { get; internal set; }
-        public Point HitPoint { get; internal set; }
+        internal Point HitPoint { get; set; }
         public bool InRow => HitTest == GridHitTest.Row || HitTest == GridHitTest.RowCell || HitTest == GridHitTest.RowIndicator;
-        public bool InRowCell => HitTest == GridHitTest.RowCell;
+        internal bool InRowCell => HitTest == GridHitTest.RowCell;
         public bool InColumn => HitTest == GridHitTest.Column;
         public bool IsValid => HitTest != GridHitTest.None;
     }
@@ -1351,7 +1350,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public RowCellStyleEventArgs(int rowHandle, GridColumn column, object cellValue, AppearanceObject appearance) { RowHandle = rowHandle; Column = column; CellValue = cellValue; Appearance = appearance; }
         public int RowHandle { get; }
         public GridColumn Column { get; }
-        public object CellValue { get; }
+        internal object CellValue { get; }
         public AppearanceObject Appearance { get; }
         public GridRowCellState State { get; internal set; }
     }
@@ -1387,7 +1386,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public DragDropEffects Effect { get; set; }
         public bool Handled { get; set; }
         public Utils.DragDrop.DragDropActions Action { get; set; }
-        public int HitRowHandle { get; set; } = GridControl.InvalidRowHandle;
+        internal int HitRowHandle { get; set; } = GridControl.InvalidRowHandle;
 
         /// <summary>Where a drag over a grid would drop: the row under the point and before or after it.</summary>
         public static DragOverGridEventArgs GetDragOverGridEventArgs(Utils.DragDrop.DragOverEventArgs e)
@@ -1419,7 +1418,10 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GroupSummaryCollection GroupSummary { get; } = new GroupSummaryCollection();
         private int groupCount;
         public int GroupCount { get => Math.Max(groupCount, Columns.Count(c => c.GroupIndex >= 0)); set => groupCount = value; }
-        public IEnumerable<GridColumn> GroupedColumns => Columns.Where(c => c.GroupIndex >= 0).OrderBy(c => c.GroupIndex);
+        /// <summary>The columns with a GroupIndex, or else the first GroupCount sorted columns.</summary>
+        public IEnumerable<GridColumn> GroupedColumns => Columns.Any(c => c.GroupIndex >= 0)
+            ? Columns.Where(c => c.GroupIndex >= 0).OrderBy(c => c.GroupIndex)
+            : SortInfo.Take(groupCount).Select(i => i.Column);
         public int ColumnPanelRowHeight { get => columnPanelRowHeight; set { columnPanelRowHeight = value; OnColumnsChanged(); } }
         public int RowHeight { get => rowHeight; set { rowHeight = value; OnColumnsChanged(); } }
 
@@ -1448,6 +1450,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             g.CellBeginEdit += OnCellBeginEdit;
             g.CellValidating += OnCellValidating;
             g.CellContentClick += OnCellContentClick;
+            g.CellMouseClick += OnCellMouseClick;
+            g.CellClick += OnCellClick;
             g.CurrentCellDirtyStateChanged += OnDirtyStateChanged;
             g.MouseUp += OnGridMouseUpMenu;
             ApplyColumns();
@@ -1469,6 +1473,8 @@ namespace DevExpress.XtraGrid.Views.Grid
                 g.CellBeginEdit -= OnCellBeginEdit;
                 g.CellValidating -= OnCellValidating;
                 g.CellContentClick -= OnCellContentClick;
+                g.CellMouseClick -= OnCellMouseClick;
+                g.CellClick -= OnCellClick;
                 g.CurrentCellDirtyStateChanged -= OnDirtyStateChanged;
                 g.MouseUp -= OnGridMouseUpMenu;
             }
@@ -1508,7 +1514,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                 col.MinimumWidth = Math.Max(2, c.MinWidth);
                 col.Resizable = c.OptionsColumn.AllowSize && OptionsCustomization.AllowColumnResizing ? DataGridViewTriState.True : DataGridViewTriState.False;
                 col.SortMode = DataGridViewColumnSortMode.Programmatic;
-                col.ReadOnly = !OptionsBehavior.Editable || OptionsBehavior.ReadOnly || !c.OptionsColumn.AllowEdit || c.OptionsColumn.ReadOnly || (c.ColumnEdit?.ReadOnly ?? false);
                 var headerImage = c.ImageOptions.GetImage();
                 if (headerImage != null && string.IsNullOrEmpty(col.HeaderText)) col.HeaderText = " ";
                 c.AppearanceCell.ApplyTo(col.DefaultCellStyle);
@@ -1521,7 +1526,6 @@ namespace DevExpress.XtraGrid.Views.Grid
             g.ColumnHeadersVisible = OptionsView.ShowColumnHeaders;
             g.RowHeadersVisible = OptionsView.ShowIndicator;
             g.MultiSelect = OptionsSelection.MultiSelect;
-            g.ReadOnly = !OptionsBehavior.Editable || OptionsBehavior.ReadOnly;
             g.AllowUserToOrderColumns = OptionsCustomization.AllowColumnMoving;
             g.AutoSizeColumnsMode = OptionsView.ColumnAutoWidth ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
             g.AutoSizeRowsMode = OptionsView.RowAutoHeight ? DataGridViewAutoSizeRowsMode.AllCells : DataGridViewAutoSizeRowsMode.None;
@@ -1603,17 +1607,58 @@ namespace DevExpress.XtraGrid.Views.Grid
             SetRowCellValue(e.RowIndex, column, value);
         }
 
+        /// <summary>A change in a cell editor raises its repository item's EditValueChanged; check boxes and lists post at once.</summary>
         private void OnDirtyStateChanged(object sender, EventArgs e)
         {
             var g = Grid;
+            if (!g.IsCurrentCellDirty || g.CurrentCell == null) return;
+            var column = ColumnAt(g.CurrentCell.ColumnIndex);
+            var editor = column == null ? null : EditorFor(g.CurrentCell.RowIndex, column, true);
+            editor?.RaiseEditValueChanged((object)g.EditingControl ?? g);
             if (g.IsCurrentCellDirty && (g.CurrentCell is DataGridViewCheckBoxCell || g.CurrentCell is DataGridViewComboBoxCell)) g.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
+
+        /// <summary>Whether a cell may be edited now, by the options in force at this moment.</summary>
+        private bool CanEdit(int rowHandle, GridColumn c) =>
+            c != null && OptionsBehavior.Editable && !OptionsBehavior.ReadOnly && c.OptionsColumn.AllowEdit && !c.OptionsColumn.ReadOnly && !(EditorFor(rowHandle, c, true)?.ReadOnly ?? false);
 
         private void OnCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
         {
             var column = ColumnAt(e.ColumnIndex);
             FocusedColumn = column;
-            if (!RaiseShowingEditor()) e.Cancel = true;
+            if (!CanEdit(e.RowIndex, column) || !RaiseShowingEditor()) { e.Cancel = true; return; }
+            // The row's own list editor (CustomRowCellEditForEditing / CustomRowCellEdit) fills the drop-down.
+            if (column != null && Grid.Rows[e.RowIndex].Cells[e.ColumnIndex] is DataGridViewComboBoxCell cell)
+            {
+                var editor = EditorFor(e.RowIndex, column, true);
+                if (editor is RepositoryItemImageComboBox icb) cell.DataSource = icb.Items.ToList();
+                else if (editor is RepositoryItemComboBox cb && !ReferenceEquals(editor, column.ColumnEdit)) { cell.Items.Clear(); foreach (var i in cb.Items) cell.Items.Add(i); }
+            }
+        }
+
+        private const int CellButtonWidth = 18;
+
+        private bool HasCellButton(GridColumn column, int rowHandle) =>
+            column != null && EditorFor(rowHandle, column, false) is RepositoryItemButtonEdit b && !(b is RepositoryItemComboBox) && b.TextEditStyle != TextEditStyles.HideTextEditor && b.Buttons.Count > 0;
+
+        /// <summary>A click on a cell's editor button opens an editor on the cell's value and raises ButtonClick with it.</summary>
+        private void OnCellMouseClick(object sender, DataGridViewCellMouseEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.Button != MouseButtons.Left) return;
+            var column = ColumnAt(e.ColumnIndex);
+            if (!HasCellButton(column, e.RowIndex)) return;
+            var bounds = Grid.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false);
+            if (e.X < bounds.Width - CellButtonWidth) return;
+            var item = (RepositoryItemButtonEdit)EditorFor(e.RowIndex, column, true);
+            Grid.EndEdit();
+            FocusedRowHandle = e.RowIndex;
+            FocusedColumn = column;
+            if (!RaiseShowingEditor()) return;
+            var edit = (BaseEdit)XtraBars.RepositoryEditors.Create(item);
+            edit.EditValue = GetRowCellValue(e.RowIndex, column);
+            ButtonEditor = edit; ButtonEditorRow = e.RowIndex; ButtonEditorColumn = column;
+            item.RaiseButtonPressed(edit, item.Buttons[0]);
+            PostEditor();
         }
 
         private void OnCellValidating(object sender, DataGridViewCellValidatingEventArgs e)
@@ -1660,9 +1705,16 @@ namespace DevExpress.XtraGrid.Views.Grid
                 e.Handled = true;
                 return;
             }
-            if (CustomDrawCell == null) return;
             var column = ColumnAt(e.ColumnIndex);
-            if (column == null) return;
+            if (HasCellButton(column, e.RowIndex))
+            {
+                e.Paint(e.CellBounds, DataGridViewPaintParts.All);
+                var b = new Rectangle(e.CellBounds.Right - CellButtonWidth - 1, e.CellBounds.Top + 1, CellButtonWidth, e.CellBounds.Height - 3);
+                ButtonRenderer.DrawButton(e.Graphics, b, "…", e.CellStyle.Font, false, System.Windows.Forms.VisualStyles.PushButtonState.Normal);
+                e.Handled = true;
+                return;
+            }
+            if (CustomDrawCell == null || column == null) return;
             var appearance = new AppearanceObject();
             appearance.BackColor = Grid.Rows[e.RowIndex].Selected ? e.CellStyle.SelectionBackColor : e.CellStyle.BackColor;
             appearance.ForeColor = Grid.Rows[e.RowIndex].Selected ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor;
@@ -1681,6 +1733,16 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         private void OnCurrentCellChanged(object sender, EventArgs e) => OnGridCurrentRowChanged();
+
+        /// <summary>A click on an editable cell opens its editor, as the DevExpress grid does.</summary>
+        private void OnCellClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.ColumnIndex < 0 || Grid.IsCurrentCellInEditMode) return;
+            var cell = Grid.Rows[e.RowIndex].Cells[e.ColumnIndex];
+            if (cell is DataGridViewButtonCell || !CanEdit(e.RowIndex, ColumnAt(e.ColumnIndex))) return;
+            if ((Control.ModifierKeys & (Keys.Control | Keys.Shift)) != 0) return;
+            Grid.BeginEdit(!(cell is DataGridViewCheckBoxCell));
+        }
         private void OnSelectionChanged(object sender, EventArgs e) => OnGridSelectionChanged();
 
         /// <summary>A header click cycles the column's sort unless sorting is off.</summary>

@@ -28,7 +28,7 @@ namespace OfficeHost
             Text = $"{host.App.Name} - host example";
             Size = new Size(1280, 820);
             KeyPreview = true;
-            foreach (var column in new[] { "Slide/Page", "Shape", "Text", "Left", "Top", "Width", "Height", "Flip" })
+            foreach (var column in new[] { "Slide/Page", "Shape", "Text", "Left (PinX)", "Top (PinY)", "Width", "Height", "Flip" })
                 _document.Columns.Add(column, column == "Text" ? 260 : 110);
             _workspace.Controls.Add(_document);
             var statusStrip = new StatusStrip();

@@ -1,6 +1,6 @@
 using NewtonsoftJson = Newtonsoft.Json;
 using MileNor.Core.Models;
-using MileNor.Core.RestSharp;
+using MileNor.Core.Extensions;
 using RestSharp;
 using RestSharp.Serializers.NewtonsoftJson;
 using System;
@@ -34,11 +34,11 @@ namespace MileNor.Core.Activity
 		{
 			var restClient = new RestClient(Constants.ApplicationAPIHost);
 
-			var request = new RestRequest(logCategoriesResource, Method.GET);
+			var request = new RestRequest(logCategoriesResource, Method.Get);
 			// Each call builds its own client and must attach this header itself; nothing shares
 			// it between requests.
 			request.AddHeader("x-functions-key", key);
-			request.UseNewtonsoftJson();
+			restClient.UseNewtonsoftJson();
 
 			var response = restClient.Execute<IEnumerable<LookupItem>>(request);
 
@@ -52,9 +52,9 @@ namespace MileNor.Core.Activity
 		{
 			var restClient = new RestClient(Constants.ApplicationAPIHost);
 
-			var request = new RestRequest(supportTypesResource, Method.GET);
+			var request = new RestRequest(supportTypesResource, Method.Get);
 			request.AddHeader("x-functions-key", key);
-			request.UseNewtonsoftJson();
+			restClient.UseNewtonsoftJson();
 
 			var response = restClient.Execute<IEnumerable<LookupItem>>(request);
 
@@ -67,9 +67,9 @@ namespace MileNor.Core.Activity
 		{
 			var restClient = new RestClient(Constants.ApplicationAPIHost);
 
-			var request = new RestRequest(getLatestResource, Method.POST);
+			var request = new RestRequest(getLatestResource, Method.Post);
 			request.AddHeader("x-functions-key", key);
-			request.UseNewtonsoftJson();
+			restClient.UseNewtonsoftJson();
 
 			var downloadModel = new DownloadRequest
 			{
@@ -93,9 +93,9 @@ namespace MileNor.Core.Activity
 		{
 			var restClient = new RestClient(Constants.ApplicationAPIHost);
 
-			var request = new RestRequest(activitiesResource, Method.POST);
+			var request = new RestRequest(activitiesResource, Method.Post);
 			request.AddHeader("x-functions-key", key);
-			request.UseNewtonsoftJson();
+			restClient.UseNewtonsoftJson();
 			request.AddJsonBody(activity);
 
 			var response = restClient.Execute(request);
@@ -107,9 +107,9 @@ namespace MileNor.Core.Activity
 		{
 			var restClient = new RestClient(Constants.ApplicationAPIHost);
 
-			var request = new RestRequest(logMessagesResource, Method.POST);
+			var request = new RestRequest(logMessagesResource, Method.Post);
 			request.AddHeader("x-functions-key", key);
-			request.UseNewtonsoftJson();
+			restClient.UseNewtonsoftJson();
 			request.AddJsonBody(logMessage);
 
 			var response = restClient.Execute(request);
@@ -126,7 +126,7 @@ namespace MileNor.Core.Activity
 		// Both ids go into the path, e.g. 12 and 3 give "logmessages/12/file/3".
 		string urlResource = string.Format(logMessagesResourceFormat, logMessageId, fileId);
 
-		var request = new RestRequest(urlResource, Method.POST);
+		var request = new RestRequest(urlResource, Method.Post);
 		request.AddHeader("x-functions-key", key);
 
 		// Copy to local temp folder and upload from there.
@@ -149,9 +149,9 @@ namespace MileNor.Core.Activity
 		{
 			var restClient = new RestClient(Constants.ApplicationAPIHost);
 
-			var request = new RestRequest(downloadsResource, Method.POST);
+			var request = new RestRequest(downloadsResource, Method.Post);
 			request.AddHeader("x-functions-key", key);
-			request.UseNewtonsoftJson();
+			restClient.UseNewtonsoftJson();
 
 			var downloadModel = new DownloadRequest
 			{
@@ -179,10 +179,10 @@ namespace MileNor.Core.Activity
 			var restClient = new RestClient(Constants.ApplicationAPIHost);
 			// The download id picks the file in the URL; the license key still travels in the JSON
 			// body.
-			var request = new RestRequest($"{downloadsResource}/{download.DownloadId}", Method.POST);
+			var request = new RestRequest($"{downloadsResource}/{download.DownloadId}", Method.Post);
 
 			request.AddHeader("x-functions-key", key);
-			request.UseNewtonsoftJson();
+			restClient.UseNewtonsoftJson();
 
 			var downloadModel = new DownloadRequest
 			{
@@ -208,15 +208,18 @@ namespace MileNor.Core.Activity
 			{
 				// The body is streamed straight into the open file instead of being held in
 				// memory.
-				request.ResponseWriter = responseStream =>
+				request = new RestRequest($"{downloadsResource}/{download.DownloadId}", Method.Post) { ResponseWriter = responseStream =>
 				{
 					using (responseStream)
 					{
 						responseStream.CopyTo(writer);
 					}
-				};
+					return null;
+				} };
+				request.AddHeader("x-functions-key", key);
+				request.AddJsonBody(downloadModel);
 
-				downloadBytes = restClient.DownloadData(request, true);
+				downloadBytes = restClient.DownloadData(request);
 			}
 
 			return filepath;
@@ -226,9 +229,9 @@ namespace MileNor.Core.Activity
 		{
 			var restClient = new RestClient(Constants.ApplicationAPIHost);
 
-			var request = new RestRequest(versionCheckResource, Method.POST);
+			var request = new RestRequest(versionCheckResource, Method.Post);
 			request.AddHeader("x-functions-key", key);
-			request.UseNewtonsoftJson();
+			restClient.UseNewtonsoftJson();
 
 			var check = new VersionCheck
 			{

@@ -1,11 +1,11 @@
 using System;
 using SPreso = Syncfusion.Presentation;
-using Visio = Microsoft.Office.Interop.Visio;
 using PP = Microsoft.Office.Interop.PowerPoint;
 using Office = Microsoft.Office.Core;
 
 namespace MileNor.Core.Helpers
 {
+	using Visio = Microsoft.Office.Interop.Visio;
 	/// <summary>
 	/// Copies text styling between Visio shapes, PowerPoint shapes and Syncfusion paragraphs.
 	/// </summary>

@@ -10,7 +10,9 @@ namespace MileNor.Core.Services
 {
     public class OfficeFileService : IOfficeFileService
     {
-        void IOfficeFileService.SetJsonTagForPage(string filename, string tagName, object value)
+        void IOfficeFileService.SetJsonTagForPage(string filename, string tagName, object value) => SetJsonTagForPage(filename, tagName, value);
+
+        protected virtual void SetJsonTagForPage(string filename, string tagName, object value)
         {
             var fileExtension = Path.GetExtension(filename);
 

@@ -1,5 +1,7 @@
 using Aspose.Slides;
 using MileNor.Core.Helpers;
+using FillType = Aspose.Slides.FillType;
+using ShapeType = Aspose.Slides.ShapeType;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

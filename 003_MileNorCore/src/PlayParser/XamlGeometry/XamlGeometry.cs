@@ -8,6 +8,7 @@ using System.Windows.Shapes;
 
 using Cyvivia.Utility.ReaderSvg;
 
+using MileNor.Core;
 using MileNor.Core.PlayParser;
 namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry;
 

@@ -6,6 +6,7 @@ using System.Windows.Shapes;
 using System.Windows.Media;
 
 
+using MileNor.Core;
 using MileNor.Core.PlayParser;
 namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
 {

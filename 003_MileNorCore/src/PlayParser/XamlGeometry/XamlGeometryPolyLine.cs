@@ -1,3 +1,4 @@
+using MileNor.Core;
 using MileNor.Core.PlayParser;
 namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
 {
@@ -224,7 +225,7 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
 
                 PathFigure figure1 = new PathFigure(
                         firstFigure.StartPoint,
-                        new List<PathSegment>() { polyLineSegment1 },
+                        new List<System.Windows.Media.PathSegment>() { polyLineSegment1 },
                         false);
 
                 var path1 = new Path
@@ -260,7 +261,7 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
                 }
 
                 XamlGeometryPolyLine geometry1 = new XamlGeometryPolyLine(path1, rect1, startLine1, endLine1);
-                List<PathSegment> segment2Points = new List<PathSegment>();
+                List<System.Windows.Media.PathSegment> segment2Points = new List<System.Windows.Media.PathSegment>();
                 if (segment2.Count() > 0)
                 {
                     PolyLineSegment polyLineSegment2 = new PolyLineSegment(segment2, polyLineSegment.IsStroked);
@@ -321,7 +322,7 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
             return points;
         }
 
-        private static Point GetEndPoint(PathSegment segment)
+        private static Point GetEndPoint(System.Windows.Media.PathSegment segment)
         {
             // Gives the last point a segment reaches, by type; a segment type not listed, or a
             // poly segment with no points, gives the default point.

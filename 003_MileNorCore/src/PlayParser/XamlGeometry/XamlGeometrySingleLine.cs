@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using Cyvivia.Utility.ReaderSvg;
 using System.Windows.Shapes;
 using System.Windows.Shell;
+using MileNor.Core;
 using MileNor.Core.PlayParser;
 using System.Xml.Linq;
 using static DevExpress.Utils.Svg.CommonSvgImages;

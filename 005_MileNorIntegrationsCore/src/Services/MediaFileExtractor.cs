@@ -102,8 +102,8 @@ namespace MileNor.Integrations.Core.Services
                 using (var thumb = new Bitmap(thumbWidth, thumbHeight))
                 using (var g = Graphics.FromImage(thumb))
                 {
-                    g.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                    g.SmoothingMode = SmoothingMode.HighQuality;
+                    g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+                    g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
                     g.DrawImage(img, 0, 0, thumbWidth, thumbHeight);
 
                     using (var thumbMs = new MemoryStream())

@@ -1,4 +1,4 @@
-using ServiceRegistry;
+using static MileNor.Core.ServiceRegistry;
 using System.IO;
 
 namespace MileNor.Integrations.Core.Structs

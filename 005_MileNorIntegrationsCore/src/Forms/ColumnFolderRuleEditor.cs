@@ -75,7 +75,7 @@ namespace MileNor.Integrations.Core.Forms
 			// returns non-null.
 			var tempRule = new MileNor.Core.Models.Settings.FolderRule
 			{
-				Type = MileNor.Core.Models.Settings.FolderRuleType.ColumnValue,
+				Type = MileNor.Core.Models.Settings.FolderRuleType.Column,
 				Name = txtName.Text?.Trim(),
 				ColumnConfig = new MileNor.Core.Models.Settings.ColumnFolderRule
 				{

@@ -519,7 +519,7 @@ namespace MileNor.Integrations.Core.Forms {
                 };
 
                 switch (rule.Type) {
-                    case FolderRuleType.GameType:
+                    case FolderRuleType.Games:
                         vm.Description = "Group by game";
                         break;
                     case FolderRuleType.DownDistance:
@@ -528,7 +528,7 @@ namespace MileNor.Integrations.Core.Forms {
                     case FolderRuleType.FieldPosition:
                         vm.Description = string.Format("{0} ranges", rule.FieldPositionConfig?.Ranges?.Count ?? 0);
                         break;
-                    case FolderRuleType.ColumnSplit:
+                    case FolderRuleType.Column:
                         vm.Description = rule.ColumnConfig != null
                             ? (string.IsNullOrEmpty(rule.ColumnConfig.Prefix)
                                 ? rule.ColumnConfig.ColumnName

@@ -77,7 +77,7 @@ namespace MileNor.Integrations.Core.Forms
         {
             var currentRule = new FolderRule
             {
-                Type = FolderRuleType.FilterFolder,
+                Type = FolderRuleType.Filter,
                 Name = txtName.Text?.Trim()
             };
             var sortRule = cmbSortRule.SelectedItem as SortRule;

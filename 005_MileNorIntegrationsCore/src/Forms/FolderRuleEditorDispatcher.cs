@@ -177,7 +177,7 @@ namespace MileNor.Integrations.Core.Forms
                     }
                     break;
 
-                case FolderRuleType.AddHoc:
+                case FolderRuleType.AdHoc:
                     // This editor receives no selected sort or filter id, so SortRuleId and
                     // FilterRuleId are left untouched.
                     var adhocResult = AddHocFolderRuleEditor.Edit(rule.AdHocConfig, sortRules, rule.GenerateTitlePage, rule.TitlePageConfig);

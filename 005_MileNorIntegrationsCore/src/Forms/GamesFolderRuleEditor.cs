@@ -76,7 +76,7 @@ namespace MileNor.Integrations.Core.Forms
                 // Index 0 means BeforeGames and index 1 means AfterGames. This has to match the
                 // order of the items in cmbPosition in the designer, and BtnOK_Click relies on the
                 // same mapping.
-                cmbPosition.SelectedIndex = existing.AllGamesPosition == AllGamesPosition.BeforeGames ? 0 : 1;
+                cmbPosition.SelectedIndex = existing.AllGamesPosition == AllGamesPosition.Before ? 0 : 1;
             }
             else
             {
@@ -137,8 +137,8 @@ namespace MileNor.Integrations.Core.Forms
             {
                 IncludeAllGames = chkIncludeAllGames.Checked,
                 AllGamesPosition = cmbPosition.SelectedIndex == 0
-                    ? AllGamesPosition.BeforeGames
-                    : AllGamesPosition.AfterGames
+                    ? AllGamesPosition.Before
+                    : AllGamesPosition.After
             };
 
             var selectedSortRule = cmbSortRule.SelectedItem as SortRule;

@@ -206,7 +206,7 @@ namespace MileNor.Integrations.Core.Helpers
          string folderSegment = SanitizeSegment(folder.Name);
          string proposed;
 
-         if (options.NamingStrategy == CutupBatchNamingStrategy.Subfolder)
+         if (options.NamingStrategy == CutupBatchNamingStrategy.MirrorHierarchy)
          {
             // Drop the last ancestor (the folder's own segment); the rest forms the
             // directory chain under RootFolder.
@@ -291,7 +291,7 @@ namespace MileNor.Integrations.Core.Helpers
          string segment = SanitizeSegment(playlist.Name);
          string proposed;
 
-         if (options.NamingStrategy == CutupBatchNamingStrategy.Subfolder)
+         if (options.NamingStrategy == CutupBatchNamingStrategy.MirrorHierarchy)
          {
             string targetDir = options.RootFolder;
             // Every ancestor becomes a directory because a playlist's ancestors stop at its parent

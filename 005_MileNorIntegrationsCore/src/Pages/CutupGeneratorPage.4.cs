@@ -291,7 +291,7 @@ namespace MileNor.Integrations.Core.Pages
                     // subfolder named after the selected folder. The user is pointed into that
                     // subfolder, but only when it really exists on disk. Otherwise the chosen root
                     // folder is shown.
-                    if (options.NamingStrategy == CutupBatchNamingStrategy.Tree &&
+                    if (options.NamingStrategy == CutupBatchNamingStrategy.MirrorHierarchy &&
                         options.IncludeRootFolderName && !folder.IsPlaylist)
                     {
                         // The same MakeValidFileName call with "_" is used here as for the written

@@ -10,7 +10,7 @@ namespace MileNor.Integrations.Core.Models.CutupGenerator
     public class CutupBatchExportOptions
     {
         public String RootFolder { get; set; }
-        public MileNor.Core.Models.Settings.CutupBatchNamingStrategy NamingStrategy { get; set; } = MileNor.Core.Models.Settings.CutupBatchNamingStrategy.FolderThenCutupName;
+        public MileNor.Core.Models.Settings.CutupBatchNamingStrategy NamingStrategy { get; set; } = MileNor.Core.Models.Settings.CutupBatchNamingStrategy.ConcatenateFolderNames;
         public string NameSeparator { get; set; } = " - ";
         public bool IncludeRootFolderName { get; set; } = true;
         public bool ExportFieldName { get; set; } = true;

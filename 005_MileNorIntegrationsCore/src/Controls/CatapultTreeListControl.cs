@@ -10,6 +10,7 @@ using DevExpress.XtraTreeList.Nodes;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.ClientAPIs;
 using MileNor.Core.Extensions;
+using RestException = MileNor.Shared.Extensions.RestException;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using System.Drawing;
 using DevExpress.Utils;

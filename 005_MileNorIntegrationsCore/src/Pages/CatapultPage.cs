@@ -16,6 +16,7 @@ using DevExpress.XtraTreeList.Nodes;
 using MileNor.Core.Controls;
 using MileNor.Core.Enums;
 using MileNor.Core.Extensions;
+using RestException = MileNor.Shared.Extensions.RestException;
 using MileNor.Core.Helpers;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models;

@@ -197,8 +197,8 @@ namespace MileNor.Playbook.Core.Helpers
                 Shown = hideWait
             };
 
-            List<PlayMatchRow> confirmed;
-            if (!PlayMatchReviewForm.TryGetRows(owner, options, out confirmed))
+            List<PlayMatchRow> confirmed = null;
+            if (!PlayMatchReviewForm.TryGetRows(owner, options, ref confirmed))
             {
                 return false;
             }

@@ -19,13 +19,13 @@ namespace MileNor.Playbook.Core.LibraryItems
         protected LocalLibraryItem(string filePath, Dictionary<string, string> playFieldValues = null)
         {
             FilePath = filePath ?? throw new ArgumentNullException(nameof(filePath));
-            PlayFieldValues = playFieldValues;
+            PlayFieldValues = playFieldValues?.ToDictionary(kv => kv.Key, kv => (object)kv.Value);
         }
 
         /// <summary>
         /// Play data read with the item (from a sheet or a partner), added to the fill as "PlayData".
         /// </summary>
-        protected Dictionary<string, string> PlayFieldValues { get; }
+        protected Dictionary<string, object> PlayFieldValues { get; }
 
         public string FilePath { get; }
 
@@ -55,7 +55,7 @@ namespace MileNor.Playbook.Core.LibraryItems
         /// <summary>
         /// An item fills a slot only when it has content and its file is there.
         /// </summary>
-        public bool CanFill => HasContent && File.Exists(FilePath);
+        public virtual bool CanFill => HasContent && File.Exists(FilePath);
 
         /// <summary>
         /// Image scaled down to fit a square of maxSize, keeping its proportions.

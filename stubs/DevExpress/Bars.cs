@@ -16,13 +16,13 @@ using DevExpress.XtraEditors.Repository;
 namespace DevExpress.XtraBars
 {
     public enum BarButtonStyle { Default, Check, DropDown, CheckDropDown }
-    public enum BarCanDockStyle { None = 0, Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
+    public enum BarCanDockStyle { None = 0, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
     public enum BarDockControlBorder { None, Top, Bottom, Left, Right }
     public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
-    public enum BarItemImageToTextAlignment { None, BeforeText, AfterText, AboveText, BelowText }
+    public enum BarItemImageToTextAlignment { None, BeforeText }
     public enum BarItemLinkAlignment { Default, Left, Right, Far = Right }
     public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
-    public enum BarItemVisibility { Always, Never, OnlyInCustomizing, OnlyInRuntime }
+    public enum BarItemVisibility { Always, Never, OnlyInCustomizing }
     public enum BarLinkUserDefines { None = 0, Caption = 1, PaintStyle = 2, Width = 4, KeyTip = 8 }
     public enum BarStaticItemSize { None, Content, Spring }
 
@@ -31,7 +31,6 @@ namespace DevExpress.XtraBars
     public class BarItemAppearances
     {
         public AppearanceObject Normal { get; } = new AppearanceObject();
-        public AppearanceObject Hovered { get; } = new AppearanceObject();
         public AppearanceObject Pressed { get; } = new AppearanceObject();
         public AppearanceObject Disabled { get; } = new AppearanceObject();
     }
@@ -76,7 +75,6 @@ namespace DevExpress.XtraBars
         public bool BeginGroup { get; set; }
         public string Caption => Item.Caption;
         internal ToolStripItem ToolStripItem { get; set; }
-        public Rectangle ScreenBounds => ToolStripItem?.Owner == null ? Rectangle.Empty : ToolStripItem.Owner.RectangleToScreen(ToolStripItem.Bounds);
         public void Focus() => ToolStripItem?.Select();
     }
 
@@ -88,6 +86,8 @@ namespace DevExpress.XtraBars
         public LinkPersistInfo(BarItem item, bool beginGroup) { Item = item; BeginGroup = beginGroup; }
         public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, string caption, bool beginGroup, bool visible, bool mostRecentlyUsed, int width)
             : this(item, beginGroup) { UserCaption = caption; Visible = visible; Width = width; }
+        public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, string caption, bool beginGroup, bool visible, bool mostRecentlyUsed, int width, Image glyph, BarItemPaintStyle paintStyle, string keyTip, string dropDownKeyTip)
+            : this(userDefine, item, caption, beginGroup, visible, mostRecentlyUsed, width) { }
         public BarItem Item { get; }
         public bool BeginGroup { get; }
         public string UserCaption { get; }
@@ -133,7 +133,7 @@ namespace DevExpress.XtraBars
         public BarItemImageToTextAlignment ImageToTextAlignment { get; set; }
         public BarItemAppearances ItemAppearance { get; } = new BarItemAppearances();
         public BarItemLinkCollection Links { get; } = new BarItemLinkCollection();
-        public Keys ItemShortcut { get; set; }
+        public XtraEditors.Controls.BorderStyles Border { get; set; }
 
         public string Caption { get => caption; set { caption = value; Refresh(); } }
         public string Hint { get => hint; set { hint = value; Refresh(); } }
@@ -282,7 +282,6 @@ namespace DevExpress.XtraBars
     /// <summary>Text in a bar.</summary>
     public class BarStaticItem : BarItem
     {
-        public XtraEditors.Controls.BorderStyles Border { get; set; }
         public BarStaticItemSize AutoSize { get; set; }
         public int Width { get; set; }
         public StringAlignment TextAlignment { get; set; }
@@ -493,14 +492,10 @@ namespace DevExpress.XtraBars
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
         public int MaxItemId { get; set; }
         public object Images { get; set; }
-        public object LargeImages { get; set; }
         public bool AllowCustomization { get; set; } = true;
         public bool AllowShowToolbarsPopup { get; set; } = true;
         public bool AllowQuickCustomization { get; set; } = true;
-        public bool ShowFullMenus { get; set; }
         public ToolTipController ToolTipController { get; set; }
-        public Bar MainMenu { get; set; }
-        public Bar StatusBar { get; set; }
 
         public event ItemClickEventHandler ItemClick;
         internal void RaiseItemClick(ItemClickEventArgs e) => ItemClick?.Invoke(this, e);
@@ -605,8 +600,9 @@ namespace DevExpress.XtraBars
 
         public BarManager Manager { get; set; }
         public string Name { get; set; }
+        public object Tag { get; set; }
         public LinksInfo LinksPersistInfo { get; } = new LinksInfo();
-        public bool MultiColumn { get; set; }
+        public DefaultBoolean MultiColumn { get; set; }
         public PopupMenuOptionsMultiColumn OptionsMultiColumn { get; } = new PopupMenuOptionsMultiColumn();
         public bool Visible => strip != null && strip.Visible;
         public BarItemLinkCollection ItemLinks { get { var c = new BarItemLinkCollection(); foreach (var l in LinksPersistInfo) c.AddRange(l.Item.Links); return c; } }
@@ -616,7 +612,6 @@ namespace DevExpress.XtraBars
 
         public BarItemLink AddItem(BarItem item) { LinksPersistInfo.Add(new LinkPersistInfo(item)); return null; }
         public void AddItems(BarItem[] items) { foreach (var i in items) AddItem(i); }
-        public void ClearLinks() => LinksPersistInfo.Clear();
 
         public void ShowPopup(Point screenPoint) => ShowPopup(Manager, screenPoint);
 
@@ -644,10 +639,22 @@ namespace DevExpress.XtraBars.Alerter
 {
     public enum AlertFormLocation { TopLeft, TopRight, BottomLeft, BottomRight }
 
+    public class AlertInfo
+    {
+        public AlertInfo(string caption, string text) { Caption = caption; Text = text; }
+        public AlertInfo(string caption, string text, Utils.Svg.SvgImage svgImage) : this(caption, text) { SvgImage = svgImage; }
+        public AlertInfo(string caption, string text, Image image) : this(caption, text) { Image = image; }
+        public string Caption { get; set; }
+        public string Text { get; set; }
+        public Image Image { get; set; }
+        public Utils.Svg.SvgImage SvgImage { get; set; }
+    }
+
     public class AlertHtmlElementMouseEventArgs : EventArgs
     {
         public AlertHtmlElementMouseEventArgs(Form form, string elementId) { AlertForm = form; ElementId = elementId; }
         public Form AlertForm { get; }
+        public Form HtmlPopup => AlertForm;
         public string ElementId { get; }
         public Utils.Html.DxHtmlElement Element => new Utils.Html.DxHtmlElement { Id = ElementId };
     }
@@ -668,6 +675,7 @@ namespace DevExpress.XtraBars.Alerter
         public event AlertHtmlElementMouseEventHandler HtmlElementMouseClick;
 
         public void Show(Form owner, string caption, string text) => Show(owner, caption, text, (Image)null);
+        public void Show(Form owner, AlertInfo info) => Show(owner, info.Caption, info.Text, info.Image ?? info.SvgImage?.Render(new Size(32, 32)));
 
         public void Show(Form owner, string caption, string text, Image image)
         {

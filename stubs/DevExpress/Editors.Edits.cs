@@ -35,11 +35,10 @@ namespace DevExpress.XtraEditors.Repository
         public BorderStyles BorderStyle { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
-        public AppearanceObject AppearanceReadOnly { get; } = new AppearanceObject();
         public FormatInfo DisplayFormat { get; } = new FormatInfo();
         public FormatInfo EditFormat { get; } = new FormatInfo();
         public EditValueChangedFiringMode EditValueChangedFiringMode { get; set; }
+        public DefaultBoolean AllowNullInput { get; set; }
         public int EditValueChangedDelay { get; set; }
         public object Tag { get; set; }
 
@@ -81,7 +80,6 @@ namespace DevExpress.XtraEditors.Repository
     {
         private string nullValuePrompt;
         public string NullValuePrompt { get => nullValuePrompt; set { nullValuePrompt = value; OnPropertiesChanged(); } }
-        public bool NullValuePromptShowForEmptyValue { get; set; }
         public int MaxLength { get; set; }
         public char PasswordChar { get; set; }
         public bool UseSystemPasswordChar { get; set; }
@@ -127,7 +125,6 @@ namespace DevExpress.XtraEditors.Repository
         public DefaultBoolean AllowDropDownWhenReadOnly { get; set; }
         public ShowDropDown ShowDropDown { get; set; }
         public AppearanceObject AppearanceDropDown { get; } = new AppearanceObject();
-        public bool Sorted { get; set; }
 
         public event EventHandler SelectedIndexChanged;
         internal void RaiseSelectedIndexChanged(object sender) => SelectedIndexChanged?.Invoke(sender, EventArgs.Empty);
@@ -139,7 +136,6 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemImageComboBox : RepositoryItemComboBox
     {
         public new ImageComboBoxItemCollection Items { get; } = new ImageComboBoxItemCollection();
-        public object SmallImages { get; set; }
         public override string GetDisplayText(object value) => Items.GetItem(value)?.Description ?? base.GetDisplayText(value);
     }
 
@@ -152,7 +148,6 @@ namespace DevExpress.XtraEditors.Repository
         public object ValueGrayed { get; set; }
         public bool AllowGrayed { get; set; }
         public StyleIndeterminate NullStyle { get; set; }
-        public HorzAlignment GlyphAlignment { get; set; }
         public event EventHandler CheckedChanged;
         internal void RaiseCheckedChanged(object sender) => CheckedChanged?.Invoke(sender, EventArgs.Empty);
 
@@ -197,7 +192,7 @@ namespace DevExpress.XtraEditors.Repository
         public PictureSizeMode SizeMode { get => sizeMode; set { sizeMode = value; OnPropertiesChanged(); } }
         public bool ShowMenu { get; set; } = true;
         public CameraMenuItemVisibility ShowCameraMenuItem { get; set; }
-        public bool ShowEditMenuItem { get; set; }
+        public DefaultBoolean ShowEditMenuItem { get; set; }
         public DefaultBoolean ShowZoomSubMenu { get; set; }
         public ContentAlignment PictureAlignment { get; set; } = ContentAlignment.MiddleCenter;
         public System.Drawing.Drawing2D.InterpolationMode PictureInterpolationMode { get; set; }
@@ -213,7 +208,6 @@ namespace DevExpress.XtraEditors.Repository
         }
         public RadioGroupItemCollection Items { get; } = new RadioGroupItemCollection();
         public int Columns { get => columns; set { columns = value; OnPropertiesChanged(); } }
-        public bool EnableFocusRect { get; set; }
         public event EventHandler SelectedIndexChanged;
         internal void RaiseSelectedIndexChanged(object sender) => SelectedIndexChanged?.Invoke(sender, EventArgs.Empty);
     }
@@ -291,7 +285,8 @@ namespace DevExpress.XtraEditors
         public bool IsModified { get; set; }
         public bool ReadOnly { get => properties.ReadOnly; set => properties.ReadOnly = value; }
         public string ToolTip { get => toolTip; set { toolTip = value; Hints.Set(Inner ?? this, value); } }
-        public virtual string EditorTypeName => GetType().Name;
+        private ToolTipController toolTipController;
+        public ToolTipController ToolTipController { get => toolTipController; set { toolTipController = value; value?.Attach(Inner ?? this); } }
 
         public event EventHandler EditValueChanged;
         public event ChangingEventHandler EditValueChanging;
@@ -352,7 +347,6 @@ namespace DevExpress.XtraEditors
         }
 
         public void SelectAll() { if (Inner is TextBoxBase t) t.SelectAll(); }
-        public virtual bool DoValidate() => true;
 
         protected override void OnGotFocus(EventArgs e)
         {
@@ -540,7 +534,6 @@ namespace DevExpress.XtraEditors
         }
 
         public void ShowPopup() => ComboBox.DroppedDown = true;
-        public void ClosePopup() => ComboBox.DroppedDown = false;
     }
 
     /// <summary>A combo box whose items are description/value pairs.</summary>

@@ -9,7 +9,7 @@ using System.Text;
 
 namespace DevExpress.Utils.Svg
 {
-    public enum SvgUnitType { None, Pixel, Em, Ex, Percentage, User, Inch, Centimeter, Millimeter, Pica, Point }
+    public enum SvgUnitType { None, Pixel, Percentage, User, Point }
     public enum SvgCoordinateUnits { ObjectBoundingBox, UserSpaceOnUse }
     public enum SvgGradientSpreadMethod { Pad, Reflect, Repeat }
 
@@ -115,6 +115,22 @@ namespace DevExpress.Utils.Svg
     }
 
     public static class CommonSvgImages { }
+
+    public interface ISvgPaletteProvider { }
+
+    /// <summary>Draws an SvgImage into a bitmap at a scale.</summary>
+    public class SvgBitmap
+    {
+        private readonly SvgImage image;
+        public SvgBitmap(SvgImage image) { this.image = image; }
+
+        public Image Render(ISvgPaletteProvider palette, double scale, Utils.DefaultBoolean useDefaultPalette, Utils.DefaultBoolean allowGrayed)
+        {
+            var w = Math.Max(1, (int)Math.Round(image.Width * scale));
+            var h = Math.Max(1, (int)Math.Round(image.Height * scale));
+            return image.Render(new Size(w, h));
+        }
+    }
 }
 
 namespace DevExpress.Skins
@@ -146,7 +162,7 @@ namespace DevExpress.Skins
 
 namespace DevExpress.LookAndFeel
 {
-    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, WindowsXP, Skin }
+    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, Skin }
 
     public static class SkinStyle
     {
@@ -161,7 +177,6 @@ namespace DevExpress.LookAndFeel
         public string SkinName { get; set; } = SkinStyle.Basic;
         public string ActiveSvgPaletteName { get; private set; }
         public LookAndFeelStyle Style { get; set; } = LookAndFeelStyle.Skin;
-        public bool UseDefaultLookAndFeel { get; set; } = true;
         public event EventHandler StyleChanged;
 
         public void SetSkinStyle(string skinName) => SetSkinStyle(skinName, null);

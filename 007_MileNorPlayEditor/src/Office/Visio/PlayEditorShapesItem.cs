@@ -15,6 +15,7 @@ using MileNor.PlayEditor.Enums;
 using MileNor.PlayEditor.Interfaces;
 using MileNor.PlayEditor.Models;
 using Application = Microsoft.Office.Interop.Visio.Application;
+using Window = Microsoft.Office.Interop.Visio.Window;
 using Color = System.Windows.Media.Color;
 using Colors = System.Windows.Media.Colors;
 using Point = System.Windows.Point;

@@ -16,6 +16,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using System.Text;
+using VideoInfo = MileNor.Core.Models.VideoInfo;
 
 namespace MileNor.Visio.Models
 {

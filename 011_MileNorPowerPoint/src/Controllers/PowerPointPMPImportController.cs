@@ -17,6 +17,7 @@ using MileNor.Core.PlayMakerPro;
 using MileNor.PowerPoint.Helpers;
 using MileNor.PowerPoint.Models;
 using Application = System.Windows.Forms.Application;
+using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 
 namespace MileNor.PowerPoint.Controllers
 {

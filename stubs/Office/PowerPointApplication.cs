@@ -373,7 +373,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public Panes Panes { get; }
 
-        public Pane ActivePane => Panes[Panes.Count];
+        public Pane ActivePane => Panes.Active;
 
         public int HWND { get; }
 
@@ -388,7 +388,16 @@ namespace Microsoft.Office.Interop.PowerPoint
     {
         private readonly List<Pane> _items;
 
-        internal Panes(DocumentWindow window) => _items = new List<Pane> { new Pane(window, PpViewType.ppViewSlide) };
+        /// <summary>
+        /// The panes of the normal view: thumbnails (1), the slide (2) and the notes (3).
+        /// </summary>
+        internal Panes(DocumentWindow window)
+        {
+            _items = new List<Pane> { new Pane(window, PpViewType.ppViewOutline, this), new Pane(window, PpViewType.ppViewSlide, this), new Pane(window, PpViewType.ppViewNotesPage, this) };
+            Active = _items[1];
+        }
+
+        internal Pane Active { get; set; }
 
         public int Count => _items.Count;
 
@@ -401,15 +410,22 @@ namespace Microsoft.Office.Interop.PowerPoint
     {
         private readonly DocumentWindow _window;
 
-        internal Pane(DocumentWindow window, PpViewType viewType)
+        private readonly Panes _panes;
+
+        internal Pane(DocumentWindow window, PpViewType viewType, Panes panes)
         {
             _window = window;
             ViewType = viewType;
+            _panes = panes;
         }
 
         public PpViewType ViewType { get; }
 
-        public void Activate() => _window.Activate();
+        public void Activate()
+        {
+            _panes.Active = this;
+            _window.Activate();
+        }
     }
 
     /// <summary>

@@ -145,11 +145,14 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             var pasted = Paste();
             if (DataType == PpPasteDataType.ppPasteDefault || DataType == PpPasteDataType.ppPasteShape) return pasted;
-            // A picture format pastes one picture of what was copied.
-            var shapes = pasted.Items;
-            var picture = pasted.Group();
-            picture.ShapeType = MsoShapeType.msoPicture;
-            return new ShapeRange(new List<Shape> { picture });
+            // A picture format pastes one picture of what was copied, in its place.
+            float left = pasted.Left, top = pasted.Top, width = Math.Max(1, pasted.Width), height = Math.Max(1, pasted.Height);
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "StandInPowerPoint", Guid.NewGuid().ToString("N") + ".png");
+            pasted.Export(file, PpShapeFormat.ppShapeFormatPNG);
+            pasted.Delete();
+            var picture = new Shape(Presentation, MsoShapeType.msoPicture, MsoAutoShapeType.msoShapeRectangle, left, top, width, height) { PictureFile = file };
+            picture.Line.Visible = MsoTriState.msoFalse;
+            return new ShapeRange(new List<Shape> { Add(picture) });
         }
 
         public Placeholders Placeholders => new Placeholders(Items.Where(s => s.ShapeType == MsoShapeType.msoPlaceholder).ToList());

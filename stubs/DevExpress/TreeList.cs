@@ -97,11 +97,6 @@ namespace DevExpress.XtraTreeList.Nodes
         private bool hasChildren;
         public bool Visible { get; set; } = true;
         public bool Selected { get => TreeList?.FocusedNode == this; set { if (value && TreeList != null) TreeList.FocusedNode = this; } }
-        public bool Focused => TreeList?.FocusedNode == this;
-        public TreeListNode FirstNode => Nodes.FirstNode;
-        public TreeListNode LastNode => Nodes.LastNode;
-        public TreeListNode PrevNode => TreeNode.PrevNode?.Tag as TreeListNode;
-        public TreeListNode NextNode => TreeNode.NextNode?.Tag as TreeListNode;
         public int Index => TreeNode.Index;
 
         public bool Expanded
@@ -160,7 +155,6 @@ namespace DevExpress.XtraTreeList.Nodes
 
         public void Remove() => TreeList?.DeleteNode(this);
         public void ExpandAll() => TreeNode.ExpandAll();
-        public void Collapse() => TreeNode.Collapse();
         public void Expand() => TreeNode.Expand();
         public override string ToString() => TreeNode.Text;
     }
@@ -176,8 +170,6 @@ namespace DevExpress.XtraTreeList.Nodes
         public TreeList TreeList => tree;
         public int Count => nodes.Cast<TreeNode>().Count(n => n.Tag is TreeListNode);
         public TreeListNode this[int index] => List[index];
-        public TreeListNode FirstNode => List.FirstOrDefault();
-        public TreeListNode LastNode => List.LastOrDefault();
         public int IndexOf(TreeListNode node) => List.IndexOf(node);
         public bool Contains(TreeListNode node) => node != null && List.Contains(node);
         public void RemoveAt(int index) => tree.DeleteNode(this[index]);
@@ -236,10 +228,10 @@ namespace DevExpress.XtraTreeList
     {
         public TreeListNode Node { get; internal set; }
         public TreeListColumn Column { get; internal set; }
-        public HitInfoType HitInfoType { get; internal set; }
-        public Point MousePoint { get; internal set; }
+        internal HitInfoType HitInfoType { get; set; }
+        internal Point MousePoint { get; set; }
         public bool InRow => Node != null;
-        public bool InRowCell => HitInfoType == HitInfoType.Cell;
+        internal bool InRowCell => HitInfoType == HitInfoType.Cell;
     }
 
     public class TreeListOptionsBehavior
@@ -281,7 +273,7 @@ namespace DevExpress.XtraTreeList
     public class FocusedNodeChangedEventArgs : NodeEventArgs
     {
         public FocusedNodeChangedEventArgs(TreeListNode oldNode, TreeListNode node) : base(node) { OldNode = oldNode; }
-        public TreeListNode OldNode { get; }
+        internal TreeListNode OldNode { get; }
     }
 
     public delegate void FocusedNodeChangedEventHandler(object sender, FocusedNodeChangedEventArgs e);
@@ -305,7 +297,7 @@ namespace DevExpress.XtraTreeList
     public class CheckNodeEventArgs : NodeEventArgs
     {
         public CheckNodeEventArgs(TreeListNode node, CheckState prevState, CheckState state) : base(node) { PrevState = prevState; State = state; }
-        public CheckState PrevState { get; }
+        internal CheckState PrevState { get; }
         public CheckState State { get; set; }
         public bool CanCheck { get; set; } = true;
     }
@@ -415,13 +407,12 @@ namespace DevExpress.XtraTreeList
 
         public event BeforeExpandEventHandler BeforeExpand;
         public event BeforeCollapseEventHandler BeforeCollapse;
-        public event NodeEventHandler AfterExpand;
-        public event NodeEventHandler AfterCollapse;
         public event NodeEventHandler AfterFocusNode;
         public event FocusedNodeChangedEventHandler FocusedNodeChanged;
         public event CheckNodeEventHandler BeforeCheckNode;
         public event NodeEventHandler AfterCheckNode;
         public event GetCustomNodeCellStyleEventHandler NodeCellStyle;
+        /// <summary>The TreeView draws its own expand buttons; kept for the handlers that hide them.</summary>
         public event CustomDrawNodeButtonEventHandler CustomDrawNodeButton;
         public event PopupMenuShowingEventHandler PopupMenuShowing;
 
@@ -443,6 +434,8 @@ namespace DevExpress.XtraTreeList
 
         internal void UpdateImages(TreeListNode node)
         {
+            var list = view.ImageList;
+            if (list != null && view.ItemHeight < list.ImageSize.Height + 2) view.ItemHeight = list.ImageSize.Height + 2;
             if (selectImageList != null)
             {
                 node.TreeNode.ImageIndex = node.ImageIndex < 0 ? int.MaxValue : node.ImageIndex;
@@ -477,10 +470,6 @@ namespace DevExpress.XtraTreeList
             ApplyStyle(node);
             return node;
         }
-
-        public TreeListNode AppendNode(object nodeData, int parentNodeId) => AppendNode(nodeData, FindNodeByID(parentNodeId));
-
-        public TreeListNode FindNodeByID(int id) => GetNodeList().FirstOrDefault(n => n.Id == id);
 
         /// <summary>A node flagged HasChildren with no children gets a hidden child so the TreeView shows its expand button.</summary>
         internal void UpdatePlaceholder(TreeListNode node)
@@ -550,7 +539,6 @@ namespace DevExpress.XtraTreeList
             finally { syncing = false; }
         }
 
-
         /// <summary>Every node, depth first.</summary>
         public List<TreeListNode> GetNodeList()
         {
@@ -566,8 +554,10 @@ namespace DevExpress.XtraTreeList
             set
             {
                 if (value == focusedNode) return;
-                view.SelectedNode = value?.TreeNode;
-                if (value == null) SetFocused(null);
+                selecting = true;
+                try { view.SelectedNode = value?.TreeNode; }
+                finally { selecting = false; }
+                SetFocused(value);
             }
         }
 
@@ -583,7 +573,6 @@ namespace DevExpress.XtraTreeList
         }
 
         public void ExpandAll() => view.ExpandAll();
-        public void CollapseAll() => view.CollapseAll();
         public void MakeNodeVisible(TreeListNode node) => node?.TreeNode.EnsureVisible();
         public void InvalidateNode(TreeListNode node) { if (node != null) ApplyStyle(node); view.Invalidate(); }
         public void CheckAll() { foreach (var n in GetNodeList()) n.Checked = true; }
@@ -640,29 +629,21 @@ namespace DevExpress.XtraTreeList
             BeforeExpand?.Invoke(this, args);
             if (!args.CanExpand) { e.Cancel = true; return; }
             UpdatePlaceholder(node);
-            BeginInvokeIfCreated(() => AfterExpand?.Invoke(this, new NodeEventArgs(node)));
         }
 
         private void OnBeforeCollapse(object sender, TreeViewCancelEventArgs e)
         {
             if (syncing || !(e.Node.Tag is TreeListNode node)) return;
-            if (CustomDrawNodeButton != null)
-            {
-                var draw = new CustomDrawNodeButtonEventArgs(node);
-                CustomDrawNodeButton(this, draw);
-                if (draw.Handled) { e.Cancel = true; return; }
-            }
             var args = new BeforeCollapseEventArgs(node);
             BeforeCollapse?.Invoke(this, args);
-            if (!args.CanCollapse) { e.Cancel = true; return; }
-            BeginInvokeIfCreated(() => AfterCollapse?.Invoke(this, new NodeEventArgs(node)));
+            if (!args.CanCollapse) e.Cancel = true;
         }
 
-        private void BeginInvokeIfCreated(Action action) { if (IsHandleCreated) BeginInvoke(action); else action(); }
+        private bool selecting;
 
         private void OnAfterSelect(object sender, TreeViewEventArgs e)
         {
-            if (syncing) return;
+            if (syncing || selecting) return;
             SetFocused(e.Node?.Tag as TreeListNode);
         }
 

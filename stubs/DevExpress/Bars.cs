@@ -368,7 +368,7 @@ namespace DevExpress.XtraBars
     public class BarListItem : BarItem
     {
         private int itemIndex = -1;
-        public List<string> Strings { get; } = new List<string>();
+        public BarListItemStrings Strings { get; } = new BarListItemStrings();
         public bool ShowChecks { get; set; }
         public event ListItemClickEventHandler ListItemClick;
 
@@ -387,7 +387,7 @@ namespace DevExpress.XtraBars
                 for (int i = 0; i < Strings.Count; i++)
                 {
                     int index = i;
-                    var mi = new ToolStripMenuItem(Strings[i]) { Checked = ShowChecks && i == itemIndex };
+                    var mi = new ToolStripMenuItem(Strings[i]?.ToString()) { Checked = ShowChecks && i == itemIndex };
                     mi.Click += (s2, e2) => { ItemIndex = index; ListItemClick?.Invoke(this, new ListItemClickEventArgs(this, index)); PerformClick(link); };
                     tsi.DropDownItems.Add(mi);
                 }
@@ -395,6 +395,11 @@ namespace DevExpress.XtraBars
             tsi.DropDownItems.Add(new ToolStripMenuItem());
             return tsi;
         }
+    }
+
+    public class BarListItemStrings : List<object>
+    {
+        public void AddRange(object[] items) => base.AddRange(items);
     }
 
     /// <summary>Makes the editor that shows a repository item in a bar.</summary>

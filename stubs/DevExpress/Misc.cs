@@ -581,7 +581,10 @@ namespace DevExpress.Utils.Behaviors
         public BehaviorManager() { }
         public BehaviorManager(IContainer container) : this() { container?.Add(this); }
 
-        public void Attach<T>(object target, Action<T> setup = null) where T : Behavior, new()
+        public void Attach<T>(object target, Action<T> setup = null) where T : Behavior, new() => Attach(target, setup, null);
+
+        /// <summary>The arguments are those the behavior type's constructor would take; this drag-drop behavior takes none.</summary>
+        public void Attach<T>(object target, Action<T> setup, object[] args) where T : Behavior, new()
         {
             var b = new T();
             setup?.Invoke(b);

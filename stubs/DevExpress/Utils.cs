@@ -442,8 +442,8 @@ namespace DevExpress.Utils
         public void Clear() { images.Clear(); keys.Clear(); }
         public bool ContainsKey(string key) => keys.Contains(key);
 
-        public Image GetImage(int index) => this[index]?.Render(ImageSize);
-        public Image GetImage(int index, Size size) => this[index]?.Render(size);
+        internal Image GetImage(int index) => this[index]?.Render(ImageSize);
+        public Image GetImage(string key, Size size) => this[key]?.Render(size);
 
         internal ImageList ToImageList(Size? size = null)
         {
@@ -488,7 +488,7 @@ namespace DevExpress.Utils
 
     public class ContextButton
     {
-        public string Id { get; set; }
+        public Guid Id { get; set; }
         public string Name { get; set; }
         public ContextButtonImageOptionsCollection ImageOptionsCollection { get; } = new ContextButtonImageOptionsCollection();
         public object Tag { get; set; }

@@ -98,16 +98,17 @@ namespace DevExpress.Utils.Svg
         public double Width => Document?.Width.Value ?? 0;
         public double Height => Document?.Height.Value ?? 0;
 
-        /// <summary>Draws the picture into a bitmap of the given size; a blank bitmap when it cannot be read.</summary>
-        public Image Render(Size size)
+        private readonly Dictionary<Size, Image> rendered = new Dictionary<Size, Image>();
+
+        /// <summary>Draws the picture into a bitmap of the given size (kept per size); a blank bitmap when it cannot be read.</summary>
+        internal Image Render(Size size)
         {
             int w = Math.Max(1, size.Width), h = Math.Max(1, size.Height);
-            try
-            {
-                if (Document != null) return Document.Draw(w, h);
-            }
-            catch (Exception) { }
-            return new Bitmap(w, h);
+            var key = new Size(w, h);
+            if (rendered.TryGetValue(key, out var image)) return image;
+            try { image = Document?.Draw(w, h); }
+            catch (Exception) { image = null; }
+            return rendered[key] = image ?? new Bitmap(w, h);
         }
 
         public override string ToString() => xml;

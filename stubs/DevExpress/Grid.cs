@@ -642,7 +642,7 @@ namespace DevExpress.XtraGrid.Views.Base
         private string activeFilterString = string.Empty;
         private int focusedRowHandle = GridControl.InvalidRowHandle;
         private bool building;
-        private readonly HashSet<int> selectedHandles = new HashSet<int>();
+        internal readonly HashSet<int> selectedHandles = new HashSet<int>();
 
         protected ColumnView()
         {
@@ -1048,9 +1048,21 @@ namespace DevExpress.XtraGrid.Views.Base
             SelectionChanged?.Invoke(this, new SelectionChangedEventArgs());
         }
 
+        /// <summary>In check-box selection the checked rows are the selection.</summary>
+        internal bool CheckBoxSelection => OptionsSelection.MultiSelect && OptionsSelection.MultiSelectMode == GridMultiSelectMode.CheckBoxRowSelect;
+
+        internal void ToggleChecked(int rowHandle)
+        {
+            bool add = selectedHandles.Add(rowHandle);
+            if (!add) selectedHandles.Remove(rowHandle);
+            Grid?.InvalidateRow(rowHandle);
+            SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(add ? CollectionChangeAction.Add : CollectionChangeAction.Remove, rowHandle));
+        }
+
         public int[] GetSelectedRows()
         {
             var g = Grid;
+            if (CheckBoxSelection) return selectedHandles.Where(h => h >= 0 && h < rows.Length).OrderBy(h => h).ToArray();
             if (g == null || !OptionsSelection.MultiSelect) return focusedRowHandle >= 0 ? new[] { focusedRowHandle } : new int[0];
             var handles = g.SelectedRows.Cast<DataGridViewRow>().Select(r => r.Index).ToList();
             if (handles.Count == 0) handles.AddRange(g.SelectedCells.Cast<DataGridViewCell>().Select(c => c.RowIndex).Distinct());
@@ -1064,12 +1076,19 @@ namespace DevExpress.XtraGrid.Views.Base
         public void SelectRow(int rowHandle)
         {
             if (!IsDataRow(rowHandle)) return;
-            if (Grid != null && rowHandle < Grid.RowCount) Grid.Rows[rowHandle].Selected = true; else selectedHandles.Add(rowHandle);
+            if (Grid != null && rowHandle < Grid.RowCount && !CheckBoxSelection) Grid.Rows[rowHandle].Selected = true; else selectedHandles.Add(rowHandle);
+            Grid?.InvalidateRow(rowHandle);
             SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(CollectionChangeAction.Add, rowHandle));
         }
 
-        public void SelectAll() { if (OptionsSelection.MultiSelect) Grid?.SelectAll(); OnGridSelectionChanged(); }
-        public void ClearSelection() { Grid?.ClearSelection(); selectedHandles.Clear(); OnGridSelectionChanged(); }
+        public void SelectAll()
+        {
+            if (CheckBoxSelection) { for (int h = 0; h < rows.Length; h++) selectedHandles.Add(h); Grid?.Invalidate(); }
+            else if (OptionsSelection.MultiSelect) Grid?.SelectAll();
+            OnGridSelectionChanged();
+        }
+
+        public void ClearSelection() { Grid?.ClearSelection(); selectedHandles.Clear(); Grid?.Invalidate(); OnGridSelectionChanged(); }
         public void MakeRowVisible(int rowHandle) { var g = Grid; if (g != null && rowHandle >= 0 && rowHandle < g.RowCount) { try { g.FirstDisplayedScrollingRowIndex = rowHandle; } catch (Exception) { } } }
         public void MoveNext() => FocusedRowHandle = Math.Min(rows.Length - 1, focusedRowHandle + 1);
 
@@ -1490,6 +1509,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (g == null || IsUpdating) return;
             g.SuspendLayout();
             g.Columns.Clear();
+            if (CheckBoxSelection)
+                g.Columns.Add(new DataGridViewCheckBoxColumn { Name = "__selector", HeaderText = string.Empty, Width = OptionsSelection.CheckBoxSelectorColumnWidth > 0 ? OptionsSelection.CheckBoxSelectorColumnWidth : 24, Resizable = DataGridViewTriState.False, SortMode = DataGridViewColumnSortMode.NotSortable });
             foreach (var c in VisibleColumns)
             {
                 DataGridViewColumn col;
@@ -1580,8 +1601,11 @@ namespace DevExpress.XtraGrid.Views.Grid
             return e.RepositoryItem;
         }
 
+        private bool IsSelectorColumn(int index) => index >= 0 && index < Grid.Columns.Count && Grid.Columns[index].Name == "__selector";
+
         private void OnCellValueNeeded(object sender, DataGridViewCellValueEventArgs e)
         {
+            if (IsSelectorColumn(e.ColumnIndex)) { e.Value = selectedHandles.Contains(e.RowIndex); return; }
             var column = ColumnAt(e.ColumnIndex);
             if (column == null) return;
             var value = GetRowCellValue(e.RowIndex, column);
@@ -1624,6 +1648,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         private void OnCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
         {
+            if (IsSelectorColumn(e.ColumnIndex)) { e.Cancel = true; return; }
             var column = ColumnAt(e.ColumnIndex);
             FocusedColumn = column;
             if (!CanEdit(e.RowIndex, column) || !RaiseShowingEditor()) { e.Cancel = true; return; }
@@ -1737,6 +1762,13 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>A click on an editable cell opens its editor, as the DevExpress grid does.</summary>
         private void OnCellClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex >= 0 && IsSelectorColumn(e.ColumnIndex)) { ToggleChecked(e.RowIndex); return; }
+            // A click elsewhere on a row selects only that row; with Ctrl it toggles the row.
+            if (e.RowIndex >= 0 && CheckBoxSelection)
+            {
+                if ((Control.ModifierKeys & Keys.Control) != 0) ToggleChecked(e.RowIndex);
+                else if (selectedHandles.Count != 1 || !selectedHandles.Contains(e.RowIndex)) { selectedHandles.Clear(); Grid.Invalidate(); ToggleChecked(e.RowIndex); }
+            }
             if (e.RowIndex < 0 || e.ColumnIndex < 0 || Grid.IsCurrentCellInEditMode) return;
             var cell = Grid.Rows[e.RowIndex].Cells[e.ColumnIndex];
             if (cell is DataGridViewButtonCell || !CanEdit(e.RowIndex, ColumnAt(e.ColumnIndex))) return;

@@ -1,0 +1,41 @@
+using System.IO;
+using System.Linq;
+using Aspose.Slides;
+using Aspose.Slides.Export;
+using DocumentFormat.OpenXml.Packaging;
+using MileNor.Playbook.Core.Template;
+using Xunit;
+using P = DocumentFormat.OpenXml.Presentation;
+
+namespace MileNor.Tests.Libs
+{
+    public class PowerPointFileTests
+    {
+        // The archive job rewrites the file paths stored in a playbook's shape tags, nested groups
+        // included, and saves the .pptx; the saved file is read back with the Open XML SDK.
+        [Fact]
+        public void UpdateFilePathTags_SavesRewrittenPathsIntoThePptx()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "MileNorTests", "Libs", "Playbook.pptx");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (var pres = new Presentation())
+            {
+                var shapes = pres.Slides[0].Shapes;
+                shapes.AddAutoShape(ShapeType.Rectangle, 10, 10, 100, 50).CustomData.Tags.Add("User.MileNorFileName", @"C:\Plays\Trips.pptx");
+                shapes.AddGroupShape().Shapes.AddAutoShape(ShapeType.Rectangle, 10, 80, 100, 50).CustomData.Tags.Add("User.MileNorTemplateFile", @"C:\Plays\Grid.pptx");
+                pres.Save(path, SaveFormat.Pptx);
+            }
+
+            int changed = PlaybookFileMetadataRewriter.UpdateFilePathTags(path, p => p.Replace(@"C:\Plays", @"D:\Archive"));
+
+            Assert.Equal(2, changed);
+            using (var doc = PresentationDocument.Open(path, false))
+            {
+                var tags = doc.PresentationPart.SlideParts.SelectMany(s => s.UserDefinedTagsParts)
+                    .SelectMany(t => t.TagList.Elements<P.Tag>()).ToDictionary(t => t.Name.Value, t => t.Val.Value);
+                Assert.Equal(@"D:\Archive\Trips.pptx", tags["User.MileNorFileName"]);
+                Assert.Equal(@"D:\Archive\Grid.pptx", tags["User.MileNorTemplateFile"]);
+            }
+        }
+    }
+}

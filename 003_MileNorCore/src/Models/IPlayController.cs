@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using MileNor.Core.PlayParser;
 using MileNor.Core.GoArmyEdge;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
 
 
 namespace MileNor.Core.Models

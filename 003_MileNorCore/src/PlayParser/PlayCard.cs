@@ -1,5 +1,5 @@
-using MileNor.Core.CaptureTool;
 using MileNor.Core.GoArmyEdge;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,5 +1,6 @@
 using MileNor.Core.RenlaNo;
 using MileNor.Core.Models;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,7 +1,9 @@
+using MileNor.Core;
 using MileNor.Core.Interfaces;
 using System.Collections.Generic;
-using MileNor.Integrations.Core.Enums;
-using MileNor.Integrations.Core.Models.PlayParser;
+using MileNor.Core.Models;
+using MileNor.Core.PlayParser;
+using MileNor.Core.RenlaNo;
 using PlayerPositionType = MileNor.Core.PlayParser.PlayerPositionType;
 
 namespace MileNor.Integrations.Core.Models.GoArmyEdge

@@ -1,4 +1,3 @@
-using MileNor.Integrations.Core.Enums;
 using System.Collections.Generic;
 using System.Linq;
 using PlayerPositionType = MileNor.Core.PlayParser.PlayerPositionType;

@@ -578,7 +578,7 @@ namespace MileNor.Integrations.Core.Forms {
             // 
             // bindingSource
             // 
-            this.bindingSource.DataSource = typeof(MileNor.Integrations.Core.Models.BackgroundSettings);
+            this.bindingSource.DataSource = typeof(MileNor.Core.Models.BackgroundSettings);
             // 
             // ImportDiagramFieldMarkersForm
             // 

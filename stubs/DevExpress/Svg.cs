@@ -25,7 +25,7 @@ namespace DevExpress.Utils.Svg
     {
         public SvgUnit Offset { get; private set; }
         public string StopColor { get; private set; }
-        public double StopOpacity { get; private set; }
+        internal double StopOpacity { get; private set; }
         public static SvgGradientStop Create(SvgUnit offset, string stopColor, double opacity) =>
             new SvgGradientStop { Offset = offset, StopColor = stopColor, StopOpacity = opacity };
     }
@@ -59,7 +59,6 @@ namespace DevExpress.Utils.Svg
     public class SvgPalette
     {
         public SvgColorCollection Colors { get; } = new SvgColorCollection();
-        public SvgColor this[string name] => Colors.Find(c => c.Name == name);
     }
 
     public class SvgPaletteKey
@@ -155,7 +154,7 @@ namespace DevExpress.Skins
 
     public static class SkinManager
     {
-        public static bool FormSkinsEnabled { get; private set; }
+        internal static bool FormSkinsEnabled { get; private set; }
         public static void EnableFormSkins() => FormSkinsEnabled = true;
     }
 }
@@ -174,16 +173,13 @@ namespace DevExpress.LookAndFeel
     public class UserLookAndFeel
     {
         public static UserLookAndFeel Default { get; } = new UserLookAndFeel();
-        public string SkinName { get; set; } = SkinStyle.Basic;
-        public string ActiveSvgPaletteName { get; private set; }
+        internal string SkinName { get; set; } = SkinStyle.Basic;
         public LookAndFeelStyle Style { get; set; } = LookAndFeelStyle.Skin;
-        public event EventHandler StyleChanged;
 
         public void SetSkinStyle(string skinName) => SetSkinStyle(skinName, null);
         public void SetSkinStyle(string skinName, string paletteName)
         {
-            SkinName = skinName; ActiveSvgPaletteName = paletteName;
-            StyleChanged?.Invoke(this, EventArgs.Empty);
+            SkinName = skinName;
         }
     }
 }

@@ -33,13 +33,14 @@ namespace Microsoft.Office.Interop.Visio
 
         public event EApplication_DocumentCreatedEventHandler DocumentCreated;
         public event EApplication_DocumentOpenedEventHandler DocumentOpened;
-        public event EApplication_DocumentSavedEventHandler DocumentSaved;
-        public event EApplication_DocumentSavedEventHandler DocumentSavedAs;
         public event EApplication_BeforeDocumentCloseEventHandler BeforeDocumentClose;
         public event EApplication_SelectionChangedEventHandler SelectionChanged;
         public event EApplication_WindowActivatedEventHandler WindowActivated;
         public event EApplication_WindowTurnedToPageEventHandler WindowTurnedToPage;
         public event EApplication_BeforeWindowClosedEventHandler BeforeWindowClosed;
+        public event EApplication_WindowOpenedEventHandler WindowOpened;
+        public event EApplication_ViewChangedEventHandler ViewChanged;
+        public event EApplication_BeforeDocumentSaveEventHandler BeforeDocumentSave;
 
         public Documents Documents { get; }
 
@@ -135,6 +136,7 @@ namespace Microsoft.Office.Interop.Visio
         {
             var window = new Window(this, document, VisWinTypes.visDrawing, _nextHandle++);
             WindowList.Add(window);
+            WindowOpened?.Invoke(window);
             ActivateWindow(window);
             return window;
         }
@@ -166,14 +168,11 @@ namespace Microsoft.Office.Interop.Visio
 
         internal void OnDocumentCreated(Document document) => DocumentCreated?.Invoke(document);
         internal void OnDocumentOpened(Document document) => DocumentOpened?.Invoke(document);
-        internal void OnDocumentSaved(Document document, bool saveAs)
-        {
-            DocumentSaved?.Invoke(document);
-            if (saveAs) DocumentSavedAs?.Invoke(document);
-        }
         internal void OnBeforeDocumentClose(Document document) => BeforeDocumentClose?.Invoke(document);
         internal void OnSelectionChanged(Window window) => SelectionChanged?.Invoke(window);
         internal void OnWindowTurnedToPage(Window window) => WindowTurnedToPage?.Invoke(window);
+        internal void OnViewChanged(Window window) => ViewChanged?.Invoke(window);
+        internal void OnBeforeDocumentSave(Document document) => BeforeDocumentSave?.Invoke(document);
     }
 
     public partial interface IVApplication
@@ -305,8 +304,8 @@ namespace Microsoft.Office.Interop.Visio
             if (document.Type == VisDocumentTypes.visTypeTemplate) document.Type = VisDocumentTypes.visTypeDrawing;
             document.Saved = true;
             Items.Add(document);
-            if (!stencil && (Flags & (int)VisOpenSaveArgs.visAddHidden) == 0) _application.OpenWindow(document);
             _application.OnDocumentCreated(document);
+            if (!stencil && (Flags & (int)VisOpenSaveArgs.visAddHidden) == 0) _application.OpenWindow(document);
             return document;
         }
 
@@ -327,13 +326,13 @@ namespace Microsoft.Office.Interop.Visio
             document.ReadOnly = (short)((Flags & (short)VisOpenSaveArgs.visOpenRO) != 0 ? -1 : 0);
             document.Saved = true;
             Items.Add(document);
+            _application.OnDocumentOpened(document);
             bool hidden = (Flags & (short)VisOpenSaveArgs.visOpenHidden) != 0;
             if (document.Type == VisDocumentTypes.visTypeStencil)
             {
                 if ((Flags & (short)VisOpenSaveArgs.visOpenDocked) != 0 && _application.ActiveWindow != null) _application.ActiveWindow.Stencils.Add(document.FullName);
             }
             else if (!hidden) _application.OpenWindow(document);
-            _application.OnDocumentOpened(document);
             return document;
         }
 
@@ -391,10 +390,6 @@ namespace Microsoft.Office.Interop.Visio
 
         public string Title { get; set; } = "";
 
-        public string Subject { get; set; } = "";
-
-        public string Creator { get; set; } = "";
-
         public short Index => (short)(Application.Documents.Items.IndexOf(this) + 1);
 
         public bool Saved { get; set; } = true;
@@ -411,20 +406,20 @@ namespace Microsoft.Office.Interop.Visio
         {
             if (_fullName == null) throw new COMException("The document has not been saved yet: use SaveAs.");
             if (ReadOnly != 0) throw new COMException("The document is read-only.");
+            Application.OnBeforeDocumentSave(this);
             VisioFile.Write(this, _fullName);
             Saved = true;
-            Application.OnDocumentSaved(this, false);
         }
 
         public short SaveAs(string FileName)
         {
             var path = System.IO.Path.GetFullPath(FileName);
             if (ReadOnly != 0 && string.Equals(path, _fullName, StringComparison.OrdinalIgnoreCase)) throw new COMException("The document is read-only.");
+            Application.OnBeforeDocumentSave(this);
             VisioFile.Write(this, path);
             _fullName = path;
             ReadOnly = 0;
             Saved = true;
-            Application.OnDocumentSaved(this, true);
             return 0;
         }
 
@@ -633,8 +628,6 @@ namespace Microsoft.Office.Interop.Visio
 
         public Shape DrawBezier(ref double[] xyArray, short degree, short Flags) => Poly(xyArray, (short)VisRowTags.visTagNURBSTo);
 
-        public Shape DrawSpline(ref double[] xyArray, double Tolerance, short Flags) => Poly(xyArray, (short)VisRowTags.visTagNURBSTo);
-
         private Shape Poly(double[] xy, short tag)
         {
             var points = Enumerable.Range(0, xy.Length / 2).Select(i => new PointF((float)xy[i * 2], (float)xy[i * 2 + 1])).ToList();
@@ -752,12 +745,7 @@ namespace Microsoft.Office.Interop.Visio
 
         public void Export(string FileName)
         {
-            double w = PageWidth, h = PageHeight;
-            StandInImage.Write(FileName, w * 96, h * 96, 0, 0, g =>
-            {
-                g.Clear(System.Drawing.Color.White);
-                VisioImage.DrawShapes(g, Shapes.Items, new RectangleD(0, 0, w, h), 96);
-            });
+            VisioImage.Export(FileName, Shapes.Items, new RectangleD(0, 0, PageWidth, PageHeight), true);
         }
 
         /// <summary>
@@ -898,8 +886,6 @@ namespace Microsoft.Office.Interop.Visio
 
         public void GetNames(out Array NameArray) => NameArray = Items.Select(m => m.Name).ToArray();
 
-        public void GetNamesU(out Array NameArray) => GetNames(out NameArray);
-
         internal Master Add(string name)
         {
             var master = new Master(_document, Items.Count + 1) { Name = name };
@@ -999,7 +985,20 @@ namespace Microsoft.Office.Interop.Visio
 
         public string Caption { get; set; } = "";
 
-        public double Zoom { get; set; } = 1;
+        /// <summary>
+        /// The window's zoom; changing it raises ViewChanged.
+        /// </summary>
+        public double Zoom
+        {
+            get => _zoom;
+            set
+            {
+                _zoom = value;
+                Application.OnViewChanged(this);
+            }
+        }
+
+        private double _zoom = 1;
 
         public Window ParentWindow { get; internal set; }
 

@@ -122,10 +122,12 @@ namespace Microsoft.Office.Interop.Visio
 
     public delegate void EApplication_DocumentOpenedEventHandler(Document Doc);
     public delegate void EApplication_DocumentCreatedEventHandler(Document Doc);
-    public delegate void EApplication_DocumentSavedEventHandler(Document Doc);
     public delegate void EApplication_BeforeDocumentCloseEventHandler(Document Doc);
     public delegate void EApplication_SelectionChangedEventHandler(Window Window);
     public delegate void EApplication_WindowActivatedEventHandler(Window Window);
     public delegate void EApplication_WindowTurnedToPageEventHandler(Window Window);
     public delegate void EApplication_BeforeWindowClosedEventHandler(Window Window);
+    public delegate void EApplication_WindowOpenedEventHandler(Window Window);
+    public delegate void EApplication_ViewChangedEventHandler(Window Window);
+    public delegate void EApplication_BeforeDocumentSaveEventHandler(Document Doc);
 }

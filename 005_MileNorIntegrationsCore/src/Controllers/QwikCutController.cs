@@ -21,7 +21,6 @@ using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
 using FolderDataQwikCut = MileNor.Core.Models.PlayVideoData.FolderDataQwikCut;
 using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
 using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
-using UploadOptions = MileNor.Core.Models.UploadOptions;
 
 namespace MileNor.Integrations.Core.Controllers
 {

@@ -6,7 +6,6 @@ using MileNor.Integrations.Core.Controls;
 using MileNor.Integrations.Core.Models;
 using MileNor.Integrations.Core.Models.PlayVideoData;
 using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
-using UploadOptions = MileNor.Core.Models.UploadOptions;
 
 namespace MileNor.Integrations.Core.Forms
 {

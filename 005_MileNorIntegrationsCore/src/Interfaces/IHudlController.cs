@@ -6,7 +6,6 @@ using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Playbook.Core.Models;
 using System.Collections.Generic;
 using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
-using UploadOptions = MileNor.Core.Models.UploadOptions;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

@@ -4,7 +4,6 @@ using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Playbook.Core.Models;
 using System.Collections.Generic;
 using FolderDataQwikCut = MileNor.Core.Models.PlayVideoData.FolderDataQwikCut;
-using UploadOptions = MileNor.Core.Models.UploadOptions;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

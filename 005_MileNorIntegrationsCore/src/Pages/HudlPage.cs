@@ -30,7 +30,6 @@ using MileNor.Playbook.Interfaces;
 using MileNor.Playbook.Core.Models;
 using static MileNor.Core.Models.Settings.JALRITECColumnSet;
 using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
-using UploadOptions = MileNor.Core.Models.UploadOptions;
 
 
 namespace MileNor.Integrations.Core.Pages

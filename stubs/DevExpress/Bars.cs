@@ -531,13 +531,18 @@ namespace DevExpress.XtraBars
                 }
                 if (bar.Strip == null)
                 {
-                    bar.Strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Fill, CanOverflow = true, RenderMode = ToolStripRenderMode.System };
+                    bar.Strip = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Dock = DockStyle.Top, CanOverflow = true, RenderMode = ToolStripRenderMode.System, Tag = bar };
                     if (bar.OptionsBar.MultiLine) bar.Strip.LayoutStyle = ToolStripLayoutStyle.Flow;
                 }
                 bar.Strip.SuspendLayout();
                 foreach (ToolStripItem old in bar.Strip.Items.Cast<ToolStripItem>().ToList()) old.Dispose();
                 bar.Strip.Items.Clear();
                 FillItems(bar.Strip.Items, bar.LinksPersistInfo, false);
+                // A ToolStrip lays right-aligned items out from the right edge; adding them in
+                // reverse keeps the bar's own left-to-right order.
+                var right = bar.Strip.Items.Cast<ToolStripItem>().Where(i => i.Alignment == ToolStripItemAlignment.Right).ToList();
+                foreach (var i in right) bar.Strip.Items.Remove(i);
+                for (int k = right.Count - 1; k >= 0; k--) bar.Strip.Items.Add(right[k]);
                 bar.Strip.ResumeLayout();
                 bar.Strip.Visible = bar.Visible;
                 if (host != null && bar.Strip.Parent != host)
@@ -571,10 +576,11 @@ namespace DevExpress.XtraBars
         public new bool CausesValidation { get => base.CausesValidation; set => base.CausesValidation = value; }
         public BarDockControlBorder Border { get; set; }
 
+        /// <summary>A dock control along the top or bottom is as high as the bars it holds.</summary>
         internal void FitHeight()
         {
-            int h = Controls.OfType<ToolStrip>().Where(t => t.Visible).Sum(t => t.PreferredSize.Height);
-            if (Dock == DockStyle.Top || Dock == DockStyle.Bottom) Height = h;
+            int h = Controls.OfType<ToolStrip>().Where(t => t.Tag is Bar b && b.Visible && t.Items.Count > 0).Sum(t => Math.Max(t.GetPreferredSize(new Size(Math.Max(1, Width), 0)).Height, 25));
+            if (Dock == DockStyle.Top || Dock == DockStyle.Bottom || this is StandaloneBarDockControl) Height = h;
         }
     }
 

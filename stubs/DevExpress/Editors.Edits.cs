@@ -395,13 +395,28 @@ namespace DevExpress.XtraEditors
             {
                 if (!b.Visible || IsOwnButton(b)) continue;
                 var image = b.ImageOptions.GetImage();
-                var btn = new Button { Text = image == null ? b.Glyph : string.Empty, Image = image, Width = b.Width > 0 ? b.Width : 22, Height = Math.Max(18, Height), Enabled = b.Enabled, Tag = b, Margin = Padding.Empty, FlatStyle = FlatStyle.Flat };
-                btn.FlatAppearance.BorderSize = 0;
+                var btn = new Button { Text = image == null ? b.Glyph : string.Empty, Image = image, Width = b.Width > 0 ? b.Width : 22, Height = Math.Max(18, Height), Enabled = b.Enabled, Tag = b, Margin = Padding.Empty };
                 if (!string.IsNullOrEmpty(b.ToolTip)) Hints.Set(btn, b.ToolTip);
                 var captured = b;
                 btn.Click += (s, e) => OnEditorButtonClick(captured);
                 buttonPanel.Controls.Add(btn);
             }
+            FitButtons();
+        }
+
+        /// <summary>With the text editor hidden the buttons share the whole width, as DevExpress stretches them.</summary>
+        private void FitButtons()
+        {
+            bool stretch = Properties.TextEditStyle == TextEditStyles.HideTextEditor && buttonPanel.Controls.Count > 0;
+            buttonPanel.Dock = stretch ? DockStyle.Fill : DockStyle.Right;
+            buttonPanel.AutoSize = !stretch;
+            if (stretch) foreach (Control c in buttonPanel.Controls) c.Width = Math.Max(18, ClientSize.Width / buttonPanel.Controls.Count);
+        }
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            if (buttonPanel != null) FitButtons();
         }
 
         protected virtual void OnEditorButtonClick(EditorButton button) => PerformClick(button);

@@ -600,6 +600,15 @@ namespace DevExpress.XtraEditors
 
         public event EventHandler SelectedIndexChanged;
 
+        /// <summary>Columns 0 lays the items in one row, or in one column when the group is taller than wide.</summary>
+        private int ColumnCount => Properties.Columns > 0 ? Properties.Columns : Height > Width ? 1 : Math.Max(1, Properties.Items.Count);
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            if (table != null && table.ColumnCount != ColumnCount) Build();
+        }
+
         public int SelectedIndex
         {
             get => selectedIndex;
@@ -615,7 +624,7 @@ namespace DevExpress.XtraEditors
                 table.SuspendLayout();
                 table.Controls.Clear();
                 int count = Properties.Items.Count;
-                int columns = Properties.Columns > 0 ? Properties.Columns : Math.Max(1, count);
+                int columns = ColumnCount;
                 int rows = Math.Max(1, (count + columns - 1) / columns);
                 table.ColumnCount = columns; table.RowCount = rows;
                 table.ColumnStyles.Clear(); table.RowStyles.Clear();

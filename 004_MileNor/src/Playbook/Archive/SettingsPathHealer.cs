@@ -1,6 +1,5 @@
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models;
-using MileNor.Core.Settings;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -7,6 +7,7 @@ using MileNor.PlayEditor.Interfaces;
 using MileNor.PlayEditor.Models;
 using MileNor.PlayEditor.Services;
 using MileNor.Playbook.Core.Models;
+using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 using MileNor.Playbook.Core.Services;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Interfaces.GoArmyEdge;

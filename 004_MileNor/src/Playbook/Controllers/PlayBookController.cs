@@ -15,6 +15,7 @@ using MileNor.Playbook.Core.Factories;
 using MileNor.Playbook.Core.Forms;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.Models;
+using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 using MileNor.Playbook.Core.Services;
 using MileNor.Playbook.Forms;
 using MileNor.Playbook.Interfaces;

@@ -1,4 +1,6 @@
-namespace MileNor.Core.Models.Export
+using MileNor.Core.Models.Export;
+
+namespace MileNor.Playbook.Forms
 {
     /// <summary>
     /// What the Export dialog hands its caller: the saved export choices, the file to write and

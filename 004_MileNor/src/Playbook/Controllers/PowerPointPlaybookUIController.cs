@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using MileNor.Core.Interfaces;
 using MileNor.Playbook.Interfaces;
-using MileNor.Playbook.UI;
 using AddinExpress.MSO;
 using AddinExpress.PP;
 using AddinExpress.Extensions;

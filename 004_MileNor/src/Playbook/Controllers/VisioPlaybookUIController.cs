@@ -2,13 +2,14 @@ using AddinExpress.MSO;
 using MileNor.Core.Interfaces;
 using MileNor.Playbook.Interfaces;
 using System;
-using Visio = Microsoft.Office.Interop.Visio;
 using MileNor.Core.Visio;
 using System.Collections.Generic;
 using MileNor.Core.Enums;
 
 namespace MileNor.Playbook.Controllers
 {
+    // Inside the namespace, so that MileNor.Visio does not hide it.
+    using Visio = Microsoft.Office.Interop.Visio;
     public class VisioPlaybookUIController : PlaybookUIController
     {
         private readonly Visio.Application _application;

@@ -368,6 +368,32 @@ namespace MileNor.Playbook.Core.Services
         }
 
         /// <summary>
+        /// Converts the active presentation to a template by applying the template to its first
+        /// slide, adding a blank slide when it has none.
+        /// </summary>
+        protected override void ActiveFileToTemplate(string template, string fileName, FillOptions fillOptions)
+        {
+            Presentation presentation = null;
+            Slides slides = null;
+            Slide slide = null;
+            try
+            {
+                if (MileNor.Core.Extensions.PowerPointPresentationExtensions.TryGetActivePresentation(_app, out presentation))
+                {
+                    slides = presentation.Slides;
+                    slide = slides.Count == 0 ? slides.Add(1, PpSlideLayout.ppLayoutBlank) : slides[1];
+                    ApplyTemplateToSlide(template, slide);
+                }
+            }
+            finally
+            {
+                if (slide != null) Marshal.ReleaseComObject(slide);
+                if (slides != null) Marshal.ReleaseComObject(slides);
+                if (presentation != null) Marshal.ReleaseComObject(presentation);
+            }
+        }
+
+        /// <summary>
         ///     Gets a list of plays from the slides in the active PowerPoint presentation.
         /// </summary>
         /// <param name="range"></param>

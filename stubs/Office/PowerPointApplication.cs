@@ -33,7 +33,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         public event EApplication_WindowActivateEventHandler WindowActivate;
         public event EApplication_PresentationOpenEventHandler PresentationOpen;
         public event EApplication_PresentationCloseEventHandler PresentationClose;
-        public event EApplication_PresentationSaveEventHandler PresentationSave;
+        public event EApplication_PresentationBeforeSaveEventHandler PresentationBeforeSave;
         public event EApplication_NewPresentationEventHandler NewPresentation;
         public event EApplication_SlideSelectionChangedEventHandler SlideSelectionChanged;
 
@@ -110,7 +110,16 @@ namespace Microsoft.Office.Interop.PowerPoint
         internal void OnPresentationOpen(Presentation presentation) => PresentationOpen?.Invoke(presentation);
         internal void OnNewPresentation(Presentation presentation) => NewPresentation?.Invoke(presentation);
         internal void OnPresentationClose(Presentation presentation) => PresentationClose?.Invoke(presentation);
-        internal void OnPresentationSave(Presentation presentation) => PresentationSave?.Invoke(presentation);
+
+        /// <summary>
+        /// Raises PresentationBeforeSave; true when a handler cancelled the save.
+        /// </summary>
+        internal bool OnPresentationBeforeSave(Presentation presentation)
+        {
+            bool cancel = false;
+            PresentationBeforeSave?.Invoke(presentation, ref cancel);
+            return cancel;
+        }
         internal void OnSelectionChange(Selection selection) => WindowSelectionChange?.Invoke(selection);
         internal void OnSlideSelectionChanged(SlideRange slides) => SlideSelectionChanged?.Invoke(slides);
 
@@ -119,10 +128,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         /// </summary>
         internal static List<Shape> Clipboard { get; set; } = new List<Shape>();
 
-        /// <summary>
-        /// The shape whose formatting PickUp took, for Apply.
-        /// </summary>
-        internal static Shape FormatClipboard { get; set; }
+
     }
 
     /// <summary>
@@ -162,8 +168,8 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             var presentation = new Presentation(Application, null);
             _items.Add(presentation);
-            if (WithWindow != MsoTriState.msoFalse) Application.OpenWindow(presentation);
             Application.OnNewPresentation(presentation);
+            if (WithWindow != MsoTriState.msoFalse) Application.OpenWindow(presentation);
             return presentation;
         }
 
@@ -247,11 +253,11 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             if (ReadOnly == MsoTriState.msoTrue && string.Equals(System.IO.Path.GetFullPath(FileName), _fullName, StringComparison.OrdinalIgnoreCase))
                 throw new COMException("The presentation is read-only.");
+            if (Application.OnPresentationBeforeSave(this)) return;
             Write(FileName, FileFormat);
             _fullName = System.IO.Path.GetFullPath(FileName);
             ReadOnly = MsoTriState.msoFalse;
             Saved = MsoTriState.msoTrue;
-            Application.OnPresentationSave(this);
         }
 
         public void SaveCopyAs(string FileName, PpSaveAsFileType FileFormat = PpSaveAsFileType.ppSaveAsDefault, MsoTriState EmbedTrueTypeFonts = MsoTriState.msoTriStateMixed)
@@ -274,7 +280,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             Closed = true;
         }
 
-        public DocumentWindow NewWindow() => Application.OpenWindow(this);
     }
 
     public class PageSetup
@@ -475,8 +480,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         public SlideRange SlideRange => new SlideRange(_window.View.Slide is Slide slide ? new List<Slide> { slide } : new List<Slide>());
 
         public TextRange TextRange => _shapes.Count > 0 ? _shapes[0].TextFrame.TextRange : throw new COMException("No text is selected.");
-
-        public void Unselect() => Set(PpSelectionType.ppSelectionNone, new List<Shape>());
 
         internal void Set(PpSelectionType type, List<Shape> shapes)
         {

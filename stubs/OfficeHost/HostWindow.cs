@@ -84,7 +84,16 @@ namespace OfficeHost
         /// <summary>Shows the active document's slides or pages and shapes.</summary>
         public void ShowDocument()
         {
-            var rows = _host.App.Describe().Select(line => line.Split('\t')).ToList();
+            List<string[]> rows;
+            try
+            {
+                rows = _host.App.Describe().Select(line => line.Split('\t')).ToList();
+            }
+            catch (Exception ex)
+            {
+                _status.Text = ex.Message;
+                return;
+            }
             var current = _document.Items.Cast<ListViewItem>().Select(i => string.Join("\t", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text)));
             if (current.SequenceEqual(rows.Select(r => string.Join("\t", r))))
                 return;
@@ -99,7 +108,7 @@ namespace OfficeHost
         {
             base.OnKeyDown(e);
             if (_host.Module != null && !e.Handled)
-                e.Handled = _host.Module.KeyDown((int)e.KeyCode, 0, e.Shift, e.Control, e.Alt);
+                e.Handled = _host.Module.KeyDown((int)e.KeyCode, 0, e.Shift, e.Control);
         }
 
         protected override void OnFormClosing(FormClosingEventArgs e)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Text.Json.Serialization;
+using MileNor.Core;
 
 namespace MileNor.Playbook.Core.Models
 {

@@ -96,7 +96,7 @@ namespace MileNor.PlayEditor.Controllers
                 // Each read exports every page to a temporary PNG, so this is costly for large
                 // documents. Returns null when no document is active.
                 Document activeDoc = null;
-                Pages pages = null;
+                Microsoft.Office.Interop.Visio.Pages pages = null;
                 try
                 {
                     if (_app.TryGetActiveDocument(out activeDoc))
@@ -295,7 +295,7 @@ namespace MileNor.PlayEditor.Controllers
         protected override bool TryGetSlideNameForIndex(int idx, out string slideName)
         {
             Document activeDoc = null;
-            Pages pages = null;
+            Microsoft.Office.Interop.Visio.Pages pages = null;
             Page page = null;
             // The slide name stays "Not Found" whenever false is returned.
             slideName = "Not Found";

@@ -79,7 +79,7 @@ namespace MileNor.PlayEditor.Controllers
             Masters masters = null;
             Master master = null;
             Window window = null;
-            Pages pages = null;
+            Microsoft.Office.Interop.Visio.Pages pages = null;
 
             try
             {
@@ -330,7 +330,7 @@ namespace MileNor.PlayEditor.Controllers
                             string filePath = Path.Combine(exportFolder, exportedFilename);
 
                             Document exportDocument = null;
-                            Pages exportPages = null;
+                            Microsoft.Office.Interop.Visio.Pages exportPages = null;
                             Page exportPage = null;
 
                             try
@@ -491,8 +491,8 @@ namespace MileNor.PlayEditor.Controllers
                 else
                 {
                     Document newDocument = null;
-                    Pages newPages = null;
-                    Pages pages = null;
+                    Microsoft.Office.Interop.Visio.Pages newPages = null;
+                    Microsoft.Office.Interop.Visio.Pages pages = null;
                     Dictionary<string, object> selectionState = null;
 
                     try
@@ -586,7 +586,7 @@ namespace MileNor.PlayEditor.Controllers
             }
             else
             {
-                Pages pages = null;
+                Microsoft.Office.Interop.Visio.Pages pages = null;
                 try
                 {
                     ServiceRegistry.WaitingService.ShowPanelWait("Starting page export...", null);

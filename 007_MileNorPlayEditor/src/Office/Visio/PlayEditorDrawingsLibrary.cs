@@ -141,7 +141,7 @@ namespace MileNor.PlayEditor.Office.Visio
                         $"initializePages must run on an STA thread. Current: {apt} (ThreadId={Thread.CurrentThread.ManagedThreadId})");
                 }
 
-                Pages? pages = null;
+                Microsoft.Office.Interop.Visio.Pages? pages = null;
 
                 if (_library == null)
                 {

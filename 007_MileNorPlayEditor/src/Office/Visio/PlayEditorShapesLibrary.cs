@@ -142,7 +142,7 @@ namespace MileNor.PlayEditor.Office.Visio
 			// and its first page is read as it stands.
 			if (IOPath.GetExtension(this._libraryFilenameCopy) == ".vssx")
 			{
-				Pages? physicalPages = null;
+				Microsoft.Office.Interop.Visio.Pages? physicalPages = null;
 				Page? physicalPage = null;
 				Masters? physicalMasters = null;
 				this._library = documents.AddEx(this._libraryFilenameCopy, VisMeasurementSystem.visMSDefault, 72, 0);
@@ -289,7 +289,7 @@ namespace MileNor.PlayEditor.Office.Visio
 		}
 
 		private void InitializeShapes() {
-			Pages? pages = null;
+			Microsoft.Office.Interop.Visio.Pages? pages = null;
 			Page? page = null;
 			Shapes? shapes = null;
 			try

@@ -248,7 +248,7 @@ namespace MileNor.PowerPoint.Helpers
             }
         }
 
-        public static IPlayInfo GetPlayInfo(Slide slide)
+        public static IPlayInfo GetPlayInfo(this Slide slide)
         {
             string jsonPlayInfo = TagHelper.GetTagString(slide, "PlayInfo");
 
@@ -323,7 +323,7 @@ namespace MileNor.PowerPoint.Helpers
             return null;
         }
 
-        public static IPlayInfo GetPlayInfo(Microsoft.Office.Interop.Visio.Page page)
+        public static IPlayInfo GetPlayInfo(this Microsoft.Office.Interop.Visio.Page page)
         {
             // The page sheet holds the user properties. It is released right after reading, before
             // the JSON is parsed.
@@ -449,7 +449,7 @@ namespace MileNor.PowerPoint.Helpers
         /// Decoding runs in the reverse order of SetPlayData: pipes go back to quotes first, then
         /// "!$!" goes back to pipes.
         /// </summary>
-        public static Dictionary<string, string> GetPlayData(Slide slide)
+        public static Dictionary<string, string> GetPlayData(this Slide slide)
         {
             string json = TagHelper.GetTagString(slide, "PlayData");
 
@@ -466,7 +466,7 @@ namespace MileNor.PowerPoint.Helpers
             return null;
         }
 
-        public static Dictionary<string, string> GetPlayData(Microsoft.Office.Interop.Visio.Page page)
+        public static Dictionary<string, string> GetPlayData(this Microsoft.Office.Interop.Visio.Page page)
         {
             Microsoft.Office.Interop.Visio.Shape shape = page.PageSheet;
             string json = ShapeHelper.GetUserProperyAsString(shape, "PlayData");

@@ -30,7 +30,7 @@ namespace MileNor.PowerPoint.Helpers
         /// the page rectangle unless they sit on the Background layer. Deletion is deferred until
         /// after the scan so the 1-based indices stay valid.
         /// </summary>
-        internal static void RemoveShapesNotOnPage(Visio.Page page, Visio.Shapes shapes)
+        internal static void RemoveShapesNotOnPage(this Visio.Page page, Visio.Shapes shapes)
         {
             var pageSheet = page.PageSheet;
             var pageHeight = pageSheet[pageSection, pageRow, pageHeightCell].ResultIU;
@@ -105,14 +105,14 @@ namespace MileNor.PowerPoint.Helpers
             System.Runtime.InteropServices.Marshal.ReleaseComObject(fillFormat);
         }
 
-        internal static void HideLine(PowerPoint.Shape shape)
+        internal static void HideLine(this PowerPoint.Shape shape)
         {
             var lineFormat = shape.Line;
             lineFormat.Visible = MsoTriState.msoFalse;
             System.Runtime.InteropServices.Marshal.ReleaseComObject(lineFormat);
         }
 
-        internal static void NoFill(PowerPoint.Shape shape)
+        internal static void NoFill(this PowerPoint.Shape shape)
         {
             var fillFormat = shape.Fill;
             fillFormat.Visible = MsoTriState.msoFalse;
@@ -435,7 +435,7 @@ namespace MileNor.PowerPoint.Helpers
             }
         }
 
-        public static void AllowSelectResize(Visio.Shapes shapes)
+        public static void AllowSelectResize(this Visio.Shapes shapes)
         {
             if (shapes != null && shapes.Count > 0)
             {
@@ -449,7 +449,7 @@ namespace MileNor.PowerPoint.Helpers
         }
 
         // gets the first 'valid' title text shape that is closest to the top of the source drawing page
-        internal static Visio.Shape FindTitleShape(Visio.Shapes shapes)
+        internal static Visio.Shape FindTitleShape(this Visio.Shapes shapes)
         {
             Visio.Shape titleShape = null;
             double lastPageY = -1;
@@ -488,7 +488,7 @@ namespace MileNor.PowerPoint.Helpers
         /// On slides, Top grows downward, so the smallest Top wins. Shapes without a text frame are
         /// never released in this loop.
         /// </summary>
-        internal static PowerPoint.Shape FindTitleShape(PowerPoint.Shapes shapes)
+        internal static PowerPoint.Shape FindTitleShape(this PowerPoint.Shapes shapes)
         {
             PowerPoint.Shape titleShape = null;
             double lastPageY = double.MaxValue;
@@ -521,7 +521,7 @@ namespace MileNor.PowerPoint.Helpers
         /// visited. Every visible layer is deleted with argument 0, and this loop does not delete
         /// the shapes on it.
         /// </summary>
-        internal static void RemoveLayerFromShapes(Visio.Page fromPage)
+        internal static void RemoveLayerFromShapes(this Visio.Page fromPage)
         {
             if (fromPage != null)
             {
@@ -547,7 +547,7 @@ namespace MileNor.PowerPoint.Helpers
             }
         }
 
-        internal static void UnlockLayers(Visio.Page fromPage)
+        internal static void UnlockLayers(this Visio.Page fromPage)
         {
             if (fromPage != null)
             {
@@ -575,7 +575,7 @@ namespace MileNor.PowerPoint.Helpers
         /// Removes the ends layer and any named field layers that exist; names not present are
         /// skipped.
         /// </summary>
-        internal static void RemoveLayers(Visio.Page page, IEnumerable<string> fieldLayers = null)
+        internal static void RemoveLayers(this Visio.Page page, IEnumerable<string> fieldLayers = null)
         {
             if (page != null)
             {
@@ -664,7 +664,7 @@ namespace MileNor.PowerPoint.Helpers
         /// Walks up Parent until it reaches a Slide. The walk ends with null if a parent is neither
         /// a Slide nor a Shape.
         /// </summary>
-        internal static PowerPoint.Slide GetContainingSlide(PowerPoint.Shape shape)
+        internal static PowerPoint.Slide GetContainingSlide(this PowerPoint.Shape shape)
         {
             var parent = shape.Parent;
             if (parent != null)
@@ -830,7 +830,7 @@ namespace MileNor.PowerPoint.Helpers
         /// disconnected first so that moving their endpoints does not drag them back onto their
         /// glued shapes. Every COM object collected here is released in the final loop.
         /// </summary>
-        internal static void FlipShapes(PowerPoint.Shapes shapes, Size size, bool flipBoth)
+        internal static void FlipShapes(this PowerPoint.Shapes shapes, Size size, bool flipBoth)
         {
             // beginMiddle is the vertical centre line and endMiddle the horizontal one. For
             // example, with a 960 x 540 area, beginMiddle = 270 and endMiddle = 480.
@@ -1085,7 +1085,7 @@ namespace MileNor.PowerPoint.Helpers
             System.Runtime.InteropServices.Marshal.ReleaseComObject(pinxCell);
         }
 
-        internal static void FlipShapes(Visio.Selection selection)
+        internal static void FlipShapes(this Visio.Selection selection)
         {
             var sizePosition = new SizePosition(selection, false);
             selection.Flip(Visio.VisFlipDirection.visFlipVertical, Visio.VisFlipTypes.visFlipSelectionWithPin, true, sizePosition.PinX.Value, sizePosition.PinY.Value);
@@ -1134,7 +1134,7 @@ namespace MileNor.PowerPoint.Helpers
             }
         }
 
-        internal static void FlipShapesHorizontal(Visio.Selection selection, SizePosition sizePosition = null)
+        internal static void FlipShapesHorizontal(this Visio.Selection selection, SizePosition sizePosition = null)
         {
             sizePosition = sizePosition ?? new SizePosition(selection, false);
             selection.Flip(Visio.VisFlipDirection.visFlipHorizontal, Visio.VisFlipTypes.visFlipSelectionWithPin, true, sizePosition.PinX.Value, sizePosition.PinY.Value);
@@ -1144,7 +1144,7 @@ namespace MileNor.PowerPoint.Helpers
         /// Deselects shapes on the named layer. Deselecting while indexing can shift the items
         /// after it.
         /// </summary>
-        public static void RemoveLayerFromSelection(Visio.Selection selection, string layerName)
+        public static void RemoveLayerFromSelection(this Visio.Selection selection, string layerName)
         {
             for (int i = 1; i <= selection.Count; i++)
             {

@@ -187,7 +187,7 @@ namespace MileNor.PowerPoint.Helpers
         /// Checks first because indexing Shapes by a missing name throws rather than returning
         /// null.
         /// </summary>
-        internal static void RemoveShapeByName(Microsoft.Office.Interop.PowerPoint.Slide slide, string name)
+        internal static void RemoveShapeByName(this Microsoft.Office.Interop.PowerPoint.Slide slide, string name)
         {
             if (ShapeExistsByName(slide, name))
             {

@@ -6,7 +6,7 @@ namespace MileNor.PowerPoint.Helpers
 {
     internal static class TagHelper
     {
-        public static void SetTag(Microsoft.Office.Interop.PowerPoint.Shape shape, string name, string value)
+        public static void SetTag(this Microsoft.Office.Interop.PowerPoint.Shape shape, string name, string value)
         {
             Microsoft.Office.Interop.PowerPoint.Tags tags;
 
@@ -47,7 +47,7 @@ namespace MileNor.PowerPoint.Helpers
             }
         }
 
-        public static void SetTag(Microsoft.Office.Interop.PowerPoint.Shape shape, string name, bool? value)
+        public static void SetTag(this Microsoft.Office.Interop.PowerPoint.Shape shape, string name, bool? value)
         {
             Microsoft.Office.Interop.PowerPoint.Tags tags;
 
@@ -73,7 +73,7 @@ namespace MileNor.PowerPoint.Helpers
             SetTag(tags, name, text);
         }
 
-        public static void SetTag(Microsoft.Office.Interop.PowerPoint.Shape shape, string name, int? value)
+        public static void SetTag(this Microsoft.Office.Interop.PowerPoint.Shape shape, string name, int? value)
         {
             if (shape != null)
             {
@@ -148,7 +148,7 @@ namespace MileNor.PowerPoint.Helpers
             }
         }
 
-        public static string GetTagString(Microsoft.Office.Interop.PowerPoint.Shape shape, string name)
+        public static string GetTagString(this Microsoft.Office.Interop.PowerPoint.Shape shape, string name)
         {
             Microsoft.Office.Interop.PowerPoint.Tags tags;
 
@@ -192,7 +192,7 @@ namespace MileNor.PowerPoint.Helpers
             return null;
         }
 
-        public static bool GetTagBool(Microsoft.Office.Interop.PowerPoint.Shape shape, string name)
+        public static bool GetTagBool(this Microsoft.Office.Interop.PowerPoint.Shape shape, string name)
         {
             Microsoft.Office.Interop.PowerPoint.Tags tags;
 

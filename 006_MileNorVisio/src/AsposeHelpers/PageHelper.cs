@@ -17,7 +17,7 @@ namespace MileNor.Visio.AsposeHelpers
         /// <summary>
         /// Clears the Lock flag on every layer so that later edits and removals are not blocked.
         /// </summary>
-        public static void UnlockLayers(Page fromPage)
+        public static void UnlockLayers(this Page fromPage)
         {
             if (fromPage != null && fromPage.PageSheet != null)
             {
@@ -40,7 +40,7 @@ namespace MileNor.Visio.AsposeHelpers
         /// Removes at most the first layer matching each name, case-insensitively. Names not
         /// present are ignored.
         /// </summary>
-        public static void RemoveLayers(Page page, IEnumerable<string> fieldLayers = null)
+        public static void RemoveLayers(this Page page, IEnumerable<string> fieldLayers = null)
         {
             if (page != null && page.PageSheet != null)
             {
@@ -209,7 +209,7 @@ namespace MileNor.Visio.AsposeHelpers
         /// Strips the first and last character without checking that they are quotes. The value
         /// must be non-null and at least 2 characters long, or StringBuilder.Remove throws.
         /// </summary>
-        internal static string UnQuoteString(string value)
+        internal static string UnQuoteString(this string value)
         {
             StringBuilder result = new StringBuilder(value);
             result.Remove(0, 1);
@@ -217,7 +217,7 @@ namespace MileNor.Visio.AsposeHelpers
             return result.ToString();
         }
 
-        internal static string QuoteString(string value)
+        internal static string QuoteString(this string value)
         {
             StringBuilder result = new StringBuilder();
             result.Append("\"");
@@ -231,7 +231,7 @@ namespace MileNor.Visio.AsposeHelpers
         /// Other shapes go when they miss the page rectangle, unless they sit on the "Background"
         /// layer.
         /// </summary>
-        public static void RemoveShapesNotOnPage(Page page)
+        public static void RemoveShapesNotOnPage(this Page page)
         {
             if (page == null || page.PageSheet == null)
             {
@@ -428,7 +428,7 @@ namespace MileNor.Visio.AsposeHelpers
             page.PageSheet.PageProps.PageHeight.Value = boundingHeight;
 
         }
-        public static IPlayInfo GetPlayInfo(Aspose.Diagram.Page page)
+        public static IPlayInfo GetPlayInfo(this Aspose.Diagram.Page page)
         {
             string value = GetUserPropertyAsString(page, "PlayInfo");
             if (!string.IsNullOrEmpty(value))
@@ -449,7 +449,7 @@ namespace MileNor.Visio.AsposeHelpers
             return patternInfo?.Value.Val;
         }
 
-        public static System.Collections.Generic.Dictionary<string, string> GetPlayData(Aspose.Diagram.Page page)
+        public static System.Collections.Generic.Dictionary<string, string> GetPlayData(this Aspose.Diagram.Page page)
         {
             return GetDictionary(page, "PlayData");
         }

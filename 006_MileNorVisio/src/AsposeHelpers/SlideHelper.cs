@@ -36,7 +36,7 @@ namespace MileNor.Visio.AsposeHelpers
             return SizePosition.GetSize(iS, iD, align);
         }
 
-        internal static void RemoveShapesNotOnPage(ISlide slide, ISlideSize slideSize)
+        internal static void RemoveShapesNotOnPage(this ISlide slide, ISlideSize slideSize)
         {
             // Make a list of shapes that are not on the page
             List<IShape> shapesToBeRemoved = new List<IShape>();
@@ -59,7 +59,7 @@ namespace MileNor.Visio.AsposeHelpers
 
         }
 
-        internal static void RemoveShapeByName(ISlide slide, string name)
+        internal static void RemoveShapeByName(this ISlide slide, string name)
         {
             // Find the first shape with the given name
             List<IShape> shapesToBeRemoved = new List<IShape>();

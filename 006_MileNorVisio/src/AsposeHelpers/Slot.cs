@@ -93,7 +93,7 @@ namespace MileNor.Visio.AsposeHelpers
             get
             {
                 PlayFileType type = PlayFile.GetTypeForFile(FileName);
-                return (type == PlayFileType.POWERPOINT) || (type == PlayFileType.DIAGRAM);
+                return (type == PlayFileType.PowerPoint) || (type == PlayFileType.Visio);
             }
         }
 
@@ -170,7 +170,7 @@ namespace MileNor.Visio.AsposeHelpers
                 {
                     return PlayFile.GetTypeForFile(Container.FileName);
                 }
-                return PlayFileType.None;
+                return PlayFileType.Unknown;
             }
         }
 
@@ -205,7 +205,7 @@ namespace MileNor.Visio.AsposeHelpers
                     if (!FileHelper.Exists(filename)) return;
 
                     var fileType = PlayFile.GetTypeForFile(filename);
-                    if (fileType != PlayFileType.THUNDER && fileType != PlayFileType.MEDIA)
+                    if (fileType != PlayFileType.Thunder && fileType != PlayFileType.Media)
                     {
                         ClearSlot(resetNumber);
                     }
@@ -214,10 +214,10 @@ namespace MileNor.Visio.AsposeHelpers
                     FileName = filename;
                     switch (fileType)
                     {
-                        case PlayFileType.POWERPOINT:
+                        case PlayFileType.PowerPoint:
                             PowerPointFill(fillOptions);
                             break;
-                        case PlayFileType.DIAGRAM:
+                        case PlayFileType.Visio:
                             // A ready-made EMF export takes priority over rendering the diagram
                             // file itself.
                             if (emf != null)
@@ -229,13 +229,13 @@ namespace MileNor.Visio.AsposeHelpers
                                 AsposeDiagramFill(fillOptions);
                             }
                             break;
-                        case PlayFileType.IMAGE:
+                        case PlayFileType.Image:
                             ImageFill(fillOptions);
                             break;
-                        case PlayFileType.MEDIA:
+                        case PlayFileType.Media:
                             MediaFill(fillOptions);
                             break;
-                        case PlayFileType.THUNDER:
+                        case PlayFileType.Thunder:
                             ThunderFill(fillOptions);
                             break;
                         // XPS files are accepted and recorded in FileName, but nothing is drawn

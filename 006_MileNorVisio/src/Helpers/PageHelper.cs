@@ -208,7 +208,7 @@ namespace MileNor.Visio.Helpers
             return lines;
         }
 
-        public static void UnlockLayers(VIO.Page fromPage)
+        public static void UnlockLayers(this VIO.Page fromPage)
         {
             if(fromPage != null)
             {
@@ -237,7 +237,7 @@ namespace MileNor.Visio.Helpers
         /// With locked true, returns only the names of layers whose lock cell is 1, with no name
         /// filter. Otherwise returns every layer except the two helper layers.
         /// </summary>
-        public static IEnumerable<string> GetLayerNames(VIO.Page page, bool locked = false)
+        public static IEnumerable<string> GetLayerNames(this VIO.Page page, bool locked = false)
         {
             List<string> layerNames = new List<string>();
             VIO.Layers layers = page.Layers;
@@ -275,7 +275,7 @@ namespace MileNor.Visio.Helpers
         /// The display ends layer is always removed. Field layers are removed only when listed, and
         /// names that do not exist are skipped.
         /// </summary>
-        public static void RemoveLayers(VIO.Page page, IEnumerable<string> fieldLayers = null)
+        public static void RemoveLayers(this VIO.Page page, IEnumerable<string> fieldLayers = null)
         {
             if(page != null)
              {
@@ -301,7 +301,7 @@ namespace MileNor.Visio.Helpers
         /// Reuses the existing do-not-print layer or adds it. Either way the layer is forced to
         /// non-printing. The caller owns the returned layer.
         /// </summary>
-        public static VIO.Layer GetDoNotPrintPageLayer(VIO.Page page)
+        public static VIO.Layer GetDoNotPrintPageLayer(this VIO.Page page)
         {
             VIO.Layer layer;
 

@@ -106,7 +106,7 @@ namespace MileNor.Visio.Helpers
             PageHelper.SetPageOrientation(page, (int)VisCellVals.visPPOLandscape);
 
             // Get the size and position of the selection
-            SizePosition selectionSp = new SizePosition(selection, bounds:false);
+            SizePosition selectionSp = new SizePosition(selection, useOld: false);
 
             // Draw a temporary rectangle on the page to get the play card size and position
             Shape rectangle = page.DrawRectangle(startX, startY, endX, endY);

@@ -260,7 +260,7 @@ namespace MileNor.Visio.Helpers
             }
         }
 
-        public static IPlayInfo GetPlayInfo(Page page)
+        public static IPlayInfo GetPlayInfo(this Page page)
         {
             var value = PageHelper.GetUserProperyAsString(page, "PlayInfo");
             if (!string.IsNullOrEmpty(value))
@@ -278,7 +278,7 @@ namespace MileNor.Visio.Helpers
             SetDictionary(page, "PlayData", data);
         }
 
-        public static Dictionary<string, string> GetPlayData(Microsoft.Office.Interop.Visio.Page page)
+        public static Dictionary<string, string> GetPlayData(this Microsoft.Office.Interop.Visio.Page page)
         {
             return GetDictionary(page, "PlayData");
         }

@@ -273,7 +273,7 @@ internal static class ShapeHelper
     /// <summary>
     /// Same as the Shapes overload, applied to the shapes in a selection.
     /// </summary>
-    internal static SizePosition GetShapesSize(IVisio.Selection shapes)
+    internal static SizePosition GetShapesSize(this IVisio.Selection shapes)
     {
         SizePosition sizePosition = null;
         if (shapes != null && shapes.Count > 0)
@@ -325,7 +325,7 @@ internal static class ShapeHelper
     /// is longer than three characters, or null when there is none. All other shapes found are
     /// released; the caller owns the returned one.
     /// </summary>
-    internal static IVisio.Shape FindTitleShape(IVisio.Shapes shapes)
+    internal static IVisio.Shape FindTitleShape(this IVisio.Shapes shapes)
     {
         IVisio.Shape titleShape = null;
         double top = -1;
@@ -440,7 +440,7 @@ internal static class ShapeHelper
     /// Among the slide shapes with more than three characters of text, returns the one with the
     /// smallest Top, which on a slide is nearest the top edge.
     /// </summary>
-    internal static IShape FindTitleShape(IShapes shapes)
+    internal static IShape FindTitleShape(this IShapes shapes)
     {
         IShape titleShape = null;
         double top = double.MaxValue;
@@ -461,7 +461,7 @@ internal static class ShapeHelper
     /// arguments are passed as top then left; MoveToTopLeft reads them back as Y then X with the
     /// same swap.
     /// </summary>
-    internal static System.Drawing.RectangleF GetBounds(IShapes shapes)
+    internal static System.Drawing.RectangleF GetBounds(this IShapes shapes)
     {
         double left = float.MaxValue;
         double top = float.MaxValue;
@@ -878,7 +878,7 @@ internal static class ShapeHelper
     /// Moves every slide shape by the given offset, with X and Y taken the other way round to match
     /// how GetBounds built them.
     /// </summary>
-    internal static void MoveToTopLeft(IShapes shapes, System.Drawing.PointF topLeft)
+    internal static void MoveToTopLeft(this IShapes shapes, System.Drawing.PointF topLeft)
     {
         foreach (IShape shape in shapes)
         {
@@ -976,7 +976,7 @@ internal static class ShapeHelper
     /// Clears to 0 each of the listed lock cells that is 1 on the shape and all nested shapes;
     /// other values are left.
     /// </summary>
-    public static void AllowSelectResize(Shape shape)
+    public static void AllowSelectResize(this Shape shape)
     {
         if (shape is not null)
         {
@@ -1007,7 +1007,7 @@ internal static class ShapeHelper
         }
     }
 
-    public static void AllowSelectResize(IVisio.Selection shapes)
+    public static void AllowSelectResize(this IVisio.Selection shapes)
     {
         if (shapes != null && shapes.Count > 0)
         {
@@ -1026,7 +1026,7 @@ internal static class ShapeHelper
     /// and has the page size. Shapes are deleted after the scan so deleting does not shift the
     /// selection indices still to be visited.
     /// </summary>
-    internal static void RemoveShapesNotOnPage(IVisio.Page page, IVisio.Selection shapes)
+    internal static void RemoveShapesNotOnPage(this IVisio.Page page, IVisio.Selection shapes)
     {
         var pageSheet = page.PageSheet;
         double height = pageSheet.get_CellsSRC((short)VisSectionIndices.visSectionObject, (short)VisRowIndices.visRowPage, (short)VisCellIndices.visPageHeight).ResultIU;
@@ -1103,7 +1103,7 @@ internal static class ShapeHelper
     /// Removes slide shapes that extend past any slide edge, even partly. They are gathered first
     /// because changing the collection during enumeration would fail.
     /// </summary>
-    internal static void RemoveShapesNotOnPage(ISlide slide, ISlideSize slideSize)
+    internal static void RemoveShapesNotOnPage(this ISlide slide, ISlideSize slideSize)
     {
         var shapes = new List<IShape>();
         foreach (IShape shape in slide.Shapes)
@@ -1123,7 +1123,7 @@ internal static class ShapeHelper
     /// <summary>
     /// Removes only the first shape with the given name.
     /// </summary>
-    internal static void RemoveShapeByName(ISlide slide, string name)
+    internal static void RemoveShapeByName(this ISlide slide, string name)
     {
         var shapes = new List<IShape>();
         foreach (IShape shape in slide.Shapes)
@@ -1186,7 +1186,7 @@ internal static class ShapeHelper
         return retVal;
     }
 
-    public static void ShapesTo2D(IVisio.Shapes shapes, bool ensureLineStyle = true)
+    public static void ShapesTo2D(this IVisio.Shapes shapes, bool ensureLineStyle = true)
     {
         var app = shapes.Application; //getting current visio instance
         int id = app.BeginUndoScope("Convert to 2D Shapes");
@@ -1327,7 +1327,7 @@ internal static class ShapeHelper
     /// and no cells are changed. An existing User row is reused so repeated calls never add
     /// duplicate rows.
     /// </summary>
-    internal static Shape GetCenterShapeIfExists(Shape container)
+    internal static Shape GetCenterShapeIfExists(this Shape container)
     {
         if (container is not null)
         {
@@ -1386,7 +1386,7 @@ internal static class ShapeHelper
     /// Reads the center position back from the container's User cells. Returns null when neither
     /// cell exists; when only one exists, reading the missing row index may fail.
     /// </summary>
-    internal static CenterPosition GetCenterPositionIfExists(Shape container)
+    internal static CenterPosition GetCenterPositionIfExists(this Shape container)
     {
         CenterPosition retVal = null;
         if (container is not null)
@@ -1483,7 +1483,7 @@ internal static class ShapeHelper
         }
     }
 
-    internal static IVisio.Shape FindCenterShape(IVisio.Selection selection)
+    internal static IVisio.Shape FindCenterShape(this IVisio.Selection selection)
     {
         var allShapes = GetAllShapes(selection);
         if (allShapes is not null)
@@ -1576,7 +1576,7 @@ internal static class ShapeHelper
     /// <summary>
     /// Writes pin and size with forced results, one cell per value present.
     /// </summary>
-    internal static void ResizeTitle(IVisio.Shape title, SizePosition sizePosition)
+    internal static void ResizeTitle(this IVisio.Shape title, SizePosition sizePosition)
     {
         if (title.get_CellExistsU("PinX", 0) != 0 && sizePosition.PinX is not null)
         {
@@ -1619,7 +1619,7 @@ internal static class ShapeHelper
         return retVal;
     }
 
-    internal static string GetTitleStyleName(IVisio.Shape shape)
+    internal static string GetTitleStyleName(this IVisio.Shape shape)
     {
         var title = GetUserRowValue(shape, "User.MileNorTitleStyle");
         if (!string.IsNullOrEmpty(title))
@@ -1629,7 +1629,7 @@ internal static class ShapeHelper
         return null;
     }
 
-    internal static void SetTitleStyleShape(IVisio.Shape title, IVisio.Shape style)
+    internal static void SetTitleStyleShape(this IVisio.Shape title, IVisio.Shape style)
     {
         if (title is not null)
         {
@@ -1754,7 +1754,7 @@ internal static class ShapeHelper
     /// Creates the named User row when missing, otherwise reuses it, so repeated calls never
     /// duplicate rows.
     /// </summary>
-    public static void SetUserProperty(Shape shape, string property, string value)
+    public static void SetUserProperty(this Shape shape, string property, string value)
     {
         if (shape is not null && !string.IsNullOrEmpty(property))
         {
@@ -1776,7 +1776,7 @@ internal static class ShapeHelper
     /// <summary>
     /// A null value clears the cell formula.
     /// </summary>
-    public static void SetUserProperty(Shape shape, string property, int? value)
+    public static void SetUserProperty(this Shape shape, string property, int? value)
     {
         if (shape is not null && !string.IsNullOrEmpty(property))
         {
@@ -1817,7 +1817,7 @@ internal static class ShapeHelper
         return null;
     }
 
-    public static int? GetUserProperyAsInt(Shape container, string property)
+    public static int? GetUserProperyAsInt(this Shape container, string property)
     {
         if (container is not null && !string.IsNullOrEmpty(property))
         {
@@ -1853,7 +1853,7 @@ internal static class ShapeHelper
         return null;
     }
 
-    public static void ClearUserDefinedCells(IVisio.Selection shapes, bool clear = true)
+    public static void ClearUserDefinedCells(this IVisio.Selection shapes, bool clear = true)
     {
         if (shapes is not null && shapes.Count > 0)
         {
@@ -1905,7 +1905,7 @@ internal static class ShapeHelper
     /// Drops the first and last characters without checking that they are quotes. It throws on
     /// strings shorter than two characters, and on null.
     /// </summary>
-    internal static string UnQuoteString(string value)
+    internal static string UnQuoteString(this string value)
     {
         var sb = new StringBuilder(value);
         sb.Remove(0, 1);
@@ -1913,7 +1913,7 @@ internal static class ShapeHelper
         return sb.ToString();
     }
 
-    internal static string QuoteString(string value)
+    internal static string QuoteString(this string value)
     {
         var sb = new StringBuilder();
         sb.Append("\"");
@@ -2441,7 +2441,7 @@ internal static class ShapeHelper
     /// <summary>
     /// True when the shape or any nested shape is on one of the named layers.
     /// </summary>
-    internal static bool ShapeIsInLayer(IVisio.Shape shape, IEnumerable<string> layerNames)
+    internal static bool ShapeIsInLayer(this IVisio.Shape shape, IEnumerable<string> layerNames)
     {
         var retVal = false;
         for (short lc = 1; lc <= shape.LayerCount; lc++)

@@ -19,7 +19,7 @@ namespace MileNor.Visio.Helpers
         /// </summary>
         /// <param name="container">the shape or grouped shape is a Slot Filename holder</param>
         /// <param name="filename">The Slot's Filename</param>
-        public static void SetFilename(Shape container, string filename)
+        public static void SetFilename(this Shape container, string filename)
         {
             if (container != null)
             {
@@ -48,7 +48,7 @@ namespace MileNor.Visio.Helpers
         /// </summary>
         /// <param name="container"></param>
         /// <returns></returns>
-        public static string GetFilename(Shape container)
+        public static string GetFilename(this Shape container)
         {
             // Stays null when the container is null or has no User.MileNorFileName cell; callers
             // treat null and empty alike.
@@ -66,7 +66,7 @@ namespace MileNor.Visio.Helpers
         }
 
 
-        public static void SetIsFlippedLos(Shape container, bool isFlippedLos)
+        public static void SetIsFlippedLos(this Shape container, bool isFlippedLos)
         {
             if (container != null)
             {
@@ -93,7 +93,7 @@ namespace MileNor.Visio.Helpers
         /// </summary>
         /// <param name="container"></param>
         /// <returns></returns>
-        public static bool GetIsFlippedLos(Shape container)
+        public static bool GetIsFlippedLos(this Shape container)
         {
             // A null container or a missing cell reads as not flipped; any nonzero value reads as
             // true.
@@ -110,7 +110,7 @@ namespace MileNor.Visio.Helpers
             return isFlipped;
         }
 
-        public static void SetIsFlippedHash(Shape container, bool isFlippedHash)
+        public static void SetIsFlippedHash(this Shape container, bool isFlippedHash)
         {
             if (container != null)
             {
@@ -136,7 +136,7 @@ namespace MileNor.Visio.Helpers
         /// </summary>
         /// <param name="container"></param>
         /// <returns></returns>
-        public static bool GetIsFlippedHash(Shape container)
+        public static bool GetIsFlippedHash(this Shape container)
         {
             // A null container or a missing cell reads as false.
             bool isFlipped = false;
@@ -157,7 +157,7 @@ namespace MileNor.Visio.Helpers
         /// and User.MileNorType holds the quoted type Blank, which is how GetTemplateSlots finds
         /// it.
         /// </summary>
-        public static void SetAsBlank(Shape blank, int value)
+        public static void SetAsBlank(this Shape blank, int value)
         {
             if (blank != null)
             {

@@ -195,7 +195,7 @@ namespace MileNor.Visio.Models
             get
             {
                 var type = PlayFile.GetTypeForFile(FileName);
-                return type == PlayFileType.PlayFileTypePowerpoint || type == PlayFileType.PlayFileTypeVisio;
+                return type == PlayFileType.PowerPoint || type == PlayFileType.Visio;
             }
         }
 
@@ -229,7 +229,7 @@ namespace MileNor.Visio.Models
                 {
                     return PlayFile.GetTypeForFile(FileName);
                 }
-                return PlayFileType.PlayFileTypeInvalid;
+                return PlayFileType.Unknown;
             }
         }
 
@@ -299,7 +299,7 @@ namespace MileNor.Visio.Models
         {
             if (this.container != null)
             {
-                var sizeposition = new SizePosition(this.container, useLegacySizeCalculation: false);
+                var sizeposition = new SizePosition(this.container, boundingBox: false);
                 var centerpos = new PointF((float)sizeposition.PinX.Value, (float)sizeposition.PinY.Value);
                 CenterPosition largestPos = null;
                 float largestDist = float.MaxValue;
@@ -340,7 +340,7 @@ namespace MileNor.Visio.Models
             this.ClearSlot(true);
 
             // add new "blank"
-            var sposition = new SizePosition(Container, useLegacySizeCalculation: false);
+            var sposition = new SizePosition(Container, boundingBox: false);
 
             // The placeholder is a 1 x 1 square centred on the container pin. With the pin at (4,
             // 5), its corners are (3.5, 5.5) and (4.5, 4.5).
@@ -384,7 +384,7 @@ namespace MileNor.Visio.Models
                 }
                 catch (Exception ex)
                 {
-                    MessageHandler.HandleException("Visio", "An error occurred trying to clear title text.", ex, suppressMessage: true);
+                    MessageHandler.HandleException("Visio", "An error occurred trying to clear title text.", ex, logOnly: true);
                 }
             }
 
@@ -460,7 +460,7 @@ namespace MileNor.Visio.Models
             var type = PlayFile.GetTypeForFile(filename);
 
             // only clear if not adding to play
-            if (type != PlayFileType.PlayFileTypeVideoEmbed && type != PlayFileType.PlayFileTypeVideoLink)
+            if (type != PlayFileType.Media && type != PlayFileType.Thunder)
             {
                 // Clearing has to happen before FileName is set below, because ClearSlot resets
                 // FileName to empty.
@@ -471,17 +471,17 @@ namespace MileNor.Visio.Models
 
             switch (type)
             {
-                case PlayFileType.PlayFileTypeVisio:
+                case PlayFileType.Visio:
                     this.VisioFillWithRetry(fillOptions);
                     break;
-                case PlayFileType.PlayFileTypePowerpoint:
+                case PlayFileType.PowerPoint:
                     this.PowerPointFill(fillOptions);
                     break;
-                case PlayFileType.PlayFileTypeImage:
+                case PlayFileType.Image:
                     this.ImageFill(fillOptions);
                     break;
-                case PlayFileType.PlayFileTypeVideoLink:
-                case PlayFileType.PlayFileTypeVideoEmbed:
+                case PlayFileType.Thunder:
+                case PlayFileType.Media:
                     // This does not use the fillOptions argument directly. It dereferences it, so
                     // fillOptions must not be null for video types.
                     this.VideoLinkFill(fillOptions.RelativeLinkMedia);
@@ -743,7 +743,7 @@ namespace MileNor.Visio.Models
                         if (Resize == ResizeType.Exact || fillOptions.AlignPlay == "No Resize")
                         {
                             var slotSizePositionFromActualPlay = new SizePosition(fromSelection, false);
-                            var sizePosition = new SizePosition(Container, useLegacySizeCalculation: false);
+                            var sizePosition = new SizePosition(Container, boundingBox: false);
 
                             // The names are swapped on these two lines. leftMove is half the
                             // height difference and topMove is half the width difference. The
@@ -777,7 +777,7 @@ namespace MileNor.Visio.Models
 
                             Marshal.ReleaseComObject(playpageShapes);
                             // work with these placemark coordinates
-                            var slotSizePosition = new SizePosition(Container, useLegacySizeCalculation: false);
+                            var slotSizePosition = new SizePosition(Container, boundingBox: false);
 
                             // first resize text...
                             var resize = new DrawingConversion(slotSizePosition, shapesSize);

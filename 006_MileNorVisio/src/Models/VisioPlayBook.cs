@@ -268,7 +268,7 @@ namespace MileNor.Visio.Models
         }
 
         /// <summary>
-        /// The target is cleared first. For Single this is all that happens. For other types, every
+        /// The target is cleared first. For Leave this is all that happens. For other types, every
         /// later slot moves back one place, and the freed last slot is cleared.
         /// </summary>
         void IPlayBook.ClearSlot(ISlot? slotToDelete, DeleteType deleteType, FillOptions fillOptions)
@@ -282,7 +282,7 @@ namespace MileNor.Visio.Models
                 slotToDelete.ClearSlot(true);
                 try
                 {
-                    if (pages.Count > 0 && deleteType != DeleteType.Single)
+                    if (pages.Count > 0 && deleteType != DeleteType.Leave)
                     {
                         var allSlots = new List<Slot>();
                         var stopWalk = false;
@@ -310,9 +310,9 @@ namespace MileNor.Visio.Models
                                     allSlots.Add(slot);
                                 }
                             }
-                            // Row stops after the target's page, so only that page's slots shift.
-                            // Other non-Single types continue to the end of the document.
-                            if (stopWalk && deleteType == DeleteType.Row)
+                            // ScrollUpPage stops after the target's page, so only that page's slots shift.
+                            // ScrollUpBook continues to the end of the document.
+                            if (stopWalk && deleteType == DeleteType.ScrollUpPage)
                                 break;
                         }
 

@@ -261,7 +261,7 @@ namespace MileNor.PowerPoint.Controllers
                         }
                         else
                         {
-                            ActivePlayBook?.ClearSlot(slot, DeleteType.Singleton, FillOptions);
+                            ActivePlayBook?.ClearSlot(slot, DeleteType.Leave, FillOptions);
                         }
                         index++;
                     }
@@ -315,7 +315,7 @@ namespace MileNor.PowerPoint.Controllers
                     }
                     else
                     {
-                        ActivePlayBook?.ClearSlot(slot, DeleteType.Singleton, FillOptions);
+                        ActivePlayBook?.ClearSlot(slot, DeleteType.Leave, FillOptions);
                     }
                     index++;
                 }

@@ -321,20 +321,20 @@ namespace MileNor.PowerPoint.Models
                 var templates = new List<Template>();
                 var slides = Presentation.Slides;
 
-                // The target slot is cleared first. When deleteType is None, that is all that
+                // The target slot is cleared first. When deleteType is Leave, that is all that
                 // happens.
                 slotToDelete.ClearSlot(true);
 
                 try
                 {
-                    if (slides.Count > 0 && deleteType != DeleteType.None)
+                    if (slides.Count > 0 && deleteType != DeleteType.Leave)
                     {
                         var slots = new List<Slot>();
                         bool found = false;
                         Slot foundSlot = null;
 
                         // Collects the target slot and every slot after it in document order. With
-                        // DeleteType.Slot the walk stops at the end of the page holding the
+                        // DeleteType.ScrollUpPage the walk stops at the end of the page holding the
                         // target, so only that page closes up; otherwise all following pages shift
                         // as well.
                         for (int i = 1; i <= slides.Count; i++)
@@ -358,7 +358,7 @@ namespace MileNor.PowerPoint.Models
                                 }
                             }
 
-                            if (found && deleteType == DeleteType.Slot)
+                            if (found && deleteType == DeleteType.ScrollUpPage)
                             {
                                 break;
                             }

@@ -1,13 +1,14 @@
 namespace MileNor.Integrations.Core.ClientAPIs
 {
     /// <summary>
-    /// The function keys sent as x-functions-key to the desktop doors of the broker, conversion
-    /// and AI model services.
+    /// The function keys sent as x-functions-key to the desktop doors of the broker, conversion,
+    /// AI model and GoRout services.
     /// </summary>
     internal class APIs
     {
         public static readonly string DesktopBroker = "<function-key>";
         public static readonly string DesktopConversion = "<function-key>";
         public static readonly string AIModel = "<function-key>";
+        public static readonly string GoRout = "<function-key>";
     }
 }

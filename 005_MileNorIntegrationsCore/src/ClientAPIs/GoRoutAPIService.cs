@@ -36,7 +36,7 @@ namespace MileNor.Integrations.Core.ClientAPIs
         /// default browser and its code typed into the verification code form.
         /// </summary>
         public GoRoutAPIService()
-            : this(() => ServiceRegistry.HostService.GoRoutHost, () => ServiceRegistry.LicensingService.Key, APIs.DesktopBroker,
+            : this(() => ServiceRegistry.HostService.GoRoutHost, () => ServiceRegistry.LicensingService.Key, APIs.GoRout,
                    url => Process.Start(new ProcessStartInfo { FileName = url, UseShellExecute = true }),
                    () => UserVerificationCodeForm.TryGetVerificationCode(CredentialTargets.GoRout, out var code) ? code : null)
         {

@@ -83,6 +83,12 @@ namespace MileNor.Servers
                 return;
             }
 
+            if (route.Equals("ai/chat", StringComparison.OrdinalIgnoreCase) && method == "POST")
+            {
+                Reply(context, 200, Chat(ReadJson(request) as JObject ?? new JObject()));
+                return;
+            }
+
             var items = Items(hostKey + "/" + route);
             var body = request.ContentType != null && request.ContentType.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase)
                 ? ReadFiles(request)
@@ -138,6 +144,21 @@ namespace MileNor.Servers
                 ["teamId"] = ((uint)user.ToLowerInvariant().GetHashCode()).ToString(),
             };
             Reply(context, 200, reply);
+        }
+
+        /// <summary>The AI model's answer, computed from the request: it repeats the last user message, marked as the stand-in's.</summary>
+        static JObject Chat(JObject request)
+        {
+            var messages = (request["messages"] as JArray ?? new JArray()).OfType<JObject>().ToList();
+            var asked = (string)messages.LastOrDefault(m => string.Equals((string)m["role"], "user", StringComparison.OrdinalIgnoreCase))?["content"] ?? string.Empty;
+            var content = "(AI model stand-in) You asked: " + asked;
+            int Words(string text) => text.Split(new[] { ' ', '\n', '\t' }, StringSplitOptions.RemoveEmptyEntries).Length;
+            return new JObject
+            {
+                ["content"] = content,
+                ["promptTokens"] = messages.Sum(m => Words((string)m["content"] ?? string.Empty)),
+                ["completionTokens"] = Words(content),
+            };
         }
 
         bool HasToken(HttpListenerRequest request) =>

@@ -16,13 +16,13 @@ using DevExpress.XtraEditors.Repository;
 namespace DevExpress.XtraBars
 {
     public enum BarButtonStyle { Default, Check, DropDown, CheckDropDown }
-    public enum BarCanDockStyle { None = 0, Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
+    public enum BarCanDockStyle { None = 0, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
     public enum BarDockControlBorder { None, Top, Bottom, Left, Right }
     public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
-    public enum BarItemImageToTextAlignment { None, BeforeText, AfterText, AboveText, BelowText }
+    public enum BarItemImageToTextAlignment { None, BeforeText }
     public enum BarItemLinkAlignment { Default, Left, Right, Far = Right }
     public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
-    public enum BarItemVisibility { Always, Never, OnlyInCustomizing, OnlyInRuntime }
+    public enum BarItemVisibility { Always, Never, OnlyInCustomizing }
     public enum BarLinkUserDefines { None = 0, Caption = 1, PaintStyle = 2, Width = 4, KeyTip = 8 }
     public enum BarStaticItemSize { None, Content, Spring }
 
@@ -31,7 +31,6 @@ namespace DevExpress.XtraBars
     public class BarItemAppearances
     {
         public AppearanceObject Normal { get; } = new AppearanceObject();
-        public AppearanceObject Hovered { get; } = new AppearanceObject();
         public AppearanceObject Pressed { get; } = new AppearanceObject();
         public AppearanceObject Disabled { get; } = new AppearanceObject();
     }
@@ -76,7 +75,6 @@ namespace DevExpress.XtraBars
         public bool BeginGroup { get; set; }
         public string Caption => Item.Caption;
         internal ToolStripItem ToolStripItem { get; set; }
-        public Rectangle ScreenBounds => ToolStripItem?.Owner == null ? Rectangle.Empty : ToolStripItem.Owner.RectangleToScreen(ToolStripItem.Bounds);
         public void Focus() => ToolStripItem?.Select();
     }
 
@@ -92,7 +90,7 @@ namespace DevExpress.XtraBars
             : this(userDefine, item, caption, beginGroup, visible, mostRecentlyUsed, width) { }
         public BarItem Item { get; }
         public bool BeginGroup { get; }
-        public string UserCaption { get; }
+        internal string UserCaption { get; }
         public bool Visible { get; } = true;
         public int Width { get; }
     }
@@ -135,7 +133,6 @@ namespace DevExpress.XtraBars
         public BarItemImageToTextAlignment ImageToTextAlignment { get; set; }
         public BarItemAppearances ItemAppearance { get; } = new BarItemAppearances();
         public BarItemLinkCollection Links { get; } = new BarItemLinkCollection();
-        public Keys ItemShortcut { get; set; }
         public XtraEditors.Controls.BorderStyles Border { get; set; }
 
         public string Caption { get => caption; set { caption = value; Refresh(); } }
@@ -144,8 +141,6 @@ namespace DevExpress.XtraBars
         public BarItemVisibility Visibility { get => visibility; set { visibility = value; Refresh(); } }
 
         public event ItemClickEventHandler ItemClick;
-
-        public void PerformClick() => PerformClick(Links.FirstOrDefault());
 
         internal virtual void PerformClick(BarItemLink link)
         {
@@ -207,14 +202,12 @@ namespace DevExpress.XtraBars
         public BarButtonStyle ButtonStyle { get; set; }
         public bool ActAsDropDown { get; set; }
         public PopupControl DropDownControl { get; set; }
-        public bool AllowAllUp { get; set; }
         public int GroupIndex { get; set; }
-        public event ItemClickEventHandler DownChanged;
 
         public bool Down
         {
             get => down;
-            set { if (down == value) return; down = value; Refresh(); DownChanged?.Invoke(this, new ItemClickEventArgs(this, Links.FirstOrDefault())); }
+            set { if (down == value) return; down = value; Refresh(); }
         }
 
         protected override ToolStripItem CreateToolStripItem(bool inMenu, BarItemLink link)
@@ -243,7 +236,7 @@ namespace DevExpress.XtraBars
         {
             if (ButtonStyle == BarButtonStyle.Check || ButtonStyle == BarButtonStyle.CheckDropDown)
             {
-                if (!down || AllowAllUp || GroupIndex == 0) Down = !down;
+                if (!down || GroupIndex == 0) Down = !down;
                 if (down && GroupIndex != 0 && Manager != null)
                     foreach (var other in Manager.Items.OfType<BarButtonItem>().Where(b => b != this && b.GroupIndex == GroupIndex)) other.Down = false;
             }
@@ -375,7 +368,7 @@ namespace DevExpress.XtraBars
     public class BarListItem : BarItem
     {
         private int itemIndex = -1;
-        public List<string> Strings { get; } = new List<string>();
+        public BarListItemStrings Strings { get; } = new BarListItemStrings();
         public bool ShowChecks { get; set; }
         public event ListItemClickEventHandler ListItemClick;
 
@@ -394,7 +387,7 @@ namespace DevExpress.XtraBars
                 for (int i = 0; i < Strings.Count; i++)
                 {
                     int index = i;
-                    var mi = new ToolStripMenuItem(Strings[i]) { Checked = ShowChecks && i == itemIndex };
+                    var mi = new ToolStripMenuItem(Strings[i]?.ToString()) { Checked = ShowChecks && i == itemIndex };
                     mi.Click += (s2, e2) => { ItemIndex = index; ListItemClick?.Invoke(this, new ListItemClickEventArgs(this, index)); PerformClick(link); };
                     tsi.DropDownItems.Add(mi);
                 }
@@ -402,6 +395,11 @@ namespace DevExpress.XtraBars
             tsi.DropDownItems.Add(new ToolStripMenuItem());
             return tsi;
         }
+    }
+
+    public class BarListItemStrings : List<object>
+    {
+        public void AddRange(object[] items) => base.AddRange(items);
     }
 
     /// <summary>Makes the editor that shows a repository item in a bar.</summary>
@@ -412,7 +410,6 @@ namespace DevExpress.XtraBars
             BaseEdit editor;
             switch (item)
             {
-                case RepositoryItemImageComboBox _: editor = new ImageComboBoxEdit(); break;
                 case RepositoryItemComboBox _: editor = new ComboBoxEdit(); break;
                 case RepositoryItemSpinEdit _: editor = new SpinEdit(); break;
                 case RepositoryItemColorPickEdit _: editor = new ColorPickEdit(); break;
@@ -469,7 +466,6 @@ namespace DevExpress.XtraBars
         internal Bars(BarManager manager) { this.manager = manager; }
         public new void Add(Bar bar) { bar.Manager = manager; base.Add(bar); manager.Build(); }
         public void AddRange(Bar[] bars) { foreach (var b in bars) { b.Manager = manager; base.Add(b); } manager.Build(); }
-        public Bar this[string name] => this.FirstOrDefault(b => b.BarName == name);
     }
 
     public class BarItems : List<BarItem>
@@ -495,14 +491,10 @@ namespace DevExpress.XtraBars
         public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
         public int MaxItemId { get; set; }
         public object Images { get; set; }
-        public object LargeImages { get; set; }
         public bool AllowCustomization { get; set; } = true;
         public bool AllowShowToolbarsPopup { get; set; } = true;
         public bool AllowQuickCustomization { get; set; } = true;
-        public bool ShowFullMenus { get; set; }
         public ToolTipController ToolTipController { get; set; }
-        public Bar MainMenu { get; set; }
-        public Bar StatusBar { get; set; }
 
         public event ItemClickEventHandler ItemClick;
         internal void RaiseItemClick(ItemClickEventArgs e) => ItemClick?.Invoke(this, e);
@@ -615,11 +607,9 @@ namespace DevExpress.XtraBars
         public BarItemLinkCollection ItemLinks { get { var c = new BarItemLinkCollection(); foreach (var l in LinksPersistInfo) c.AddRange(l.Item.Links); return c; } }
 
         public event CancelEventHandler BeforePopup;
-        public event EventHandler CloseUp;
 
         public BarItemLink AddItem(BarItem item) { LinksPersistInfo.Add(new LinkPersistInfo(item)); return null; }
         public void AddItems(BarItem[] items) { foreach (var i in items) AddItem(i); }
-        public void ClearLinks() => LinksPersistInfo.Clear();
 
         public void ShowPopup(Point screenPoint) => ShowPopup(Manager, screenPoint);
 
@@ -631,7 +621,6 @@ namespace DevExpress.XtraBars
             strip?.Dispose();
             strip = new ContextMenuStrip();
             BarManager.FillItems(strip.Items, LinksPersistInfo, true);
-            strip.Closed += (s, a) => CloseUp?.Invoke(this, EventArgs.Empty);
             if (strip.Items.Count > 0) strip.Show(screenPoint);
         }
 
@@ -661,9 +650,9 @@ namespace DevExpress.XtraBars.Alerter
     public class AlertHtmlElementMouseEventArgs : EventArgs
     {
         public AlertHtmlElementMouseEventArgs(Form form, string elementId) { AlertForm = form; ElementId = elementId; }
-        public Form AlertForm { get; }
+        internal Form AlertForm { get; }
         public Form HtmlPopup => AlertForm;
-        public string ElementId { get; }
+        internal string ElementId { get; }
         public Utils.Html.DxHtmlElement Element => new Utils.Html.DxHtmlElement { Id = ElementId };
     }
 

@@ -9,7 +9,7 @@ using System.Text;
 
 namespace DevExpress.Utils.Svg
 {
-    public enum SvgUnitType { None, Pixel, Em, Ex, Percentage, User, Inch, Centimeter, Millimeter, Pica, Point }
+    public enum SvgUnitType { None, Pixel, Percentage, User, Point }
     public enum SvgCoordinateUnits { ObjectBoundingBox, UserSpaceOnUse }
     public enum SvgGradientSpreadMethod { Pad, Reflect, Repeat }
 
@@ -25,7 +25,7 @@ namespace DevExpress.Utils.Svg
     {
         public SvgUnit Offset { get; private set; }
         public string StopColor { get; private set; }
-        public double StopOpacity { get; private set; }
+        internal double StopOpacity { get; private set; }
         public static SvgGradientStop Create(SvgUnit offset, string stopColor, double opacity) =>
             new SvgGradientStop { Offset = offset, StopColor = stopColor, StopOpacity = opacity };
     }
@@ -59,7 +59,6 @@ namespace DevExpress.Utils.Svg
     public class SvgPalette
     {
         public SvgColorCollection Colors { get; } = new SvgColorCollection();
-        public SvgColor this[string name] => Colors.Find(c => c.Name == name);
     }
 
     public class SvgPaletteKey
@@ -99,16 +98,17 @@ namespace DevExpress.Utils.Svg
         public double Width => Document?.Width.Value ?? 0;
         public double Height => Document?.Height.Value ?? 0;
 
-        /// <summary>Draws the picture into a bitmap of the given size; a blank bitmap when it cannot be read.</summary>
-        public Image Render(Size size)
+        private readonly Dictionary<Size, Image> rendered = new Dictionary<Size, Image>();
+
+        /// <summary>Draws the picture into a bitmap of the given size (kept per size); a blank bitmap when it cannot be read.</summary>
+        internal Image Render(Size size)
         {
             int w = Math.Max(1, size.Width), h = Math.Max(1, size.Height);
-            try
-            {
-                if (Document != null) return Document.Draw(w, h);
-            }
-            catch (Exception) { }
-            return new Bitmap(w, h);
+            var key = new Size(w, h);
+            if (rendered.TryGetValue(key, out var image)) return image;
+            try { image = Document?.Draw(w, h); }
+            catch (Exception) { image = null; }
+            return rendered[key] = image ?? new Bitmap(w, h);
         }
 
         public override string ToString() => xml;
@@ -155,14 +155,14 @@ namespace DevExpress.Skins
 
     public static class SkinManager
     {
-        public static bool FormSkinsEnabled { get; private set; }
+        internal static bool FormSkinsEnabled { get; private set; }
         public static void EnableFormSkins() => FormSkinsEnabled = true;
     }
 }
 
 namespace DevExpress.LookAndFeel
 {
-    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, WindowsXP, Skin }
+    public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, Skin }
 
     public static class SkinStyle
     {
@@ -174,17 +174,13 @@ namespace DevExpress.LookAndFeel
     public class UserLookAndFeel
     {
         public static UserLookAndFeel Default { get; } = new UserLookAndFeel();
-        public string SkinName { get; set; } = SkinStyle.Basic;
-        public string ActiveSvgPaletteName { get; private set; }
+        internal string SkinName { get; set; } = SkinStyle.Basic;
         public LookAndFeelStyle Style { get; set; } = LookAndFeelStyle.Skin;
-        public bool UseDefaultLookAndFeel { get; set; } = true;
-        public event EventHandler StyleChanged;
 
         public void SetSkinStyle(string skinName) => SetSkinStyle(skinName, null);
         public void SetSkinStyle(string skinName, string paletteName)
         {
-            SkinName = skinName; ActiveSvgPaletteName = paletteName;
-            StyleChanged?.Invoke(this, EventArgs.Empty);
+            SkinName = skinName;
         }
     }
 }

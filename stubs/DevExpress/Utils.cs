@@ -15,12 +15,12 @@ namespace DevExpress.Utils
     public enum HorzAlignment { Default, Near, Center, Far }
     public enum VertAlignment { Default, Top, Center, Bottom }
     public enum WordWrap { Default, NoWrap, Wrap }
-    public enum Trimming { Default, None, Character, Word, EllipsisCharacter, EllipsisWord, EllipsisPath }
+    public enum Trimming { Default, None, Word, EllipsisCharacter }
     public enum FormatType { None, Numeric, DateTime, Custom }
     public enum EditorShowMode { Default, MouseDown, MouseUp, Click, MouseDownFocused }
-    public enum ToolTipLocation { Default, BottomLeft, BottomCenter, BottomRight, TopLeft, TopCenter, TopRight, LeftTop, LeftCenter, LeftBottom, RightTop, RightCenter, RightBottom, Fixed }
-    public enum ToolTipType { Default, Standard, SuperTip, Flyout }
-    public enum ToolTipIconType { None, Application, Asterisk, Error, Exclamation, Hand, Information, Question, Warning, WindLogo }
+    public enum ToolTipLocation { Default, BottomLeft, BottomCenter, BottomRight, TopLeft, TopCenter, TopRight, LeftCenter, RightCenter, Fixed }
+    public enum ToolTipType { Default, Standard, SuperTip }
+    public enum ToolTipIconType { None, Application, Asterisk, Error, Exclamation, Hand, Information, Question, Warning }
 
     /// <summary>Options saying which appearance values are in force.</summary>
     public class AppearanceOptions
@@ -28,9 +28,8 @@ namespace DevExpress.Utils
         public bool UseFont { get; set; }
         public bool UseForeColor { get; set; }
         public bool UseBackColor { get; set; }
-        public bool UseBorderColor { get; set; }
+        internal bool UseBorderColor { get; set; }
         public bool UseTextOptions { get; set; }
-        public bool UseImage { get; set; }
     }
 
     public class TextOptions
@@ -47,21 +46,18 @@ namespace DevExpress.Utils
         private Color backColor, foreColor, borderColor, backColor2;
         private Font font;
 
-        public event EventHandler Changed;
+        internal event EventHandler Changed;
 
         public AppearanceOptions Options { get; } = new AppearanceOptions();
         public TextOptions TextOptions { get; } = new TextOptions();
 
         public Color BackColor { get => backColor; set { backColor = value; Options.UseBackColor = true; OnChanged(); } }
-        public Color BackColor2 { get => backColor2; set { backColor2 = value; OnChanged(); } }
         public Color ForeColor { get => foreColor; set { foreColor = value; Options.UseForeColor = true; OnChanged(); } }
         public Color BorderColor { get => borderColor; set { borderColor = value; Options.UseBorderColor = true; OnChanged(); } }
         public Font Font { get => font ?? Control.DefaultFont; set { font = value; Options.UseFont = value != null; OnChanged(); } }
-        public int FontSizeDelta { get; set; }
         public FontStyle FontStyleDelta { get; set; }
 
-        public Font GetFont() => Font;
-        public Color GetForeColor() => foreColor.IsEmpty ? SystemColors.ControlText : foreColor;
+        internal Color GetForeColor() => foreColor.IsEmpty ? SystemColors.ControlText : foreColor;
 
         public void Assign(AppearanceObject other)
         {
@@ -223,8 +219,6 @@ namespace DevExpress.Utils
         public string Title { get; set; }
         public SuperToolTip SuperTip { get; set; }
         public ToolTipType ToolTipType { get; set; }
-        public ToolTipLocation ToolTipLocation { get; set; }
-        public Point ToolTipPosition { get; set; }
         public bool Interval { get; set; }
     }
 
@@ -246,7 +240,6 @@ namespace DevExpress.Utils
     {
         public string Link { get; set; }
         public string Text { get; set; }
-        public MouseEventArgs MouseArgs { get; set; }
     }
 
     public delegate void HyperlinkClickEventHandler(object sender, HyperlinkClickEventArgs e);
@@ -260,8 +253,6 @@ namespace DevExpress.Utils
         public string Title { get; set; }
         public SuperToolTip SuperTip { get; set; }
         public ToolTipType ToolTipType { get; set; }
-        public ToolTipLocation ToolTipLocation { get; set; }
-        public ToolTipIconType IconType { get; set; }
         public bool Show { get; set; } = true;
         public bool AllowHtmlText { get; set; }
     }
@@ -289,8 +280,6 @@ namespace DevExpress.Utils
         }
         public ToolTipController(IContainer container) : this() { container?.Add(this); }
 
-        public static ToolTipController DefaultController { get; } = new ToolTipController();
-
         public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
         public event ToolTipControllerBeforeShowEventHandler BeforeShow;
         public event HyperlinkClickEventHandler HyperlinkClick;
@@ -300,8 +289,6 @@ namespace DevExpress.Utils
         public bool Rounded { get; set; }
         public bool AllowHtmlText { get; set; }
         public ToolTipType ToolTipType { get; set; }
-        public int InitialDelay { get => toolTip.InitialDelay; set => toolTip.InitialDelay = value; }
-        public int AutoPopDelay { get => toolTip.AutoPopDelay; set => toolTip.AutoPopDelay = value; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
 
         /// <summary>Called by the controls that have this controller: asks the handlers what is under the mouse.</summary>
@@ -455,8 +442,8 @@ namespace DevExpress.Utils
         public void Clear() { images.Clear(); keys.Clear(); }
         public bool ContainsKey(string key) => keys.Contains(key);
 
-        public Image GetImage(int index) => this[index]?.Render(ImageSize);
-        public Image GetImage(int index, Size size) => this[index]?.Render(size);
+        internal Image GetImage(int index) => this[index]?.Render(ImageSize);
+        public Image GetImage(string key, Size size) => this[key]?.Render(size);
 
         internal ImageList ToImageList(Size? size = null)
         {
@@ -475,7 +462,7 @@ namespace DevExpress.Utils
     /// <summary>Turns the image lists the parts hand to controls into WinForms image lists.</summary>
     internal static class ImageListHelper
     {
-        public static ImageList ToImageList(object images, Size? size = null)
+        internal static ImageList ToImageList(object images, Size? size = null)
         {
             switch (images)
             {
@@ -501,7 +488,7 @@ namespace DevExpress.Utils
 
     public class ContextButton
     {
-        public string Id { get; set; }
+        public Guid Id { get; set; }
         public string Name { get; set; }
         public ContextButtonImageOptionsCollection ImageOptionsCollection { get; } = new ContextButtonImageOptionsCollection();
         public object Tag { get; set; }
@@ -509,12 +496,11 @@ namespace DevExpress.Utils
         public ContextItemAlignment Alignment { get; set; }
     }
 
-    public enum ContextItemAlignment { TopNear, TopFar, BottomNear, BottomFar, Center, CenterNear, CenterFar }
+    public enum ContextItemAlignment { TopNear, Center }
 
     public class ContextButtonImageOptionsCollection
     {
         public ContextItemImageOptions ItemNormal { get; } = new ContextItemImageOptions();
-        public ContextItemImageOptions ItemHovered { get; } = new ContextItemImageOptions();
     }
 
     public class ContextItemImageOptions
@@ -530,10 +516,8 @@ namespace DevExpress.Utils
     {
         public ThumbnailImageEventArgs(int dataSourceIndex, Size desiredThumbnailSize) { DataSourceIndex = dataSourceIndex; DesiredThumbnailSize = desiredThumbnailSize; }
         public int DataSourceIndex { get; }
-        public Size DesiredThumbnailSize { get; }
+        internal Size DesiredThumbnailSize { get; }
         public Image ThumbnailImage { get; set; }
-        public Image CreateThumbnailImage(Image image) => image == null ? null : new Bitmap(image, DesiredThumbnailSize);
-        public Image CreateThumbnailImage(Image image, Size size) => image == null ? null : new Bitmap(image, size);
     }
 
     public delegate void ThumbnailImageEventHandler(object sender, ThumbnailImageEventArgs e);
@@ -554,7 +538,7 @@ namespace DevExpress.Utils
             if (!pens.TryGetValue((color, width), out var p)) pens[(color, width)] = p = new Pen(color, width);
             return p;
         }
-        public Brush GetSolidBrush(Color color)
+        internal Brush GetSolidBrush(Color color)
         {
             if (!brushes.TryGetValue(color, out var b)) brushes[color] = b = new SolidBrush(color);
             return b;
@@ -571,8 +555,6 @@ namespace DevExpress.Utils
         public void DrawString(string s, Font font, Brush brush, Rectangle r) => Graphics.DrawString(s, font, brush, r);
         public void DrawString(string s, Font font, Brush brush, RectangleF r, StringFormat sf) => Graphics.DrawString(s, font, brush, r, sf);
         public void DrawString(string s, Font font, Color color, Rectangle r, StringFormat sf) => Graphics.DrawString(s, font, GetSolidBrush(color), r, sf);
-        public SizeF CalcTextSize(string s, Font font) => Graphics.MeasureString(s, font);
-        public void DrawSvgImage(Svg.SvgImage image, Rectangle r, object palette) { var bmp = image?.Render(r.Size); if (bmp != null) Graphics.DrawImage(bmp, r); }
         public void Dispose()
         {
             foreach (var p in pens.Values) p.Dispose();
@@ -583,7 +565,7 @@ namespace DevExpress.Utils
 
 namespace DevExpress.Utils.Drawing
 {
-    public enum ObjectState { Normal = 0, Hot = 1, Pressed = 2, Disabled = 4, Selected = 8 }
+    public enum ObjectState { Normal = 0, Pressed = 2, Disabled = 4, Selected = 8 }
 }
 
 namespace DevExpress.Utils.Menu
@@ -608,7 +590,7 @@ namespace DevExpress.Utils.Menu
 
         public event EventHandler Click;
 
-        public void GenerateClickEvent() => Click?.Invoke(this, EventArgs.Empty);
+        internal void GenerateClickEvent() => Click?.Invoke(this, EventArgs.Empty);
 
         internal virtual ToolStripItem CreateToolStripItem()
         {
@@ -661,8 +643,6 @@ namespace DevExpress.Utils.Menu
         public DXPopupMenu(EventHandler beforePopup) { if (beforePopup != null) BeforePopup += beforePopup; }
 
         public event EventHandler BeforePopup;
-        public event EventHandler CloseUp;
-        public MenuViewType MenuViewType { get; set; }
 
         internal static void Fill(ToolStripItemCollection target, IEnumerable<DXMenuItem> items)
         {
@@ -679,12 +659,9 @@ namespace DevExpress.Utils.Menu
             BeforePopup?.Invoke(this, EventArgs.Empty);
             var strip = new ContextMenuStrip();
             Fill(strip.Items, Items);
-            strip.Closed += (s, e) => CloseUp?.Invoke(this, EventArgs.Empty);
             if (strip.Items.Count > 0) strip.Show(control, point);
         }
     }
-
-    public enum MenuViewType { Menu, RibbonMiniToolbar, Toolbar }
 
     public interface IDXMenuManager { }
 
@@ -713,7 +690,7 @@ namespace DevExpress.Utils.Html
         public HtmlTemplate(string template, string styles) { Template = template; Styles = styles; }
         public void Dispose() { }
         public string Template { get; set; }
-        public string Styles { get; set; }
+        internal string Styles { get; set; }
         public void Assign(HtmlTemplate other) { Template = other?.Template; Styles = other?.Styles; }
     }
 
@@ -735,7 +712,7 @@ namespace DevExpress.Utils.Text.Internal
 
 namespace DevExpress.Utils.Animation
 {
-    public enum WaitingAnimatorType { Default, Ring, Bar, Line }
+    public enum WaitingAnimatorType { Default, Bar, Line }
 }
 
 namespace DevExpress.Utils.DirectXPaint.Svg

@@ -145,11 +145,14 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             var pasted = Paste();
             if (DataType == PpPasteDataType.ppPasteDefault || DataType == PpPasteDataType.ppPasteShape) return pasted;
-            // A picture format pastes one picture of what was copied.
-            var shapes = pasted.Items;
-            var picture = pasted.Group();
-            picture.ShapeType = MsoShapeType.msoPicture;
-            return new ShapeRange(new List<Shape> { picture });
+            // A picture format pastes one picture of what was copied, in its place.
+            float left = pasted.Left, top = pasted.Top, width = Math.Max(1, pasted.Width), height = Math.Max(1, pasted.Height);
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "StandInPowerPoint", Guid.NewGuid().ToString("N") + ".png");
+            pasted.Export(file, PpShapeFormat.ppShapeFormatPNG);
+            pasted.Delete();
+            var picture = new Shape(Presentation, MsoShapeType.msoPicture, MsoAutoShapeType.msoShapeRectangle, left, top, width, height) { PictureFile = file };
+            picture.Line.Visible = MsoTriState.msoFalse;
+            return new ShapeRange(new List<Shape> { Add(picture) });
         }
 
         public Placeholders Placeholders => new Placeholders(Items.Where(s => s.ShapeType == MsoShapeType.msoPlaceholder).ToList());
@@ -239,8 +242,6 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public string Name { get; set; }
 
-        public string AlternativeText { get; set; } = "";
-
         public string Title { get; set; } = "";
 
         public MsoShapeType Type => ShapeType;
@@ -314,8 +315,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
 
         public void IncrementRotation(float Increment) => Rotation += Increment;
-
-        public void IncrementLeft(float Increment) => Left += Increment;
 
         public void IncrementTop(float Increment) => Top += Increment;
 
@@ -481,13 +480,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             => StandInImage.Write(PathName, Math.Max(1, WidthValue), Math.Max(1, HeightValue), ScaleWidth, ScaleHeight,
                 g => { g.TranslateTransform(-LeftValue, -TopValue); StandInImage.DrawShape(g, this); });
 
-        public void PickUp() => Application.FormatClipboard = this;
-
-        public void Apply()
-        {
-            if (Application.FormatClipboard != null) Application.FormatClipboard.CopyFormatTo(this);
-        }
-
         internal void CopyFormatTo(Shape target)
         {
             ((FillFormatClass)Fill).CopyTo((FillFormatClass)target.Fill);
@@ -508,7 +500,6 @@ namespace Microsoft.Office.Interop.PowerPoint
                 Connector = Connector,
                 PictureFile = PictureFile,
                 TextValue = TextValue,
-                AlternativeText = AlternativeText,
                 Title = Title
             };
             CopyFormatTo(copy);
@@ -771,25 +762,13 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public MsoTriState EndConnected => EndConnectedShape != null ? MsoTriState.msoTrue : MsoTriState.msoFalse;
 
-        public Shape BeginConnectedShape { get; private set; }
+        public Shape BeginConnectedShape { get; internal set; }
 
-        public Shape EndConnectedShape { get; private set; }
+        public Shape EndConnectedShape { get; internal set; }
 
-        public int BeginConnectionSite { get; private set; }
+        public int BeginConnectionSite { get; internal set; }
 
-        public int EndConnectionSite { get; private set; }
-
-        public void BeginConnect(Shape ConnectedShape, int ConnectionSite)
-        {
-            BeginConnectedShape = ConnectedShape;
-            BeginConnectionSite = ConnectionSite;
-        }
-
-        public void EndConnect(Shape ConnectedShape, int ConnectionSite)
-        {
-            EndConnectedShape = ConnectedShape;
-            EndConnectionSite = ConnectionSite;
-        }
+        public int EndConnectionSite { get; internal set; }
 
         public void BeginDisconnect()
         {
@@ -829,7 +808,6 @@ namespace Microsoft.Office.Interop.PowerPoint
     {
         public string Address { get; set; } = "";
 
-        public string SubAddress { get; set; } = "";
     }
 
     public class LinkFormat

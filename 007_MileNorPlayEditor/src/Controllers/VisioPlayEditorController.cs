@@ -6,6 +6,8 @@ using MileNor.Core.Interfaces;
 using MileNor.Core.Models;
 using MileNor.PlayEditor.Forms;
 using MileNor.PlayEditor.Interfaces;
+using IPlayEditorItem = MileNor.PlayEditor.Interfaces.IPlayEditorItem;
+using IPlayEditorLibrary = MileNor.PlayEditor.Interfaces.IPlayEditorLibrary;
 using MileNor.PlayEditor.Models;
 using MileNor.PlayEditor.Office.Visio;
 using System;
@@ -77,7 +79,7 @@ namespace MileNor.PlayEditor.Controllers
             Masters masters = null;
             Master master = null;
             Window window = null;
-            Pages pages = null;
+            Microsoft.Office.Interop.Visio.Pages pages = null;
 
             try
             {
@@ -328,7 +330,7 @@ namespace MileNor.PlayEditor.Controllers
                             string filePath = Path.Combine(exportFolder, exportedFilename);
 
                             Document exportDocument = null;
-                            Pages exportPages = null;
+                            Microsoft.Office.Interop.Visio.Pages exportPages = null;
                             Page exportPage = null;
 
                             try
@@ -489,8 +491,8 @@ namespace MileNor.PlayEditor.Controllers
                 else
                 {
                     Document newDocument = null;
-                    Pages newPages = null;
-                    Pages pages = null;
+                    Microsoft.Office.Interop.Visio.Pages newPages = null;
+                    Microsoft.Office.Interop.Visio.Pages pages = null;
                     Dictionary<string, object> selectionState = null;
 
                     try
@@ -584,7 +586,7 @@ namespace MileNor.PlayEditor.Controllers
             }
             else
             {
-                Pages pages = null;
+                Microsoft.Office.Interop.Visio.Pages pages = null;
                 try
                 {
                     ServiceRegistry.WaitingService.ShowPanelWait("Starting page export...", null);

@@ -110,6 +110,9 @@ namespace MileNor.Core.Activity
 		[JsonProperty("hasReleaseNotes")]
 		public bool HasReleaseNotes { get; set; } = false;
 
+		[JsonProperty("downloadUrl")]
+		public string DownloadUrl { get; set; }
+
 	}
 
 	public class DownloadReleaseNote

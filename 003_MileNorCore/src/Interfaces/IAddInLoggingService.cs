@@ -15,7 +15,7 @@ namespace MileNor.Core.Interfaces
 		/// Unlike AddError, info has no default here, so every debug call must pass a value, even
 		/// if that value is null.
 		/// </summary>
-		void AddDebug(string message, object info);
+		void AddDebug(string message, object info = null);
 
 		bool IsDebugEnabled { get; }
 

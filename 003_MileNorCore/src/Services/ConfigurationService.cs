@@ -106,7 +106,7 @@ namespace MileNor.Core.Services
 
                 switch (colorData.Type)
                 {
-                    case ColorType.Solid when !string.IsNullOrEmpty(colorData.HexColor):
+                    case ColorType.SingleColor when !string.IsNullOrEmpty(colorData.HexColor):
                         palette.Colors.Add(new SvgColor(colorData.Name, ColorTranslator.FromHtml(colorData.HexColor)));
                         break;
 

@@ -408,7 +408,7 @@ namespace MileNor.Core.Services
                 // If they're in PowerPoint they can also use the PlayEditor add-in
                 if (ServiceRegistry.TryGet<IAddInEnvironment>(out var environment))
                 {
-                    if (environment.OfficeApplicationType == Enums.OfficeApplicationType.PowerPoint)
+                    if (environment.OfficeApplicationType == Structs.OfficeApplicationTypes.PowerPoint)
                     {
                         return true;
                     }

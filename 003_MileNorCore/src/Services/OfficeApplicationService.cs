@@ -16,6 +16,7 @@ namespace MileNor.Core.Services
     using System.Runtime.ExceptionServices;
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
+    using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 
     using PowerPoint = Microsoft.Office.Interop.PowerPoint;
     using Visio = Microsoft.Office.Interop.Visio;
@@ -594,7 +595,7 @@ namespace MileNor.Core.Services
             {
                 // Logged without a dialog. The earlier catches are the ones that explain the
                 // failure to the user.
-                ServiceRegistry.MessageService.HandleException($"Failed to open PowerPoint document '{filename}'.", ex, showDialog: false);
+                ServiceRegistry.MessageService.HandleException($"Failed to open PowerPoint document '{filename}'.", ex, logOnly: true);
                 presentation = null;
                 return false;
             }

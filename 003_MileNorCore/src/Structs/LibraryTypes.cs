@@ -2,7 +2,7 @@ using System;
 
 namespace MileNor.Core.Structs
 {
-    public struct LibraryTypes
+    public static class LibraryTypes
     {
         public const string Library = "Library";
         public const string Templates = "Templates";
@@ -19,7 +19,7 @@ namespace MileNor.Core.Structs
         /// The match ignores case; Library itself does not match, only Templates, Backgrounds,
         /// ShapeLibrary and DrawingLibrary. A null type throws because Equals is called on it.
         /// </summary>
-        public static bool IsLibrary(string type)
+        public static bool IsLibrary(this string type)
         {
             return
                 type.Equals(Templates, StringComparison.OrdinalIgnoreCase) ||
@@ -30,18 +30,18 @@ namespace MileNor.Core.Structs
         /// <summary>
         /// Only Library counts as master, ignoring case.
         /// </summary>
-        public static bool IsMaster(string type)
+        public static bool IsMaster(this string type)
         {
             return type.Equals(Library, StringComparison.OrdinalIgnoreCase);
         }
         /// <summary>
         /// Backgrounds is the only archive type, and it also passes IsLibrary.
         /// </summary>
-        public static bool IsArchive(string type)
+        public static bool IsArchive(this string type)
         {
             return type.Equals(Backgrounds, StringComparison.OrdinalIgnoreCase);
         }
-        internal static bool IsLANTATRAConfiguration(string type)
+        internal static bool IsLANTATRAConfiguration(this string type)
         {
             return type.Equals(LANTATRAImport, StringComparison.OrdinalIgnoreCase);
         }

@@ -165,12 +165,28 @@ namespace MileNor.Playbook.Core.Template
         };
 
         /// <summary>
-        /// Takes a shape of the slot by its type: "Count", "Title" and "Drawing" are the counter,
-        /// title and container (a template frame also names its library and file); any other type is
-        /// a play data key shown by that text shape. The shape is tagged with its type and the slot's
-        /// index.
+        /// Takes a shape of the slot by its type and tags it with its type and the slot's index, so
+        /// the template editor and later loads find it.
         /// </summary>
         public void InitializeSlotShape(string slotShapeType, string shapeName, string templateLibrary = null, string templateFile = null)
+        {
+            RegisterShape(slotShapeType, shapeName, templateLibrary, templateFile);
+
+            SetValue(shapeName, TemplateShapeTags.ShapeType, slotShapeType);
+            SetValue(shapeName, TemplateShapeTags.ShapeValue, Index.ToString());
+            if (slotShapeType == TemplateShapeValues.DRAWING)
+            {
+                if (!string.IsNullOrEmpty(templateLibrary)) SetValue(shapeName, TemplateShapeTags.ShapeTemplateLibrary, templateLibrary);
+                if (!string.IsNullOrEmpty(templateFile)) SetValue(shapeName, TemplateShapeTags.ShapeTemplateFile, templateFile);
+            }
+        }
+
+        /// <summary>
+        /// Takes a shape of the slot by its type: "Count", "Title" and "Drawing" are the counter,
+        /// title and container (a template frame also names its library and file); any other type is
+        /// a play data key shown by that text shape.
+        /// </summary>
+        internal void RegisterShape(string slotShapeType, string shapeName, string templateLibrary = null, string templateFile = null)
         {
             switch (slotShapeType)
             {
@@ -184,16 +200,11 @@ namespace MileNor.Playbook.Core.Template
                     Container = shapeName;
                     TemplateLibrary = templateLibrary;
                     TemplateFilename = templateFile;
-                    if (!string.IsNullOrEmpty(templateLibrary)) SetValue(shapeName, TemplateShapeTags.ShapeTemplateLibrary, templateLibrary);
-                    if (!string.IsNullOrEmpty(templateFile)) SetValue(shapeName, TemplateShapeTags.ShapeTemplateFile, templateFile);
                     break;
                 default:
                     _slotPlayInfo[slotShapeType] = shapeName;
                     break;
             }
-
-            SetValue(shapeName, TemplateShapeTags.ShapeType, slotShapeType);
-            SetValue(shapeName, TemplateShapeTags.ShapeValue, Index.ToString());
         }
 
         public bool IsSlotShape(string shapeName) => IsSlotShapeInternal(shapeName);

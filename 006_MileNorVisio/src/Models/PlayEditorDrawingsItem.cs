@@ -57,7 +57,7 @@ namespace MileNor.Visio.Models
 
         IPlayEditorLibrary IPlayEditorItem.Library => _library;
         string IPlayEditorItem.Name => _name;
-        ItemType IPlayEditorItem.Type => ItemType.FullPlayDrawing;
+        ItemType IPlayEditorItem.Type => ItemType.Drawing;
         SizeF IPlayEditorItem.Size => _size;
         Image IPlayEditorItem.Image => _image;
         bool IPlayEditorItem.CanCopy => _canCopy;

@@ -826,25 +826,25 @@ namespace MileNor.Visio.Models
                             case "LEFT":
                             case "L":
                             case "LT":
-                                result = ItemType.Left;
+                                result = ItemType.ShadeLeft;
                                 break;
                             case "RIGHT":
                             case "R":
                             case "RT":
-                                result = ItemType.Right;
+                                result = ItemType.ShadeRight;
                                 break;
                             case "TOP":
                             case "T":
-                                result = ItemType.Top;
+                                result = ItemType.ShadeTop;
                                 break;
                             case "BOTTOM":
                             case "B":
-                                result = ItemType.Bottom;
+                                result = ItemType.ShadeBottom;
                                 break;
                             case "CENTER":
                             case "UP":
                             case "C":
-                                result = ItemType.Blocker;
+                                result = ItemType.ShadeCenter;
                                 break;
                         }
                     }

@@ -72,24 +72,24 @@ namespace MileNor.PowerPoint.Models
 					case "LEFT":
 					case "L":
 					case "LT":
-						_type = ItemType.LeftToRight;
+						_type = ItemType.ShadeLeft;
 						break;
 					case "RIGHT":
 					case "R":
 					case "RT":
-						_type = ItemType.RightToLeft;
+						_type = ItemType.ShadeRight;
 						break;
 					case "TOP":
 					case "T":
-						_type = ItemType.TopToBottom;
+						_type = ItemType.ShadeTop;
 						break;
 					case "BOTTOM":
 					case "B":
-						_type = ItemType.BottomToTop;
+						_type = ItemType.ShadeBottom;
 						break;
 					case "CENTER":
 					case "C":
-						_type = ItemType.FromCenter;
+						_type = ItemType.ShadeCenter;
 						break;
 					}
 				}
@@ -119,7 +119,7 @@ namespace MileNor.PowerPoint.Models
 					{
 						// In a group the last qualifying child decides the type, since each one
 						// overwrites _type.
-						_type = ItemType.Other;
+						_type = ItemType.Line;
 					}
 					Marshal.ReleaseComObject(shape2);
 				}
@@ -128,13 +128,13 @@ namespace MileNor.PowerPoint.Models
 			}
 			else if (_shapePPT.AutoShapeType == MsoAutoShapeType.msoShapeMixed || _shapePPT.Type == MsoShapeType.msoLine)
 			{
-				_type = ItemType.Other;
+				_type = ItemType.Line;
 			}
 		}
 
 		private ItemType GetTypeForNodes(ShapeNodes nodes)
 		{
-			ItemType result = ItemType.Other;
+			ItemType result = ItemType.Line;
 			if (nodes.Count > 0)
 			{
 				List<PointF> list = new List<PointF>();
@@ -147,7 +147,7 @@ namespace MileNor.PowerPoint.Models
 					list.Add(point);
 				}
 				// A closed outline, where the first and last node coincide, is read by which
-				// rounded X column holds the most nodes; an open outline counts as Other.
+				// rounded X column holds the most nodes; an open outline counts as Line.
 				if (list.First() == list.Last())
 				{
 					var source = from x in (from x in list
@@ -159,10 +159,10 @@ namespace MileNor.PowerPoint.Models
 					var value2 = source.Last<IGrouping<double, PointF>>();
 					// The X value shared by most nodes is taken as the flat edge; when it lies to
 					// the right of the rarest column the fill runs left to right.
-					result = ((value.Key > value2.Key) ? ItemType.LeftToRight : ItemType.RightToLeft);
+					result = ((value.Key > value2.Key) ? ItemType.ShadeLeft : ItemType.ShadeRight);
 					return result;
 				}
-				result = ItemType.Other;
+				result = ItemType.Line;
 			}
 			return result;
 		}

@@ -431,15 +431,15 @@ namespace MileNor.Visio.Controllers
                 {
                     switch (extensionType)
                     {
-                        case ExtensionTypes.CatapultPanel:
+                        case ExtensionTypes.Catapult:
                             cataputPanelFrames.Add(window.ID, panelFrame);
                             panelFrame.Visible = catapultVisible;
                             break;
-                        case ExtensionTypes.HudlPanel:
+                        case ExtensionTypes.Hudl:
                             hudlPanelFrames.Add(window.ID, panelFrame);
                             panelFrame.Visible = hudlVisible;
                             break;
-                        case ExtensionTypes.QwikCutPanel:
+                        case ExtensionTypes.QwikCut:
                             qwikCutPanelFrames.Add(window.ID, panelFrame);
                             panelFrame.Visible = qwikCutVisible;
                             break;

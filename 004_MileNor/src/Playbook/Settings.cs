@@ -10,7 +10,6 @@ using MileNor.Playbook.Core.Models;
 using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 using MileNor.Playbook.Core.Services;
 using MileNor.Integrations.Core.Interfaces;
-using MileNor.Integrations.Core.Interfaces.GoArmyEdge;
 using MileNor.Integrations.Core.Models;
 using MileNor.Integrations.Core.Models.Catapult;
 using MileNor.Integrations.Core.Models.GoArmyEdge;

@@ -204,8 +204,8 @@ namespace MileNor.Playbook.Services
 
         private static FilterOp ToFilterOp(string op)
         {
-            if (string.Equals(op, "gte", StringComparison.OrdinalIgnoreCase)) return FilterOp.GreaterOrEqual;
-            if (string.Equals(op, "lte", StringComparison.OrdinalIgnoreCase)) return FilterOp.LessOrEqual;
+            if (string.Equals(op, "gte", StringComparison.OrdinalIgnoreCase)) return FilterOp.GreaterThanOrEqual;
+            if (string.Equals(op, "lte", StringComparison.OrdinalIgnoreCase)) return FilterOp.LessThanOrEqual;
             // Any op other than "gte" or "lte", including null, is treated as equality.
             return FilterOp.Equals;
         }
@@ -290,7 +290,7 @@ namespace MileNor.Playbook.Services
         {
             // Only >= and <= are shown; equality shows the values alone. Example: "Down: 3 or 4
             // ×".
-            var op = clause.Op == FilterOp.GreaterOrEqual ? ">= " : clause.Op == FilterOp.LessOrEqual ? "<= " : string.Empty;
+            var op = clause.Op == FilterOp.GreaterThanOrEqual ? ">= " : clause.Op == FilterOp.LessThanOrEqual ? "<= " : string.Empty;
             var name = string.IsNullOrWhiteSpace(clause.DisplayName) ? clause.Field : clause.DisplayName;
             return name + ": " + op + string.Join(" or ", clause.Values) + "  ×";
         }

@@ -20,7 +20,7 @@ namespace MileNor.Playbook.Forms
         /// Read once per form instance, so a licence change while the dialog is open shows up only
         /// the next time it is opened.
         /// </summary>
-        private readonly bool _hasLantatra = ServiceRegistry.LicensingService.HasExtension(ExtensionTypes.FootballFoundry);
+        private readonly bool _hasLantatra = ServiceRegistry.LicensingService.HasExtension(ExtensionTypes.LANTATRAImport);
 
         private System.ComponentModel.IContainer components = null;
 

@@ -38,8 +38,7 @@ namespace MileNor.Playbook.Forms
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
-			// The libraries are read each time the dialog opens, so a reused dialog shows the
-			// current settings.
+			// Load runs once, when the dialog is first shown; a reused dialog keeps its libraries.
 			_library.LoadLibraries();
 		}
 	}

@@ -22,12 +22,12 @@ namespace MileNor.Helpers
             {
                 case ADXOfficeHostApp.ohaVisio:
                     VisioTemplateController vtc =  new VisioTemplateController(hostApplication as IVApplication, panelMenuController, licenseManager);
-                    vtc.TemplateFolder = MileNor.Properties.Settings.Default.TemplatePathVisio;
+                    vtc.TemplateFolder = Settings.Default.TemplatePathVisio;
                     return vtc;
 
                 case ADXOfficeHostApp.ohaPowerPoint:
                     PowerPointTemplateController ptc = new PowerPointTemplateController(hostApplication as _Application, panelMenuController, licenseManager);
-                    ptc.TemplateFolder = MileNor.Properties.Settings.Default.TemplatePathPowerPoint;
+                    ptc.TemplateFolder = Settings.Default.TemplatePathPowerPoint;
                     return ptc;
 
                 default:

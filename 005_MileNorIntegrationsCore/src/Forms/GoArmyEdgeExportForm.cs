@@ -11,6 +11,7 @@ using MileNor.Integrations.Core.Controls;
 using MileNor.Integrations.Core.Enums;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models.GoArmyEdge;
+using MileNor.Core.RenlaNo;
 
 namespace MileNor.Integrations.Core.Forms;
 

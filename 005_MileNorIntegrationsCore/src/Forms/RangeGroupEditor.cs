@@ -17,16 +17,9 @@ namespace MileNor.Integrations.Core.Forms
 			IList< SortRule > sortRules, string currentSortRuleId, IList< FolderRule > filterRules, string currentFilterRuleId,
 			bool currentGenerateTitlePage, TitlePageConfig currentTitlePageConfig )
 		{
-			var result = RangeGroupEditorForm.Edit( "Down & Distance Folder Settings", FolderRuleType.DownDistance, existing?.Ranges, currentName,
-				sortRules, currentSortRuleId, filterRules, currentFilterRuleId, currentGenerateTitlePage, currentTitlePageConfig );
-			if ( result == null )
-				return null;
-			return new FolderRuleEditResult< DownDistanceFolderRule >
-			{
-				Config = new DownDistanceFolderRule { Ranges = result.Config },
-				Name = result.Name, SortRuleId = result.SortRuleId, FilterRuleId = result.FilterRuleId,
-				GenerateTitlePage = result.GenerateTitlePage, TitlePageConfig = result.TitlePageConfig
-			};
+			return RangeGroupEditorForm.Edit( "Down & Distance Folder Settings", FolderRuleType.DownDistance, existing?.Ranges, currentName,
+				sortRules, currentSortRuleId, filterRules, currentFilterRuleId, currentGenerateTitlePage, currentTitlePageConfig,
+				ranges => new DownDistanceFolderRule { Ranges = ranges } );
 		}
 	}
 
@@ -40,16 +33,9 @@ namespace MileNor.Integrations.Core.Forms
 			IList< SortRule > sortRules, string currentSortRuleId, IList< FolderRule > filterRules, string currentFilterRuleId,
 			bool currentGenerateTitlePage, TitlePageConfig currentTitlePageConfig )
 		{
-			var result = RangeGroupEditorForm.Edit( "Field Position Folder Settings", FolderRuleType.FieldPosition, existing?.Ranges, currentName,
-				sortRules, currentSortRuleId, filterRules, currentFilterRuleId, currentGenerateTitlePage, currentTitlePageConfig );
-			if ( result == null )
-				return null;
-			return new FolderRuleEditResult< FieldPositionFolderRule >
-			{
-				Config = new FieldPositionFolderRule { Ranges = result.Config },
-				Name = result.Name, SortRuleId = result.SortRuleId, FilterRuleId = result.FilterRuleId,
-				GenerateTitlePage = result.GenerateTitlePage, TitlePageConfig = result.TitlePageConfig
-			};
+			return RangeGroupEditorForm.Edit( "Field Position Folder Settings", FolderRuleType.FieldPosition, existing?.Ranges, currentName,
+				sortRules, currentSortRuleId, filterRules, currentFilterRuleId, currentGenerateTitlePage, currentTitlePageConfig,
+				ranges => new FieldPositionFolderRule { Ranges = ranges } );
 		}
 	}
 
@@ -59,8 +45,6 @@ namespace MileNor.Integrations.Core.Forms
 	internal class RangeGroupEditorForm : DevExpress.XtraEditors.XtraForm
 	{
 		private readonly FolderRuleType _ruleType;
-		private readonly IList< SortRule > _sortRules;
-		private readonly IList< FolderRule > _filterRules;
 		private TitlePageConfig _titlePageConfig;
 
 		private RangeGroupEditorForm( string title, FolderRuleType ruleType, IEnumerable< string > ranges, string currentName,
@@ -70,8 +54,6 @@ namespace MileNor.Integrations.Core.Forms
 			InitializeComponent();
 			Text = title;
 			_ruleType = ruleType;
-			_sortRules = sortRules;
-			_filterRules = filterRules;
 			_titlePageConfig = currentTitlePageConfig;
 			txtName.Text = currentName ?? string.Empty;
 			memoRanges.Text = string.Join( Environment.NewLine, ranges ?? Enumerable.Empty< string >() );
@@ -92,17 +74,17 @@ namespace MileNor.Integrations.Core.Forms
 		/// <summary>
 		/// Returns the ranges (blank lines dropped, each trimmed) with the other choices on OK, null on Cancel.
 		/// </summary>
-		public static FolderRuleEditResult< List< string > > Edit( string title, FolderRuleType ruleType, IEnumerable< string > ranges, string currentName,
+		public static FolderRuleEditResult< T > Edit< T >( string title, FolderRuleType ruleType, IEnumerable< string > ranges, string currentName,
 			IList< SortRule > sortRules, string currentSortRuleId, IList< FolderRule > filterRules, string currentFilterRuleId,
-			bool currentGenerateTitlePage, TitlePageConfig currentTitlePageConfig )
+			bool currentGenerateTitlePage, TitlePageConfig currentTitlePageConfig, Func< List< string >, T > makeConfig ) where T : class
 		{
 			using ( var form = new RangeGroupEditorForm( title, ruleType, ranges, currentName, sortRules, currentSortRuleId, filterRules, currentFilterRuleId, currentGenerateTitlePage, currentTitlePageConfig ) )
 			{
 				if ( form.ShowDialog() != DialogResult.OK )
 					return null;
-				return new FolderRuleEditResult< List< string > >
+				return new FolderRuleEditResult< T >
 				{
-					Config = form.GetRanges(),
+					Config = makeConfig( form.GetRanges() ),
 					Name = form.txtName.Text?.Trim(),
 					SortRuleId = ( form.cmbSortRule.SelectedItem as SortRule )?.Id,
 					FilterRuleId = ( form.cmbFilterRule.SelectedItem as FolderRule )?.Id,

@@ -113,6 +113,18 @@ namespace MileNor.Core.Activity
 		[JsonProperty("downloadUrl")]
 		public string DownloadUrl { get; set; }
 
+		/// <summary>
+		/// The instructions page, then every web address written in the release notes.
+		/// </summary>
+		public IEnumerable<string> GetUrls()
+		{
+			if (!string.IsNullOrEmpty(InstructionsUrl))
+				yield return InstructionsUrl;
+			foreach (var note in (NoteGroups ?? Enumerable.Empty<DownloadReleaseNote>()).SelectMany(g => g.Notes ?? Enumerable.Empty<string>()))
+				foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(note ?? string.Empty, @"https?://\S+"))
+					yield return match.Value;
+		}
+
 	}
 
 	public class DownloadReleaseNote

@@ -20,15 +20,16 @@ namespace MileNor.Core.Helpers
                 var fileName = Path.Combine(folder, PlayFile.MakeValidFileName(name) + ".mp4");
                 using (var writer = File.OpenWrite(fileName))
                 {
-                    request.ResponseWriter = responseStream =>
+                    request = new RestRequest(url) { ResponseWriter = responseStream =>
                     {
                         // The response stream is disposed once it has been copied into the file.
                         using (responseStream)
                         {
                             responseStream.CopyTo(writer);
                         }
-                    };
-                    var response = client.DownloadData(request, true);
+                        return null;
+                    } };
+                    var response = client.DownloadData(request);
                 }
 
                 return fileName;

@@ -12,6 +12,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Controllers
 {

@@ -2,6 +2,7 @@ using MileNor.PlayEditor.Interfaces;
 using MileNor.Playbook.Core.Interfaces;
 using System;
 using System.Linq;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Controllers
 {

@@ -3,6 +3,7 @@ using MileNor.Core.Interfaces;
 using MileNor.PlayEditor.Interfaces;
 using System;
 using System.Collections.Generic;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Controllers
 {

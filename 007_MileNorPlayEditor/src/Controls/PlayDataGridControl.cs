@@ -21,6 +21,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using static MileNor.Core.Models.Settings.JALRITECColumnSet;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Controls
 {

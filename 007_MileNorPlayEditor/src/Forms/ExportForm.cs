@@ -7,6 +7,7 @@ using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Forms
 {

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Forms
 {

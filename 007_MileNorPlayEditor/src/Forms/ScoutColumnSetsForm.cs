@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Forms
 {
@@ -288,7 +289,7 @@ namespace MileNor.PlayEditor.Forms
                 var uniqueColumnName = GetUniqueName(jalritecColumnSet.Columns.Select(c => c.Name), "New Column");
                 // Options is created empty so the options grid has a list to bind to and Add on
                 // the options bar can append to it.
-                jalritecColumnSet.Columns.Add(new JALRITECColumnSet.JALRITECColumn { Name = uniqueColumnName, ColumnType = JALRITECColumnSet.JALRITECColumnTypes.None, Options = new BindingList<JALRITECColumnSet.JALRITECColumnOption>() });
+                jalritecColumnSet.Columns.Add(new JALRITECColumnSet.JALRITECColumn { Name = uniqueColumnName, ColumnType = JALRITECColumnSet.JALRITECColumnTypes.Text, Options = new BindingList<JALRITECColumnSet.JALRITECColumnOption>() });
                 gridViewColumns.FocusedRowHandle = gridViewColumns.RowCount - 1; //set the focused row to the new row
             }
         }

@@ -9,6 +9,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Forms
 {

@@ -6,6 +6,7 @@ using MileNor.Playbook.Core.Enums;
 using DevExpress.XtraEditors;
 using MileNor.PlayEditor.Interfaces;
 using MileNor.PlayEditor.Models;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Forms
 {

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using MileNor.PlayEditor.Interfaces;
 using DevExpress.XtraEditors;
 using MileNor.PlayEditor.Models;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Forms
 {

@@ -19,6 +19,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
+using MileNor.Core;
 
 
 namespace MileNor.PlayEditor.Pages

@@ -1,3 +1,4 @@
+using MileNor.Core;
 namespace MileNor.PlayEditor.Pages
 {
     using System;

@@ -20,6 +20,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using MileNor.Core;
 
 #nullable enable
 namespace MileNor.PlayEditor.Pages

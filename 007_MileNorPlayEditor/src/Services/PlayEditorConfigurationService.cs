@@ -1,3 +1,4 @@
+using MileNor.Core;
 namespace MileNor.PlayEditor.Services {
     using MileNor.Core.Interfaces;
     using MileNor.Core.Models;

@@ -10,6 +10,7 @@ using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core.Extensions;
 using MileNor.Core.Helpers;
 using MileNor.PlayEditor.Interfaces;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Office.PowerPoint
 {

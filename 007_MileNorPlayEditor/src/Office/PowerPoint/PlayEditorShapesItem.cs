@@ -17,6 +17,7 @@ namespace MileNor.PlayEditor.Office.PowerPoint;
 
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 using Office = Microsoft.Office.Core;
+using MileNor.Core;
 
 internal class PlayEditorShapesItem : IPlayEditorItem
 {

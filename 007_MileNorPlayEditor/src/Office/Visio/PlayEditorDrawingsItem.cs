@@ -11,6 +11,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using VisioApplication = Microsoft.Office.Interop.Visio.Application;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Office.Visio
 {

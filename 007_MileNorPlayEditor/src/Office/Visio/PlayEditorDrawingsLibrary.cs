@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Office.Visio
 {

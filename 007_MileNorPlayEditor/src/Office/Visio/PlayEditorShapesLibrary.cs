@@ -10,6 +10,7 @@ using MileNor.Core.Extensions;
 using MileNor.PlayEditor.Interfaces;
 using MileNor.PlayEditor.Models;
 using MileNor.Core.Helpers;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Office.Visio
 {

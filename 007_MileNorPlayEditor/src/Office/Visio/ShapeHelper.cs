@@ -4,6 +4,7 @@ using MileNor.Core.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Office.Visio
 {

@@ -4,6 +4,7 @@ using MileNor.Playbook.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using MileNor.Core;
 
 namespace MileNor.Playbook.Core.Controllers
 {

@@ -14,6 +14,7 @@ using MileNor.Playbook.Core.Models;
 using Application = Microsoft.Office.Interop.Visio.Application;
 using DialogResult = System.Windows.Forms.DialogResult;
 using Shape = Microsoft.Office.Interop.Visio.Shape;
+using MileNor.Core;
 
 namespace MileNor.Playbook.Core.Controllers
 {

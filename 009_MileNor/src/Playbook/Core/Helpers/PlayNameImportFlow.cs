@@ -13,6 +13,7 @@ using MileNor.Playbook.Core.Forms;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.Models;
 using MileNor.Playbook.Core.Services;
+using MileNor.Core;
 
 namespace MileNor.Playbook.Core.Helpers
 {

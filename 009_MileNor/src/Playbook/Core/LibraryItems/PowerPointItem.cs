@@ -13,6 +13,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using A = Microsoft.Office.Interop.PowerPoint;
+using MileNor.Core;
 
 namespace MileNor.Playbook.Core.LibraryItems
 {

@@ -4,6 +4,7 @@ using MileNor.Core.Helpers;
 using MileNor.Core.Interfaces;
 using System;
 using System.Runtime.InteropServices;
+using MileNor.Core;
 
 namespace MileNor.Playbook.Core.LibraryItems
 {

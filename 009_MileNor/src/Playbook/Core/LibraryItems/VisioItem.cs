@@ -17,6 +17,7 @@ using Aspose.Slides;
 using MileNor.Core.Interfaces;
 using System.Linq;
 using MileNor.Playbook.Core.Interfaces;
+using MileNor.Core;
 
 namespace MileNor.Playbook.Core.LibraryItems
 {

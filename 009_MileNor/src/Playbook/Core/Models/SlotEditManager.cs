@@ -9,6 +9,7 @@ using System.Threading;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Core.Helpers;
 using MileNor.Core.Interfaces;
+using MileNor.Core;
 
 namespace MileNor.Playbook.Core.Models
 {

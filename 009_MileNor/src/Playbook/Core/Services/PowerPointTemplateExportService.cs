@@ -17,6 +17,7 @@ using PpSaveAsFileType = Microsoft.Office.Interop.PowerPoint.PpSaveAsFileType;
 using MsoTriState = Microsoft.Office.Core.MsoTriState;
 using Presentation = Microsoft.Office.Interop.PowerPoint.Presentation;
 using Slide = Microsoft.Office.Interop.PowerPoint.Slide;
+using MileNor.Core;
 
 namespace MileNor.Playbook.Core.Services
 {

@@ -5,11 +5,13 @@ using System.IO;
 using System.Linq;
 using ClosedXML.Excel;
 using MileNor.Core.Helpers;
+using MileNor.Helpers.Extensions;
 using MileNor.Core.Models;
 using MileNor.Playbook.Core.Factories;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.Models;
 using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
+using MileNor.Core;
 
 namespace MileNor.Playbook.Core.Services
 {

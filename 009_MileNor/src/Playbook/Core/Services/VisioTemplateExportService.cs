@@ -10,6 +10,7 @@ using MileNor.Playbook.Core.Models;
 using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 using MileNor.Playbook.Core.Template;
 using Visio = Microsoft.Office.Interop.Visio;
+using MileNor.Core;
 
 namespace MileNor.Playbook.Core.Services
 {

@@ -15,6 +15,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using MileNor.Core;
 
 namespace MileNor.Playbook.Core.Template
 {

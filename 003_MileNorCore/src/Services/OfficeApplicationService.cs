@@ -1176,7 +1176,7 @@ namespace MileNor.Core.Services
                 ref _powerPointAvailable,
                 ref _disposePowerPoint,
                 "PowerPoint.Application",
-                () => (PowerPoint.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("91493441-5A91-11CF-8700-00AA0060263B")))
+                () => (PowerPoint.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("91493441-5A91-11CF-8700-00AA0060263B")))
             );
 
             // A false availability result is never reset, because the reset above needs a live
@@ -1213,7 +1213,7 @@ namespace MileNor.Core.Services
             // every time no instance is held.
             if (!TryInitializeApp(
                 "Visio.InvisibleApp",
-                () => (Visio.InvisibleApp)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("000D0A26-0000-0000-C000-000000000046"))),
+                () => (Visio.InvisibleApp)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("000D0A26-0000-0000-C000-000000000046"))),
                 out _visioInvisibleApp))
             {
                 return false;
@@ -1313,7 +1313,7 @@ namespace MileNor.Core.Services
                 ref _visioAvailable,
                 ref _disposeVisio,
                 "Visio.Application",
-                () => (Visio.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("00021A20-0000-0000-C000-000000000046")))
+                () => (Visio.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("00021A20-0000-0000-C000-000000000046")))
             );
 
             if (_visioAvailable == true)

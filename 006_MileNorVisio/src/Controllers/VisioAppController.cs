@@ -30,7 +30,7 @@ namespace MileNor.Visio.Controllers
 
         private void IntializePPTApp()
         {
-            this.pptApp = (Microsoft.Office.Interop.PowerPoint.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("91493441-5A91-11CF-8700-00AA0060263B")));
+            this.pptApp = (Microsoft.Office.Interop.PowerPoint.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("91493441-5A91-11CF-8700-00AA0060263B")));
         }
 
         Document IAppController.ActiveDocument

@@ -467,7 +467,7 @@ namespace DevExpress.XtraTreeList
             if (parentNode != null) RemovePlaceholder(parentNode);
             target.Add(node.TreeNode);
             UpdateImages(node);
-            ApplyStyle(node);
+            ScheduleStyles();
             return node;
         }
 
@@ -578,7 +578,7 @@ namespace DevExpress.XtraTreeList
         public void CheckAll() { foreach (var n in GetNodeList()) n.Checked = true; }
 
         public void BeginUnboundLoad() { updating++; view.BeginUpdate(); }
-        public void EndUnboundLoad() { if (updating > 0) { updating--; view.EndUpdate(); } }
+        public void EndUnboundLoad() { if (updating > 0) { updating--; view.EndUpdate(); } RefreshStyles(); }
         public void BeginUpdate() { updating++; view.BeginUpdate(); }
         public void EndUpdate() { if (updating > 0) { updating--; view.EndUpdate(); } }
         public void BestFitColumns() { }
@@ -606,6 +606,30 @@ namespace DevExpress.XtraTreeList
             }
             if (info.HitInfoType == HitInfoType.Cell) info.Column = Columns.Count > 0 ? Columns[DisplayColumnIndex < Columns.Count ? DisplayColumnIndex : 0] : null;
             return info;
+        }
+
+        private bool stylesScheduled;
+
+        /// <summary>Node styles are worked out once the caller has set the new nodes' tags and values:
+        /// after the current message, or when the tree is created.</summary>
+        private void ScheduleStyles()
+        {
+            if (NodeCellStyle == null || stylesScheduled || !IsHandleCreated) return;
+            stylesScheduled = true;
+            BeginInvoke((Action)RefreshStyles);
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            RefreshStyles();
+        }
+
+        private void RefreshStyles()
+        {
+            stylesScheduled = false;
+            if (NodeCellStyle == null || IsDisposed) return;
+            foreach (var n in GetNodeList()) ApplyStyle(n);
         }
 
         /// <summary>Applies NodeCellStyle's colours and font to a node.</summary>

@@ -290,7 +290,8 @@ namespace DevExpress.XtraSplashScreen
         {
             if (current == null) { if (throwExceptionIfAlreadyClosed) throw new InvalidOperationException("No wait form is shown."); return; }
             var f = current; current = null; Default = null;
-            f.Close(); f.Dispose();
+            Action close = () => { f.Close(); f.Dispose(); };
+            if (f.InvokeRequired) f.Invoke(close); else close();
         }
 
         public static void CloseForm() => CloseForm(true);

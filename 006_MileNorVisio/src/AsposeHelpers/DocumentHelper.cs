@@ -126,8 +126,8 @@ namespace MileNor.Visio.AsposeHelpers
                     window.Page = page;
                 }
 
-                PageHelper.UnlockLayers(page);
-                PageHelper.RemoveLayers(page, null);
+                Helpers.PageHelper.UnlockLayers(page);
+                Helpers.PageHelper.RemoveLayers(page, null);
                 // The export below works on the selection, so all shapes are selected first and
                 // then trimmed.
                 window.SelectAll();
@@ -138,7 +138,7 @@ namespace MileNor.Visio.AsposeHelpers
                 ShapeHelper.ClearUserDefinedCells(selection, false);
 
 
-                PageHelper.RemoveLayerFromShapes(page);
+                Helpers.PageHelper.RemoveLayerFromShapes(page);
 
                 if (isTitled)
                 {

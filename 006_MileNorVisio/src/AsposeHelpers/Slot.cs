@@ -10,6 +10,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
+using ShapeType = Aspose.Slides.ShapeType;
 
 namespace MileNor.Visio.AsposeHelpers
 {

@@ -1155,7 +1155,7 @@ namespace MileNor
             this.adxRibbonButtonStatusProFlipLineEndPts.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.adxRibbonButtonStatusProFlipLineEndPts.Ribbons = AddinExpress.MSO.ADXRibbons.PowerPoint_Ribbon_12 | AddinExpress.MSO.ADXRibbons.Visio_Ribbon_12;
             this.adxRibbonButtonStatusProFlipLineEndPts.Size = AddinExpress.MSO.ADXRibbonXControlSize.GO_XCONTROL_SIZE_LARGE;
-            this.adxRibbonButtonStatusProFlipLineEndPts.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.adxRibbonButtonStatusProFlipLineEndPts_OnClick);
+            this.adxRibbonButtonStatusProFlipLineEndPts.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.adxRibbonTabGoArmyEdgeFlipLineEndPts_OnClick);
             // 
             // adxRibbonButtonStatusProShowEnds
             // 
@@ -1166,7 +1166,7 @@ namespace MileNor
             this.adxRibbonButtonStatusProShowEnds.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.adxRibbonButtonStatusProShowEnds.Ribbons = AddinExpress.MSO.ADXRibbons.PowerPoint_Ribbon_12 | AddinExpress.MSO.ADXRibbons.Visio_Ribbon_12;
             this.adxRibbonButtonStatusProShowEnds.Size = AddinExpress.MSO.ADXRibbonXControlSize.GO_XCONTROL_SIZE_LARGE;
-            this.adxRibbonButtonStatusProShowEnds.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.adxRibbonButtonStatusProShowEnds_OnClick);
+            this.adxRibbonButtonStatusProShowEnds.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.adxRibbonTabGoArmyEdgeShowEnds_OnClick);
             // 
             // adxRibbonButtonStatusProSettings
             // 
@@ -1255,7 +1255,7 @@ namespace MileNor
             this.adxRibbonButtonJALRITECExtensionsSwapEnds.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.adxRibbonButtonJALRITECExtensionsSwapEnds.Ribbons = AddinExpress.MSO.ADXRibbons.PowerPoint_Ribbon_12 | AddinExpress.MSO.ADXRibbons.Visio_Ribbon_12;
             this.adxRibbonButtonJALRITECExtensionsSwapEnds.Size = AddinExpress.MSO.ADXRibbonXControlSize.GO_XCONTROL_SIZE_LARGE;
-            this.adxRibbonButtonJALRITECExtensionsSwapEnds.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.adxRibbonButtonJALRITECExtensionsSwapEnds_OnClick);
+            this.adxRibbonButtonJALRITECExtensionsSwapEnds.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.adxRibbonTabGoArmyEdgeFlipLineEndPts_OnClick);
             // 
             // adxRibbonButtonJALRITECExtensionsViewEnds
             // 
@@ -1267,7 +1267,7 @@ namespace MileNor
             this.adxRibbonButtonJALRITECExtensionsViewEnds.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.adxRibbonButtonJALRITECExtensionsViewEnds.Ribbons = AddinExpress.MSO.ADXRibbons.PowerPoint_Ribbon_12 | AddinExpress.MSO.ADXRibbons.Visio_Ribbon_12;
             this.adxRibbonButtonJALRITECExtensionsViewEnds.Size = AddinExpress.MSO.ADXRibbonXControlSize.GO_XCONTROL_SIZE_LARGE;
-            this.adxRibbonButtonJALRITECExtensionsViewEnds.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.adxRibbonButtonJALRITECExtensionsViewEnds_OnClick);
+            this.adxRibbonButtonJALRITECExtensionsViewEnds.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.adxRibbonTabGoArmyEdgeShowEnds_OnClick);
             // 
             // adxRibbonButtonJALRITECExtensionsFlip
             // 

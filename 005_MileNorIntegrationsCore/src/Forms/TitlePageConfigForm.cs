@@ -63,7 +63,7 @@ namespace MileNor.Integrations.Core.Forms
             // A null config is loaded as a default TitlePageConfig.
             if (config == null) config = new TitlePageConfig();
 
-            chkUseCustomTitlePageTemplate.Checked = (config.Mode == TitlePageMode.CustomTemplate);
+            chkUseCustomTitlePageTemplate.Checked = (config.Mode == TitlePageMode.Custom);
             // Called explicitly because setting Checked to a value it already has raises no
             // CheckedChanged, so the enabled states would otherwise not be applied.
             UpdatePanelVisibility();
@@ -128,8 +128,8 @@ namespace MileNor.Integrations.Core.Forms
             var config = new TitlePageConfig
             {
                 Mode = chkUseCustomTitlePageTemplate.Checked
-                    ? TitlePageMode.CustomTemplate
-                    : TitlePageMode.BuiltInDesigner,
+                    ? TitlePageMode.Custom
+                    : TitlePageMode.AutoGenerate,
                 LogoBase64 = _logoBase64,
                 BackgroundColor = ColorConverter.ToHtmlHex(colorBackground.Color, false),
                 TextColor = ColorConverter.ToHtmlHex(colorText.Color, false),

@@ -609,7 +609,7 @@ namespace MileNor.Integrations.Core.Pages
 
                 // The mode and the path are stored before opening the file, so the next menu shows
                 // Open even if opening fails.
-                config.Mode = TitlePageMode.CustomTemplate;
+                config.Mode = TitlePageMode.Custom;
                 config.CustomTemplatePath = path;
                 rule.TitlePageConfig = config;
                 rule.GenerateTitlePage = true;

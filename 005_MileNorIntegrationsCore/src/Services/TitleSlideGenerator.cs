@@ -52,7 +52,7 @@ namespace MileNor.Integrations.Core.Services
             {
                 // Falls back to the automatic layout when the template path is missing, empty or
                 // points to no file, even if template mode was chosen.
-                if (config.Mode == TitlePageMode.CustomTemplate
+                if (config.Mode == TitlePageMode.Custom
                     && !string.IsNullOrEmpty(config.CustomTemplatePath)
                     && File.Exists(config.CustomTemplatePath))
                 {

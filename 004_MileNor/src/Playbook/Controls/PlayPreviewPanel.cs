@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
+using MileNor.Core;
 using MileNor.Core.Helpers;
 using MileNor.Playbook.Core.Interfaces;
 

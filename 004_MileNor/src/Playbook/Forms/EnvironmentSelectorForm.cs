@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
+using MileNor.Core;
 using MileNor.Core.Interfaces;
 
 namespace MileNor.Playbook.Forms

@@ -1,4 +1,5 @@
 using DevExpress.XtraEditors;
+using MileNor.Core;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models.Export;
 using MileNor.Core.Structs;

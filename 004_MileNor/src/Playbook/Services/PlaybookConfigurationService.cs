@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 
+using MileNor.Core;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models;
 using MileNor.Core.Services;

@@ -152,14 +152,14 @@ namespace MileNor.Visio.Helpers
         /// Same retry rule as Paste: up to 10 retries on the retry error code, pumping messages
         /// between tries. xPos and yPos are passed to Visio unchanged.
         /// </summary>
-        public static void PasteToLocation(VIO.Page page, double xPos, double yPos, int flags)
+        public static void PasteToLocation(this VIO.Page page, double xPos, double yPos, int compensateForTopLayerScale)
         {
             int attempts = 0;
             while (true)
             {
                 try
                 {
-                    page.PasteToLocation(xPos, yPos, flags);
+                    page.PasteToLocation(xPos, yPos, compensateForTopLayerScale);
                     break;
                 }
                 catch (COMException e)

@@ -17,6 +17,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Text;
 using VideoInfo = MileNor.Core.Models.VideoInfo;
+using FillType = Syncfusion.Presentation.FillType;
 
 namespace MileNor.Visio.Models
 {

@@ -173,7 +173,6 @@ namespace MileNor
             downloadButton = new ADXRibbonButton(this.components) { Caption = "Downloads", Id = "adxRibbonButtonMenuDownload", Visible = licenseManager.ShowDownloads };
             downloadButton.OnClick += (s, c, p) => DownloadFile?.ShowDownloads();
             knowledgebaseButton = new ADXRibbonButton(this.components) { Caption = "Knowledge Base", Id = "adxRibbonButtonMenuKnowledgebase" };
-            knowledgebaseButton.OnClick += (s, c, p) => licenseManager.ManageLicense(Settings.Default.CloudEnvironment);
             adxRibbonMenuOptions.Controls.Add(settingsButton);
             adxRibbonMenuOptions.Controls.Add(messageButton);
             adxRibbonMenuOptions.Controls.Add(downloadButton);

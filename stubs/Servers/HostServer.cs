@@ -30,7 +30,10 @@ namespace MileNor.Servers
         readonly Dictionary<string, List<JToken>> _store = new Dictionary<string, List<JToken>>(StringComparer.OrdinalIgnoreCase);
         readonly HashSet<string> _tokens = new HashSet<string>();
         /// <summary>Hosts whose clients sign in through auth/login: their other routes but upload need its token.</summary>
-        readonly HashSet<string> _signInHosts = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "Hudl", "QwikCut" };
+        readonly HashSet<string> _signInHosts = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "Hudl", "QwikCut", "GoRout" };
+        readonly HashSet<string> _codes = new HashSet<string>();
+        readonly Dictionary<string, string> _refreshTokens = new Dictionary<string, string>();
+        readonly Dictionary<string, string> _orgByToken = new Dictionary<string, string>();
         int _nextId;
 
         public void Start(string hostKey) => Start(hostKey, DevHosts[hostKey]);
@@ -72,6 +75,11 @@ namespace MileNor.Servers
                 Reply(context, 403, new JObject { ["success"] = false, ["message"] = "The licence server's stand-in refuses every licence request." });
                 return;
             }
+            if (segments[0].Equals("sso", StringComparison.OrdinalIgnoreCase))
+            {
+                SingleSignOn(context, hostKey, segments.Length > 1 ? segments[1].ToLowerInvariant() : string.Empty);
+                return;
+            }
             if (segments[0].Equals("auth", StringComparison.OrdinalIgnoreCase))
             {
                 SignIn(context, hostKey, ReadJson(request) as JObject ?? new JObject());
@@ -89,14 +97,31 @@ namespace MileNor.Servers
                 return;
             }
 
-            var items = Items(hostKey + "/" + route);
+            var key = hostKey + "/" + route;
+            var items = method == "POST" ? Items(key) : _store.TryGetValue(key, out var stored) ? stored : new List<JToken>();
             var body = request.ContentType != null && request.ContentType.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase)
                 ? ReadFiles(request)
                 : ReadJson(request);
+            if (hostKey.Equals("GoRout", StringComparison.OrdinalIgnoreCase))
+            {
+                if (route.Equals("practices", StringComparison.OrdinalIgnoreCase) && method == "GET")
+                {
+                    Reply(context, 200, new JObject { ["orgId"] = _orgByToken[BearerToken(request)], ["practices"] = new JArray(items) });
+                    return;
+                }
+                if (route.Equals("plays", StringComparison.OrdinalIgnoreCase) && method == "POST" && body is JArray uploaded)
+                {
+                    var files = new JArray(uploaded.Where(p => p["fileName"] != null));
+                    var play = new JObject(uploaded.Where(p => p["fileName"] == null).Select(p => new JProperty((string)p["name"], p["value"]))) { ["files"] = files };
+                    Add(items, play);
+                    Reply(context, 200, new JObject { ["success"] = true, ["files"] = new JArray(files.Select(f => f["fileName"])), ["plays"] = new JArray(items) });
+                    return;
+                }
+            }
             switch (method)
             {
                 case "GET":
-                    var found = _store.ContainsKey(hostKey + "/" + route) ? new JArray(items) : FindItem(hostKey, segments, out _);
+                    var found = _store.ContainsKey(key) ? new JArray(items) : FindItem(hostKey, segments, out _);
                     if (found == null) Reply(context, 404, new JObject { ["message"] = "Nothing stored at " + route });
                     else Reply(context, 200, found);
                     break;
@@ -161,6 +186,51 @@ namespace MileNor.Servers
             };
         }
 
+        /// <summary>
+        /// Single sign-on: sso/url gives the sign-on page, the page shows a one-time code, and
+        /// sso/exchange trades that code (or a refresh token) for a token that the host's other
+        /// routes then require, valid for one hour.
+        /// </summary>
+        void SingleSignOn(HttpListenerContext context, string hostKey, string step)
+        {
+            var request = context.Request;
+            switch (step)
+            {
+                case "url":
+                    Reply(context, 200, new JObject { ["url"] = request.Url.GetLeftPart(UriPartial.Authority) + request.Url.AbsolutePath.Replace("sso/url", "sso/page") });
+                    return;
+                case "page":
+                    var code = new Random().Next(100000, 999999).ToString();
+                    _codes.Add(code);
+                    Reply(context, 200, new JObject { ["code"] = code, ["message"] = "Enter this code in the add-in to finish signing in." });
+                    return;
+                case "exchange":
+                    var exchange = ReadJson(request) as JObject ?? new JObject();
+                    var given = (string)exchange["token"];
+                    var refresh = (string)exchange["refreshToken"];
+                    string org;
+                    if (given != null && _codes.Remove(given)) org = "org-" + given;
+                    else if (refresh != null && _refreshTokens.TryGetValue(refresh, out org)) _refreshTokens.Remove(refresh);
+                    else { Reply(context, 401, new JObject { ["message"] = "The sign-on code or refresh token is not valid." }); return; }
+                    var token = Guid.NewGuid().ToString("N");
+                    var newRefresh = Guid.NewGuid().ToString("N");
+                    _tokens.Add(token);
+                    _orgByToken[token] = org;
+                    _refreshTokens[newRefresh] = org;
+                    Reply(context, 200, new JObject { ["token"] = token, ["refreshToken"] = newRefresh, ["expires"] = DateTime.UtcNow.AddHours(1) });
+                    return;
+                default:
+                    Reply(context, 404, new JObject { ["message"] = "No sign-on step " + step });
+                    return;
+            }
+        }
+
+        static string BearerToken(HttpListenerRequest request)
+        {
+            var value = request.Headers["Authorization"] ?? string.Empty;
+            return value.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? value.Substring(7) : value;
+        }
+
         bool HasToken(HttpListenerRequest request) =>
             TokenHeaders.Select(h => request.Headers[h]).Where(v => v != null)
                 .Any(v => _tokens.Contains(v.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? v.Substring(7) : v));
@@ -198,7 +268,7 @@ namespace MileNor.Servers
             }
         }
 
-        /// <summary>The files of a multipart body, each kept as its field and file name, type, size and content.</summary>
+        /// <summary>The parts of a multipart body: each file as its field and file name, type, size and content; each other field as its name and value.</summary>
         static JToken ReadFiles(HttpListenerRequest request)
         {
             var boundary = "--" + request.ContentType.Split(';').Select(p => p.Trim())
@@ -215,6 +285,11 @@ namespace MileNor.Servers
                 var content = part.Substring(split + 4);
                 if (content.EndsWith("\r\n")) content = content.Substring(0, content.Length - 2);
                 var bytes = Encoding.GetEncoding("ISO-8859-1").GetBytes(content);
+                if (HeaderValue(headers, "filename") == null)
+                {
+                    files.Add(new JObject { ["name"] = HeaderValue(headers, "name"), ["value"] = Encoding.UTF8.GetString(bytes) });
+                    continue;
+                }
                 files.Add(new JObject
                 {
                     ["name"] = HeaderValue(headers, "name"), ["fileName"] = HeaderValue(headers, "filename"),

@@ -5,6 +5,8 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using MileNor.Core.Enums;
+using MileNor.Core.Interfaces;
+using MileNor.Core.Services;
 using MileNor.Core.Structs;
 
 namespace MileNor.Core
@@ -19,6 +21,14 @@ namespace MileNor.Core
         }
 
         public static readonly Font DefaultFont = SystemFonts.DefaultFont;
+
+        // The older add-in's hosts: the same endpoints as HostService, chosen by its
+        // HostEnvironments setting.
+        private static readonly IHostService Hosts = new HostService();
+        public static string ApplicationAPIHost => Hosts.ApplicationAPIHost;
+        public static string HudlHost => Hosts.HudlAPIHost;
+        public static string QwikCutHost => Hosts.QwikCutAPIHost;
+        public static string VideoHost => Hosts.VideoHost;
 
         public static readonly string[] PowerPointImageExtensions =
         {

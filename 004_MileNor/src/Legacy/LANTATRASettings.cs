@@ -14,13 +14,13 @@ namespace MileNor.Legacy
       /// The setter is internal, so code outside this assembly can only read this value.
       /// </summary>
       public bool DisplayTargeted { get; internal set; }
-      public MileNor.Integrations.Core.Enums.PlayElement PlayElement { get; set; }
+      public MileNor.Core.LANTATRA.PlayElement PlayElement { get; set; }
       public bool Display { get; set; } = true;
       public bool DisplayJersey { get; set; } = true;
       public bool DisplayRoute { get; set; } = true;
       public bool DisplaySplit { get; set; } = true;       //used for coverage
       public string JerseyNumbers { get; set; }
-      public MileNor.Integrations.Core.Enums.PlayerShape Shape { get; set; }
+      public MileNor.Core.LANTATRA.PlayerShape Shape { get; set; }
       [Newtonsoft.Json.JsonConverter(typeof(Converters.ColorConverter))]
       public System.Drawing.Color Player { get; set; }
       [Newtonsoft.Json.JsonConverter(typeof(Converters.ColorConverter))]
@@ -173,7 +173,7 @@ namespace MileNor.Legacy
          };
       }
       //added 5.28.22
-      public System.Collections.Generic.Dictionary<string, MileNor.PlayEditor.Models.ShapeItem> ShapeSettings { get; set; } = new Dictionary<string, MileNor.PlayEditor.Models.ShapeItem>();
+      public System.Collections.Generic.Dictionary<string, MileNor.Core.PlayEditing.ShapeItem> ShapeSettings { get; set; } = new Dictionary<string, MileNor.Core.PlayEditing.ShapeItem>();
       /// <summary>
       /// This returns Name, which can be null.
       /// </summary>
@@ -474,9 +474,9 @@ namespace MileNor.Legacy
    internal class GAESettings
    {
       public IEnumerable<MileNor.Integrations.Core.Models.GoArmyEdge.GAEPositionMapping> PositionMappings { get; set; }
-      public MileNor.Integrations.Core.Enums.PlaybookSectionType ExportSection { get; set; } = MileNor.Integrations.Core.Enums.PlaybookSectionType.Both;
+      public MileNor.Core.RenlaNo.PlaybookSectionType ExportSection { get; set; } = MileNor.Core.RenlaNo.PlaybookSectionType.Both;
       public bool ExportDrills { get; set; } = false;
-      public MileNor.Integrations.Core.Enums.ExportScaleType ScaleTo { get; set; }
+      public MileNor.Core.RenlaNo.ExportScaleType ScaleTo { get; set; }
       public bool ExcludeDefenseDottedLines { get; set; }
       public List<PlayDiagramSettings> PlayDiagramSettings { get; set; } = new List<PlayDiagramSettings>();
       public bool ShowPlayInfo { get; set; } = false;

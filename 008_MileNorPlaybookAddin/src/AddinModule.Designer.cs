@@ -1,3 +1,4 @@
+using MileNor.Core;
 namespace MileNor.Playbook.Addin
 {
     [System.Runtime.InteropServices.Guid("362EE647-5D46-4D39-9F7C-8A309314FB64")]

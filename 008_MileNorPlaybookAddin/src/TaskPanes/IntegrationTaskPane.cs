@@ -6,7 +6,7 @@ using MileNor.Core;
 using MileNor.Core.Controls;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Pages;
-using static ServiceRegistry;
+using static MileNor.Core.ServiceRegistry;
 using MileNor.Integrations.Core.Pages;
 
 namespace MileNor.Playbook.Addin.Taskpanes

@@ -1,6 +1,6 @@
 using AddinExpress.PP;
 using MileNor.Core.Interfaces;
-using static ServiceRegistry;
+using static MileNor.Core.ServiceRegistry;
 
 namespace MileNor.Playbook.Addin.TaskPanes
 {

@@ -7,7 +7,7 @@ using MileNor.Core.Controls;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Pages;
 using MileNor.PlayEditor.Pages;
-using static ServiceRegistry;
+using static MileNor.Core.ServiceRegistry;
 namespace MileNor.Playbook.Addin.Taskpanes
 {
     /// <summary>

@@ -8,7 +8,7 @@ using MileNor.Core.Interfaces;
 using MileNor.Core.Pages;
 using MileNor.Playbook.Pages;
 using MileNor.Playbook.Core.Pages;
-using static ServiceRegistry;
+using static MileNor.Core.ServiceRegistry;
 namespace MileNor.Playbook.Addin.Taskpanes
 {
     /// <summary>

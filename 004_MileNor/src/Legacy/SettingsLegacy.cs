@@ -1,9 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using MileNor.Core.Common;
 using MileNor.Core.Models;
 using MileNor.Integrations.Core.Models;
-using MileNor.Integrations.Core.Models.PlayEditor;
 using MileNor.Playbook;
 using MileNor.PlayEditor.Models;
 using System;

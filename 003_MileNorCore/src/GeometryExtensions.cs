@@ -17,6 +17,11 @@ namespace MileNor.Core
             return Math.Abs(value - other) <= tolerance;
         }
 
+        public static bool IsSimilar(this int value, double other, double tolerance = 0.5)
+        {
+            return ((double)value).IsSimilar(other, tolerance);
+        }
+
         /// <summary>
         /// True when the two points are at most range apart.
         /// </summary>

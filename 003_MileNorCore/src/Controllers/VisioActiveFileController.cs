@@ -8,6 +8,7 @@ using System.IO;
 
 namespace MileNor.Core.Controllers
 {
+    using Pages = Microsoft.Office.Interop.Visio.Pages;
     public class VisioActiveFileController : IActiveFileController
     {
         private readonly IVApplication _app;

@@ -72,7 +72,7 @@ namespace MileNor.Core.Extensions
                     // Only a panel this method brought up is hidden again. A panel that was
                     // already showing belongs to the caller and stays up.
                     hideWaitOnReturn = !waitService.IsShowing;
-                    waitService.ShowPanelWait("Downloading '" + Path.GetFileName(localPath) + "' from OneDrive...", null);
+                    waitService.ShowPanelWait("Downloading '" + Path.GetFileName(localPath) + "' from OneDrive...");
                 }
 
                 try
@@ -326,7 +326,7 @@ namespace MileNor.Core.Extensions
                 if (OneDriveHelper.NeedsDownload(localPath) && ServiceRegistry.TryGet(out waitService))
                 {
                     hideWaitOnReturn = !waitService.IsShowing;
-                    waitService.ShowPanelWait("Downloading '" + Path.GetFileName(localPath) + "' from OneDrive...", null);
+                    waitService.ShowPanelWait("Downloading '" + Path.GetFileName(localPath) + "' from OneDrive...");
                 }
 
                 try

@@ -9,6 +9,7 @@ using MileNor.Core.Helpers;
 
 namespace MileNor.Core.Extensions
 {
+    using Pages = Microsoft.Office.Interop.Visio.Pages;
     public static class VisioDocumentExtensions
     {
         /// <summary>

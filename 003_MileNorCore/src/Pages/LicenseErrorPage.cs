@@ -32,7 +32,7 @@ namespace MileNor.Core.Pages
         {
             try
             {
-                ServiceRegistry.WaitingService.ShowPanelWait("Re-validating your " + ServiceRegistry.AddInEnvironment.AppName + " License", null);
+                ServiceRegistry.WaitingService.ShowPanelWait("Re-validating your " + ServiceRegistry.AddInEnvironment.AppName + " License");
                 ServiceRegistry.LicensingService.ValidateLicense();
                 if (ServiceRegistry.LicensingService.HasError)
                 {

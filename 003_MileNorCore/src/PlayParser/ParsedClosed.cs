@@ -147,7 +147,7 @@ namespace MileNor.Core.PlayParser
                     // start, and the start must not be read as the continuation of another line.
                     if (IsClosestPlayer(player, line, otherPlayers) && LineIsClosestPlayer(line, player, lines))
                     {
-                        var node = player.RouteTree.Children.Add(new TreeNode<TreeRoute>(new TreeRoute(line, line.IsDashed ? RouteType.PostSnapOption : RouteType.Regular)));
+                        var node = player.RouteTree.Children.Add(new TreeNode<TreeRoute>(new TreeRoute(line, line.IsDashed ? RouteType.PostSnapOption : RouteType.PostSnap)));
                         node.Value.StartPoint = player.Center;
                         // Removed at once so no other player or later pass can claim the same
                         // line.
@@ -409,7 +409,7 @@ namespace MileNor.Core.PlayParser
             foreach (var endNode in endNodes)
             {
                 lines.Remove(endNode);
-                var newNode = node.Children.Add(new TreeNode<TreeRoute>(new TreeRoute(endNode, endNode.IsDashed ? RouteType.PostSnapOption : RouteType.Regular)));
+                var newNode = node.Children.Add(new TreeNode<TreeRoute>(new TreeRoute(endNode, endNode.IsDashed ? RouteType.PostSnapOption : RouteType.PostSnap)));
 
                 LinkLine(newNode, ref lines, ref lineEnds, matchColor);
             }

@@ -11,6 +11,7 @@ using System.Runtime.InteropServices;
 
 namespace MileNor.Core.Services
 {
+    using Pages = Microsoft.Office.Interop.Visio.Pages;
     /// <summary>
     /// Exports Visio pages through the COM application in _app. Every COM object fetched here
     /// (document, Pages, Page, Shape, Cell) is released in a finally block. Documents this class
@@ -232,7 +233,7 @@ namespace MileNor.Core.Services
             bool pageOwnsWait = !ServiceRegistry.WaitingService.IsShowing;
             try
             {
-                ServiceRegistry.WaitingService.ShowPanelWait("Starting page export...", null);
+                ServiceRegistry.WaitingService.ShowPanelWait("Starting page export...");
                 pages = document.Pages;
                 int total = pages.Count;
                 // A null or empty range means every page.

@@ -777,7 +777,7 @@ namespace MileNor.Core.Services
             {
                 // Diagnostics are gathered before the finally block deletes the temp copy.
                 // usedTempCopy reflects whether any copy was made during either attempt.
-                ServiceRegistry.MessageService.HandleException($"Failed to open Visio document '{filename}'.", ex, showDialog: false, diagnostics: DescribeVisioOpenFailure(app, filename, readOnly, visible, tempCopy is not null, attempts));
+                ServiceRegistry.MessageService.HandleException($"Failed to open Visio document '{filename}'.", ex, logOnly: true, info: DescribeVisioOpenFailure(app, filename, readOnly, visible, tempCopy is not null, attempts));
                 document = null;
                 return false;
             }

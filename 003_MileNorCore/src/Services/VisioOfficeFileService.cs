@@ -6,6 +6,7 @@ using IVApplication = Microsoft.Office.Interop.Visio.IVApplication;
 
 namespace MileNor.Core.Services
 {
+    using Pages = Microsoft.Office.Interop.Visio.Pages;
     /// <summary>
     /// Stores the value as a user property on the first page of the drawing.
     /// </summary>

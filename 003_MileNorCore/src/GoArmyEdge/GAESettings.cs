@@ -58,11 +58,11 @@ namespace MileNor.Integrations.Core.Models.GoArmyEdge
                     bool doOffense;
                     switch (map.PositionType)
                     {
-                        case PlayerPositionType.QuarterBack:
-                        case PlayerPositionType.RunningBack:
+                        case PlayerPositionType.QB:
+                        case PlayerPositionType.RB:
                         case PlayerPositionType.WR:
-                        case PlayerPositionType.TightEnd:
-                        case PlayerPositionType.OLine:
+                        case PlayerPositionType.TE:
+                        case PlayerPositionType.OL:
                             doOffense = true;
                             break;
                         default:

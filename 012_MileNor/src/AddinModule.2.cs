@@ -24,7 +24,7 @@ using MileNor.Core.PlayParser;
 using System.Xml.Serialization;
 using MileNor.Core.TwoMinuteWarning;
 using System.Media;
-using AdvancedDataGridView;
+using Zuby.ADGV;
 using System.ServiceModel;
 
 namespace MileNor

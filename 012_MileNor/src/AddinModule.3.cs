@@ -1,7 +1,6 @@
 using Microsoft.Office.Interop.PowerPoint;
 using Microsoft.Office.Interop.Visio;
 using Newtonsoft.Json;
-using MileNor.Controller;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Forms;

@@ -1,4 +1,4 @@
-using AdvancedDataGridView;
+using Zuby.ADGV;
 using MileNor.Core.Logic;
 using MileNor.Core.Models.PlayVideoData;
 using MileNor.Core.ThunderCloud;

@@ -1,6 +1,5 @@
 using AddinExpress.MSO;
 using Newtonsoft.Json;
-using MileNor.Core.DataTypes;
 using MileNor.Core.Helpers;
 using MileNor.Core.PlayEditing;
 using System;

@@ -75,6 +75,14 @@ namespace Microsoft.Office.Interop.PowerPoint
         void StartNewUndoEntry();
     }
 
+    /// <summary>
+    /// Its Item: the indexer's own DefaultMember("Item") takes the place of the embedded file's attribute.
+    /// </summary>
+    public partial interface DocumentWindows
+    {
+        DocumentWindow this[int Index] { get; }
+    }
+
     public partial interface Slides
     {
         Slide Add(int Index, PpSlideLayout Layout);

@@ -579,6 +579,23 @@ namespace Microsoft.Office.Interop.Visio
             set => ResultIU = value;
         }
 
+        /// <summary>
+        /// The cell's result as text in the given units; in visUnitsColor a colour reads as RGB(r,g,b),
+        /// or as its index in the document's colour table when the formula is one.
+        /// </summary>
+        public string this[object UnitsNameOrCode] => get_ResultStr(UnitsNameOrCode);
+
+        internal string get_ResultStr(object UnitsNameOrCode)
+        {
+            if (UnitsNameOrCode is IConvertible code && !(UnitsNameOrCode is string) && Convert.ToInt32(code) == (int)VisUnitCodes.visUnitsColor)
+            {
+                if (int.TryParse(Store.GetFormula(Name).Trim(), out int index)) return index.ToString(CultureInfo.InvariantCulture);
+                int rgb = (int)Store.Number(Name);
+                return $"RGB({rgb & 0xFF},{(rgb >> 8) & 0xFF},{(rgb >> 16) & 0xFF})";
+            }
+            return CellStore.Format(get_Result(UnitsNameOrCode));
+        }
+
         internal double get_Result(object UnitsNameOrCode) => Store.Number(Name) / CellStore.UnitFactor(UnitsNameOrCode);
 
         internal void set_Result(object UnitsNameOrCode, double value) => Store.SetFormula(Name, CellStore.Format(value * CellStore.UnitFactor(UnitsNameOrCode)));

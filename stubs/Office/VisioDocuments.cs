@@ -1,6 +1,6 @@
 // Stands in for Visio's application, documents, pages, masters and windows
 // (Microsoft.Office.Interop.Visio.Application, InvisibleApp, Documents, Document, Pages, Page,
-// Masters, Master, Windows, Window, Fonts) kept in memory. The application raises its events
+// Masters, Master, Windows, Window, EventList, Event, Fonts) kept in memory. The application raises its events
 // (document created, opened, saved, before close; selection changed; window activated; window
 // turned to page) when its state changes.
 using System;
@@ -27,7 +27,7 @@ namespace Microsoft.Office.Interop.Visio
         public Application()
         {
             Documents = new Documents(this);
-            Windows = new Windows(WindowList);
+            Windows = new Windows(WindowList, this, null);
             WindowHandle32 = _nextHandle++;
         }
 
@@ -55,7 +55,7 @@ namespace Microsoft.Office.Interop.Visio
         /// <summary>
         /// The application's main window.
         /// </summary>
-        public Window Window => _mainWindow ?? (_mainWindow = new Window(this, null, VisWinTypes.visDrawing, _nextHandle++));
+        public Window Window => _mainWindow ?? (_mainWindow = new Window(this, null, VisWinTypes.visDrawing, NewHandle()));
 
         private Window _mainWindow;
 
@@ -134,7 +134,7 @@ namespace Microsoft.Office.Interop.Visio
 
         internal Window OpenWindow(Document document)
         {
-            var window = new Window(this, document, VisWinTypes.visDrawing, _nextHandle++);
+            var window = new Window(this, document, VisWinTypes.visDrawing, NewHandle());
             WindowList.Add(window);
             WindowOpened?.Invoke(window);
             ActivateWindow(window);
@@ -148,9 +148,13 @@ namespace Microsoft.Office.Interop.Visio
             WindowActivated?.Invoke(window);
         }
 
+        internal static int NewHandle() => _nextHandle++;
+
         internal void CloseWindow(Window window)
         {
             BeforeWindowClosed?.Invoke(window);
+            // Its anchored windows close with it, each telling its own event sinks.
+            foreach (Window child in window.Windows) child.Close();
             WindowList.Remove(window);
             if (_activeWindow == window)
             {
@@ -941,8 +945,36 @@ namespace Microsoft.Office.Interop.Visio
     public class Windows : IEnumerable
     {
         private readonly List<Window> _items;
+        private readonly Application _application;
+        private readonly Window _owner;
 
-        internal Windows(List<Window> items) => _items = items;
+        internal Windows(List<Window> items, Application application, Window owner)
+        {
+            _items = items;
+            _application = application;
+            _owner = owner;
+        }
+
+        /// <summary>
+        /// Opens an anchored window (an add-on's pane: nType visAnchorBarAddon) in the owner
+        /// window, with its own window handle; nFlags' visWSVisible bit says whether it shows.
+        /// </summary>
+        public Window Add(object bstrCaption = null, object nFlags = null, object nType = null, object nLeft = null, object nTop = null,
+            object nWidth = null, object nHeight = null, object bstrMergeID = null, object bstrMergeClass = null, object nMergePosition = null)
+        {
+            int flags = nFlags is IConvertible f ? Convert.ToInt32(f) : 0;
+            var type = nType is IConvertible t ? (VisWinTypes)Convert.ToInt32(t) : VisWinTypes.visAnchorBarAddon;
+            var window = new Window(_application, null, type, Application.NewHandle())
+            {
+                ParentWindow = _owner,
+                Caption = bstrCaption as string ?? "",
+                Visible = (flags & (int)VisWindowStates.visWSVisible) != 0
+            };
+            _items.Add(window);
+            return window;
+        }
+
+        internal bool Remove(Window window) => _items.Remove(window);
 
         public short Count => (short)_items.Count;
 
@@ -968,7 +1000,8 @@ namespace Microsoft.Office.Interop.Visio
             WindowHandle32 = handle;
             ID = _nextId++;
             _page = document?.Pages.Items.FirstOrDefault();
-            Windows = new Windows(new List<Window>());
+            Windows = new Windows(new List<Window>(), application, this);
+            EventList = new EventList(this);
         }
 
         public Application Application { get; }
@@ -1002,7 +1035,17 @@ namespace Microsoft.Office.Interop.Visio
 
         public Window ParentWindow { get; internal set; }
 
+        /// <summary>
+        /// The windows anchored in this one (add-ons' panes).
+        /// </summary>
         public Windows Windows { get; }
+
+        /// <summary>
+        /// The events that add-ons asked this window to tell them of (AddAdvise).
+        /// </summary>
+        public EventList EventList { get; }
+
+        private bool _closed;
 
         /// <summary>
         /// The page the window shows; setting it turns the window to that page.
@@ -1067,11 +1110,91 @@ namespace Microsoft.Office.Interop.Visio
             Application.OnSelectionChanged(this);
         }
 
-        public void DockedStencils(out string[] NameArray) => NameArray = Stencils.ToArray();
+        public void DockedStencils(out Array NameArray) => NameArray = Stencils.ToArray();
 
-        public void Activate() => Application.ActivateWindow(this);
+        /// <summary>
+        /// Activating an anchored window brings its drawing window to the front; that one stays the
+        /// application's active window.
+        /// </summary>
+        public void Activate() => Application.ActivateWindow(ParentWindow ?? this);
 
-        public void Close() => Application.CloseWindow(this);
+        /// <summary>
+        /// Closes the window; an anchored one first raises its delete event (visEvtWindow + visEvtDel)
+        /// to the sinks advised on its EventList, then leaves its parent's Windows.
+        /// </summary>
+        public void Close()
+        {
+            if (ParentWindow == null)
+            {
+                Application.CloseWindow(this);
+                return;
+            }
+            if (_closed) return;
+            _closed = true;
+            foreach (Window child in Windows) child.Close();
+            EventList.Raise((short)(VisEventCodes.visEvtWindow + (int)VisEventCodes.visEvtDel), this);
+            ParentWindow.Windows.Remove(this);
+        }
+    }
+
+    /// <summary>
+    /// The event sinks advised on an object (Visio calls each IVisEventProc sink when the event
+    /// happens to that object).
+    /// </summary>
+    public class EventList : IEnumerable
+    {
+        private static int _nextId = 1;
+        private static int _sequence;
+        private readonly List<Event> _items = new List<Event>();
+        private readonly object _source;
+
+        internal EventList(object source) => _source = source;
+
+        public short Count => (short)_items.Count;
+
+        public Event AddAdvise(short EventCode, object SinkIUnkOrIDisp, string IIDSink, string TargetArgs)
+        {
+            var advise = new Event(this, _nextId++, EventCode, SinkIUnkOrIDisp, TargetArgs);
+            _items.Add(advise);
+            return advise;
+        }
+
+        internal void Remove(Event advise) => _items.Remove(advise);
+
+        internal void Raise(short eventCode, object subject, object moreInfo = null)
+        {
+            int sequence = ++_sequence;
+            foreach (var advise in _items.Where(e => e.EventCode == eventCode && e.Enabled != 0).ToList())
+                (advise.Sink as IVisEventProc)?.VisEventProc(eventCode, _source, advise.ID, sequence, subject, moreInfo);
+        }
+
+        public IEnumerator GetEnumerator() => _items.ToList().GetEnumerator();
+    }
+
+    public class Event
+    {
+        private readonly EventList _list;
+
+        internal Event(EventList list, int id, short eventCode, object sink, string targetArgs)
+        {
+            _list = list;
+            ID = id;
+            EventCode = eventCode;
+            Sink = sink;
+            TargetArgs = targetArgs ?? "";
+        }
+
+        public int ID { get; }
+
+        internal short EventCode { get; }
+
+        internal string TargetArgs { get; }
+
+        public short Enabled { get; set; } = -1;
+
+        internal object Sink { get; }
+
+        public void Delete() => _list.Remove(this);
     }
 
     /// <summary>

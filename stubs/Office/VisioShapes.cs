@@ -249,11 +249,18 @@ namespace Microsoft.Office.Interop.Visio
 
         public CellExistence CellExistsU => new CellExistence(this);
 
+        /// <summary>
+        /// A Character cell exists where the stand-in keeps it (a set or standard cell of a row that is there).
+        /// </summary>
         public short get_CellsSRCExists(short Section, short Row, short Column, short fExistsLocally)
         {
             if (Section == (short)VisSectionIndices.visSectionObject) return (short)(CellStore.Exists(CellStore.NameOf(CellStore, Section, Row, Column)) ? -1 : 0);
+            if (Section == (short)VisSectionIndices.visSectionCharacter)
+                return (short)(Row < CellStore.RowCount(Section) && CellStore.Exists(CellStore.NameOf(CellStore, Section, Row, Column)) ? -1 : 0);
             return (short)(Row < CellStore.RowCount(Section) ? -1 : 0);
         }
+
+        public CellsSRCExistence CellsSRCExists => new CellsSRCExistence(this);
 
         public short get_CellsRowIndex(string localeSpecificCellName) => (short)CellStore.RowIndex(localeSpecificCellName);
 
@@ -569,6 +576,18 @@ namespace Microsoft.Office.Interop.Visio
         internal CellExistence(Shape shape) => _shape = shape;
 
         public short this[string name, short fExistsLocally] => _shape.get_CellExistsU(name, fExistsLocally);
+    }
+
+    /// <summary>
+    /// shape.CellsSRCExists[section, row, cell, fExistsLocally].
+    /// </summary>
+    public class CellsSRCExistence
+    {
+        private readonly Shape _shape;
+
+        internal CellsSRCExistence(Shape shape) => _shape = shape;
+
+        public short this[short Section, short Row, short Column, short fExistsLocally] => _shape.get_CellsSRCExists(Section, Row, Column, fExistsLocally);
     }
 
     public class CellsRowIndexByName

@@ -42,7 +42,11 @@ namespace Microsoft.Office.Interop.Visio
         visCtlX = 0, visCtlY = 1, visX = 0, visY = 1
     }
 
-    public enum VisCellVals { visPPOSameAsPrinter = 0, visPPOPortrait = 1, visPPOLandscape = 2 }
+    public enum VisCellVals
+    {
+        visPPOSameAsPrinter = 0, visPPOPortrait = 1, visPPOLandscape = 2,
+        visBold = 1, visItalic = 2, visUnderLine = 4, visSmallCaps = 8
+    }
 
     public enum VisRowTags
     {
@@ -68,7 +72,7 @@ namespace Microsoft.Office.Interop.Visio
     public enum VisUnitCodes
     {
         visNumber = 32, visNoCast = 252, visInches = 65, visFeet = 66, visCentimeters = 69, visMillimeters = 70,
-        visPoints = 50, visDegrees = 81, visRadians = 83
+        visPoints = 50, visDegrees = 81, visRadians = 83, visUnitsColor = 251
     }
 
     public enum VisRasterExportResolution { visRasterUseScreenResolution = 0, visRasterUsePrinterResolution = 1, visRasterUseSourceResolution = 2, visRasterUseCustomResolution = 3 }
@@ -78,6 +82,15 @@ namespace Microsoft.Office.Interop.Visio
     public enum VisRasterExportSize { visRasterFitToScreenSize = 0, visRasterFitToPrinterSize = 1, visRasterFitToSourceSize = 2, visRasterFitToCustomSize = 3 }
 
     public enum VisRasterExportSizeUnits { visRasterPixel = 0, visRasterCm = 1, visRasterInch = 2 }
+
+    public enum VisWindowStates
+    {
+        visWSNone = 0, visWSFloating = 1, visWSAnchorTop = 2, visWSAnchorBottom = 4, visWSAnchorLeft = 8, visWSAnchorRight = 16,
+        visWSAnchorAutoHide = 32, visWSAnchorMerged = 64, visWSDockedTop = 128, visWSDockedBottom = 256, visWSDockedLeft = 512,
+        visWSDockedRight = 1024, visWSVisible = 0x40000000
+    }
+
+    public enum VisEventCodes { visEvtWindow = 1, visEvtDel = 16384, visEvtAdd = 32768 }
 
     public enum VisWinTypes { visDrawing = 1, visStencil = 2, visSheet = 3, visIcon = 4, visAnchorBarBuiltIn = 6, visAnchorBarAddon = 7 }
 

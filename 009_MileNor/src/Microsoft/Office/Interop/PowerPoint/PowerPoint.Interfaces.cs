@@ -97,9 +97,8 @@ namespace Microsoft.Office.Interop.PowerPoint
 	/// This inherits Collection for item access and adds only Count.
 	/// </summary>
 	[ComImport]
-   [DefaultMember("Item")]
    [Guid("91493455-5A91-11CF-8700-00AA0060263B")]
-   public interface DocumentWindows : Collection
+   public partial interface DocumentWindows : Collection
 	{
 		//
 		// Summary:

@@ -1,3 +1,4 @@
+using MileNor.Core;
 using MileNor.Integrations.Core.Interfaces;
 using RestSharp;
 using System;

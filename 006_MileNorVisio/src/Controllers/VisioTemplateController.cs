@@ -11,6 +11,7 @@ using MileNor.Visio.Helpers;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using VisioShape = Microsoft.Office.Interop.Visio.Shape;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 
 
 namespace MileNor.Visio.Controllers

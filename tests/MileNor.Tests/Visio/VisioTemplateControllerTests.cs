@@ -1,0 +1,30 @@
+using Microsoft.Office.Interop.Visio;
+using MileNor.Core.Models;
+using MileNor.Visio.Controllers;
+using Xunit;
+
+namespace MileNor.Tests.Visio
+{
+    public class VisioTemplateControllerTests
+    {
+        // Template Editor's Apply: the selected shape is tagged with its source type and group
+        // number, labelled "extended:group", and the ribbon reads the tag back split at the prefix.
+        [Fact]
+        public void Apply_TagsSelectedShape_AndReadsItBack()
+        {
+            var app = new Application();
+            app.Documents.Add("");
+            var shape = app.ActivePage.DrawRectangle(1, 1, 2, 2);
+            app.ActiveWindow.Select(shape, (short)VisSelectArgs.visSelect);
+            ITemplateController controller = new VisioTemplateController(app, null, null);
+            controller.SelectionChanged(app.ActiveWindow);
+
+            controller.Apply("3", "Hudl", "Down");
+
+            Assert.Equal("Down:3", shape.Text);
+            Assert.Equal("Hudl", controller.ActiveType);
+            Assert.Equal("Down", controller.ActiveTypePlayInfo);
+            Assert.Equal("3", controller.ActiveGroupNo);
+        }
+    }
+}

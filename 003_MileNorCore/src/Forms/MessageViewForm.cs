@@ -7,8 +7,8 @@ using MileNor.Core.Enums;
 namespace MileNor.Core.Forms
 {
     /// <summary>
-    /// Modal message box used only through Show and Confirm. The constructor is private, so every
-    /// instance is created, shown and disposed inside those two methods.
+    /// Modal message box used through Show and Confirm, and through the public error constructor
+    /// that MessageHandler shows with its owner window.
     /// </summary>
     public class MessageViewForm : XtraForm
     {
@@ -34,6 +34,11 @@ namespace MileNor.Core.Forms
 
         #endregion
 
+
+        public MessageViewForm(string caption, string message, Exception ex)
+            : this(caption, message, NotificationTypes.Error, ex)
+        {
+        }
 
         private MessageViewForm(string caption, string message, NotificationTypes dialogType,
             Exception ex = null, bool confirm = false, string confirmText = null, string cancelText = null)

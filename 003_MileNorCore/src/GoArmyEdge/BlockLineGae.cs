@@ -1,4 +1,5 @@
 using System.Windows;
+using MileNor.Integrations.Core.Interfaces;
 using System.Windows.Media;
 using MileNor.Core.Models;
 

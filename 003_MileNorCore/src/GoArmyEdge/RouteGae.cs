@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using MileNor.Integrations.Core.Interfaces;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using Cyvivia.Utility.ReaderSvg;

@@ -1,4 +1,5 @@
 using System.Windows;
+using MileNor.Core.Models;
 
 namespace MileNor.Core.LANTATRA
 {

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System;
+using MileNor.Integrations.Core.Interfaces;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -295,7 +296,7 @@ namespace MileNor.Core.LANTATRA
         private System.Windows.Shapes.Path path = null;
         private System.Windows.Shapes.Path transformedPath = null;
 
-        Models.IBlockLine Models.IRoute.Block { get => Block; set => throw new NotImplementedException(); }
+        IBlockLine Models.IRoute.Block { get => Block; set => throw new NotImplementedException(); }
 
         /// <summary>
         /// Prefers the transformed path once one exists, otherwise the parsed original.
@@ -348,7 +349,7 @@ namespace MileNor.Core.LANTATRA
         }
     }
 
-    public class BlockLineCloud : Models.IBlockLine
+    public class BlockLineCloud : IBlockLine
     {
         public System.Windows.Point Start { get; private set; }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using MileNor.Integrations.Core.Interfaces;
 using System.Windows.Media;
 using System.Windows.Shapes;
 

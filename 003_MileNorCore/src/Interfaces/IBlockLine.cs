@@ -7,7 +7,7 @@ namespace MileNor.Integrations.Core.Interfaces
         /// <summary>
         /// End and Start are WPF points in the drawing's coordinate space.
         /// </summary>
-        Point End { get; set; }
-        Point Start { get; set; }
+        Point End { get; }
+        Point Start { get; }
     }
 }

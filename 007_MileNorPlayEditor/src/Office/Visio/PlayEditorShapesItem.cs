@@ -1451,7 +1451,7 @@ internal class PlayEditorShapesItem : IPlayEditorItem
         return result;
     }
 
-    private static List<Point> GetPointsFromPath(Microsoft.Office.Interop.Visio.Path path)
+    private static List<Point> GetPointsFromPath(Microsoft.Office.Interop.Visio.IVPath path)
     {
         var result = new List<Point>();
         // Points is called with a tolerance of 0.001 and returns a flat array of x,y pairs, which

@@ -610,7 +610,7 @@ namespace MileNor.Core.Extensions
                 // Moving the foreground to the desktop first means the next call is a real change
                 // of foreground window, even when PowerPoint's window was already in front.
                 User32.SetForegroundWindow(User32.GetDesktopWindow());
-                User32.SetForegroundWindow(hwnd);
+                User32.SetForegroundWindow(new IntPtr(hwnd));
             }
             finally
             {

@@ -1,6 +1,5 @@
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
-using MileNor.Core.Keynote;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

@@ -1,10 +1,10 @@
 using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core.Models;
 using MileNor.PowerPoint.Models;
-using Visio = Microsoft.Office.Interop.Visio;
 
 namespace MileNor.PowerPoint.Controllers
 {
+    using Visio = Microsoft.Office.Interop.Visio;
     /// <summary>
     /// Holds the PowerPoint application and an optional Visio application. The Visio application is
     /// typed as object so that either an invisible or a regular Visio instance can be passed.

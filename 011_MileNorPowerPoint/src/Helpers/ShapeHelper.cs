@@ -1,5 +1,4 @@
 using Microsoft.Office.Core;
-using Visio = Microsoft.Office.Interop.Visio;
 using MileNor.Core.Helpers;
 using System;
 using System.Collections.Generic;
@@ -12,6 +11,7 @@ using System.Linq;
 
 namespace MileNor.PowerPoint.Helpers
 {
+    using Visio = Microsoft.Office.Interop.Visio;
     using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 
     internal static class ShapeHelper

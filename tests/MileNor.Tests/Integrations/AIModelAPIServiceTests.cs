@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using MileNor.Integrations.Core.ClientAPIs;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Servers;
@@ -12,19 +10,10 @@ namespace MileNor.Tests.Integrations
     /// </summary>
     public class AIModelAPIServiceTests
     {
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         [Fact]
         public void ChatAnswersAndAnUnreachableHostIsATransportError()
         {
-            var url = "http://127.0.0.1:" + FreePort() + "/api/";
+            var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/";
             using (var server = new HostServer())
             {
                 server.Start("AIModel", url);
@@ -35,7 +24,7 @@ namespace MileNor.Tests.Integrations
                 Assert.Null(error);
             }
 
-            var offline = new AIModelAPIService(() => "http://127.0.0.1:" + FreePort() + "/api/", () => "key", "fn");
+            var offline = new AIModelAPIService(() => "http://127.0.0.1:" + LocalPort.Free() + "/api/", () => "key", "fn");
             var response = offline.Chat(new AIChatRequest { Messages = { new AIChatMessage(AIChatMessage.Roles.User, "hi") } });
             Assert.False(response.IsSuccess);
             Assert.Equal("transport", response.ErrorKind);

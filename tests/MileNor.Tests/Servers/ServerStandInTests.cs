@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using MileNor.Servers;
 using MileNor.Shared.ClientAPIs;
 using MileNor.Shared.Interfaces;
@@ -23,10 +21,7 @@ namespace MileNor.Tests.Servers
 
         private static string StartServer(HostServer server)
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            var port = LocalPort.Free();
             server.Start("Application", $"http://127.0.0.1:{port}/api/");
             return $"http://127.0.0.1:{port}/api";
         }

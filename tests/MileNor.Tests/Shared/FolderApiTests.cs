@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using MileNor.Shared.ClientAPIs;
@@ -25,10 +24,7 @@ namespace MileNor.Tests.Shared
         /// <summary>Serves one request on 127.0.0.1 with the given status and body; returns what it was sent.</summary>
         static Task<string> ServeOnce(int status, string body, out string host)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = LocalPort.Free();
             host = $"http://127.0.0.1:{port}/api";
             var listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");

@@ -1913,7 +1913,7 @@ namespace MileNor.Core.Extensions
                     {
                         // Locked layer names are read from the source before the copy and then
                         // locked again on the target after the paste.
-                        var sourceLockedLayers = page.GetLayerNames(lockedOnly: true);
+                        var sourceLockedLayers = page.GetLayerNames(locked: true);
                         page.CopyRetry(VisCutCopyPasteCodes.visCopyPasteNoTranslate);
                         newPage.PasteRetry(VisCutCopyPasteCodes.visCopyPasteNoTranslate);
                         newPage.LockLayers(sourceLockedLayers);
@@ -2123,7 +2123,7 @@ namespace MileNor.Core.Extensions
                 // The foreground goes to the desktop window first, so the second call switches
                 // from the desktop to the Visio window rather than from that window to itself.
                 User32.SetForegroundWindow(User32.GetDesktopWindow());
-                User32.SetForegroundWindow(windowHandle);
+                User32.SetForegroundWindow((IntPtr)windowHandle);
             }
             finally
             {

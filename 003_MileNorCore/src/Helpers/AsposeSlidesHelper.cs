@@ -147,7 +147,7 @@ namespace MileNor.Core.Helpers
                                     presentation.LayoutSlides.GetByType(SlideLayoutType.TitleOnly));
 
                                 slide.Shapes.AddPictureFrame(
-                                    ShapeType.Rectangle,
+                                    Aspose.Slides.ShapeType.Rectangle,
                                     offsetX, offsetY, scaledWidth, scaledHeight,
                                     ppImage);
                             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Aspose.Diagram;
 using Aspose.Slides;
+using Shape = Aspose.Diagram.Shape;
 
 namespace MileNor.Core.Indexing
 {

@@ -546,7 +546,7 @@ namespace MileNor.Core.Indexing {
                 _log.Warning("Play index: build failed. " + ex.Message);
                 // A failed build keeps the last good index searchable and records the message in
                 // LastError.
-                SetState(HasIndex ? PlayIndexState.Ready : PlayIndexState.Faulted);
+                SetState(HasIndex ? PlayIndexState.Ready : PlayIndexState.Failed);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace MileNor.Core.Indexing
 {
@@ -45,6 +46,29 @@ namespace MileNor.Core.Indexing
         }
 
         public List<PlayPageIndex> Pages { get; set; } = new List<PlayPageIndex>();
+
+        /// <summary>
+        /// The file's name and every page's name, text, tag and play-data values, notes and shape
+        /// names and text, one per line, for the search tokenizer.
+        /// </summary>
+        public string ToSearchableText()
+        {
+            var parts = new List<string> { FileName };
+            foreach (var page in Pages)
+            {
+                parts.Add(page.PageName);
+                parts.AddRange(page.TextContent);
+                parts.AddRange(page.Tags.Values);
+                parts.AddRange(page.PlayDataFields.Values);
+                parts.Add(page.Notes);
+                foreach (var shape in page.Shapes)
+                {
+                    parts.Add(shape.Name);
+                    parts.Add(shape.Text);
+                }
+            }
+            return string.Join("\n", parts.Where(p => !string.IsNullOrWhiteSpace(p)));
+        }
     }
 
     public class PlayPageIndex
@@ -66,5 +90,12 @@ namespace MileNor.Core.Indexing
             = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         public string Notes { get; set; }
+
+        /// <summary>
+        /// The page's shapes with their layout, filled by the layout indexer; not saved with the
+        /// index.
+        /// </summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public List<ShapeInfo> Shapes { get; set; } = new List<ShapeInfo>();
     }
 }

@@ -1,0 +1,439 @@
+using MileNor.Core.Helpers;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.Linq;
+using System.Runtime.InteropServices;
+using Microsoft.Office.Interop.Visio;
+
+namespace MileNor.Core.Extensions
+{
+    /// <summary>
+    /// Visio Shape, Shapes and Selection extensions: user cells, layers, line and fill cells,
+    /// flips and the 2D conversion that the page and document extensions build on.
+    /// </summary>
+    public static class VisioShapeExtensions
+    {
+        private const string BackgroundLayer = "Background";
+
+        private static readonly short[] ResizeLocks =
+        {
+            (short)VisCellIndices.visLockHeight, (short)VisCellIndices.visLockWidth, (short)VisCellIndices.visLockMoveX,
+            (short)VisCellIndices.visLockMoveY, (short)VisCellIndices.visLockDelete, (short)VisCellIndices.visLockAspect
+        };
+
+        // ─── User cells ─────────────────
+
+        /// <summary>
+        /// Writes the value as a quoted string into User.property, adding the row when missing.
+        /// </summary>
+        public static void SetUserProperty(this Shape shape, string property, string value)
+        {
+            var cell = GetOrAddUserCell(shape, property);
+            if (cell == null) return;
+            try
+            {
+                cell.FormulaU = "\"" + (value ?? string.Empty).Replace("\"", "\"\"") + "\"";
+            }
+            finally
+            {
+                Marshal.ReleaseComObject(cell);
+            }
+        }
+
+        /// <summary>
+        /// A null value clears the cell.
+        /// </summary>
+        public static void SetUserProperty(this Shape shape, string property, int? value)
+        {
+            var cell = GetOrAddUserCell(shape, property);
+            if (cell == null) return;
+            try
+            {
+                cell.FormulaU = value.HasValue ? value.Value.ToString(CultureInfo.InvariantCulture) : string.Empty;
+            }
+            finally
+            {
+                Marshal.ReleaseComObject(cell);
+            }
+        }
+
+        /// <summary>
+        /// The unquoted value of User.property, or null when the shape has no such cell.
+        /// </summary>
+        public static string GetUserPropertyAsString(this Shape shape, string property)
+        {
+            if (shape == null || string.IsNullOrEmpty(property)) return null;
+            var name = "User." + property;
+            if (shape.get_CellExistsU(name, (short)VisExistsFlags.visExistsAnywhere) == 0) return null;
+
+            Cell cell = null;
+            try
+            {
+                cell = shape.get_CellsU(name);
+                var formula = cell.FormulaU;
+                if (formula != null && formula.Length >= 2 && formula.StartsWith("\"") && formula.EndsWith("\""))
+                    return formula.Substring(1, formula.Length - 2).Replace("\"\"", "\"");
+                return formula;
+            }
+            finally
+            {
+                if (cell != null) Marshal.ReleaseComObject(cell);
+            }
+        }
+
+        public static int? GetUserPropertyAsInt(this Shape shape, string property)
+        {
+            var value = shape.GetUserPropertyAsString(property);
+            return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var result) ? result : (int?)null;
+        }
+
+        public static bool? GetUserPropertyAsBool(this Shape shape, string property)
+        {
+            var value = shape.GetUserPropertyAsString(property);
+            return bool.TryParse(value, out var result) ? result : (bool?)null;
+        }
+
+        private static Cell GetOrAddUserCell(Shape shape, string property)
+        {
+            if (shape == null || string.IsNullOrEmpty(property)) return null;
+            var name = "User." + property;
+            short row = shape.get_CellExistsU(name, (short)VisExistsFlags.visExistsAnywhere) == 0
+                ? shape.AddNamedRow((short)VisSectionIndices.visSectionUser, property, 0)
+                : shape.get_CellsRowIndex(name);
+            return shape.get_CellsSRC((short)VisSectionIndices.visSectionUser, row, (short)VisCellIndices.visUserValue);
+        }
+
+        // ─── Layers ─────────────────
+
+        public static bool InLayer(this Shape shape, string layerName)
+        {
+            return shape.InLayer(new[] { layerName });
+        }
+
+        /// <summary>
+        /// True when the shape belongs to one of the layers (NameU, matched with case).
+        /// </summary>
+        public static bool InLayer(this Shape shape, IEnumerable<string> layerNames)
+        {
+            if (shape == null || layerNames == null) return false;
+            var names = layerNames.ToList();
+            for (short i = 1; i <= shape.LayerCount; i++)
+            {
+                Layer layer = null;
+                try
+                {
+                    layer = shape.get_Layer(i);
+                    if (names.Contains(layer.NameU)) return true;
+                }
+                finally
+                {
+                    if (layer != null) Marshal.ReleaseComObject(layer);
+                }
+            }
+            return false;
+        }
+
+        public static bool IsBackgroundShape(this Shape shape)
+        {
+            return shape.InLayer(BackgroundLayer);
+        }
+
+        /// <summary>
+        /// Takes the shape out of each of the named layers it belongs to.
+        /// </summary>
+        public static void RemoveFromLayer(this Shape shape, IEnumerable<string> layerNames)
+        {
+            if (shape == null || layerNames == null) return;
+            var names = layerNames.ToList();
+            for (short i = shape.LayerCount; i >= 1; i--)
+            {
+                Layer layer = null;
+                try
+                {
+                    layer = shape.get_Layer(i);
+                    if (names.Contains(layer.NameU)) layer.Remove(shape, 0);
+                }
+                finally
+                {
+                    if (layer != null) Marshal.ReleaseComObject(layer);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Drops the shapes of the named layer from the selection.
+        /// </summary>
+        public static void RemoveLayer(this Selection selection, string layerName)
+        {
+            if (selection == null) return;
+            for (int i = selection.Count; i >= 1; i--)
+            {
+                var shape = selection[i];
+                if (shape.InLayer(layerName)) selection.Select(shape, (short)VisSelectArgs.visDeselect);
+            }
+        }
+
+        // ─── Line, fill and text cells ─────────────────
+
+        public static int GetLineStyle(this Shape shape)
+        {
+            return (int)GetCell(shape, VisRowIndices.visRowLine, VisCellIndices.visLinePattern);
+        }
+
+        public static void SetLineStyle(this Shape shape, int pattern)
+        {
+            SetCell(shape, VisRowIndices.visRowLine, VisCellIndices.visLinePattern, pattern);
+        }
+
+        public static void HideBorder(this Shape shape)
+        {
+            shape.SetLineStyle(0);
+        }
+
+        public static void NoFill(this Shape shape)
+        {
+            SetCell(shape, VisRowIndices.visRowFill, VisCellIndices.visFillPattern, 0);
+        }
+
+        /// <summary>
+        /// Keeps the line but makes its colour fully transparent.
+        /// </summary>
+        public static void MakeBorderTransparent(this Shape shape)
+        {
+            Cell cell = null;
+            try
+            {
+                cell = shape.get_CellsU("LineColorTrans");
+                cell.FormulaForceU = "100%";
+            }
+            finally
+            {
+                if (cell != null) Marshal.ReleaseComObject(cell);
+            }
+        }
+
+        public static void SetFontSize(this Shape shape, float size)
+        {
+            Cell cell = null;
+            try
+            {
+                cell = shape.get_CellsSRC((short)VisSectionIndices.visSectionCharacter, 0, (short)VisCellIndices.visCharacterSize);
+                cell.FormulaForceU = string.Format(CultureInfo.InvariantCulture, "{0} pt", size);
+            }
+            finally
+            {
+                if (cell != null) Marshal.ReleaseComObject(cell);
+            }
+        }
+
+        /// <summary>
+        /// A 1-D shape, or a shape whose first geometry path does not end where it starts.
+        /// </summary>
+        public static bool IsLine(this Shape shape)
+        {
+            if (shape == null || shape.Type == (short)VisShapeTypes.visTypeGuide) return false;
+            if (shape.OneD != 0) return true;
+            if (shape.GeometryCount == 0) return false;
+
+            short section = (short)VisSectionIndices.visSectionFirstComponent;
+            short last = (short)(shape.get_RowCount(section) - 1);
+            if (last < 1) return false;
+            return CellValue(shape, section, 1, 0) != CellValue(shape, section, last, 0)
+                || CellValue(shape, section, 1, 1) != CellValue(shape, section, last, 1);
+        }
+
+        private static double GetCell(Shape shape, VisRowIndices row, VisCellIndices column)
+        {
+            return CellValue(shape, (short)VisSectionIndices.visSectionObject, (short)row, (short)column);
+        }
+
+        private static double CellValue(Shape shape, short section, short row, short column)
+        {
+            Cell cell = null;
+            try
+            {
+                cell = shape.get_CellsSRC(section, row, column);
+                return cell.ResultIU;
+            }
+            finally
+            {
+                if (cell != null) Marshal.ReleaseComObject(cell);
+            }
+        }
+
+        private static void SetCell(Shape shape, VisRowIndices row, VisCellIndices column, double value)
+        {
+            Cell cell = null;
+            try
+            {
+                cell = shape.get_CellsSRC((short)VisSectionIndices.visSectionObject, (short)row, (short)column);
+                cell.ResultIU = value;
+            }
+            finally
+            {
+                if (cell != null) Marshal.ReleaseComObject(cell);
+            }
+        }
+
+        // ─── Shapes ─────────────────
+
+        /// <summary>
+        /// Every shape of the collection and, after each, the shapes inside it; the caller
+        /// releases them.
+        /// </summary>
+        public static IEnumerable<Shape> GetAllShapes(this Shapes shapes)
+        {
+            if (shapes == null) yield break;
+            foreach (Shape shape in shapes)
+            {
+                yield return shape;
+                foreach (var subShape in shape.Shapes.GetAllShapes())
+                    yield return subShape;
+            }
+        }
+
+        public static bool TryGetShapeByName(this Shapes shapes, string name, out Shape shape)
+        {
+            shape = null;
+            if (shapes == null || string.IsNullOrEmpty(name)) return false;
+            try
+            {
+                shape = shapes.get_ItemU(name);
+                return shape != null;
+            }
+            catch (COMException)
+            {
+                shape = null;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Clears the size, move and delete locks of the shapes and of the shapes inside them.
+        /// </summary>
+        public static void AllowSelectResize(this Shapes shapes)
+        {
+            foreach (var shape in shapes.GetAllShapes())
+            {
+                foreach (var resizeLock in ResizeLocks)
+                {
+                    Cell cell = null;
+                    try
+                    {
+                        cell = shape.get_CellsSRC((short)VisSectionIndices.visSectionObject, (short)VisRowIndices.visRowLock, resizeLock);
+                        if (cell.ResultIU == 1) cell.ResultIU = 0;
+                    }
+                    finally
+                    {
+                        if (cell != null) Marshal.ReleaseComObject(cell);
+                    }
+                }
+                Marshal.ReleaseComObject(shape);
+            }
+        }
+
+        /// <summary>
+        /// Turns the 1-D shapes (at any depth) into 2-D ones and returns their line patterns read
+        /// before the change, for SetShapeLineStyles; with ensureLineStyle off the list is empty.
+        /// </summary>
+        internal static List<ShapeLineStyle> ShapesTo2DInternal(this Shapes shapes, bool ensureLineStyle)
+        {
+            var styles = new List<ShapeLineStyle>();
+            foreach (var shape in shapes.GetAllShapes().ToList())
+            {
+                try
+                {
+                    if (shape.OneD == 0) continue;
+                    if (ensureLineStyle) styles.Add(new ShapeLineStyle(shape.NameU, shape.GetLineStyle()));
+                    shape.OneD = 0;
+                }
+                finally
+                {
+                    Marshal.ReleaseComObject(shape);
+                }
+            }
+            return styles;
+        }
+
+        internal static void SetShapeLineStyles(this Shapes shapes, List<ShapeLineStyle> shapeLineStyles)
+        {
+            if (shapeLineStyles == null || shapeLineStyles.Count == 0) return;
+            foreach (var shape in shapes.GetAllShapes().ToList())
+            {
+                var style = shapeLineStyles.FirstOrDefault(s => s.NameU == shape.NameU);
+                if (style != null) shape.SetLineStyle(style.LineStyle);
+                Marshal.ReleaseComObject(shape);
+            }
+        }
+
+        // ─── Selection ─────────────────
+
+        /// <summary>
+        /// The selection's upright bounds: X is the left, Y the bottom (Visio's y grows upwards).
+        /// False for an empty selection.
+        /// </summary>
+        public static bool TryGetRectangleF(this Selection selection, out RectangleF rectangle)
+        {
+            rectangle = RectangleF.Empty;
+            if (selection == null || selection.Count == 0) return false;
+
+            selection.BoundingBox((short)VisBoundingBoxArgs.visBBoxUprightWH, out var left, out var bottom, out var right, out var top);
+            if (right < left || top < bottom) return false;
+            rectangle = new RectangleF((float)left, (float)bottom, (float)(right - left), (float)(top - bottom));
+            return true;
+        }
+
+        /// <summary>
+        /// Turns the selection 180° about its combined pin point.
+        /// </summary>
+        public static void FlipShapes(this Selection selection)
+        {
+            var sizePosition = new SizePosition(selection);
+            selection.Flip(VisFlipDirection.visFlipVertical, VisFlipTypes.visFlipSelectionWithPin, true, sizePosition.PinX.GetValueOrDefault(), sizePosition.PinY.GetValueOrDefault());
+            selection.Flip(VisFlipDirection.visFlipHorizontal, VisFlipTypes.visFlipSelectionWithPin, true, sizePosition.PinX.GetValueOrDefault(), sizePosition.PinY.GetValueOrDefault());
+        }
+
+        public static void FlipShapesHorizontal(this Selection selection)
+        {
+            var sizePosition = new SizePosition(selection);
+            selection.Flip(VisFlipDirection.visFlipHorizontal, VisFlipTypes.visFlipSelectionWithPin, true, sizePosition.PinX.GetValueOrDefault(), sizePosition.PinY.GetValueOrDefault());
+        }
+
+        /// <summary>
+        /// Formulas gathered by section, row and cell and written to one sheet together.
+        /// </summary>
+        public sealed class ShapeFormulaBatch
+        {
+            private readonly List<Tuple<short, short, short, string>> _items = new List<Tuple<short, short, short, string>>();
+
+            public ShapeFormulaBatch Add(short section, short row, short column, string formula)
+            {
+                _items.Add(Tuple.Create(section, row, column, formula));
+                return this;
+            }
+
+            /// <summary>
+            /// With force, formulas also go into guarded cells.
+            /// </summary>
+            public void Apply(Shape sheet, bool force)
+            {
+                foreach (var item in _items)
+                {
+                    Cell cell = null;
+                    try
+                    {
+                        cell = sheet.get_CellsSRC(item.Item1, item.Item2, item.Item3);
+                        if (force) cell.FormulaForceU = item.Item4;
+                        else cell.FormulaU = item.Item4;
+                    }
+                    finally
+                    {
+                        if (cell != null) Marshal.ReleaseComObject(cell);
+                    }
+                }
+            }
+        }
+    }
+}

@@ -12,16 +12,16 @@ using Newtonsoft.Json.Linq;
 
 namespace MileNor.Servers
 {
-    public sealed class HostServer : IDisposable
+    public sealed partial class HostServer : IDisposable
     {
-        /// <summary>The Dev endpoints of 003's HostService (Broker's is https and is not served).</summary>
+        /// <summary>The Dev endpoints of 003's HostService (Broker's is https and is not served), and LearnToWin's own address that its LearnToWinAPIHost setting points at.</summary>
         public static readonly Dictionary<string, string> DevHosts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
             { "Application", "http://localhost:7207/api/" }, { "Hudl", "http://localhost:7005/api/" },
             { "Catapult", "http://localhost:7233/api/" }, { "QwikCut", "http://localhost:7025/api/" },
             { "Video", "http://localhost:7222/api/" }, { "GoRout", "http://localhost:7039/api/" },
             { "LANTATRA", "http://localhost:7261/api/" }, { "AIModel", "http://localhost:7194/api/" },
-            { "Conversion", "http://localhost:7262/api/" },
+            { "Conversion", "http://localhost:7262/api/" }, { "LearnToWin", "http://localhost:7301/api/coach/" },
         };
 
         static readonly string[] TokenHeaders = { "x-ident-cookie", "x-user-token", "Authorization" };
@@ -73,6 +73,11 @@ namespace MileNor.Servers
             if (segments[0].Equals("licenses", StringComparison.OrdinalIgnoreCase) || segments[0].Equals("accounts", StringComparison.OrdinalIgnoreCase))
             {
                 Reply(context, 403, new JObject { ["success"] = false, ["message"] = "The licence server's stand-in refuses every licence request." });
+                return;
+            }
+            if (hostKey.Equals("LearnToWin", StringComparison.OrdinalIgnoreCase))
+            {
+                LearnToWin(context, route);
                 return;
             }
             if (segments[0].Equals("sso", StringComparison.OrdinalIgnoreCase))

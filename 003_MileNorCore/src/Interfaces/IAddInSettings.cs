@@ -47,6 +47,9 @@ namespace MileNor.Core.Interfaces
         /// </summary>
         IDictionary<string, string> HostEnvironments { get; }
 
+        /// <summary>LearnToWin's own API address; a setting so that runs and tests can point it at this machine.</summary>
+        string LearnToWinAPIHost { get; }
+
         void SetHostEnvironment(string hostKey, string environment);
     }
 }

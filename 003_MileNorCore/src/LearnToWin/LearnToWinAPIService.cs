@@ -48,7 +48,7 @@ namespace MileNor.Core.LearnToWin
             };
 
             // Create RestClient
-            RestClient client = new("https://api-v2.learntowin.us/api/coach");
+            RestClient client = new(ServiceRegistry.SettingsService?.Default?.LearnToWinAPIHost ?? "https://api-v2.learntowin.us/api/coach");
 
             // Use Newtonsoft rather than the SimpleJson that RestSharp uses
             client.UseNewtonsoftJson();
@@ -88,7 +88,7 @@ namespace MileNor.Core.LearnToWin
         /// </summary>
         public static List<Folder> GetFolders()
         {
-            RestClient client = new("https://api-v2.learntowin.us/api/coach");
+            RestClient client = new(ServiceRegistry.SettingsService?.Default?.LearnToWinAPIHost ?? "https://api-v2.learntowin.us/api/coach");
             client.Authenticator = new JwtAuthenticator(token);
 
             RestRequest request = new("get-playbook-folders");
@@ -123,7 +123,7 @@ namespace MileNor.Core.LearnToWin
                 UserGroups = groups
             };
 
-            RestClient client = new("https://api-v2.learntowin.us/api/coach");
+            RestClient client = new(ServiceRegistry.SettingsService?.Default?.LearnToWinAPIHost ?? "https://api-v2.learntowin.us/api/coach");
             client.Authenticator = new JwtAuthenticator(token);
             client.UseNewtonsoftJson();
 
@@ -157,7 +157,7 @@ namespace MileNor.Core.LearnToWin
         /// <returns>A List of L2W Files</returns>
         public static List<File> GetFilesForFolder(int id)
         {
-            RestClient client = new("https://api-v2.learntowin.us/api/coach");
+            RestClient client = new(ServiceRegistry.SettingsService?.Default?.LearnToWinAPIHost ?? "https://api-v2.learntowin.us/api/coach");
             client.Authenticator = new JwtAuthenticator(token);
 
             // The folder id is put into the path, not the query string.
@@ -191,7 +191,7 @@ namespace MileNor.Core.LearnToWin
             List<Group> groups = new();
 
             // Create RestClient
-            RestClient client = new("https://api-v2.learntowin.us/api/coach");
+            RestClient client = new(ServiceRegistry.SettingsService?.Default?.LearnToWinAPIHost ?? "https://api-v2.learntowin.us/api/coach");
             client.Authenticator = new JwtAuthenticator(token);
 
             // Pages start at 1 because page is incremented before the first request. The loop
@@ -297,7 +297,7 @@ namespace MileNor.Core.LearnToWin
         /// </summary>
         public static bool UploadFile(int folderId, string filename)
         {
-            RestClient client = new("https://api-v2.learntowin.us/api/coach");
+            RestClient client = new(ServiceRegistry.SettingsService?.Default?.LearnToWinAPIHost ?? "https://api-v2.learntowin.us/api/coach");
             client.Authenticator = new JwtAuthenticator(token);
 
             string extension = Path.GetExtension(filename);

@@ -34,6 +34,7 @@ namespace MileNor.Core.Models
         public bool ShowWhenNewVersionIsAvailable { get; set; } = true;
         public bool DebugLoggingEnabled { get; set; } = false;
         public Dictionary<string, string> HostEnvironments { get; set; } = new Dictionary<string, string>();
+        public string LearnToWinAPIHost { get; set; } = "https://api-v2.learntowin.us/api/coach";
 
         string IAddInSettings.AddinSettingsFile => _addinSettingsFile;
         protected static string AddinSettingsFile => _addinSettingsFile;
@@ -50,6 +51,7 @@ namespace MileNor.Core.Models
         bool IAddInSettings.IsConfigured => IsConfigured;
 
         IDictionary<string, string> IAddInSettings.HostEnvironments => HostEnvironments;
+        string IAddInSettings.LearnToWinAPIHost => LearnToWinAPIHost;
 
         void IAddInSettings.SetHostEnvironment(string hostKey, string environment)
         {

@@ -301,7 +301,7 @@ namespace MileNor.Core.Extensions
             }
         }
 
-        public static Page GetPageById(this IVApplication application, string documentId, int pageId)
+        public static Page GetPageById(this IVApplication application, string documentId, long pageId)
         {
             Documents documents = null;
             try
@@ -332,7 +332,7 @@ namespace MileNor.Core.Extensions
         /// Matches Page.ID, not Index. The matching page goes to the caller unreleased, and every
         /// page visited before it is released.
         /// </summary>
-        public static Page GetPageById(this Document document, int pageId)
+        public static Page GetPageById(this Document document, long pageId)
         {
             Pages pages = null;
             try

@@ -514,6 +514,32 @@ namespace MileNor.Core.Extensions
             return result;
         }
 
+        /// <summary>
+        /// The play's title: of the shapes with more than three characters of text, the one placed
+        /// highest on the page. It belongs to the caller.
+        /// </summary>
+        public static bool TryGetTitleShape(this Page page, out Shape titleShape)
+        {
+            titleShape = null;
+            var top = double.MinValue;
+            foreach (var shape in page.GetShapesWithTextLongerThanThree())
+            {
+                var sizePosition = new SizePosition(shape);
+                shape.XYToPage(sizePosition.PinX.GetValueOrDefault(), sizePosition.PinY.GetValueOrDefault(), out _, out var pageY);
+                if (titleShape == null || pageY > top)
+                {
+                    if (titleShape != null) Marshal.ReleaseComObject(titleShape);
+                    titleShape = shape;
+                    top = pageY;
+                }
+                else
+                {
+                    Marshal.ReleaseComObject(shape);
+                }
+            }
+            return titleShape != null;
+        }
+
         // ─── Page User Properties ─────────────────
 
         /// <summary>

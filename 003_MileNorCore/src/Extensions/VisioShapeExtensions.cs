@@ -65,22 +65,82 @@ namespace MileNor.Core.Extensions
         public static string GetUserPropertyAsString(this Shape shape, string property)
         {
             if (shape == null || string.IsNullOrEmpty(property)) return null;
-            var name = "User." + property;
+            var name = UserCellName(property);
             if (shape.get_CellExistsU(name, (short)VisExistsFlags.visExistsAnywhere) == 0) return null;
 
             Cell cell = null;
             try
             {
                 cell = shape.get_CellsU(name);
-                var formula = cell.FormulaU;
-                if (formula != null && formula.Length >= 2 && formula.StartsWith("\"") && formula.EndsWith("\""))
-                    return formula.Substring(1, formula.Length - 2).Replace("\"\"", "\"");
-                return formula;
+                return Unquote(cell.FormulaU);
             }
             finally
             {
                 if (cell != null) Marshal.ReleaseComObject(cell);
             }
+        }
+
+        /// <summary>
+        /// The JSON kept (tag-encoded) in the user cell, as written by SetJsonUserProperty.
+        /// </summary>
+        public static string GetJsonUserProperty(this Shape shape, string property)
+        {
+            return JsonTagHelper.TagToJson(shape.GetUserPropertyAsString(property));
+        }
+
+        public static void SetJsonUserProperty(this Shape shape, string property, string json)
+        {
+            shape.SetUserProperty(property, JsonTagHelper.JsonToTag(json));
+        }
+
+        /// <summary>
+        /// Deletes the user row when the shape has it.
+        /// </summary>
+        public static void RemoveUserProperty(this Shape shape, string property)
+        {
+            if (shape == null || string.IsNullOrEmpty(property)) return;
+            var name = UserCellName(property);
+            if (shape.get_CellExistsU(name, (short)VisExistsFlags.visExistsLocally) == 0) return;
+            shape.DeleteRow((short)VisSectionIndices.visSectionUser, shape.get_CellsRowIndex(name));
+        }
+
+        /// <summary>
+        /// The shape's user rows (name without "User.") and their values.
+        /// </summary>
+        public static Dictionary<string, string> TagsToDictionary(this Shape shape)
+        {
+            var tags = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            short section = (short)VisSectionIndices.visSectionUser;
+            for (short row = 0; row < shape.get_RowCount(section); row++)
+            {
+                Cell cell = null;
+                try
+                {
+                    cell = shape.get_CellsSRC(section, row, (short)VisCellIndices.visUserValue);
+                    tags[cell.RowNameU] = Unquote(cell.FormulaU);
+                }
+                finally
+                {
+                    if (cell != null) Marshal.ReleaseComObject(cell);
+                }
+            }
+            return tags;
+        }
+
+        /// <summary>
+        /// The shape itself or the nearest group above it that has the cell; the found shape
+        /// belongs to the caller.
+        /// </summary>
+        public static bool TryGetOwnerWithUserProperty(this Shape shape, string property, out Shape owner)
+        {
+            var name = UserCellName(property);
+            owner = shape;
+            while (owner != null)
+            {
+                if (owner.get_CellExistsU(name, (short)VisExistsFlags.visExistsAnywhere) != 0) return true;
+                owner = owner.Parent as Shape;
+            }
+            return false;
         }
 
         public static int? GetUserPropertyAsInt(this Shape shape, string property)
@@ -95,12 +155,27 @@ namespace MileNor.Core.Extensions
             return bool.TryParse(value, out var result) ? result : (bool?)null;
         }
 
+        /// <summary>
+        /// Callers name a user cell with or without its "User." prefix.
+        /// </summary>
+        private static string UserCellName(string property)
+        {
+            return property.StartsWith("User.", StringComparison.OrdinalIgnoreCase) ? property : "User." + property;
+        }
+
+        private static string Unquote(string formula)
+        {
+            if (formula != null && formula.Length >= 2 && formula.StartsWith("\"") && formula.EndsWith("\""))
+                return formula.Substring(1, formula.Length - 2).Replace("\"\"", "\"");
+            return formula;
+        }
+
         private static Cell GetOrAddUserCell(Shape shape, string property)
         {
             if (shape == null || string.IsNullOrEmpty(property)) return null;
-            var name = "User." + property;
+            var name = UserCellName(property);
             short row = shape.get_CellExistsU(name, (short)VisExistsFlags.visExistsAnywhere) == 0
-                ? shape.AddNamedRow((short)VisSectionIndices.visSectionUser, property, 0)
+                ? shape.AddNamedRow((short)VisSectionIndices.visSectionUser, name.Substring("User.".Length), 0)
                 : shape.get_CellsRowIndex(name);
             return shape.get_CellsSRC((short)VisSectionIndices.visSectionUser, row, (short)VisCellIndices.visUserValue);
         }
@@ -162,16 +237,137 @@ namespace MileNor.Core.Extensions
             }
         }
 
+        public static void RemoveLayer(this Selection selection, string layerName)
+        {
+            selection.RemoveLayerFromSelection(layerName);
+        }
+
         /// <summary>
         /// Drops the shapes of the named layer from the selection.
         /// </summary>
-        public static void RemoveLayer(this Selection selection, string layerName)
+        public static void RemoveLayerFromSelection(this Selection selection, string layerName)
         {
             if (selection == null) return;
             for (int i = selection.Count; i >= 1; i--)
             {
                 var shape = selection[i];
                 if (shape.InLayer(layerName)) selection.Select(shape, (short)VisSelectArgs.visDeselect);
+            }
+        }
+
+        // ─── Text, size and position ─────────────────
+
+        public static string GetText(this Shape shape)
+        {
+            return shape.Text;
+        }
+
+        public static void SetText(this Shape shape, string text)
+        {
+            shape.Text = text ?? string.Empty;
+        }
+
+        public static void ClearText(this Shape shape)
+        {
+            shape.Text = string.Empty;
+        }
+
+        /// <summary>
+        /// The container's own text, or else the text of the first shape inside it that has some.
+        /// </summary>
+        public static string GetContainerText(this Shape shape)
+        {
+            if (!string.IsNullOrEmpty(shape.Text)) return shape.Text;
+            foreach (var subShape in shape.Shapes.GetAllShapes())
+            {
+                var text = subShape.Text;
+                Marshal.ReleaseComObject(subShape);
+                if (!string.IsNullOrEmpty(text)) return text;
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// The shape's box in inches: X is the left, Y the bottom.
+        /// </summary>
+        public static RectangleF GetRectangleF(this Shape shape)
+        {
+            return new SizePosition(shape).ToRectangleF();
+        }
+
+        /// <summary>
+        /// Width and height in inches.
+        /// </summary>
+        public static SizeF GetSizeF(this Shape shape)
+        {
+            return new SizeF((float)GetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormWidth),
+                (float)GetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormHeight));
+        }
+
+        /// <summary>
+        /// Gives the shape the rectangle's size and places it on it (X left, Y bottom, inches).
+        /// </summary>
+        public static void ResizeTo(this Shape shape, RectangleF bounds)
+        {
+            SetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormWidth, bounds.Width);
+            SetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormHeight, bounds.Height);
+            SetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormPinX, bounds.X + GetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormLocPinX));
+            SetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormPinY, bounds.Y + GetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormLocPinY));
+        }
+
+        /// <summary>
+        /// Takes the width and height of the box; the shape stays where it is.
+        /// </summary>
+        public static void Resize(this Shape shape, SizePosition sizePosition)
+        {
+            if (sizePosition.Width.HasValue) SetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormWidth, sizePosition.Width.Value);
+            if (sizePosition.Height.HasValue) SetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormHeight, sizePosition.Height.Value);
+        }
+
+        /// <summary>
+        /// Copies the shape to the clipboard, trying again while the clipboard is busy.
+        /// </summary>
+        public static void CopyRetry(this Shape shape, VisCutCopyPasteCodes copyCodes = VisCutCopyPasteCodes.visCopyPasteNormal)
+        {
+            var tryCount = 0;
+            while (true)
+            {
+                try
+                {
+                    shape.Copy(copyCodes);
+                    return;
+                }
+                catch (COMException e)
+                {
+                    if (++tryCount > 10)
+                    {
+                        if (Helpers.Clipboard.TryGetClipboardProcessInfo(out var message)) throw new Exception(message, e);
+                        throw;
+                    }
+                    System.Threading.Thread.Sleep(100);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Exports the shape as an image, trying again when Visio is busy.
+        /// </summary>
+        public static void ExportRetry(this Shape shape, string fileName, int maxRetries = 5, int delayMs = 200)
+        {
+            var retryCount = 0;
+            while (true)
+            {
+                try
+                {
+                    shape.Export(fileName);
+                    ImageHelper.RepairEmfFrame(fileName);
+                    return;
+                }
+                catch (Exception exception) when ((exception is SEHException || exception is COMException) && retryCount < maxRetries)
+                {
+                    retryCount++;
+                    System.Threading.Thread.Sleep(delayMs * retryCount);
+                }
             }
         }
 
@@ -195,6 +391,20 @@ namespace MileNor.Core.Extensions
         public static void NoFill(this Shape shape)
         {
             SetCell(shape, VisRowIndices.visRowFill, VisCellIndices.visFillPattern, 0);
+        }
+
+        public static void SolidFill(this Shape shape)
+        {
+            SetCell(shape, VisRowIndices.visRowFill, VisCellIndices.visFillPattern, 1);
+        }
+
+        /// <summary>
+        /// Transparency from 0 (opaque) to 1 for the fill's both colours.
+        /// </summary>
+        public static void MakeFillTransparent(this Shape shape, double transparency)
+        {
+            SetCell(shape, VisRowIndices.visRowFill, VisCellIndices.visFillForegndTrans, transparency);
+            SetCell(shape, VisRowIndices.visRowFill, VisCellIndices.visFillBkgndTrans, transparency);
         }
 
         /// <summary>
@@ -399,6 +609,45 @@ namespace MileNor.Core.Extensions
         {
             var sizePosition = new SizePosition(selection);
             selection.Flip(VisFlipDirection.visFlipHorizontal, VisFlipTypes.visFlipSelectionWithPin, true, sizePosition.PinX.GetValueOrDefault(), sizePosition.PinY.GetValueOrDefault());
+        }
+
+        /// <summary>
+        /// Deletes the shapes whose user cell ExcludeFromParsing is true.
+        /// </summary>
+        public static void RemoveShapesMarkedAsExclude(this Selection selection)
+        {
+            var excluded = new List<Shape>();
+            for (int i = 1; i <= selection.Count; i++)
+            {
+                var shape = selection[i];
+                if (shape.GetUserPropertyAsBool("ExcludeFromParsing") == true) excluded.Add(shape);
+                else Marshal.ReleaseComObject(shape);
+            }
+            foreach (var shape in excluded)
+            {
+                shape.Delete();
+                Marshal.ReleaseComObject(shape);
+            }
+        }
+
+        /// <summary>
+        /// Open and line arrow heads (types 1, 3, 4, 7, 12, 13) at line ends become the solid
+        /// type 2, in the shapes and the shapes inside them.
+        /// </summary>
+        public static void ConvertToSolidArrows(this Selection selection)
+        {
+            foreach (Shape shape in selection)
+            {
+                foreach (var each in new[] { shape }.Concat(shape.Shapes.GetAllShapes()))
+                {
+                    switch ((int)GetCell(each, VisRowIndices.visRowLine, VisCellIndices.visLineEndArrow))
+                    {
+                        case 1: case 3: case 4: case 7: case 12: case 13:
+                            SetCell(each, VisRowIndices.visRowLine, VisCellIndices.visLineEndArrow, 2);
+                            break;
+                    }
+                }
+            }
         }
 
         /// <summary>

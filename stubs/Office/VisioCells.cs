@@ -585,7 +585,7 @@ namespace Microsoft.Office.Interop.Visio
         /// </summary>
         public string this[object UnitsNameOrCode] => get_ResultStr(UnitsNameOrCode);
 
-        internal string get_ResultStr(object UnitsNameOrCode)
+        public string get_ResultStr(object UnitsNameOrCode)
         {
             if (UnitsNameOrCode is IConvertible code && !(UnitsNameOrCode is string) && Convert.ToInt32(code) == (int)VisUnitCodes.visUnitsColor)
             {

@@ -371,6 +371,182 @@ namespace MileNor.Core.Extensions
             }
         }
 
+        // ─── Size, angle, colours and arrows ─────────────────
+
+        /// <summary>
+        /// Width and height in inches.
+        /// </summary>
+        public static System.Windows.Size GetSize(this Shape shape)
+        {
+            return new System.Windows.Size(GetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormWidth),
+                GetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormHeight));
+        }
+
+        /// <summary>
+        /// The widest width and the tallest height among the shapes.
+        /// </summary>
+        public static System.Windows.Size GetMaxSize(this Shape[] shapes)
+        {
+            var sizes = shapes.Select(s => s.GetSize()).ToList();
+            return sizes.Count == 0 ? new System.Windows.Size() : new System.Windows.Size(sizes.Max(s => s.Width), sizes.Max(s => s.Height));
+        }
+
+        /// <summary>
+        /// The angle in radians.
+        /// </summary>
+        public static double GetAngle(this Shape shape)
+        {
+            return GetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormAngle);
+        }
+
+        /// <summary>
+        /// Puts the shape's pin on the point (inches).
+        /// </summary>
+        public static void MoveToLocation(this Shape shape, PointF point)
+        {
+            SetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormPinX, point.X);
+            SetCell(shape, VisRowIndices.visRowXFormOut, VisCellIndices.visXFormPinY, point.Y);
+        }
+
+        /// <summary>
+        /// The place in the shapes' navigation order (user cell visNavOrder), if set.
+        /// </summary>
+        public static int? GetNavigationOrderIndex(this Shape shape)
+        {
+            return shape.GetUserPropertyAsInt("visNavOrder");
+        }
+
+        public static System.Windows.Media.Color? GetLineColor(this Shape shape)
+        {
+            return GetColor(shape, (short)VisSectionIndices.visSectionObject, (short)VisRowIndices.visRowLine, (short)VisCellIndices.visLineColor);
+        }
+
+        public static System.Windows.Media.Color? GetFillColor(this Shape shape)
+        {
+            return GetColor(shape, (short)VisSectionIndices.visSectionObject, (short)VisRowIndices.visRowFill, (short)VisCellIndices.visFillForegnd);
+        }
+
+        public static System.Windows.Media.Color? GetTextColor(this Shape shape)
+        {
+            return GetColor(shape, (short)VisSectionIndices.visSectionCharacter, 0, (short)VisCellIndices.visCharacterColor);
+        }
+
+        public static void SetTextColor(this Shape shape, System.Windows.Media.Color color)
+        {
+            SetFormula(shape, (short)VisSectionIndices.visSectionCharacter, 0, (short)VisCellIndices.visCharacterColor, RgbFormula(color));
+        }
+
+        /// <summary>
+        /// Colours the line of the shape and of the shapes inside it.
+        /// </summary>
+        public static void SetLineColor(this Shape shape, System.Windows.Media.Color color)
+        {
+            foreach (var each in new[] { shape }.Concat(shape.Shapes.GetAllShapes()))
+                SetFormula(each, (short)VisSectionIndices.visSectionObject, (short)VisRowIndices.visRowLine, (short)VisCellIndices.visLineColor, RgbFormula(color));
+        }
+
+        /// <summary>
+        /// A solid fill of the colour, with the transparency (0 to 1) on both fill colours.
+        /// </summary>
+        public static void SetFillColor(this Shape shape, System.Windows.Media.Color color, double transparency = 0)
+        {
+            shape.SolidFill();
+            SetFormula(shape, (short)VisSectionIndices.visSectionObject, (short)VisRowIndices.visRowFill, (short)VisCellIndices.visFillForegnd, RgbFormula(color));
+            shape.MakeFillTransparent(transparency);
+        }
+
+        /// <summary>
+        /// Lets the line take its colour from the theme again.
+        /// </summary>
+        public static void SetLineAsThemeValue(this Shape shape)
+        {
+            SetFormula(shape, (short)VisSectionIndices.visSectionObject, (short)VisRowIndices.visRowLine, (short)VisCellIndices.visLineColor, "THEMEVAL()");
+        }
+
+        /// <summary>
+        /// The line weight in points.
+        /// </summary>
+        public static void SetLineWidth(this Shape shape, float width)
+        {
+            SetFormula(shape, (short)VisSectionIndices.visSectionObject, (short)VisRowIndices.visRowLine, (short)VisCellIndices.visLineWeight,
+                string.Format(CultureInfo.InvariantCulture, "{0} pt", width));
+        }
+
+        public static void SetEndArrowType(this Shape shape, int arrowType)
+        {
+            SetCell(shape, VisRowIndices.visRowLine, VisCellIndices.visLineEndArrow, arrowType);
+        }
+
+        public static void SetEndArrowSize(this Shape shape, double arrowSize)
+        {
+            SetCell(shape, VisRowIndices.visRowLine, VisCellIndices.visLineEndArrowSize, arrowSize);
+        }
+
+        /// <summary>
+        /// True when the line starts with an arrow head; value is its type.
+        /// </summary>
+        public static bool TryGetBeginArrowType(this Shape shape, out double value)
+        {
+            value = GetCell(shape, VisRowIndices.visRowLine, VisCellIndices.visLineBeginArrow);
+            return value != 0;
+        }
+
+        public static bool TryGetEndArrowType(this Shape shape, out double value)
+        {
+            value = GetCell(shape, VisRowIndices.visRowLine, VisCellIndices.visLineEndArrow);
+            return value != 0;
+        }
+
+        private static string RgbFormula(System.Windows.Media.Color color)
+        {
+            return $"RGB({color.R},{color.G},{color.B})";
+        }
+
+        /// <summary>
+        /// A colour cell read as RGB(r,g,b), from its formula or else its result; null for one
+        /// that names neither (a theme or table colour).
+        /// </summary>
+        private static System.Windows.Media.Color? GetColor(Shape shape, short section, short row, short column)
+        {
+            if (shape.get_CellsSRCExists(section, row, column, 0) == 0) return null;
+            Cell cell = null;
+            try
+            {
+                cell = shape.get_CellsSRC(section, row, column);
+                return ParseRgb(cell.FormulaU) ?? ParseRgb(cell.get_ResultStr(VisUnitCodes.visUnitsColor));
+            }
+            finally
+            {
+                if (cell != null) Marshal.ReleaseComObject(cell);
+            }
+        }
+
+        private static System.Windows.Media.Color? ParseRgb(string text)
+        {
+            var start = text?.IndexOf("RGB(", StringComparison.OrdinalIgnoreCase) ?? -1;
+            if (start < 0) return null;
+            var end = text.IndexOf(')', start);
+            if (end < 0) return null;
+            var parts = text.Substring(start + 4, end - start - 4).Split(',');
+            if (parts.Length != 3 || !parts.All(p => byte.TryParse(p.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out _))) return null;
+            return System.Windows.Media.Color.FromRgb(byte.Parse(parts[0].Trim(), CultureInfo.InvariantCulture),
+                byte.Parse(parts[1].Trim(), CultureInfo.InvariantCulture), byte.Parse(parts[2].Trim(), CultureInfo.InvariantCulture));
+        }
+
+        private static void SetFormula(Shape shape, short section, short row, short column, string formula)
+        {
+            Cell cell = null;
+            try
+            {
+                cell = shape.get_CellsSRC(section, row, column);
+                cell.FormulaForceU = formula;
+            }
+            finally
+            {
+                if (cell != null) Marshal.ReleaseComObject(cell);
+            }
+        }
+
         // ─── Line, fill and text cells ─────────────────
 
         public static int GetLineStyle(this Shape shape)
@@ -521,6 +697,37 @@ namespace MileNor.Core.Extensions
         }
 
         /// <summary>
+        /// True when one of the shapes has a solid line (pattern 1); shapes inside them are not
+        /// looked at.
+        /// </summary>
+        public static bool CheckForSolidLines(this Shapes shapes)
+        {
+            foreach (Shape shape in shapes)
+            {
+                var solid = shape.GetLineStyle() == 1;
+                Marshal.ReleaseComObject(shape);
+                if (solid) return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Ungroups every group among the shapes, inner groups first.
+        /// </summary>
+        public static void UngroupShapes(this Shapes shapes)
+        {
+            foreach (Shape shape in shapes)
+            {
+                if (shape.Shapes.Count > 0)
+                {
+                    shape.Shapes.UngroupShapes();
+                    shape.Ungroup();
+                }
+                Marshal.ReleaseComObject(shape);
+            }
+        }
+
+        /// <summary>
         /// Clears the size, move and delete locks of the shapes and of the shapes inside them.
         /// </summary>
         public static void AllowSelectResize(this Shapes shapes)
@@ -603,6 +810,24 @@ namespace MileNor.Core.Extensions
             var sizePosition = new SizePosition(selection);
             selection.Flip(VisFlipDirection.visFlipVertical, VisFlipTypes.visFlipSelectionWithPin, true, sizePosition.PinX.GetValueOrDefault(), sizePosition.PinY.GetValueOrDefault());
             selection.Flip(VisFlipDirection.visFlipHorizontal, VisFlipTypes.visFlipSelectionWithPin, true, sizePosition.PinX.GetValueOrDefault(), sizePosition.PinY.GetValueOrDefault());
+        }
+
+        /// <summary>
+        /// Flips the selection in place about the point.
+        /// </summary>
+        public static void FlipShapes(this Selection selection, VisFlipDirection direction, PointF position)
+        {
+            selection.Flip(direction, VisFlipTypes.visFlipSelection, true, position.X, position.Y);
+        }
+
+        /// <summary>
+        /// Flips the selection in place about the pin point of the box, by default the
+        /// selection's combined pin point.
+        /// </summary>
+        public static void FlipShapes(this Selection selection, VisFlipDirection direction, SizePosition sizePosition)
+        {
+            if (sizePosition == null) sizePosition = new SizePosition(selection);
+            selection.Flip(direction, VisFlipTypes.visFlipSelection, true, sizePosition.PinX.GetValueOrDefault(), sizePosition.PinY.GetValueOrDefault());
         }
 
         public static void FlipShapesHorizontal(this Selection selection)

@@ -62,6 +62,14 @@ namespace MileNor.Core.Helpers
         }
 
         /// <summary>
+        /// The image centred on a square of the image list's size (Images.CenterForImageList).
+        /// </summary>
+        public static Image CenterForImageList(Image image, int size)
+        {
+            return Images.CenterForImageList(image, size);
+        }
+
+        /// <summary>
         /// Draws a metafile into the bounds of a raster slide image.
         /// </summary>
         public static void DrawEmf(Graphics graphics, Image image, RectangleF bounds)

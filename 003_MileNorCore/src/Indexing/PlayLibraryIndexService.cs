@@ -22,13 +22,13 @@ namespace MileNor.Core.Indexing {
     /// </summary>
     public sealed class PlayLibraryIndexService : IPlayLibraryIndexService, IDisposable {
 
-        public PlayLibraryIndexService(Func<IEnumerable<JALRITECLibrary>> libraries, string rootPath, Func<IEnumerable<JALRITECColumnSet>> columnSets,
-                                       IPlayFileReader reader, IPlayIndexLog log = null, string legacyRootPath = null) {
-            _libraries            = libraries   ?? throw new ArgumentNullException(nameof(libraries));
-            _rootPath             = rootPath    ?? throw new ArgumentNullException(nameof(rootPath));
-            _legacyRootPath       = legacyRootPath;
-            _columnSets           = columnSets  ?? throw new ArgumentNullException(nameof(columnSets));
-            _reader               = reader      ?? throw new ArgumentNullException(nameof(reader));
+        public PlayLibraryIndexService(Func<IEnumerable<JALRITECLibrary>> libraryProvider, string appLocalDataPath, Func<IEnumerable<JALRITECColumnSet>> columnSetCatalogProvider,
+                                       IPlayFileReader fileReader, IPlayIndexLog log = null, string documentsPath = null) {
+            _libraries            = libraryProvider          ?? throw new ArgumentNullException(nameof(libraryProvider));
+            _rootPath             = appLocalDataPath         ?? throw new ArgumentNullException(nameof(appLocalDataPath));
+            _legacyRootPath       = documentsPath;
+            _columnSets           = columnSetCatalogProvider ?? throw new ArgumentNullException(nameof(columnSetCatalogProvider));
+            _reader               = fileReader               ?? throw new ArgumentNullException(nameof(fileReader));
             _log                  = log ?? PlayIndexLog.AddIn;
         }
 

@@ -13,5 +13,11 @@ namespace MileNor.Core.Visio
         Right = 0x4,
         /// <summary>Dock task pane to the bottom of the drawing window.</summary>
         Bottom = 0x8,
+        /// <summary>Dock task pane to the left of the drawing window.</summary>
+        VisioLeft = Left,
+        /// <summary>Dock task pane to the right of the drawing window.</summary>
+        VisioRight = Right,
+        /// <summary>Dock task pane to the right, as a tab beside the add-in's other panes.</summary>
+        JalritecDocked = 0x10,
     }
 }

@@ -57,6 +57,7 @@ namespace MileNor.Core.Visio
                 case TaskPaneDock.Left: return IVisio.VisWindowStates.visWSDockedLeft;
                 case TaskPaneDock.Top: return IVisio.VisWindowStates.visWSDockedTop;
                 case TaskPaneDock.Bottom: return IVisio.VisWindowStates.visWSDockedBottom;
+                case TaskPaneDock.JalritecDocked: return IVisio.VisWindowStates.visWSDockedRight | IVisio.VisWindowStates.visWSAnchorMerged;
                 default: return IVisio.VisWindowStates.visWSDockedRight;
             }
         }

@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using MileNor.Core.Helpers;
+using MileNor.Core.PlayMakerPro;
+
+namespace MileNor.Core.Models
+{
+    /// <summary>
+    /// Base of the older line's PlayMaker Pro import (VisioPMPImportController, PowerPointPMPImportController):
+    /// reads a PlayMaker Pro playbook and has the host write its plays as drawing files, convert it into a
+    /// presentation or put its plays into a template. Written from its subclasses and callers; no file held it.
+    /// </summary>
+    public abstract class PMPImportController : IPMPImportController
+    {
+        protected readonly string hostType;
+        protected readonly ILicenseManager licenseManager;
+
+        protected PMPImportController(string hostType, ILicenseManager licenseManager)
+        {
+            this.hostType = hostType;
+            this.licenseManager = licenseManager;
+        }
+
+        /// <summary>The host's drawing file extension, without the dot.</summary>
+        protected abstract string Extension { get; }
+        protected abstract WindowWrapper GetWindowWrapper();
+        protected abstract void ExportPlayToLibrary(Play play, string path, bool oval);
+        protected abstract void TransferToTemplate(string templateName, string exportPath, FillOptions fillOptions, bool flip);
+        protected abstract void Convert(PlayBook playbook, bool oval);
+
+        /// <summary>
+        /// Writes every play of the playbook file as a drawing under settings.ExportFolder, in a folder per page when asked.
+        /// </summary>
+        public void Import(string filename, PMPImportSettings settings)
+        {
+            CheckLicense();
+            var playbook = FileManager.Import(filename, true);
+            var pageNo = 0;
+            foreach (var page in playbook.Pages)
+            {
+                pageNo++;
+                var pageName = page.TryGetTitle(out var title) ? title : $"Page {pageNo}";
+                var folder = settings.CreateSubFolderForPage ? Path.Combine(settings.ExportFolder, pageName) : settings.ExportFolder;
+                Directory.CreateDirectory(folder);
+                foreach (var play in page.Plays)
+                {
+                    ExportPlayToLibrary(play, folder, settings.DrawOvalOs);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Imports each playbook file of the folder.
+        /// </summary>
+        public void ImportFolder(string folder, PMPImportSettings settings)
+        {
+            foreach (var filename in Directory.GetFiles(folder, "*.fbd"))
+            {
+                Import(filename, settings);
+            }
+        }
+
+        /// <summary>
+        /// Turns the playbook file into a new presentation, a slide per page.
+        /// </summary>
+        public void ConvertToPresentation(string filename, bool oval)
+        {
+            CheckLicense();
+            Convert(FileManager.Import(filename, true), oval);
+        }
+
+        /// <summary>
+        /// Writes the plays to a working folder, then fills the template's slots with them.
+        /// </summary>
+        public void ExportToTemplate(string filename, string templateName, FillOptions fillOptions, bool oval, bool flip)
+        {
+            var exportPath = Path.Combine(Path.GetTempPath(), "MileNorPMP", Guid.NewGuid().ToString());
+            Import(filename, new PMPImportSettings { ExportFolder = exportPath, DrawOvalOs = oval, CreateSubFolderForPage = false });
+            TransferToTemplate(templateName, exportPath, fillOptions, flip);
+        }
+
+        private void CheckLicense()
+        {
+            if (!licenseManager.AllowPlayMakerProExtension)
+                throw new Exception("Not Licensed to Import PlayMaker Pro!");
+        }
+    }
+}

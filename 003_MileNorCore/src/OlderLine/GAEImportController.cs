@@ -20,9 +20,9 @@ namespace MileNor.Core.Models
         protected abstract WindowWrapper GetWindowWrapper();
 
         /// <summary>
-        /// Every play of the file becomes one drawing; the field comes from the file's settings. Returns the files written.
+        /// Every play of the file becomes one drawing; the field comes from the file's settings.
         /// </summary>
-        public IEnumerable<string> ImportPlays(string filename, ImportOptions options)
+        public void ImportPlays(string filename, ImportOptions options)
         {
             var playbook = JsonConvert.DeserializeObject<PlayBook>(File.ReadAllText(filename));
             var fieldType = PlayBook.GetFieldType(playbook);
@@ -33,7 +33,6 @@ namespace MileNor.Core.Models
                 files.Add(card.CreateDrawing(options.OverwriteFile, play.Name));
             }
             MessageHandler.HandleInformation(hostType, $"Imported {files.Count} plays from {Path.GetFileName(filename)}.", false);
-            return files;
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using MileNor.Core.Helpers;
 using MileNor.Core.PlayMakerPro;
@@ -63,26 +62,25 @@ namespace MileNor.Core.Models
         /// <summary>
         /// Turns the playbook file into a new presentation, a slide per page.
         /// </summary>
-        public void ConvertToPresentation(string filename, bool oval)
+        public void Convert(string filename, bool oval)
         {
             CheckLicense();
             Convert(FileManager.Import(filename, true), oval);
         }
 
         /// <summary>
-        /// Writes the plays to a working folder, then fills the template's slots with them.
+        /// Fills the template's slots with the plays written under exportPath.
         /// </summary>
-        public void ExportToTemplate(string filename, string templateName, FillOptions fillOptions, bool oval, bool flip)
+        public void Export(string templateName, string exportPath, FillOptions fillOptions, bool flip)
         {
-            var exportPath = Path.Combine(Path.GetTempPath(), "MileNorPMP", Guid.NewGuid().ToString());
-            Import(filename, new PMPImportSettings { ExportFolder = exportPath, DrawOvalOs = oval, CreateSubFolderForPage = false });
+            CheckLicense();
             TransferToTemplate(templateName, exportPath, fillOptions, flip);
         }
 
         private void CheckLicense()
         {
             if (!licenseManager.AllowPlayMakerProExtension)
-                throw new Exception("Not Licensed to Import PlayMaker Pro!");
+                throw new System.Exception("Not Licensed to Import PlayMaker Pro!");
         }
     }
 }

@@ -1,6 +1,5 @@
 using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core.LANTATRA;
-using MileNor.Core.Utilities;
 using System.Data;
 using MileNor.Core.Models;
 

@@ -41,6 +41,9 @@ namespace MileNor.Core.Models
 
         public string StatusProExportFolder { get; set; }
 
+        /// <summary>How plays are put into the slots: the add-in keeps it in step with its ribbon and settings.</summary>
+        public FillOptions FillOptions { get; set; } = new FillOptions();
+
         /// <summary>
         /// An empty setting falls back to DefaultDrawingFolder; a change is told to the panels.
         /// </summary>

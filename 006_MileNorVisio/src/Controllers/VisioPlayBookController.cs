@@ -1,0 +1,495 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using Microsoft.Office.Interop.Visio;
+using MileNor.Core;
+using MileNor.Core.Helpers;
+using MileNor.Core.Models;
+using MileNor.Core.PlayParser;
+using MileNor.Core.ThunderCloud;
+using MileNor.Core.WPFViewer;
+using MileNor.Visio.Helpers;
+using MileNor.Visio.Models;
+using Path = System.IO.Path;
+
+namespace MileNor.Visio.Controllers
+{
+    /// <summary>
+    /// The older add-in's playbook controller in Visio: the playbook is the active drawing window, its
+    /// pages carry the template's slots, and each command hands on to the VisioPlayBook of that window.
+    /// Written from its callers (the add-in module, its panels, the factory) and from
+    /// PowerPointPlayBookController; no file of the project held it.
+    /// </summary>
+    public class VisioPlayBookController : PlayBookController
+    {
+        public static IVApplication Application { get; private set; }
+
+        private readonly IPanelMenuController panelMenuController;
+        private readonly ILibraryFileManager libraryFileManager;
+        private static bool powerPointInstalled;
+        private VisioPlayBook activeVisioPlayBook = null;
+
+        public VisioPlayBookController(IVApplication application, IPanelMenuController panelMenuController, ILicenseManager licenseManager, ILibraryFileManager libraryFileManager, bool powerPointInstalled) : base(licenseManager)
+        {
+            Application = application;
+            this.panelMenuController = panelMenuController;
+            this.libraryFileManager = libraryFileManager;
+            VisioPlayBookController.powerPointInstalled = powerPointInstalled;
+        }
+
+        public override string DefaultDrawingFolder => Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+        public override IPlayBook ActivePlayBook => activeVisioPlayBook;
+        public override string[] SupportImageTypes => Constants.VisioImageExtensions;
+        public override string[] SupportVideoTypes => new string[0];
+        public override bool SuportsVideo => true;
+
+        public override IEnumerable<string> AvalableLayers
+        {
+            get
+            {
+                var document = Application.ActiveDocument;
+                if (document == null) return null;
+                var layers = DocumentHelper.GetLayersNames(document).ToList();
+                Marshal.ReleaseComObject(document);
+                return layers;
+            }
+        }
+
+        public override void Unload()
+        {
+            activeVisioPlayBook = null;
+        }
+
+        public override IAppController CreateAppController()
+        {
+            return new VisioAppController(Application);
+        }
+
+        /// <summary>
+        /// A new playbook is made when the active window is another one; the selection is then resolved to a slot.
+        /// </summary>
+        public override void SelectionChanged(object hostObj)
+        {
+            var window = Application.ActiveWindow;
+            if (window == null || window.Type != (int)VisWinTypes.visDrawing)
+            {
+                activeVisioPlayBook = null;
+                ActiveSlot = null;
+                ChangeActiveSlot();
+                return;
+            }
+            if (activeVisioPlayBook == null || activeVisioPlayBook.Window != window)
+            {
+                activeVisioPlayBook = new VisioPlayBook(window);
+            }
+            ViewChanged(window);
+            ActiveSlot = ActivePlayBook.GetSlotForSelection(window.Selection);
+            ChangeActiveSlot();
+        }
+
+        public override void ViewChanged(object hostObj)
+        {
+            if (ActivePlayBook != null)
+            {
+                ActivePlayBook.ViewChanged(hostObj is Window window ? window.Page : hostObj, false);
+            }
+        }
+
+        public override void AddPlayToNextEmptySlot(FileHelper selectedFileInfo)
+        {
+            if (ActivePlayBook != null)
+            {
+                if (ActivePlayBook.IsActiveFull)
+                {
+                    AddTemplate();
+                }
+                ActivePlayBook.AddPlayToNextEmptySlot(selectedFileInfo, FillOptions.MakeCopy(selectedFileInfo.ImportOptions?.BackgroundFile));
+            }
+        }
+
+        public override void InsertSelectedSlotWithPlay(FileHelper selectedFileInfo)
+        {
+            if (ActivePlayBook != null)
+            {
+                ISlot slot = ActiveSlot;
+                if (ActivePlayBook.IsFull)
+                {
+                    AddTemplate();
+                }
+                ActivePlayBook.InsertSlotWithPlay(selectedFileInfo, slot, FillOptions);
+                ActiveSlot = null;
+            }
+        }
+
+        public override void UpdateSelectedSlotWithPlay(FileHelper selectedFileInfo)
+        {
+            ActivePlayBook?.UpdateSlotWithPlay(selectedFileInfo, ActiveSlot, FillOptions);
+        }
+
+        /// <summary>
+        /// Fills the slots of the whole drawing in page order; a null entry blanks its slot, slots beyond the
+        /// list are cleared, and plays left over go onto new template pages.
+        /// </summary>
+        public override void UpdatePlaybookWithPlays(IEnumerable<FileHelper> selectedFileInfo)
+        {
+            var document = Application.ActiveDocument;
+            if (ActivePlayBook == null || document == null) return;
+            var plays = new Queue<FileHelper>(selectedFileInfo);
+            var pages = document.Pages;
+            for (int i = 1; i <= pages.Count; i++)
+            {
+                var page = pages[i];
+                foreach (var slot in TemplateHelper.GetSlots(page))
+                {
+                    FillSlot(slot, plays);
+                }
+                Marshal.ReleaseComObject(page);
+            }
+            while (plays.Count > 0)
+            {
+                AddTemplate();
+                ActivePlayBook.AddPlayToNextEmptySlot(plays.Dequeue(), FillOptions);
+            }
+            ActivePlayBook.UpdateNumbering();
+            Marshal.ReleaseComObject(pages);
+            Marshal.ReleaseComObject(document);
+        }
+
+        public override void UpdatePlaybookActivePageWithPlays(IEnumerable<FileHelper> selectedFileInfo)
+        {
+            var page = Application.ActivePage;
+            if (ActivePlayBook == null || page == null) return;
+            var plays = new Queue<FileHelper>(selectedFileInfo);
+            foreach (var slot in TemplateHelper.GetSlots(page))
+            {
+                FillSlot(slot, plays);
+            }
+            ActivePlayBook.UpdateNumbering();
+            Marshal.ReleaseComObject(page);
+        }
+
+        public override void ClearSelectedSlot(DeleteType deleteType)
+        {
+            ActivePlayBook?.ClearSlot(ActiveSlot, deleteType, FillOptions);
+            ActiveSlot = null;
+        }
+
+        public override void MakeBlankToNextEmptySlot()
+        {
+            if (ActivePlayBook != null)
+            {
+                if (ActivePlayBook.IsActiveFull)
+                {
+                    AddTemplate();
+                }
+                ActivePlayBook.MakeBlankToNextEmptySlot();
+            }
+        }
+
+        public override void MakeSelectedSlotBlank()
+        {
+            ActivePlayBook?.MakeSlotBlank(ActiveSlot);
+        }
+
+        public override void AddVideoToNextEmptySlot(VideoInfo video) { ActivePlayBook?.AddVideoToNextEmptySlot(video, FillOptions); }
+        public override void InsertSelectedSlotWithVideo(VideoInfo video) { ActivePlayBook?.InsertSlotWithVideo(video, ActiveSlot, FillOptions); }
+        public override void UpdateSelectedSlotWithVideo(VideoInfo video) { ActivePlayBook?.UpdateSlotWithVideo(video, ActiveSlot, FillOptions); }
+        public override bool PrepareVideoForOffline(string folder, string hostType, FillOptions fillOptions) { throw VideoNotSupported(); }
+        public override bool PrepareVideoForPresentation(ThunderPlayerSettings playerSettings, FillOptions fillOptions) { throw VideoNotSupported(); }
+        public override string BuildPlaceHolderFilePath(string path, string name, string option = "") { throw VideoNotSupported(); }
+        public override string BuildPlaceHolder(VideoInfo videoInfo) { throw VideoNotSupported(); }
+        public override string BuildFieldBackgroundPlay(string path, string name, string imageFile, System.Windows.Size pageSize, Dictionary<string, string> playData) { throw VideoNotSupported(); }
+
+        /// <summary>
+        /// Adds a page after the last one and gives it the selected template, carrying over the last page's
+        /// title boxes. Nothing happens when no template is selected.
+        /// </summary>
+        public override void AddTemplate()
+        {
+            if (SelectedTemplate == null || activeVisioPlayBook == null) return;
+            var document = Application.ActiveDocument;
+            var pages = document.Pages;
+            Dictionary<int, string> textBoxes = pages.Count > 0 ? TemplateHelper.GetTitleBoxesText(pages[pages.Count]) : null;
+            var newPage = pages.Add();
+            activeVisioPlayBook.Window.Page = newPage;
+            ActivePlayBook.ViewChanged(newPage, true);
+            ApplyTemplate(textBoxes);
+            Marshal.ReleaseComObject(newPage);
+            Marshal.ReleaseComObject(pages);
+            Marshal.ReleaseComObject(document);
+            ChangeActiveSlot();
+        }
+
+        /// <summary>Gives the active page the selected template again.</summary>
+        public override void UpdateTemplate()
+        {
+            if (SelectedTemplate == null || activeVisioPlayBook == null) return;
+            ActivePlayBook.ViewChanged(activeVisioPlayBook.Window.Page, true);
+            ApplyTemplate(null);
+            ChangeActiveSlot();
+        }
+
+        public override void UpdateNumbering(bool useLettering, string startNumber)
+        {
+            ActivePlayBook?.UpdateNumbering(useLettering, startNumber);
+        }
+
+        public override void ExportToFolder(FillOptions fillOptions, ExportOptions exportOptions)
+        {
+            throw new NotSupportedException("Visio does not support exporting the playbook to a folder; convert it to PowerPoint first.");
+        }
+
+        public override void ExportToStatusPro(IEnumerable<SVGPage> svgPages, PlayDiagramSettings playDiagramSettings)
+        {
+            var playCards = svgPages.Select(x => SvgParser.Process(x)).ToList();
+            string outputFile = Core.StatusPro.ExportToStatusPro.Export(playCards, StatusProExportFolder, DocumentName, playDiagramSettings);
+            CleanUpPlayCards(playCards);
+            MessageHandler.HandleInformation("Visio", BuildCompleteMessage(outputFile, playCards.Count, playCards.Where(x => x.HasError)), false);
+        }
+
+        public override void ExportToGoArmyEdge(IEnumerable<SVGPage> svgPages, string extension)
+        {
+            var playCards = svgPages.Select(x => SvgParser.Process(x)).ToList();
+            string outputFile = Core.GoArmyEdge.ExportToGoArmyEdge.Export(playCards, StatusProExportFolder, DocumentName, extension);
+            CleanUpPlayCards(playCards);
+            MessageHandler.HandleInformation("Visio", BuildCompleteMessage(outputFile, playCards.Count, playCards.Where(x => x.HasError)), false);
+        }
+
+        public override void ExportTo3DViewer(IEnumerable<SVGPage> svgPages)
+        {
+            var playCards = svgPages.Select(x => SvgParser.Process(x)).ToList();
+            using (var viewer = new Viewer(playCards))
+            {
+                viewer.ShowDialog();
+            }
+            CleanUpPlayCards(playCards);
+        }
+
+        /// <summary>Opens the selected slot's play for editing, in its own window.</summary>
+        public override void EditActivePlay(List<string> stencils, FillOptions fillOptions)
+        {
+            if (ActiveSlot != null && !string.IsNullOrEmpty(ActiveSlot.FileName))
+            {
+                OpenPlay(ActiveSlot.FileName, stencils);
+            }
+        }
+
+        /// <summary>Saves a copy of the selected slot's play, puts the copy in the slot and opens it for editing.</summary>
+        public override void SaveAsActivePlay(List<string> stencils, FillOptions fillOptions)
+        {
+            if (ActiveSlot != null && SaveFileAs(ActiveSlot.FileName, out string outputFile))
+            {
+                ActivePlayBook.UpdateSlotWithPlay((FileHelper)new FileInfo(outputFile), ActiveSlot, fillOptions);
+                ChangeDrawingPath();
+                OpenPlay(outputFile, stencils);
+            }
+        }
+
+        public override void OpenPlay(string fileName, List<string> stencils)
+        {
+            var documents = Application.Documents;
+            var document = documents.Open(fileName);
+            foreach (var stencil in stencils ?? new List<string>())
+            {
+                Marshal.ReleaseComObject(documents.OpenEx(stencil, (short)VisOpenSaveArgs.visOpenDocked));
+            }
+            Marshal.ReleaseComObject(document);
+            Marshal.ReleaseComObject(documents);
+        }
+
+        public override void RefreshActivePlay(FillOptions fillOptions)
+        {
+            if (ActiveSlot != null && ActiveSlot.IsFilled)
+            {
+                ActivePlayBook.UpdateSlotWithPlay((FileHelper)new FileInfo(ActiveSlot.FileName), ActiveSlot, fillOptions);
+            }
+        }
+
+        public override void RefreshActivePlayData(FillOptions fillOptions)
+        {
+            if (ActiveSlot != null && UpdatePlayData(ActiveSlot, fillOptions.LantatraPlayId))
+            {
+                ActivePlayBook.UpdateSlotWithPlay((FileHelper)new FileInfo(ActiveSlot.FileName), ActiveSlot, fillOptions);
+            }
+        }
+
+        public override void RefreshPlayData(FillOptions fillOptions)
+        {
+            var document = Application.ActiveDocument;
+            if (ActivePlayBook == null || document == null) return;
+            var pages = document.Pages;
+            for (int i = 1; i <= pages.Count; i++)
+            {
+                var page = pages[i];
+                foreach (var slot in TemplateHelper.GetSlots(page).Where(x => x.IsFilled))
+                {
+                    if (UpdatePlayData(slot, fillOptions.LantatraPlayId))
+                    {
+                        ActivePlayBook.UpdateSlotWithPlay((FileHelper)new FileInfo(slot.FileName), slot, fillOptions);
+                    }
+                }
+                Marshal.ReleaseComObject(page);
+            }
+            ActivePlayBook.UpdateNumbering();
+            Marshal.ReleaseComObject(pages);
+            Marshal.ReleaseComObject(document);
+        }
+
+        /// <summary>Writes the given play data, or Catapult's current data for the play, into the play file.</summary>
+        public override void RefreshPlayData(string fileName, Dictionary<string, string> data, string lantatraPlayIdColumn)
+        {
+            if (TryGetPlayData(data, fileName, lantatraPlayIdColumn, out var updateData))
+            {
+                foreach (var item in data.Where(x => !updateData.ContainsKey(x.Key)))
+                {
+                    updateData.Add(item.Key, item.Value);
+                }
+                ApplyPlayData(new FileInfo(fileName), updateData);
+            }
+        }
+
+        /// <summary>Stores the play data on the first page of the play file.</summary>
+        public override void ApplyPlayData(FileInfo fileInfo, Dictionary<string, string> playData)
+        {
+            var documents = Application.Documents;
+            var document = documents.OpenEx(fileInfo.FullName, (short)VisOpenSaveArgs.visOpenHidden);
+            var pages = document.Pages;
+            var page = pages[1];
+            PlayHelper.SetPlayData(page, playData);
+            document.Save();
+            document.Close();
+            Marshal.ReleaseComObject(page);
+            Marshal.ReleaseComObject(pages);
+            Marshal.ReleaseComObject(document);
+            Marshal.ReleaseComObject(documents);
+        }
+
+        public override void RefreshPlays(FillOptions fillOptions) { ActivePlayBook?.RefreshPlays(fillOptions); }
+        public override void RefreshActivePagePlays(FillOptions fillOptions) { ActivePlayBook?.RefreshActivePagePlays(fillOptions); }
+        public override void FlipPlaysLos(FillOptions fillOptions) { ActivePlayBook?.FlipPlaysLos(fillOptions); }
+        public override void FlipPlaysHash(FillOptions fillOptions) { ActivePlayBook?.FlipPlaysHash(fillOptions); }
+
+        public override void ReimportActiveLANTATRAPlayDiagram(IPFFImportController importController, ImportOptions importOptions, FillOptions fillOptions)
+        {
+            if (ActiveSlot != null)
+            {
+                ReimportLANTATRAPlayDiagram(ActiveSlot, importController, importOptions, fillOptions);
+            }
+        }
+
+        public override void ReimportLANTATRAPlayDiagrams(IPFFImportController importController, ImportOptions importOptions, FillOptions fillOptions)
+        {
+            var document = Application.ActiveDocument;
+            if (ActivePlayBook == null || document == null) return;
+            var pages = document.Pages;
+            for (int i = 1; i <= pages.Count; i++)
+            {
+                var page = pages[i];
+                foreach (var slot in TemplateHelper.GetSlots(page).Where(x => x.IsFilled))
+                {
+                    ReimportLANTATRAPlayDiagram(slot, importController, importOptions, fillOptions);
+                }
+                Marshal.ReleaseComObject(page);
+            }
+            Marshal.ReleaseComObject(pages);
+            Marshal.ReleaseComObject(document);
+        }
+
+        public override void ConvertTemplate(string destination, string template, FillOptions fillOptions, ExportOptions exportOptions)
+        {
+            throw new NotSupportedException("Visio does not support converting the playbook to another template; convert it to PowerPoint first.");
+        }
+
+        public override void ConvertToPowerPoint(string filename, string template, bool useNewVisioFill, FillOptions options)
+        {
+            if (!powerPointInstalled)
+            {
+                throw new Exception("Cannot detect a PowerPoint installation on this machine.  Please ensure PowerPoint is installed before converting to PowerPoint.");
+            }
+            ActivePlayBook?.ConvertToPowerPoint(filename, template, useNewVisioFill, options);
+        }
+
+        protected override Image GetVisioThumbnail(string filePath, bool highRes)
+        {
+            var documents = Application.Documents;
+            var document = documents.OpenEx(filePath, (short)(VisOpenSaveArgs.visOpenHidden | VisOpenSaveArgs.visOpenRO));
+            var pages = document.Pages;
+            var page = pages[1];
+            var image = PlayHelper.ToThumbnail(page);
+            document.Close();
+            Marshal.ReleaseComObject(page);
+            Marshal.ReleaseComObject(pages);
+            Marshal.ReleaseComObject(document);
+            Marshal.ReleaseComObject(documents);
+            return image;
+        }
+
+        private string DocumentName
+        {
+            get
+            {
+                var document = Application.ActiveDocument;
+                var name = Path.GetFileNameWithoutExtension(document.Name);
+                Marshal.ReleaseComObject(document);
+                return name;
+            }
+        }
+
+        /// <summary>The next play of the queue goes into the slot; an empty entry blanks it, and an empty queue clears it.</summary>
+        private void FillSlot(ISlot slot, Queue<FileHelper> plays)
+        {
+            if (plays.Count == 0)
+            {
+                slot.ClearSlot();
+                return;
+            }
+            var play = plays.Dequeue();
+            if (play == null)
+                slot.BlankSlot();
+            else
+                ActivePlayBook.UpdateSlotWithPlay(play, slot, FillOptions);
+        }
+
+        private bool UpdatePlayData(ISlot slot, string lantatraPlayIdColumn)
+        {
+            if (TryGetPlayData(slot.PlayData, slot.FileName, lantatraPlayIdColumn, out var updateData))
+            {
+                ApplyPlayData(new FileInfo(slot.FileName), updateData);
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>Downloads the slot's play again by its LANTATRA id into the play's folder and puts it in the slot.</summary>
+        private void ReimportLANTATRAPlayDiagram(ISlot slot, IPFFImportController importController, ImportOptions importOptions, FillOptions fillOptions)
+        {
+            if (slot.PlayData != null && !string.IsNullOrEmpty(fillOptions.LantatraPlayId) && slot.PlayData.TryGetValue(fillOptions.LantatraPlayId, out var playId))
+            {
+                importOptions.ToFolder = Path.GetDirectoryName(slot.FileName);
+                var filename = importController.DownloadPlay(new PlayToDownload { LantatraPlayId = playId, PlayFieldValues = slot.PlayData }, importOptions);
+                ActivePlayBook.UpdateSlotWithPlay((FileHelper)new FileInfo(filename), slot, fillOptions);
+            }
+        }
+
+        private void ApplyTemplate(Dictionary<int, string> textBoxes)
+        {
+            var documents = Application.Documents;
+            var template = documents.Open(SelectedTemplate.Filename);
+            var window = Application.ActiveWindow;
+            activeVisioPlayBook.ApplyTemplate(window, textBoxes);
+            template.Saved = true;
+            template.Close();
+            Marshal.ReleaseComObject(window);
+            Marshal.ReleaseComObject(template);
+            Marshal.ReleaseComObject(documents);
+        }
+
+        private static Exception VideoNotSupported()
+        {
+            return new NotSupportedException("Visio does not support preparing videos; convert the playbook to PowerPoint first.");
+        }
+    }
+}

@@ -75,14 +75,5 @@ namespace MileNor.Visio.Helpers
         }
     }
 
-
-    public class StencilFile
-    {
-        public string Name { get; set; }
-        public string FilePath { get; set; }
-
-        public bool Selected { get; set; }
-
-        public int Order { get; set; }
-    }
+    // StencilFile stands in 003 (MileNor/Visio/Helpers/VisioStencilHelper.cs, the fuller copy), same namespace.
 }

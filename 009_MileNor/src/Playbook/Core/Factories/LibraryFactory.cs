@@ -541,7 +541,7 @@ namespace MileNor.Playbook.Core.Factories
 
                 // The presentation is passed by reference, so the finally block closes and
                 // releases it whenever it was assigned, even if the open call reported failure.
-                if (officeApplication.TryOpenPowerPointFile(filename, false, true, ref presentation))
+                if (officeApplication.TryOpenPowerPointFile(filename, false, true, out presentation))
                 {
                     // Get the number of slides in the presentation
                     slides = presentation.Slides;
@@ -621,7 +621,7 @@ namespace MileNor.Playbook.Core.Factories
 
                 // The document is passed by reference, so the finally block closes it whenever it
                 // was assigned.
-                if (officeApplication.TryOpenVisioInvisibleFile(filename, true, ref visioDocument))
+                if (officeApplication.TryOpenVisioInvisibleFile(filename, true, out visioDocument))
                 {
                     // Get the number of pages in the document
                     pages = visioDocument.Pages;

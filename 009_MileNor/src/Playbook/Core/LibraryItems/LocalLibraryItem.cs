@@ -16,6 +16,12 @@ namespace MileNor.Playbook.Core.LibraryItems
     /// </summary>
     public abstract class LocalLibraryItem : ILibraryItem
     {
+        /// <summary>
+        /// The Office service that the host items open their files with; set by each item type's
+        /// static constructor.
+        /// </summary>
+        protected static IOfficeApplicationService _officeAppService;
+
         protected LocalLibraryItem(string filePath, Dictionary<string, string> playFieldValues = null)
         {
             FilePath = filePath ?? throw new ArgumentNullException(nameof(filePath));
@@ -122,6 +128,66 @@ namespace MileNor.Playbook.Core.LibraryItems
             if (!newName.EndsWith(extension, StringComparison.OrdinalIgnoreCase))
                 newName += extension;
             return Path.Combine(Path.GetDirectoryName(FilePath), newName);
+        }
+
+        /// <summary>
+        /// Opens the file for reading while Office or a sync client may hold it open.
+        /// </summary>
+        protected FileStream OpenForSharedRead()
+        {
+            return new FileStream(FilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete);
+        }
+
+        /// <summary>
+        /// The play title from the file name. A LANTATRA play's file name ends with its play id
+        /// ("AB  O VS CDE D P07 W03 S5 123"); excludePlayId drops that last number.
+        /// </summary>
+        protected static string GetTileFromFilename(string filePath, bool excludePlayId)
+        {
+            var title = Path.GetFileNameWithoutExtension(filePath);
+            if (excludePlayId)
+            {
+                var index = title.LastIndexOf(' ');
+                if (index > 0 && title.Substring(index + 1).All(char.IsDigit) && index < title.Length - 1)
+                    title = title.Substring(0, index).TrimEnd();
+            }
+            return title;
+        }
+
+        /// <summary>
+        /// The hash ("L", "M" or "R") of the play: the LANTATRA play's own when asked and known,
+        /// otherwise the setting's.
+        /// </summary>
+        protected static string GetHash(string hash, bool useLantatra, Dictionary<string, Dictionary<string, object>> playData)
+        {
+            if (useLantatra && TryGetLantatraValue(playData, "hash", out var value) && (value == "L" || value == "M" || value == "R"))
+                return value;
+            return hash;
+        }
+
+        /// <summary>
+        /// The line of scrimmage of the play: from the LANTATRA field position when asked (own side
+        /// negative: -30 gives 30, 20 gives 80, 50 stays 50), otherwise the setting's yard line.
+        /// </summary>
+        protected static int GetYardLine(int yardLine, bool useLantatra, Dictionary<string, Dictionary<string, object>> playData)
+        {
+            if (useLantatra && TryGetLantatraValue(playData, "fieldPosition", out var value) && int.TryParse(value, out int position))
+            {
+                if (position < 0)
+                    return Math.Abs(position);
+                if (position <= 50)
+                    return position == 50 ? 50 : 100 - position;
+            }
+            return yardLine;
+        }
+
+        private static bool TryGetLantatraValue(Dictionary<string, Dictionary<string, object>> playData, string key, out string value)
+        {
+            value = null;
+            if (playData != null && playData.TryGetValue("LantatraPlayData", out var lantatra) && lantatra != null
+                && lantatra.TryGetValue(key, out var item) && item != null)
+                value = item.ToString();
+            return !string.IsNullOrEmpty(value);
         }
 
         public abstract FillItem GenerateFillItem(bool isTitled, FillOptions fillOptions, string templateFilename, int? counter);

@@ -76,8 +76,7 @@ namespace MileNor.Playbook.Core.LibraryItems
             {
                 ServiceRegistry.MessageService.HandleException(
                     $"Could not check whether '{FilePath}' opened read-only.",
-                    ex,
-                    useMessageBox: true);
+                    ex);
             }
         }
 

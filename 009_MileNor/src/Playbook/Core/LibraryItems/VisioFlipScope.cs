@@ -129,7 +129,7 @@ namespace MileNor.Playbook.Core.LibraryItems
 
                 // A passed-in application with no active document leaves the scope inactive; it
                 // never opens a document for a caller-owned host.
-                if (!VisioDocumentExtensions.TryGetActiveDocument(application, ref _activeDocument))
+                if (!VisioDocumentExtensions.TryGetActiveDocument(application, out _activeDocument))
                     _activeDocument = null;
 
                 CaptureApplicationState();
@@ -158,17 +158,17 @@ namespace MileNor.Playbook.Core.LibraryItems
             var officeApp = ServiceRegistry.Get<IOfficeApplicationService>();
             if (officeApp == null) return false;
 
-            if (!officeApp.TryGetVisioApp(ref _application))
+            if (!officeApp.TryGetVisioApp(out _application))
             {
                 _application = null;
                 return false;
             }
             _ownsApplication = true;
 
-            if (!_application.TryGetActiveDocument(ref _activeDocument))
+            if (!_application.TryGetActiveDocument(out _activeDocument))
             {
                 // A document opened here is owned and is closed unsaved on Dispose.
-                if (officeApp.TryOpenNewDocument(false, true, ref _activeDocument))
+                if (officeApp.TryOpenNewDocument(false, true, out _activeDocument))
                     _ownsDocument = true;
                 else
                     _activeDocument = null;

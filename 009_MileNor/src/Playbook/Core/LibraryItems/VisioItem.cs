@@ -549,7 +549,7 @@ namespace MileNor.Playbook.Core.LibraryItems
 
                 try
                 {
-                    if (_officeAppService.TryOpenVisioInvisibleFile(FilePath, use2DShapes: true, out visioDocument))
+                    if (_officeAppService.TryOpenVisioInvisibleFile(FilePath, true, out visioDocument))
                     {
                         visioPages = visioDocument.Pages;
                         if (visioPages.Count > 0)
@@ -864,7 +864,7 @@ namespace MileNor.Playbook.Core.LibraryItems
                     }
                     else
                     {
-                        open = _officeAppService.TryOpenVisioInvisibleFile(FilePath, use2DShapes: true, out visioDocument);
+                        open = _officeAppService.TryOpenVisioInvisibleFile(FilePath, true, out visioDocument);
                     }
 
                     if (open)
@@ -1025,7 +1025,7 @@ namespace MileNor.Playbook.Core.LibraryItems
                     }
                     else
                     {
-                        open = _officeAppService.TryOpenVisioInvisibleFile(FilePath, use2DShapes: true, out visioDocument);
+                        open = _officeAppService.TryOpenVisioInvisibleFile(FilePath, true, out visioDocument);
                     }
 
                     if (open)

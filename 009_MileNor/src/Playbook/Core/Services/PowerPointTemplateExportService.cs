@@ -508,7 +508,7 @@ namespace MileNor.Playbook.Core.Services
                     {
                         ServiceRegistry.MessageService.HandleWarning(
                             "The current slide does not contain any template slots to update.",
-                            displayError: false);
+                            logOnly: true);
                     }
                 }
             }
@@ -573,7 +573,7 @@ namespace MileNor.Playbook.Core.Services
                     {
                         ServiceRegistry.MessageService.HandleWarning(
                             "The current presentation does not contain any template slots to update.",
-                            displayError: false);
+                            logOnly: true);
                     }
                 }
             }

@@ -9,11 +9,11 @@ using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.Models;
 using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 using MileNor.Playbook.Core.Template;
-using Visio = Microsoft.Office.Interop.Visio;
 using MileNor.Core;
 
 namespace MileNor.Playbook.Core.Services
 {
+    using Visio = Microsoft.Office.Interop.Visio;
     /// <summary>
     /// Visio-specific implementation of template export functionality.
     /// </summary>

@@ -711,7 +711,7 @@ namespace MileNor.Playbook.Core.Template
 
                   ServiceRegistry.MessageService.HandleWarning(
                     $"Skipped adding shape to container [{details}] from '{drawingToAdd}' — Visio rejected it (HResult=0x{comEx.HResult:X8}).",
-                    log: true);
+                    logOnly: true);
                 }
                 finally
                 {

@@ -1,6 +1,7 @@
 using AddinExpress.MSO;
 using AddinExpress.PP;
 using MileNor.Core;
+using MileNor.Core.ClientAPIs;
 using MileNor.Core.Controllers;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Services;
@@ -312,7 +313,7 @@ namespace MileNor.Playbook.Addin
 
             // LANTATRA Diagram Export (Catapult OR HUDL IQ)
             if (ServiceRegistry.LicensingService.HasExtension(MileNor.Core.Enums.ExtensionTypes.Telestrator)
-                || ServiceRegistry.LicensingService.HasExtension(MileNor.Core.Enums.ExtensionTypes.HUDLIQ))
+                || ServiceRegistry.LicensingService.HasExtension(MileNor.Core.Enums.ExtensionTypes.HudlIq))
             {
                 MileNor.Integrations.Core.Interfaces.IPFFDiagramExportController lantatraDiagramExportController =
                     new MileNor.Integrations.Core.Controllers.LANTATRADiagramExportController();
@@ -321,7 +322,7 @@ namespace MileNor.Playbook.Addin
 
             // IQ Service (HUDL Play Data). When JALRITEC_HUDLIQ_FAKES=1 is set in the environment,
             // fake services are registered instead of the real ones.
-            if (ServiceRegistry.LicensingService.HasExtension(MileNor.Core.Enums.ExtensionTypes.HUDLIQ))
+            if (ServiceRegistry.LicensingService.HasExtension(MileNor.Core.Enums.ExtensionTypes.HudlIq))
             {
                 // Only the exact value "1" selects the fakes; any other value, or an unset
                 // variable, uses the real services.
@@ -352,7 +353,7 @@ namespace MileNor.Playbook.Addin
             if (ServiceRegistry.LicensingService.HasExtension(MileNor.Core.Enums.ExtensionTypes.Profiler) ||
                 ServiceRegistry.LicensingService.HasExtension(MileNor.Core.Enums.ExtensionTypes.Telestrator) ||
                 ServiceRegistry.LicensingService.HasExtension(MileNor.Core.Enums.ExtensionTypes.Coaches) ||
-                ServiceRegistry.LicensingService.HasExtension(MileNor.Core.Enums.ExtensionTypes.HUDLIQ))
+                ServiceRegistry.LicensingService.HasExtension(MileNor.Core.Enums.ExtensionTypes.HudlIq))
             {
                 // Settings.Default itself acts as the diagram configuration manager when any of
                 // these four extensions is licensed.
@@ -486,7 +487,7 @@ namespace MileNor.Playbook.Addin
                 intController.Hide(MileNor.Core.Enums.ExtensionTypes.Hudl);
                 intController.Hide(MileNor.Core.Enums.ExtensionTypes.QwikCut);
                 intController.Hide(MileNor.Core.Enums.ExtensionTypes.Telestrator);
-                intController.Hide(MileNor.Core.Enums.ExtensionTypes.HUDLIQ);
+                intController.Hide(MileNor.Core.Enums.ExtensionTypes.HudlIq);
             }
         }
 

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using MileNor.Core;
 using MileNor.Core.Models;
 using MileNor.Integrations.Core.Models;
 using MileNor.Playbook;

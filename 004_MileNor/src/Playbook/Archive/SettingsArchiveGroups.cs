@@ -429,21 +429,21 @@ namespace MileNor.Playbook.Archive
         {
             // Any failure, or a missing licensing service, counts as unlicensed, so a group is
             // never offered because of an error.
-            try { var svc = MileNor.Playbook.ServiceRegistry.LicensingService; return svc != null && svc.HasExtension(extension); }
+            try { var svc = MileNor.Core.ServiceRegistry.LicensingService; return svc != null && svc.HasExtension(extension); }
             catch { return false; }
         }
 
         private static bool AccelLicensed()
         {
             // A null service or a thrown exception reads as unlicensed.
-            try { return MileNor.Playbook.ServiceRegistry.LicensingService?.HasAccelExtension == true; }
+            try { return MileNor.Core.ServiceRegistry.LicensingService?.HasAccelExtension == true; }
             catch { return false; }
         }
 
         private static bool PlayEditorLicensed()
         {
             // A null service or a thrown exception reads as unlicensed.
-            try { return MileNor.Playbook.ServiceRegistry.LicensingService?.HasPlayEditorExtension == true; }
+            try { return MileNor.Core.ServiceRegistry.LicensingService?.HasPlayEditorExtension == true; }
             catch { return false; }
         }
 

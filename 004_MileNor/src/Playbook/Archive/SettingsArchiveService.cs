@@ -1,3 +1,4 @@
+using MileNor.Core;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Integrations.Core.Models;

@@ -150,7 +150,7 @@ namespace MileNor.Playbook.Archive
 
         private static void Log(string message)
         {
-            try { MileNor.Shared.ServiceRegistry.MessageService?.HandleInformation(message); } catch { }
+            try { MileNor.Core.ServiceRegistry.MessageService?.HandleInformation(message); } catch { }
         }
 
         /// <summary>

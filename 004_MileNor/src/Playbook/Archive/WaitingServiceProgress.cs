@@ -1,3 +1,4 @@
+using MileNor.Core;
 using System;
 
 namespace MileNor.Playbook.Archive

@@ -702,8 +702,8 @@ namespace MileNor.Playbook.Controllers
                 var currentUID = GetActiveFileId();
                 switch (clearType)
                 {
-                    case ClearTypes.Page:
-                    case ClearTypes.Multipage:
+                    case ClearTypes.SlideUpPage:
+                    case ClearTypes.SlideUpBook:
                         try
                         {
                             ServiceRegistry.WaitingService.ShowPanelWait("Clearing and sliding up...");
@@ -711,7 +711,7 @@ namespace MileNor.Playbook.Controllers
                             // shapes. Otherwise those handlers could re-initialize the template
                             // halfway through the slide.
                             ignoreSelectionChanged = true;
-                            if (clearType == ClearTypes.Page)
+                            if (clearType == ClearTypes.SlideUpPage)
                             {
                                 SlideUpPage(slot);
                             }

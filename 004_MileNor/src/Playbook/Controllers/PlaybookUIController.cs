@@ -1,4 +1,5 @@
 using AddinExpress.MSO;
+using MileNor.Core;
 using MileNor.Core.Helpers;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models;

@@ -1,5 +1,6 @@
 using DevExpress.Utils.Extensions;
 using Microsoft.Office.Interop.PowerPoint;
+using MileNor.Core;
 using MileNor.Core.Extensions;
 using MileNor.Core.Models.Export;
 using MileNor.Integrations.Core.Extensions.PowerPoint;

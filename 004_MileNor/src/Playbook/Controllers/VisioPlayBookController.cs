@@ -1,4 +1,5 @@
 using Microsoft.Office.Interop.Visio;
+using MileNor.Core;
 using MileNor.Core.Extensions;
 using MileNor.Core.Helpers;
 using MileNor.Core.Interfaces;

@@ -1,4 +1,5 @@
 using AddinExpress.MSO;
+using MileNor.Core;
 using MileNor.Core.Interfaces;
 using MileNor.Playbook.Interfaces;
 using System;

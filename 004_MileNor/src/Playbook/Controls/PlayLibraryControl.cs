@@ -6,6 +6,7 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList;
+using MileNor.Core;
 using MileNor.Core.Models;
 using MileNor.Playbook.Core.Enums;
 using MileNor.Playbook.Core.Factories;
@@ -221,9 +222,9 @@ namespace MileNor.Playbook.Controls
             // Add the Clear button and its context menu.
             var clearMenu = new DXPopupMenu();
             clearMenu.Items.Add(new DXMenuItem("Slide Up Book", (s, e) =>
-                ClearRequested?.Invoke(this, ClearTypes.Book)));
+                ClearRequested?.Invoke(this, ClearTypes.SlideUpBook)));
             clearMenu.Items.Add(new DXMenuItem("Slide Up Page", (s, e) =>
-                ClearRequested?.Invoke(this, ClearTypes.Page)));
+                ClearRequested?.Invoke(this, ClearTypes.SlideUpPage)));
             _btnClear = new DropDownButton
             {
                 Text = "Clear",
@@ -232,7 +233,7 @@ namespace MileNor.Playbook.Controls
                 DropDownArrowStyle = DropDownArrowStyle.Show
             };
             // A plain click clears the current item. The menu entries clear the page or the book.
-            _btnClear.Click += (s, e) => ClearRequested?.Invoke(this, ClearTypes.Current);
+            _btnClear.Click += (s, e) => ClearRequested?.Invoke(this, ClearTypes.NoSlide);
 
             // Add the button panel.
             var buttonPanel = new PanelControl { Dock = DockStyle.Bottom, BorderStyle = BorderStyles.NoBorder };

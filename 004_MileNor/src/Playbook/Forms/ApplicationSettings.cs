@@ -5,6 +5,7 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTab;
 using DevExpress.XtraTreeList;
+using MileNor.Core;
 using MileNor.Core.Controls;
 using MileNor.Core.Enums;
 using MileNor.Core.Helpers;

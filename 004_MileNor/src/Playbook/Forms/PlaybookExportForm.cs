@@ -11,6 +11,7 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraTab;
 using DevExpress.XtraTreeList.Nodes;
 using MileNor;
+using MileNor.Core;
 using MileNor.Core.Helpers;
 using MileNor.Core.Indexing;
 using MileNor.Core.Models;

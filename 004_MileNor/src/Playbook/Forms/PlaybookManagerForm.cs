@@ -688,10 +688,10 @@ namespace MileNor.Playbook.Forms
 
 			switch (clearType)
 			{
-				case ClearTypes.ClearPage:
+				case ClearTypes.SlideUpPage:
 					_tree.RemoveFocusedNode();
 					break;
-				case ClearTypes.ClearBook:
+				case ClearTypes.SlideUpBook:
 					_tree.RemoveFocusedSlotSlideUpBook();
 					break;
 				default:

@@ -11,6 +11,7 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
+using MileNor.Core;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Playbook.Archive;

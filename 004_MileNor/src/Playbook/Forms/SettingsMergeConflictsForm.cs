@@ -14,6 +14,7 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
+using MileNor.Core;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Playbook.Archive;

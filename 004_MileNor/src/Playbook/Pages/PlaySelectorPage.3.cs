@@ -12,6 +12,7 @@ using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraTreeList;
+using MileNor.Core;
 using MileNor.Core.Controls;
 using MileNor.Core.Enums;
 using MileNor.Core.Forms;
@@ -501,17 +502,17 @@ public partial class PlaySelectorPage : MultiViewPage
 
     private void barButtonItemClear_ItemClick(object sender, ItemClickEventArgs e)
     {
-        _controller.Clear(ClearTypes.ClearOnly);
+        _controller.Clear(ClearTypes.NoSlide);
     }
 
     private void barButtonItemSlideUpPage_ItemClick(object sender, ItemClickEventArgs e)
     {
-        _controller.Clear(ClearTypes.ClearAndSlideUpPage);
+        _controller.Clear(ClearTypes.SlideUpPage);
     }
 
     private void barButtonItemSlideUpBook_ItemClick(object sender, ItemClickEventArgs e)
     {
-        _controller.Clear(ClearTypes.ClearAndSlideUpBook);
+        _controller.Clear(ClearTypes.SlideUpBook);
     }
 
     private void barButtonItemEditAndAdd_ItemClick(object sender, ItemClickEventArgs e)
@@ -633,7 +634,7 @@ public partial class PlaySelectorPage : MultiViewPage
     {
         if (ServiceRegistry.TryGet<IIntegrationUIController>(out var integrationUIController))
         {
-            integrationUIController.Show(ExtensionTypes.HudlIQ);
+            integrationUIController.Show(ExtensionTypes.HudlIq);
         }
     }
 
@@ -649,7 +650,7 @@ public partial class PlaySelectorPage : MultiViewPage
     {
         if (ServiceRegistry.TryGet<IExportPartnerUIController>(out var exportPartnerUIController))
         {
-            exportPartnerUIController.Show(ExtensionTypes.GAE);
+            exportPartnerUIController.Show(ExtensionTypes.GoArmyEdge);
         }
     }
 

@@ -185,7 +185,7 @@ namespace MileNor.Playbook.Pages
         {
             if (ServiceRegistry.TryGet(out ICutupGeneratorUIController controller))
             {
-                controller.Show(ExtensionTypes.Qwikcut);
+                controller.Show(ExtensionTypes.QwikCut);
             }
             else
             {

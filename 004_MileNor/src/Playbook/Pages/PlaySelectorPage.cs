@@ -12,6 +12,7 @@ using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
+using MileNor.Core;
 using MileNor.Core.Controls;
 using MileNor.Core.Enums;
 using MileNor.Core.Extensions;

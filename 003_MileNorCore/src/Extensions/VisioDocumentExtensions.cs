@@ -301,7 +301,7 @@ namespace MileNor.Core.Extensions
             }
         }
 
-        public static Page GetPageById(this IVApplication application, string documentId, int pageId)
+        public static Page GetPageById(this IVApplication application, string documentId, long pageId)
         {
             Documents documents = null;
             try
@@ -332,7 +332,7 @@ namespace MileNor.Core.Extensions
         /// Matches Page.ID, not Index. The matching page goes to the caller unreleased, and every
         /// page visited before it is released.
         /// </summary>
-        public static Page GetPageById(this Document document, int pageId)
+        public static Page GetPageById(this Document document, long pageId)
         {
             Pages pages = null;
             try
@@ -1913,7 +1913,7 @@ namespace MileNor.Core.Extensions
                     {
                         // Locked layer names are read from the source before the copy and then
                         // locked again on the target after the paste.
-                        var sourceLockedLayers = page.GetLayerNames(lockedOnly: true);
+                        var sourceLockedLayers = page.GetLayerNames(locked: true);
                         page.CopyRetry(VisCutCopyPasteCodes.visCopyPasteNoTranslate);
                         newPage.PasteRetry(VisCutCopyPasteCodes.visCopyPasteNoTranslate);
                         newPage.LockLayers(sourceLockedLayers);
@@ -2123,7 +2123,7 @@ namespace MileNor.Core.Extensions
                 // The foreground goes to the desktop window first, so the second call switches
                 // from the desktop to the Visio window rather than from that window to itself.
                 User32.SetForegroundWindow(User32.GetDesktopWindow());
-                User32.SetForegroundWindow(windowHandle);
+                User32.SetForegroundWindow((IntPtr)windowHandle);
             }
             finally
             {

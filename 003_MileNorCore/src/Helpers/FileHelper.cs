@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using MileNor.Core.LANTATRA;
+using MileNor.Core.Models;
 
 namespace MileNor.Core.Helpers
 {

@@ -2,7 +2,7 @@ using MileNor.Core.Models;
 using System.Collections.Generic;
 using System.Drawing;
 
-namespace MileNor.Core.LANTATRA
+namespace MileNor.Core.Models
 {
     /// <summary>
     /// How LANTATRA plays are imported and drawn: where the files go and the diagram settings they

@@ -5,7 +5,6 @@ using MileNor.Core.Interfaces;
 using MileNor.Core.Models;
 using MileNor.Core.PlayEditing;
 using MileNor.Core.PlayVideo;
-using MileNor.Core.XmlData;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;

@@ -1,6 +1,4 @@
-using MileNor.Integrations.Core.Enums;
-
-namespace MileNor.Integrations.Core.Models.Catapult
+namespace MileNor.Core.ThunderCloud
 {
     /// <summary>
     /// Same three player options as CatapultSettings, grouped for passing alone.

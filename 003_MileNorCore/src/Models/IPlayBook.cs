@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using MileNor.Core.Forms;
 using MileNor.Core.Helpers;
-using MileNor.Integrations.Core.Models.Catapult;
+using MileNor.Core.ThunderCloud;
 
 namespace MileNor.Core.Models
 {

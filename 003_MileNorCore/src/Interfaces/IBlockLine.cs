@@ -9,5 +9,6 @@ namespace MileNor.Integrations.Core.Interfaces
         /// </summary>
         Point End { get; }
         Point Start { get; }
+        void ApplyTransform(System.Windows.Media.Transform transform);
     }
 }

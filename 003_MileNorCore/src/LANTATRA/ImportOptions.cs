@@ -34,8 +34,8 @@ namespace MileNor.Core.Models
         public List<JerseyLabelMapping> DefenseJerseyLabels { get; set; }
         public LANTATRAPositionType LANTATRAPositionType { get; set; }
         public bool UsePosition { get; set; }
-        public LANTATRAPositionType LANTATRAPositionTypeDef { get; set; }
-        public bool UsePositionDef { get; set; }
+        public LANTATRAPositionType? LANTATRAPositionTypeDef { get; set; }
+        public bool? UsePositionDef { get; set; }
         public Dictionary<string, string> CatapultLANTATRAFieldMappings { get; set; }
         public string BackgroundFile { get; set; }
         public bool ScaleToBackground { get; set; }

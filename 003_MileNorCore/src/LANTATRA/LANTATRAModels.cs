@@ -125,7 +125,7 @@ namespace MileNor.Core.LANTATRA
         public BackgroundSettingsOverride BackgroundSettings { get; set; }
 
         [JsonProperty("renderSettings", Required = Required.AllowNull)]
-        public Dictionary<PlayElement, PositionTypeSetting> RenderSettings { get; set; }
+        public Dictionary<Models.PlayElement, PositionTypeSetting> RenderSettings { get; set; }
     }
 
     /// <summary>
@@ -208,7 +208,7 @@ namespace MileNor.Core.LANTATRA
         /// PlayerShape.None is the default only when no options are copied in.
         /// </summary>
         [JsonProperty("shape", Required = Required.Default)]
-        public PlayerShape Shape { get; set; } = PlayerShape.None;
+        public Models.PlayerShape Shape { get; set; } = Models.PlayerShape.None;
 
         [JsonProperty("font", Required = Required.Default)]
         public System.Drawing.Font Font { get; set; } = Constants.DefaultFont;

@@ -670,10 +670,10 @@ namespace MileNor.Core.LANTATRA
         public List<PlayerParticipation> PlayerParticipations { get; set; }
 
         [JsonProperty(PropertyName = "rosters")]
-        public List<NextGenRoster> Rosters { get; set; }
+        public List<Roster> Rosters { get; set; }
 
         [JsonProperty(PropertyName = "teams")]
-        public List<LANTATRATeam> Teams { get; set; }
+        public List<Team> Teams { get; set; }
     }
 
     public class NextGenGame

@@ -38,14 +38,14 @@ namespace MileNor.Core.LANTATRA {
       Rect? atjersey = null;
 
       RouteSvg route = null;
-      RouteEnd routeEnd = RouteEnd.None;
+      Models.RouteEnd routeEnd = Models.RouteEnd.None;
       BlockLineSvg block = null;
 
       Rect? pre_smotion = null;
       RouteSvg motion = null;
 
-      this.Shape = ShapeType.Text;
-      this.Position = PositionType.Defense;
+      this.Shape = Models.ShapeType.Text;
+      this.Position = Models.PositionType.Defense;
 
       // count how many ellipses in the Canvas
       int ecount = 0;
@@ -70,7 +70,7 @@ namespace MileNor.Core.LANTATRA {
             if(path.Fill != null) {
               routeEnd = this.EvaluateRouteEnd(path);
 
-              if(routeEnd == RouteEnd.Block) {
+              if(routeEnd == Models.RouteEnd.Block) {
                 block = new BlockLineSvg(path);
               }
 
@@ -96,12 +96,12 @@ namespace MileNor.Core.LANTATRA {
                 if(strokeIsBlack) {
                   // it's coverage
                   route = new RouteSvg(path);
-                  route.End = RouteEnd.Arrow;
+                  route.End = Models.RouteEnd.Arrow;
                   route.IsCoverage = true;
                 } else {
                   // it's pre-snap motion
                   motion = new RouteSvg(path);
-                  motion.End = RouteEnd.Circle;
+                  motion.End = Models.RouteEnd.Circle;
                 }
               } else {
                 // it's a route
@@ -121,7 +121,7 @@ namespace MileNor.Core.LANTATRA {
         else if(c is Ellipse) {
           // Shape and Position follow the last shape element in child order, and a motion ellipse
           // also sets Shape to Ellipse.
-          this.Shape = ShapeType.Ellipse;
+          this.Shape = Models.ShapeType.Ellipse;
           Ellipse ellipse = c as Ellipse;
 
           bool strokeIsBlue = false;
@@ -140,7 +140,7 @@ namespace MileNor.Core.LANTATRA {
           } else {
             // it's a player shape
             atshape = WPFHelper.GetBoundingBox(ellipse);
-            this.Position = PositionType.Offense;
+            this.Position = Models.PositionType.Offense;
           }
         }
 
@@ -148,8 +148,8 @@ namespace MileNor.Core.LANTATRA {
         // rectangle
         //-----------------------
         else if(c is Rectangle) {
-          this.Shape = ShapeType.Rectangle;
-          this.Position = PositionType.Center;
+          this.Shape = Models.ShapeType.Rectangle;
+          this.Position = Models.PositionType.Center;
 
           Rectangle rect = c as Rectangle;
           atshape = WPFHelper.GetBoundingBox(rect);
@@ -258,8 +258,8 @@ namespace MileNor.Core.LANTATRA {
       return path;
     }
 
-    private RouteEnd EvaluateRouteEnd(Path path) {
-      RouteEnd routeEnd = RouteEnd.None;
+    private Models.RouteEnd EvaluateRouteEnd(Path path) {
+      Models.RouteEnd routeEnd = Models.RouteEnd.None;
 
       PathGeometry pg = PathGeometry.CreateFromGeometry(path.Data);
       PathFigure pf = pg.Figures.First();
@@ -269,9 +269,9 @@ namespace MileNor.Core.LANTATRA {
           // Only the first figure is inspected. The first polyline with two or three points
           // decides, other counts keep scanning, and no match leaves None.
           if(pls.Points.Count == 3) {
-            return RouteEnd.Block;
+            return Models.RouteEnd.Block;
           } else if(pls.Points.Count == 2) {
-            return RouteEnd.Arrow;
+            return Models.RouteEnd.Arrow;
           }
         }
       }
@@ -285,14 +285,14 @@ namespace MileNor.Core.LANTATRA {
 
     public bool IsCoverage { get; set; } = false;
     public bool IsDefenderPath { get; set; } = false;
-    public DepthSide DepthSide { get; set; } = DepthSide.None;
+    public Models.DepthSide DepthSide { get; set; } = Models.DepthSide.None;
 
     public RouteSvg(Path path) {
       this.path = path;
-      this.End = RouteEnd.None;
+      this.End = Models.RouteEnd.None;
     }
 
-    public RouteEnd End { get; set; }
+    public Models.RouteEnd End { get; set; }
     public IBlockLine Block { get; set; }
     public int Depth { get; set; }
     public Point DepthLocation { get; set; }
@@ -308,14 +308,14 @@ namespace MileNor.Core.LANTATRA {
       }
 
       if(reverse) {
-        pg = pg.ReversePath();
+        pg = WPFHelper.ReversePath(pg);
       }
       return pg;
     }
 
     public void SetDepth(double los, double pointsPerYard) {
       PathGeometry pg = this.GetPathGeometry();
-      List<Point> points = pg.GetLastPoints().ToList();
+      List<Point> points = WPFHelper.GetLastPoints(pg).ToList();
 
       Dictionary<double,Point> oriented_points = new Dictionary<double,Point>();
       // Only points followed by a change in X are kept, and only the first such point for each Y.
@@ -328,7 +328,7 @@ namespace MileNor.Core.LANTATRA {
         }
       }
 
-      this.DepthSide = DepthSide.None;
+      this.DepthSide = Models.DepthSide.None;
       if(oriented_points.Count > 0) {
         var max_point = oriented_points.LastOrDefault();
         double diff = los - max_point.Value.Y;
@@ -344,9 +344,9 @@ namespace MileNor.Core.LANTATRA {
           // Left when the route finishes to the right of the depth point, Right otherwise,
           // including a finish straight above or below it.
           if(points.LastOrDefault().X > this.DepthLocation.X) {
-            this.DepthSide = DepthSide.Left;
+            this.DepthSide = Models.DepthSide.Left;
           } else {
-            this.DepthSide = DepthSide.Right;
+            this.DepthSide = Models.DepthSide.Right;
           }
         }
       }
@@ -354,7 +354,7 @@ namespace MileNor.Core.LANTATRA {
 
     public double GetXScale(double newLastX) {
       PathGeometry pg = this.GetPathGeometry();
-      Point last = pg.GetLastPoints().LastOrDefault();
+      Point last = WPFHelper.GetLastPoints(pg).LastOrDefault();
       double total = last.X - pg.Figures.FirstOrDefault().StartPoint.X;
       double t = last.X - newLastX;
       if(total != 0) {

@@ -18,7 +18,8 @@ namespace MileNor.Core.Models
     public enum DepthSide
     {
         Right,
-        Left
+        Left,
+        None
     };
 
     /// <summary>

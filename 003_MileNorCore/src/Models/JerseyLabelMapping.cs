@@ -8,6 +8,11 @@ namespace MileNor.Core.Models
         public string Label { get; set; }
         public string Jerseys { get; set; }
 
+        /// <summary>
+        /// Jerseys as a list of numbers: "1, 12 80" gives "1", "12", "80"; null gives none.
+        /// </summary>
+        public string[] JerseyNumbersAsArray => (Jerseys ?? "").Split(new[] { ',', ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
+
         public JerseyLabelMapping Clone() => new JerseyLabelMapping { Label = Label, Jerseys = Jerseys };
     }
 }

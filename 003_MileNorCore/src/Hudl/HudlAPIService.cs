@@ -9,7 +9,8 @@ using MileNor.Core.Forms;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Core.Models.PlayVideoData;
-using MileNor.Core.RestSharp;
+using MileNor.Core.Extensions;
+using MileNor.Integrations.Core.Models.Hudl;
 using RestSharp;
 using RestSharp.Serializers.NewtonsoftJson;
 
@@ -125,7 +126,7 @@ namespace MileNor.Core.Hudl
         {
             var client = new RestClient(Constants.HudlHost);
             client.UseNewtonsoftJson();
-            var request = new RestRequest(authLoginResource, Method.POST);
+            var request = new RestRequest(authLoginResource, Method.Post);
             request.AddHeader("x-functions-key", key);
             request.AddHeader("x-lic-id", licenseManager.Key);
             Credentials credentials = new Credentials { Email = username, Password = password };
@@ -178,7 +179,7 @@ namespace MileNor.Core.Hudl
                 {
                     var client = new RestClient(Constants.HudlHost);
                     client.UseNewtonsoftJson();
-                    var request = new RestRequest(authLoginCodeResource, Method.POST);
+                    var request = new RestRequest(authLoginCodeResource, Method.Post);
                     request.AddHeader("x-functions-key", key);
                     request.AddHeader("x-lic-id", licenseManager.Key);
                     hudlToken.LoginCode = form.Code;
@@ -301,10 +302,10 @@ namespace MileNor.Core.Hudl
             request.AddHeader("x-functions-key", key);
             request.AddHeader("x-lic-id", licenseManager.Key);
             request.AddHeader("x-ident-cookie", token.IdentCookie);
-            request.UseNewtonsoftJson();
+            client.UseNewtonsoftJson();
             request.AddJsonBody(job);
 
-            var response = client.Execute(request, Method.POST);
+            var response = client.Execute(request, Method.Post);
             client.EnsureResponseWasSuccessful(request, response);
 
             return JsonConvert.DeserializeObject<UploadPlayListJobResult>(response.Content);
@@ -317,7 +318,7 @@ namespace MileNor.Core.Hudl
         public static void UploadPng(string filename)
         {
             var client = new RestClient(Constants.HudlHost);
-            var request = new RestRequest("upload", Method.POST);
+            var request = new RestRequest("upload", Method.Post);
             request.AddHeader("x-functions-key", key);
             request.AddHeader("x-lic-id", licenseManager.Key);
 
@@ -340,9 +341,9 @@ namespace MileNor.Core.Hudl
             request.AddHeader("x-functions-key", key);
             request.AddHeader("x-lic-id", licenseManager.Key);
             request.AddHeader("x-ident-cookie", token.IdentCookie);
-            request.UseNewtonsoftJson();
+            client.UseNewtonsoftJson();
 
-            var response = client.Execute(request, Method.GET);
+            var response = client.Execute(request, Method.Get);
             client.EnsureResponseWasSuccessful(request, response);
 
             var result = JsonConvert.DeserializeObject<T>(response.Content);

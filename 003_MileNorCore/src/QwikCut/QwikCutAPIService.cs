@@ -2,7 +2,7 @@ using MileNor.Core.Forms;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Core.Models.PlayVideoData;
-using MileNor.Core.RestSharp;
+using MileNor.Core.Extensions;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -146,7 +146,7 @@ namespace MileNor.Core.QwikCut
 
             client.UseNewtonsoftJson();
 
-            var request = new RestRequest(authLoginResource, Method.POST);
+            var request = new RestRequest(authLoginResource, Method.Post);
 
             request.AddHeader("x-functions-key", key);
             request.AddHeader("x-lic-id", licenseManager.Key);
@@ -295,7 +295,7 @@ namespace MileNor.Core.QwikCut
         {
             var client = new RestClient(Constants.QwikCutHost);
 
-            var request = new RestRequest("upload", Method.POST);
+            var request = new RestRequest("upload", Method.Post);
 
             request.AddHeader("x-functions-key", key);
             request.AddHeader("x-lic-id", licenseManager.Key);
@@ -316,10 +316,10 @@ namespace MileNor.Core.QwikCut
             request.AddHeader("x-lic-id", licenseManager.Key);
             request.AddHeader("x-user-token", token.Token);
 
-            request.UseNewtonsoftJson();
+            client.UseNewtonsoftJson();
             request.AddJsonBody(job);
 
-            var response = client.Execute(request, Method.POST);
+            var response = client.Execute(request, Method.Post);
             client.EnsureResponseWasSuccessful(request, response);
 
             return JsonConvert.DeserializeObject<UploadPlayListJobResult>(response.Content);
@@ -344,7 +344,7 @@ namespace MileNor.Core.QwikCut
             request.AddHeader("x-lic-id", licenseManager.Key);
             request.AddHeader("x-user-token", token.Token);
 
-            request.UseNewtonsoftJson();
+            client.UseNewtonsoftJson();
 
             var response = client.Execute(request);
             client.EnsureResponseWasSuccessful(request, response);

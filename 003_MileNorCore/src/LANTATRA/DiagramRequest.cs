@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
-using MileNor.Core.RestSharp;
+using MileNor.Core.Extensions;
 using RestSharp;
 using System.Windows.Forms;
 

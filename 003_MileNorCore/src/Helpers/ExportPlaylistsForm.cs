@@ -159,11 +159,11 @@ namespace MileNor.Core.Helpers
         private CutupBatchNamingStrategy NamingStrategy
         {
             // Any index other than 1, including -1 when nothing is selected, reads as
-            // MirrorFolderStructure. The setter likewise maps every value other than
+            // MirrorHierarchy. The setter likewise maps every value other than
             // ConcatenateFolderNames to index 0.
             get => rgNaming.SelectedIndex == 1
                 ? CutupBatchNamingStrategy.ConcatenateFolderNames
-                : CutupBatchNamingStrategy.MirrorFolderStructure;
+                : CutupBatchNamingStrategy.MirrorHierarchy;
             set => rgNaming.SelectedIndex = (value == CutupBatchNamingStrategy.ConcatenateFolderNames) ? 1 : 0;
         }
 

@@ -11,7 +11,7 @@ namespace MileNor.Core.LANTATRA
     /// <summary>
     /// This is overriding the default configuration to get the svg to look like what we want
     /// </summary>
-    internal class ConfigurationOverride
+    public class ConfigurationOverride
     {
         /// <summary>
         /// Leaves the mapping arrays, BackgroundSettings and RenderSettings null.
@@ -133,7 +133,7 @@ namespace MileNor.Core.LANTATRA
     /// and a null one when writing. A label with null jersey numbers therefore fails the whole
     /// request.
     /// </summary>
-    internal class JerseyMapping
+    public class JerseyMapping
     {
         [JsonProperty("label", Required = Required.Always)]
         public string Label { get; set; }
@@ -147,7 +147,7 @@ namespace MileNor.Core.LANTATRA
     /// inside number, outside number. They are replaced whenever the object is built from
     /// ImportOptions.
     /// </summary>
-    internal class BackgroundSettingsOverride
+    public class BackgroundSettingsOverride
     {
         [JsonProperty("lineOfScrimmage", Required = Required.Default)]
         public float LineOfScrimmage { get; set; } = 540;
@@ -186,7 +186,7 @@ namespace MileNor.Core.LANTATRA
         public System.Windows.Size ImageResolution { get; set; }
     }
 
-    internal class PositionTypeSetting
+    public class PositionTypeSetting
     {
         /// <summary>
         /// Null leaves the width unset. A value is copied from the option's Width.

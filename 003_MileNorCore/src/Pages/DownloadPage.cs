@@ -162,7 +162,7 @@ namespace MileNor.Core.Pages
                             ServiceRegistry.WaitingService.ShowPanelWait($"Downloading {selectedItem.Name}...");
 
                             ServiceRegistry.InstallService.Install(selectedItem, destination);
-                            ServiceRegistry.ActivityService.AddActivity(MileNor.Shared.Services.ActivityType.Download, $"Downloaded {selectedItem.Name}");
+                            ServiceRegistry.ActivityService.AddActivity(ActivityType.Download, $"Downloaded {selectedItem.Name}");
                             ServiceRegistry.AlertService.ShowSuccess($"Successfully downloaded the file {selectedItem.Name}.");
                         }
                     }

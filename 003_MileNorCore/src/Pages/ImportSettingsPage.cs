@@ -132,7 +132,7 @@ namespace MileNor.Core.Pages
                         if (download != null)
                         {
                             ServiceRegistry.InstallService.Install(download, folder);
-                            ServiceRegistry.ActivityService.AddActivity(Activity.ActivityTypeEnum.LibraryImported, $"Downloaded and imported {download.Name}");
+                            ServiceRegistry.ActivityService.AddActivity(ActivityType.LibraryImported, $"Downloaded and imported {download.Name}");
                         }
                     }
 

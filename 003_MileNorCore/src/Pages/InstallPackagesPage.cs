@@ -7,7 +7,6 @@ using System.Linq;
 using MileNor.Core.Activity;
 using MileNor.Core.Properties;
 using System.Windows.Forms;
-using MileNor.Core.Views;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using System.Data;
@@ -163,7 +162,7 @@ namespace MileNor.Core.Pages
 
                     ServiceRegistry.InstallService.Install(download, folderPath);
 
-                    ServiceRegistry.ActivityService.AddActivity(ActivityEventType.Import, "Downloaded and imported " + download.Name);
+                    ServiceRegistry.ActivityService.AddActivity(ActivityType.Import, "Downloaded and imported " + download.Name);
                 }
 
                 if (gridControlJALRITECLibraries.InvokeRequired)

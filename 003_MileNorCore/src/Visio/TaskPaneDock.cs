@@ -13,5 +13,11 @@ namespace MileNor.Core.Visio
         Right = 0x4,
         /// <summary>Dock task pane to the bottom of the drawing window.</summary>
         Bottom = 0x8,
+        /// <summary>Dock task pane to the left of the drawing window, as Visio's own panes dock.</summary>
+        VisioLeft = 0x10,
+        /// <summary>Dock task pane to the right of the drawing window, as Visio's own panes dock.</summary>
+        VisioRight = 0x20,
+        /// <summary>Dock task pane beside the drawing window, merged with the add-in's other panes.</summary>
+        JalritecDocked = 0x40,
     }
 }

@@ -1,14 +1,29 @@
 using System;
+using System.Diagnostics;
 
 namespace MileNor.Core.Helpers
 {
     public static class ApplicationHelper
     {
-        public static bool IsOfficeAppInstalledByProgId(string progId)
+        public static bool IsOfficeAppInstalledByProdId(string progId)
         {
             // An unregistered ProgID yields null here, which is read as not installed.
             Type officeType = Type.GetTypeFromProgID(progId);
             return officeType != null;
+        }
+
+        /// <summary>
+        /// Closes the application that owns the window: its main window is asked to close, and the
+        /// process is ended when that fails or it has not exited within five seconds.
+        /// </summary>
+        public static void CloseApplicationByHwnd(IntPtr hWnd)
+        {
+            if (!User32.TryGetProcessIdByHWnd(hWnd, out uint processId)) return;
+            using (var process = Process.GetProcessById((int)processId))
+            {
+                if (!process.CloseMainWindow() || !process.WaitForExit(5000))
+                    process.Kill();
+            }
         }
 
         public struct OfficeProgIds

@@ -5,6 +5,7 @@ using MileNor.Core.Models;
 using MileNor.Core.Models.Settings;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.Models;
+using TemplateItem = MileNor.Playbook.Core.Models.TemplateItem;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -5,7 +5,7 @@ namespace MileNor.Core.Helpers
 {
     public static class ApplicationHelper
     {
-        public static bool IsOfficeAppInstalledByProdId(string progId)
+        public static bool IsOfficeAppInstalledByProgId(string progId)
         {
             // An unregistered ProgID yields null here, which is read as not installed.
             Type officeType = Type.GetTypeFromProgID(progId);

@@ -204,7 +204,7 @@ namespace MileNor.Core.Helpers
         /// Throttles a routine check (the search and the link scan) so a damaged file
         /// is not reported repeatedly. Otherwise the failure is always reported.
         /// </param>
-        public static void WarnDamaged(string path, Exception exception, bool oncePerSession)
+        public static void WarnDamaged(string path, Exception exception = null, bool oncePerSession = true)
         {
             var message = Describe(path);
 

@@ -1,5 +1,9 @@
 using MileNor.Core.Models;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
 using MileNor.Core.PlayParser;
+using MileNor.Core.RenlaNo;
+using Player = MileNor.Core.PlayParser.Player;
+using PlayCard = MileNor.Core.PlayParser.PlayCard;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -889,7 +893,7 @@ namespace MileNor.Core.GoArmyEdge
             var dt = Math.Abs(start.Y - routeBounds.Top);
             var db = Math.Abs(start.Y - routeBounds.Bottom);
 
-            var isSimilar = Extensions.IsSimilar(dt, db, 1);
+            var isSimilar = GeometryExtensions.IsSimilar(dt, db, 1);
             if (isSimilar)
             {
                 fieldMovement = FieldMovement.Back;
@@ -928,7 +932,7 @@ namespace MileNor.Core.GoArmyEdge
             var dt = Math.Abs(start.X - routeBounds.Left);
             var db = Math.Abs(start.X - routeBounds.Right);
 
-            var isSimilar = Extensions.IsSimilar(dt, db, 1);
+            var isSimilar = GeometryExtensions.IsSimilar(dt, db, 1);
             if (!isSimilar)
             {
                 if (dt > db)

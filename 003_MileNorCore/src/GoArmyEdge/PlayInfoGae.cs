@@ -1,4 +1,5 @@
 using MileNor.Core.Models;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
 
 namespace MileNor.Core.GoArmyEdge
 {

@@ -5,6 +5,8 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using MileNor.Core.Models;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
+using MileNor.Integrations.Core.Interfaces;
 
 namespace MileNor.Core.GoArmyEdge
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
 using System.Linq;
-using MileNor.Integrations.Core.Enums;
+using MileNor.Core.Models;
 
 namespace MileNor.Integrations.Core.Models.GoArmyEdge
 {

@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using MileNor.Core;
+using MileNor.Core.Controls;
+using MileNor.Core.Forms;
+using MileNor.Core.Interfaces;
+using MileNor.Core.Models;
+using MileNor.Core.Models.Settings;
+using MileNor.Core.Pages;
+using MileNor.Core.Services;
+using MileNor.Servers;
+using Xunit;
+
+namespace MileNor.Tests.CoreForms
+{
+    /// <summary>The activation page of the first-run wizard against the licence server's stand-in, which refuses.</summary>
+    public class GetStartedPageTests
+    {
+        private sealed class Settings : AddInSettings
+        {
+            public override void Save() { }
+            protected override Dictionary<string, List<JALRITECColumnSet>> AddInColumnSets() => new Dictionary<string, List<JALRITECColumnSet>>();
+            public override void AddSettings(string type, string path, IEnumerable<string> libraryFolders) { }
+            protected override bool IsConfigured => false;
+        }
+
+        private sealed class Configuration : ConfigurationService
+        {
+            protected override int ProductId => 1;
+            protected override List<PagePlayData> GetFirstTimePages() => new List<PagePlayData>();
+        }
+
+        [Fact]
+        public void RefusedActivationKeepsTheWizardOnTheActivationPage()
+        {
+            using (var server = new HostServer())
+            using (var form = new Form())
+            {
+                server.Start("Application");
+                // The Playbook add-in's own environment, as its Startup creates it for PowerPoint.
+                var environment = Type.GetType("MileNor.Playbook.Addin.AddInEnvironment, 008_MileNorPlaybookAddin", true);
+                ServiceRegistry.Add((IAddInEnvironment)Activator.CreateInstance(environment,
+                    new Microsoft.Office.Interop.PowerPoint.Application(), "Wizard Test", "1.0", Path.GetTempPath()));
+                ServiceRegistry.Add<IConfigurationService>(new Configuration());
+                var settings = new Settings();
+                settings.HostEnvironments["Application"] = "Dev";
+                ServiceRegistry.Initialize(settings);
+
+                var multiView = new MultiViewControl { Dock = DockStyle.Fill };
+                multiView.SetViews(new[]
+                {
+                    new ViewDefinition("GetStartedPage", () => new GetStartedPage(multiView), "ActivateSuccessPage"),
+                    new ViewDefinition("ActivateSuccessPage", () => new ActivateSuccessPage(multiView)),
+                });
+                form.Controls.Add(multiView);
+                form.Show();
+                multiView.StartActivation();
+
+                Assert.True(multiView.TryGetActiveUserControl(out var page));
+                Control Find(string name) => page.Controls.Find(name, true).Single();
+                Find("txtEmail").Text = "coach@example.org";
+                Find("txtKey").Text = "ABCD-1234";
+
+                // The refusal is reported in a modal message: close it as the user would.
+                void OnIdle(object sender, EventArgs e)
+                {
+                    foreach (var message in Application.OpenForms.OfType<MessageViewForm>().Where(f => f.Visible).ToList())
+                        message.Close();
+                }
+                Application.Idle += OnIdle;
+                try { ((SimpleButton)Find("btnActivate")).PerformClick(); }
+                finally { Application.Idle -= OnIdle; }
+
+                Assert.False(ServiceRegistry.LicensingService.IsLicensed);
+                Assert.Equal("GetStartedPage", multiView.GetActiveView());
+                Assert.NotEmpty(Find("lblMessage").Text);
+            }
+        }
+    }
+}

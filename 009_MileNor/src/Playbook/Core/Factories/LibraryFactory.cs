@@ -614,7 +614,7 @@ namespace MileNor.Playbook.Core.Factories
         {
             var list = new List<ILibraryItem>();
             Document visioDocument = null;
-            Pages pages = null;
+            Microsoft.Office.Interop.Visio.Pages pages = null;
             try
             {
                 var officeApplication = ServiceRegistry.Get<IOfficeApplicationService>();

@@ -156,7 +156,7 @@ namespace MileNor.Playbook.Core.Template
       // A damaged package has already been reported, so don't generate a fill item for it.
       if (OfficeFileCheck.IsDamagedPackage(item.FilePath))
       {
-        OfficeFileCheck.WarnDamaged(item.FilePath);
+        OfficeFileCheck.WarnDamaged(item.FilePath, null, true);
         return;
       }
 
@@ -413,7 +413,7 @@ namespace MileNor.Playbook.Core.Template
       string drawingToAdd, string title, FillOptions fillOptions)
     {
       Document document = null;
-      Pages pages = null;
+      Microsoft.Office.Interop.Visio.Pages pages = null;
 
       // Visio page and shape handling
       Page fromPage = null;

@@ -76,7 +76,7 @@ namespace MileNor.Playbook.Core.Controllers
 
 			try
 			{
-				if (_app.TryGetActivePage(ref page))
+				if (_app.TryGetActivePage(out page))
 				{
 					_app.BeginUpdate();
 					var pagesize = page.GetSizeF();
@@ -144,7 +144,7 @@ namespace MileNor.Playbook.Core.Controllers
 				// This runs in the finally block, so updates are always resumed even if adding a
 				// shape throws. It also runs when no page was found.
 				_app.EndUpdate();
-				if (_app.TryGetActiveWindow(ref activeWindow))
+				if (_app.TryGetActiveWindow(out activeWindow))
 				{
 					activeWindow.DeselectAll();
 					foreach (var shape in selecteditems)
@@ -174,7 +174,7 @@ namespace MileNor.Playbook.Core.Controllers
 			try
 			{
 				_app.BeginUpdate();
-				if (_app.TryGetActiveDocument(ref activedoc))
+				if (_app.TryGetActiveDocument(out activedoc))
 				{
 					if (!activedoc.Saved)
 					{
@@ -210,7 +210,7 @@ namespace MileNor.Playbook.Core.Controllers
 				// user has declined to save. Cancel never reaches this point.
 				if (openNew)
 				{
-					_app.TryAddNewDocument(ref newdoc);
+					_app.TryAddNewDocument(out newdoc);
 				}
 
 				return true;
@@ -229,7 +229,7 @@ namespace MileNor.Playbook.Core.Controllers
 			try
 			{
 				var appService = ServiceRegistry.Get<IOfficeApplicationService>();
-				return appService.TryOpenVisioFile(templateItem.FilePath, false, ref doc);
+				return appService.TryOpenVisioFile(templateItem.FilePath, false, out doc);
 			}
 			finally
 			{
@@ -272,8 +272,8 @@ namespace MileNor.Playbook.Core.Controllers
             
             try
             {
-				if (!_app.TryGetSelectedShape(ref selectedShape)) return false;
-                if (!selectedShape.TryGetOwnerWithUserProperty("User.MileNorType", ref templateItemShape)) return false;
+				if (!_app.TryGetSelectedShape(out selectedShape)) return false;
+                if (!selectedShape.TryGetOwnerWithUserProperty("User.MileNorType", out templateItemShape)) return false;
 				shape = templateItemShape;
                 // The owner lookup can return the selected shape itself. The caller then owns and
                 // releases it, so the finally block must skip it.
@@ -299,7 +299,7 @@ namespace MileNor.Playbook.Core.Controllers
 			{
 				var stencilpath = _app.GetBuiltInStencilFile(VisBuiltInStencilTypes.visBuiltInStencilContainers, VisMeasurementSystem.visMSUS);
 				var appService = ServiceRegistry.Get<IOfficeApplicationService>();
-				if (appService.TryOpenVisioFile(stencilpath, true, false, ref doc))
+				if (appService.TryOpenVisioFile(stencilpath, true, false, out doc))
 				{
 					// Find the container master
 					Array names = Array.Empty<string>();

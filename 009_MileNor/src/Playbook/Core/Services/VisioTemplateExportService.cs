@@ -297,9 +297,9 @@ namespace MileNor.Playbook.Core.Services
             // Open the template file
             try
             {
-                // The named argument keeps the file writable even though the content is only
-                // copied from it.
-                if (!appHelper.TryOpenVisioFile(templatePath, true, isReadOnly: false, out templateDocument))
+                // readOnly false keeps the file writable even though the content is only copied
+                // from it.
+                if (!appHelper.TryOpenVisioFile(templatePath, false, true, out templateDocument))
                 {
                     throw new InvalidOperationException($"The template {templatePath} could not be opened.");
                 }

@@ -67,7 +67,7 @@ namespace MileNor.Playbook.Core.LibraryItems
             {
                 fillItem.DrawingSize = new SizeF(image.Width * 72f / image.HorizontalResolution, image.Height * 72f / image.VerticalResolution);
             }
-            fillItem.Drawing = FilePath;
+            fillItem.Drawing = CopyToTempFile();
 
             if (PlayFieldValues != null && PlayFieldValues.Count > 0)
             {

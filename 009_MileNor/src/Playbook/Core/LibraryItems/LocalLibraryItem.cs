@@ -131,6 +131,16 @@ namespace MileNor.Playbook.Core.LibraryItems
         }
 
         /// <summary>
+        /// A temporary copy of the file for a fill item, which deletes its drawing when disposed.
+        /// </summary>
+        protected string CopyToTempFile()
+        {
+            var copy = MileNor.Core.Helpers.FileHelper.GetRandomFilePathForExtension(Path.GetExtension(FilePath));
+            File.Copy(FilePath, copy, true);
+            return copy;
+        }
+
+        /// <summary>
         /// Opens the file for reading while Office or a sync client may hold it open.
         /// </summary>
         protected FileStream OpenForSharedRead()

@@ -46,9 +46,8 @@ namespace MileNor.Playbook.Core.LibraryItems
             var svgDoc = Svg.SvgDocument.Open(FilePath);
             var bounds = svgDoc.Bounds;
             fillItem.DrawingSize = new SizeF(bounds.Width, bounds.Height);
-            // The drawing is the file path itself, not loaded image data, so the file must still
-            // exist when the fill item is consumed.
-            fillItem.Drawing = FilePath;
+            // The drawing is a copy of the file, as the fill item deletes its drawing when disposed.
+            fillItem.Drawing = CopyToTempFile();
 
             // An empty field set adds no "PlayData" entry at all, so consumers must treat a
             // missing key as no values.

@@ -34,7 +34,7 @@ namespace MileNor.Playbook.Core.LibraryItems
                 fillItem.Title = Path.GetFileNameWithoutExtension(FilePath);
             }
 
-            fillItem.Drawing = FilePath;
+            fillItem.Drawing = CopyToTempFile();
 
             if (PlayFieldValues != null && PlayFieldValues.Count > 0)
             {

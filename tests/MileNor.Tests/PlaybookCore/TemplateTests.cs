@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core.Extensions;
 using MileNor.Playbook.Core.Controllers;
@@ -22,48 +24,113 @@ namespace MileNor.Tests.PlaybookCore
         [Fact]
         public void EditorGroup_IsASlotThatFillsWithAPlayAndClears()
         {
-            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            try
+            using (var deck = new Deck())
             {
-                var play = Path.Combine(folder, "Trips Right.png");
-                using (var bitmap = new Bitmap(40, 20)) bitmap.Save(play, ImageFormat.Png);
+                int shapeCount = deck.Slide.Shapes.Count;
+                var template = PowerPointTemplate.Initialize(deck.App, deck.App.GetActivePresentationId(), deck.Slide, true);
+                var slot = template.GetNextEmptySlot();
+                Assert.Equal(2, slot.Index);
 
-                var app = new Application();
-                app.Presentations.Add();
-                var slide = app.ActivePresentation.Slides.Add(1, PpSlideLayout.ppLayoutBlank);
-                ITemplateEditorController editor = new PowerPointTemplateEditorController(app);
+                slot.Fill(new ImageItem(deck.Play), new FillOptions(), 7);
+
+                Assert.True(template.IsFull);
+                Assert.Equal(shapeCount + 1, deck.Slide.Shapes.Count);
+                Assert.Equal("Trips Right", slot.TitleText);
+                Assert.Equal("7", deck.Slide.Shapes[slot.Counter].TextFrame.TextRange.Text);
+                Assert.Equal(new[] { deck.Play }, PowerPointTemplate.GetTemplateFilenames(deck.Slide));
+                Assert.True(File.Exists(deck.Play));
+
+                slot.Clear();
+
+                Assert.False(slot.IsFilled);
+                Assert.Equal(shapeCount, deck.Slide.Shapes.Count);
+                Assert.Empty(PowerPointTemplate.GetTemplateFilenames(deck.Slide));
+                Assert.Same(slot, template.GetNextEmptySlot());
+            }
+        }
+
+        // A5 Refresh: a filled slot takes its play again from the file, in place of the drawing
+        // it had (a play edited to twice its width now fills the frame at half the height).
+        [Fact]
+        public void Refresh_ReplacesTheDrawingWithThePlaysFile()
+        {
+            using (var deck = new Deck())
+            {
+                var slot = deck.FilledSlot();
+                Assert.Equal(150f, deck.Picture().Height);
+
+                deck.SavePlay(80, 20);
+                slot.Refresh(new FillOptions());
+
+                Assert.Equal(75f, deck.Picture().Height);
+                Assert.True(slot.IsFilled);
+                Assert.Equal(deck.Play, slot.Filename);
+            }
+        }
+
+        // A6 Flip: each flip turns the slot's play over once more, and a refresh keeps the flips
+        // it has.
+        [Fact]
+        public void Flip_TogglesAndRefreshKeepsIt()
+        {
+            using (var deck = new Deck())
+            {
+                var slot = deck.FilledSlot();
+
+                slot.Refresh(new FillOptions(), true, false);
+                Assert.True(slot.IsFlippedLos);
+                slot.Refresh(new FillOptions(), false, true);
+                Assert.True(slot.IsFlippedLos && slot.IsFlippedHash);
+                slot.Refresh(new FillOptions(), true, false);
+                Assert.False(slot.IsFlippedLos);
+                Assert.True(slot.IsFlippedHash);
+                Assert.Single(deck.Slide.Shapes.Cast<Shape>(), x => x.Type == MsoShapeType.msoPicture);
+            }
+        }
+
+        /// <summary>
+        /// A presentation on the PowerPoint stand-in with one slide on which the template editor
+        /// put group 2 (count, title, drawing frame), and a play picture of 40 x 20 in a folder.
+        /// </summary>
+        private sealed class Deck : IDisposable
+        {
+            private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+
+            public Deck()
+            {
+                Play = Path.Combine(_folder, "Trips Right.png");
+                SavePlay(40, 20);
+                App = new Application();
+                App.Presentations.Add();
+                Slide = App.ActivePresentation.Slides.Add(1, PpSlideLayout.ppLayoutBlank);
+                ITemplateEditorController editor = new PowerPointTemplateEditorController(App);
                 editor.AddTemplateItems(2, new List<TemplateItem>
                 {
                     new TemplateItem { ItemType = "Count", Size = new Size(40, 20) },
                     new TemplateItem { ItemType = "Title", Size = new Size(200, 20) },
                     new TemplateItem { ItemType = "Drawing", Size = new Size(300, 200) }
                 });
-                int shapeCount = slide.Shapes.Count;
-
-                var template = PowerPointTemplate.Initialize(app, app.GetActivePresentationId(), slide, true);
-                var slot = template.GetNextEmptySlot();
-                Assert.Equal(2, slot.Index);
-
-                slot.Fill(new ImageItem(play), new FillOptions(), 7);
-
-                Assert.True(template.IsFull);
-                Assert.Equal(shapeCount + 1, slide.Shapes.Count);
-                Assert.Equal("Trips Right", slot.TitleText);
-                Assert.Equal("7", slide.Shapes[slot.Counter].TextFrame.TextRange.Text);
-                Assert.Equal(new[] { play }, PowerPointTemplate.GetTemplateFilenames(slide));
-                Assert.True(File.Exists(play));
-
-                slot.Clear();
-
-                Assert.False(slot.IsFilled);
-                Assert.Equal(shapeCount, slide.Shapes.Count);
-                Assert.Empty(PowerPointTemplate.GetTemplateFilenames(slide));
-                Assert.Same(slot, template.GetNextEmptySlot());
             }
-            finally
+
+            public Application App { get; }
+            public Slide Slide { get; }
+            public string Play { get; }
+
+            public void SavePlay(int width, int height)
             {
-                Directory.Delete(folder, true);
+                using (var bitmap = new Bitmap(width, height)) bitmap.Save(Play, ImageFormat.Png);
             }
+
+            public ITemplateSlot FilledSlot()
+            {
+                var slot = PowerPointTemplate.Initialize(App, App.GetActivePresentationId(), Slide, true).GetNextEmptySlot();
+                slot.Fill(new ImageItem(Play), new FillOptions());
+                return slot;
+            }
+
+            public Shape Picture() => Slide.Shapes.Cast<Shape>().Single(x => x.Type == MsoShapeType.msoPicture);
+
+            public void Dispose() => Directory.Delete(_folder, true);
         }
     }
 }

@@ -214,8 +214,9 @@ namespace MileNor.Playbook.Core.Template
         void ITemplateSlot.Fill(ILibraryItem item, FillOptions fillOptions, int? counter) => Fill(item, fillOptions, counter);
 
         /// <summary>
-        /// Fills the slot again with its own play (or blank, or partner media), flipped over the
-        /// line of scrimmage and across the hash as asked.
+        /// Fills the slot again with its own play (or blank, or partner media) in place of its
+        /// drawing. flipLos and flipHash flip it once more over the line of scrimmage and across
+        /// the hash; without them it keeps the flips it has.
         /// </summary>
         public void Refresh(FillOptions fillOptions, bool flipLos = false, bool flipHash = false)
         {
@@ -226,13 +227,19 @@ namespace MileNor.Playbook.Core.Template
                 : videoInfo != null ? LibraryFactory.CreateItem(videoInfo)
                 : LibraryFactory.CreateItem(Filename);
 
+            bool los = IsFlippedLos != flipLos;
+            bool hash = IsFlippedHash != flipHash;
+            bool skipped = IsNumberingSkipped;
+
             var options = fillOptions.Clone();
-            options.FlipDrawingLos = flipLos;
-            options.FlipDrawingHash = flipHash;
+            options.FlipDrawingLos = los;
+            options.FlipDrawingHash = hash;
+            Clear();
             Fill(item, options);
 
-            IsFlippedLos = flipLos;
-            IsFlippedHash = flipHash;
+            IsFlippedLos = los;
+            IsFlippedHash = hash;
+            if (skipped) IsNumberingSkipped = true;
         }
 
         public abstract bool TrySetNumber(int? number);

@@ -49,6 +49,33 @@ namespace MileNor.Tests.PlaybookCore
             }
         }
 
+        // A4 Drawings: any shape of a filled slot (its frame, its title, the play's picture)
+        // selects that slot for Edit, Save Copy or Duplicate, a shape elsewhere on the slide does
+        // not; a slot pointed at a copy of its play names the copy, and a play file that is gone
+        // cannot be edited.
+        [Fact]
+        public void SelectedShape_ResolvesItsSlot_AndTheSlotsFile()
+        {
+            using (var deck = new Deck())
+            {
+                var slot = deck.FilledSlot();
+                var template = PowerPointTemplate.Initialize(deck.App, deck.App.GetActivePresentationId(), deck.Slide);
+                var elsewhere = deck.Slide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 600, 400, 20, 20);
+
+                Assert.True(template.TryGetSlotForShape(deck.Picture().Name, out var found) && found.Index == slot.Index);
+                Assert.True(template.TryGetSlotForShape(slot.Title, out _));
+                Assert.False(template.TryGetSlotForShape(elsewhere.Name, out _));
+
+                var copy = Path.Combine(Path.GetDirectoryName(deck.Play), "Trips Right (2).png");
+                File.Copy(deck.Play, copy);
+                slot.Filename = copy;
+                Assert.Equal(new[] { copy }, PowerPointTemplate.GetTemplateFilenames(deck.Slide));
+                Assert.True(slot.IsFileValid());
+                File.Delete(copy);
+                Assert.False(slot.IsFileValid());
+            }
+        }
+
         // A5 Refresh: a filled slot takes its play again from the file, in place of the drawing
         // it had (a play edited to twice its width now fills the frame at half the height).
         [Fact]
@@ -85,6 +112,30 @@ namespace MileNor.Tests.PlaybookCore
                 Assert.False(slot.IsFlippedLos);
                 Assert.True(slot.IsFlippedHash);
                 Assert.Single(deck.Slide.Shapes.Cast<Shape>(), x => x.Type == MsoShapeType.msoPicture);
+            }
+        }
+
+        // A8 Numbering: a slot whose numbering is skipped keeps no number and takes none, the
+        // others are numbered on from the start number; the slide's reset-numbering choice is kept
+        // on the slide and reported only when it changes.
+        [Fact]
+        public void Numbering_SkipsMarkedSlots_AndKeepsTheResetChoice()
+        {
+            using (var deck = new Deck())
+            {
+                var slot = deck.FilledSlot();
+                slot.IsNumberingSkipped = true;
+                var template = PowerPointTemplate.Initialize(deck.App, deck.App.GetActivePresentationId(), deck.Slide);
+
+                Assert.True(template.Slots[2].IsNumberingSkipped);
+                Assert.Equal(5, template.UpdateNumbering(5));
+                template.Slots[2].IsNumberingSkipped = false;
+                Assert.Equal(6, template.UpdateNumbering(5));
+                Assert.Equal("5", deck.Slide.Shapes[slot.Counter].TextFrame.TextRange.Text);
+
+                Assert.True(template.ResetNumberChanged(true));
+                Assert.False(template.ResetNumberChanged(true));
+                Assert.True(PowerPointTemplate.GetTemplateCounters(deck.App, deck.App.GetActivePresentationId(), deck.Slide).ResetNumber);
             }
         }
 

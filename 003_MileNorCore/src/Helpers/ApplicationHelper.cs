@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 
 namespace MileNor.Core.Helpers
 {
@@ -9,6 +10,20 @@ namespace MileNor.Core.Helpers
             // An unregistered ProgID yields null here, which is read as not installed.
             Type officeType = Type.GetTypeFromProgID(progId);
             return officeType != null;
+        }
+
+        /// <summary>
+        /// Closes the application that owns the window: its main window is asked to close, and the
+        /// process is ended when that fails or it has not exited within five seconds.
+        /// </summary>
+        public static void CloseApplicationByHwnd(IntPtr hWnd)
+        {
+            if (!User32.TryGetProcessIdByHWnd(hWnd, out uint processId)) return;
+            using (var process = Process.GetProcessById((int)processId))
+            {
+                if (!process.CloseMainWindow() || !process.WaitForExit(5000))
+                    process.Kill();
+            }
         }
 
         public struct OfficeProgIds

@@ -6,7 +6,9 @@ using System.IO;
 using System.Linq;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
+using MileNor.Core;
 using MileNor.Core.Extensions;
+using MileNor.Integrations.Core.LibraryItems;
 using MileNor.Playbook.Core.Controllers;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.LibraryItems;
@@ -112,6 +114,27 @@ namespace MileNor.Tests.PlaybookCore
                 Assert.False(slot.IsFlippedLos);
                 Assert.True(slot.IsFlippedHash);
                 Assert.Single(deck.Slide.Shapes.Cast<Shape>(), x => x.Type == MsoShapeType.msoPicture);
+            }
+        }
+
+        // A7 Catapult drawings: a slot filled with a partner play keeps the play (its id and clips)
+        // on the slide, so a refresh rebuilds it from there and the slide lists it as that play.
+        [Fact]
+        public void PartnerPlay_IsKeptOnTheSlot_AndRefreshedFromIt()
+        {
+            using (var deck = new Deck())
+            {
+                var slot = PowerPointTemplate.Initialize(deck.App, deck.App.GetActivePresentationId(), deck.Slide, true).GetNextEmptySlot();
+                var play = new VideoInfo { Id = "p7", Name = "2 Trips Right", ViewAngles = { new ViewAngle { Name = "Sideline", Url = "http://localhost/clip.mp4" } } };
+
+                slot.Fill(new CatapultLibraryItem(play), new FillOptions());
+                slot.Refresh(new FillOptions());
+
+                Assert.Equal("catapult", slot.VideoInfo.ItemType);
+                Assert.Equal("2 Trips Right", slot.TitleText);
+                var item = Assert.IsType<CatapultLibraryItem>(Assert.Single(PowerPointTemplate.GetTemplateItems(deck.Slide)));
+                Assert.Equal("p7", item.VideoInfo.Id);
+                Assert.Equal("Sideline", item.VideoInfo.ViewAngles.Single().Name);
             }
         }
 

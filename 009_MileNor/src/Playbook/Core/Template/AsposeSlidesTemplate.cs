@@ -14,10 +14,10 @@ namespace MileNor.Playbook.Core.Template
 {
     /// <summary>
     /// A slide of a presentation file read as a template without PowerPoint (a template filled
-    /// into a file, as a template's picture in another template): the same tagged shapes make its
-    /// slots as in PowerPointTemplate.
+    /// into a file, as a template's picture in another template): its shapes' custom tags make
+    /// its slots.
     /// </summary>
-    public class AsposeSlidesTemplate : ITemplate
+    public class AsposeSlidesTemplate : SlotTemplate
     {
         private readonly ISlide _slide;
 
@@ -26,80 +26,32 @@ namespace MileNor.Playbook.Core.Template
             _slide = slide;
         }
 
-        public SortedDictionary<int, ITemplateSlot> Slots { get; } = new SortedDictionary<int, ITemplateSlot>();
-
-        public Dictionary<string, string> PlayInfo { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-
-        public bool IsFull => GetNextEmptySlot() == null;
-
-        public bool IsValidTemplate => Slots.Count > 0 && Slots.Values.All(x => x.IsValid);
-
-        public bool ResetNumber => string.Equals(_slide.CustomData.Tags[TemplateShapeTags.ResetNumbering], "true", StringComparison.OrdinalIgnoreCase);
-
-        public bool ResetNumberChanged(bool pressed)
-        {
-            if (ResetNumber == pressed)
-                return false;
-
-            _slide.CustomData.Tags[TemplateShapeTags.ResetNumbering] = pressed ? "true" : "false";
-            return true;
-        }
-
-        public ITemplateSlot GetNextEmptySlot() => Slots.Values.FirstOrDefault(x => !x.IsFilled);
-
-        public bool TryGetSlotForShape(string selectedShapeName, out ITemplateSlot slot)
-        {
-            slot = Slots.Values.FirstOrDefault(x => x.IsSlotShape(selectedShapeName));
-            return slot != null;
-        }
-
-        public int UpdateNumbering(int startNumber)
-        {
-            foreach (var slot in Slots.Values)
-            {
-                if (slot.IsFilled && slot.IsNumbered && !slot.IsNumberingSkipped && slot.TrySetNumber(startNumber))
-                    startNumber++;
-            }
-            return startNumber;
-        }
-
         /// <summary>
         /// Reads the slide's slots; clearText empties the slot shapes' placeholder text.
         /// </summary>
         public static ITemplate Initialize(ISlide slide, bool clearText = false)
         {
             var template = new AsposeSlidesTemplate(slide ?? throw new ArgumentNullException(nameof(slide)));
-            foreach (var shape in slide.Shapes.ToList())
+            var tagged = slide.Shapes.Select(x => TaggedShape.From(x.Name, x.CustomData.Tags)).Where(x => x != null).ToList();
+            if (clearText)
             {
-                var tags = shape.CustomData.Tags;
-                var type = tags[TemplateShapeTags.ShapeType];
-                if (string.IsNullOrEmpty(type))
-                    continue;
-
-                int index = int.TryParse(tags[TemplateShapeTags.ShapeValue], out int value) ? value : 0;
-                if (clearText && (index > 0 || type != TemplateShapeValues.DRAWING) && shape is IAutoShape autoShape && autoShape.TextFrame != null)
-                    autoShape.TextFrame.Text = string.Empty;
-
-                if (index > 0)
+                foreach (var shape in tagged.Where(x => x.ClearsText))
                 {
-                    if (!template.Slots.TryGetValue(index, out var slot))
-                    {
-                        slot = new AsposeSlidesTemplateSlot(slide, template, index);
-                        template.Slots.Add(index, slot);
-                    }
-                    ((TemplateSlot)slot).RegisterShape(type, shape.Name, tags[TemplateShapeTags.ShapeTemplateLibrary], tags[TemplateShapeTags.ShapeTemplateFile]);
-                }
-                else
-                {
-                    template.PlayInfo[type] = shape.Name;
+                    if (slide.Shapes.FirstOrDefault(x => x.Name == shape.Name) is IAutoShape autoShape && autoShape.TextFrame != null)
+                        autoShape.TextFrame.Text = string.Empty;
                 }
             }
 
+            template.AddShapes(tagged, index => new AsposeSlidesTemplateSlot(slide, template, index));
             foreach (AsposeSlidesTemplateSlot slot in template.Slots.Values)
                 slot.LoadState();
 
             return template;
         }
+
+        protected override string GetResetNumbering() => _slide.CustomData.Tags[TemplateShapeTags.ResetNumbering];
+
+        protected override void SetResetNumbering(string value) => _slide.CustomData.Tags[TemplateShapeTags.ResetNumbering] = value;
     }
 
     /// <summary>

@@ -1,25 +1,16 @@
 using Microsoft.Office.Interop.PowerPoint;
-using MileNor.Core;
 using MileNor.Core.Extensions;
-using MileNor.Core.Helpers;
-using MileNor.Playbook.Core.Factories;
 using MileNor.Playbook.Core.Interfaces;
-using MileNor.Playbook.Core.LibraryItems;
-using MileNor.Playbook.Core.Structs;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Runtime.InteropServices;
-using System.Text.Json;
 
 namespace MileNor.Playbook.Core.Template
 {
     /// <summary>
-    /// A slide read as a template: its shapes tagged by the template editor (type and group
-    /// number) make its slots, numbered by group; tagged shapes with no group number are the
-    /// slide's own play info boxes.
+    /// A slide read as a template: its shapes' tags make its slots.
     /// </summary>
-    public class PowerPointTemplate : ITemplate
+    public class PowerPointTemplate : SlotTemplate
     {
         private readonly _Application _app;
         private readonly string _presentationId;
@@ -30,61 +21,6 @@ namespace MileNor.Playbook.Core.Template
             _app = app;
             _presentationId = presentationId;
             _slideId = slideId;
-        }
-
-        public SortedDictionary<int, ITemplateSlot> Slots { get; } = new SortedDictionary<int, ITemplateSlot>();
-
-        public Dictionary<string, string> PlayInfo { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-
-        public bool IsFull => GetNextEmptySlot() == null;
-
-        public bool IsValidTemplate => Slots.Count > 0 && Slots.Values.All(x => x.IsValid);
-
-        public bool ResetNumber
-        {
-            get
-            {
-                bool result = false;
-                WithSlide(slide => result = string.Equals(slide.GetTag(TemplateShapeTags.ResetNumbering), "true", StringComparison.OrdinalIgnoreCase));
-                return result;
-            }
-        }
-
-        /// <summary>
-        /// Stores the pressed state on the slide; true when it changed.
-        /// </summary>
-        public bool ResetNumberChanged(bool pressed)
-        {
-            if (ResetNumber == pressed)
-                return false;
-
-            WithSlide(slide => slide.SetTag(TemplateShapeTags.ResetNumbering, pressed ? "true" : "false"));
-            return true;
-        }
-
-        public ITemplateSlot GetNextEmptySlot()
-        {
-            return Slots.Values.FirstOrDefault(x => !x.IsFilled);
-        }
-
-        public bool TryGetSlotForShape(string selectedShapeName, out ITemplateSlot slot)
-        {
-            slot = Slots.Values.FirstOrDefault(x => x.IsSlotShape(selectedShapeName));
-            return slot != null;
-        }
-
-        /// <summary>
-        /// Numbers the filled, numbered slots that are not skipped from startNumber on, in slot
-        /// order; returns the number that the next slot would take.
-        /// </summary>
-        public int UpdateNumbering(int startNumber)
-        {
-            foreach (var slot in Slots.Values)
-            {
-                if (slot.IsFilled && slot.IsNumbered && !slot.IsNumberingSkipped && slot.TrySetNumber(startNumber))
-                    startNumber++;
-            }
-            return startNumber;
         }
 
         public bool IsSamePresentation(string presentationId)
@@ -111,26 +47,14 @@ namespace MileNor.Playbook.Core.Template
             try
             {
                 shapes = slide.Shapes;
-                foreach (var tagged in GetTaggedShapes(shapes))
+                var tagged = GetTaggedShapes(shapes);
+                if (clearText)
                 {
-                    if (clearText && (tagged.Index > 0 || tagged.Type != TemplateShapeValues.DRAWING))
-                        shapes.ClearShapeText(tagged.Name);
-
-                    if (tagged.Index > 0)
-                    {
-                        if (!template.Slots.TryGetValue(tagged.Index, out var slot))
-                        {
-                            slot = new PowerPointTemplateSlot(app, template, presentationId, slide.SlideID, tagged.Index);
-                            template.Slots.Add(tagged.Index, slot);
-                        }
-                        ((TemplateSlot)slot).RegisterShape(tagged.Type, tagged.Name, tagged.Library, tagged.File);
-                    }
-                    else
-                    {
-                        template.PlayInfo[tagged.Type] = tagged.Name;
-                    }
+                    foreach (var shape in tagged)
+                        if (shape.ClearsText) shapes.ClearShapeText(shape.Name);
                 }
 
+                template.AddShapes(tagged, index => new PowerPointTemplateSlot(app, template, presentationId, slide.SlideID, index));
                 foreach (PowerPointTemplateSlot slot in template.Slots.Values)
                 {
                     foreach (var info in template.PlayInfo)
@@ -155,25 +79,11 @@ namespace MileNor.Playbook.Core.Template
         }
 
         /// <summary>
-        /// The plays that the slide's filled slots hold, in slot order: a blank, a partner play or
-        /// the play's file.
+        /// The plays that the slide's filled slots hold, in slot order.
         /// </summary>
         public static IEnumerable<ILibraryItem> GetTemplateItems(Slide slide)
         {
-            var items = new List<ILibraryItem>();
-            foreach (var container in GetContainers(slide))
-            {
-                if (!string.Equals(container.Tags.TryGetValue(TemplateShapeTags.Filled, out var filled) ? filled : null, "true", StringComparison.OrdinalIgnoreCase))
-                    continue;
-
-                if (string.Equals(container.Tags.TryGetValue(TemplateShapeTags.Blank, out var blank) ? blank : null, "true", StringComparison.OrdinalIgnoreCase))
-                    items.Add(new BlankItem());
-                else if (container.Tags.TryGetValue(PlayDataTags.VideoInfoIndex, out var videoInfo) && !string.IsNullOrEmpty(videoInfo))
-                    items.Add(LibraryFactory.CreateItem(JsonSerializer.Deserialize<VideoInfo>(JsonTagHelper.TagToJson(videoInfo))));
-                else if (container.Tags.TryGetValue(TemplateShapeTags.FileName, out var fileName) && !string.IsNullOrEmpty(fileName) && LibraryFactory.IsSupportedFile(fileName))
-                    items.Add(LibraryFactory.CreateItem(fileName));
-            }
-            return items;
+            return GetItems(GetTaggedShapes(slide));
         }
 
         /// <summary>
@@ -181,19 +91,28 @@ namespace MileNor.Playbook.Core.Template
         /// </summary>
         public static IEnumerable<string> GetTemplateFilenames(Slide slide)
         {
-            return GetContainers(slide)
-                .Select(x => x.Tags.TryGetValue(TemplateShapeTags.FileName, out var fileName) ? fileName : null)
-                .Where(x => !string.IsNullOrEmpty(x))
-                .ToList();
+            return GetFilenames(GetTaggedShapes(slide));
         }
 
-        private static IEnumerable<TaggedShape> GetContainers(Slide slide)
+        protected override string GetResetNumbering()
+        {
+            string result = null;
+            WithSlide(slide => result = slide.GetTag(TemplateShapeTags.ResetNumbering));
+            return result;
+        }
+
+        protected override void SetResetNumbering(string value)
+        {
+            WithSlide(slide => slide.SetTag(TemplateShapeTags.ResetNumbering, value));
+        }
+
+        private static List<TaggedShape> GetTaggedShapes(Slide slide)
         {
             Shapes shapes = null;
             try
             {
                 shapes = slide.Shapes;
-                return GetTaggedShapes(shapes).Where(x => x.Index > 0 && x.Type == TemplateShapeValues.DRAWING).OrderBy(x => x.Index).ToList();
+                return GetTaggedShapes(shapes);
             }
             finally
             {
@@ -201,9 +120,6 @@ namespace MileNor.Playbook.Core.Template
             }
         }
 
-        /// <summary>
-        /// The slide's shapes that carry a template type tag, with their tags.
-        /// </summary>
         private static List<TaggedShape> GetTaggedShapes(Shapes shapes)
         {
             var result = new List<TaggedShape>();
@@ -213,22 +129,8 @@ namespace MileNor.Playbook.Core.Template
                 try
                 {
                     shape = shapes[i];
-                    var tags = shape.TagsToDictionary();
-                    if (tags.TryGetValue(TemplateShapeTags.ShapeType, out var type) && !string.IsNullOrEmpty(type))
-                    {
-                        tags.TryGetValue(TemplateShapeTags.ShapeValue, out var value);
-                        tags.TryGetValue(TemplateShapeTags.ShapeTemplateLibrary, out var library);
-                        tags.TryGetValue(TemplateShapeTags.ShapeTemplateFile, out var file);
-                        result.Add(new TaggedShape
-                        {
-                            Name = shape.Name,
-                            Type = type,
-                            Index = int.TryParse(value, out int index) ? index : 0,
-                            Library = library,
-                            File = file,
-                            Tags = tags
-                        });
-                    }
+                    var tagged = TaggedShape.From(shape.Name, shape.TagsToDictionary());
+                    if (tagged != null) result.Add(tagged);
                 }
                 finally
                 {
@@ -250,16 +152,6 @@ namespace MileNor.Playbook.Core.Template
             {
                 if (slide != null) Marshal.ReleaseComObject(slide);
             }
-        }
-
-        private class TaggedShape
-        {
-            public string Name;
-            public string Type;
-            public int Index;
-            public string Library;
-            public string File;
-            public Dictionary<string, string> Tags;
         }
     }
 }

@@ -1,25 +1,16 @@
 using Microsoft.Office.Interop.Visio;
-using MileNor.Core;
 using MileNor.Core.Extensions;
-using MileNor.Core.Helpers;
-using MileNor.Playbook.Core.Factories;
 using MileNor.Playbook.Core.Interfaces;
-using MileNor.Playbook.Core.LibraryItems;
-using MileNor.Playbook.Core.Structs;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Runtime.InteropServices;
-using System.Text.Json;
 
 namespace MileNor.Playbook.Core.Template
 {
     /// <summary>
-    /// A page read as a template: its shapes tagged by the template editor (type and group
-    /// number user cells) make its slots, numbered by group; tagged shapes with no group number
-    /// are the page's own play info boxes.
+    /// A page read as a template: its shapes' user cells make its slots.
     /// </summary>
-    public class VisioTemplate : ITemplate
+    public class VisioTemplate : SlotTemplate
     {
         private readonly IVApplication _app;
         private readonly string _documentId;
@@ -32,61 +23,6 @@ namespace MileNor.Playbook.Core.Template
             _documentId = documentId;
             _pageId = pageId;
             _documentPath = documentPath;
-        }
-
-        public SortedDictionary<int, ITemplateSlot> Slots { get; } = new SortedDictionary<int, ITemplateSlot>();
-
-        public Dictionary<string, string> PlayInfo { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-
-        public bool IsFull => GetNextEmptySlot() == null;
-
-        public bool IsValidTemplate => Slots.Count > 0 && Slots.Values.All(x => x.IsValid);
-
-        public bool ResetNumber
-        {
-            get
-            {
-                bool result = false;
-                WithPage(page => result = string.Equals(page.GetUserPropertyAsString(TemplateShapeTags.ResetNumbering), "true", StringComparison.OrdinalIgnoreCase));
-                return result;
-            }
-        }
-
-        /// <summary>
-        /// Stores the pressed state on the page; true when it changed.
-        /// </summary>
-        public bool ResetNumberChanged(bool pressed)
-        {
-            if (ResetNumber == pressed)
-                return false;
-
-            WithPage(page => page.SetUserProperty(TemplateShapeTags.ResetNumbering, pressed ? "true" : "false"));
-            return true;
-        }
-
-        public ITemplateSlot GetNextEmptySlot()
-        {
-            return Slots.Values.FirstOrDefault(x => !x.IsFilled);
-        }
-
-        public bool TryGetSlotForShape(string selectedShapeName, out ITemplateSlot slot)
-        {
-            slot = Slots.Values.FirstOrDefault(x => x.IsSlotShape(selectedShapeName));
-            return slot != null;
-        }
-
-        /// <summary>
-        /// Numbers the filled, numbered slots that are not skipped from startNumber on, in slot
-        /// order; returns the number that the next slot would take.
-        /// </summary>
-        public int UpdateNumbering(int startNumber)
-        {
-            foreach (var slot in Slots.Values)
-            {
-                if (slot.IsFilled && slot.IsNumbered && !slot.IsNumberingSkipped && slot.TrySetNumber(startNumber))
-                    startNumber++;
-            }
-            return startNumber;
         }
 
         /// <summary>
@@ -139,29 +75,17 @@ namespace MileNor.Playbook.Core.Template
             try
             {
                 shapes = page.Shapes;
-                foreach (var tagged in GetTaggedShapes(shapes))
+                var tagged = GetTaggedShapes(shapes);
+                foreach (var shape in tagged)
                 {
-                    if (clearText && (tagged.Index > 0 || tagged.Type != TemplateShapeValues.DRAWING) && shapes.TryGetShapeByName(tagged.Name, out var textShape))
+                    if (clearText && shape.ClearsText && shapes.TryGetShapeByName(shape.Name, out var textShape))
                     {
                         try { textShape.ClearText(); }
                         finally { Marshal.ReleaseComObject(textShape); }
                     }
-
-                    if (tagged.Index > 0)
-                    {
-                        if (!template.Slots.TryGetValue(tagged.Index, out var slot))
-                        {
-                            slot = new VisioTemplateSlot(app, template, documentId, page.ID, tagged.Index);
-                            template.Slots.Add(tagged.Index, slot);
-                        }
-                        ((TemplateSlot)slot).RegisterShape(tagged.Type, tagged.Name, tagged.Library, tagged.File);
-                    }
-                    else
-                    {
-                        template.PlayInfo[tagged.Type] = tagged.Name;
-                    }
                 }
 
+                template.AddShapes(tagged, index => new VisioTemplateSlot(app, template, documentId, page.ID, index));
                 foreach (VisioTemplateSlot slot in template.Slots.Values)
                 {
                     foreach (var info in template.PlayInfo)
@@ -186,25 +110,11 @@ namespace MileNor.Playbook.Core.Template
         }
 
         /// <summary>
-        /// The plays that the page's filled slots hold, in slot order: a blank, a partner play or
-        /// the play's file.
+        /// The plays that the page's filled slots hold, in slot order.
         /// </summary>
         public static IEnumerable<ILibraryItem> GetTemplateItems(Page page)
         {
-            var items = new List<ILibraryItem>();
-            foreach (var container in GetContainers(page))
-            {
-                if (!string.Equals(container.Tags.TryGetValue(TemplateShapeTags.Filled, out var filled) ? filled : null, "true", StringComparison.OrdinalIgnoreCase))
-                    continue;
-
-                if (string.Equals(container.Tags.TryGetValue(TemplateShapeTags.Blank, out var blank) ? blank : null, "true", StringComparison.OrdinalIgnoreCase))
-                    items.Add(new BlankItem());
-                else if (container.Tags.TryGetValue(PlayDataTags.VideoInfoIndex, out var videoInfo) && !string.IsNullOrEmpty(videoInfo))
-                    items.Add(LibraryFactory.CreateItem(JsonSerializer.Deserialize<VideoInfo>(JsonTagHelper.TagToJson(videoInfo))));
-                else if (container.Tags.TryGetValue(TemplateShapeTags.FileName, out var fileName) && !string.IsNullOrEmpty(fileName) && LibraryFactory.IsSupportedFile(fileName))
-                    items.Add(LibraryFactory.CreateItem(fileName));
-            }
-            return items;
+            return GetItems(GetTaggedShapes(page));
         }
 
         /// <summary>
@@ -212,19 +122,28 @@ namespace MileNor.Playbook.Core.Template
         /// </summary>
         public static IEnumerable<string> GetTemplateFilenames(Page page)
         {
-            return GetContainers(page)
-                .Select(x => x.Tags.TryGetValue(TemplateShapeTags.FileName, out var fileName) ? fileName : null)
-                .Where(x => !string.IsNullOrEmpty(x))
-                .ToList();
+            return GetFilenames(GetTaggedShapes(page));
         }
 
-        private static IEnumerable<TaggedShape> GetContainers(Page page)
+        protected override string GetResetNumbering()
+        {
+            string result = null;
+            WithPage(page => result = page.GetUserPropertyAsString(TemplateShapeTags.ResetNumbering));
+            return result;
+        }
+
+        protected override void SetResetNumbering(string value)
+        {
+            WithPage(page => page.SetUserProperty(TemplateShapeTags.ResetNumbering, value));
+        }
+
+        private static List<TaggedShape> GetTaggedShapes(Page page)
         {
             Shapes shapes = null;
             try
             {
                 shapes = page.Shapes;
-                return GetTaggedShapes(shapes).Where(x => x.Index > 0 && x.Type == TemplateShapeValues.DRAWING).OrderBy(x => x.Index).ToList();
+                return GetTaggedShapes(shapes);
             }
             finally
             {
@@ -232,9 +151,6 @@ namespace MileNor.Playbook.Core.Template
             }
         }
 
-        /// <summary>
-        /// The page's shapes that carry a template type tag, with their tags.
-        /// </summary>
         private static List<TaggedShape> GetTaggedShapes(Shapes shapes)
         {
             var result = new List<TaggedShape>();
@@ -244,22 +160,8 @@ namespace MileNor.Playbook.Core.Template
                 try
                 {
                     shape = shapes[i];
-                    var tags = shape.TagsToDictionary();
-                    if (tags.TryGetValue(TemplateShapeTags.ShapeType, out var type) && !string.IsNullOrEmpty(type))
-                    {
-                        tags.TryGetValue(TemplateShapeTags.ShapeValue, out var value);
-                        tags.TryGetValue(TemplateShapeTags.ShapeTemplateLibrary, out var library);
-                        tags.TryGetValue(TemplateShapeTags.ShapeTemplateFile, out var file);
-                        result.Add(new TaggedShape
-                        {
-                            Name = shape.Name,
-                            Type = type,
-                            Index = int.TryParse(value, out int index) ? index : 0,
-                            Library = library,
-                            File = file,
-                            Tags = tags
-                        });
-                    }
+                    var tagged = TaggedShape.From(shape.Name, shape.TagsToDictionary());
+                    if (tagged != null) result.Add(tagged);
                 }
                 finally
                 {
@@ -281,16 +183,6 @@ namespace MileNor.Playbook.Core.Template
             {
                 if (page != null) Marshal.ReleaseComObject(page);
             }
-        }
-
-        private class TaggedShape
-        {
-            public string Name;
-            public string Type;
-            public int Index;
-            public string Library;
-            public string File;
-            public Dictionary<string, string> Tags;
         }
     }
 }

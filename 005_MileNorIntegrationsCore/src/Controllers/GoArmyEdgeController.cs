@@ -1,3 +1,4 @@
+using MileNor.Core;
 using MileNor.Integrations.Core.Forms;
 using MileNor.Integrations.Core.Helpers;
 using MileNor.Integrations.Core.Interfaces;

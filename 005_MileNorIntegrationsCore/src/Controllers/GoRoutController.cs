@@ -1,3 +1,4 @@
+using MileNor.Core;
 using MileNor.Core.Extensions;
 using MileNor.Core.Interfaces;
 using static MileNor.Core.Models.Settings.JALRITECColumnSet;

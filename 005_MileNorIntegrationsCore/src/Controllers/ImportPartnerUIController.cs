@@ -1,3 +1,4 @@
+using MileNor.Core;
 using MileNor.Core.Enums;
 using MileNor.Integrations.Core.Interfaces;
 using System;

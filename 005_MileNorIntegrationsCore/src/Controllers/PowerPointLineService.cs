@@ -1,3 +1,4 @@
+using MileNor.Core;
 using MileNor.Core.Extensions;
 using MileNor.Core.Helpers;
 using MileNor.Integrations.Core.Interfaces;

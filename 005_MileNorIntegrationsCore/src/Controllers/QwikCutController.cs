@@ -1,3 +1,4 @@
+using MileNor.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core.Enums;
 using MileNor.Core.Interfaces;

@@ -1,3 +1,4 @@
+using MileNor.Core;
 using DevExpress.XtraEditors;
 using System;
 using System.Collections.Generic;

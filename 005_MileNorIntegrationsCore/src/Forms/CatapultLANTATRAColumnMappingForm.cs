@@ -1,3 +1,4 @@
+using MileNor.Core;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;

@@ -1,3 +1,4 @@
+using MileNor.Core;
 using DevExpress.XtraEditors;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;

@@ -1,3 +1,4 @@
+using MileNor.Core;
 using DevExpress.XtraEditors;
 using MileNor.Integrations.Core.Helpers;
 using MileNor.Integrations.Core.Interfaces;

@@ -1,3 +1,4 @@
+using MileNor.Core;
 using DevExpress.XtraEditors;
 using MileNor.Core.ClientAPIs;
 using MileNor.Integrations.Core.Controls;

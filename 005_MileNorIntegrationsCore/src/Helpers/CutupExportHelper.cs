@@ -1,5 +1,6 @@
 #region Imports
 
+using MileNor.Core;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,3 +1,4 @@
+using MileNor.Core;
 using System;
 using System.Collections.Generic;
 using System.Data;

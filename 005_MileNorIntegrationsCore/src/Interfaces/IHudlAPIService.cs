@@ -9,6 +9,9 @@ using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
 using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
 using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
 using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
+using UploadConfig = MileNor.Core.Models.PlayVideoData.UploadConfig;
+using UploadPlayListJob = MileNor.Core.Models.PlayVideoData.UploadPlayListJob;
+using UploadPlayListJobResult = MileNor.Core.Models.PlayVideoData.UploadPlayListJobResult;
 
 #endregion
 

@@ -6,6 +6,7 @@ using MileNor.Integrations.Core.Models.PlayVideoData;
 using MileNor.Playbook.Core.Models;
 using System.Collections.Generic;
 using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
+using UploadConfig = MileNor.Core.Models.PlayVideoData.UploadConfig;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

@@ -8,6 +8,8 @@ using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
 using FolderDataQwikCut = MileNor.Core.Models.PlayVideoData.FolderDataQwikCut;
 using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
 using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
+using UploadPlayListJob = MileNor.Core.Models.PlayVideoData.UploadPlayListJob;
+using UploadPlayListJobResult = MileNor.Core.Models.PlayVideoData.UploadPlayListJobResult;
 
 #endregion
 

@@ -1,3 +1,4 @@
+using MileNor.Core;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;

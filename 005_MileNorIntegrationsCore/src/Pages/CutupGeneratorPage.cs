@@ -1,3 +1,4 @@
+using MileNor.Core;
 using DevExpress.Utils.DragDrop;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;

@@ -1,3 +1,4 @@
+using MileNor.Core;
 using MileNor.Integrations.Core.Enums;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models.PlayVideoData;

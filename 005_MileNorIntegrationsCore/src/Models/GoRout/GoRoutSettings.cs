@@ -1,3 +1,4 @@
+using MileNor.Core;
 using MileNor.Integrations.Core.Services;
 using MileNor.Playbook.Core.Services;
 using System.Runtime.CompilerServices;

@@ -1,3 +1,4 @@
+using MileNor.Core;
 using Cyvivia;
 using Cyvivia.Licensing.ReaderSvg;
 using MileNor.Core.Interfaces;

@@ -1,6 +1,7 @@
 // Stand-in for the add-ins' servers: a small REST store per Dev endpoint. What a client posts is
 // kept in memory under its route and listed back by a GET of that route; sign-in hands out tokens
-// that the data routes of that host then require; every licence route refuses.
+// that the data routes of that host then require, and lookups/{id}/teams lists the signed-in user's
+// team; every licence route refuses.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,11 +30,12 @@ namespace MileNor.Servers
         readonly List<HttpListener> _listeners = new List<HttpListener>();
         readonly Dictionary<string, List<JToken>> _store = new Dictionary<string, List<JToken>>(StringComparer.OrdinalIgnoreCase);
         readonly HashSet<string> _tokens = new HashSet<string>();
-        /// <summary>Hosts whose clients sign in through auth/login: their other routes but upload need its token.</summary>
-        readonly HashSet<string> _signInHosts = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "Hudl", "QwikCut", "GoRout" };
+        /// <summary>Hosts whose clients sign in through auth/login (GoRout through sso): their other routes but upload need its token.</summary>
+        readonly HashSet<string> _signInHosts = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "Hudl", "QwikCut", "Catapult", "GoRout" };
         readonly HashSet<string> _codes = new HashSet<string>();
         readonly Dictionary<string, string> _refreshTokens = new Dictionary<string, string>();
         readonly Dictionary<string, string> _orgByToken = new Dictionary<string, string>();
+        readonly Dictionary<string, JObject> _teamsByToken = new Dictionary<string, JObject>();
         int _nextId;
 
         public void Start(string hostKey) => Start(hostKey, DevHosts[hostKey]);
@@ -91,6 +93,11 @@ namespace MileNor.Servers
                 return;
             }
 
+            if (segments.Length == 3 && segments[0].Equals("lookups", StringComparison.OrdinalIgnoreCase) && segments[2].Equals("teams", StringComparison.OrdinalIgnoreCase) && method == "GET")
+            {
+                Reply(context, 200, TokenValues(request).Select(t => _teamsByToken.TryGetValue(t, out var teams) ? teams : null).FirstOrDefault(t => t != null) ?? new JObject());
+                return;
+            }
             if (route.Equals("ai/chat", StringComparison.OrdinalIgnoreCase) && method == "POST")
             {
                 Reply(context, 200, Chat(ReadJson(request) as JObject ?? new JObject()));
@@ -162,11 +169,13 @@ namespace MileNor.Servers
             }
             var token = Guid.NewGuid().ToString("N");
             _tokens.Add(token);
+            var teamId = ((uint)user.ToLowerInvariant().GetHashCode()).ToString();
+            _teamsByToken[token] = new JObject { [teamId] = user };
             var reply = new JObject(credentials.Properties().Where(p => !p.Name.Equals("password", StringComparison.OrdinalIgnoreCase)))
             {
                 ["success"] = true, ["requiresCode"] = false, ["username"] = user,
                 ["identCookie"] = token, ["token"] = token,
-                ["teamId"] = ((uint)user.ToLowerInvariant().GetHashCode()).ToString(),
+                ["teamId"] = teamId, ["userid"] = teamId,
             };
             Reply(context, 200, reply);
         }
@@ -231,9 +240,11 @@ namespace MileNor.Servers
             return value.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? value.Substring(7) : value;
         }
 
-        bool HasToken(HttpListenerRequest request) =>
+        bool HasToken(HttpListenerRequest request) => TokenValues(request).Any(_tokens.Contains);
+
+        static IEnumerable<string> TokenValues(HttpListenerRequest request) =>
             TokenHeaders.Select(h => request.Headers[h]).Where(v => v != null)
-                .Any(v => _tokens.Contains(v.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? v.Substring(7) : v));
+                .Select(v => v.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? v.Substring(7) : v);
 
         List<JToken> Items(string key)
         {

@@ -2,7 +2,7 @@ namespace MileNor.Integrations.Core.ClientAPIs
 {
     /// <summary>
     /// The function keys sent as x-functions-key to the desktop doors of the broker, conversion,
-    /// AI model and GoRout services.
+    /// AI model, GoRout, Hudl, QwikCut and Catapult services.
     /// </summary>
     internal class APIs
     {
@@ -10,5 +10,8 @@ namespace MileNor.Integrations.Core.ClientAPIs
         public static readonly string DesktopConversion = "<function-key>";
         public static readonly string AIModel = "<function-key>";
         public static readonly string GoRout = "<function-key>";
+        public static readonly string Hudl = "<function-key>";
+        public static readonly string QwikCut = "<function-key>";
+        public static readonly string Catapult = "<function-key>";
     }
 }

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using MileNor.Core.Models.Settings;
 using MileNor.Core.ThunderCloud;
 using System;
 using System.Collections.Generic;
@@ -190,6 +191,29 @@ namespace MileNor.Core.Models.PlayVideoData
             { TimeSpan, typeof (TimeSpan)},
             { Boolean, typeof (bool)}
         };
+
+        /// <summary>
+        /// The JALRITEC column type of each code, as JALRITEC columns type their values: numbers
+        /// as Number, dates and times as Date, the rest as Text.
+        /// </summary>
+        public static readonly Dictionary<int, JALRITECColumnSet.JALRITECColumnTypes> JALRITECColumnTypeMapping = new Dictionary<int, JALRITECColumnSet.JALRITECColumnTypes>()
+        {
+            { String, JALRITECColumnSet.JALRITECColumnTypes.Text },
+            { Integer, JALRITECColumnSet.JALRITECColumnTypes.Number },
+            { Double, JALRITECColumnSet.JALRITECColumnTypes.Number },
+            { DateTime, JALRITECColumnSet.JALRITECColumnTypes.Date },
+            { TimeSpan, JALRITECColumnSet.JALRITECColumnTypes.Date },
+            { Boolean, JALRITECColumnSet.JALRITECColumnTypes.Boolean }
+        };
+
+        /// <summary>The code of each JALRITEC column type (a Number is a Double).</summary>
+        public static readonly Dictionary<JALRITECColumnSet.JALRITECColumnTypes, int> DataTypeFromJALRITECColumnType = new Dictionary<JALRITECColumnSet.JALRITECColumnTypes, int>()
+        {
+            { JALRITECColumnSet.JALRITECColumnTypes.Text, String },
+            { JALRITECColumnSet.JALRITECColumnTypes.Number, Double },
+            { JALRITECColumnSet.JALRITECColumnTypes.Date, DateTime },
+            { JALRITECColumnSet.JALRITECColumnTypes.Boolean, Boolean }
+        };
     }
     public class Credentials
     {
@@ -207,6 +231,27 @@ namespace MileNor.Core.Models.PlayVideoData
         public string Name { get; set; }
         [JsonProperty("dataType")]
         public int DataType { get; set; }
+
+        /// <summary>
+        /// Name is shown wherever the column is listed as text.
+        /// </summary>
+        public override string ToString()
+        {
+            return Name;
+        }
+
+        /// <summary>
+        /// Throws KeyNotFoundException if DataType has no entry in the mapping.
+        /// </summary>
+        public JALRITECColumnSet.JALRITECColumn ToJALRITECColumn()
+        {
+            return new JALRITECColumnSet.JALRITECColumn
+            {
+                Name = Name,
+                ColumnType = PlayDataTypes.JALRITECColumnTypeMapping[DataType],
+                TemplateName = FieldKey
+            };
+        }
     }
 
     public class ColumnSet

@@ -174,7 +174,7 @@ namespace MileNor.PlayEditor.Controllers
                         var exportFolder = Path.Combine(Path.GetTempPath(), "JALRITECScoutExport");
                         try
                         {
-                            ServiceRegistry.WaitingService.ShowPanelWait("Exporting Accel File...", null);
+                            ServiceRegistry.WaitingService.ShowPanelWait("Exporting Accel File...");
                             names = form.PlayDataAsJsonList;
                             var templateFilename = form.ExportFilename;
                             var template = form.SelectedTemplate;

@@ -337,7 +337,7 @@ namespace MileNor.PlayEditor.Controllers
                             try
                             {
                                 // Create a new document and copy the page into it
-                                if (docService.TryOpenNewDocument(false, false, ref exportDocument))
+                                if (docService.TryOpenNewDocument(false, false, out exportDocument))
                                 {
                                     exportPages = exportDocument.Pages;
                                     exportPage = exportPages[1];
@@ -590,7 +590,7 @@ namespace MileNor.PlayEditor.Controllers
                 Microsoft.Office.Interop.Visio.Pages pages = null;
                 try
                 {
-                    ServiceRegistry.WaitingService.ShowPanelWait("Starting page export...", null);
+                    ServiceRegistry.WaitingService.ShowPanelWait("Starting page export...");
                     pages = document.Pages;
 
                     int pageCount = pages.Count;

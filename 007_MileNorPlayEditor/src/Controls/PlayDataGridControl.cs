@@ -446,10 +446,10 @@ namespace MileNor.PlayEditor.Controls
         {
             switch (columnType)
             {
-                case JALRITECColumnSet.JALRITECColumnTypes.Double: return typeof(double);
+                case JALRITECColumnSet.JALRITECColumnTypes.Number: return typeof(double);
                 case JALRITECColumnSet.JALRITECColumnTypes.Date: return typeof(DateTime);
-                case JALRITECColumnSet.JALRITECColumnTypes.Bool: return typeof(bool);
-                case JALRITECColumnSet.JALRITECColumnTypes.String:
+                case JALRITECColumnSet.JALRITECColumnTypes.Boolean: return typeof(bool);
+                case JALRITECColumnSet.JALRITECColumnTypes.Text:
                 default:
                     return typeof(string);
             }

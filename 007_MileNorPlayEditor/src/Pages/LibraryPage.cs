@@ -200,7 +200,7 @@ namespace MileNor.PlayEditor.Pages
             {
                 if (__settings == null)
                 {
-                    __settings = MileNor.PlayEditor.ServiceRegistry.Get<IPlayEditorSettings>();
+                    __settings = ServiceRegistry.Get<IPlayEditorSettings>();
                 }
                 return __settings;
             }

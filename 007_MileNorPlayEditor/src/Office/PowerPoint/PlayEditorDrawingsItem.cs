@@ -255,8 +255,8 @@ internal class PlayEditorDrawingsItem : IPlayEditorItem
         // and flipped variants until Release deletes them.
         if (_backgroundFilename == null)
         {
-            _slidePPT.TryExtractBackgroundImage("PQDPEBackgrounds", ref _backgroundFilename,
-                ref _backgroundFilenameFlipped);
+            _slidePPT.TryExtractBackgroundImage("PQDPEBackgrounds", out _backgroundFilename,
+                out _backgroundFilenameFlipped);
         }
 
         backgroundFilename = flip ? _backgroundFilenameFlipped : _backgroundFilename;
@@ -288,7 +288,7 @@ internal class PlayEditorDrawingsItem : IPlayEditorItem
             PageSetup pageSetup = null;
             try
             {
-                if (_application.TryGetActivePresentation(ref presentation))
+                if (_application.TryGetActivePresentation(out presentation))
                 {
                     slidePPT.Layout = PpSlideLayout.ppLayoutBlank;
                     pageSetup = presentation.PageSetup;

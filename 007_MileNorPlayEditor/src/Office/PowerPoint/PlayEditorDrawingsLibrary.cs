@@ -179,7 +179,7 @@ namespace MileNor.PlayEditor.Office.PowerPoint
             {
                 // The items wrap slides of _library, so they are released before the presentation
                 // is closed.
-                foreach (var item in _items)
+                foreach (IPlayEditorItem item in _items)
                 {
                     item.Release();
                 }

@@ -257,7 +257,7 @@ internal class PlayEditorShapesItem : IPlayEditorItem
                         // here releases the file lock so the finally block can delete it.
                         using (var img = Drawing.Image.FromFile(imageFileName))
                         {
-                            _image = ImageHelper.CenterForImageList(img, _imageSize);
+                            _image = Images.CenterForImageList(img, _imageSize);
                             if (_settings.FlipHorizontal) _image.RotateFlip(RotateFlipType.RotateNoneFlipX);
                             // Rotate180FlipX is the same as a vertical flip on its own, so both
                             // settings together give a 180-degree turn of the thumbnail.
@@ -269,7 +269,7 @@ internal class PlayEditorShapesItem : IPlayEditorItem
                 {
                     _imageFailed = true;
                     _image = CreateFallbackImage();
-                    ServiceRegistry.MessageService.HandleException($"The thumbnail for shape '{_shapeName}' could not be rendered.", ex, toast: true);
+                    ServiceRegistry.MessageService.HandleException($"The thumbnail for shape '{_shapeName}' could not be rendered.", ex);
                 }
                 finally
                 {
@@ -1232,7 +1232,7 @@ internal class PlayEditorShapesItem : IPlayEditorItem
         {
             if (!string.IsNullOrEmpty(shapeName))
             {
-                if (slide.TryGetShapeByName(shapeName, ref s))
+                if (slide.TryGetShapeByName(shapeName, out s))
                 {
                     s.Delete();
                     Marshal.ReleaseComObject(s);

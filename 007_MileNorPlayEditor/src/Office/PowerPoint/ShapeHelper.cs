@@ -6,11 +6,12 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows;
-using Core = Microsoft.Office.Core;
 using PPT = Microsoft.Office.Interop.PowerPoint;
 
 namespace MileNor.PlayEditor.Office.PowerPoint
 {
+    using Core = Microsoft.Office.Core;
+
     internal class ShapeHelper
     {
         private const string RouteShapeIndex = "RouteShape";

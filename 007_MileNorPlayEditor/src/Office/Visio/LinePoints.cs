@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using Microsoft.Office.Interop.Visio;
 using MileNor.Core.Extensions;
+using MileNor.Core;
 
 namespace MileNor.PlayEditor.Office.Visio
 {

@@ -172,7 +172,7 @@ internal class PlayEditorShapesItem : IPlayEditorItem
                         // The file is loaded under using and disposed after centring, so the temp
                         // file is unlocked before finally deletes it.
                         using var img = Image.FromFile(imageFileName);
-                        _image = ImageHelper.CenterForImageList(img, _imageSize);
+                        _image = Images.CenterForImageList(img, _imageSize);
                         if (_settings.FlipHorizontal) _image.RotateFlip(RotateFlipType.RotateNoneFlipX);
                         // Rotate180FlipX is equivalent to a vertical flip.
                         if (_settings.FlipVertical) _image.RotateFlip(RotateFlipType.Rotate180FlipX);

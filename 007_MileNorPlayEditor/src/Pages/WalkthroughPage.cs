@@ -13,6 +13,8 @@ using MileNor.PlayEditor.Forms;
 using MileNor.PlayEditor.Interfaces;
 using IPlayEditorItem = MileNor.PlayEditor.Interfaces.IPlayEditorItem;
 using IPlayEditorLibrary = MileNor.PlayEditor.Interfaces.IPlayEditorLibrary;
+using IPlayEditorController = MileNor.PlayEditor.Interfaces.IPlayEditorController;
+using ItemStyling = MileNor.PlayEditor.Models.ItemStyling;
 using MileNor.PlayEditor.Models;
 using System;
 using System.Collections;

@@ -10,6 +10,8 @@ using MileNor.PlayEditor.Forms;
 using MileNor.PlayEditor.Interfaces;
 using IPlayEditorItem = MileNor.PlayEditor.Interfaces.IPlayEditorItem;
 using IPlayEditorLibrary = MileNor.PlayEditor.Interfaces.IPlayEditorLibrary;
+using IPlayEditorController = MileNor.PlayEditor.Interfaces.IPlayEditorController;
+using ItemStyling = MileNor.PlayEditor.Models.ItemStyling;
 using MileNor.PlayEditor.Properties;
 using MileNor.PlayEditor.Models;
 using System;
@@ -200,7 +202,7 @@ namespace MileNor.PlayEditor.Pages
             {
                 if (__settings == null)
                 {
-                    __settings = MileNor.PlayEditor.ServiceRegistry.Get<IPlayEditorSettings>();
+                    __settings = ServiceRegistry.Get<IPlayEditorSettings>();
                 }
                 return __settings;
             }

@@ -11,7 +11,7 @@ namespace MileNor.Core.LANTATRA
     /// <summary>
     /// This is overriding the default configuration to get the svg to look like what we want
     /// </summary>
-    internal class ConfigurationOverride
+    public class ConfigurationOverride
     {
         /// <summary>
         /// Leaves the mapping arrays, BackgroundSettings and RenderSettings null.
@@ -125,7 +125,7 @@ namespace MileNor.Core.LANTATRA
         public BackgroundSettingsOverride BackgroundSettings { get; set; }
 
         [JsonProperty("renderSettings", Required = Required.AllowNull)]
-        public Dictionary<PlayElement, PositionTypeSetting> RenderSettings { get; set; }
+        public Dictionary<Models.PlayElement, PositionTypeSetting> RenderSettings { get; set; }
     }
 
     /// <summary>
@@ -133,7 +133,7 @@ namespace MileNor.Core.LANTATRA
     /// and a null one when writing. A label with null jersey numbers therefore fails the whole
     /// request.
     /// </summary>
-    internal class JerseyMapping
+    public class JerseyMapping
     {
         [JsonProperty("label", Required = Required.Always)]
         public string Label { get; set; }
@@ -147,7 +147,7 @@ namespace MileNor.Core.LANTATRA
     /// inside number, outside number. They are replaced whenever the object is built from
     /// ImportOptions.
     /// </summary>
-    internal class BackgroundSettingsOverride
+    public class BackgroundSettingsOverride
     {
         [JsonProperty("lineOfScrimmage", Required = Required.Default)]
         public float LineOfScrimmage { get; set; } = 540;
@@ -186,7 +186,7 @@ namespace MileNor.Core.LANTATRA
         public System.Windows.Size ImageResolution { get; set; }
     }
 
-    internal class PositionTypeSetting
+    public class PositionTypeSetting
     {
         /// <summary>
         /// Null leaves the width unset. A value is copied from the option's Width.
@@ -208,7 +208,7 @@ namespace MileNor.Core.LANTATRA
         /// PlayerShape.None is the default only when no options are copied in.
         /// </summary>
         [JsonProperty("shape", Required = Required.Default)]
-        public PlayerShape Shape { get; set; } = PlayerShape.None;
+        public Models.PlayerShape Shape { get; set; } = Models.PlayerShape.None;
 
         [JsonProperty("font", Required = Required.Default)]
         public System.Drawing.Font Font { get; set; } = Constants.DefaultFont;

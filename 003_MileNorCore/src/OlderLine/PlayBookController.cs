@@ -7,6 +7,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
+using MileNor.Core.Enums;
 using MileNor.Core.Helpers;
 using MileNor.Core.PlayParser;
 using MileNor.Core.ThunderCloud;
@@ -230,7 +231,7 @@ namespace MileNor.Core.Models
             watcher.Start();
         }
 
-        protected void CleanUpPlayCards(IEnumerable<PlayCard> playCards)
+        protected void CleanUpPlayCards(IEnumerable<PlayParser.PlayCard> playCards)
         {
             foreach (var playCard in playCards)
             {
@@ -242,7 +243,7 @@ namespace MileNor.Core.Models
         /// <summary>
         /// The message shown when an export ends, naming the plays that failed.
         /// </summary>
-        protected string BuildCompleteMessage(string outputFile, int count, IEnumerable<PlayCard> failed)
+        protected string BuildCompleteMessage(string outputFile, int count, IEnumerable<PlayParser.PlayCard> failed)
         {
             var failedCards = failed.ToList();
             return PlayController.CompleteMessage(outputFile, count, failedCards.Count, failedCards.Select(x => $"{x.Name}: {x.Error?.Message}"));

@@ -13,8 +13,8 @@ namespace MileNor.Core.LANTATRA
     /// </summary>
     public abstract class PlayCardData : IPlayCard
     {
-        public IPlayInfo Info { get; set; }
-        public IEnumerable<IPlayer> Players { get; set; } = Enumerable.Empty<IPlayer>();
+        public Models.IPlayInfo Info { get; set; }
+        public IEnumerable<Models.IPlayer> Players { get; set; } = Enumerable.Empty<Models.IPlayer>();
         public string PlayName { get; private set; }
         public Dictionary<string, string> Data { get; set; }
         public Dictionary<string, string> Off { get; set; }

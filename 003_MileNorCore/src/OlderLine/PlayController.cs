@@ -42,7 +42,7 @@ namespace MileNor.Core.Models
         /// <summary>
         /// The images of the parsed cards hold GDI handles: they are freed once the export has written them.
         /// </summary>
-        protected void CleanUpPlayCards(IEnumerable<PlayCard> playCards)
+        protected void CleanUpPlayCards(IEnumerable<PlayParser.PlayCard> playCards)
         {
             foreach (var playCard in playCards)
             {

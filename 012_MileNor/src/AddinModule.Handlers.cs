@@ -4,10 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using AddinExpress.MSO;
+using MileNor.Core.Enums;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Forms;
 using MileNor.Helpers;
+using MileNor.TaskPanels;
 using MileNor.PowerPoint.Controllers;
 using MileNor.Visio.Controllers;
 using PPT = Microsoft.Office.Interop.PowerPoint;
@@ -76,9 +78,14 @@ namespace MileNor
                     LANTATRAImportController = new PowerPointLANTATRAImportController(PowerPointApp, licenseManager);
                     PMPImportController = new PowerPointPMPImportController(PowerPointApp, licenseManager);
                     GAEImportController = new PowerPointGAEImportController(PowerPointApp, licenseManager);
+                    TwoMWImportController = new PowerPointTwoMWImportController(PowerPointApp, licenseManager);
                     break;
             }
             LogMessageHandler = new LogMessage(PlaybookController, licenseManager, Path.GetDirectoryName(Settings.FilePath), Settings.FilePath, null);
+            DownloadFile = new DownloadFile(licenseManager, Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "MileNor4", "Downloads"),
+                PlaybookController.DrawingFolder, TemplateController.TemplateFolder, Settings.Default.ImagesPath,
+                Settings.Default.PlayEditorSettings.ShapeLibraryFolder, Settings.Default.PlayEditorSettings.DrawingLibraryFolder, null);
+            TemplateController.TemplatePathChanged += (s, args) => LoadTemplateGallery();
         }
 
         private void AddinModule_AddinStartupComplete(object sender, EventArgs e)
@@ -91,6 +98,7 @@ namespace MileNor
             // The licence decides what is enabled: an unlicensed copy keeps the panels closed.
             licenseManager.CheckLicense();
             this.Enabled = licenseManager.IsLicensed;
+            LoadTemplateGallery();
             UpdateMenuUI();
         }
 
@@ -145,6 +153,10 @@ namespace MileNor
             {
                 adxRibbonButtonEditPlay.Enabled = licensed;
             }
+            if (PlaybookController is PlayBookController playBookController)
+            {
+                playBookController.FillOptions = FillOptions;
+            }
             if (TemplateController != null)
             {
                 adxRibbonEditBoxGroupNo.Text = TemplateController.ActiveGroupNo;
@@ -191,7 +203,17 @@ namespace MileNor
         private void adxPowerPointAppEvents_NewPresentation(object sender, object hostObj) { PanelMenuController.OpenHostObj(hostObj, null, null, null); UpdateMenuUI(); }
         private void adxPowerPointAppEvents_PresentationOpen(object sender, object hostObj) { PanelMenuController.OpenHostObj(hostObj, null, null, null); UpdateMenuUI(); }
         private void adxPowerPointAppEvents_WindowSelectionChange(object sender, object hostObj) { SelectionChanged(hostObj); }
-        private void adxVisioAppEvents_WindowOpened(object sender, object hostObj) { PanelMenuController.OpenHostObj(hostObj, null, null, null); UpdateMenuUI(); }
+        /// <summary>
+        /// Visio has no task panes of its own: each drawing window gets frames holding the add-in's panels.
+        /// </summary>
+        private void adxVisioAppEvents_WindowOpened(object sender, object hostObj)
+        {
+            PanelMenuController.OpenHostObj(hostObj, new VisioPanelFrame(new MainPanel()), new VisioPanelFrame(new TemplatePanel()), new VisioPanelFrame(new ShapesPanel()));
+            PanelMenuController.OpenHostObj(hostObj, ExtensionTypes.Catapult, new VisioPanelFrame(new CatapultPanel()));
+            PanelMenuController.OpenHostObj(hostObj, ExtensionTypes.Hudl, new VisioPanelFrame(new HudlPanel()));
+            PanelMenuController.OpenHostObj(hostObj, ExtensionTypes.QwikCut, new VisioPanelFrame(new QwikCutPanel()));
+            UpdateMenuUI();
+        }
         private void adxVisioAppEvents_BeforeWindowClosed(object sender, object hostObj) { PanelMenuController.CloseHostObj(hostObj); }
         private void adxVisioAppEvents_WindowActivated(object sender, object hostObj) { PlaybookController.ViewChanged(hostObj); UpdateMenuUI(); }
         private void adxVisioAppEvents_WindowTurnedToPage(object sender, object hostObj) { PlaybookController.ViewChanged(hostObj); UpdateMenuUI(); }
@@ -216,10 +238,32 @@ namespace MileNor
         #endregion
 
         #region Template
+        /// <summary>
+        /// The gallery lists the page templates of the template folder; the one picked is the template that
+        /// new pages of the playbook get.
+        /// </summary>
         private void adxRibbonGalleryTemplate_OnAction(object sender, IRibbonControl Control, string selectedId, int selectedIndex)
         {
-            var files = new DirectoryInfo(TemplateController.TemplateFolder).GetFiles(TemplateController.TemplateSearchFilter);
-            if (selectedIndex >= 0 && selectedIndex < files.Length) TemplateController.OpenTemplate(files[selectedIndex]);
+            var templates = GetPageTemplates();
+            if (selectedIndex >= 0 && selectedIndex < templates.Count)
+            {
+                ((PlayBookController)PlaybookController).SelectedTemplate = templates[selectedIndex];
+                adxRibbonGalleryTemplate.ScreenTip = Path.GetFileNameWithoutExtension(templates[selectedIndex].Filename);
+            }
+        }
+
+        private List<TemplateFile> GetPageTemplates()
+        {
+            return Directory.Exists(TemplatePath) ? TemplateFile.GetPageTemplates(TemplatePath, TemplateController.TemplateSearchFilter).ToList() : new List<TemplateFile>();
+        }
+
+        private void LoadTemplateGallery()
+        {
+            adxRibbonGalleryTemplate.Items.Clear();
+            foreach (var template in GetPageTemplates())
+            {
+                adxRibbonGalleryTemplate.Items.Add(new ADXRibbonItem { Caption = Path.GetFileNameWithoutExtension(template.Filename), Id = "template" + adxRibbonGalleryTemplate.Items.Count });
+            }
         }
         private void adxRibbonButtonAddTemplate_OnClick(object sender, IRibbonControl control, bool pressed) { PlaybookController.AddTemplate(); }
         private void adxRibbonButtonUpdateTemplate_OnClick(object sender, IRibbonControl control, bool pressed) { PlaybookController.UpdateTemplate(); }
@@ -234,9 +278,24 @@ namespace MileNor
 
         #region Page and play
         private void adxRibbonEditBoxStartNumber_OnChange(object sender, IRibbonControl Control, string text) { PlaybookController.UpdateNumbering(adxRibbonCheckBoxUseLettering.Pressed, text); }
-        private void adxRibbonCheckBoxResetNumbering_OnClick(object sender, IRibbonControl control, bool pressed) { Settings.Default.ResetNumbering = pressed; Settings.Default.Save(); }
-        private void adxRibbonCheckBoxResetNumberingAllPages_OnClick(object sender, IRibbonControl control, bool pressed) { PlaybookController.UpdateNumbering(adxRibbonCheckBoxUseLettering.Pressed, adxRibbonEditBoxStartNumber.Text); }
-        private void adxRibbonCheckBoxSkipPlayNumbering_OnClick(object sender, IRibbonControl control, bool pressed) { PlaybookController.UpdateNumbering(adxRibbonCheckBoxUseLettering.Pressed, adxRibbonEditBoxStartNumber.Text); }
+        private void adxRibbonCheckBoxResetNumbering_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            Settings.Default.ResetNumbering = pressed;
+            Settings.Default.Save();
+            if (PlaybookController.ActivePlayBook != null) PlaybookController.ActivePlayBook.ResetNumbering = pressed;
+        }
+        private void adxRibbonCheckBoxResetNumberingAllPages_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            if (PlaybookController.ActivePlayBook != null) PlaybookController.ActivePlayBook.ResetNumberingAllPages = pressed;
+        }
+        private void adxRibbonCheckBoxSkipPlayNumbering_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            if (PlaybookController.ActiveSlot != null)
+            {
+                PlaybookController.ActiveSlot.IsNumberingSkipped = pressed;
+                PlaybookController.ActivePlayBook.UpdateNumbering();
+            }
+        }
         private void adxRibbonCheckBoxUseFilename_OnClick(object sender, IRibbonControl control, bool pressed) { Settings.Default.UseFileNameForTitle = pressed; Settings.Default.Save(); }
         private void adxRibbonCheckBoxDoNotResizeFont_OnClick(object sender, IRibbonControl control, bool pressed) { Settings.Default.DoNotResuzeFont = pressed; Settings.Default.Save(); }
         private void adxRibbonCheckBoxUsePlayTitleStyle_OnClick(object sender, IRibbonControl control, bool pressed) { Settings.Default.UsePlayTitleStyle = pressed; Settings.Default.Save(); }
@@ -251,6 +310,343 @@ namespace MileNor
         #region Drawing edit (StatusPro, JALRITEC and Go Army Edge tabs)
         private void adxRibbonButtonJALRITECExtensionsFlip_OnClick(object sender, IRibbonControl control, bool pressed) { PlayController.FlipDrawing(); }
         private void adxRibbonTabGoArmyEdgeFlipLineEndPts_OnClick(object sender, IRibbonControl control, bool pressed) { PlayController?.FlipLineEnds(); }
+        #endregion
+
+        #region Play drawing, StatusPro and JALRITEC extensions
+        /// <summary>Flips the selected slot's drawing over the line of scrimmage and draws it again.</summary>
+        private void adxRibbonButtonFlipDrawing_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            var slot = PlaybookController.ActiveSlot;
+            if (slot != null && slot.IsFilled)
+            {
+                slot.IsFlippedLos = !slot.IsFlippedLos;
+                PlaybookController.RefreshActivePlay(FillOptions);
+            }
+        }
+
+        /// <summary>Flips the selected slot's drawing across the field (hash to hash) and draws it again.</summary>
+        private void adxRibbonButtonFlipDrawingHorizontal_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            var slot = PlaybookController.ActiveSlot;
+            if (slot != null && slot.IsFilled)
+            {
+                slot.IsFlippedHash = !slot.IsFlippedHash;
+                PlaybookController.RefreshActivePlay(FillOptions);
+            }
+        }
+
+        private void adxRibbonButtonStatusProSettings_OnClick(object sender, IRibbonControl control, bool pressed) { EditPlaySettings("Update StatusPro Settings"); }
+        private void adxRibbonButtonJALRITECExtensionsSettings_OnClick(object sender, IRibbonControl control, bool pressed) { EditPlaySettings("Update Play Settings"); }
+
+        /// <summary>
+        /// Edits the play and parser settings stored on the active play, as the Go Army Edge settings button does
+        /// with its own; Clear drops both.
+        /// </summary>
+        private void EditPlaySettings(string title)
+        {
+            using (var updateSettings = new PlayParserSettings(SettingsType.Play, true))
+            {
+                updateSettings.AvailableLayers = PlayController.AvalableLayers;
+                updateSettings.Text = title;
+                updateSettings.PlaySettings = PlayController.GetPlaySettings();
+                updateSettings.ParserSettings = PlayController.GetParserSettings();
+                if (updateSettings.ShowDialog() == DialogResult.OK)
+                {
+                    PlayController.SetPlaySettings(updateSettings.Clear ? null : updateSettings.PlaySettings);
+                    PlayController.SetParserSettings(updateSettings.Clear ? null : updateSettings.ParserSettings);
+                }
+            }
+        }
+
+        private void adxRibbonGroupStatusProRoutes_OnClick(object sender, IRibbonControl control, bool pressed) { EditRouteSettings(); }
+        private void adxRibbonButtonJALRITECExtensionsWRSplits_OnClick(object sender, IRibbonControl control, bool pressed) { EditRouteSettings(); }
+
+        /// <summary>Edits the receivers' splits and route depth stored on the active play.</summary>
+        private void EditRouteSettings()
+        {
+            using (var updateSettings = new PlayParserSettings(SettingsType.Routes, true))
+            {
+                updateSettings.Text = "Update Route Settings";
+                updateSettings.WRSettings = PlayController.GetWRSettings();
+                if (updateSettings.ShowDialog() == DialogResult.OK)
+                {
+                    PlayController.SetWRSettings(updateSettings.Clear ? null : updateSettings.WRSettings);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Exports plays to StatusPro: the pages chosen, or the active play, with the saved export settings, which
+        /// the dialog's choices replace.
+        /// </summary>
+        private void adxRibbonButtonStatusProExport_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            using (var playParserSettings = new PlayParserSettings(SettingsType.Play, false))
+            {
+                playParserSettings.Text = "Export Plays to StatusPro";
+                playParserSettings.AllowLANTATRA = licenseManager.AllowLANTATRAExtension;
+                playParserSettings.PageCount = ActivePageOrSlideCount;
+                playParserSettings.AvailableLayers = PlaybookController.AvalableLayers;
+                playParserSettings.ExportFolder = Settings.Default.StatusProExportFolder;
+                playParserSettings.PlaySettings = Settings.Default.PlaySettings;
+                playParserSettings.ParserSettings = Settings.Default.ParserSettings;
+                if (playParserSettings.ShowDialog() == DialogResult.OK)
+                {
+                    Settings.Default.StatusProExportFolder = playParserSettings.ExportFolder;
+                    PlaybookController.StatusProExportFolder = playParserSettings.ExportFolder;
+                    Settings.Default.PlaySettings = playParserSettings.PlaySettings;
+                    Settings.Default.ParserSettings = playParserSettings.ParserSettings;
+                    Settings.Default.Save();
+                    var playDiagramSettings = Settings.Default.ImportSettings?.FirstOrDefault() ?? new PlayDiagramSettings();
+                    IEnumerable<string> pageFiles = PlaybookController.GetFileNames(playParserSettings.PagesToExport, false);
+                    using (var appController = PlaybookController.CreateAppController())
+                    {
+                        if (pageFiles != null && pageFiles.Count() > 0)
+                        {
+                            var svgPlays = SVGHelper.ToSVG(pageFiles, playParserSettings.PlaySettings, null, playParserSettings.ParserSettings, FillOptions, appController);
+                            PlaybookController.ExportToStatusPro(svgPlays, playDiagramSettings);
+                        }
+                        else
+                        {
+                            var svgPlays = SVGHelper.ToSVG((int[])null, playParserSettings.PlaySettings, null, playParserSettings.ParserSettings, FillOptions, appController);
+                            PlayController.ExportToStatusPro(svgPlays, playParserSettings.ExportFolder, playDiagramSettings);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>Opens the viewer on the active play, parsed with its own (or the saved) settings.</summary>
+        private void adxRibbonButtonJALRITECExtensionsView3D_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            using (var appController = PlaybookController.CreateAppController())
+            {
+                var svgPlays = SVGHelper.ToSVG((int[])null, Settings.Default.PlaySettings, Settings.Default.GAESettings, Settings.Default.ParserSettings, FillOptions, appController);
+                PlayController.ExportTo3DViewer(svgPlays, null);
+            }
+        }
+
+        /// <summary>A hidden developer button; no file says what it ran, so it does nothing.</summary>
+        private void adxRibbonButtonTester_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+        }
+
+        /// <summary>The hidden button hides itself.</summary>
+        private void adxRibbonButtonHideMe_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            adxRibbonButtonHideMe.Visible = false;
+        }
+        #endregion
+
+        #region LANTATRA
+        /// <summary>
+        /// Draws exported LANTATRA play files (SVG), or the plays of a play data file, with the saved LANTATRA import
+        /// settings and the data file's column mappings.
+        /// </summary>
+        private void adxRibbonButtonJALRITECExtensionsImportLANTATRAFile_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            using (var dialog = new OpenFileDialog { Title = "Import LANTATRA Play Files", Filter = "LANTATRA Play Files|*.svg|LANTATRA Data Files|*.csv;*.xls;*.xlsx", Multiselect = true })
+            {
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    var importOptions = Settings.Default.LANTATRASettings.GetImportOptions(null, Extension, true, Settings.Default.ThunderCloudSettings.CatapultLANTATRAFieldMappings);
+                    ((LANTATRAImportController)LANTATRAImportController).ImportFiles(dialog.FileNames, importOptions);
+                }
+            }
+        }
+
+        /// <summary>Edits how the columns of a LANTATRA data file map to the play's fields.</summary>
+        private void adxRibbonButtonLANTATRAImportSettings_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            using (var mappings = new ThunderCloudLANTATRAMappings())
+            {
+                if (Settings.Default.ThunderCloudSettings.CatapultLANTATRAFieldMappings != null)
+                    mappings.ColumnMappings = Settings.Default.ThunderCloudSettings.CatapultLANTATRAFieldMappings;
+                if (mappings.ShowDialog() == DialogResult.OK)
+                {
+                    Settings.Default.ThunderCloudSettings.CatapultLANTATRAFieldMappings = mappings.ColumnMappings;
+                    Settings.Default.Save();
+                }
+            }
+        }
+        #endregion
+
+        #region Convert, merge and export
+        /// <summary>Puts the plays of the chosen pages onto another page template, as a new file.</summary>
+        private void adxRibbonButtonTransferTemplate_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            using (var convert = new Learn2WinSettings(TemplateFile.GetPageTemplates(TemplatePath, TemplateController.TemplateSearchFilter), "Convert Template"))
+            {
+                convert.PageCount = ActivePageOrSlideCount;
+                if (convert.ShowDialog() == DialogResult.OK)
+                {
+                    var options = convert.GetOptions();
+                    options.ConvertType = ExportConversion.None;
+                    var destination = Path.Combine(options.ExportFolder, Path.GetFileNameWithoutExtension(ActiveFilename) + " (" + Path.GetFileNameWithoutExtension(options.TransformTemplate) + ")");
+                    var fillOptions = FillOptions;
+                    fillOptions.FlipDrawingLos = options.TransformFlipDrawing;
+                    PlaybookController.ConvertTemplate(destination, options.TransformTemplate, fillOptions, options);
+                }
+            }
+        }
+
+        /// <summary>Appends the pages or slides of other playbooks to the active one.</summary>
+        private void adxRibbonButtonMergeFiles_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            using (var dialog = new OpenFileDialog { Title = "Merge Files", Filter = $"{ApplicationName} Files|*{Extension}", Multiselect = true })
+            {
+                if (dialog.ShowDialog() == DialogResult.OK && PlaybookController.ActivePlayBook != null)
+                {
+                    var fileNo = 0;
+                    foreach (var file in dialog.FileNames)
+                    {
+                        PlaybookController.ActivePlayBook.AppendFile(new FileInfo(file), ++fileNo, false);
+                    }
+                    PlaybookController.ActivePlayBook.UpdateNumbering();
+                }
+            }
+        }
+
+        /// <summary>Writes the Visio playbook as a PowerPoint presentation on the default (or chosen) PowerPoint template.</summary>
+        private void adxRibbonButtonConvertToPowerPoint_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            var template = Settings.Default.UseDefaultTemplatePowerPoint ? Settings.Default.DefaultTemplatePowerPoint : null;
+            if (string.IsNullOrEmpty(template))
+            {
+                using (var dialog = new OpenFileDialog { Title = "Select the PowerPoint Template", Filter = "PowerPoint Templates|*.ppt*", InitialDirectory = Settings.Default.TemplatePathPowerPoint })
+                {
+                    if (dialog.ShowDialog() != DialogResult.OK) return;
+                    template = dialog.FileName;
+                }
+            }
+            using (var dialog = new SaveFileDialog { Title = "Convert To PowerPoint", Filter = "PowerPoint Presentation|*.pptx", FileName = Path.GetFileNameWithoutExtension(ActiveFilename) + ".pptx" })
+            {
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    PlaybookController.ConvertToPowerPoint(dialog.FileName, template, Settings.Default.UseNewVisioFill, FillOptions);
+                }
+            }
+        }
+
+        /// <summary>Exports the chosen pages to a LearnToWin folder.</summary>
+        private void adxRibbonButtonLearnToWinExport_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            using (var learnToWin = new Learn2WinSettings(TemplateFile.GetPageTemplates(TemplatePath, TemplateController.TemplateSearchFilter)))
+            {
+                learnToWin.PageCount = ActivePageOrSlideCount;
+                if (learnToWin.ShowDialog() == DialogResult.OK)
+                {
+                    var options = learnToWin.GetOptions();
+                    var fillOptions = FillOptions;
+                    fillOptions.FlipDrawingLos = options.TransformFlipDrawing;
+                    PlaybookController.ExportToFolder(fillOptions, options);
+                }
+            }
+        }
+
+        /// <summary>Exports every page as the saved video export settings say.</summary>
+        private void adxRibbonButtonVideoExport_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            var host = HostType == ADXOfficeHostApp.ohaVisio;
+            var template = host ? Settings.Default.VideoTransformTemplateVisio : Settings.Default.VideoTransformTemplatePowerPoint;
+            var options = new ExportOptions
+            {
+                ConvertType = ExportConversion.PowerPointImages,
+                ExportFolder = Settings.Default.VideoExportFolder,
+                ExportFormat = Settings.Default.VideoExportFormat,
+                ExportOneFile = Settings.Default.VideoExportOneFile,
+                ExportSelection = Settings.Default.VideoExportSelection,
+                UsePageName = Settings.Default.UsePageName,
+                SlideSize = Settings.Default.VideoExportSlideSize,
+                TransformExport = (host ? Settings.Default.VideoTransformExportVisio : Settings.Default.VideoTransformExportPowerPoint) && !string.IsNullOrEmpty(template),
+                TransformTemplate = template,
+                TransformFlipDrawing = Settings.Default.VideoTransformFlipDrawing,
+                PagesToExport = Enumerable.Range(1, ActivePageOrSlideCount).ToArray(),
+            };
+            if (string.IsNullOrEmpty(options.ExportFolder) || !Directory.Exists(options.ExportFolder))
+            {
+                adxRibbonButtonVideoSettings_OnClick(sender, control, pressed);
+                return;
+            }
+            var fillOptions = FillOptions;
+            fillOptions.FlipDrawingLos = options.TransformFlipDrawing;
+            PlaybookController.ExportToFolder(fillOptions, options);
+        }
+
+        /// <summary>Edits the video export settings.</summary>
+        private void adxRibbonButtonVideoSettings_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            using (var videoSettings = new VideoExportSettings(TemplateFile.GetPageTemplates(TemplatePath, TemplateController.TemplateSearchFilter), HostType))
+            {
+                if (videoSettings.ShowDialog() == DialogResult.OK)
+                {
+                    Settings.Default.Save();
+                }
+            }
+        }
+        #endregion
+
+        #region PlayMaker Pro
+        /// <summary>Writes each play of a PlayMaker Pro playbook as a drawing in the library.</summary>
+        private void adxRibbonButtonPlayMakerProImport_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            using (var dialog = new OpenFileDialog { Title = "Import PlayMaker Pro File", Filter = "PlayMaker Pro Football Documents|*.fbd" })
+            {
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    PMPImportController.Import(dialog.FileName, PMPImportSettings());
+                }
+            }
+        }
+
+        /// <summary>Imports every PlayMaker Pro playbook of a folder into the library.</summary>
+        private void adxRibbonButtonPlayMakerProImportFolder_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            using (var dialog = new FolderBrowserDialog { Description = "Import PlayMaker Pro Folder" })
+            {
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    PMPImportController.ImportFolder(dialog.SelectedPath, PMPImportSettings());
+                }
+            }
+        }
+
+        /// <summary>The saved PlayMaker Pro import settings; the library gets the plays when none are saved.</summary>
+        private Core.PlayMakerPro.PMPImportSettings PMPImportSettings()
+        {
+            if (Settings.Default.PMPImportSettings == null)
+            {
+                Settings.Default.PMPImportSettings = new Core.PlayMakerPro.PMPImportSettings { ExportFolder = Path.Combine(PlaybookController.DrawingFolder, "PlayMaker Pro"), CreateSubFolderForPage = true, TryToFindTitle = true };
+            }
+            return Settings.Default.PMPImportSettings;
+        }
+
+        /// <summary>One to one conversion of a PlayMaker Pro playbook into an editable presentation.</summary>
+        private void adxRibbonButtonPlayMakerProConvertPPT_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            using (var convert = new PlayMakerProConvert())
+            {
+                if (convert.ShowDialog() == DialogResult.OK)
+                {
+                    PMPImportController.Convert(convert.FileName, convert.DrawOvalOs);
+                }
+            }
+        }
+
+        /// <summary>Puts the plays of a PlayMaker Pro playbook onto a page template, for presenting.</summary>
+        private void adxRibbonButtonPlayMakerProExport_OnClick(object sender, IRibbonControl control, bool pressed)
+        {
+            using (var export = new PlayMakerProConvertTemplate { TemplatePath = TemplatePath, TemplateSearchFilter = TemplateController.TemplateSearchFilter })
+            {
+                if (export.ShowDialog() == DialogResult.OK)
+                {
+                    var exportPath = Path.Combine(Path.GetTempPath(), "MileNorPMP", Guid.NewGuid().ToString());
+                    PMPImportController.Import(export.FileName, new Core.PlayMakerPro.PMPImportSettings { ExportFolder = exportPath, DrawOvalOs = export.DrawOvalOs });
+                    var fillOptions = FillOptions.MakeCopy(export.AddBackgroundImage ? export.PlayBackgroundImage : null);
+                    PMPImportController.Export(export.Template, exportPath, fillOptions, export.FlipDrawings);
+                }
+            }
+        }
         #endregion
     }
 }

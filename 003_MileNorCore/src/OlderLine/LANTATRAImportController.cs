@@ -38,19 +38,49 @@ namespace MileNor.Core.Models
         }
 
         /// <summary>
-        /// Draws each exported SVG play file; returns the files written.
+        /// Draws each file: an exported SVG play as it is; a play data file (CSV or Excel, a play a row) by
+        /// downloading each row's play by the LANTATRA id in the column that the field mappings name for
+        /// "lantatra.lantatra_playid", the row's values going with it. Returns the files written.
         /// </summary>
         public IEnumerable<string> ImportFiles(IEnumerable<string> filenames, ImportOptions options)
         {
             var files = new List<string>();
             foreach (var filename in filenames)
             {
-                using (var stream = File.OpenRead(filename))
+                switch (Path.GetExtension(filename).ToLowerInvariant())
                 {
-                    files.Add(CreatePlayCard(stream, Path.GetFileNameWithoutExtension(filename), options).CreateDrawing(options.OverwriteFile, null));
+                    case ".csv":
+                        files.AddRange(ImportDataFile(PlayDataHelper.CsvToDataTable(filename, true), options));
+                        break;
+                    case ".xls":
+                    case ".xlsx":
+                        files.AddRange(ImportDataFile(PlayDataHelper.ExcelToDataTable(filename, true), options));
+                        break;
+                    default:
+                        using (var stream = File.OpenRead(filename))
+                        {
+                            files.Add(CreatePlayCard(stream, Path.GetFileNameWithoutExtension(filename), options).CreateDrawing(options.OverwriteFile, null));
+                        }
+                        break;
                 }
             }
             return files;
+        }
+
+        private IEnumerable<string> ImportDataFile(DataTable table, ImportOptions options)
+        {
+            string playIdColumn = null;
+            options.CatapultLANTATRAFieldMappings?.TryGetValue("lantatra.lantatra_playid", out playIdColumn);
+            var playData = new List<PlayData>();
+            foreach (DataRow row in table.Rows)
+            {
+                var card = CreatePlayCard(row, options);
+                if (playIdColumn != null && card.Data.TryGetValue(playIdColumn, out string playId) && int.TryParse(playId, out int id))
+                {
+                    playData.Add(new PlayData { PlayId = id, Data = card.Data });
+                }
+            }
+            return CreatePlayCards(playData, options).Select(card => card.CreateDrawing(options.OverwriteFile, null)).ToList();
         }
     }
 }

@@ -11,12 +11,13 @@ namespace MileNor.Forms
 {
     /// <summary>
     /// Which settings the play settings dialog edits: the play and parser settings of a StatusPro or
-    /// JALRITEC export, or those with the Go Army Edge settings.
+    /// JALRITEC export, those with the Go Army Edge settings, or a play's receiver routes.
     /// </summary>
     public enum SettingsType
     {
         Play,
-        PlayGAE
+        PlayGAE,
+        Routes
     }
 
     /// <summary>
@@ -32,6 +33,7 @@ namespace MileNor.Forms
         private readonly PropertyGrid gridPlay = new PropertyGrid { Dock = DockStyle.Fill };
         private readonly PropertyGrid gridParser = new PropertyGrid { Dock = DockStyle.Fill };
         private readonly PropertyGrid gridGAE = new PropertyGrid { Dock = DockStyle.Fill };
+        private readonly PropertyGrid gridRoutes = new PropertyGrid { Dock = DockStyle.Fill };
         private readonly CheckedListBox listIgnoreLayers = new CheckedListBox { Dock = DockStyle.Bottom, Height = 80, CheckOnClick = true };
         private readonly TextBox textBoxExportFolder = new TextBox { Width = 300 };
         private readonly TextBox textBoxPages = new TextBox { Width = 120 };
@@ -39,6 +41,7 @@ namespace MileNor.Forms
         private PlaySettings playSettings;
         private ParserSettings parserSettings;
         private GAESettings gaeSettings;
+        private WRSettings wrSettings;
         private IEnumerable<string> availableLayers = new List<string>();
 
         public PlayParserSettings(SettingsType settingsType, bool perPlay)
@@ -53,12 +56,19 @@ namespace MileNor.Forms
             ShowInTaskbar = false;
 
             var tabs = new TabControl { Dock = DockStyle.Fill };
-            tabs.TabPages.Add(new TabPage("Play") { Controls = { gridPlay } });
-            var parserPage = new TabPage("Parser");
-            parserPage.Controls.Add(gridParser);
-            parserPage.Controls.Add(listIgnoreLayers);
-            parserPage.Controls.Add(new Label { Text = "Layers to ignore:", Dock = DockStyle.Bottom, Height = 18 });
-            tabs.TabPages.Add(parserPage);
+            if (settingsType == SettingsType.Routes)
+            {
+                tabs.TabPages.Add(new TabPage("Routes") { Controls = { gridRoutes } });
+            }
+            else
+            {
+                tabs.TabPages.Add(new TabPage("Play") { Controls = { gridPlay } });
+                var parserPage = new TabPage("Parser");
+                parserPage.Controls.Add(gridParser);
+                parserPage.Controls.Add(listIgnoreLayers);
+                parserPage.Controls.Add(new Label { Text = "Layers to ignore:", Dock = DockStyle.Bottom, Height = 18 });
+                tabs.TabPages.Add(parserPage);
+            }
             if (settingsType == SettingsType.PlayGAE)
             {
                 tabs.TabPages.Add(new TabPage("Go Army Edge") { Controls = { gridGAE } });
@@ -148,6 +158,12 @@ namespace MileNor.Forms
             set { gaeSettings = Copy(value) ?? new GAESettings(); gridGAE.SelectedObject = gaeSettings; }
         }
 
+        public WRSettings WRSettings
+        {
+            get { return wrSettings; }
+            set { wrSettings = Copy(value) ?? new WRSettings(); gridRoutes.SelectedObject = wrSettings; }
+        }
+
         /// <summary>
         /// "1-3,5" gives pages 1, 2, 3 and 5; pages outside 1..pageCount are dropped. Empty text gives null.
         /// </summary>
@@ -196,8 +212,11 @@ namespace MileNor.Forms
                 MessageBox.Show(this, "Please choose the folder to export to.", Text);
                 return;
             }
-            parserSettings.IgnoreLayers = listIgnoreLayers.CheckedItems.Cast<string>().ToList();
-            if (!AllowLANTATRA)
+            if (parserSettings != null)
+            {
+                parserSettings.IgnoreLayers = listIgnoreLayers.CheckedItems.Cast<string>().ToList();
+            }
+            if (playSettings != null && !AllowLANTATRA)
             {
                 playSettings.HashAlignmentUseLANTATRA = false;
                 playSettings.YardlineUseLANTATRA = false;

@@ -472,20 +472,23 @@ namespace MileNor
         #endregion
 
         #region Convert, merge and export
-        /// <summary>Puts the plays of the chosen pages onto another page template, as a new file.</summary>
+        /// <summary>
+        /// Writes the document's plays onto the template picked in the Select Template gallery, as a new file.
+        /// </summary>
         private void adxRibbonButtonTransferTemplate_OnClick(object sender, IRibbonControl control, bool pressed)
         {
-            using (var convert = new Learn2WinSettings(TemplateFile.GetPageTemplates(TemplatePath, TemplateController.TemplateSearchFilter), "Convert Template"))
+            var template = PlaybookController.SelectedTemplate;
+            if (template == null)
             {
-                convert.PageCount = ActivePageOrSlideCount;
-                if (convert.ShowDialog() == DialogResult.OK)
+                MessageHandler.HandleWarning(ApplicationName, "Select the template to convert to in the Select Template gallery first.");
+                return;
+            }
+            using (var dialog = new SaveFileDialog { Title = "Convert Template", Filter = $"{ApplicationName} Files|*{Extension}", FileName = Path.GetFileNameWithoutExtension(ActiveFilename) + " (" + Path.GetFileNameWithoutExtension(template.Filename) + ")" + Extension })
+            {
+                if (dialog.ShowDialog() == DialogResult.OK)
                 {
-                    var options = convert.GetOptions();
-                    options.ConvertType = ExportConversion.None;
-                    var destination = Path.Combine(options.ExportFolder, Path.GetFileNameWithoutExtension(ActiveFilename) + " (" + Path.GetFileNameWithoutExtension(options.TransformTemplate) + ")");
-                    var fillOptions = FillOptions;
-                    fillOptions.FlipDrawingLos = options.TransformFlipDrawing;
-                    PlaybookController.ConvertTemplate(destination, options.TransformTemplate, fillOptions, options);
+                    var options = new ExportOptions { ConvertType = ExportConversion.None, PagesToExport = Enumerable.Range(1, ActivePageOrSlideCount).ToArray() };
+                    PlaybookController.ConvertTemplate(dialog.FileName, template.Filename, FillOptions, options);
                 }
             }
         }

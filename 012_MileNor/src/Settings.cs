@@ -4,7 +4,6 @@ using MileNor.Core.Extensions;
 using MileNor.Core.GoArmyEdge;
 using MileNor.Core.Helpers;
 using MileNor.Core.Hudl;
-using MileNor.Core.Keys;
 using MileNor.Core.LearnToWin;
 using MileNor.Core.Models;
 using MileNor.Core.LANTATRA;

@@ -9,7 +9,6 @@ using MileNor.Core.Models.PlayVideoData;
 using MileNor.Core.Services;
 using MileNor.Core.ThunderCloud;
 using MileNor.Core.TwoMinuteWarning;
-using MileNor.Core.XtraPathKML;
 using MileNor.Forms;
 using MileNor.Helpers;
 using System;

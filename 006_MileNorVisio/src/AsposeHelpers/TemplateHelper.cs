@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Aspose.Slides;
 using MileNor.Core.Models;
-using MileNor.Core.Models.Graphics;
-using MileNor.Core.Models.Play;
-using Slot = MileNor.Core.Models.Slot;
 
 namespace MileNor.Visio.AsposeHelpers
 {

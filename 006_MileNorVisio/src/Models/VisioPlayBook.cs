@@ -1,7 +1,6 @@
 using Aspose.Slides;
 using Microsoft.Office.Interop.Visio;
 using MileNor.Core.Enums;
-using MileNor.Core.Features.FillSlotFromFileName;
 using MileNor.Core.Forms;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
@@ -9,7 +8,6 @@ using MileNor.Core.Services;
 using MileNor.Core.ThunderCloud;
 using MileNor.Visio.Extensions;
 using MileNor.Visio.Helpers;
-using MileNor.Visio.ThunderCloud;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -14,6 +14,7 @@ namespace MileNor.Playbook.Controllers
     public class VisioPlaybookUIController : PlaybookUIController
     {
         private readonly Visio.Application _application;
+        private readonly Dictionary<string, VisioTaskPane> _visioTaskPanes;
 
         public VisioPlaybookUIController(Visio.Application application, string name,
             Dictionary<string, VisioTaskPaneDefinition> taskpanes,

@@ -23,6 +23,7 @@ using MileNor.Playbook.Controls;
 using MileNor.Playbook.Core.Factories;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.Models;
+using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 using MileNor.Playbook.Core.Services;
 using MileNor.Playbook.Core.Template;
 using MileNor.Playbook.Interfaces;

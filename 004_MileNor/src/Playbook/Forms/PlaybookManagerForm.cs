@@ -27,6 +27,7 @@ using MileNor.Playbook.Core.Helpers;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.LibraryItems;
 using MileNor.Playbook.Core.Models;
+using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 using MileNor.Playbook.Core.Template;
 using MileNor.Playbook.Interfaces;
 using MileNor.Playbook.Models;

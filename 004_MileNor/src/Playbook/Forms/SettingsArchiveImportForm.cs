@@ -569,7 +569,7 @@ namespace MileNor.Playbook.Forms
                     {
                         ServiceRegistry.MessageService.HandleInformation(
                             "[SettingsArchive] Relocated root \"" + mapping.SourceRoot + "\" → \"" + mapping.NewRoot + "\".",
-                            null, log: true);
+                            null, logOnly: true);
                         break;
                     }
 
@@ -689,7 +689,7 @@ namespace MileNor.Playbook.Forms
                     mergeConflicts = SettingsMergePlanner.Plan(inspection, Settings.Default, options);
                     ServiceRegistry.MessageService.HandleInformation(
                         $"[SettingsArchive] Merge: {mergeConflicts.Count} conflict(s) found for groups [{string.Join(", ", selectedIds)}].",
-                        null, log: true);
+                        null, logOnly: true);
                     if (mergeConflicts.Count > 0)
                     {
                         // If the user cancels conflict resolution, the restore stops before
@@ -749,7 +749,7 @@ namespace MileNor.Playbook.Forms
                 ServiceRegistry.WaitingService.ShowPanelWait("Restoring settings…");
                 // Prepare runs before the relocation prompts, because the prompts work on its
                 // unresolved paths and change the prepared result before Apply.
-                prepared = service.Prepare(options, inspection, new WaitingServiceProgress("Restoring"));
+                prepared = service.Prepare(options, inspection, new WaitingServiceProgress("Restoring"), System.Threading.CancellationToken.None);
             }
             catch (Exception ex)
             {

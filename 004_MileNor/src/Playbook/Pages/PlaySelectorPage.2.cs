@@ -415,7 +415,7 @@ namespace MileNor.Playbook.Pages
 
             try
             {
-                ServiceRegistry.WaitingService.ShowPanelWait($"Deactivating your {ServiceRegistry.AddInEnvironment.AppName} License", null);
+                ServiceRegistry.WaitingService.ShowPanelWait($"Deactivating your {ServiceRegistry.AddInEnvironment.AppName} License");
                 // Deactivate is not awaited, so this catch covers only synchronous failures. The
                 // continuation runs whether the task succeeds or fails, then hides the wait panel
                 // and restarts the wizard. Invoke blocks the continuation thread until the UI has
@@ -598,7 +598,7 @@ namespace MileNor.Playbook.Pages
             // One-shot timer: stopped first so the wait panel is shown at most once per start.
             _loadWaitTimer.Stop();
             if (IsDisposed) return;
-            ServiceRegistry.WaitingService.ShowPanelWait("Loading plays…", null);
+            ServiceRegistry.WaitingService.ShowPanelWait("Loading plays…");
             _folderWaitShown = true;
         }
 

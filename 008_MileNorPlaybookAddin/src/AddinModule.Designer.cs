@@ -250,7 +250,7 @@ namespace MileNor.Playbook.Addin
                         Startup.Initialize(this.VisioApp, visioCollectionItems, adxRibbonTabPlaybook, visioButtons);
                 		break;
                 }
-                ServiceRegistry.ActivityService.AddActivity(AddinActivityType.Startup);
+                ServiceRegistry.ActivityService.AddActivity(ActivityType.Startup);
             }
             catch (System.Exception ex)
             {

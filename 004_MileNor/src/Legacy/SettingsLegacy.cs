@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using MileNor.Core;
 using MileNor.Core.Models;
+using MileNor.Core.PlayEditing;
 using MileNor.Integrations.Core.Models;
 using MileNor.Playbook;
 using MileNor.PlayEditor.Models;
@@ -477,7 +478,7 @@ namespace MileNor.Legacy
                         settings.GoArmyEdgeSettings.ScaleTo = GAESettings.ScaleTo;
                         settings.GoArmyEdgeSettings.ExcludeDefenseDottedLines = GAESettings.ExcludeDefenseDottedLines;
                         settings.GoArmyEdgeSettings.NumberPlayNames = GAESettings.NumberPlayNames;
-                        settings.GoArmyEdgeSettings.FieldType = GAESettings.FieldType;
+                        settings.GoArmyEdgeSettings.FieldType = (MileNor.Core.Models.StandardFieldTypes)GAESettings.FieldType;
                         settings.GoArmyEdgeSettings.FileFolder = GAESettings.FileFolder;
                         settings.GoArmyEdgeSettings.SaveFilesFolder = GAESettings.SaveFilesFolder;
                         settings.GoArmyEdgeSettings.Autoplay = GAESettings.Autoplay;
@@ -500,7 +501,7 @@ namespace MileNor.Legacy
                         // parser settings already in the target are replaced either way.
                         if (ParserSettings != null)
                         {
-                            settings.GoArmyEdgeSettings.ParserSettings = new MileNor.Integrations.Core.Models.ParserSettings
+                            settings.GoArmyEdgeSettings.ParserSettings = new MileNor.Core.PlayParser.ParserSettings
                             {
                                 IgnoreLayers = ParserSettings.IgnoreLayers,
                                 MatchRouteColor = ParserSettings.MatchRouteColor,
@@ -510,7 +511,7 @@ namespace MileNor.Legacy
                             };
                         } else
                         {
-                            settings.GoArmyEdgeSettings.ParserSettings = new Integrations.Core.Models.ParserSettings();
+                            settings.GoArmyEdgeSettings.ParserSettings = new MileNor.Core.PlayParser.ParserSettings();
                         }
                     }
                 }
@@ -552,7 +553,7 @@ namespace MileNor.Legacy
                                     // enum's default value. The jersey label mappings are left as
                                     // lazy Select queries, while RenderSettings is turned into a
                                     // list with ToList.
-                                    settings.LANTATRAConfigurations.PlayDiagramSettings.Add(new MileNor.Integrations.Core.Models.PlayDiagramSettings
+                                    settings.LANTATRAConfigurations.PlayDiagramSettings.Add(new MileNor.Core.Models.PlayDiagramSettings
                                     {
                                         Name = currSettings.Name,
                                         BackgroundFile = currSettings.BackgroundFile,
@@ -568,8 +569,8 @@ namespace MileNor.Legacy
                                         MotionAtEnd = currSettings.MotionAtEnd,
                                         NoOverlap = currSettings.NoOverlap,
                                         OffenseOnTop = currSettings.OffenseOnTop,
-                                        LANTATRAPositionType = (currSettings.LANTATRAPositionType == 1) ? Integrations.Core.Enums.LANTATRAPositionType.Formation : Integrations.Core.Enums.LANTATRAPositionType.Personnel,
-                                        LANTATRAPositionTypeDef = (currSettings.LANTATRAPositionTypeDef == 1) ? Integrations.Core.Enums.LANTATRAPositionType.Formation : Integrations.Core.Enums.LANTATRAPositionType.Personnel,
+                                        LANTATRAPositionType = (currSettings.LANTATRAPositionType == 1) ? MileNor.Core.Models.LANTATRAPositionType.AsPlayed : MileNor.Core.Models.LANTATRAPositionType.Roster,
+                                        LANTATRAPositionTypeDef = (currSettings.LANTATRAPositionTypeDef == 1) ? MileNor.Core.Models.LANTATRAPositionType.AsPlayed : MileNor.Core.Models.LANTATRAPositionType.Roster,
                                         PlayerLineWidth = currSettings.PlayerLineWidth,
                                         RouteDepthColor = currSettings.RouteDepthColor,
                                         RouteDepthFont = currSettings.RouteDepthFont,
@@ -583,19 +584,19 @@ namespace MileNor.Legacy
                                         UsePosition = currSettings.UsePosition,
                                         UsePositionDef = currSettings.UsePositionDef,                                        
                                         DefenseJerseyLabels = currSettings.DefenseJerseyLabels != null ?
-                                            currSettings.DefenseJerseyLabels.Select(x => new Integrations.Core.Models.JerseyLabelMapping
+                                            currSettings.DefenseJerseyLabels.Select(x => new MileNor.Core.Models.JerseyLabelMapping
                                             {
                                                 Jerseys = x.Jerseys,
                                                 Label = x.Label
-                                            }) : Enumerable.Empty<Integrations.Core.Models.JerseyLabelMapping>(),
+                                            }) : Enumerable.Empty<MileNor.Core.Models.JerseyLabelMapping>(),
                                         OffenseJerseyLabels = currSettings.OffenseJerseyLabels != null ?
-                                            currSettings.OffenseJerseyLabels.Select(x => new Integrations.Core.Models.JerseyLabelMapping
+                                            currSettings.OffenseJerseyLabels.Select(x => new MileNor.Core.Models.JerseyLabelMapping
                                             {
                                                 Jerseys = x.Jerseys,
                                                 Label = x.Label
-                                            }) : Enumerable.Empty<Integrations.Core.Models.JerseyLabelMapping>(),                                        
+                                            }) : Enumerable.Empty<MileNor.Core.Models.JerseyLabelMapping>(),                                        
                                         ScaleToBackground = currSettings.ScaleToBackground,
-                                        BackgroundSettings = new MileNor.Integrations.Core.Models.BackgroundSettings
+                                        BackgroundSettings = new MileNor.Core.Models.BackgroundSettings
                                         {
                                             LeftOutsideNumber = backgroundSettings.LeftOutsideNumber,
                                             LeftInsideNumber = backgroundSettings.LeftInsideNumber,
@@ -607,7 +608,7 @@ namespace MileNor.Legacy
                                             TenYards = backgroundSettings.TenYards
                                         },
                                         RenderSettings = (currSettings.RenderSettings != null) ?
-                                        currSettings.RenderSettings.Select(x => new Integrations.Core.Models.RenderSettings
+                                        currSettings.RenderSettings.Select(x => new MileNor.Core.Models.RenderSettings
                                         {
                                             PlayElement = x.PlayElement,
                                             Player = x.Player,
@@ -623,7 +624,7 @@ namespace MileNor.Legacy
                                             Route = x.Route,
                                             Shape = x.Shape,
                                             Text = x.Text
-                                        }).ToList() : new List<Integrations.Core.Models.RenderSettings>()                                        
+                                        }).ToList() : new List<MileNor.Core.Models.RenderSettings>()                                        
                                     });
                                 } catch(Exception ex)
                                 {

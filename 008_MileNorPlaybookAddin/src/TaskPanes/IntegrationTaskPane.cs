@@ -104,7 +104,7 @@ namespace MileNor.Playbook.Addin.Taskpanes
                 {
                     Visible = true;
 
-                    ActivityService.AddActivity(ActivityService.ActivityType.Integrations);
+                    ActivityService.AddActivity(ActivityType.Integrations);
 
                     _multiViewControl.Showing();
                 }

@@ -1,4 +1,5 @@
 using AddinExpress.PP;
+using MileNor.Core;
 using MileNor.Core.Interfaces;
 using static MileNor.Core.ServiceRegistry;
 
@@ -51,7 +52,7 @@ namespace MileNor.Playbook.Addin.TaskPanes
                     Visible = true;
                     playDataPage.Showing();
                     // Logged after Showing, so a failure in Showing skips the activity record.
-                    ActivityService.AddActivity(ActivityService.ActivityType.PlayData);
+                    ActivityService.AddActivity(ActivityType.PlayData);
                 }
             }
             catch (System.Exception ex)

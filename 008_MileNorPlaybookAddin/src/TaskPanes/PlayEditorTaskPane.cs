@@ -120,7 +120,7 @@ namespace MileNor.Playbook.Addin.Taskpanes
                     Visible = true;
                     // Records the Integrations activity type, the same value IntegrationTaskPane
                     // logs.
-                    ActivityService.AddActivity(ActivityService.ActivityType.Integrations);
+                    ActivityService.AddActivity(ActivityType.Integrations);
                     _multiViewControl.Showing();
                 }
             }

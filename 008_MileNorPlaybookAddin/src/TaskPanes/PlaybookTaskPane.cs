@@ -148,7 +148,7 @@ namespace MileNor.Playbook.Addin.Taskpanes
 
                     // The activity is recorded before Showing, so it is logged even if Showing
                     // throws.
-                    ActivityService.AddActivity(ActivityService.ActivityType.Playbook);
+                    ActivityService.AddActivity(ActivityType.Playbook);
 
                     _multiViewControl.Showing();
                 }

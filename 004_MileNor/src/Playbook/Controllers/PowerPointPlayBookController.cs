@@ -3,7 +3,6 @@ using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core;
 using MileNor.Core.Extensions;
 using MileNor.Core.Models.Export;
-using MileNor.Integrations.Core.Extensions.PowerPoint;
 using MileNor.Playbook.Core.Factories;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.LibraryItems;
@@ -909,7 +908,7 @@ namespace MileNor.Playbook.Controllers
             {
                 // An unknown slot parent gives -1. It is clamped to 0 so the whole deck is
                 // renumbered from the start number.
-                startIndexOnSlide = slides.IndexOf(p => p.SlideID == slot.Parent);
+                startIndexOnSlide = Array.FindIndex(slides, p => p.SlideID == slot.Parent);
                 if (startIndexOnSlide < 0)
                 {
                     startIndexOnSlide = 0;
@@ -1346,7 +1345,7 @@ namespace MileNor.Playbook.Controllers
                 if (selectedItem.HasContent)
                 {
                     // do we have an active slide?
-                    if (_app.TryGetActivePresentation(out activePresentation) && _app.TryGetActiveSlide(ref activeSlide))
+                    if (_app.TryGetActivePresentation(out activePresentation) && _app.TryGetActiveSlide(out activeSlide))
                     {
                         // is the active slide empty?
                         if (!activeSlide.IsSlideEmpty())

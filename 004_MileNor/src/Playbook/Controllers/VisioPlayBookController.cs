@@ -20,6 +20,8 @@ using Path = System.IO.Path;
 
 namespace MileNor.Playbook.Controllers
 {
+  // Inside the namespace, so that MileNor.Playbook.Pages does not hide it.
+  using Pages = Microsoft.Office.Interop.Visio.Pages;
   public class VisioPlayBookController : PlayBookController
   {
     private readonly Application _app;

@@ -16,7 +16,6 @@ using MileNor.Core.Enums;
 using MileNor.Core.Forms;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
-using MileNor.Core.Resources;
 using MileNor.Integrations.Core;
 using MileNor.Playbook.Controls;
 using MileNor.Playbook.Core;

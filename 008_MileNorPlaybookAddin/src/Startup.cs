@@ -409,15 +409,15 @@ namespace MileNor.Playbook.Addin
                 if (!ServiceRegistry.TryGet<MileNor.Core.Interfaces.IPlayLibraryIndexService>(out existingIndex))
                 {
                     var index = new MileNor.Core.Indexing.PlayLibraryIndexService(
-                        libraryProvider: () => ServiceRegistry.SettingsService.Default.Libraries["Library"],
-                        appLocalDataPath: ServiceRegistry.AddInEnvironment.AppLocalDataPath,
-                        columnSetCatalogProvider: () =>
+                        libraries: () => ServiceRegistry.SettingsService.Default.Libraries["Library"],
+                        rootPath: ServiceRegistry.AddInEnvironment.AppLocalDataPath,
+                        columnSets: () =>
                             ServiceRegistry.SettingsService.Default.AddInColumnSets.Values
                                            .Where(static v => v != null)
                                            .SelectMany(static v => v),
-                        fileReader: new MileNor.Core.Indexing.AsposePlayFileReader(),
+                        reader: new MileNor.Core.Indexing.AsposePlayFileReader(),
                         log: null,
-                        documentsPath: ServiceRegistry.AddInEnvironment.AppDocumentsPath);
+                        legacyRootPath: ServiceRegistry.AddInEnvironment.AppDocumentsPath);
 
                     ServiceRegistry.Add<MileNor.Core.Interfaces.IPlayLibraryIndexService>(index);
                     // The handler is attached inside the guard so that repeated activations never

@@ -236,7 +236,7 @@ namespace MileNor.Playbook.Pages {
                                           && (_index.State == PlayIndexState.Ready || _index.FileCount > 0);
 
         private bool IsIndexBusy => _index != null
-                                    && (_index.State == PlayIndexState.Scanning
+                                    && (_index.State == PlayIndexState.Loading
                                         || _index.State == PlayIndexState.Building);
 
         /// <summary>

@@ -136,5 +136,27 @@ namespace MileNor.Integrations.Core.Models.GoArmyEdge
         public bool HashUseLANTATRA { get; set; } = false;
         public StandardFieldTypes FieldType { get; set; } = StandardFieldTypes.NFL;
         public ParserSettings ParserSettings { get; set; } = new ParserSettings();
+
+        public bool WriteToSubfolder { get; set; }
+        public string Subfolder { get; set; }
+        public string SelectedPlayDiagramSetting { get; set; }
+        public List<PlayDiagramSettings> PlayDiagramSettings { get; set; } = new List<PlayDiagramSettings>();
+
+        /// <summary>
+        /// The import options of the selected diagram settings, for drawing the plays of a Go Army
+        /// Edge file into SaveFilesFolder (or its Subfolder), as the LANTATRA import builds them.
+        /// </summary>
+        public ImportOptions GetImportOptions()
+        {
+            var settings = new MileNor.Core.LANTATRA.LANTATRASettings
+            {
+                SaveFilesFolder = SaveFilesFolder,
+                Subfolder = Subfolder,
+                WriteToSubfolder = WriteToSubfolder,
+                SelectedPlayDiagramSetting = SelectedPlayDiagramSetting,
+                PlayDiagramSettings = PlayDiagramSettings
+            };
+            return settings.GetImportOptions(null);
+        }
     }
 }

@@ -1,6 +1,7 @@
 using DevExpress.XtraEditors;
 using MileNor.Core;
 using MileNor.Core.Controls;
+using MileNor.Playbook.Core.Controls;
 using MileNor.Core.Models;
 using MileNor.Core.Models.Settings;
 using MileNor.Playbook.Core.Interfaces;
@@ -166,15 +167,8 @@ namespace MileNor.Playbook.Core.Pages
             }
 
             cmbTemplate.Properties.Items.Clear();
-            if (ServiceRegistry.TryGet<ITemplateService>(out var templateService))
-            {
-                var libraries = ServiceRegistry.SettingsService?.Default?.Libraries?["Templates"] ?? new List<JALRITECLibrary>();
-                foreach (var library in libraries)
-                {
-                    foreach (var template in templateService.GetLibraryTemplateItems(library))
-                        cmbTemplate.Properties.Items.Add(new TemplateChoice(library, template));
-                }
-            }
+            foreach (var choice in TemplateChoice.FromTemplateLibraries())
+                cmbTemplate.Properties.Items.Add(choice);
         }
 
         /// <summary>
@@ -220,20 +214,6 @@ namespace MileNor.Playbook.Core.Pages
             }
 
             public override string ToString() => _text;
-        }
-
-        private class TemplateChoice
-        {
-            public TemplateChoice(JALRITECLibrary library, ITemplateItem template)
-            {
-                Library = library;
-                Template = template;
-            }
-
-            public JALRITECLibrary Library { get; }
-            public ITemplateItem Template { get; }
-
-            public override string ToString() => $"{Template.NameToEdit} ({Library.Name})";
         }
     }
 }

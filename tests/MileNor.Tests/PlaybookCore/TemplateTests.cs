@@ -13,6 +13,7 @@ using MileNor.Playbook.Core.Controllers;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.LibraryItems;
 using MileNor.Playbook.Core.Models;
+using MileNor.Playbook.Core.Services;
 using MileNor.Playbook.Core.Template;
 using Xunit;
 
@@ -48,6 +49,38 @@ namespace MileNor.Tests.PlaybookCore
                 Assert.Equal(shapeCount, deck.Slide.Shapes.Count);
                 Assert.Empty(PowerPointTemplate.GetTemplateFilenames(deck.Slide));
                 Assert.Same(slot, template.GetNextEmptySlot());
+            }
+        }
+
+        // A3 Templates, a template frame: a play put through a template file comes back as a new
+        // file made from the template's slide, its first slot filled with the play and numbered.
+        [Fact]
+        public void PlayPutThroughATemplateFile_FillsItsFirstSlot()
+        {
+            using (var deck = new Deck())
+            {
+                var templateFile = Path.Combine(Path.GetDirectoryName(deck.Play), "Two Up.pptx");
+                deck.App.ActivePresentation.SaveCopyAs(templateFile);
+                ITemplateExportService export = new PowerPointTemplateExportService(deck.App);
+
+                var made = export.ItemToTemplate(templateFile, new ImageItem(deck.Play), new FillOptions(), 3);
+                try
+                {
+                    using (var presentation = new Aspose.Slides.Presentation(made))
+                    {
+                        var slot = AsposeSlidesTemplate.Initialize(presentation.Slides[0]).Slots[2];
+                        Assert.True(slot.IsFilled);
+                        Assert.Equal(deck.Play, slot.Filename);
+                        Assert.Single(presentation.Slides[0].Shapes.OfType<Aspose.Slides.IPictureFrame>());
+                        var texts = presentation.Slides[0].Shapes.OfType<Aspose.Slides.IAutoShape>().Select(x => x.TextFrame.Text).ToList();
+                        Assert.Contains("Trips Right", texts);
+                        Assert.Contains("3", texts);
+                    }
+                }
+                finally
+                {
+                    File.Delete(made);
+                }
             }
         }
 

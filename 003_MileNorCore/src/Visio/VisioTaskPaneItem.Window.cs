@@ -54,9 +54,11 @@ namespace MileNor.Core.Visio
         {
             switch (dock)
             {
-                case TaskPaneDock.Left: return IVisio.VisWindowStates.visWSDockedLeft;
+                case TaskPaneDock.Left:
+                case TaskPaneDock.VisioLeft: return IVisio.VisWindowStates.visWSDockedLeft;
                 case TaskPaneDock.Top: return IVisio.VisWindowStates.visWSDockedTop;
                 case TaskPaneDock.Bottom: return IVisio.VisWindowStates.visWSDockedBottom;
+                case TaskPaneDock.JalritecDocked: return IVisio.VisWindowStates.visWSDockedRight | IVisio.VisWindowStates.visWSAnchorMerged;
                 default: return IVisio.VisWindowStates.visWSDockedRight;
             }
         }

@@ -158,7 +158,7 @@ namespace MileNor.Integrations.Core.ClientAPIs
 		private static RestRequest JsonPost(string resource, object body)
 		{
 			var request = new RestRequest(resource, RestSharp.Method.Post);
-			request.AddStringBody(JsonSerializer.Serialize(body, body.GetType(), JsonOptions), RestSharp.ContentType.Json);
+			request.AddStringBody(JsonSerializer.Serialize(body, body.GetType(), JsonOptions), DataFormat.Json);
 			request.AddHeader("Accept-Encoding", "gzip");
 			return request;
 		}

@@ -22,6 +22,7 @@ using ColumnSet = MileNor.Core.Models.PlayVideoData.ColumnSet;
 using FolderDataQwikCut = MileNor.Core.Models.PlayVideoData.FolderDataQwikCut;
 using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
 using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
+using UploadPlayListJob = MileNor.Core.Models.PlayVideoData.UploadPlayListJob;
 
 namespace MileNor.Integrations.Core.Controllers
 {
@@ -223,9 +224,18 @@ namespace MileNor.Integrations.Core.Controllers
         /// </summary>
         void IIntegrationController.AddMedia(string name, System.Data.DataRow[] rows, List<JALRITECAngle> selectedAngles, FolderOptions options)
         {
+            AddPartnerMedia("QwikCut", name, rows, selectedAngles, (play, playNumber, angles, still, size) => new QwikCutLibraryItem(name, play, playNumber, angles, still, size));
+        }
+
+        /// <summary>
+        /// Adds a partner's plays as media (QwikCut's and Hudl's alike): media makes the video,
+        /// GIF (still true) and still image items of one play.
+        /// </summary>
+        internal static void AddPartnerMedia(string partner, string name, System.Data.DataRow[] rows, List<JALRITECAngle> selectedAngles, Func<Play, int, List<JALRITECAngle>, bool, System.Drawing.SizeF, ILibraryItem> media)
+        {
             try
             {
-                if (ServiceRegistry.SettingsService.Default.TryGetIntegrationDataSetting("QwikCut", out IIntegrationDataSettings settings))
+                if (ServiceRegistry.SettingsService.Default.TryGetIntegrationDataSetting(partner, out IIntegrationDataSettings settings))
                 {
                     // A null or empty media type list stops here with a warning, before any play
                     // is parsed.
@@ -239,7 +249,7 @@ namespace MileNor.Integrations.Core.Controllers
                             {
                                 // When matching fails or is cancelled, nothing is added for any
                                 // play.
-                                if (!MasterLibraryMatcher.TryResolve(null, rows, settings, "QwikCut", out masterLibraryItems))
+                                if (!MasterLibraryMatcher.TryResolve(null, rows, settings, partner, out masterLibraryItems))
                                 {
                                     return;
                                 }
@@ -264,17 +274,17 @@ namespace MileNor.Integrations.Core.Controllers
                                     switch (type)
                                     {
                                         case MileNor.Core.Enums.MediaTypes.Video:
-                                            lib_items.Add(new QwikCutLibraryItem(name, play, playNumber, selectedAngles, false, itemSize));
+                                            lib_items.Add(media(play, playNumber, selectedAngles, false, itemSize));
                                             break;
                                         case MileNor.Core.Enums.MediaTypes.GIF:
-                                            lib_items.Add(new QwikCutLibraryItem(name, play, playNumber, selectedAngles, true, itemSize));
+                                            lib_items.Add(media(play, playNumber, selectedAngles, true, itemSize));
                                             break;
                                         case MileNor.Core.Enums.MediaTypes.StillImage:
                                             // A still image gives one item per angle, so one play
                                             // can add several items.
                                             foreach (var sel_Ang in MediaLibraryItem.StillImageAngles(selectedAngles, play))
                                             {
-                                                lib_items.Add(new QwikCutLibraryItem(name, play, playNumber, sel_Ang, itemSize));
+                                                lib_items.Add(media(play, playNumber, new List<JALRITECAngle>() { sel_Ang }, true, itemSize));
                                             }
                                             break;
                                         case MileNor.Core.Enums.MediaTypes.FieldBackground:
@@ -338,7 +348,7 @@ namespace MileNor.Integrations.Core.Controllers
             }
             catch (Exception ex)
             {
-                ServiceRegistry.MessageService.HandleException("Error Adding Media from QwikCut", ex);
+                ServiceRegistry.MessageService.HandleException($"Error Adding Media from {partner}", ex);
             }
             finally
             {

@@ -1,0 +1,61 @@
+using AddinExpress.MSO;
+using MileNor.Core.Enums;
+using MileNor.Core.Visio;
+using MileNor.Integrations.Core.Interfaces;
+using System;
+using System.Collections.Generic;
+
+namespace MileNor.Integrations.Core.Controllers
+{
+    /// <summary>
+    /// Visio's form of PowerPointIntegrationUIController: each integration is a view of the
+    /// "IntegrationGrid" pane, and Hide only hides the pane while it shows that integration.
+    /// </summary>
+    public class VisioIntegrationUIController : IIntegrationUIController
+    {
+        private readonly Dictionary<string, VisioTaskPane> _taskPanes;
+        private ExtensionTypes? _shown;
+
+        public VisioIntegrationUIController(Microsoft.Office.Interop.Visio.Application application, Dictionary<string, VisioTaskPaneDefinition> taskPanes, ADXRibbonTab ribbonTab)
+        {
+            if (taskPanes == null) throw new ArgumentNullException(nameof(taskPanes));
+            _taskPanes = VisioTaskPane.FromDictionary(application ?? throw new ArgumentNullException(nameof(application)), taskPanes);
+        }
+
+        private static string GetViewName(ExtensionTypes integrationType)
+        {
+            switch (integrationType)
+            {
+                case ExtensionTypes.Hudl: return "Hudl";
+                case ExtensionTypes.HudlIq: return "HudlIq";
+                case ExtensionTypes.QwikCut: return "QwikCut";
+                case ExtensionTypes.Catapult: return "Catapult";
+                default: return null;
+            }
+        }
+
+        public void Show(ExtensionTypes integrationType)
+        {
+            var viewName = GetViewName(integrationType);
+            if (viewName == null || !_taskPanes.TryGetValue("IntegrationGrid", out var item))
+                return;
+
+            var pane = (item.TaskPaneInstance ?? item.CreateTaskPaneInstance())?.TaskPane;
+            if (pane == null)
+                return;
+            pane.SetActiveView(viewName);
+            pane.AllowShow();
+            pane.ShowTaskPane();
+            _shown = integrationType;
+        }
+
+        public void Hide(ExtensionTypes integrationType)
+        {
+            if (_shown != integrationType || !_taskPanes.TryGetValue("IntegrationGrid", out var item))
+                return;
+
+            item.TaskPaneInstance?.TaskPane?.HideTaskPane();
+            _shown = null;
+        }
+    }
+}

@@ -4,6 +4,7 @@ using MileNor.Core.Models.Settings;
 using MileNor.PlayEditor.Forms;
 using MileNor.PlayEditor.Interfaces;
 using IPlayEditorItem = MileNor.PlayEditor.Interfaces.IPlayEditorItem;
+using IPlayEditorController = MileNor.PlayEditor.Interfaces.IPlayEditorController;
 using MileNor.PlayEditor.Models;
 using MileNor.Playbook.Core.Interfaces;
 using System;

@@ -6,6 +6,7 @@ using MileNor.PlayEditor.Models;
 using MileNor.PlayEditor.Interfaces;
 using IPlayEditorItem = MileNor.PlayEditor.Interfaces.IPlayEditorItem;
 using IPlayEditorLibrary = MileNor.PlayEditor.Interfaces.IPlayEditorLibrary;
+using IPlayEditorController = MileNor.PlayEditor.Interfaces.IPlayEditorController;
 using System;
 using System.Collections.Generic;
 using System.IO;

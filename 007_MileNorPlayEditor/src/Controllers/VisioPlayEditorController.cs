@@ -8,6 +8,7 @@ using MileNor.PlayEditor.Forms;
 using MileNor.PlayEditor.Interfaces;
 using IPlayEditorItem = MileNor.PlayEditor.Interfaces.IPlayEditorItem;
 using IPlayEditorLibrary = MileNor.PlayEditor.Interfaces.IPlayEditorLibrary;
+using IPlayEditorController = MileNor.PlayEditor.Interfaces.IPlayEditorController;
 using MileNor.PlayEditor.Models;
 using MileNor.PlayEditor.Office.Visio;
 using System;
@@ -132,7 +133,7 @@ namespace MileNor.PlayEditor.Controllers
                                         Window activeWindow = null;
                                         try
                                         {
-                                            if (_app.TryGetActiveWindow(ref activeWindow))
+                                            if (_app.TryGetActiveWindow(out activeWindow))
                                             {
                                                 activeWindow.Page = page;
                                             }
@@ -167,7 +168,7 @@ namespace MileNor.PlayEditor.Controllers
                                 shapes = page.Shapes;
                                 shape = shapes[selectedItem.Name];
 
-                                if (_app.TryGetActiveWindow(ref activeWindow))
+                                if (_app.TryGetActiveWindow(out activeWindow))
                                 {
                                     activeWindow.DeselectAll();
                                     activeWindow.Select(shape, (short)VisSelectArgs.visSelect);
@@ -316,7 +317,7 @@ namespace MileNor.PlayEditor.Controllers
                 document = _app.OpenDocument(filename, true, false);
 
                 // Find the page with the matching card name
-                if (document.TryGetPageByName(cardName, ref sourcePage))
+                if (document.TryGetPageByName(cardName, out sourcePage))
                 {
                     var docService = ServiceRegistry.Get<IOfficeApplicationService>();
 
@@ -393,7 +394,7 @@ namespace MileNor.PlayEditor.Controllers
             try
             {
                 // Check for an active document
-                if (_app.TryGetActiveDocument(ref document))
+                if (_app.TryGetActiveDocument(out document))
                 {
                     // Export the document
                     return ExportDocument(document, folder, pageOrFile, fileType, useNotes, numberPrefix, range, playData, hideWait);
@@ -679,7 +680,7 @@ namespace MileNor.PlayEditor.Controllers
                                 case "svg":
                                     // SVG export is retried up to 5 times with a 200 ms delay and
                                     // a 300 ms timeout per try.
-                                    page.ExportRetry(uniquePathName, false, maxRetries: 5, delayMilliseconds: 200, timeoutMilliseconds: 300);
+                                    page.ExportRetry(uniquePathName, false, 5, 200, 300);
                                     files.Add(uniquePathName);
                                     break;
 

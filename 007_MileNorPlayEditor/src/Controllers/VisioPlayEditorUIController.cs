@@ -12,6 +12,7 @@ namespace MileNor.PlayEditor.Controllers
     {
         #region Fields
         private readonly Microsoft.Office.Interop.Visio.Application _application;
+        private readonly Dictionary<string, VisioTaskPane> _visioTaskpanes;
         #endregion
 
         #region Constructors

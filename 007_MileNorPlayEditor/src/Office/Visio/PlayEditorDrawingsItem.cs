@@ -85,12 +85,12 @@ namespace MileNor.PlayEditor.Office.Visio
                         {
                             // Schedule on UI thread, but cap the wait so that the export can never hang forever.
                             exportAttemptedSucessfully = officeAppService.TryInvokeOnUiThread(
-                                       () => _page.ExportRetry(imageFileName, throwE: false),
+                                       () => _page.ExportRetry(imageFileName),
                                        ImageExportTimeoutMs);
                         }
                         else
                         {
-                            _page.ExportRetry(imageFileName, throwE: false);
+                            _page.ExportRetry(imageFileName);
                             exportAttemptedSucessfully = true;
                         }
 

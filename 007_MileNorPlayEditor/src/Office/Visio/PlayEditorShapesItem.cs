@@ -272,7 +272,7 @@ internal class PlayEditorShapesItem : IPlayEditorItem
             _application.AlertResponse = 1;
             if (CanCopy)
             {
-                if (_application.TryGetActiveWindow(ref window) && _application.TryGetActivePage(ref page))
+                if (_application.TryGetActiveWindow(out window) && _application.TryGetActivePage(out page))
                 {
                     if (page != null && window != null)
                     {

@@ -259,7 +259,7 @@ namespace MileNor.PlayEditor.Office.Visio
 			{
 				// Not adding to the recent-files list keeps the temp copy out of the user's Visio
 				// history.
-				this._library = this._application.OpenDocument(this._libraryFilenameCopy, optionalReadOnly: true, optionalAddToMru: false);
+				this._library = this._application.OpenDocument(this._libraryFilenameCopy, readOnly: true);
 			}
 
 			Marshal.ReleaseComObject(documents);

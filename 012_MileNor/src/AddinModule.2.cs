@@ -174,7 +174,7 @@ namespace MileNor
                         {
                             // Passing null pages converts only the active play. That path writes
                             // to the folder chosen in the dialog.
-                            var svgPlays = SVGHelper.ToSVG(null, playParserSettings.PlaySettings, playParserSettings.GAESettings, playParserSettings.ParserSettings, this.FillOptions, appController);
+                            var svgPlays = SVGHelper.ToSVG((int[])null, playParserSettings.PlaySettings, playParserSettings.GAESettings, playParserSettings.ParserSettings, this.FillOptions, appController);
                             this.PlayController.ExportToGoArmyEdge(svgPlays, playParserSettings.ExportFolder, ".json");
                         }
                     }

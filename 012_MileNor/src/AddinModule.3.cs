@@ -254,7 +254,7 @@ namespace MileNor
                     Presentation = Presentations.Open(destFile, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse);
                     // The returned list holds entries that could not be remapped. A non-empty list
                     // marks the file as bad and is written next to the output as "<name>.txt".
-                    var updatedBad = SlotFolderPathHelper.Update(Presentation, pm);
+                    var updatedBad = PowerPoint.Helpers.SlotFolderPathHelper.Update(Presentation, pm);
                     if (updatedBad.Count > 0)
                     {
                         BadFilenames.Add(fileName);

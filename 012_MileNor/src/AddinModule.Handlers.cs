@@ -65,7 +65,7 @@ namespace MileNor
             switch (HostType)
             {
                 case ADXOfficeHostApp.ohaVisio:
-                    PlayController = new VisioPlayController(VisioApp, ApplicationHelper.IsOfficeAppInstalledByProdId("Powerpoint.Application"));
+                    PlayController = new VisioPlayController(VisioApp, ApplicationHelper.IsOfficeAppInstalledByProgId("Powerpoint.Application"));
                     PlayEditorController = new VisioPlayEditorController();
                     LANTATRAImportController = new VisioLANTATRAImportController(VisioApp, licenseManager);
                     PMPImportController = new VisioPMPImportController(VisioApp, licenseManager);
@@ -73,7 +73,7 @@ namespace MileNor
                     TwoMWImportController = new VisioTwoMWImportController(VisioApp, licenseManager);
                     break;
                 case ADXOfficeHostApp.ohaPowerPoint:
-                    PlayController = new PowerPointPlayController(PowerPointApp, ApplicationHelper.IsOfficeAppInstalledByProdId("Visio.Application"));
+                    PlayController = new PowerPointPlayController(PowerPointApp, ApplicationHelper.IsOfficeAppInstalledByProgId("Visio.Application"));
                     PlayEditorController = new PowerPointPlayEditorController();
                     LANTATRAImportController = new PowerPointLANTATRAImportController(PowerPointApp, licenseManager);
                     PMPImportController = new PowerPointPMPImportController(PowerPointApp, licenseManager);

@@ -21,6 +21,8 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using Size = System.Windows.Size;
+using File = System.IO.File;
+using PlayElement = MileNor.Core.Models.PlayElement;
 
 namespace MileNor
 {

@@ -22,7 +22,7 @@ namespace MileNor.Visio.Controllers
             this.visApp = application;
             // pptApp stays null when PowerPoint is not installed, so PowerPointApp can return
             // null.
-            if(ApplicationHelper.IsOfficeAppInstalledByProdId("Powerpoint.Application"))
+            if(ApplicationHelper.IsOfficeAppInstalledByProgId("Powerpoint.Application"))
             {
                 IntializePPTApp();
             }

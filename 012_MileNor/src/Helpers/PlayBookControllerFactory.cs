@@ -31,13 +31,13 @@ namespace MileNor.Helpers
                     // The "as" cast yields null instead of throwing if the host object is not a
                     // Visio application. The check looks for PowerPoint, the other host, not Visio
                     // itself.
-                    return new VisioPlayBookController(hostApplication as Microsoft.Office.Interop.Visio.IVApplication, panelMenuController, licenseManager, libraryFileManager, ApplicationHelper.IsOfficeAppInstalledByProdId("Powerpoint.Application")) { DrawingFolder = Settings.Default.DrawingPathVisio };
+                    return new VisioPlayBookController(hostApplication as Microsoft.Office.Interop.Visio.IVApplication, panelMenuController, licenseManager, libraryFileManager, ApplicationHelper.IsOfficeAppInstalledByProgId("Powerpoint.Application")) { DrawingFolder = Settings.Default.DrawingPathVisio };
 
                 case ADXOfficeHostApp.ohaPowerPoint:
                     // Mirrors the Visio case: checks for Visio and uses the PowerPoint drawing
                     // path setting. DrawingFolder is set through the object initializer, so it is
                     // assigned only after the constructor runs.
-                    return new PowerPointPlayBookController(hostApplication as Microsoft.Office.Interop.PowerPoint._Application, panelMenuController, licenseManager, libraryFileManager, ApplicationHelper.IsOfficeAppInstalledByProdId("Visio.Application")) { DrawingFolder = Settings.Default.DrawingPathPowerPoint };
+                    return new PowerPointPlayBookController(hostApplication as Microsoft.Office.Interop.PowerPoint._Application, panelMenuController, licenseManager, libraryFileManager, ApplicationHelper.IsOfficeAppInstalledByProgId("Visio.Application")) { DrawingFolder = Settings.Default.DrawingPathPowerPoint };
                 default:
                     throw new Exception($"{hostType} is not a supported Host Type!");
             }

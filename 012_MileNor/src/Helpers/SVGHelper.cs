@@ -13,6 +13,7 @@ using Application = Microsoft.Office.Interop.PowerPoint.Application;
 using DocumentPowerPoint = Microsoft.Office.Interop.PowerPoint.Presentation;
 using VisioApp = Microsoft.Office.Interop.Visio.Application;
 using VisioDoc = Microsoft.Office.Interop.Visio.Document;
+using SourceType = MileNor.Core.PlayParser.SourceType;
 
 namespace MileNor.Helpers
 {
@@ -124,7 +125,7 @@ namespace MileNor.Helpers
             catch (Exception ex)
             {
                 retVal = new SVGPage() { Error = ex };
-                MessageHandler.HandleException("Visio", ex.Message, ex, fireAndForget: true);
+                MessageHandler.HandleException("Visio", ex.Message, ex, logOnly: true);
             }
             finally
             {
@@ -274,7 +275,7 @@ namespace MileNor.Helpers
             catch (Exception ex)
             {
                 retVal = new SVGPage() { Error = ex };
-                MessageHandler.HandleException("Visio", ex.Message, ex, fireAndForget: true);
+                MessageHandler.HandleException("Visio", ex.Message, ex, logOnly: true);
             }
             finally
             {
@@ -308,7 +309,7 @@ namespace MileNor.Helpers
                 catch (Exception ex)
                 {
                     retVal.Error = ex;
-                    MessageHandler.HandleException("Visio", ex.Message, ex, fireAndForget: true);
+                    MessageHandler.HandleException("Visio", ex.Message, ex, logOnly: true);
                 }
                 finally
                 {

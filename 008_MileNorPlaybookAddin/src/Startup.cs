@@ -409,15 +409,15 @@ namespace MileNor.Playbook.Addin
                 if (!ServiceRegistry.TryGet<MileNor.Core.Interfaces.IPlayLibraryIndexService>(out existingIndex))
                 {
                     var index = new MileNor.Core.Indexing.PlayLibraryIndexService(
-                        libraries: () => ServiceRegistry.SettingsService.Default.Libraries["Library"],
-                        rootPath: ServiceRegistry.AddInEnvironment.AppLocalDataPath,
-                        columnSets: () =>
+                        libraryProvider: () => ServiceRegistry.SettingsService.Default.Libraries["Library"],
+                        appLocalDataPath: ServiceRegistry.AddInEnvironment.AppLocalDataPath,
+                        columnSetCatalogProvider: () =>
                             ServiceRegistry.SettingsService.Default.AddInColumnSets.Values
                                            .Where(static v => v != null)
                                            .SelectMany(static v => v),
-                        reader: new MileNor.Core.Indexing.AsposePlayFileReader(),
+                        fileReader: new MileNor.Core.Indexing.AsposePlayFileReader(),
                         log: null,
-                        legacyRootPath: ServiceRegistry.AddInEnvironment.AppDocumentsPath);
+                        documentsPath: ServiceRegistry.AddInEnvironment.AppDocumentsPath);
 
                     ServiceRegistry.Add<MileNor.Core.Interfaces.IPlayLibraryIndexService>(index);
                     // The handler is attached inside the guard so that repeated activations never

@@ -548,11 +548,10 @@ namespace MileNor.Legacy
                                     // A missing background is replaced with a default one, so the
                                     // nested copy below never dereferences null.
                                     var backgroundSettings = currSettings.BackgroundSettings ?? new BackgroundSettings();
-                                    // The position types map 1 to Formation and every other value,
-                                    // 0 included, to Personnel. A null GAEFieldType becomes the
-                                    // enum's default value. The jersey label mappings are left as
-                                    // lazy Select queries, while RenderSettings is turned into a
-                                    // list with ToList.
+                                    // The position types map 1 to AsPlayed (Formation) and every other value,
+                                    // 0 included, to Roster (Personnel). A null GAEFieldType becomes the
+                                    // enum's default value. The jersey label mappings and
+                                    // RenderSettings are turned into lists with ToList.
                                     settings.LANTATRAConfigurations.PlayDiagramSettings.Add(new MileNor.Core.Models.PlayDiagramSettings
                                     {
                                         Name = currSettings.Name,
@@ -588,13 +587,13 @@ namespace MileNor.Legacy
                                             {
                                                 Jerseys = x.Jerseys,
                                                 Label = x.Label
-                                            }) : Enumerable.Empty<MileNor.Core.Models.JerseyLabelMapping>(),
+                                            }).ToList() : new List<MileNor.Core.Models.JerseyLabelMapping>(),
                                         OffenseJerseyLabels = currSettings.OffenseJerseyLabels != null ?
                                             currSettings.OffenseJerseyLabels.Select(x => new MileNor.Core.Models.JerseyLabelMapping
                                             {
                                                 Jerseys = x.Jerseys,
                                                 Label = x.Label
-                                            }) : Enumerable.Empty<MileNor.Core.Models.JerseyLabelMapping>(),                                        
+                                            }).ToList() : new List<MileNor.Core.Models.JerseyLabelMapping>(),                                        
                                         ScaleToBackground = currSettings.ScaleToBackground,
                                         BackgroundSettings = new MileNor.Core.Models.BackgroundSettings
                                         {
@@ -610,7 +609,7 @@ namespace MileNor.Legacy
                                         RenderSettings = (currSettings.RenderSettings != null) ?
                                         currSettings.RenderSettings.Select(x => new MileNor.Core.Models.RenderSettings
                                         {
-                                            PlayElement = x.PlayElement,
+                                            PlayElement = (MileNor.Core.Models.PlayElement)x.PlayElement,
                                             Player = x.Player,
                                             Display = x.Display,
                                             DisplayJersey = x.DisplayJersey,
@@ -622,7 +621,7 @@ namespace MileNor.Legacy
                                             Width = x.Width,
                                             JerseyNumbers = x.JerseyNumbers,
                                             Route = x.Route,
-                                            Shape = x.Shape,
+                                            Shape = (MileNor.Core.Models.PlayerShape)x.Shape,
                                             Text = x.Text
                                         }).ToList() : new List<MileNor.Core.Models.RenderSettings>()                                        
                                     });

@@ -11,6 +11,15 @@ namespace MileNor.Core.Models
         Square,
         Rectangle,
         Triangle,
-        Star
+        Star,
+        // the older add-in's play cards name these: Visio draws CircleBlock as a circle and Text as
+        // the jersey alone; PowerPoint draws the Solid/Outline shapes and JerseyOnly.
+        CircleBlock,
+        Text,
+        SolidCircle,
+        OutlineCircle,
+        SolidSquare,
+        OutlineSquare,
+        JerseyOnly
     }
 }

@@ -98,8 +98,7 @@ namespace MileNor.Core.LANTATRA
     }
 
     /// <summary>
-    /// One rendered play in the response, keyed by PlayId. It carries a Models.PlayCard, not a
-    /// PlayCardCloud.
+    /// One rendered play in the response, keyed by PlayId.
     /// </summary>
     internal class PlayCardResponse
     {
@@ -107,7 +106,7 @@ namespace MileNor.Core.LANTATRA
         public int PlayId { get; set; }
 
         [JsonProperty(PropertyName = "playCard")]
-        public Models.PlayCard PlayCard { get; set; }
+        public PlayCardCloud PlayCard { get; set; }
 
         [JsonProperty(PropertyName = "data")]
         public Dictionary<string, string> Data { get; set; }

@@ -3,6 +3,7 @@ using MileNor.Core.Extensions;
 using MileNor.Playbook.Core.Interfaces;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 
 namespace MileNor.Playbook.Core.Template
@@ -160,7 +161,11 @@ namespace MileNor.Playbook.Core.Template
                 try
                 {
                     shape = shapes[i];
-                    var tagged = TaggedShape.From(shape.Name, shape.TagsToDictionary());
+                    // User rows may be named without their section ("MileNorType" for
+                    // "User.MileNorType"); the template tags are read by their full names.
+                    var tags = shape.TagsToDictionary().Select(x => new KeyValuePair<string, string>(
+                        x.Key.StartsWith("User.", StringComparison.OrdinalIgnoreCase) ? x.Key : "User." + x.Key, x.Value));
+                    var tagged = TaggedShape.From(shape.Name, tags);
                     if (tagged != null) result.Add(tagged);
                 }
                 finally

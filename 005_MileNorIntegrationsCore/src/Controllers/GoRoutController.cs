@@ -138,7 +138,7 @@ namespace MileNor.Integrations.Core.Controllers
 
                     // Uploads at most 10 images per request, so 25 images means three requests
                     // with messages 1, 2 and 3.
-                    foreach (var chunk in pngFiles.Chunk(10))
+                    foreach (var chunk in pngFiles.Select((file, n) => (file, n)).GroupBy(x => x.n / 10, x => x.file))
                     {
                         ServiceRegistry.WaitingService.UpdateMessage($"Uploading files to GoRout {i}...");
                         // Each batch is read fully into memory with its file name before the

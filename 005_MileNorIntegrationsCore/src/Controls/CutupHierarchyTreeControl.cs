@@ -330,22 +330,22 @@ namespace MileNor.Integrations.Core.Controls
                 var sortSetting = new SortSetting { FieldName = col.ColumnName };
                 switch (col.SortOrder)
                 {
-                    case ColumnRuleSortOrder.Asc:
+                    case ColumnRuleSortOrder.Ascending:
                         sortSetting.SortOrder = DevExpress.Data.ColumnSortOrder.Ascending;
                         sortSetting.IsFrequency = false;
                         break;
-                    case ColumnRuleSortOrder.Desc:
+                    case ColumnRuleSortOrder.Descending:
                         sortSetting.SortOrder = DevExpress.Data.ColumnSortOrder.Descending;
                         sortSetting.IsFrequency = false;
                         break;
-                    // AscFrequency maps to a Descending grid order with IsFrequency set, and
-                    // DescFrequency maps to Ascending. The inversion is deliberate in the mapping;
+                    // MostFrequent maps to a Descending grid order with IsFrequency set, and
+                    // LeastFrequent maps to Ascending. The inversion is deliberate in the mapping;
                     // keep the pairs together when editing.
-                    case ColumnRuleSortOrder.AscFrequency:
+                    case ColumnRuleSortOrder.MostFrequent:
                         sortSetting.SortOrder = DevExpress.Data.ColumnSortOrder.Descending;
                         sortSetting.IsFrequency = true;
                         break;
-                    case ColumnRuleSortOrder.DescFrequency:
+                    case ColumnRuleSortOrder.LeastFrequent:
                         sortSetting.SortOrder = DevExpress.Data.ColumnSortOrder.Ascending;
                         sortSetting.IsFrequency = true;
                         break;

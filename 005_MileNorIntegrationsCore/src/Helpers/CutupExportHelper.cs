@@ -323,7 +323,7 @@ namespace MileNor.Integrations.Core.Helpers
       {
          // The fitted path is what gets checked and returned, so clash detection and the written
          // file agree even when the raw proposal was too long.
-         proposed = PathLimits.FitFilePath(proposed);
+         proposed = PathLimits.FitFilePath(System.IO.Path.GetDirectoryName(proposed), System.IO.Path.GetFileNameWithoutExtension(proposed), System.IO.Path.GetExtension(proposed));
          if (!System.IO.File.Exists(proposed) && !writtenPaths.Contains(proposed))
             return proposed;
 

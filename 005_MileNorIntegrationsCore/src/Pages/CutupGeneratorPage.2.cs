@@ -357,15 +357,15 @@ namespace MileNor.Integrations.Core.Pages
                                 setting.SortOrder = DevExpress.Data.ColumnSortOrder.Descending;
                                 setting.IsFrequency = false;
                                 break;
-                            case ColumnRuleSortOrder.FreqAsc:
-                                // FreqAsc maps to a Descending grid order and FreqDesc to
+                            case ColumnRuleSortOrder.MostFrequent:
+                                // MostFrequent maps to a Descending grid order and LeastFrequent to
                                 // Ascending; the grid state is only a carrier here, because the
                                 // group order comes from FreqGridView_CustomColumnGroup, which
-                                // treats FreqAsc as descending by count.
+                                // treats MostFrequent as descending by count.
                                 setting.SortOrder = DevExpress.Data.ColumnSortOrder.Descending;
                                 setting.IsFrequency = true;
                                 break;
-                            case ColumnRuleSortOrder.FreqDesc:
+                            case ColumnRuleSortOrder.LeastFrequent:
                                 setting.SortOrder = DevExpress.Data.ColumnSortOrder.Ascending;
                                 setting.IsFrequency = true;
                                 break;
@@ -511,13 +511,13 @@ namespace MileNor.Integrations.Core.Pages
                 var flag = _groupColumnFlags[level];
 
                 // Restore the per-column direction stored at apply-time.
-                bool isFreqCol = flag.SortOrder == ColumnRuleSortOrder.FreqAsc
-                              || flag.SortOrder == ColumnRuleSortOrder.FreqDesc;
-                // FreqAsc is deliberately grouped with Descending, so "FreqAsc" puts the most
+                bool isFreqCol = flag.SortOrder == ColumnRuleSortOrder.MostFrequent
+                              || flag.SortOrder == ColumnRuleSortOrder.LeastFrequent;
+                // MostFrequent is deliberately grouped with Descending, so it puts the most
                 // frequent keys first; keep this in step with the SortSetting mapping in
                 // ApplySortRule.
                 bool isDesc = flag.SortOrder == ColumnRuleSortOrder.Descending
-                           || flag.SortOrder == ColumnRuleSortOrder.FreqAsc;
+                           || flag.SortOrder == ColumnRuleSortOrder.MostFrequent;
 
                 if (isFreqCol && _groupFrequencyMaps != null && level < _groupFrequencyMaps.Count)
                 {

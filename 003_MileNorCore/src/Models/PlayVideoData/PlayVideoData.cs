@@ -65,6 +65,14 @@ namespace MileNor.Core.Models.PlayVideoData
         /// </summary>
         [JsonProperty("subFolder")]
         public List<FolderDataHudl> SubFolders { get; set; }
+        /// <summary>
+        /// Which folder layout the folder is from; a folder of the new layout is known by
+        /// NewFolderRootId.
+        /// </summary>
+        [JsonProperty("mode")]
+        public MileNor.Integrations.Core.Models.PlayVideoData.HudlFolderMode Mode { get; set; }
+        [JsonProperty("newFolderRootId")]
+        public string NewFolderRootId { get; set; }
     }
     public class FolderDataQwikCut
     {

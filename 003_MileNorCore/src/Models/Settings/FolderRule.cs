@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace MileNor.Core.Models.Settings
 {
@@ -22,6 +23,30 @@ namespace MileNor.Core.Models.Settings
         public string FilterRuleId { get; set; }
         public bool GenerateTitlePage { get; set; }
         public TitlePageConfig TitlePageConfig { get; set; }
+
+        /// <summary>
+        /// The elements that this rule's title page can show: the project, upload, path and play
+        /// list names, the names of the first three folder levels, the element of the rule's own
+        /// type (its column's name for a column rule) and the columns of its sort rule.
+        /// </summary>
+        public IEnumerable<string> GetTitleElementKeys(SortRule sortRule)
+        {
+            var keys = new List<string> { "ProjectName", "UploadName", "Path", "PlayListName",
+                TitleElementKeys.FolderLevel(1), TitleElementKeys.FolderLevel(2), TitleElementKeys.FolderLevel(3) };
+            switch (Type)
+            {
+                case FolderRuleType.Games: keys.Add("Game"); break;
+                case FolderRuleType.DownDistance: keys.Add("DownDistance"); break;
+                case FolderRuleType.FieldPosition: keys.Add("FieldPosition"); break;
+                case FolderRuleType.Filter: keys.Add("Filter"); break;
+                case FolderRuleType.Column:
+                    if (!string.IsNullOrEmpty(ColumnConfig?.ColumnName)) keys.Add(ColumnConfig.ColumnName);
+                    break;
+            }
+            if (sortRule != null)
+                keys.AddRange(sortRule.Columns.Select(c => c.ColumnName).Where(n => !string.IsNullOrEmpty(n) && !keys.Contains(n)));
+            return keys;
+        }
     }
 
     /// <summary>

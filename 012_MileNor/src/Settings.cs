@@ -4,7 +4,6 @@ using MileNor.Core.Extensions;
 using MileNor.Core.GoArmyEdge;
 using MileNor.Core.Helpers;
 using MileNor.Core.Hudl;
-using MileNor.Core.Keys;
 using MileNor.Core.LearnToWin;
 using MileNor.Core.Models;
 using MileNor.Core.LANTATRA;
@@ -22,6 +21,8 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using Size = System.Windows.Size;
+using File = System.IO.File;
+using PlayElement = MileNor.Core.Models.PlayElement;
 
 namespace MileNor
 {

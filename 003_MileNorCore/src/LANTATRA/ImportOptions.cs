@@ -2,7 +2,7 @@ using MileNor.Core.Models;
 using System.Collections.Generic;
 using System.Drawing;
 
-namespace MileNor.Core.LANTATRA
+namespace MileNor.Core.Models
 {
     /// <summary>
     /// How LANTATRA plays are imported and drawn: where the files go and the diagram settings they
@@ -34,8 +34,8 @@ namespace MileNor.Core.LANTATRA
         public List<JerseyLabelMapping> DefenseJerseyLabels { get; set; }
         public LANTATRAPositionType LANTATRAPositionType { get; set; }
         public bool UsePosition { get; set; }
-        public LANTATRAPositionType LANTATRAPositionTypeDef { get; set; }
-        public bool UsePositionDef { get; set; }
+        public LANTATRAPositionType? LANTATRAPositionTypeDef { get; set; }
+        public bool? UsePositionDef { get; set; }
         public Dictionary<string, string> CatapultLANTATRAFieldMappings { get; set; }
         public string BackgroundFile { get; set; }
         public bool ScaleToBackground { get; set; }

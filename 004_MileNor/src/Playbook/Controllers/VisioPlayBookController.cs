@@ -1,4 +1,5 @@
 using Microsoft.Office.Interop.Visio;
+using MileNor.Core;
 using MileNor.Core.Extensions;
 using MileNor.Core.Helpers;
 using MileNor.Core.Interfaces;
@@ -19,6 +20,8 @@ using Path = System.IO.Path;
 
 namespace MileNor.Playbook.Controllers
 {
+  // Inside the namespace, so that MileNor.Playbook.Pages does not hide it.
+  using Pages = Microsoft.Office.Interop.Visio.Pages;
   public class VisioPlayBookController : PlayBookController
   {
     private readonly Application _app;

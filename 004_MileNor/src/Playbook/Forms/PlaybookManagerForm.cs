@@ -16,7 +16,6 @@ using MileNor.Core.Enums;
 using MileNor.Core.Forms;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
-using MileNor.Core.Resources;
 using MileNor.Integrations.Core;
 using MileNor.Playbook.Controls;
 using MileNor.Playbook.Core;
@@ -27,6 +26,7 @@ using MileNor.Playbook.Core.Helpers;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.LibraryItems;
 using MileNor.Playbook.Core.Models;
+using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 using MileNor.Playbook.Core.Template;
 using MileNor.Playbook.Interfaces;
 using MileNor.Playbook.Models;
@@ -688,10 +688,10 @@ namespace MileNor.Playbook.Forms
 
 			switch (clearType)
 			{
-				case ClearTypes.ClearPage:
+				case ClearTypes.SlideUpPage:
 					_tree.RemoveFocusedNode();
 					break;
-				case ClearTypes.ClearBook:
+				case ClearTypes.SlideUpBook:
 					_tree.RemoveFocusedSlotSlideUpBook();
 					break;
 				default:

@@ -10,6 +10,7 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
+using MileNor.Core;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Playbook.Archive;
@@ -568,7 +569,7 @@ namespace MileNor.Playbook.Forms
                     {
                         ServiceRegistry.MessageService.HandleInformation(
                             "[SettingsArchive] Relocated root \"" + mapping.SourceRoot + "\" → \"" + mapping.NewRoot + "\".",
-                            null, log: true);
+                            null, logOnly: true);
                         break;
                     }
 
@@ -688,7 +689,7 @@ namespace MileNor.Playbook.Forms
                     mergeConflicts = SettingsMergePlanner.Plan(inspection, Settings.Default, options);
                     ServiceRegistry.MessageService.HandleInformation(
                         $"[SettingsArchive] Merge: {mergeConflicts.Count} conflict(s) found for groups [{string.Join(", ", selectedIds)}].",
-                        null, log: true);
+                        null, logOnly: true);
                     if (mergeConflicts.Count > 0)
                     {
                         // If the user cancels conflict resolution, the restore stops before
@@ -748,7 +749,7 @@ namespace MileNor.Playbook.Forms
                 ServiceRegistry.WaitingService.ShowPanelWait("Restoring settings…");
                 // Prepare runs before the relocation prompts, because the prompts work on its
                 // unresolved paths and change the prepared result before Apply.
-                prepared = service.Prepare(options, inspection, new WaitingServiceProgress("Restoring"));
+                prepared = service.Prepare(options, inspection, new WaitingServiceProgress("Restoring"), System.Threading.CancellationToken.None);
             }
             catch (Exception ex)
             {

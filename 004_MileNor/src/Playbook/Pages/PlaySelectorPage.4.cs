@@ -10,10 +10,8 @@ using MileNor.Core.Enums;
 using MileNor.Core.Forms;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models.Settings;
-using MileNor.Core.Models.Settings.Common;
 using MileNor.Integrations.Core.Enums;
 using MileNor.Integrations.Core.Interfaces;
-using MileNor.Integrations.Core.Models.Common;
 using MileNor.Playbook.Core.Enums;
 using MileNor.Playbook.Core.Factories;
 using MileNor.Playbook.Core.Interfaces;
@@ -185,7 +183,7 @@ namespace MileNor.Playbook.Pages
         {
             if (ServiceRegistry.TryGet(out ICutupGeneratorUIController controller))
             {
-                controller.Show(ExtensionTypes.Qwikcut);
+                controller.Show(ExtensionTypes.QwikCut);
             }
             else
             {

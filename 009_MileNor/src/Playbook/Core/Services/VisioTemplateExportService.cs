@@ -9,11 +9,11 @@ using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Core.Models;
 using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 using MileNor.Playbook.Core.Template;
-using Visio = Microsoft.Office.Interop.Visio;
 using MileNor.Core;
 
 namespace MileNor.Playbook.Core.Services
 {
+    using Visio = Microsoft.Office.Interop.Visio;
     /// <summary>
     /// Visio-specific implementation of template export functionality.
     /// </summary>
@@ -297,9 +297,9 @@ namespace MileNor.Playbook.Core.Services
             // Open the template file
             try
             {
-                // The named argument keeps the file writable even though the content is only
-                // copied from it.
-                if (!appHelper.TryOpenVisioFile(templatePath, true, isReadOnly: false, out templateDocument))
+                // readOnly false keeps the file writable even though the content is only copied
+                // from it.
+                if (!appHelper.TryOpenVisioFile(templatePath, false, true, out templateDocument))
                 {
                     throw new InvalidOperationException($"The template {templatePath} could not be opened.");
                 }

@@ -1558,18 +1558,14 @@ namespace MileNor.TaskPanels
             FileHelper fileHelper = lbFiles.SelectedItem as FileHelper;
             if (fileHelper != null && !fileHelper.IsRemoteFile)
             {
-                using (Forms.Rename rename = new Forms.Rename())
+                // Rename (003) opens to the left of the cursor, its top edge level with the cursor, and gives
+                // the new name only when the user confirms a changed one.
                 {
-                    rename.ToRename = Path.GetFileNameWithoutExtension(fileHelper.Name);
-                    var cursor = Cursor.Position;
-                    // The dialog opens to the left of the cursor, and its top edge is level with
-                    // the cursor.
-                    rename.Location = new System.Drawing.Point(cursor.X - rename.Width, cursor.Y);
-                    if (rename.ShowDialog() == DialogResult.OK)
+                    if (Core.Forms.Rename.TryGetName(Path.GetFileNameWithoutExtension(fileHelper.Name), out string toRename))
                     {
                         // The original extension is always kept. Only the part before it comes
                         // from the dialog.
-                        string newFileName = rename.ToRename + Path.GetExtension(fileHelper.Name);
+                        string newFileName = toRename + Path.GetExtension(fileHelper.Name);
                         string newFile = Path.Combine(Path.GetDirectoryName(fileHelper.FullName), newFileName);
                         // An unchanged name does nothing. An existing target is only replaced
                         // after the user confirms.
@@ -1711,7 +1707,7 @@ namespace MileNor.TaskPanels
                     rename.Location = new System.Drawing.Point(cursor.X - rename.Width, cursor.Y);
                     if (rename.ShowDialog() == DialogResult.OK)
                     {
-                        string newFileName = rename.ToRename + Path.GetExtension(fileHelper.Name);
+                        string newFileName = toRename + Path.GetExtension(fileHelper.Name);
                         string newFile = Path.Combine(Path.GetDirectoryName(fileHelper.FullName), newFileName);
                         Settings.Default.UpdateDocument = rename.UpdateDocument;
                         Settings.Default.Save();

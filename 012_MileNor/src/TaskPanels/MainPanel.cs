@@ -1707,7 +1707,7 @@ namespace MileNor.TaskPanels
                     rename.Location = new System.Drawing.Point(cursor.X - rename.Width, cursor.Y);
                     if (rename.ShowDialog() == DialogResult.OK)
                     {
-                        string newFileName = toRename + Path.GetExtension(fileHelper.Name);
+                        string newFileName = rename.ToRename + Path.GetExtension(fileHelper.Name);
                         string newFile = Path.Combine(Path.GetDirectoryName(fileHelper.FullName), newFileName);
                         Settings.Default.UpdateDocument = rename.UpdateDocument;
                         Settings.Default.Save();

@@ -4,7 +4,6 @@ using MileNor.Core.Structs;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
@@ -116,18 +115,7 @@ namespace MileNor.Playbook.Addin
 
         // ---- Process / network ----
 
-        public void CloseApplicationByHwnd(IntPtr hWnd)
-        {
-            foreach (var process in Process.GetProcesses())
-            {
-                try
-                {
-                    if (process.MainWindowHandle == hWnd)
-                        process.CloseMainWindow();
-                }
-                catch (InvalidOperationException) { }
-            }
-        }
+        public void CloseApplicationByHwnd(IntPtr hWnd) => ApplicationHelper.CloseApplicationByHwnd(hWnd);
 
         public Task<bool> IsInternetAvailableAsync() => Task.Run(IsInternetAvailable);
 

@@ -4,6 +4,7 @@ using MileNor.Core.Models.Settings;
 using MileNor.PlayEditor.Forms;
 using MileNor.PlayEditor.Interfaces;
 using IPlayEditorItem = MileNor.PlayEditor.Interfaces.IPlayEditorItem;
+using IPlayEditorController = MileNor.PlayEditor.Interfaces.IPlayEditorController;
 using MileNor.PlayEditor.Models;
 using MileNor.Playbook.Core.Interfaces;
 using System;
@@ -174,7 +175,7 @@ namespace MileNor.PlayEditor.Controllers
                         var exportFolder = Path.Combine(Path.GetTempPath(), "JALRITECScoutExport");
                         try
                         {
-                            ServiceRegistry.WaitingService.ShowPanelWait("Exporting Accel File...", null);
+                            ServiceRegistry.WaitingService.ShowPanelWait("Exporting Accel File...");
                             names = form.PlayDataAsJsonList;
                             var templateFilename = form.ExportFilename;
                             var template = form.SelectedTemplate;

@@ -250,15 +250,15 @@ namespace MileNor.Core.Models
             {
                 PlaceDetails(player.AtSnap, matrix);
                 PlaceDetails(player.PreSnap, matrix);
-                foreach (IRenderDetails details in new[] { player.AtSnap, player.PreSnap }.Where(x => x != null && x.SlotX != 0))
+                foreach (IRenderDetails details in new[] { player.AtSnap, player.PreSnap }.Where(x => x != null && (x.SlotX != 0 || x.SlotY != 0)))
                 {
-                    details.ScaledCenter = new Point(details.ScaledCenter.X + details.SlotX * pointsPerFoot, details.ScaledCenter.Y + details.SlotY * pointsPerFoot);
+                    details.ApplyTransform(new TranslateTransform(details.SlotX * pointsPerFoot, details.SlotY * pointsPerFoot));
                 }
             }
 
             ScaledLineOfScrimmage = matrix.Transform(new Point(0, LineOfScrimmage)).Y;
             CenterOfField = matrix.Transform(new Point(OLineBox.IsEmpty ? 0 : OLineBox.Left + OLineBox.Width / 2, 0)).X;
-            Size = new Size(Size.Width * matrix.M11, Size.Height * matrix.M22);
+            Size = new Size(Size.Width * Math.Abs(matrix.M11), Size.Height * Math.Abs(matrix.M22));
         }
 
         /// <summary>
@@ -276,7 +276,8 @@ namespace MileNor.Core.Models
                 {
                     if ((receiver.AtSnap.ScaledCenter.X - end.AtSnap.ScaledCenter.X) * side <= 0)
                         continue;
-                    receiver.AtSnap.ScaledCenter = new Point(end.AtSnap.ScaledCenter.X - (side * end.AtSnap.ScaledSize.Width), receiver.AtSnap.ScaledCenter.Y);
+                    double inside = end.AtSnap.ScaledCenter.X - (side * end.AtSnap.ScaledSize.Width);
+                    receiver.AtSnap.ApplyTransform(new TranslateTransform(inside - receiver.AtSnap.ScaledCenter.X, 0));
                 }
             }
         }

@@ -257,11 +257,11 @@ namespace MileNor.Core.Controls
             control.Visible = true;
             control.PerformLayout();
 
+            // Set before ViewActivated, so a page that moves on from there (SetOkView) moves on
+            // from itself; if creation throws, the index still names the previous view.
+            _currentIndex = index;
             control.ViewActivated();
             _contentPanel.Refresh();
-            // Set last, so if creation or ViewActivated throws, the index still names the previous
-            // view.
-            _currentIndex = index;
         }
 
 

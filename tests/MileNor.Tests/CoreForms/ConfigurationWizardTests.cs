@@ -11,14 +11,14 @@ using MileNor.Core.Interfaces;
 using MileNor.Core.Models;
 using MileNor.Core.Models.Settings;
 using MileNor.Core.Pages;
-using MileNor.Core.Services;
+using MileNor.PlayEditor.Services;
 using MileNor.Servers;
 using Xunit;
 
 namespace MileNor.Tests.CoreForms
 {
-    /// <summary>The activation page of the first-run wizard against the licence server's stand-in, which refuses.</summary>
-    public class GetStartedPageTests
+    /// <summary>The first-run and configuration wizard pages behind the licence check, whose server stand-in refuses.</summary>
+    public class ConfigurationWizardTests
     {
         private sealed class Settings : AddInSettings
         {
@@ -28,10 +28,21 @@ namespace MileNor.Tests.CoreForms
             protected override bool IsConfigured => false;
         }
 
-        private sealed class Configuration : ConfigurationService
+        /// <summary>The services as the Play Editor add-in's start registers them in PowerPoint.</summary>
+        private static MultiViewControl Start(Form form)
         {
-            protected override int ProductId => 1;
-            protected override List<PagePlayData> GetFirstTimePages() => new List<PagePlayData>();
+            var environment = Type.GetType("MileNor.Playbook.Addin.AddInEnvironment, 008_MileNorPlaybookAddin", true);
+            ServiceRegistry.Add((IAddInEnvironment)Activator.CreateInstance(environment,
+                new Microsoft.Office.Interop.PowerPoint.Application(), "Wizard Test", "1.0", Path.GetTempPath()));
+            ServiceRegistry.Add<IConfigurationService>(new PlayEditorConfigurationService());
+            var settings = new Settings();
+            settings.HostEnvironments["Application"] = "Dev";
+            ServiceRegistry.Initialize(settings);
+
+            var multiView = new MultiViewControl { Dock = DockStyle.Fill };
+            form.Controls.Add(multiView);
+            form.Show();
+            return multiView;
         }
 
         [Fact]
@@ -41,23 +52,12 @@ namespace MileNor.Tests.CoreForms
             using (var form = new Form())
             {
                 server.Start("Application");
-                // The Playbook add-in's own environment, as its Startup creates it for PowerPoint.
-                var environment = Type.GetType("MileNor.Playbook.Addin.AddInEnvironment, 008_MileNorPlaybookAddin", true);
-                ServiceRegistry.Add((IAddInEnvironment)Activator.CreateInstance(environment,
-                    new Microsoft.Office.Interop.PowerPoint.Application(), "Wizard Test", "1.0", Path.GetTempPath()));
-                ServiceRegistry.Add<IConfigurationService>(new Configuration());
-                var settings = new Settings();
-                settings.HostEnvironments["Application"] = "Dev";
-                ServiceRegistry.Initialize(settings);
-
-                var multiView = new MultiViewControl { Dock = DockStyle.Fill };
+                var multiView = Start(form);
                 multiView.SetViews(new[]
                 {
                     new ViewDefinition("GetStartedPage", () => new GetStartedPage(multiView), "ActivateSuccessPage"),
                     new ViewDefinition("ActivateSuccessPage", () => new ActivateSuccessPage(multiView)),
                 });
-                form.Controls.Add(multiView);
-                form.Show();
                 multiView.StartActivation();
 
                 Assert.True(multiView.TryGetActiveUserControl(out var page));
@@ -78,6 +78,27 @@ namespace MileNor.Tests.CoreForms
                 Assert.False(ServiceRegistry.LicensingService.IsLicensed);
                 Assert.Equal("GetStartedPage", multiView.GetActiveView());
                 Assert.NotEmpty(Find("lblMessage").Text);
+            }
+        }
+
+        [Fact]
+        public void AnInstallPageThatTheLicenceDoesNotCoverIsSkipped()
+        {
+            using (var form = new Form())
+            {
+                var multiView = Start(form);
+                multiView.SetViews(new[]
+                {
+                    new ViewDefinition("ActivateSuccessPage", () => new ActivateSuccessPage(multiView), "TemplateInstall"),
+                    // Templates need the Accel extension, which no licence holds here.
+                    new ViewDefinition("TemplateInstall", () => new InstallPage(multiView, "Templates", "Template"), "ConfigurationCompletePage"),
+                    new ViewDefinition("ConfigurationCompletePage", () => new ConfigurationCompletePage(multiView)),
+                }, "ActivateSuccessPage");
+                multiView.StartWizard();
+
+                multiView.SetOkView();
+
+                Assert.Equal("ConfigurationCompletePage", multiView.GetActiveView());
             }
         }
     }

@@ -257,7 +257,7 @@ internal class PlayEditorShapesItem : IPlayEditorItem
                         // here releases the file lock so the finally block can delete it.
                         using (var img = Drawing.Image.FromFile(imageFileName))
                         {
-                            _image = Images.CenterForImageList(img, _imageSize);
+                            _image = ImageHelper.CenterForImageList(img, _imageSize);
                             if (_settings.FlipHorizontal) _image.RotateFlip(RotateFlipType.RotateNoneFlipX);
                             // Rotate180FlipX is the same as a vertical flip on its own, so both
                             // settings together give a 180-degree turn of the thumbnail.

@@ -172,7 +172,7 @@ internal class PlayEditorShapesItem : IPlayEditorItem
                         // The file is loaded under using and disposed after centring, so the temp
                         // file is unlocked before finally deletes it.
                         using var img = Image.FromFile(imageFileName);
-                        _image = Images.CenterForImageList(img, _imageSize);
+                        _image = ImageHelper.CenterForImageList(img, _imageSize);
                         if (_settings.FlipHorizontal) _image.RotateFlip(RotateFlipType.RotateNoneFlipX);
                         // Rotate180FlipX is equivalent to a vertical flip.
                         if (_settings.FlipVertical) _image.RotateFlip(RotateFlipType.Rotate180FlipX);
@@ -791,7 +791,7 @@ internal class PlayEditorShapesItem : IPlayEditorItem
         {
             foreach (var name in names)
             {
-                if (page.TryGetShapeByName(name, ref matched))
+                if (page.TryGetShapeByName(name, out matched))
                 {
                     matched.Delete();
                 }
@@ -1362,8 +1362,8 @@ internal class PlayEditorShapesItem : IPlayEditorItem
                     var lineStyle = shape.GetLineStyle();
                     // Visio line patterns 2 to 23 count as dashed. 1 is solid.
                     var isDashed = lineStyle > 1 && lineStyle < 24;
-                    var beginArrow = shape.TryGetBeginArrowType(ref x);
-                    var endArrow = shape.TryGetEndArrowType(ref x);
+                    var beginArrow = shape.TryGetBeginArrowType(out x);
+                    var endArrow = shape.TryGetEndArrowType(out x);
                     result.Add(new LinePoints(shape, points, isDashed, beginArrow, endArrow));
                 }
             }
@@ -1399,8 +1399,8 @@ internal class PlayEditorShapesItem : IPlayEditorItem
                     else
                     {
                         var last = points.Last();
-                        var beginArrow = shape.TryGetBeginArrowType(ref x);
-                        var endArrow = shape.TryGetEndArrowType(ref x);
+                        var beginArrow = shape.TryGetBeginArrowType(out x);
+                        var endArrow = shape.TryGetEndArrowType(out x);
                         // A begin arrow means the route is drawn toward its first point, so it
                         // starts at the last point. An end arrow makes it start at the first
                         // point.

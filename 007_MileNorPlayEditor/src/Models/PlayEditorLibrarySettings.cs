@@ -23,6 +23,12 @@ namespace MileNor.PlayEditor.Models
 
         public int ZOrder { get; set; }
 
+        /// <summary>
+        /// The order the wizard walks the shapes in, as the older PlayLibrary's NavOrder it is
+        /// migrated from.
+        /// </summary>
+        public string NavOrder { get; set; } = "lefttoright";
+
         public string RouteDirection { get; set; } = "up";
 
         public string RouteStart { get; set; } = "center";

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using MileNor.Core.GoArmyEdge;
 using MileNor.Core.Helpers;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
 using Newtonsoft.Json;
 
 namespace MileNor.Core.Models

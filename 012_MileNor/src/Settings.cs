@@ -66,14 +66,14 @@ namespace MileNor
         public bool FFMpegLogVideo { get; set; } = false;
         public bool FFMpegUseShellExecute { get; set; } = true;
 
-        public VideoExportFormat VideoExportFormat { get; set; } = VideoExportFormat.Mov;
+        public VideoExportFormat VideoExportFormat { get; set; } = VideoExportFormat.PptX;
         public bool VideoExportOneFile { get; set; } = false;
         public bool VideoTransformExportVisio { get; set; } = false;
         public bool VideoTransformExportPowerPoint { get; set; } = false;
         public bool VideoTransformFlipDrawing { get; set; } = false;
         public bool UsePageName { get; set; } = false;
         public bool VideoExportSelection { get; set; } = false;
-        public VideoExportSlideSize VideoExportSlideSize { get; set; } = VideoExportSlideSize.Normal;
+        public VideoExportSlideSize VideoExportSlideSize { get; set; } = VideoExportSlideSize.Standard;
         public IEnumerable<string> SelectedStencils { get; set; } = new List<string>();
         public bool ImportJALRITEC2Settings { get; set; } = true;
 

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using MileNor.Core.Models;
 using Microsoft.WindowsAPICodePack.Shell;
 using System;
+using ShapeType = Aspose.Slides.ShapeType;
 
 namespace MileNor.Visio.AsposeHelpers
 {

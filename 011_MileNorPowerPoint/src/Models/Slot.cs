@@ -345,7 +345,7 @@ namespace MileNor.PowerPoint.Models
         {
             if (letter)
             {
-                Counter.Text = value.ToLetter();
+                Counter.Text = LetterConverter.ToLetter(value);
             }
             else
             {

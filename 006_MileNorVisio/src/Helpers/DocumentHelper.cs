@@ -105,7 +105,7 @@ namespace MileNor.Visio.Helpers
         /// Collects the layer names of every page with duplicates removed, in the order they were
         /// first seen.
         /// </summary>
-        public static IEnumerable<string> GetLayersNames(Document document)
+        public static IEnumerable<string> GetLayersNames(this Document document)
         {
             var layerNames = new List<string>();
             Pages pages = document.Pages;

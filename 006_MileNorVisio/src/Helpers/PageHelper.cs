@@ -32,12 +32,12 @@ namespace MileNor.Visio.Helpers
             return null;
         }
 
-        public static void SetWizardId(VIO.Page page, string id)
+        public static void SetWizardId(this VIO.Page page, string id)
         {
             PageHelper.SetUserProperty(page, "WizardId", id);
         }
 
-        public static string GetWizardId(VIO.Page page)
+        public static string GetWizardId(this VIO.Page page)
         {
             return PageHelper.GetUserProperyAsString(page, "WizardId");
         }
@@ -326,7 +326,7 @@ namespace MileNor.Visio.Helpers
         /// </summary>
         /// <param name="page"></param>
         /// <returns></returns>
-        public static VIO.Layer GetDisplayEndsLayer(VIO.Page page)
+        public static VIO.Layer GetDisplayEndsLayer(this VIO.Page page)
         {
             if (LayerExists(page, "Display.Ends.Layer"))
             {
@@ -569,7 +569,7 @@ namespace MileNor.Visio.Helpers
         /// Returns ResultIU, the page size in Visio internal units (inches), whatever the page's
         /// display units are.
         /// </summary>
-        public static Size GetPageSize(VIO.Page page)
+        public static Size GetPageSize(this VIO.Page page)
         {
             VIO.Shape pageSheet = page.PageSheet;
             VIO.Cell heightCell = pageSheet.CellsSRC[pageSection, pageRow, pageHeightCell];
@@ -583,7 +583,7 @@ namespace MileNor.Visio.Helpers
             return new Size(width, height);
         }
 
-        public static void LockLayer(VIO.Page page, string layerName)
+        public static void LockLayer(this VIO.Page page, string layerName)
         {
             VIO.Layers layers = page.Layers;
             // get_ItemU looks the layer up by its universal name.

@@ -144,7 +144,7 @@ namespace MileNor.Visio.Helpers
         /// Returns null when nothing is stored. Compare GetWRSettings and GetGAEDrillSettings,
         /// which return empty objects instead.
         /// </summary>
-        public static PlaySettings GetPlaySettings(Page page)
+        public static PlaySettings GetPlaySettings(this Page page)
         {
             var value = PageHelper.GetUserProperyAsString(page, "PlaySettings");
             if (!string.IsNullOrEmpty(value))
@@ -157,7 +157,7 @@ namespace MileNor.Visio.Helpers
             return null;
         }
 
-        public static void SetPlaySettings(Page page, PlaySettings settings)
+        public static void SetPlaySettings(this Page page, PlaySettings settings)
         {
             if (page != null)
             {
@@ -177,7 +177,7 @@ namespace MileNor.Visio.Helpers
         }
 
 
-        public static GAESettings GetGAESettings(Page page)
+        public static GAESettings GetGAESettings(this Page page)
         {
             var value = PageHelper.GetUserProperyAsString(page, "GAESettings");
             if (!string.IsNullOrEmpty(value))
@@ -188,7 +188,7 @@ namespace MileNor.Visio.Helpers
             return null;
         }
 
-        public static void SetGAESettings(Page page, GAESettings settings)
+        public static void SetGAESettings(this Page page, GAESettings settings)
         {
             if (page != null)
             {
@@ -204,7 +204,7 @@ namespace MileNor.Visio.Helpers
             }
         }
 
-        public static List<GAEDrillNote> GetGAEDrillSettings(Page page)
+        public static List<GAEDrillNote> GetGAEDrillSettings(this Page page)
         {
             var value = PageHelper.GetUserProperyAsString(page, "GAEDrillSettings");
             if (!string.IsNullOrEmpty(value))
@@ -217,7 +217,7 @@ namespace MileNor.Visio.Helpers
             return new List<GAEDrillNote>();
         }
 
-        public static void SetGAEDrillSettings(Page page, List<GAEDrillNote> settings)
+        public static void SetGAEDrillSettings(this Page page, List<GAEDrillNote> settings)
         {
             if (page != null)
             {
@@ -233,7 +233,7 @@ namespace MileNor.Visio.Helpers
             }
         }
 
-        public static ParserSettings GetParserSettings(Page page)
+        public static ParserSettings GetParserSettings(this Page page)
         {
             var value = PageHelper.GetUserProperyAsString(page, "ParserSettings");
             if (!string.IsNullOrEmpty(value))
@@ -348,7 +348,7 @@ namespace MileNor.Visio.Helpers
             return null;
         }
 
-        public static void SetParserSettings(Page page, ParserSettings settings)
+        public static void SetParserSettings(this Page page, ParserSettings settings)
         {
             if (page != null)
             {
@@ -364,7 +364,7 @@ namespace MileNor.Visio.Helpers
             }
         }
 
-        public static WRSettings GetWRSettings(Page page)
+        public static WRSettings GetWRSettings(this Page page)
         {
             var value = PageHelper.GetUserProperyAsString(page, "WRSettings");
             if (!string.IsNullOrEmpty(value))
@@ -376,7 +376,7 @@ namespace MileNor.Visio.Helpers
             return new WRSettings();
         }
 
-        public static void SetWRSettings(Page page, WRSettings settings)
+        public static void SetWRSettings(this Page page, WRSettings settings)
         {
             if (page != null)
             {

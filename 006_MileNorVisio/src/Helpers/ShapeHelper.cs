@@ -110,7 +110,7 @@ internal static class ShapeHelper
 
     #region Public Methods
 
-    public static System.Windows.Size GetShapeSize(IVisio.Shape shape)
+    public static System.Windows.Size GetShapeSize(this IVisio.Shape shape)
     {
         double height = 0;
         double width = 0;
@@ -1681,7 +1681,7 @@ internal static class ShapeHelper
         Marshal.ReleaseComObject(cell2);
     }
 
-    internal static void SetDrawingLibraryName(Shape shape, string library)
+    internal static void SetDrawingLibraryName(this Shape shape, string library)
     {
         // Double quotes are replaced with "|~|" before storing, because the value is wrapped in
         // quotes as a formula string; the getters undo this.
@@ -1689,7 +1689,7 @@ internal static class ShapeHelper
         SetUserProperty(shape, "DrawingLibrary", library);
     }
 
-    internal static string GetDrawingLibraryName(Shape shape)
+    internal static string GetDrawingLibraryName(this Shape shape)
     {
         string result = GetUserProperyAsString(shape, "DrawingLibrary");
         if (!string.IsNullOrEmpty(result)) result = result.Replace("|~|", "\"");
@@ -1697,13 +1697,13 @@ internal static class ShapeHelper
     }
 
 
-    internal static void SetShapeLibraryName(Shape shape, string library)
+    internal static void SetShapeLibraryName(this Shape shape, string library)
     {
         if (!string.IsNullOrEmpty(library)) library = library.Replace("\"", "|~|");
         SetUserProperty(shape, "ShapeLibrary", library);
     }
 
-    internal static string GetShapeLibraryName(Shape shape)
+    internal static string GetShapeLibraryName(this Shape shape)
     {
         string result = GetUserProperyAsString(shape, "ShapeLibrary");
         if (!string.IsNullOrEmpty(result)) result = result.Replace("|~|", "\"");
@@ -1711,20 +1711,20 @@ internal static class ShapeHelper
     }
 
 
-    internal static void SetRouteShape(Shape shape, string name)
+    internal static void SetRouteShape(this Shape shape, string name)
     {
         if (!string.IsNullOrEmpty(name)) name = name.Replace("\"", "|~|");
         SetUserProperty(shape, "RouteShape", name);
     }
 
-    internal static string GetRouteShape(IVisio.Shape shape)
+    internal static string GetRouteShape(this IVisio.Shape shape)
     {
         string result = GetUserProperyAsString(shape, "RouteShape");
         if (!string.IsNullOrEmpty(result)) result = result.Replace("|~|", "\"");
         return result;
     }
 
-    internal static int? GetNavigationOrder(IVisio.Shape shape)
+    internal static int? GetNavigationOrder(this IVisio.Shape shape)
     {
         int? result = GetUserProperyAsInt(shape, "visNavOrder");
 
@@ -2045,7 +2045,7 @@ internal static class ShapeHelper
     /// null when the shape has no geometry. The end cells are converted with XYToPage, so the
     /// result accounts for the shape's own position, rotation and flips.
     /// </summary>
-    public static LinePoints GetLinePoints(IVisio.Shape shape)
+    public static LinePoints GetLinePoints(this IVisio.Shape shape)
     {
         LinePoints retVal = null;
         if (shape.GeometryCount > 0)
@@ -2236,7 +2236,7 @@ internal static class ShapeHelper
     /// Flips all points to the right orientation
     /// </summary>
     /// <param name="selectedLine"></param>
-    public static bool FlipLine(IVisio.Shape selectedLine)
+    public static bool FlipLine(this IVisio.Shape selectedLine)
     {
         var retVal = false;
         if (selectedLine.get_CellsSRCExists((short)VisSectionIndices.visSectionObject, rowXForm1D, oneDBeginX, 0) != 0)

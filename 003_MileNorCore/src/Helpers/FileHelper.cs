@@ -36,7 +36,7 @@ namespace MileNor.Core.Helpers
             RemoteURL = file.ContentImgFullPath;
         }
 
-        public FileHelper(MileNor.Core.Models.VideoInfo video)
+        public FileHelper(MileNor.Core.VideoInfo video)
             : this(video.WithImage ? video.ImageFileName : video.PlaceholderFilename)
         {
             Name = video.Name;

@@ -4,7 +4,6 @@ using MileNor.Core.Helpers;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models;
 using MileNor.Core.PlayEditing;
-using MileNor.Core.PlayVideo;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;

@@ -9,5 +9,9 @@ namespace MileNor.Core.Models.Settings
         public bool ExportFieldName { get; set; } = true;
         public bool ExportAllRecords { get; set; } = true;
         public bool ExportAllColumns { get; set; } = false;
+        public string PlaylistsRootFolder { get; set; }
+        public CutupBatchNamingStrategy NamingStrategy { get; set; }
+        public string NameSeparator { get; set; }
+        public bool CombinePlaylistsIntoWorkbook { get; set; }
     }
 }

@@ -10,6 +10,7 @@ using System.IO;
 using DRAW = System.Drawing;
 using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 using PlayerShape = MileNor.Core.Models.PlayerShape;
+using ConfigurationOverride = MileNor.Core.LANTATRA.ConfigurationOverride;
 
 namespace MileNor.Integrations.Core.Controllers
 {

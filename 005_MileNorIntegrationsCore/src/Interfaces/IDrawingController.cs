@@ -4,6 +4,7 @@ using MileNor.Integrations.Core.Models.LANTATRA;
 using System;
 using System.Collections.Generic;
 using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
+using ConfigurationOverride = MileNor.Core.LANTATRA.ConfigurationOverride;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

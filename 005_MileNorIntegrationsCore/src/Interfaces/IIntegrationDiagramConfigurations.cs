@@ -3,6 +3,7 @@ using MileNor.Integrations.Core.Models.LANTATRA;
 using System.Collections.Generic;
 using System.ComponentModel;
 using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
+using ConfigurationOverride = MileNor.Core.LANTATRA.ConfigurationOverride;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

@@ -1,5 +1,6 @@
 using MileNor.Integrations.Core.Models.LANTATRA;
 using System.Collections.Generic;
+using ConfigurationOverride = MileNor.Core.LANTATRA.ConfigurationOverride;
 
 namespace MileNor.Integrations.Core.Interfaces
 {

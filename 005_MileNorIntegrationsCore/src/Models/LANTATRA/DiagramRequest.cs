@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text.Json.Serialization;
+using ConfigurationOverride = MileNor.Core.LANTATRA.ConfigurationOverride;
 
 namespace MileNor.Integrations.Core.Models.LANTATRA
 {

@@ -1,4 +1,5 @@
 using System.Text.Json.Serialization;
+using ConfigurationOverride = MileNor.Core.LANTATRA.ConfigurationOverride;
 
 namespace MileNor.Integrations.Core.Models.LANTATRA
 {

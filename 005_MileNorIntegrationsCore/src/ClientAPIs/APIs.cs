@@ -2,7 +2,7 @@ namespace MileNor.Integrations.Core.ClientAPIs
 {
     /// <summary>
     /// The function keys sent as x-functions-key to the desktop doors of the broker, conversion,
-    /// AI model, GoRout, Hudl, QwikCut and Catapult services.
+    /// AI model, GoRout, Hudl, QwikCut, Catapult and LANTATRA services.
     /// </summary>
     internal class APIs
     {
@@ -13,5 +13,6 @@ namespace MileNor.Integrations.Core.ClientAPIs
         public static readonly string Hudl = "<function-key>";
         public static readonly string QwikCut = "<function-key>";
         public static readonly string Catapult = "<function-key>";
+        public static readonly string LANTATRA = "<function-key>";
     }
 }

@@ -30,6 +30,7 @@ using MileNor.Playbook.Interfaces;
 using MileNor.Playbook.Core.Models;
 using static MileNor.Core.Models.Settings.JALRITECColumnSet;
 using FolderDataHudl = MileNor.Core.Models.PlayVideoData.FolderDataHudl;
+using UploadOptions = MileNor.Integrations.Core.Models.PlayVideoData.UploadOptions;
 
 
 namespace MileNor.Integrations.Core.Pages

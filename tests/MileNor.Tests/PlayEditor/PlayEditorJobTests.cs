@@ -1,0 +1,179 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using Microsoft.Office.Core;
+using Microsoft.Office.Interop.PowerPoint;
+using MileNor.Core;
+using MileNor.Core.Extensions;
+using MileNor.Core.Interfaces;
+using MileNor.Core.Models;
+using MileNor.Core.Models.Settings;
+using MileNor.Core.Services;
+using MileNor.PlayEditor.Controllers;
+using MileNor.PlayEditor.Forms;
+using MileNor.PlayEditor.Pages;
+using MileNor.PlayEditor.Interfaces;
+using IPlayEditorController = MileNor.PlayEditor.Interfaces.IPlayEditorController;
+using ItemStyling = MileNor.PlayEditor.Models.ItemStyling;
+using MileNor.PlayEditor.Models;
+using MileNor.PlayEditor.Services;
+using Xunit;
+using Application = Microsoft.Office.Interop.PowerPoint.Application;
+
+namespace MileNor.Tests.PlayEditor
+{
+    /// <summary>The play editor's jobs in PowerPoint (the Office stand-in), its services registered as the add-in's Startup registers them.</summary>
+    public class PlayEditorJobTests
+    {
+        private static IPlayEditorController Start(Application app)
+        {
+            var environment = Type.GetType("MileNor.Playbook.Addin.AddInEnvironment, 008_MileNorPlaybookAddin", true);
+            ServiceRegistry.Add((IAddInEnvironment)Activator.CreateInstance(environment, app, "Play Editor Test", "1.0", "MileNorPlayEditorTest"));
+            ServiceRegistry.Add<IExportService>(new ExportPowerPointService(app));
+            ServiceRegistry.Add<IConfigurationService>(new PlayEditorConfigurationService());
+            AddInSettings.SetOfficeType("ppt");
+            DeleteSettingsFile();
+            MileNor.PlayEditor.Settings.Load();
+            ServiceRegistry.Add<IPlayEditorSettings>(MileNor.PlayEditor.Settings.Default);
+            ServiceRegistry.Initialize(MileNor.PlayEditor.Settings.Default);
+            IPlayEditorController controller = new PowerPointPlayEditorController(app);
+            ServiceRegistry.Add(controller);
+            return controller;
+        }
+
+        // Each test starts from the play editor's default settings.
+        private static void DeleteSettingsFile()
+        {
+            var file = ((IAddInSettings)new MileNor.PlayEditor.Settings()).AddinSettingsFile;
+            foreach (var f in new[] { file, file + ".bak" })
+                if (File.Exists(f)) File.Delete(f);
+        }
+
+        private static void OnSta(Action body)
+        {
+            Exception failure = null;
+            var thread = new Thread(() => { try { body(); } catch (Exception ex) { failure = ex; } });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (failure != null) throw new Exception("failed on the STA thread", failure);
+        }
+
+        // A15: a drawing chosen from a drawings library is put on the open slide, and the slide is
+        // exported back out as a play file.
+        [Fact]
+        public void DrawingFromTheLibraryGoesOnTheSlideAndIsSavedAsAPlay()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pe-" + Guid.NewGuid().ToString("N"))).FullName;
+            var libraryFolder = Directory.CreateDirectory(Path.Combine(root, "Drawings")).FullName;
+            try
+            {
+                OnSta(() =>
+                {
+                    var app = new Application();
+                    var source = app.Presentations.Add();
+                    var drawing = source.Slides.Add(1, PpSlideLayout.ppLayoutBlank);
+                    drawing.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "Trips Right";
+                    drawing.SetSlideNote("Trips");
+                    source.SaveAs(Path.Combine(libraryFolder, "Formations.pptx"));
+                    source.Close();
+                    var playbook = app.Presentations.Add();
+                    playbook.Slides.Add(1, PpSlideLayout.ppLayoutBlank);
+
+                    var controller = Start(app);
+                    var folder = new JALRITECLibrary(libraryFolder);
+                    var library = controller.LoadPlayEditorLibraries("DrawingLibrary", folder).Single();
+                    var item = library.Items.Single();
+                    item.Add(new ItemStyling(ServiceRegistry.Get<IPlayEditorSettings>(), item.Name, controller.GetLibrarySettings("DrawingLibrary", folder, library)));
+
+                    Assert.Equal("Trips", item.Name);
+                    Assert.Equal("Trips Right", playbook.Slides[1].Shapes.Cast<Shape>().Single().TextFrame.TextRange.Text);
+
+                    Assert.True(controller.TryExportActiveFile(Path.Combine(root, "Plays"), "file", "pptx", false, false, new[] { 1 }, null, out var files));
+                    using (var saved = new Aspose.Slides.Presentation(files.Single()))
+                        Assert.Equal("Trips Right", saved.Slides[0].Shapes.OfType<Aspose.Slides.IAutoShape>().Single().TextFrame.Text);
+                    controller.UnLoadPlayEditorLibraries(new[] { library });
+                });
+            }
+            finally
+            {
+                DeleteSettingsFile();
+                Directory.Delete(root, true);
+            }
+        }
+
+        // A16: play data read with a column set is kept on the open presentation, the play data
+        // pane shows it, and its export writes each row into the drawing of its slide.
+        [Fact]
+        public void PlayDataShownInThePaneIsExportedIntoTheDrawings()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pd-" + Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                OnSta(() =>
+                {
+                    var app = new Application();
+                    var playbook = app.Presentations.Add();
+                    foreach (var play in new[] { "Trips", "Blast" })
+                        playbook.Slides.Add(playbook.Slides.Count + 1, PpSlideLayout.ppLayoutBlank)
+                            .Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 10, 10, 200, 40).TextFrame.TextRange.Text = play;
+                    Start(app);
+                    IPlayDataController controller = new PowerPointPlayDataController(app);
+                    ServiceRegistry.Add(controller);
+                    var columnSet = new JALRITECColumnSet { Name = "Scout" };
+                    columnSet.Columns.Add(new JALRITECColumnSet.JALRITECColumn { Name = "Play" });
+                    columnSet.Columns.Add(new JALRITECColumnSet.JALRITECColumn { Name = "Front" });
+                    MileNor.PlayEditor.Settings.Default.ScoutSettings = new ScoutSettings { ColumnSets = { columnSet } };
+                    var csv = Path.Combine(root, "Script.csv");
+                    File.WriteAllText(csv, "Play,Front\nTrips,Over\nBlast,Under\n");
+                    // What the pane's Open keeps on the presentation once its file dialog has chosen the file.
+                    controller.SetPlayData(JALRITECColumnSet.ReadFileToDataTable(csv, columnSet).ToJson());
+
+                    var library = Path.Combine(root, "Plays");
+                    void OnIdle(object sender, EventArgs e)
+                    {
+                        foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<ScoutExportForm>().Where(f => f.Visible).ToList())
+                        {
+                            ((CheckEdit)form.Controls.Find("chkExportLibrary", true).Single()).Checked = true;
+                            form.Controls.Find("txtExportLibrary", true).Single().Text = library;
+                            ((SimpleButton)form.Controls.Find("btnExport", true).Single()).PerformClick();
+                        }
+                        foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<ScoutExportCompleteForm>().Where(f => f.Visible).ToList())
+                            form.Close();
+                    }
+                    using (var host = new Form())
+                    {
+                        var page = new PlayDataPage { Dock = DockStyle.Fill };
+                        host.Controls.Add(page);
+                        host.Show();
+                        var grid = (MileNor.PlayEditor.Controls.PlayDataGridControl)page.Controls.Find("playDataGridControl", true).Single();
+                        Assert.Equal(2, grid.DataAsListJson.Count);
+
+                        System.Windows.Forms.Application.Idle += OnIdle;
+                        try { ((SimpleButton)page.Controls.Find("btnExport", true).Single()).PerformClick(); }
+                        finally { System.Windows.Forms.Application.Idle -= OnIdle; }
+                    }
+
+                    var files = Directory.GetFiles(library, "*.pptx");
+                    Assert.Equal(2, files.Length);
+                    foreach (var file in files)
+                        using (var drawing = new Aspose.Slides.Presentation(file))
+                        {
+                            var play = drawing.Slides[0].Shapes.OfType<Aspose.Slides.IAutoShape>().Single().TextFrame.Text;
+                            var row = MileNor.Core.Helpers.JsonTagHelper.TagToJson(drawing.Slides[0].CustomData.Tags["PlayData"]);
+                            Assert.Contains($"\"Play\":\"{play}\",\"Front\":\"{(play == "Trips" ? "Over" : "Under")}\"", row);
+                        }
+                });
+            }
+            finally
+            {
+                DeleteSettingsFile();
+                Directory.Delete(root, true);
+            }
+        }
+    }
+}

@@ -63,6 +63,17 @@ namespace MileNor.Tests.PlayEditor
             if (failure != null) throw new Exception("failed on the STA thread", failure);
         }
 
+        // A drawings library of one slide, named "Trips" in its note.
+        private static void SaveDrawingsLibrary(Application app, string folder)
+        {
+            var source = app.Presentations.Add();
+            var drawing = source.Slides.Add(1, PpSlideLayout.ppLayoutBlank);
+            drawing.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "Trips Right";
+            drawing.SetSlideNote("Trips");
+            source.SaveAs(Path.Combine(folder, "Formations.pptx"));
+            source.Close();
+        }
+
         // A15: a drawing chosen from a drawings library is put on the open slide, and the slide is
         // exported back out as a play file.
         [Fact]
@@ -75,12 +86,7 @@ namespace MileNor.Tests.PlayEditor
                 OnSta(() =>
                 {
                     var app = new Application();
-                    var source = app.Presentations.Add();
-                    var drawing = source.Slides.Add(1, PpSlideLayout.ppLayoutBlank);
-                    drawing.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "Trips Right";
-                    drawing.SetSlideNote("Trips");
-                    source.SaveAs(Path.Combine(libraryFolder, "Formations.pptx"));
-                    source.Close();
+                    SaveDrawingsLibrary(app, libraryFolder);
                     var playbook = app.Presentations.Add();
                     playbook.Slides.Add(1, PpSlideLayout.ppLayoutBlank);
 
@@ -96,6 +102,46 @@ namespace MileNor.Tests.PlayEditor
                     Assert.True(controller.TryExportActiveFile(Path.Combine(root, "Plays"), "file", "pptx", false, false, new[] { 1 }, null, out var files));
                     using (var saved = new Aspose.Slides.Presentation(files.Single()))
                         Assert.Equal("Trips Right", saved.Slides[0].Shapes.OfType<Aspose.Slides.IAutoShape>().Single().TextFrame.Text);
+                    controller.UnLoadPlayEditorLibraries(new[] { library });
+                });
+            }
+            finally
+            {
+                DeleteSettingsFile();
+                Directory.Delete(root, true);
+            }
+        }
+
+        // A library set to add, not update: a drawing added while the slide holds a play goes on a
+        // new slide, which auto naming names after the drawing.
+        [Fact]
+        public void DrawingAddedToAUsedSlideGoesOnANewNamedSlide()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pe-" + Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                OnSta(() =>
+                {
+                    var app = new Application();
+                    SaveDrawingsLibrary(app, root);
+                    var playbook = app.Presentations.Add();
+                    playbook.Slides.Add(1, PpSlideLayout.ppLayoutBlank)
+                        .Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 10, 10, 200, 40).TextFrame.TextRange.Text = "Blast";
+
+                    var controller = Start(app);
+                    var settings = ServiceRegistry.Get<IPlayEditorSettings>();
+                    settings.AutoNamePlays = true;
+                    var folder = new JALRITECLibrary(root);
+                    var library = controller.LoadPlayEditorLibraries("DrawingLibrary", folder).Single();
+                    var librarySettings = controller.GetLibrarySettings("DrawingLibrary", folder, library);
+                    librarySettings.OnAdd = "add";
+                    var item = library.Items.Single();
+                    item.Add(new ItemStyling(settings, item.Name, librarySettings));
+
+                    Assert.Equal(2, playbook.Slides.Count);
+                    Assert.Equal("Blast", playbook.Slides[1].Shapes.Cast<Shape>().Single().TextFrame.TextRange.Text);
+                    Assert.Equal("Trips Right", playbook.Slides[2].Shapes.Cast<Shape>().Single().TextFrame.TextRange.Text);
+                    Assert.StartsWith("Trips", playbook.Slides[2].GetSlideNote());
                     controller.UnLoadPlayEditorLibraries(new[] { library });
                 });
             }

@@ -2072,7 +2072,7 @@ internal static class ShapeHelper
         return retVal;
     }
 
-    public static void Resize(IVisio.Shape shape, double height, double width)
+    public static void Resize(this IVisio.Shape shape, double height, double width)
     {
         if (shape.get_CellsSRCExists((short)VisSectionIndices.visSectionObject, rowXFormOut, xFormHeight, 0) != 0)
         {
@@ -2088,7 +2088,7 @@ internal static class ShapeHelper
         }
     }
 
-    public static void SetLineColor(IVisio.Shape shape, System.Drawing.Color color)
+    public static void SetLineColor(this IVisio.Shape shape, System.Drawing.Color color)
     {
         if (shape.get_CellsSRCExists((short)VisSectionIndices.visSectionObject, rowLine, lineColor, 0) != 0)
         {
@@ -2100,7 +2100,7 @@ internal static class ShapeHelper
     /// <summary>
     /// Also sets the line colour of every nested shape, recursively.
     /// </summary>
-    public static void SetLineColor(IVisio.Shape shape, System.Windows.Media.Color color)
+    public static void SetLineColor(this IVisio.Shape shape, System.Windows.Media.Color color)
     {
         if (shape.get_CellsSRCExists((short)VisSectionIndices.visSectionObject, rowLine, lineColor, 0) != 0)
         {
@@ -2141,12 +2141,12 @@ internal static class ShapeHelper
         return retVal;
     }
 
-    public static void SetFillColor(IVisio.Shape shape, System.Drawing.Color color, double transparency = 0)
+    public static void SetFillColor(this IVisio.Shape shape, System.Drawing.Color color, double transparency = 0)
     {
         SetFillColor(shape, color.R, color.G, color.B, transparency);
     }
 
-    public static void SetFillColor(IVisio.Shape shape, System.Windows.Media.Color color, double transparency = 0)
+    public static void SetFillColor(this IVisio.Shape shape, System.Windows.Media.Color color, double transparency = 0)
     {
         SetFillColor(shape, color.R, color.G, color.B, transparency);
     }
@@ -2156,7 +2156,7 @@ internal static class ShapeHelper
     /// foreground and background. Each cell is written only where it exists, except the background
     /// transparency, which is written whenever the foreground transparency exists.
     /// </summary>
-    public static void SetFillColor(IVisio.Shape shape, byte r, byte g, byte b, double transparency = 0)
+    public static void SetFillColor(this IVisio.Shape shape, byte r, byte g, byte b, double transparency = 0)
     {
         if (shape.get_CellsSRCExists((short)VisSectionIndices.visSectionObject, rowFill, fillPattern, 0) != 0)
         {

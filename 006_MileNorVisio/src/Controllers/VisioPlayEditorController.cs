@@ -1,4 +1,5 @@
 using Microsoft.Office.Interop.Visio;
+using MileNor.Core.Extensions;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Core.PlayEditing;
@@ -1182,12 +1183,12 @@ namespace MileNor.Visio.Controllers
                     // page already has.
                     if (includeLocked)
                     {
-                        page.RemoveLayers(item.LockedLayers);
+                        PageHelper.RemoveLayers(page, item.LockedLayers);
                         item.Copy();
                     }
                     else
                     {
-                        item.Copy(page.GetLayerNames(false));
+                        item.Copy(PageHelper.GetLayerNames(page, false));
                     }
                     var id = _application.BeginUndoScope("Add Wizard Drawing");
                     try

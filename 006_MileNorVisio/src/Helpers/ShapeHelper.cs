@@ -2100,7 +2100,7 @@ internal static class ShapeHelper
     /// <summary>
     /// Also sets the line colour of every nested shape, recursively.
     /// </summary>
-    public static void SetLineColor(this IVisio.Shape shape, System.Windows.Media.Color color)
+    public static void SetLineColor(IVisio.Shape shape, System.Windows.Media.Color color)
     {
         if (shape.get_CellsSRCExists((short)VisSectionIndices.visSectionObject, rowLine, lineColor, 0) != 0)
         {
@@ -2146,7 +2146,7 @@ internal static class ShapeHelper
         SetFillColor(shape, color.R, color.G, color.B, transparency);
     }
 
-    public static void SetFillColor(this IVisio.Shape shape, System.Windows.Media.Color color, double transparency = 0)
+    public static void SetFillColor(IVisio.Shape shape, System.Windows.Media.Color color, double transparency = 0)
     {
         SetFillColor(shape, color.R, color.G, color.B, transparency);
     }

@@ -37,6 +37,7 @@ using PPT = Microsoft.Office.Interop.PowerPoint;
 using VIO = Microsoft.Office.Interop.Visio;
 using Draw = System.Drawing.Imaging;
 using LOS = System.IO.IOException;
+using File = System.IO.File;
 using GEN = MileNor.Core;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;

@@ -6,7 +6,7 @@ namespace MileNor.Core.Models.Tickets
 	/// A support ticket sent to the log messages API: the same message, file and response that
 	/// MileNor.Core.Activity holds for the log messages resource.
 	/// </summary>
-	public class TicketMessage : LogMessage
+	public class TicketMessage : Activity.LogMessage
 	{
 	}
 

@@ -105,7 +105,7 @@ namespace MileNor.Core.Extensions
         }
 
         /// <summary>
-        /// The shape's user rows (name without "User.") and their values.
+        /// The shape's user rows (full cell name, "User." and the row name) and their values.
         /// </summary>
         public static Dictionary<string, string> TagsToDictionary(this Shape shape)
         {
@@ -117,7 +117,7 @@ namespace MileNor.Core.Extensions
                 try
                 {
                     cell = shape.get_CellsSRC(section, row, (short)VisCellIndices.visUserValue);
-                    tags[cell.RowNameU] = Unquote(cell.FormulaU);
+                    tags["User." + cell.RowNameU] = Unquote(cell.FormulaU);
                 }
                 finally
                 {

@@ -2854,6 +2854,51 @@ namespace MileNor.PowerPoint.Controllers
         }
 
         /// <summary>
+        /// The edit runs in its own window: the worker waits until the play is closed there (its file is no
+        /// longer held open by the editing application).
+        /// </summary>
+        private void BackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            var argument = (FileEditArgument)e.Argument;
+            while (IsFileOpen(argument.Slot.FileName))
+            {
+                Thread.Sleep(500);
+            }
+            e.Result = argument;
+        }
+
+        /// <summary>
+        /// Once the edited play is closed, its slot is filled again from the play and the slide shown again.
+        /// </summary>
+        private void BackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            var worker = (BackgroundWorker)sender;
+            worker.DoWork -= BackgroundWorker_DoWork;
+            worker.RunWorkerCompleted -= BackgroundWorker_RunWorkerCompleted;
+            if (e.Error != null)
+            {
+                MessageHandler.HandleException("PowerPoint", e.Error.Message, e.Error);
+                return;
+            }
+            var argument = (FileEditArgument)e.Result;
+            ActivePlayBook?.UpdateSlotWithPlay((FileHelper)new FileInfo(argument.Slot.FileName), argument.Slot, argument.FillOptions);
+            ActivePlayBook?.ViewChanged(argument.View, true);
+        }
+
+        private static bool IsFileOpen(string path)
+        {
+            try
+            {
+                using (File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+                return false;
+            }
+            catch (IOException)
+            {
+                return File.Exists(path);
+            }
+        }
+
+        /// <summary>
         /// Tells the playbook about the current slide when the slide has changed, when there is no
         /// active template yet, or when force is set. Any failure reading the window or view is
         /// treated as having no slide. Only Normal view gives a slide.

@@ -682,7 +682,7 @@ namespace MileNor.PowerPoint.Helpers
         /// <summary>
         /// Lines and freeforms count as lines, as do autoshapes with no nodes.
         /// </summary>
-        internal static bool IsLine(PowerPoint.Shape shape)
+        internal static bool IsLine(this PowerPoint.Shape shape)
         {
             bool isLine = false;
             if (shape.Type == MsoShapeType.msoLine)

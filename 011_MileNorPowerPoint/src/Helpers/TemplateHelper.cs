@@ -150,7 +150,7 @@ namespace MileNor.PowerPoint.Helpers
         /// share a number, the later shape's text wins. Every shape and tag object is released, so
         /// only strings leave this method.
         /// </summary>
-        public static Dictionary<int, string> GetTitleBoxesText(Slide slide, bool clearText)
+        public static Dictionary<int, string> GetTitleBoxesText(Slide slide, bool clearText = false)
         {
             Dictionary<int, string> titleBoxes = new Dictionary<int, string>();
 

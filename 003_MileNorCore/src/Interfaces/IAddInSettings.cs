@@ -50,6 +50,9 @@ namespace MileNor.Core.Interfaces
         /// <summary>LearnToWin's own API address; a setting so that runs and tests can point it at this machine.</summary>
         string LearnToWinAPIHost { get; }
 
+        /// <summary>Two Minute Warning's API address (no host key of its own); a setting so that runs and tests can point it at this machine.</summary>
+        string TwoMinuteWarningAPIHost { get; }
+
         void SetHostEnvironment(string hostKey, string environment);
     }
 }

@@ -35,6 +35,7 @@ namespace MileNor.Core.Models
         public bool DebugLoggingEnabled { get; set; } = false;
         public Dictionary<string, string> HostEnvironments { get; set; } = new Dictionary<string, string>();
         public string LearnToWinAPIHost { get; set; } = "https://api-v2.learntowin.us/api/coach";
+        public string TwoMinuteWarningAPIHost { get; set; } = "http://localhost:7302/api";
 
         string IAddInSettings.AddinSettingsFile => _addinSettingsFile;
         protected static string AddinSettingsFile => _addinSettingsFile;
@@ -52,6 +53,7 @@ namespace MileNor.Core.Models
 
         IDictionary<string, string> IAddInSettings.HostEnvironments => HostEnvironments;
         string IAddInSettings.LearnToWinAPIHost => LearnToWinAPIHost;
+        string IAddInSettings.TwoMinuteWarningAPIHost => TwoMinuteWarningAPIHost;
 
         void IAddInSettings.SetHostEnvironment(string hostKey, string environment)
         {

@@ -29,17 +29,22 @@ namespace MileNor.Tests.PlayEditor
     /// <summary>The play editor's jobs in PowerPoint (the Office stand-in), its services registered as the add-in's Startup registers them.</summary>
     public class PlayEditorJobTests
     {
-        private static IPlayEditorController Start(Application app)
+        private static void Register(object app, IExportService export, IConfigurationService configuration, string officeType)
         {
             var environment = Type.GetType("MileNor.Playbook.Addin.AddInEnvironment, 008_MileNorPlaybookAddin", true);
             ServiceRegistry.Add((IAddInEnvironment)Activator.CreateInstance(environment, app, "Play Editor Test", "1.0", "MileNorPlayEditorTest"));
-            ServiceRegistry.Add<IExportService>(new ExportPowerPointService(app));
-            ServiceRegistry.Add<IConfigurationService>(new PlayEditorConfigurationService());
-            AddInSettings.SetOfficeType("ppt");
+            ServiceRegistry.Add(export);
+            ServiceRegistry.Add(configuration);
+            AddInSettings.SetOfficeType(officeType);
             DeleteSettingsFile();
             MileNor.PlayEditor.Settings.Load();
             ServiceRegistry.Add<IPlayEditorSettings>(MileNor.PlayEditor.Settings.Default);
             ServiceRegistry.Initialize(MileNor.PlayEditor.Settings.Default);
+        }
+
+        private static IPlayEditorController Start(Application app)
+        {
+            Register(app, new ExportPowerPointService(app), new PlayEditorConfigurationService(), "ppt");
             IPlayEditorController controller = new PowerPointPlayEditorController(app);
             ServiceRegistry.Add(controller);
             return controller;
@@ -142,6 +147,44 @@ namespace MileNor.Tests.PlayEditor
                     Assert.Equal("Blast", playbook.Slides[1].Shapes.Cast<Shape>().Single().TextFrame.TextRange.Text);
                     Assert.Equal("Trips Right", playbook.Slides[2].Shapes.Cast<Shape>().Single().TextFrame.TextRange.Text);
                     Assert.StartsWith("Trips", playbook.Slides[2].GetSlideNote());
+                    controller.UnLoadPlayEditorLibraries(new[] { library });
+                });
+            }
+            finally
+            {
+                DeleteSettingsFile();
+                Directory.Delete(root, true);
+            }
+        }
+
+        // A15 in Visio: a drawing (a page of a drawings library) is put on the open page.
+        [Fact]
+        public void VisioDrawingFromTheLibraryGoesOnThePage()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pe-" + Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                OnSta(() =>
+                {
+                    var app = new Microsoft.Office.Interop.Visio.Application();
+                    var source = app.Documents.Add("");
+                    app.ActivePage.Name = "Trips";
+                    app.ActivePage.DrawRectangle(1, 1, 1.5, 1.5).Text = "QB";
+                    source.SaveAs(Path.Combine(root, "Formations.vsdx"));
+                    source.Close();
+                    var playbook = app.Documents.Add("");
+
+                    Register(app, new ExportVisioService(app), new PlayEditorConfigurationServiceForVisio(), "vis");
+                    IPlayEditorController controller = new VisioPlayEditorController(app);
+                    ServiceRegistry.Add(controller);
+
+                    var folder = new JALRITECLibrary(root);
+                    var library = controller.LoadPlayEditorLibraries("DrawingLibrary", folder).Single();
+                    var item = library.Items.Single();
+                    item.Add(new ItemStyling(ServiceRegistry.Get<IPlayEditorSettings>(), item.Name, controller.GetLibrarySettings("DrawingLibrary", folder, library)));
+
+                    Assert.Equal("Trips", item.Name);
+                    Assert.Contains("QB", app.ActivePage.Shapes.Cast<Microsoft.Office.Interop.Visio.Shape>().Select(x => x.Text));
                     controller.UnLoadPlayEditorLibraries(new[] { library });
                 });
             }

@@ -126,7 +126,7 @@ internal class PlayEditorShapesLibrary : IPlayEditorLibrary
 
         if (OfficeFileCheck.IsDamagedPackage(effectivePath))
         {
-            OfficeFileCheck.WarnDamaged(effectivePath, null, true);
+            OfficeFileCheck.WarnDamaged(effectivePath);
             return;
         }
 

@@ -118,7 +118,7 @@ namespace MileNor.Integrations.Core.Forms
         {
             try
             {
-                ServiceRegistry.WaitingService.ShowPanelWait("Loading folders...", null);
+                ServiceRegistry.WaitingService.ShowPanelWait("Loading folders...");
                 catapultTreeListControl.LoadRoot();
             }
             finally

@@ -37,7 +37,7 @@ namespace MileNor.Integrations.Core.Services
         {
             try
             {
-                ServiceRegistry.WaitingService.ShowPanelWait("Uploading package " + uploadOptions.PackageName + "...", null);
+                ServiceRegistry.WaitingService.ShowPanelWait("Uploading package " + uploadOptions.PackageName + "...");
 
                 var json = ToPackageAsJson(uploadOptions.Partner, uploadOptions.PackageName, columnSet, playbookList, imageFolder);
                 var result = ServiceRegistry.Get<IPackageAPI>().Upload(uploadOptions, json);

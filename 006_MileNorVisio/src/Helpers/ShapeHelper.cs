@@ -110,7 +110,7 @@ internal static class ShapeHelper
 
     #region Public Methods
 
-    public static System.Windows.Size GetShapeSize(IVisio.Shape shape)
+    public static System.Windows.Size GetShapeSize(this IVisio.Shape shape)
     {
         double height = 0;
         double width = 0;
@@ -1681,7 +1681,7 @@ internal static class ShapeHelper
         Marshal.ReleaseComObject(cell2);
     }
 
-    internal static void SetDrawingLibraryName(Shape shape, string library)
+    internal static void SetDrawingLibraryName(this Shape shape, string library)
     {
         // Double quotes are replaced with "|~|" before storing, because the value is wrapped in
         // quotes as a formula string; the getters undo this.
@@ -1689,7 +1689,7 @@ internal static class ShapeHelper
         SetUserProperty(shape, "DrawingLibrary", library);
     }
 
-    internal static string GetDrawingLibraryName(Shape shape)
+    internal static string GetDrawingLibraryName(this Shape shape)
     {
         string result = GetUserProperyAsString(shape, "DrawingLibrary");
         if (!string.IsNullOrEmpty(result)) result = result.Replace("|~|", "\"");
@@ -1697,13 +1697,13 @@ internal static class ShapeHelper
     }
 
 
-    internal static void SetShapeLibraryName(Shape shape, string library)
+    internal static void SetShapeLibraryName(this Shape shape, string library)
     {
         if (!string.IsNullOrEmpty(library)) library = library.Replace("\"", "|~|");
         SetUserProperty(shape, "ShapeLibrary", library);
     }
 
-    internal static string GetShapeLibraryName(Shape shape)
+    internal static string GetShapeLibraryName(this Shape shape)
     {
         string result = GetUserProperyAsString(shape, "ShapeLibrary");
         if (!string.IsNullOrEmpty(result)) result = result.Replace("|~|", "\"");
@@ -1711,20 +1711,20 @@ internal static class ShapeHelper
     }
 
 
-    internal static void SetRouteShape(Shape shape, string name)
+    internal static void SetRouteShape(this Shape shape, string name)
     {
         if (!string.IsNullOrEmpty(name)) name = name.Replace("\"", "|~|");
         SetUserProperty(shape, "RouteShape", name);
     }
 
-    internal static string GetRouteShape(IVisio.Shape shape)
+    internal static string GetRouteShape(this IVisio.Shape shape)
     {
         string result = GetUserProperyAsString(shape, "RouteShape");
         if (!string.IsNullOrEmpty(result)) result = result.Replace("|~|", "\"");
         return result;
     }
 
-    internal static int? GetNavigationOrder(IVisio.Shape shape)
+    internal static int? GetNavigationOrder(this IVisio.Shape shape)
     {
         int? result = GetUserProperyAsInt(shape, "visNavOrder");
 
@@ -2045,7 +2045,7 @@ internal static class ShapeHelper
     /// null when the shape has no geometry. The end cells are converted with XYToPage, so the
     /// result accounts for the shape's own position, rotation and flips.
     /// </summary>
-    public static LinePoints GetLinePoints(IVisio.Shape shape)
+    public static LinePoints GetLinePoints(this IVisio.Shape shape)
     {
         LinePoints retVal = null;
         if (shape.GeometryCount > 0)
@@ -2072,7 +2072,7 @@ internal static class ShapeHelper
         return retVal;
     }
 
-    public static void Resize(IVisio.Shape shape, double height, double width)
+    public static void Resize(this IVisio.Shape shape, double height, double width)
     {
         if (shape.get_CellsSRCExists((short)VisSectionIndices.visSectionObject, rowXFormOut, xFormHeight, 0) != 0)
         {
@@ -2088,7 +2088,7 @@ internal static class ShapeHelper
         }
     }
 
-    public static void SetLineColor(IVisio.Shape shape, System.Drawing.Color color)
+    public static void SetLineColor(this IVisio.Shape shape, System.Drawing.Color color)
     {
         if (shape.get_CellsSRCExists((short)VisSectionIndices.visSectionObject, rowLine, lineColor, 0) != 0)
         {
@@ -2141,7 +2141,7 @@ internal static class ShapeHelper
         return retVal;
     }
 
-    public static void SetFillColor(IVisio.Shape shape, System.Drawing.Color color, double transparency = 0)
+    public static void SetFillColor(this IVisio.Shape shape, System.Drawing.Color color, double transparency = 0)
     {
         SetFillColor(shape, color.R, color.G, color.B, transparency);
     }
@@ -2156,7 +2156,7 @@ internal static class ShapeHelper
     /// foreground and background. Each cell is written only where it exists, except the background
     /// transparency, which is written whenever the foreground transparency exists.
     /// </summary>
-    public static void SetFillColor(IVisio.Shape shape, byte r, byte g, byte b, double transparency = 0)
+    public static void SetFillColor(this IVisio.Shape shape, byte r, byte g, byte b, double transparency = 0)
     {
         if (shape.get_CellsSRCExists((short)VisSectionIndices.visSectionObject, rowFill, fillPattern, 0) != 0)
         {
@@ -2236,7 +2236,7 @@ internal static class ShapeHelper
     /// Flips all points to the right orientation
     /// </summary>
     /// <param name="selectedLine"></param>
-    public static bool FlipLine(IVisio.Shape selectedLine)
+    public static bool FlipLine(this IVisio.Shape selectedLine)
     {
         var retVal = false;
         if (selectedLine.get_CellsSRCExists((short)VisSectionIndices.visSectionObject, rowXForm1D, oneDBeginX, 0) != 0)

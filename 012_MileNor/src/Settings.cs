@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using MileNor.Core.Enums;
 using MileNor.Core.Extensions;
 using MileNor.Core.GoArmyEdge;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
 using MileNor.Core.Helpers;
 using MileNor.Core.Hudl;
 using MileNor.Core.LearnToWin;

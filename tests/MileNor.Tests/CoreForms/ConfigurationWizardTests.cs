@@ -31,13 +31,9 @@ namespace MileNor.Tests.CoreForms
         /// <summary>The services as the Play Editor add-in's start registers them in PowerPoint.</summary>
         private static MultiViewControl Start(Form form)
         {
-            var environment = Type.GetType("MileNor.Playbook.Addin.AddInEnvironment, 008_MileNorPlaybookAddin", true);
-            ServiceRegistry.Add((IAddInEnvironment)Activator.CreateInstance(environment,
-                new Microsoft.Office.Interop.PowerPoint.Application(), "Wizard Test", "1.0", Path.GetTempPath()));
-            ServiceRegistry.Add<IConfigurationService>(new PlayEditorConfigurationService());
             var settings = new Settings();
             settings.HostEnvironments["Application"] = "Dev";
-            ServiceRegistry.Initialize(settings);
+            Registry.Start(settings);
 
             var multiView = new MultiViewControl { Dock = DockStyle.Fill };
             form.Controls.Add(multiView);

@@ -133,17 +133,25 @@ namespace MileNor.Servers
             switch (method)
             {
                 case "GET":
-                    var found = _store.ContainsKey(key) ? new JArray(items) : FindItem(hostKey, segments, out _);
-                    if (found == null) Reply(context, 404, new JObject { ["message"] = "Nothing stored at " + route });
+                    List<JToken> collection = null;
+                    var found = _store.ContainsKey(key) ? new JArray(items) : FindItem(hostKey, segments, out collection);
+                    if (found == null && collection == null) Reply(context, 200, new JArray());
+                    else if (found == null) Reply(context, 404, new JObject { ["message"] = "Nothing stored at " + route });
                     else Reply(context, 200, found);
                     break;
                 case "POST":
                     if (body is JArray array)
                     {
+                        // A list posted to a collection joins it; the reply is the collection as it now stands.
                         foreach (var item in array) Add(items, item);
-                        Reply(context, 200, array);
+                        Reply(context, 200, new JArray(items));
                     }
                     else Reply(context, 200, Add(items, body as JObject ?? new JObject()));
+                    break;
+                case "PATCH" when body is JArray removed && _store.ContainsKey(key):
+                    // A list patched onto a collection is taken out of it, by id.
+                    items.RemoveAll(i => removed.Any(r => (string)(r["id"] ?? r["Id"]) == (string)(i["id"] ?? i["Id"])));
+                    Reply(context, 200, new JArray(items));
                     break;
                 case "PUT":
                 case "PATCH":
@@ -259,7 +267,12 @@ namespace MileNor.Servers
 
         JToken Add(List<JToken> items, JToken item)
         {
-            if (item is JObject obj && obj["id"] == null && obj["Id"] == null) obj["id"] = ++_nextId;
+            // An item without an id, or with the 0 that a client's new model carries, gets the next one.
+            if (item is JObject obj && (obj["id"] ?? obj["Id"]) is var id && (id == null || id.Type == JTokenType.Integer && (long)id == 0))
+            {
+                obj.Remove("Id");
+                obj["id"] = ++_nextId;
+            }
             items.Add(item);
             return item;
         }

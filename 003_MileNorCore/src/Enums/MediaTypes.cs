@@ -54,6 +54,12 @@ namespace MileNor.Core.Enums
         TwoMinuteWarningVisio = 11,
 
         [Display(Name = "Hudl IQ Play Diagram")]
-        HudlIqPlay = 12
+        HudlIqPlay = 12,
+
+        [Display(Name = "GIF")]
+        GIF = 13,
+
+        [Display(Name = "Play Diagram")]
+        Diagram = 14
     }
 }

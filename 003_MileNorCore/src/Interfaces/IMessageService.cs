@@ -20,6 +20,11 @@ namespace MileNor.Core.Interfaces
 
         void HandleDebug(string message, object info = null);
 
+        /// <summary>
+        /// For an error the caller skips on purpose: nothing is shown, it is only written to the debug log.
+        /// </summary>
+        void IgnoreException(Exception exception);
+
         void ShuttingDown();
     }
 }

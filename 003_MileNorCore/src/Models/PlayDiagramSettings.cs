@@ -109,6 +109,13 @@ namespace MileNor.Core.Models
         public BackgroundSettings BackgroundSettings { get; set; } = new BackgroundSettings();
 
         /// <summary>
+        /// The Hudl IQ diagram style asked for (HudlIqStyles: "schematic" or "tracked"); null means schematic.
+        /// Its own list offers it, so the property grid of the configurations form does not.
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public string HudlIqStyle { get; set; }
+
+        /// <summary>
         /// Copies every setting except Name, which takes the argument. Color is a struct and is
         /// copied. Font is a reference, so the clone shares the same Font objects as the source,
         /// and disposing one affects both.
@@ -159,6 +166,7 @@ namespace MileNor.Core.Models
             clone.ScaleHeight = ScaleHeight;
             clone.ScaleWidth = ScaleWidth;
             clone.BackgroundSettings = BackgroundSettings != null ? BackgroundSettings.Clone() : null;
+            clone.HudlIqStyle = HudlIqStyle;
 
             return clone;
         }

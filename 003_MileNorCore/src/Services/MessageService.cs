@@ -179,6 +179,8 @@ namespace MileNor.Core.Services
 
         void IMessageService.HandleDebug(string message, object info) => ServiceRegistry.AddInLogService.AddDebug(message, info);
 
+        void IMessageService.IgnoreException(Exception exception) => ServiceRegistry.AddInLogService.AddDebug($"Ignored error: {exception?.Message}", exception);
+
         void IMessageService.ShuttingDown() => shuttingDown = true;
 
         /// <summary>

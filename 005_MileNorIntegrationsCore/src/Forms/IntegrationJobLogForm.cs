@@ -1,31 +1,51 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using MileNor.Core;
 using MileNor.Integrations.Core.Interfaces;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
 using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
-using PlayListJobLogMessage = MileNor.Core.Models.PlayVideoData.PlayListJobLogMessage;
 
 namespace MileNor.Integrations.Core.Forms
 {
     /// <summary>
-    /// A partner's playlist upload jobs (name, folder, when created, status and message), newest first,
-    /// and the log of the job focused; Refresh asks the partner again.
+    /// A partner's play list upload jobs, newest first (name, folder, created, status, message),
+    /// with the log of the chosen job; Refresh asks the partner again.
     /// </summary>
     public class IntegrationJobLogForm : XtraForm
     {
         private readonly IIntegrationController _controller;
+        private readonly DataGridView _jobs = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AutoGenerateColumns = false, MultiSelect = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect };
+        private readonly ListBox _log = new ListBox { Dock = DockStyle.Bottom, Height = 120, IntegralHeight = false };
 
         private IntegrationJobLogForm(IIntegrationController controller)
         {
             _controller = controller;
-            InitializeComponent();
             Text = $"{controller.PartnerName} Upload Jobs";
-            gridViewJobs.FocusedRowChanged += (s, e) => ShowLog();
+            Size = new Size(760, 480);
+            StartPosition = FormStartPosition.CenterParent;
+            ShowInTaskbar = false;
+
+            foreach (var column in new[] { ("Name", nameof(PlayListJob.Name)), ("Folder", nameof(PlayListJob.FolderName)), ("Created", nameof(PlayListJob.CreatedLocalTime)), ("Status", nameof(PlayListJob.Status)), ("Message", nameof(PlayListJob.Message)) })
+                _jobs.Columns.Add(new DataGridViewTextBoxColumn { HeaderText = column.Item1, DataPropertyName = column.Item2, AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells });
+            _jobs.SelectionChanged += (s, e) => ShowLog();
+
+            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
+            var close = new SimpleButton { Text = "Close", DialogResult = DialogResult.OK };
+            var refresh = new SimpleButton { Text = "Refresh" };
+            refresh.Click += (s, e) => LoadJobs();
+            buttons.Controls.Add(close);
+            buttons.Controls.Add(refresh);
+            CancelButton = close;
+
+            Controls.Add(_jobs);
+            Controls.Add(_log);
+            Controls.Add(buttons);
         }
 
+        /// <summary>Shows the partner's jobs; a failed request is reported and shows none.</summary>
         public static void ShowJobLogForm(IIntegrationController controller)
         {
             if (controller == null)
@@ -44,62 +64,26 @@ namespace MileNor.Integrations.Core.Forms
 
         private void LoadJobs()
         {
+            IEnumerable<PlayListJob> jobs = null;
             try
             {
-                Cursor = Cursors.WaitCursor;
-                gridControlJobs.DataSource = (_controller.GetJobs() ?? Enumerable.Empty<PlayListJob>()).OrderByDescending(x => x.Created).ToList();
-                ShowLog();
+                jobs = _controller.GetJobs();
             }
             catch (Exception ex)
             {
-                ServiceRegistry.MessageService.HandleException($"Error loading the {_controller.PartnerName} jobs.", ex);
+                ServiceRegistry.MessageService.HandleException($"Could not read the {_controller.PartnerName} upload jobs.", ex);
             }
-            finally
-            {
-                Cursor = Cursors.Default;
-            }
+            _jobs.DataSource = (jobs ?? Enumerable.Empty<PlayListJob>()).OrderByDescending(x => x.Created).ToList();
         }
 
         private void ShowLog()
         {
-            var job = gridViewJobs.GetFocusedRow() as PlayListJob;
-            gridControlLog.DataSource = (job?.Log ?? new List<PlayListJobLogMessage>()).OrderBy(x => x.LogDate).ToList();
+            _log.Items.Clear();
+            if (_jobs.CurrentRow?.DataBoundItem is PlayListJob job && job.Log != null)
+            {
+                foreach (var entry in job.Log.OrderBy(x => x.LogDate))
+                    _log.Items.Add($"{entry.LogDateLocalTime:g}  {entry.Message}");
+            }
         }
-
-        private void InitializeComponent()
-        {
-            gridControlJobs = new DevExpress.XtraGrid.GridControl { Location = new System.Drawing.Point(12, 12), Size = new System.Drawing.Size(736, 240) };
-            gridViewJobs = new DevExpress.XtraGrid.Views.Grid.GridView();
-            gridControlJobs.MainView = gridViewJobs;
-            gridViewJobs.OptionsBehavior.Editable = false;
-            gridViewJobs.Columns.AddVisible(nameof(PlayListJob.Name), "Name");
-            gridViewJobs.Columns.AddVisible(nameof(PlayListJob.FolderName), "Folder");
-            gridViewJobs.Columns.AddVisible(nameof(PlayListJob.CreatedLocalTime), "Created");
-            gridViewJobs.Columns.AddVisible(nameof(PlayListJob.Status), "Status");
-            gridViewJobs.Columns.AddVisible(nameof(PlayListJob.Message), "Message");
-            gridControlLog = new DevExpress.XtraGrid.GridControl { Location = new System.Drawing.Point(12, 264), Size = new System.Drawing.Size(736, 160) };
-            gridViewLog = new DevExpress.XtraGrid.Views.Grid.GridView();
-            gridControlLog.MainView = gridViewLog;
-            gridViewLog.OptionsBehavior.Editable = false;
-            gridViewLog.Columns.AddVisible(nameof(PlayListJobLogMessage.LogDateLocalTime), "Date");
-            gridViewLog.Columns.AddVisible(nameof(PlayListJobLogMessage.Message), "Message");
-            gridViewLog.Columns.AddVisible(nameof(PlayListJobLogMessage.IsError), "Error");
-            gridViewLog.Columns.AddVisible(nameof(PlayListJobLogMessage.ExceptionMessage), "Exception");
-            btnRefresh = new SimpleButton { Text = "Refresh", Location = new System.Drawing.Point(582, 436), Size = new System.Drawing.Size(80, 23) };
-            btnRefresh.Click += (s, e) => LoadJobs();
-            btnClose = new SimpleButton { Text = "Close", DialogResult = DialogResult.Cancel, Location = new System.Drawing.Point(668, 436), Size = new System.Drawing.Size(80, 23) };
-            Controls.AddRange(new Control[] { gridControlJobs, gridControlLog, btnRefresh, btnClose });
-            CancelButton = btnClose;
-            ClientSize = new System.Drawing.Size(760, 471);
-            MinimizeBox = false;
-            StartPosition = FormStartPosition.CenterParent;
-        }
-
-        private DevExpress.XtraGrid.GridControl gridControlJobs;
-        private DevExpress.XtraGrid.Views.Grid.GridView gridViewJobs;
-        private DevExpress.XtraGrid.GridControl gridControlLog;
-        private DevExpress.XtraGrid.Views.Grid.GridView gridViewLog;
-        private SimpleButton btnRefresh;
-        private SimpleButton btnClose;
     }
 }

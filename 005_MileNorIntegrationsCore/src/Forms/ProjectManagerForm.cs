@@ -192,10 +192,10 @@ namespace MileNor.Integrations.Core.Forms
             switch (_partner)
             {
                 case "QwikCut":
-                    result = QwikCutGameSelectorForm.SelectGames(_currentProject.Games);
+                    result = GameSelectorForm.SelectGames(_controller, _currentProject.Games);
                     break;
                 case "Hudl":
-                    result = HudlGameSelectorForm.SelectGames(_currentProject.Games);
+                    result = GameSelectorForm.SelectGames(_controller, _currentProject.Games);
                     break;
                 case "Catapult":
                     result = CatapultGameSelectorForm.SelectGames(_currentProject.Games);
@@ -285,10 +285,10 @@ namespace MileNor.Integrations.Core.Forms
             switch (_partner)
             {
                 case "QwikCut":
-                    result = QwikCutGameSelectorForm.SelectGames(_currentProject.Games);
+                    result = GameSelectorForm.SelectGames(_controller, _currentProject.Games);
                     break;
                 case "Hudl":
-                    result = HudlGameSelectorForm.SelectGames(_currentProject.Games);
+                    result = GameSelectorForm.SelectGames(_controller, _currentProject.Games);
                     break;
                 case "Catapult":
                     result = CatapultGameSelectorForm.SelectGames(_currentProject.Games);

@@ -355,6 +355,9 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public MsoTriState LockAspectRatio { get; set; } = MsoTriState.msoFalse;
 
+        // Read late-bound (InvokeMember "Locked") by the parts' lock checks.
+        public MsoTriState Locked { get; set; } = MsoTriState.msoFalse;
+
         public FillFormat Fill { get; }
 
         public LineFormat Line { get; }

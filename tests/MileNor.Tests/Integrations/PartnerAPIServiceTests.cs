@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models.PlayVideoData;
+using PlayBookPlayList = MileNor.Playbook.Core.Models.PlayBookPlayList;
 using MileNor.Integrations.Core.ClientAPIs;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models.PlayVideoData;

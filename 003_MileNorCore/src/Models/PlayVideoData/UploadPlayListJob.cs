@@ -15,7 +15,7 @@ namespace MileNor.Core.Models.PlayVideoData
         public string PlayBookFolderId { get; set; }
         public FolderDataHudl HudlFolder { get; set; }
         public FolderDataQwikCut QwikCutFolder { get; set; }
-        public List<PlayBookPlayList> PlayList { get; set; }
+        public List<MileNor.Playbook.Core.Models.PlayBookPlayList> PlayList { get; set; }
     }
 
     /// <summary>

@@ -25,7 +25,7 @@ namespace MileNor.Integrations.Core.Controllers
         /// <summary>
         /// The view of the integration pane that shows the integration; null when it has none.
         /// </summary>
-        private static string GetViewName(ExtensionTypes integrationType)
+        internal static string GetViewName(ExtensionTypes integrationType)
         {
             switch (integrationType)
             {

@@ -22,21 +22,9 @@ namespace MileNor.Integrations.Core.Controllers
             _taskPanes = VisioTaskPane.FromDictionary(application ?? throw new ArgumentNullException(nameof(application)), taskPanes);
         }
 
-        private static string GetViewName(ExtensionTypes integrationType)
-        {
-            switch (integrationType)
-            {
-                case ExtensionTypes.Hudl: return "Hudl";
-                case ExtensionTypes.HudlIq: return "HudlIq";
-                case ExtensionTypes.QwikCut: return "QwikCut";
-                case ExtensionTypes.Catapult: return "Catapult";
-                default: return null;
-            }
-        }
-
         public void Show(ExtensionTypes integrationType)
         {
-            var viewName = GetViewName(integrationType);
+            var viewName = PowerPointIntegrationUIController.GetViewName(integrationType);
             if (viewName == null || !_taskPanes.TryGetValue("IntegrationGrid", out var item))
                 return;
 

@@ -6,6 +6,7 @@ using Aspose.Slides;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using MileNor.Core.Models;
+using VideoInfo = MileNor.Core.VideoInfo;
 using Microsoft.WindowsAPICodePack.Shell;
 using System;
 using ShapeType = Aspose.Slides.ShapeType;

@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using MileNor.Core.Enums;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
+using VideoInfo = MileNor.Core.VideoInfo;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

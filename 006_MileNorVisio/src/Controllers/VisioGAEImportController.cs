@@ -1,6 +1,7 @@
 using System;
 using Microsoft.Office.Interop.Visio;
 using MileNor.Core.GoArmyEdge;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Visio.GoArmyEdge;

@@ -8,7 +8,7 @@ using Microsoft.Office.Interop.Visio;
 using MileNor.Core;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
-using VideoInfo = MileNor.Core.Models.VideoInfo;
+using VideoInfo = MileNor.Core.VideoInfo;
 using MileNor.Core.PlayParser;
 using MileNor.Core.ThunderCloud;
 using MileNor.Core.WPFViewer;

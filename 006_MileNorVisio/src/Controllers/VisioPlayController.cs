@@ -8,6 +8,7 @@ using System.Windows;
 using Microsoft.Office.Interop.Visio;
 using MileNor.Core.Extensions;
 using MileNor.Core.GoArmyEdge;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Core.PlayParser;

@@ -4,6 +4,7 @@ using MileNor.Core.Models;
 using MileNor.Visio.Models;
 using System.Windows.Media;
 using MileNor.Core.GoArmyEdge;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
 
 namespace MileNor.Visio.GoArmyEdge
 {

@@ -2,6 +2,7 @@ using Microsoft.Office.Interop.Visio;
 using MileNor.Core;
 using MileNor.Core.Extensions;
 using MileNor.Core.GoArmyEdge;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Core.LANTATRA;
@@ -136,7 +137,7 @@ namespace MileNor.Visio.Helpers
                 ParserSettings = GetParserSettings(fromPage),
                 Thumbnail = ToThumbnail(fromPage),
                 TitleAsImage = titleImage,
-                SourceType = SourceType.VisioFile,
+                SourceType = SourceType.Visio,
             };
         }
 

@@ -16,7 +16,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using System.Text;
-using VideoInfo = MileNor.Core.Models.VideoInfo;
+using VideoInfo = MileNor.Core.VideoInfo;
 using FillType = Syncfusion.Presentation.FillType;
 
 namespace MileNor.Visio.Models

@@ -1,5 +1,6 @@
 using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core.GoArmyEdge;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.PowerPoint.GoArmyEdge;

@@ -18,6 +18,7 @@ using MileNor.PowerPoint.Helpers;
 using MileNor.PowerPoint.Models;
 using Application = System.Windows.Forms.Application;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
+using Player = MileNor.Core.PlayMakerPro.Player;
 
 namespace MileNor.PowerPoint.Controllers
 {

@@ -19,7 +19,7 @@ using MileNor.Core.Helpers;
 using MileNor.Core.Hudl;
 using MileNor.Core.LearnToWin;
 using MileNor.Core.Models;
-using VideoInfo = MileNor.Core.Models.VideoInfo;
+using VideoInfo = MileNor.Core.VideoInfo;
 using MileNor.Core.Models.PlayVideoData;
 using MileNor.Core.PlayParser;
 using MileNor.Core.QwikCut;

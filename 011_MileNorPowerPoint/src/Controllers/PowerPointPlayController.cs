@@ -13,6 +13,7 @@ namespace MileNor.PowerPoint.Controllers
     using Microsoft.Office.Core;
     using Microsoft.Office.Interop.PowerPoint;
     using Core.GoArmyEdge;
+    using MileNor.Integrations.Core.Models.GoArmyEdge;
     using Core.WPFViewer;
 
     public class PowerPointPlayController : PlayController

@@ -111,20 +111,20 @@ namespace MileNor.PowerPoint.Helpers
             }
         }
 
-        public static Core.GoArmyEdge.GAESettings GetGAESettings(Slide slide)
+        public static Integrations.Core.Models.GoArmyEdge.GAESettings GetGAESettings(Slide slide)
         {
             string jsonsetting = TagHelper.GetTagString(slide, "GAESettings");
 
             if (!string.IsNullOrEmpty(jsonsetting))
             {
                 jsonsetting = jsonsetting.Replace("|", "\"");
-                return JsonConvert.DeserializeObject<Core.GoArmyEdge.GAESettings>(jsonsetting);
+                return JsonConvert.DeserializeObject<Integrations.Core.Models.GoArmyEdge.GAESettings>(jsonsetting);
             }
 
             return null;
         }
 
-        public static void SetGAESettings(Slide slide, Core.GoArmyEdge.GAESettings settings)
+        public static void SetGAESettings(Slide slide, Integrations.Core.Models.GoArmyEdge.GAESettings settings)
         {
             if (slide != null)
             {
@@ -143,20 +143,20 @@ namespace MileNor.PowerPoint.Helpers
         /// <summary>
         /// Unlike most getters, this returns an empty list rather than null when nothing is stored.
         /// </summary>
-        public static List<Core.GoArmyEdge.GAEDrillNote> GetGAEDrillSettings(Slide slide)
+        public static List<Integrations.Core.Models.GoArmyEdge.GAEDrillNote> GetGAEDrillSettings(Slide slide)
         {
             string jsonsetting = TagHelper.GetTagString(slide, "GAEDrillSettings");
 
             if (!string.IsNullOrEmpty(jsonsetting))
             {
                 jsonsetting = jsonsetting.Replace("|", "\"");
-                return JsonConvert.DeserializeObject<List<Core.GoArmyEdge.GAEDrillNote>>(jsonsetting);
+                return JsonConvert.DeserializeObject<List<Integrations.Core.Models.GoArmyEdge.GAEDrillNote>>(jsonsetting);
             }
 
-            return new List<Core.GoArmyEdge.GAEDrillNote>();
+            return new List<Integrations.Core.Models.GoArmyEdge.GAEDrillNote>();
         }
 
-        public static void SetGAEDrillSettings(Slide slide, List<Core.GoArmyEdge.GAEDrillNote> settings)
+        public static void SetGAEDrillSettings(Slide slide, List<Integrations.Core.Models.GoArmyEdge.GAEDrillNote> settings)
         {
             if (slide != null)
             {

@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 using MileNor.Core;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
-using VideoInfo = MileNor.Core.Models.VideoInfo;
+using VideoInfo = MileNor.Core.VideoInfo;
 using MileNor.PowerPoint.Controllers;
 using MileNor.PowerPoint.Helpers;
 

@@ -5,7 +5,7 @@ using MileNor.Core.Enums;
 using MileNor.Core.Forms;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
-using VideoInfo = MileNor.Core.Models.VideoInfo;
+using VideoInfo = MileNor.Core.VideoInfo;
 using MileNor.Core.Services;
 using MileNor.Core.ThunderCloud;
 using MileNor.PowerPoint.Helpers;

@@ -9,7 +9,7 @@ using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core.Enums;
 using MileNor.Core.Models;
-using VideoInfo = MileNor.Core.Models.VideoInfo;
+using VideoInfo = MileNor.Core.VideoInfo;
 using MileNor.Core.Helpers;
 using MileNor.Core;
 using MileNor.PowerPoint.Controllers;

@@ -5,6 +5,7 @@ using MileNor.Core.RenlaNo;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Core.PlayParser;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -15,7 +15,7 @@ namespace MileNor.Servers
 {
     public sealed partial class HostServer : IDisposable
     {
-        /// <summary>The Dev endpoints of 003's HostService (Broker's is https and is not served), and LearnToWin's own address that its LearnToWinAPIHost setting points at.</summary>
+        /// <summary>The Dev endpoints of 003's HostService (Broker's is https and is not served), and LearnToWin's and Two Minute Warning's own addresses that their LearnToWinAPIHost and TwoMinuteWarningAPIHost settings point at.</summary>
         public static readonly Dictionary<string, string> DevHosts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
             { "Application", "http://localhost:7207/api/" }, { "Hudl", "http://localhost:7005/api/" },
@@ -23,6 +23,7 @@ namespace MileNor.Servers
             { "Video", "http://localhost:7222/api/" }, { "GoRout", "http://localhost:7039/api/" },
             { "LANTATRA", "http://localhost:7261/api/" }, { "AIModel", "http://localhost:7194/api/" },
             { "Conversion", "http://localhost:7262/api/" }, { "LearnToWin", "http://localhost:7301/api/coach/" },
+            { "TwoMinuteWarning", "http://localhost:7302/api/" },
         };
 
         static readonly string[] TokenHeaders = { "x-ident-cookie", "x-user-token", "Authorization" };
@@ -82,6 +83,9 @@ namespace MileNor.Servers
                 LearnToWin(context, route);
                 return;
             }
+            if (hostKey.Equals("TwoMinuteWarning", StringComparison.OrdinalIgnoreCase)) { TwoMinuteWarning(context, route); return; }
+            if (hostKey.Equals("Video", StringComparison.OrdinalIgnoreCase)) { Video(context, route); return; }
+            if (hostKey.Equals("LANTATRA", StringComparison.OrdinalIgnoreCase) && route == "playcards" && method == "POST") { PlayCards(context); return; }
             if (segments[0].Equals("sso", StringComparison.OrdinalIgnoreCase))
             {
                 SingleSignOn(context, hostKey, segments.Length > 1 ? segments[1].ToLowerInvariant() : string.Empty);

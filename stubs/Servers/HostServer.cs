@@ -59,7 +59,10 @@ namespace MileNor.Servers
             listener.BeginGetContext(OnContext, ar.AsyncState);
             try
             {
-                lock (_store) Handle(context, hostKey, context.Request.Url.AbsolutePath.Substring(basePath.Length).Trim('/'));
+                var route = context.Request.Url.AbsolutePath.Substring(basePath.Length).Trim('/');
+                // the video host keeps nothing, and its clips may be read from another host of this server
+                if (hostKey.Equals("Video", StringComparison.OrdinalIgnoreCase)) Video(context, route);
+                else lock (_store) Handle(context, hostKey, route);
             }
             catch (Exception ex)
             {
@@ -84,7 +87,6 @@ namespace MileNor.Servers
                 return;
             }
             if (hostKey.Equals("TwoMinuteWarning", StringComparison.OrdinalIgnoreCase)) { TwoMinuteWarning(context, route); return; }
-            if (hostKey.Equals("Video", StringComparison.OrdinalIgnoreCase)) { Video(context, route); return; }
             if (hostKey.Equals("LANTATRA", StringComparison.OrdinalIgnoreCase) && route == "playcards" && method == "POST") { PlayCards(context); return; }
             if (segments[0].Equals("sso", StringComparison.OrdinalIgnoreCase))
             {

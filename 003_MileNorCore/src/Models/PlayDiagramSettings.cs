@@ -120,6 +120,23 @@ namespace MileNor.Core.Models
         /// copied. Font is a reference, so the clone shares the same Font objects as the source,
         /// and disposing one affects both.
         /// </summary>
+        /// <summary>
+        /// Reads a LANTATRA workspace (a diagram configuration saved as JSON) from a file; false,
+        /// with no settings, when the file can't be read or holds none.
+        /// </summary>
+        public static bool TryImport(string path, out PlayDiagramSettings settings)
+        {
+            try
+            {
+                settings = JsonConvert.DeserializeObject<PlayDiagramSettings>(File.ReadAllText(path));
+            }
+            catch (System.Exception)
+            {
+                settings = null;
+            }
+            return settings != null;
+        }
+
         public PlayDiagramSettings Clone(string name)
         {
             var clone = new PlayDiagramSettings
@@ -184,6 +201,7 @@ namespace MileNor.Core.Models
         public bool DisplayJersey { get; set; } = true;
         public bool DisplayRoute { get; set; } = true;
         public bool DisplaySplit { get; set; } = true;
+        public bool DisplayTargeted { get; set; }
 
         public string JerseyNumbers { get; set; }
         public string[] JerseyNumbersAsArray
@@ -221,6 +239,7 @@ namespace MileNor.Core.Models
                 DisplayJersey = DisplayJersey,
                 DisplayRoute = DisplayRoute,
                 DisplaySplit = DisplaySplit,
+                DisplayTargeted = DisplayTargeted,
                 JerseyNumbers = JerseyNumbers,
                 Shape = Shape,
                 Player = this.Player,

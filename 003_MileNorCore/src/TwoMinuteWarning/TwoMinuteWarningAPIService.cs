@@ -169,6 +169,14 @@ namespace MileNor.Core.TwoMinuteWarning
             Send<object>("jobs", Method.Post, job);
         }
 
+        /// <summary>
+        /// The analysis jobs sent from the partner's panel (Hudl or QwikCut).
+        /// </summary>
+        public static IEnumerable<CreateJob> GetJobs(string partner)
+        {
+            return Get<List<CreateJob>>("jobs?partner=" + Uri.EscapeDataString(partner)) ?? new List<CreateJob>();
+        }
+
         public static void SubmitFeedback(Feedback feedback)
         {
             Send<object>("feedback", Method.Post, feedback);

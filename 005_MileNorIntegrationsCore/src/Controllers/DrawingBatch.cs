@@ -4,6 +4,7 @@ using MileNor.Integrations.Core.Models;
 using System.Collections.Generic;
 using WPF = MileNor.Core.Helpers.WPFHelper;
 using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
+using PlayerRenderOptions = MileNor.Core.Models.PlayerRenderOptions;
 
 namespace MileNor.Integrations.Core.Controllers
 {

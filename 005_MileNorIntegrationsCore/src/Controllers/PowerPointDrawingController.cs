@@ -24,6 +24,7 @@ using FillFormat = Microsoft.Office.Interop.PowerPoint.FillFormat;
 using TextFrame = Microsoft.Office.Interop.PowerPoint.TextFrame;
 using Adjustments = Microsoft.Office.Interop.PowerPoint.Adjustments;
 using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
+using PlayerRenderOptions = MileNor.Core.Models.PlayerRenderOptions;
 using ConfigurationOverride = MileNor.Core.LANTATRA.ConfigurationOverride;
 
 namespace MileNor.Integrations.Core.Controllers

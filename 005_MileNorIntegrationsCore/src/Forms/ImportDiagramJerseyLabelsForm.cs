@@ -1,6 +1,7 @@
 namespace MileNor.Integrations.Core.Forms
 {
     using MileNor.Integrations.Core.Models;
+    using JerseyLabelMapping = MileNor.Core.Models.JerseyLabelMapping;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

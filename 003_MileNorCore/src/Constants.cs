@@ -64,5 +64,16 @@ namespace MileNor.Core
 
         // Hudl angles tried, in order, for a Two Minute Warning clip.
         public static readonly string[] Hudl2MWAngles = { "Sideline", "End Zone" };
+
+        /// <summary>
+        /// A file dialog filter for one extension given without its dot ("pptx"), named by the kind
+        /// of file it is.
+        /// </summary>
+        public static string GetFilterForExtension(string extension)
+        {
+            var type = Helpers.PlayFile.GetTypeForFile("file." + extension);
+            var name = type == PlayFileType.Unknown ? extension.ToUpper() : type.ToString();
+            return $"{name} (*.{extension})|*.{extension}";
+        }
     }
 }

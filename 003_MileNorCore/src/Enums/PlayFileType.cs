@@ -11,6 +11,7 @@ namespace MileNor.Core.Enums
         Image,
         Media,
         Video,
-        Thunder
+        Thunder,
+        XPS
     }
 }

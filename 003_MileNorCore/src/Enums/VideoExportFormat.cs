@@ -10,5 +10,6 @@ namespace MileNor.Core.Enums
         Pdf,
         Png,
         Bmp,
+        PowerPoint,
     }
 }

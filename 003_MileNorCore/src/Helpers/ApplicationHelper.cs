@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Net.NetworkInformation;
 
 namespace MileNor.Core.Helpers
 {
@@ -11,6 +12,11 @@ namespace MileNor.Core.Helpers
             Type officeType = Type.GetTypeFromProgID(progId);
             return officeType != null;
         }
+
+        /// <summary>
+        /// True when a network connection is up (as the newer add-in's environment checks it).
+        /// </summary>
+        public static bool IsInternetAvailable() => NetworkInterface.GetIsNetworkAvailable();
 
         /// <summary>
         /// Closes the application that owns the window: its main window is asked to close, and the

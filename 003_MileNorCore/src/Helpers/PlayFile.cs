@@ -49,6 +49,7 @@ namespace MileNor.Core.Helpers
                     var ext1 = ext.ToLower();
                     if (ext1.StartsWith(".ppt")) return PlayFileType.PowerPoint;
                     if (ext1.StartsWith(".vsd")) return PlayFileType.Visio;
+                    if (ext1 == ".xps") return PlayFileType.XPS;
                     if (Constants.VisioImageExtensions.Contains(ext1)) return PlayFileType.Image;
                     if (Constants.PowerPointImageExtensions.Contains(ext1)) return PlayFileType.Image;
                     if (Constants.PowerPointMediaExtensions.Contains(ext1)) return PlayFileType.Media;

@@ -19,7 +19,7 @@ namespace MileNor.Core.Models
         bool ResetNumberingAllPages { get; set; }
         bool HasVideo { get; }
 
-        void ViewChanged(object view, bool force);
+        void ViewChanged(object view, bool force = false);
         void AddPlayToNextEmptySlot(FileHelper selectedFileInfo, FillOptions fillOptions);
         void UpdateSlotWithPlay(FileHelper selectedFileInfo, ISlot slot, FillOptions fillOptions);
         void InsertSlotWithPlay(FileHelper selectedFileInfo, ISlot slotToInsert, FillOptions fillOptions);

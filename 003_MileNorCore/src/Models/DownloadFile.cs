@@ -76,15 +76,16 @@ namespace MileNor.Core.Models
             }
         }
 
+        /// <summary>
+        /// The update dialog shows the new version's notes; installing fetches the installer into the
+        /// downloads folder and starts it.
+        /// </summary>
         void IDownloadFile.InstallNewVersion()
         {
-            using (var frm = new Forms.InstallUpdateForm())
+            var download = ApplicationAPIService.GetNewVersion(_licenseManager.Key);
+            if (download != null && Forms.InstallUpdateForm.ShowInstallUpdateForm(download))
             {
-                frm.Cursor = Cursors.WaitCursor;
-                frm.LicenseManager = _licenseManager;
-                frm.Folder = downloadsFolder;
-                frm.Download = ApplicationAPIService.GetNewVersion(_licenseManager.Key);
-                frm.ShowDialog(_owner);
+                System.Diagnostics.Process.Start(ApplicationAPIService.DownloadFile(_licenseManager.Key, downloadsFolder, download));
             }
         }
 

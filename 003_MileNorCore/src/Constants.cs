@@ -65,6 +65,9 @@ namespace MileNor.Core
         // Hudl angles tried, in order, for a Two Minute Warning clip.
         public static readonly string[] Hudl2MWAngles = { "Sideline", "End Zone" };
 
+        // QwikCut angles tried, in order, for a Two Minute Warning clip.
+        public static readonly string[] QwikCut2MWAngles = { "Sideline", "End Zone" };
+
         /// <summary>
         /// A file dialog filter for one extension given without its dot ("pptx"), named by the kind
         /// of file it is.

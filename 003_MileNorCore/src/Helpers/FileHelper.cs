@@ -29,6 +29,15 @@ namespace MileNor.Core.Helpers
             Name = Path.GetFileName(fullName);
         }
 
+        /// <summary>
+        /// A local file that carries a play's data (a still image taken from a partner's clip).
+        /// </summary>
+        public FileHelper(string fullName, Dictionary<string, string> playData)
+            : this(fullName)
+        {
+            PlayData = playData;
+        }
+
         public FileHelper(LearnToWin.File file)
             : this(Path.Combine(L2WLocalFolder, file.ImgName ?? file.Id.ToString()))
         {

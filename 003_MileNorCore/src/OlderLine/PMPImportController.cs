@@ -41,9 +41,11 @@ namespace MileNor.Core.Models
                 var pageName = page.TryGetTitle(out var title) ? title : $"Page {pageNo}";
                 var folder = settings.CreateSubFolderForPage ? Path.Combine(settings.ExportFolder, pageName) : settings.ExportFolder;
                 Directory.CreateDirectory(folder);
+                var playNo = 0;
                 foreach (var play in page.Plays)
                 {
-                    ExportPlayToLibrary(play, folder, settings.DrawOvalOs);
+                    playNo++;
+                    ExportPlayToLibrary(play, Path.Combine(folder, $"{pageName} - Play {playNo}.{Extension}"), settings.DrawOvalOs);
                 }
             }
         }

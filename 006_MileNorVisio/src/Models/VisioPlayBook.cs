@@ -223,7 +223,7 @@ namespace MileNor.Visio.Models
                     // With no empty slot, start stays 1 and the shift begins at the document's
                     // final slot, whose content is replaced by the one before it. The loop
                     // variable from the page walk is reused here as the slot index.
-                    for (currentPageCount = start;
+                    for (currentPageCount = (short)start;
                         currentPageCount < allSlots.Count;
                         currentPageCount++)
                     {
@@ -819,7 +819,7 @@ namespace MileNor.Visio.Models
                         var page = doc.Pages[i];
                         var shapes = page.Shapes;
                         var resetNumbering = PageHelper.GetUserProperyAsInt(page, "Resetnumbering");
-                        var slots = TemplateHelper.GetTemplateSlots(shapes);
+                        var slots = TemplateHelper.GetTemplateSlots(shapes, false);
                         var slotList = slots.Select(x => new Slot(page.ID)
                         {
                             Number = x.Key,

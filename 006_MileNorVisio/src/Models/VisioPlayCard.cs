@@ -155,7 +155,7 @@ namespace MileNor.Visio.Models
                                 // The marker sits at the end only when MotionEnd is false, which
                                 // is when the player is drawn at the pre-snap spot (see
                                 // DrawPlayer).
-                                DrawRoute(player.PreSnap.Route, page, pageUnit, pOptions, RouteEnd.Round, !ImportOptions.MotionEnd, true, true);
+                                DrawRoute(player.PreSnap.Route, page, pageUnit, pOptions, RouteEnd.Circle, !ImportOptions.MotionEnd, true, true);
                             }
                         }
 
@@ -603,7 +603,7 @@ namespace MileNor.Visio.Models
                         //other possibility we need to handle
                         int arrowType = 0;
 
-                        if (endType == RouteEnd.Round)
+                        if (endType == RouteEnd.Circle)
                         {
                             arrowType = endTypeRound;
                         }
@@ -780,7 +780,7 @@ namespace MileNor.Visio.Models
         private void DrawSplit(IPlayer player, VIO.Page page, string pageUnit, System.Windows.Media.Color color, System.Drawing.Font font, bool displayPreSnap)
         {
             // The North and None split marks get no label.
-            if (!String.IsNullOrEmpty(player.AtSnap.SplitText) && player.AtSnap.Split != SplitMark.North && player.AtSnap.Split != SplitMark.None)
+            if (!String.IsNullOrEmpty(player.AtSnap.SplitText) && player.AtSnap.Split != SplitMark.Attached && player.AtSnap.Split != SplitMark.None)
             {
                 //we will set font
                 Rect bounds = BoundsForUnit(player.AtSnap.ScaledBounds, pageUnit);
@@ -805,7 +805,7 @@ namespace MileNor.Visio.Models
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(msplitShape);
             }
 
-            if (displayPreSnap && player.PreSnap != null && !String.IsNullOrEmpty(player.PreSnap.SplitText) && player.PreSnap.Split != SplitMark.North && player.PreSnap.Split != SplitMark.None)
+            if (displayPreSnap && player.PreSnap != null && !String.IsNullOrEmpty(player.PreSnap.SplitText) && player.PreSnap.Split != SplitMark.Attached && player.PreSnap.Split != SplitMark.None)
             {
                 //we will set font
                 Rect pre_bounds = BoundsForUnit(player.PreSnap.ScaledBounds, pageUnit);

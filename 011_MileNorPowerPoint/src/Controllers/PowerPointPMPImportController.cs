@@ -19,6 +19,7 @@ using MileNor.PowerPoint.Models;
 using Application = System.Windows.Forms.Application;
 using Shape = Microsoft.Office.Interop.PowerPoint.Shape;
 using Player = MileNor.Core.PlayMakerPro.Player;
+using ShapeType = MileNor.Core.Helpers.ShapeType;
 
 namespace MileNor.PowerPoint.Controllers
 {
@@ -383,7 +384,7 @@ namespace MileNor.PowerPoint.Controllers
           (float)plot.Width, (float)plot.Height);
         float thickness = 0.75f;
         // Thin is the default. Any thickness not listed stays at 0.75 pt.
-        switch (box.Thickness.GetLineThickness())
+        switch (PlayMakerProHelper.GetLineThickness(box.Thickness))
         {
           case LineThickness.Thin:
             thickness = 0.75f;
@@ -391,7 +392,7 @@ namespace MileNor.PowerPoint.Controllers
           case LineThickness.Medium:
             thickness = 1.5f;
             break;
-          case LineThickness.Heavy:
+          case LineThickness.Thick:
             thickness = 2.5f;
             break;
         }
@@ -432,7 +433,7 @@ namespace MileNor.PowerPoint.Controllers
       var pptShapes = new List<Shape>();
       var thickness = 0.75f;
       if (line.LineThickness == LineThickness.Medium) thickness = 1.5f;
-      else if (line.LineThickness == LineThickness.Heavy) thickness = 2.5f;
+      else if (line.LineThickness == LineThickness.Thick) thickness = 2.5f;
       for (var i = 0; i < line.LineSegments.Count; i++)
       {
         var lineSegment = line.LineSegments[i];
@@ -441,10 +442,10 @@ namespace MileNor.PowerPoint.Controllers
         Shape lsShape = null;
         switch (lineSegment.LineType)
         {
-          case LineType.Straight:
+          case LineType.Line:
             lsShape = CreateLineSegment(shapes, start, end);
             break;
-          case LineType.ConvexUp:
+          case LineType.ConcaveDown:
             lsShape = CreateConcaveDownSegment(shapes, start, end);
             break;
           case LineType.ConcaveUp:
@@ -518,17 +519,17 @@ namespace MileNor.PowerPoint.Controllers
     private void Render(Slide slide, Player player, Transform translate, Transform scale, bool flip, bool oval = false)
     {
       Shape shape = null;
-      switch (player.PlayerType.Shape())
+      switch (PlayMakerProHelper.Shape(player.PlayerType))
       {
         case ShapeType.Cross:
           shape = RenderPlayerCross(slide, player, translate, scale);
           break;
         case ShapeType.Circle:
-        case ShapeType.Rectangle:
+        case ShapeType.Square:
         case ShapeType.Triangle:
           shape = RenderPlayerShape(slide, player, translate, scale, flip, oval);
           break;
-        case ShapeType.Oval:
+        case ShapeType.Letter:
           shape = RenderPlayerText(slide, player, translate, scale);
           break;
       }
@@ -639,7 +640,7 @@ namespace MileNor.PowerPoint.Controllers
       var textSize = scale.Transform(new Point(player.Size.TextSize, 0)).X;
       var center = transform.Transform(player.Center);
       var plot = PlayMakerProHelper.BoundsFromCenter(center, shapeSize);
-      var fontSize = PlayMakerProHelper.AdjustFontSize(player.ShapeType, textSize);
+      var fontSize = PlayMakerProHelper.AdjustFontSize(player.ShapeType, textSize, false);
       Shape shape = null;
       switch (player.ShapeType)
       {
@@ -653,7 +654,7 @@ namespace MileNor.PowerPoint.Controllers
           shape = shapes.AddShape(MsoAutoShapeType.msoShapeOval, (float)plot.Left, (float)plot.Top,
             (float)plot.Width, (float)plot.Height);
           break;
-        case ShapeType.Rectangle:
+        case ShapeType.Square:
           shape = shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, (float)plot.Left, (float)plot.Top,
             (float)plot.Width, (float)plot.Height);
           break;
@@ -689,21 +690,21 @@ namespace MileNor.PowerPoint.Controllers
 
       switch (player.FillType)
       {
-        case FillType.Text:
+        case FillType.Letter:
           shape.SetTextFrame(player.Text);
           shape.SetFontColor(player.Font.Name, (float)fontSize, player.Font.Bold, player.Font.Italic,
             player.Font.Underline, PlayMakerProHelper.PMPColorMapping[player.Color]);
           break;
-        case FillType.DotBasket:
+        case FillType.Fill:
           shape.SetFillColor(Colors.Black);
           break;
-        case FillType.LeftHalfFill:
-        case FillType.RightHalfFill:
+        case FillType.Left:
+        case FillType.Right:
           var x = (float)plot.Left;
           var y = (float)plot.Top;
           var w = (float)plot.Width / 2;
           var h = (float)plot.Height;
-          if (player.FillType == FillType.RightHalfFill)
+          if (player.FillType == FillType.Right)
           {
             // The right half starts at the horizontal center of the shape.
             x = (float)plot.Left + ((float)plot.Width) / 2; // Position X + Width / 2...
@@ -758,7 +759,7 @@ namespace MileNor.PowerPoint.Controllers
           }
 
           break;
-        case FillType.FootSlash:
+        case FillType.Line:
           var x2 = (float)plot.Left + (float)plot.Width / 2;
           var y2 = (float)plot.Top + (float)plot.Height;
           // A vertical line through the center, from the top edge to the bottom edge.
@@ -774,7 +775,7 @@ namespace MileNor.PowerPoint.Controllers
           System.Runtime.InteropServices.Marshal.ReleaseComObject(shape);
           shape = gS;
           break;
-        case FillType.Check:
+        case FillType.Cross:
           var center2 = center;
           var xOffset = plot.Width / 2;
           var yOffset = plot.Height / 2;

@@ -102,7 +102,7 @@ namespace MileNor.PowerPoint.Models
                                 // Motion is drawn with reverse set and an oval end marker, dashed;
                                 // whether the marker sits at the end or start of the last shape is
                                 // the inverse of MotionEnd.
-                                DrawRoute(player.PreSnap.Route, shapes, playerOptions, RouteEnd.Backwards, !ImportOptions.MotionEnd, true, true);
+                                DrawRoute(player.PreSnap.Route, shapes, playerOptions, RouteEnd.Circle, !ImportOptions.MotionEnd, true, true);
                             }
 
                             // Draw Player
@@ -220,7 +220,7 @@ namespace MileNor.PowerPoint.Models
         private void DrawSplit(IPlayer player, Shapes shapes, Color color, Font font, bool displayPreSnap)
         {
             // Pre and NoSplit splits and empty texts draw nothing.
-            if (!string.IsNullOrEmpty(player.AtSnap.SplitText) && player.AtSnap.Split != SplitMark.Pre && player.AtSnap.Split != SplitMark.NoSplit)
+            if (!string.IsNullOrEmpty(player.AtSnap.SplitText) && player.AtSnap.Split != SplitMark.Attached && player.AtSnap.Split != SplitMark.None)
             {
                 // Draw
                 var bounds = player.AtSnap.ScaledBounds;
@@ -239,7 +239,7 @@ namespace MileNor.PowerPoint.Models
                 Marshal.ReleaseComObject(splitShape);
             }
 
-            if (displayPreSnap && player.PreSnap != null && !string.IsNullOrEmpty(player.PreSnap.SplitText) && player.PreSnap.Split != SplitMark.Pre && player.PreSnap.Split != SplitMark.NoSplit)
+            if (displayPreSnap && player.PreSnap != null && !string.IsNullOrEmpty(player.PreSnap.SplitText) && player.PreSnap.Split != SplitMark.Attached && player.PreSnap.Split != SplitMark.None)
             {
                 // Draw
                 var bounds = player.PreSnap.ScaledBounds;
@@ -262,7 +262,7 @@ namespace MileNor.PowerPoint.Models
         {
             // Center depth draws no label; a Right depth ends its text at the depth point,
             // otherwise the text starts there, and both sit just above it.
-            if (route.DepthSide != DepthSide.Center)
+            if (route.DepthSide != DepthSide.None)
             {
                 var depth = route.Depth.ToString();
                 var size = WPFHelper.GetSizeForTextWPF(depth, font);
@@ -561,7 +561,7 @@ namespace MileNor.PowerPoint.Models
                     else
                     {
                         var arrow = MsoArrowheadStyle.msoArrowheadNone;
-                        if (endType == RouteEnd.Backwards)
+                        if (endType == RouteEnd.Circle)
                         {
                             arrow = MsoArrowheadStyle.msoArrowheadOval;
                         }

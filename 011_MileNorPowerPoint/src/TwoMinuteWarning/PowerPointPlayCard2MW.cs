@@ -50,7 +50,7 @@ namespace MileNor.PowerPoint.TwoMinuteWarning
             double offsetY;
 
             // With no QB, the vertical offset falls back to the line of scrimmage.
-            var quarterback = Players.Where(x => x.Position == PositionType.QB).FirstOrDefault();
+            var quarterback = Players.Where(x => x.Position == PositionType.Quarterback).FirstOrDefault();
 
             if (quarterback!= null)
             {

@@ -7,6 +7,7 @@ using AdysTech.CredentialManager;
 using MileNor.Core.Helpers;
 using MileNor.Core.LearnToWin;
 using MileNor.Core.Models;
+using Login = MileNor.Core.Forms.Login;
 
 namespace MileNor.Forms
 {

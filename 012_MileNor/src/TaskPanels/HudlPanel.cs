@@ -170,7 +170,7 @@ namespace MileNor.TaskPanels
       }
       catch (Exception ex)
       {
-        MessageHandler.HandleException(Utility.HostTypeToString(), ex.Message, ex, showMessageBox: false);
+        MessageHandler.HandleException(Utility.HostTypeToString(), ex.Message, ex, logOnly: true);
       }
       finally { this.Cursor = Cursors.Default; }
     }
@@ -528,7 +528,7 @@ namespace MileNor.TaskPanels
       }
       catch (Exception ex)
       {
-        MessageHandler.HandleException(Utility.HostTypeToString(), ex.Message, ex, showMessageBox: false);
+        MessageHandler.HandleException(Utility.HostTypeToString(), ex.Message, ex, logOnly: true);
       }
       finally
       {
@@ -571,7 +571,7 @@ namespace MileNor.TaskPanels
                 video.DeletePlaceholderFile();
               }
               break;
-            case MediaTypes.PictureInPictureVideo:
+            case MediaTypes.VideoAndImage:
               var videoWithImage = GetPlayVideoInfo(play, name, true);
               if (videoWithImage.MissingAngles)
               {
@@ -583,7 +583,7 @@ namespace MileNor.TaskPanels
                 videoWithImage.DeletePlaceholderFile();
               }
               break;
-            case MediaTypes.PlayFlow:
+            case MediaTypes.StillImage:
               var stillImages = GetPlayStillImageFileHelper(play, name);
               // No clip matched any selected angle, so nothing was added for this media type.
               if (stillImages.Count() == 0)
@@ -608,35 +608,35 @@ namespace MileNor.TaskPanels
                 }
               }
               break;
-            case MediaTypes.FieldBackgroundDiagram:
+            case MediaTypes.FieldBackground:
               var fieldBackgroundFileHelper = GetFieldBackgroundDiagram(play, name);
               if (fieldBackgroundFileHelper != null)
               {
                 playBookController.AddPlayToNextEmptySlot(fieldBackgroundFileHelper);
               }
               break;
-            case MediaTypes.MasterLibraryDiagram:
+            case MediaTypes.MasterLibrary:
               var fileHelper = GetMasterLibraryDiagram(play);
               if (fileHelper != null)
               {
                 playBookController.AddPlayToNextEmptySlot((FileHelper)fileHelper);
               }
               break;
-            case MediaTypes._2MWPowerPointDiagram:
+            case MediaTypes.TwoMinuteWarningPpt:
               var fileHelper2MW = Get2MWPowerPointDiagram(play, name);
               if (fileHelper2MW != null)
               {
                 playBookController.AddPlayToNextEmptySlot(fileHelper2MW);
               }
               break;
-            case MediaTypes._2MWVisioDiagram:
+            case MediaTypes.TwoMinuteWarningVisio:
               var visioFileHelper2MW = Get2MWVisioDiagram(play, name);
               if (visioFileHelper2MW != null)
               {
                 playBookController.AddPlayToNextEmptySlot(visioFileHelper2MW);
               }
               break;
-            case MediaTypes._2MWDiagram:
+            case MediaTypes.TwoMinuteWarning:
               var fileHelper2MWDiagram = Get2MWDiagram(play, name);
               if (fileHelper2MWDiagram != null)
               {
@@ -880,7 +880,7 @@ namespace MileNor.TaskPanels
       }
       catch (Exception ex)
       {
-        MessageHandler.HandleException(Utility.HostTypeToString(), ex.Message, ex, showMessageBox: false);
+        MessageHandler.HandleException(Utility.HostTypeToString(), ex.Message, ex, logOnly: true);
       }
     }
 
@@ -1057,7 +1057,7 @@ namespace MileNor.TaskPanels
                     }
                   }
 
-                  ExcelService.WriteDataTable(exportSettings.ExportFullPath, exportSettings.ExportName, dtPlay);
+                  ServiceRegistry.Get<Core.Interfaces.IExportDataTableService>().WriteDataTable(exportSettings.ExportFullPath, exportSettings.ExportName, dtPlay);
                 }
                 finally { this.Cursor = Cursors.Default; }
               }
@@ -1067,7 +1067,7 @@ namespace MileNor.TaskPanels
       }
       catch (Exception ex)
       {
-        MessageHandler.HandleException(Utility.HostTypeToString(), ex.Message, ex, showMessageBox: false);
+        MessageHandler.HandleException(Utility.HostTypeToString(), ex.Message, ex, logOnly: true);
       }
     }
 
@@ -1140,7 +1140,7 @@ namespace MileNor.TaskPanels
       }
       catch (Exception ex)
       {
-        MessageHandler.HandleException(Utility.HostTypeToString(), ex.Message, ex, showMessageBox: false);
+        MessageHandler.HandleException(Utility.HostTypeToString(), ex.Message, ex, logOnly: true);
       }
     }
 
@@ -1221,7 +1221,7 @@ namespace MileNor.TaskPanels
       }
       catch (Exception ex)
       {
-        MessageHandler.HandleException(Utility.HostTypeToString(), $"An exception occurred while creating 2MW Job: {ex.Message}", ex, showMessageBox: false);
+        MessageHandler.HandleException(Utility.HostTypeToString(), $"An exception occurred while creating 2MW Job: {ex.Message}", ex, logOnly: true);
       }
     }
 
@@ -1281,7 +1281,7 @@ namespace MileNor.TaskPanels
       }
       catch (Exception ex)
       {
-        MessageHandler.HandleException(Utility.HostTypeToString(), $"An exception occurred while submitting 2MW Feedback: {ex.Message}", ex, showMessageBox: false);
+        MessageHandler.HandleException(Utility.HostTypeToString(), $"An exception occurred while submitting 2MW Feedback: {ex.Message}", ex, logOnly: true);
       }
     }
 

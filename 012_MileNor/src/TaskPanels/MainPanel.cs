@@ -1292,7 +1292,7 @@ namespace MileNor.TaskPanels
         private void LoginToL2W()
         {
             // A login made through this dialog is not saved to the credential store here.
-            using (Forms.Login login = new Forms.Login())
+            using (Core.Forms.Login login = new Core.Forms.Login())
             {
                 login.Title = "LearnToWin Login";
                 if (login.ShowDialog() == DialogResult.OK)

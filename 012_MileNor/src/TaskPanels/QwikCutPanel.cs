@@ -576,7 +576,7 @@ namespace MileNor.TaskPanels
                                 }
                                 break;
                             }
-                        case MediaTypes.VideoWithImage:
+                        case MediaTypes.VideoAndImage:
                             {
                                 VideoInfo videoInfo = GetPlayVideoInfo(play, name, true);
                                 if (videoInfo.MissingAngles)
@@ -634,7 +634,7 @@ namespace MileNor.TaskPanels
                                 }
                                 break;
                             }
-                        case MediaTypes.TwoMinuteWarningPowerPoint:
+                        case MediaTypes.TwoMinuteWarningPpt:
                             {
                                 FileHelper fileHelper = Get2MWPowerPointDiagram(play, name);
                                 if (fileHelper != null)
@@ -652,7 +652,7 @@ namespace MileNor.TaskPanels
                                 }
                                 break;
                             }
-                        case MediaTypes.TwoMinuteWarningDiagram:
+                        case MediaTypes.TwoMinuteWarning:
                             {
                                 FileHelper fileHelper = Get2MWDiagram(play, name);
                                 if (fileHelper != null)
@@ -1076,7 +1076,7 @@ namespace MileNor.TaskPanels
                                             playDataTable.Rows.Add(dr);
                                         }
                                     }
-                                    ExcelService.WriteDataTable(playDataExport.ExportFullPath, playDataExport.ExportName, playDataTable);
+                                    ServiceRegistry.Get<Core.Interfaces.IExportDataTableService>().WriteDataTable(playDataExport.ExportFullPath, playDataExport.ExportName, playDataTable);
                                 }
                                 finally
                                 {

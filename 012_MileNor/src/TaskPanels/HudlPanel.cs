@@ -6,6 +6,7 @@ using MileNor.Core.Helpers;
 using MileNor.Core.Hudl;
 using MileNor.Core.Models;
 using MileNor.Core.Models.PlayVideoData;
+using PlayBookPlayList = MileNor.Playbook.Core.Models.PlayBookPlayList;
 using MileNor.Core.Services;
 using MileNor.Core.ThunderCloud;
 using MileNor.Core.TwoMinuteWarning;

@@ -15,6 +15,7 @@ using MileNor.Helpers;
 using System.IO;
 using MileNor.Core.Enums;
 using MileNor.Core.Models.PlayVideoData;
+using PlayBookPlayList = MileNor.Playbook.Core.Models.PlayBookPlayList;
 using MileNor.Core.ThunderCloud;
 using MileNor.Core.Services;
 using MileNor.Core.QwikCut;

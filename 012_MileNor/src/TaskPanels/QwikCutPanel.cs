@@ -15,6 +15,7 @@ using MileNor.Helpers;
 using System.IO;
 using MileNor.Core.Enums;
 using MileNor.Core.Models.PlayVideoData;
+using PlayBookPlayList = MileNor.Playbook.Core.Models.PlayBookPlayList;
 using MileNor.Core.ThunderCloud;
 using MileNor.Core.Services;
 using MileNor.Core.QwikCut;
@@ -576,7 +577,7 @@ namespace MileNor.TaskPanels
                                 }
                                 break;
                             }
-                        case MediaTypes.VideoWithImage:
+                        case MediaTypes.VideoAndImage:
                             {
                                 VideoInfo videoInfo = GetPlayVideoInfo(play, name, true);
                                 if (videoInfo.MissingAngles)
@@ -634,7 +635,7 @@ namespace MileNor.TaskPanels
                                 }
                                 break;
                             }
-                        case MediaTypes.TwoMinuteWarningPowerPoint:
+                        case MediaTypes.TwoMinuteWarningPpt:
                             {
                                 FileHelper fileHelper = Get2MWPowerPointDiagram(play, name);
                                 if (fileHelper != null)
@@ -652,7 +653,7 @@ namespace MileNor.TaskPanels
                                 }
                                 break;
                             }
-                        case MediaTypes.TwoMinuteWarningDiagram:
+                        case MediaTypes.TwoMinuteWarning:
                             {
                                 FileHelper fileHelper = Get2MWDiagram(play, name);
                                 if (fileHelper != null)
@@ -1076,7 +1077,7 @@ namespace MileNor.TaskPanels
                                             playDataTable.Rows.Add(dr);
                                         }
                                     }
-                                    ExcelService.WriteDataTable(playDataExport.ExportFullPath, playDataExport.ExportName, playDataTable);
+                                    ServiceRegistry.Get<Core.Interfaces.IExportDataTableService>().WriteDataTable(playDataExport.ExportFullPath, playDataExport.ExportName, playDataTable);
                                 }
                                 finally
                                 {

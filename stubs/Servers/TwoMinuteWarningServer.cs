@@ -75,6 +75,8 @@ namespace MileNor.Servers
                     ReplyFile(context, ScoreCard(play, what == "scorecard/visio"));
                 else Reply(context, 404, new JObject { ["message"] = "Nothing at " + route });
             }
+            else if (route == "jobs" && method == "GET")
+                Reply(context, 200, new JArray(_twoMinuteWarningJobs)); // posted jobs name no partner: every job is listed
             else if (route == "jobs" && method == "POST")
             {
                 var job = ReadJson(request) as JObject ?? new JObject();

@@ -19,6 +19,7 @@ namespace MileNor.Core.Models.Settings
         public FieldPositionFolderRule FieldPositionConfig { get; set; }
         public ColumnFolderRule ColumnConfig { get; set; }
         public FilterFolderRule FilterConfig { get; set; }
+        public AdHocFolderRule AdHocConfig { get; set; }
         public string SortRuleId { get; set; }
         public string FilterRuleId { get; set; }
         public bool GenerateTitlePage { get; set; }
@@ -92,5 +93,23 @@ namespace MileNor.Core.Models.Settings
         public string Name { get; set; }
         public string FolderName { get; set; }
         public string FilterString { get; set; }
+    }
+
+    /// <summary>
+    /// One folder, named FolderName, holding a tree of folders that the user fills with plays by hand.
+    /// </summary>
+    public class AdHocFolderRule
+    {
+        public string FolderName { get; set; }
+        public List<AdHocFolderNode> Folders { get; set; } = new List<AdHocFolderNode>();
+    }
+
+    /// <summary>
+    /// A folder of an ad hoc rule; one without children is a playlist.
+    /// </summary>
+    public class AdHocFolderNode
+    {
+        public string Name { get; set; }
+        public List<AdHocFolderNode> Children { get; set; } = new List<AdHocFolderNode>();
     }
 }

@@ -54,7 +54,7 @@ namespace MileNor.Integrations.Core.Pages
         /// <summary>
         /// One entry per grouping rule, kept in the same order as _groupFrequencyMaps.
         /// </summary>
-        private List<(string Name, bool GroupBy, bool Summary, ColumnRuleSortOrder SortOrder)> _groupColumnFlags;
+        private List<(string FieldName, bool ShowCount, bool ShowPct, ColumnRuleSortOrder SortOrder)> _groupColumnFlags;
         private string _primaryGroupFieldName;
         // Per grouping rule: value -> play count maps for frequency sorting.
         private List<Dictionary<string, int>> _groupFrequencyMaps;

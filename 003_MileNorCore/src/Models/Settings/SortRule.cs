@@ -3,8 +3,9 @@ using System.Collections.Generic;
 namespace MileNor.Core.Models.Settings
 {
     /// <summary>
-    /// A named order for the plays of a folder: its columns in turn, each ascending or descending,
-    /// and optionally only the top Count (or Percentage) of them.
+    /// A named order for the plays of a folder: its columns in turn, each ascending, descending or by
+    /// frequency; a column with Count or Percentage set groups the plays by its values, each group
+    /// heading showing its count or share.
     /// </summary>
     public class SortRule
     {
@@ -17,7 +18,7 @@ namespace MileNor.Core.Models.Settings
     {
         public string ColumnName { get; set; }
         public ColumnRuleSortOrder SortOrder { get; set; }
-        public int? Count { get; set; }
-        public double? Percentage { get; set; }
+        public bool Count { get; set; }
+        public bool Percentage { get; set; }
     }
 }

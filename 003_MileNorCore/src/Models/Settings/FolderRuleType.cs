@@ -1,7 +1,7 @@
 namespace MileNor.Core.Models.Settings
 {
     /// <summary>
-    /// Members take the values 0 to 5 in order, so inserting one shifts the numbers of all members
+    /// Members take the values 0 to 7 in order, so inserting one shifts the numbers of all members
     /// after it.
     /// </summary>
     public enum FolderRuleType
@@ -11,6 +11,8 @@ namespace MileNor.Core.Models.Settings
         FieldPosition,
         Column,
         Filter,   // compiled PlayDataFilter
-        AdHoc
+        AdHoc,
+        SortRule,  // a folder per value of its sort rule's first column
+        SortGroup  // one playlist in its sort rule's order, with a heading per value of the first column
     }
 }

@@ -39,7 +39,7 @@ namespace MileNor.Core.ThunderCloud
 
         /// <summary>
         /// Writes the playlist (slide images by path, plays by id) as a Hub title-slide file
-        /// beside the playbook and opens it in Hublisher with the Hub's sign-on.
+        /// in the temporary folder (beside the slide images) and opens it in Hublisher with the Hub's sign-on.
         /// </summary>
         public static void HublisherOpenFile(string fileName, ThunderEditResult result, List<HubPlayList> playList)
         {
@@ -60,7 +60,7 @@ namespace MileNor.Core.ThunderCloud
                 }
             };
 
-            var hubFileName = Path.Combine(Path.GetDirectoryName(fileName), Path.GetFileNameWithoutExtension(fileName) + ".hub");
+            var hubFileName = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension(fileName) + ".hub");
             File.WriteAllText(hubFileName, JsonConvert.SerializeObject(hubFile, Formatting.Indented));
 
             Process.Start(new ProcessStartInfo("Hublisher.exe", $"\"{hubFileName}\" {result?.Token}") { UseShellExecute = true });

@@ -1051,8 +1051,8 @@ namespace MileNor.Integrations.Core.Controllers
                 }
                 else
                 {
-                    // For non-circular shapes, any side other than LeftFoot shades the right half.
-                    double left = (side == ShadeSide.LeftFoot) ? posHolder.Left : (posHolder.Left + (posHolder.Width / 2));
+                    // For non-circular shapes, any side other than Left shades the right half.
+                    double left = (side == ShadeSide.Left) ? posHolder.Left : (posHolder.Left + (posHolder.Width / 2));
                     overlay = shapes.AddShape(
                         MsoAutoShapeType.msoShapeRectangle,
                         (float)left,

@@ -104,6 +104,7 @@ namespace MileNor.Servers
                 return;
             }
 
+            if (hostKey.Equals("Catapult", StringComparison.OrdinalIgnoreCase) && Catapult(context, route)) return;
             if (segments.Length == 3 && segments[0].Equals("lookups", StringComparison.OrdinalIgnoreCase) && segments[2].Equals("teams", StringComparison.OrdinalIgnoreCase) && method == "GET")
             {
                 Reply(context, 200, TokenValues(request).Select(t => _teamsByToken.TryGetValue(t, out var teams) ? teams : null).FirstOrDefault(t => t != null) ?? new JObject());

@@ -1,5 +1,5 @@
 // Stands in for PowerPoint's formatting objects (Microsoft.Office.Interop.PowerPoint.ColorFormat,
-// FillFormat, LineFormat, Font, TextFrame, TextRange, TextEffectFormat) kept on the shape they
+// FillFormat, LineFormat, Font, TextFrame, TextRange, TextEffectFormat, ThreeDFormat) kept on the shape they
 // belong to; the first four implement 009's embedded interfaces.
 using System;
 using System.Collections.Generic;
@@ -375,6 +375,30 @@ namespace Microsoft.Office.Interop.PowerPoint
     /// <summary>
     /// WordArt text: the same text as the shape's text frame, with its own font settings.
     /// </summary>
+    /// <summary>
+    /// The shape's 3-D rotation about the view axis and whether its text turns with it.
+    /// </summary>
+    public class ThreeDFormat
+    {
+        private readonly Shape _shape;
+        private float _rotationZ;
+        private MsoTriState _projectText = MsoTriState.msoTrue;
+
+        internal ThreeDFormat(Shape shape) => _shape = shape;
+
+        public float RotationZ
+        {
+            get => _rotationZ;
+            set { _rotationZ = value; _shape.Changed(); }
+        }
+
+        public MsoTriState ProjectText
+        {
+            get => _projectText;
+            set { _projectText = value; _shape.Changed(); }
+        }
+    }
+
     public class TextEffectFormat
     {
         private readonly Shape _shape;

@@ -194,6 +194,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             Line = new LineFormatClass(this);
             TextFrame = new TextFrame(this);
             TextEffect = new TextEffectFormat(this);
+            ThreeD = new ThreeDFormat(this);
             PlaceholderFormat = new PlaceholderFormat();
             Adjustments = new Adjustments(this);
             ConnectorFormat = new ConnectorFormat(this);
@@ -365,6 +366,8 @@ namespace Microsoft.Office.Interop.PowerPoint
         public TextFrame TextFrame { get; }
 
         public TextEffectFormat TextEffect { get; }
+
+        public ThreeDFormat ThreeD { get; }
 
         public TextFrame2 TextFrame2 => new TextFrame2(TextFrame);
 

@@ -25,6 +25,8 @@ using TextFrame = Microsoft.Office.Interop.PowerPoint.TextFrame;
 using Adjustments = Microsoft.Office.Interop.PowerPoint.Adjustments;
 using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 using PlayerRenderOptions = MileNor.Core.Models.PlayerRenderOptions;
+using PlayerShape = MileNor.Core.Models.PlayerShape;
+using DepthSide = MileNor.Core.Models.DepthSide;
 using ConfigurationOverride = MileNor.Core.LANTATRA.ConfigurationOverride;
 
 namespace MileNor.Integrations.Core.Controllers
@@ -71,7 +73,7 @@ namespace MileNor.Integrations.Core.Controllers
             {
                 #region Drawing
 
-                if (_app.TryAddNewHiddenPresentation(ref pres))
+                if (_app.TryAddNewHiddenPresentation(out pres))
                 {
                     PageSetup pageSetup = null;
                     Slide slide = null;
@@ -422,14 +424,14 @@ namespace MileNor.Integrations.Core.Controllers
         protected override bool GetHasActiveDocument()
         {
             Presentation pres = null;
-            try { return _app.TryGetActivePresentation(ref pres); }
+            try { return _app.TryGetActivePresentation(out pres); }
             finally { if (pres != null) Marshal.ReleaseComObject(pres); }
         }
 
         protected override string GetActiveDocumentName()
         {
             Presentation pres = null;
-            try { return _app.TryGetActivePresentation(ref pres) ? pres.Name : null; }
+            try { return _app.TryGetActivePresentation(out pres) ? pres.Name : null; }
             finally { if (pres != null) Marshal.ReleaseComObject(pres); }
         }
 
@@ -444,7 +446,7 @@ namespace MileNor.Integrations.Core.Controllers
             try
             {
                 // With no active presentation this returns an empty list, not null.
-                if (!_app.TryGetActivePresentation(ref pres)) return plays;
+                if (!_app.TryGetActivePresentation(out pres)) return plays;
 
                 slides = pres.Slides;
 
@@ -456,7 +458,7 @@ namespace MileNor.Integrations.Core.Controllers
                         slide = slides[i];
                         // Slide numbers are 1-based and stored as the play's position.
                         var play = new ActivePlayDiagram(i, slide.GetSlideNote());
-                        if (slide.TryGetTagValueAsDictionary("PlayData", ref playData))
+                        if (slide.TryGetTagValueAsDictionary("PlayData", out playData))
                         {
                             play.SetPlayData(playData);
                         }
@@ -534,7 +536,7 @@ namespace MileNor.Integrations.Core.Controllers
             }
             catch (Exception ex)
             {
-                ServiceRegistry.MessageService.HandleWarning($"Could not read the play data from '{filePath}' ({ex.Message}).  The play is added without it.", logMessage: true);
+                ServiceRegistry.MessageService.HandleWarning($"Could not read the play data from '{filePath}' ({ex.Message}).  The play is added without it.");
             }
 
             bool success = InsertPlayFile(filePath, settings, name,
@@ -563,7 +565,7 @@ namespace MileNor.Integrations.Core.Controllers
 
             try
             {
-                if (!_app.TryGetActivePresentation(ref pres))
+                if (!_app.TryGetActivePresentation(out pres))
                 {
                     ServiceRegistry.MessageService.HandleWarning("There is no open presentation to add the play diagram to.");
                     return false;
@@ -712,7 +714,7 @@ namespace MileNor.Integrations.Core.Controllers
             }
             catch (Exception ex)
             {
-                ServiceRegistry.MessageService.HandleWarning("Could not apply the field background to the inserted play diagram (" + ex.Message + ").", logMessage: true);
+                ServiceRegistry.MessageService.HandleWarning("Could not apply the field background to the inserted play diagram (" + ex.Message + ").");
             }
             finally
             {
@@ -940,7 +942,7 @@ namespace MileNor.Integrations.Core.Controllers
                                 textBox.SetShapeStyleFast(
                                     options.DisplayJersey ? label : null,
                                     options.Font,
-                                    options.Text);
+                                    options.Text, null, null);
                             }
                             else
                             {
@@ -1105,7 +1107,7 @@ namespace MileNor.Integrations.Core.Controllers
 
                     if (FastPath)
                     {
-                        textBox.SetShapeStyleFast(player.AtSnap.SplitText, font, color);
+                        textBox.SetShapeStyleFast(player.AtSnap.SplitText, font, color, null, null);
                     }
                     else
                     {
@@ -1145,7 +1147,7 @@ namespace MileNor.Integrations.Core.Controllers
 
                     if (FastPath)
                     {
-                        textBox.SetShapeStyleFast(player.PreSnap.SplitText, font, color);
+                        textBox.SetShapeStyleFast(player.PreSnap.SplitText, font, color, null, null);
                     }
                     else
                     {
@@ -1370,13 +1372,13 @@ namespace MileNor.Integrations.Core.Controllers
                         if (playerRoute.Block != null)
                         {
                             Point start = playerRoute.Block.Start;
-                            Point end = playerRoute.Block.End;
+                            Point blockEnd = playerRoute.Block.End;
 
                             Shape blockLine = shapes.AddLine(
                                 (float)start.X,
                                 (float)start.Y,
-                                (float)end.X,
-                                (float)end.Y);
+                                (float)blockEnd.X,
+                                (float)blockEnd.Y);
                             addedLinesCurves.Add(blockLine);
                         }
                     }
@@ -1550,7 +1552,7 @@ namespace MileNor.Integrations.Core.Controllers
 
                     if (FastPath)
                     {
-                        textBox.SetShapeStyleFast(depthText, font, color);
+                        textBox.SetShapeStyleFast(depthText, font, color, null, null);
                     }
                     else
                     {

@@ -79,12 +79,12 @@ namespace MileNor.PowerPoint.Helpers
         /// Packs the colour as 0x00BBGGRR, the order the Office RGB properties use. For example,
         /// R=255, G=128, B=0 gives 0*65536 + 128*256 + 255 = 33023. Alpha is dropped.
         /// </summary>
-        internal static int ToRGB(Color color)
+        internal static int ToRGB(this Color color)
         {
             return (color.B * 65536 + color.G * 256 + color.R);
         }
 
-        internal static void SetFillColor(PowerPoint.Shape shape, Color color)
+        internal static void SetFillColor(this PowerPoint.Shape shape, Color color)
         {
             var fillFormat = shape.Fill;
             var colorFormat = fillFormat.ForeColor;
@@ -94,7 +94,7 @@ namespace MileNor.PowerPoint.Helpers
             System.Runtime.InteropServices.Marshal.ReleaseComObject(fillFormat);
         }
 
-        internal static void SetFillPattern(PowerPoint.Shape shape, MsoPatternType patternType, Color color)
+        internal static void SetFillPattern(this PowerPoint.Shape shape, MsoPatternType patternType, Color color)
         {
             var fillFormat = shape.Fill;
             fillFormat.Patterned(patternType);
@@ -119,7 +119,7 @@ namespace MileNor.PowerPoint.Helpers
             System.Runtime.InteropServices.Marshal.ReleaseComObject(fillFormat);
         }
 
-        internal static void SetLineColor(PowerPoint.Shape shape, Color color)
+        internal static void SetLineColor(this PowerPoint.Shape shape, Color color)
         {
             var lineFormat = shape.Line;
             var colorFormat = lineFormat.ForeColor;
@@ -129,7 +129,7 @@ namespace MileNor.PowerPoint.Helpers
             System.Runtime.InteropServices.Marshal.ReleaseComObject(lineFormat);
         }
 
-        internal static void SetLine(PowerPoint.Shape shape, Color color, float weight)
+        internal static void SetLine(this PowerPoint.Shape shape, Color color, float weight)
         {
             var lineFormat = shape.Line;
             lineFormat.Weight = weight;
@@ -146,7 +146,7 @@ namespace MileNor.PowerPoint.Helpers
         /// Sets text through TextEffect and then zeroes margins and disables wrapping, so the frame
         /// hugs the text.
         /// </summary>
-        internal static void SetText(PowerPoint.Shape shape, string text)
+        internal static void SetText(this PowerPoint.Shape shape, string text)
         {
             var textEffectFormat = shape.TextEffect;
             textEffectFormat.Text = text;
@@ -166,7 +166,7 @@ namespace MileNor.PowerPoint.Helpers
             System.Runtime.InteropServices.Marshal.ReleaseComObject(textEffectFormat);
         }
 
-        internal static void SetTextFrame(PowerPoint.Shape shape, string text)
+        internal static void SetTextFrame(this PowerPoint.Shape shape, string text)
         {
             var textFrame = shape.TextFrame;
             textFrame.WordWrap = MsoTriState.msoFalse;
@@ -184,7 +184,7 @@ namespace MileNor.PowerPoint.Helpers
             System.Runtime.InteropServices.Marshal.ReleaseComObject(textFrame);
         }
 
-        internal static void SetFontColor(PowerPoint.Shape shape, Drawing.Font font, Color color)
+        internal static void SetFontColor(this PowerPoint.Shape shape, Drawing.Font font, Color color)
         {
             SetFontColor(shape, font.Name, font.Size, StyleSetBool(font.Style, Drawing.FontStyle.Bold), StyleSetBool(font.Style, Drawing.FontStyle.Italic), StyleSetBool(font.Style, Drawing.FontStyle.Underline), color);
         }
@@ -193,7 +193,7 @@ namespace MileNor.PowerPoint.Helpers
         /// The colour format is taken from the Font before the properties are set; both are
         /// released innermost first.
         /// </summary>
-        internal static void SetFontColor(PowerPoint.Shape shape, string name, float size, bool bold, bool italic, bool underline, Color color)
+        internal static void SetFontColor(this PowerPoint.Shape shape, string name, float size, bool bold, bool italic, bool underline, Color color)
         {
             var textFrame = shape.TextFrame;
             var textRange = textFrame.TextRange;
@@ -766,7 +766,7 @@ namespace MileNor.PowerPoint.Helpers
             System.Runtime.InteropServices.Marshal.ReleaseComObject(layers);
         }
 
-        internal static void SetLineCapSquare(PowerPoint.Shape line)
+        internal static void SetLineCapSquare(this PowerPoint.Shape line)
         {
             var lineFormat = line.Line;
             // there's no msoCapSquare, odd, but toggling the line does the same
@@ -776,14 +776,14 @@ namespace MileNor.PowerPoint.Helpers
             System.Runtime.InteropServices.Marshal.ReleaseComObject(lineFormat);
         }
 
-        internal static void SetLineJoinStyle(PowerPoint.Shape line, MsoLineJoinStyle style)
+        internal static void SetLineJoinStyle(this PowerPoint.Shape line, MsoLineJoinStyle style)
         {
             var lineFormat = line.Line;
 
             System.Runtime.InteropServices.Marshal.ReleaseComObject(lineFormat);
         }
 
-        internal static void SetEndArrowType(PowerPoint.Shape line, MsoArrowheadStyle arrowType)
+        internal static void SetEndArrowType(this PowerPoint.Shape line, MsoArrowheadStyle arrowType)
         {
             var lineFormat = line.Line;
             lineFormat.EndArrowheadStyle = arrowType;
@@ -791,7 +791,7 @@ namespace MileNor.PowerPoint.Helpers
             System.Runtime.InteropServices.Marshal.ReleaseComObject(lineFormat);
         }
 
-        internal static void SetBeginArrowType(PowerPoint.Shape line, MsoArrowheadStyle arrowType)
+        internal static void SetBeginArrowType(this PowerPoint.Shape line, MsoArrowheadStyle arrowType)
         {
             var lineFormat = line.Line;
             lineFormat.BeginArrowheadStyle = arrowType;
@@ -799,7 +799,7 @@ namespace MileNor.PowerPoint.Helpers
             System.Runtime.InteropServices.Marshal.ReleaseComObject(lineFormat);
         }
 
-        internal static void SetLineWidth(PowerPoint.Shape line, float lineWidth)
+        internal static void SetLineWidth(this PowerPoint.Shape line, float lineWidth)
         {
             var lineFormat = line.Line;
             lineFormat.Weight = lineWidth;
@@ -807,7 +807,7 @@ namespace MileNor.PowerPoint.Helpers
             System.Runtime.InteropServices.Marshal.ReleaseComObject(lineFormat);
         }
 
-        internal static void SetDashStyle(PowerPoint.Shape shape)
+        internal static void SetDashStyle(this PowerPoint.Shape shape)
         {
             var lineFormat = shape.Line;
             //there's no msoCapSquare, odd, but toggling the line does the same
@@ -817,7 +817,7 @@ namespace MileNor.PowerPoint.Helpers
             System.Runtime.InteropServices.Marshal.ReleaseComObject(lineFormat);
         }
 
-        internal static void SetDashStyleLong(PowerPoint.Shape shape)
+        internal static void SetDashStyleLong(this PowerPoint.Shape shape)
         {
             var lineFormat = shape.Line;
             lineFormat.DashStyle = MsoLineDashStyle.msoLineLongDash;

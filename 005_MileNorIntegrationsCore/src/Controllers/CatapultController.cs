@@ -21,6 +21,7 @@ using GamePlan = MileNor.Core.Models.PlayVideoData.GamePlan;
 using SideOfBall = MileNor.Core.Models.PlayVideoData.SideOfBall;
 using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
 using DataColumn = MileNor.Core.Models.PlayVideoData.DataColumn;
+using FillOptions = MileNor.Playbook.Core.Models.FillOptions;
 
 namespace MileNor.Integrations.Core.Controllers
 {
@@ -297,44 +298,23 @@ namespace MileNor.Integrations.Core.Controllers
         private void Reimport(SlotGetter getSlots)
         {
             var settings = Settings;
-            if (settings == null || !ServiceRegistry.TryGet<IPFFController>(out var lantatra) || !ServiceRegistry.TryGet<IPlaybookController>(out var playbook))
+            if (settings == null || !ServiceRegistry.TryGet<IPFFController>(out var lantatra))
             {
                 ServiceRegistry.AlertService.ShowWarning("LANTATRA play diagrams are not available.", "Operation Failed");
                 return;
             }
 
-            if (!getSlots(playbook, out var slots))
-                return;
-
-            var fillOptions = ServiceRegistry.Get<IPlaybookSettings>().FillOptions;
-            int count = 0;
-            try
+            ForEachSlot(getSlots, "Reimporting play diagrams...", "Error Reimporting Play Diagrams", (slot, fillOptions) =>
             {
-                ServiceRegistry.WaitingService.ShowPanelWait("Reimporting play diagrams...");
-                foreach (var slot in slots)
-                {
-                    if (slot.PlayData == null || !TryGetLantatraPlayId(slot, settings, out _))
-                        continue;
+                if (slot.PlayData == null || !TryGetLantatraPlayId(slot, settings, out _))
+                    return false;
 
-                    var item = lantatra.GetLANTATRAPlayDiagram(slot.PlayData, FileHelper.GetRandomFilePathForExtension(".vsdx"));
-                    if (item != null)
-                    {
-                        slot.Fill(item, fillOptions);
-                        count++;
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                ServiceRegistry.MessageService.HandleException("Error Reimporting Play Diagrams", ex);
-            }
-            finally
-            {
-                ServiceRegistry.WaitingService.Hide();
-            }
-
-            if (count == 0)
-                ServiceRegistry.AlertService.ShowWarning("No drawings with a LANTATRA play were found.", "No drawings found");
+                var item = lantatra.GetLANTATRAPlayDiagram(slot.PlayData, FileHelper.GetRandomFilePathForExtension(".vsdx"));
+                if (item == null)
+                    return false;
+                slot.Fill(item, fillOptions);
+                return true;
+            });
         }
 
         /// <summary>
@@ -344,37 +324,49 @@ namespace MileNor.Integrations.Core.Controllers
         private void RefreshPlayData(SlotGetter getSlots)
         {
             var settings = Settings;
-            if (settings == null || !ServiceRegistry.TryGet<ICatapultAPIService>(out var api) || !ServiceRegistry.TryGet<IPlaybookController>(out var playbook))
+            if (settings == null || !ServiceRegistry.TryGet<ICatapultAPIService>(out var api))
             {
                 ServiceRegistry.AlertService.ShowWarning("Catapult is not available.", "Operation Failed");
                 return;
             }
 
-            if (!getSlots(playbook, out var slots))
+            ForEachSlot(getSlots, "Refreshing play data...", "Error Refreshing Play Data", (slot, fillOptions) =>
+            {
+                if (!TryGetLantatraPlayId(slot, settings, out var playId))
+                    return false;
+
+                var play = api.GetPlayForLantatraPlayId(playId, settings.LANTATRAPlayId);
+                if (play?.PlayFieldValues == null)
+                    return false;
+                slot.PlayData = new Dictionary<string, string>(play.PlayFieldValues);
+                slot.Refresh(fillOptions);
+                return true;
+            });
+        }
+
+        /// <summary>
+        /// Applies the step to each drawing of the selection, page or document; a warning says
+        /// when no drawing had a LANTATRA play.
+        /// </summary>
+        private static void ForEachSlot(SlotGetter getSlots, string waitMessage, string errorTitle, Func<ITemplateSlot, FillOptions, bool> step)
+        {
+            if (!ServiceRegistry.TryGet<IPlaybookController>(out var playbook) || !getSlots(playbook, out var slots))
                 return;
 
             var fillOptions = ServiceRegistry.Get<IPlaybookSettings>().FillOptions;
             int count = 0;
             try
             {
-                ServiceRegistry.WaitingService.ShowPanelWait("Refreshing play data...");
+                ServiceRegistry.WaitingService.ShowPanelWait(waitMessage);
                 foreach (var slot in slots)
                 {
-                    if (!TryGetLantatraPlayId(slot, settings, out var playId))
-                        continue;
-
-                    var play = api.GetPlayForLantatraPlayId(playId, settings.LANTATRAPlayId);
-                    if (play?.PlayFieldValues != null)
-                    {
-                        slot.PlayData = new Dictionary<string, string>(play.PlayFieldValues);
-                        slot.Refresh(fillOptions);
+                    if (step(slot, fillOptions))
                         count++;
-                    }
                 }
             }
             catch (Exception ex)
             {
-                ServiceRegistry.MessageService.HandleException("Error Refreshing Play Data", ex);
+                ServiceRegistry.MessageService.HandleException(errorTitle, ex);
             }
             finally
             {

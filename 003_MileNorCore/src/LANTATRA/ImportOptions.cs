@@ -100,12 +100,20 @@ namespace MileNor.Core.Models
         /// </summary>
         public double ConvertLineOfScrimmageToDPI(int dpi, bool flip)
         {
+            return ConvertValueToDPI(BackGroundSettings?.LineOfScrimmage ?? new BackgroundSettings().LineOfScrimmage, dpi, flip);
+        }
+
+        /// <summary>
+        /// A top-to-bottom background value (in image pixels) at dpi dots per inch; flip measures
+        /// it from the image's bottom edge instead of its top. 0 without a background image.
+        /// </summary>
+        public double ConvertValueToDPI(double value, int dpi, bool flip)
+        {
             if (!ReadBackgroundImage())
                 return 0;
-            double los = BackGroundSettings?.LineOfScrimmage ?? new BackgroundSettings().LineOfScrimmage;
             if (flip)
-                los = BackGroundImageSize.Height - los;
-            return los / BackGroundImageResolutions.Height * dpi;
+                value = BackGroundImageSize.Height - value;
+            return value / BackGroundImageResolutions.Height * dpi;
         }
 
         /// <summary>
@@ -155,6 +163,7 @@ namespace MileNor.Core.Models
                 DisplayJersey = settings.DisplayJersey,
                 DisplayRoute = settings.DisplayRoute,
                 DisplaySplit = settings.DisplaySplit,
+                DisplayTargeted = settings.DisplayTargeted,
                 Shape = settings.Shape,
                 Color = ToMediaColor(settings.Player),
                 Text = ToMediaColor(settings.Text),

@@ -53,6 +53,10 @@ namespace MileNor.Core.Models
         public bool DisplayDefPath { get; set; } = false;
         public bool DisplayCoverage { get; set; } = false;
 
+        public bool DisplayShade { get; set; } = false;
+        [JsonConverter(typeof(ColorConverter))]
+        public Color ShadeColor { get; set; } = Color.Black;
+
         public bool DisplayRoutes { get; set; } = true;
 
         public LANTATRAPositionType LANTATRAPositionType { get; set; } = LANTATRAPositionType.AsPlayed;
@@ -109,6 +113,56 @@ namespace MileNor.Core.Models
         public BackgroundSettings BackgroundSettings { get; set; } = new BackgroundSettings();
 
         /// <summary>
+        /// The page size at dpi dots per inch, as ImportOptions.GetPageSize works it out.
+        /// </summary>
+        public Size GetPageSize(int dpi)
+        {
+            return ToImportOptions().GetPageSize(dpi);
+        }
+
+        /// <summary>
+        /// A background value (in image pixels) at dpi dots per inch, as ImportOptions.ConvertValueToDPI.
+        /// </summary>
+        public double ConvertValueToDPI(double value, int dpi, bool flip)
+        {
+            return ToImportOptions().ConvertValueToDPI(value, dpi, flip);
+        }
+
+        /// <summary>
+        /// A copy of the background image turned upside down (for offense on top); null without one.
+        /// </summary>
+        public string CreateFlippedBackgroundFile()
+        {
+            return ToImportOptions().CreateFlippedBackgroundFile();
+        }
+
+        /// <summary>
+        /// The render settings of the player's play element, as ImportOptions.GetPlayerOptions.
+        /// </summary>
+        public PlayerRenderOptions GetPlayerOptions(IPlayer player)
+        {
+            return ToImportOptions().GetPlayerOptions(player);
+        }
+
+        // The drawing settings that ImportOptions' drawing members read, copied as
+        // LANTATRASettings.GetImportOptions copies them.
+        private ImportOptions ToImportOptions()
+        {
+            return new ImportOptions
+            {
+                LineWidth = LineWidth,
+                PlayerLineWidth = PlayerLineWidth,
+                RenderSettings = RenderSettings,
+                BackgroundFile = BackgroundFile,
+                ScaleToBackground = ScaleToBackground,
+                BackGroundSettings = BackgroundSettings,
+                ScaleHeightIn = ScaleHeight,
+                ScaleWidthIn = ScaleWidth,
+                FieldWidthInFeet = FieldWidthInFeet
+            };
+        }
+
+        /// <summary>
         /// The Hudl IQ diagram style asked for (HudlIqStyles: "schematic" or "tracked"); null means schematic.
         /// Its own list offers it, so the property grid of the configurations form does not.
         /// </summary>
@@ -162,6 +216,8 @@ namespace MileNor.Core.Models
             clone.DefenseJerseyLabels = DefenseJerseyLabels.Select(x => x.Clone()).ToList();
             clone.DisplayDefPath = DisplayDefPath;
             clone.DisplayCoverage = DisplayCoverage;
+            clone.DisplayShade = DisplayShade;
+            clone.ShadeColor = ShadeColor;
             clone.DisplayBlocking = DisplayBlocking;
             clone.NoOverlap = NoOverlap;
             clone.DisplayRoutes = DisplayRoutes;

@@ -10,6 +10,7 @@ namespace MileNor.Core.Models
         public bool DisplayJersey { get; set; } = true;
         public bool DisplayRoute { get; set; } = true;
         public bool DisplaySplit { get; set; } = true;
+        public bool DisplayTargeted { get; set; }
         public PlayerShape Shape { get; set; }
         public System.Windows.Media.Color Color { get; set; }
         public System.Windows.Media.Color Text { get; set; }

@@ -130,8 +130,17 @@ namespace MileNor.Core.Models
         /// </summary>
         public PlayerRenderOptions GetPlayerOptions(IPlayer player)
         {
+            return GetPlayerOptions(player.Position);
+        }
+
+        /// <summary>
+        /// The render settings of a position's play element, with the import's line widths; null
+        /// when no settings name that element.
+        /// </summary>
+        public PlayerRenderOptions GetPlayerOptions(PositionType position)
+        {
             PlayElement element;
-            switch (player.Position)
+            switch (position)
             {
                 case PositionType.Quarterback: element = PlayElement.Quarterback; break;
                 case PositionType.Runningback: element = PlayElement.RunningBack; break;
@@ -148,7 +157,7 @@ namespace MileNor.Core.Models
                 case PositionType.RightTackle:
                 case PositionType.Offense: element = PlayElement.OLine; break;
                 default:
-                    if (!System.Enum.TryParse(player.Position.ToString(), out element))
+                    if (!System.Enum.TryParse(position.ToString(), out element))
                         return null;
                     break;
             }

@@ -137,11 +137,11 @@ namespace MileNor.Core.Models
         }
 
         /// <summary>
-        /// The render settings of the player's play element, as ImportOptions.GetPlayerOptions.
+        /// The render settings of a position's play element, as ImportOptions.GetPlayerOptions.
         /// </summary>
-        public PlayerRenderOptions GetPlayerOptions(IPlayer player)
+        public PlayerRenderOptions GetPlayerOptions(PositionType position)
         {
-            return ToImportOptions().GetPlayerOptions(player);
+            return ToImportOptions().GetPlayerOptions(position);
         }
 
         // The drawing settings that ImportOptions' drawing members read, copied as

@@ -30,6 +30,7 @@ namespace MileNor.Tests.Resources
         [InlineData("MileNor.Core.Forms.InstallUpdateForm, 003_MileNorCore")]
         [InlineData("MileNor.Playbook.Forms.EnvironmentSelectorForm, 004_MileNor")]
         [InlineData("MileNor.Integrations.Core.Forms.ImportDiagramFieldMarkersForm, 005_MileNorIntegrationsCore")]
+        [InlineData("MileNor.Playbook.Addin.TaskPanes.PlayDataTaskPane, 008_MileNorPlaybookAddin")]
         [InlineData("MileNor.Playbook.Core.Forms.OpenFileLocationForm, 009_MileNor")]
         [InlineData("MileNor.Forms.SetBackgroundMarkers, 012_MileNor")]
         public void FormsFindTheirResources(string typeName)

@@ -2193,6 +2193,15 @@ namespace MileNor.Core.Extensions
         }
 
         /// <summary>
+        /// Delete the layer if it exists, create a new layer and set the print option to false
+        /// </summary>
+        public static Layer GetDisplayEndsLayer(this Page page)
+        {
+            // The layer is created fresh each time, non-printing and locked.
+            return page.CreateLayerAndLock("Display.Ends.Layer");
+        }
+
+        /// <summary>
         /// Visio layer ShowLayer, a kapott layer láthatóvá tétele.
         /// </summary>
         public static void ShowLayer(this Layer layer)

@@ -1,4 +1,8 @@
 using MileNor.Core;
+using static MileNor.Core.Models.Settings.JALRITECColumnSet;
+using MileNor.Playbook.Core.Models;
+using System.Collections.Generic;
+using System.Drawing;
 
 namespace MileNor.Integrations.Core.LibraryItems
 {
@@ -8,6 +12,11 @@ namespace MileNor.Integrations.Core.LibraryItems
     public class CatapultLibraryItem : MediaLibraryItem
     {
         public CatapultLibraryItem(VideoInfo videoInfo) : base(videoInfo)
+        {
+        }
+
+        public CatapultLibraryItem(string name, Play play, int playNumber, List<JALRITECAngle> angles, bool still, SizeF size)
+            : base(name, play, playNumber, angles, still, size)
         {
         }
 

@@ -100,12 +100,20 @@ namespace MileNor.Core.Models
         /// </summary>
         public double ConvertLineOfScrimmageToDPI(int dpi, bool flip)
         {
+            return ConvertValueToDPI(BackGroundSettings?.LineOfScrimmage ?? new BackgroundSettings().LineOfScrimmage, dpi, flip);
+        }
+
+        /// <summary>
+        /// A top-to-bottom background value (in image pixels) at dpi dots per inch; flip measures
+        /// it from the image's bottom edge instead of its top. 0 without a background image.
+        /// </summary>
+        public double ConvertValueToDPI(double value, int dpi, bool flip)
+        {
             if (!ReadBackgroundImage())
                 return 0;
-            double los = BackGroundSettings?.LineOfScrimmage ?? new BackgroundSettings().LineOfScrimmage;
             if (flip)
-                los = BackGroundImageSize.Height - los;
-            return los / BackGroundImageResolutions.Height * dpi;
+                value = BackGroundImageSize.Height - value;
+            return value / BackGroundImageResolutions.Height * dpi;
         }
 
         /// <summary>
@@ -122,8 +130,17 @@ namespace MileNor.Core.Models
         /// </summary>
         public PlayerRenderOptions GetPlayerOptions(IPlayer player)
         {
+            return GetPlayerOptions(player.Position);
+        }
+
+        /// <summary>
+        /// The render settings of a position's play element, with the import's line widths; null
+        /// when no settings name that element.
+        /// </summary>
+        public PlayerRenderOptions GetPlayerOptions(PositionType position)
+        {
             PlayElement element;
-            switch (player.Position)
+            switch (position)
             {
                 case PositionType.Quarterback: element = PlayElement.Quarterback; break;
                 case PositionType.Runningback: element = PlayElement.RunningBack; break;
@@ -140,7 +157,7 @@ namespace MileNor.Core.Models
                 case PositionType.RightTackle:
                 case PositionType.Offense: element = PlayElement.OLine; break;
                 default:
-                    if (!System.Enum.TryParse(player.Position.ToString(), out element))
+                    if (!System.Enum.TryParse(position.ToString(), out element))
                         return null;
                     break;
             }
@@ -155,6 +172,7 @@ namespace MileNor.Core.Models
                 DisplayJersey = settings.DisplayJersey,
                 DisplayRoute = settings.DisplayRoute,
                 DisplaySplit = settings.DisplaySplit,
+                DisplayTargeted = settings.DisplayTargeted,
                 Shape = settings.Shape,
                 Color = ToMediaColor(settings.Player),
                 Text = ToMediaColor(settings.Text),

@@ -295,31 +295,31 @@ namespace MileNor.Visio.Controllers
                                 var shapeMid = new PointF(shapeLocation.X + (shapeLocation.Width / 2f), shapeLocation.Y + (shapeLocation.Height / 2f));
                                 switch (item.Type)
                                 {
-                                    case ItemType.Left:
+                                    case ItemType.ShadeLeft:
                                         // Aligns the pasted item's left edge with the shape's left
                                         // edge. For example, a shape left at 2 and an item width
                                         // of 1 put the item's centre at x = 2.5.
                                         pastedShape = PasteShape(page, window, null, shape, new PointF((shapeLocation.Left + (item.Size.Width / 2f)), shapeMid.Y));
                                         break;
-                                    case ItemType.Right:
+                                    case ItemType.ShadeRight:
                                         // Aligns the pasted item's right edge with the shape's
                                         // right edge, so its centre sits half the item's width
                                         // inside that edge.
                                         pastedShape = PasteShape(page, window, null, shape, new PointF((shapeLocation.Right - (item.Size.Width / 2f)), shapeMid.Y));
                                         break;
-                                    case ItemType.Top:
+                                    case ItemType.ShadeTop:
                                         // Centres the item horizontally on the shape, half the
                                         // item's height from the Top value of the shape's
                                         // rectangle.
                                         pastedShape = PasteShape(page, window, null, shape, new PointF(shapeMid.X, (shapeLocation.Top + (item.Size.Height / 2f))));
                                         break;
-                                    case ItemType.Bottom:
+                                    case ItemType.ShadeBottom:
                                         // Centres the item horizontally on the shape, half the
                                         // item's height from the Bottom value of the shape's
                                         // rectangle.
                                         pastedShape = PasteShape(page, window, null, shape, new PointF(shapeMid.X, (shapeLocation.Bottom - (item.Size.Height / 2f))));
                                         break;
-                                    case ItemType.Center:
+                                    case ItemType.ShadeCenter:
                                         pastedShape = PasteShape(page, window, null, shape, shapeMid);
                                         break;
                                     default:
@@ -378,11 +378,11 @@ namespace MileNor.Visio.Controllers
                                             shape = GroupShapes(pastedShape, shape);
                                         }
                                         break;
-                                    case ItemType.Left:
-                                    case ItemType.Right:
-                                    case ItemType.Top:
-                                    case ItemType.Bottom:
-                                    case ItemType.Center:
+                                    case ItemType.ShadeLeft:
+                                    case ItemType.ShadeRight:
+                                    case ItemType.ShadeTop:
+                                    case ItemType.ShadeBottom:
+                                    case ItemType.ShadeCenter:
                                         // Edge and centre markers are always grouped with their
                                         // shape, so they move together with it.
                                         shape = GroupShapes(pastedShape, shape);
@@ -455,7 +455,7 @@ namespace MileNor.Visio.Controllers
         private Microsoft.Office.Interop.Visio.Shape RemoveShade(Microsoft.Office.Interop.Visio.Shape shape, ItemType type)
         {
             var result = shape;
-            if (shape.Type == (short)VisShapeTypes.visTypeGroup && (type == ItemType.Left || type == ItemType.Right || type == ItemType.Top || type == ItemType.Bottom || type == ItemType.Center)) // Group
+            if (shape.Type == (short)VisShapeTypes.visTypeGroup && (type == ItemType.ShadeLeft || type == ItemType.ShadeRight || type == ItemType.ShadeTop || type == ItemType.ShadeBottom || type == ItemType.ShadeCenter)) // Group
             {
                 if (shape.Shapes.Count == 2)
                 {

@@ -930,7 +930,7 @@ namespace MileNor.Visio.Models
             {
                 using (var presentation = new Presentation())
                 {
-                    using (var progress = new ConvertProgress())
+                    using (var progress = new PrepareProgress())
                     {
                         progress.Show(windowWrapper);
                         // A new Presentation starts with one slide. It is removed so that only
@@ -1057,7 +1057,7 @@ namespace MileNor.Visio.Models
             {
                 var slot = item.Key;
                 var info = item.Value;
-                progress.TitleFormat = info.VideoType == VideoTypes.ThunderAngles ? "Processing {0} Catapult Plays..." : "Extracting and downloading {0} video clips...";
+                progress.TitleFormat = info.VideoType == VideoTypes.Catapult ? "Processing {0} Catapult Plays..." : "Extracting and downloading {0} video clips...";
                 progress.FileName = info.Name;
                 progress.PerformStep();
                 // Keeps the progress form repainting during long downloads on the UI thread.
@@ -1065,7 +1065,7 @@ namespace MileNor.Visio.Models
 
                 switch (info.VideoType)
                 {
-                    case VideoTypes.ThunderAngles:
+                    case VideoTypes.Catapult:
 
                         IEnumerable<string>? list = null;
                         foreach (var group in videoGroup)
@@ -1081,7 +1081,7 @@ namespace MileNor.Visio.Models
                         var command = list != null ? ThunderCloudApplicationService.ThunderCommand(playerSettings, list, info.ViewAngles.Select(x => x.Name)) : ThunderCloudApplicationService.PresentationThunderCommand(playerSettings, info.Id, info.ViewAngles.Select(x => x.Name));
                         slot.FillSlot(command, fillOptions, true, true);
                         break;
-                    case VideoTypes.Thumbnail:
+                    case VideoTypes.CatapultEmbed:
                         var files = new List<string>();
                         foreach (var clip in info.ViewAngles)
                         {
@@ -1105,10 +1105,10 @@ namespace MileNor.Visio.Models
                         var fileName = FFmpegService.MergeClips(folder, info.Name, files);
                         slot.FillSlot(fileName, fillOptions, true, true);
                         break;
-                    case VideoTypes.Downloadable:
-                    case VideoTypes.Trackable:
+                    case VideoTypes.Hudl:
+                    case VideoTypes.QuickCut:
                         // get the clips
-                        var list2 = info.ViewAngles.Select(x => new Core.Services.ClipRequest()
+                        var list2 = info.ViewAngles.Select(x => new MileNor.Integrations.Core.Models.FFMpeg.ClipRequest()
                         {
                             Angle = x.Name,
                             Url = x.Url,

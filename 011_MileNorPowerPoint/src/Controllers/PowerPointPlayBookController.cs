@@ -21,6 +21,7 @@ using MileNor.Core.LearnToWin;
 using MileNor.Core.Models;
 using VideoInfo = MileNor.Core.VideoInfo;
 using MileNor.Core.Models.PlayVideoData;
+using PlayBookPlayList = MileNor.Playbook.Core.Models.PlayBookPlayList;
 using MileNor.Core.PlayParser;
 using MileNor.Core.QwikCut;
 using MileNor.Core.Services;
@@ -42,6 +43,8 @@ using GEN = MileNor.Core;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 
+
+using ClipRequest = MileNor.Integrations.Core.Models.FFMpeg.ClipRequest;
 
 namespace MileNor.PowerPoint.Controllers
 {
@@ -1132,13 +1135,13 @@ namespace MileNor.PowerPoint.Controllers
         {
             switch (info.VideoType)
             {
-                case VideoTypes.PlayVideo:
+                case VideoTypes.Catapult:
                     {
                         var imageFilename = ThunderCloudApplicationService.PresentationThunderCommand(playerSettings, info.Id, info.ViewAngles.Select(x => x.Name));
                         slot.FillSlot(imageFilename, fillOptions, true, true);
                     }
                     break;
-                case VideoTypes.ThunderCloudMotionVideo:
+                case VideoTypes.CatapultEmbed:
                     {
                         List<string> clipFiles = new List<string>();
                         foreach (var viewAngle in info.ViewAngles)
@@ -1167,8 +1170,8 @@ namespace MileNor.PowerPoint.Controllers
                         slot.FillSlot(clipFilename, fillOptions, true, true);
                     }
                     break;
-                case VideoTypes.HudlVideo:
-                case VideoTypes.QwikCutVideo:
+                case VideoTypes.Hudl:
+                case VideoTypes.QuickCut:
                     {
                         // Extract is false; the clip request takes the angle's source URL as it
                         // is.
@@ -1396,8 +1399,8 @@ namespace MileNor.PowerPoint.Controllers
 
                             switch (videoInfo.VideoType)
                             {
-                                case VideoTypes.PlayVideo:
-                                case VideoTypes.ThunderCloudMotionVideo:
+                                case VideoTypes.Catapult:
+                                case VideoTypes.CatapultEmbed:
                                     {
                                         List<string> clipFiles = new List<string>();
                                         foreach (var viewAngle in videoInfo.ViewAngles)
@@ -1426,8 +1429,8 @@ namespace MileNor.PowerPoint.Controllers
                                         }
                                     }
                                     break;
-                                case VideoTypes.HudlVideo:
-                                case VideoTypes.QwikCutVideo:
+                                case VideoTypes.Hudl:
+                                case VideoTypes.QuickCut:
                                     {
                                         IEnumerable<ClipRequest> requests = videoInfo.ViewAngles.Select(x => new ClipRequest { Angle = x.Name, Url = x.Url, Extract = false });
                                         var clipFilename = FFmpegService.GetClip(videoFolder, videoInfo.Name, requests, LicenseManager);

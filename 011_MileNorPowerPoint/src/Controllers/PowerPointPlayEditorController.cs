@@ -127,7 +127,7 @@ namespace MileNor.PowerPoint.Controllers
             if (selectedItem != null)
             {
                 var slides = presentation.Slides;
-                if (selectedItem.Type == ItemType.Macro)
+                if (selectedItem.Type == ItemType.Drawing)
                 {
                     int activeSlideIdx = -1;
                     // Takes the first slide whose second notes-page shape has text exactly equal
@@ -248,26 +248,26 @@ namespace MileNor.PowerPoint.Controllers
                                     // centered on the other axis. For example, Left with shape Top
                                     // 100, Height 60 and item Height 20 gives a top of 100 + (60 -
                                     // 20) / 2 = 120.
-                                    case ItemType.Left:
+                                    case ItemType.ShadeLeft:
                                         paste = PasteShape(null
                                             , shape, new PointF(shape.Left, shape.Top + ((shape.Height - item.Size.Height) / 2)));
                                         break;
-                                    case ItemType.Right:
+                                    case ItemType.ShadeRight:
                                         paste = PasteShape(null
                                             , shape, new PointF(shape.Left + shape.Width - item.Size.Width, shape.Top + ((shape.Height - item.Size.Height) / 2)));
                                         break;
-                                    case ItemType.TopEnd:
+                                    case ItemType.ShadeTop:
                                         paste = PasteShape(null
                                             , shape, new PointF(shape.Left + ((shape.Width - item.Size.Width) / 2), shape.Top));
                                         break;
-                                    case ItemType.BottomEnd:
+                                    case ItemType.ShadeBottom:
                                         paste = PasteShape(null
                                             , shape, new PointF(shape.Left + ((shape.Width - item.Size.Width) / 2), shape.Top + shape.Height - item.Size.Height));
                                         break;
                                     // QB is centered on the target plus the item's offset. Null
                                     // styling and z-order 0 mean the paste keeps its own line
                                     // formatting and layer.
-                                    case ItemType.QB:
+                                    case ItemType.ShadeCenter:
                                         var qbCenter = ShapeHelper.GetShapeCenter(shape);
                                         var qbMoveTo = new PointF(qbCenter.X + offset.X, qbCenter.Y + offset.Y);
                                         paste = PasteShape(null
@@ -322,10 +322,10 @@ namespace MileNor.PowerPoint.Controllers
                                         break;
                                     // End items are always grouped with their target, while lines
                                     // and shapes are grouped only when the user asked for it.
-                                    case ItemType.Left:
-                                    case ItemType.Right:
-                                    case ItemType.TopEnd:
-                                    case ItemType.BottomEnd:
+                                    case ItemType.ShadeLeft:
+                                    case ItemType.ShadeRight:
+                                    case ItemType.ShadeTop:
+                                    case ItemType.ShadeBottom:
                                         GroupShapes(paste, shape);
                                         break;
                                     case ItemType.Shape:
@@ -465,7 +465,7 @@ namespace MileNor.PowerPoint.Controllers
         {
             Shape result = shape;
             if (shape.Type == MsoShapeType.msoGroup
-                && (type == ItemType.Left || type == ItemType.Right || type == ItemType.TopEnd || type == ItemType.BottomEnd || (type == ItemType.QB)))
+                && (type == ItemType.ShadeLeft || type == ItemType.ShadeRight || type == ItemType.ShadeTop || type == ItemType.ShadeBottom || (type == ItemType.ShadeCenter)))
             {
                 var ungrouped = shape.Ungroup();
                 // Only a group of exactly two shapes is handled. Larger groups are left ungrouped,

@@ -14,6 +14,8 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 
+using ClipRequest = MileNor.Integrations.Core.Models.FFMpeg.ClipRequest;
+
 namespace MileNor.PowerPoint.Models
 {
     public class PowerPointPlayBook : IPlayBook
@@ -1124,7 +1126,7 @@ namespace MileNor.PowerPoint.Models
 
                         slot.FillSlot(url, fillOptions, true, true);
                         break;
-                    case VideoTypes.YouTube:
+                    case VideoTypes.CatapultEmbed:
                         var filePaths = new List<string>();
                         foreach (var videoSelection in video.ViewAngles)
                         {
@@ -1149,8 +1151,8 @@ namespace MileNor.PowerPoint.Models
                         var merged = FFmpegService.MergeClips(folder, video.Name, filePaths);
                         slot.FillSlot(merged, fillOptions, true, true);
                         break;
-                    case VideoTypes.Facebook:
-                    case VideoTypes.Twitter:
+                    case VideoTypes.Hudl:
+                    case VideoTypes.QuickCut:
                         var clips = video.ViewAngles.Select(x => new ClipRequest { Angle = x.Name, Url = x.Url, Extract = false });
                         string clipped = FFmpegService.GetClip(folder, video.Name, clips, licenseManager);
                         slot.FillSlot(clipped, fillOptions, true, true);

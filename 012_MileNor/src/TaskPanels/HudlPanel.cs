@@ -794,7 +794,7 @@ namespace MileNor.TaskPanels
       var viewAngles = SelectedAngles;
       var viewAngleDict = viewAngles.ToDictionary(k => k.Id, v => v.Name);
 
-      var videoInfo = VideoHelper.GetPlayVideoInfo(play, viewAngleDict, playData, name, withImage, VideoTypes.Normal, playBookController.LicenseManager);
+      var videoInfo = VideoHelper.GetPlayVideoInfo(play, viewAngleDict, playData, name, withImage, VideoTypes.Hudl, playBookController.LicenseManager);
       // The placeholder goes to the temp folder, named from the play name and its angles. For
       // example, "07-Week 1 (angles)" with the "-Placeholder" suffix.
       videoInfo.PlaceholderFilename = playBookController.BuildPlaceHolderFilePath(Path.GetTempPath(), string.Format("{0} ({1})", name, videoInfo.ViewAnglesAsString), "-Placeholder");

@@ -827,7 +827,7 @@ namespace MileNor.TaskPanels
         VideoInfo GetPlayVideoInfo(Core.Models.PlayVideoData.Play play, string name, bool withImage)
         {
             var playFieldValues = play.PlayFieldValues;
-            var videoInfo = VideoHelper.GetPlayVideoInfo(play, SelectedAngles.ToDictionary(k => k.Id, v => v.Name), playFieldValues, name, withImage, VideoTypes.Library, playBookController.LicenseManager);
+            var videoInfo = VideoHelper.GetPlayVideoInfo(play, SelectedAngles.ToDictionary(k => k.Id, v => v.Name), playFieldValues, name, withImage, VideoTypes.QuickCut, playBookController.LicenseManager);
             string path = QwikCutSettings.DefaultQwikCutFolder;
             if (Settings.Default.QwikCutSettings != null)
             {

@@ -628,9 +628,9 @@ namespace Microsoft.Office.Interop.Visio
             return Add(shape);
         }
 
-        public Shape DrawPolyline(ref double[] xyArray, short Flags) => Poly(xyArray, (short)VisRowTags.visTagLineTo);
+        public Shape DrawPolyline(ref Array xyArray, short Flags) => Poly(xyArray.Cast<object>().Select(Convert.ToDouble).ToArray(), (short)VisRowTags.visTagLineTo);
 
-        public Shape DrawBezier(ref double[] xyArray, short degree, short Flags) => Poly(xyArray, (short)VisRowTags.visTagNURBSTo);
+        public Shape DrawBezier(ref Array xyArray, short degree, short Flags) => Poly(xyArray.Cast<object>().Select(Convert.ToDouble).ToArray(), (short)VisRowTags.visTagNURBSTo);
 
         private Shape Poly(double[] xy, short tag)
         {

@@ -80,7 +80,7 @@ namespace Microsoft.Office.Interop.Visio
                     points.Add(0.5 + 0.5 * Math.Sin(a));
                 }
             }
-            var xy = points.ToArray();
+            Array xy = points.ToArray();
             return page.DrawPolyline(ref xy, 0);
         }
 

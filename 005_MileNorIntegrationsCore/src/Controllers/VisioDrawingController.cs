@@ -7,9 +7,15 @@ using MileNor.Core;
 using MileNor.Core.Extensions;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models.Settings;
+using MileNor.Integrations.Core.Enums;
+using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models;
+using System.Windows.Media;
 using MileNor.Integrations.Core.Models.LANTATRA;
 using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
+using PlayerRenderOptions = MileNor.Core.Models.PlayerRenderOptions;
+using PlayerShape = MileNor.Core.Models.PlayerShape;
+using Shape = Microsoft.Office.Interop.Visio.Shape;
 using ConfigurationOverride = MileNor.Core.LANTATRA.ConfigurationOverride;
 
 namespace MileNor.Integrations.Core.Controllers
@@ -22,6 +28,7 @@ namespace MileNor.Integrations.Core.Controllers
         #region Instance Fields
 
         private readonly Application _app;
+        private double _pageHeight;
 
         #endregion Instance Fields
 
@@ -54,8 +61,43 @@ namespace MileNor.Integrations.Core.Controllers
                     Microsoft.Office.Interop.Visio.Pages pages = document.Pages;
                     Page page = pages[1];
 
-                    // Visio pages are sized in inches.
-                    page.SetPageSizeInInches(settings.GetPageSize(1));
+                    // Visio pages are sized in inches; the play card is laid out in points.
+                    System.Windows.Size pageSize = settings.GetPageSize(72);
+                    page.SetPageSizeInInches(new System.Windows.Size(pageSize.Width / 72, pageSize.Height / 72));
+                    _pageHeight = pageSize.Height;
+
+                    if (playCard.Players != null)
+                    {
+                        foreach (PlayerSvg player in playCard.Players)
+                        {
+                            // The fast path asks the batch for render options instead of
+                            // computing them from settings for each player.
+                            PlayerRenderOptions playerOptions = FastPath ? ActiveBatch.GetPlayerOptions(settings, player) : settings.GetPlayerOptions(player);
+                            if (!playerOptions.Display) continue;
+
+                            IRoute route = player.AtSnap.Route;
+                            if (route != null)
+                            {
+                                if (player.IsOffense)
+                                {
+                                    if (playerOptions.DisplayRoute) DrawRoute(route, page, playerOptions, route.End, false, false);
+                                }
+                                else
+                                {
+                                    if (route.IsDefenderPath && playerOptions.DisplayRoute) DrawRoute(route, page, playerOptions, route.End, false, false);
+                                    if (route.IsCoverage && settings.DisplayCoverage) DrawRoute(route, page, playerOptions, route.End, true, false);
+                                }
+                            }
+
+                            if (player.PreSnap != null && player.PreSnap.Route != null && settings.DisplayMotion)
+                            {
+                                DrawRoute(player.PreSnap.Route, page, playerOptions, settings.MotionAtEnd ? RouteEnd.None : RouteEnd.Circle, true, true);
+                            }
+
+                            DrawPlayer(player, page, settings.MotionAtEnd, playerOptions);
+                        }
+                    }
+
                     SetPlayMetadata(page, playCard);
 
                     string savePath = Path.Combine(names.Path, names.Filename + ".vsdx");
@@ -150,6 +192,109 @@ namespace MileNor.Integrations.Core.Controllers
             // The saved play file's page carries its metadata in user cells; CopyTo brings them along.
             return InsertPlayFile(filePath, name, page => { });
         }
+
+        /// <summary>
+        /// Draws the player at its snap spot (or its pre-snap spot while motion is not drawn at the end).
+        /// </summary>
+        private void DrawPlayer(IPlayer player, Page page, bool motionEnd, PlayerRenderOptions options)
+        {
+            System.Windows.Rect bounds = (player.PreSnap != null && player.PreSnap.Route != null && !motionEnd)
+                ? player.PreSnap.ScaledBounds
+                : player.AtSnap.ScaledBounds;
+
+            // A label falls back to the jersey number when it is empty.
+            string label = string.IsNullOrEmpty(player.Label) ? player.Jersey : player.Label;
+
+            double x1 = bounds.Left / 72, x2 = bounds.Right / 72;
+            double y1 = ToPageY(bounds.Bottom), y2 = ToPageY(bounds.Top);
+            Shape playerShape = null;
+            try
+            {
+                switch (options.Shape)
+                {
+                    case PlayerShape.Circle:
+                    case PlayerShape.Oval:
+                    case PlayerShape.CircleBlock:
+                        playerShape = page.DrawOval(x1, y1, x2, y2);
+                        break;
+                    case PlayerShape.Square:
+                    case PlayerShape.Rectangle:
+                        playerShape = page.DrawRectangle(x1, y1, x2, y2);
+                        break;
+                    case PlayerShape.Triangle:
+                        {
+                            double[] xy = { x1, y1, (x1 + x2) / 2, y2, x2, y1, x1, y1 };
+                            playerShape = page.DrawPolyline(ref xy, 0);
+                            break;
+                        }
+                    default:
+                        // Shapes Visio does not draw show the jersey alone.
+                        playerShape = page.DrawRectangle(x1, y1, x2, y2);
+                        playerShape.NoFill();
+                        playerShape.HideBorder();
+                        break;
+                }
+
+                if (options.DisplayJersey) playerShape.SetText(label);
+                playerShape.SetTextColor(options.Text);
+                if (options.Font != null) playerShape.SetFontSize(options.Font.SizeInPoints);
+                if (options.Shape != PlayerShape.None && options.Shape != PlayerShape.Text && options.Shape != PlayerShape.Star)
+                {
+                    playerShape.SetFillColor(options.Color);
+                    playerShape.SetLineColor(System.Windows.Media.Colors.Black);
+                    playerShape.SetLineWidth(options.PlayerLineWidth);
+                }
+            }
+            finally
+            {
+                if (playerShape != null) Marshal.ReleaseComObject(playerShape);
+            }
+        }
+
+        /// <summary>
+        /// Draws each figure of the route as one polyline (curves flattened), dashed for coverage and motion.
+        /// </summary>
+        private void DrawRoute(IRoute playerRoute, Page page, PlayerRenderOptions options, RouteEnd endType, bool isDashed, bool reverse)
+        {
+            PathGeometry geo = playerRoute.GetPathGeometry(reverse).GetFlattenedPathGeometry();
+
+            foreach (PathFigure fig in geo.Figures)
+            {
+                var xy = new List<double> { fig.StartPoint.X / 72, ToPageY(fig.StartPoint.Y) };
+                foreach (PathSegment seg in fig.Segments)
+                {
+                    IEnumerable<System.Windows.Point> points = seg is PolyLineSegment poly ? poly.Points
+                        : seg is LineSegment lineSeg ? new[] { lineSeg.Point } : new System.Windows.Point[0];
+                    foreach (System.Windows.Point p in points)
+                    {
+                        xy.Add(p.X / 72);
+                        xy.Add(ToPageY(p.Y));
+                    }
+                }
+
+                if (xy.Count < 4) continue;
+
+                double[] xyArray = xy.ToArray();
+                Shape line = null;
+                try
+                {
+                    line = page.DrawPolyline(ref xyArray, 0);
+                    line.SetLineColor(options.Route);
+                    line.SetLineWidth(options.LineWidth);
+                    if (isDashed) line.SetLineStyle(2);
+                    if (endType == RouteEnd.Arrow) line.SetEndArrowType(13);
+                }
+                finally
+                {
+                    if (line != null) Marshal.ReleaseComObject(line);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Play card points (y down) to page inches (y up).
+        /// </summary>
+        private double ToPageY(double y) => (_pageHeight - y) / 72;
 
         /// <summary>
         /// Writes the play card's metadata into the page's user cells (PowerPoint keeps them as slide tags).

@@ -1,0 +1,363 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
+using Microsoft.Office.Interop.Visio;
+using MileNor.Core;
+using MileNor.Core.Extensions;
+using MileNor.Core.Helpers;
+using MileNor.Core.Models.Settings;
+using MileNor.Integrations.Core.Enums;
+using MileNor.Integrations.Core.Interfaces;
+using MileNor.Integrations.Core.Models;
+using System.Windows.Media;
+using MileNor.Integrations.Core.Models.LANTATRA;
+using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
+using PlayerRenderOptions = MileNor.Core.Models.PlayerRenderOptions;
+using PlayerShape = MileNor.Core.Models.PlayerShape;
+using Shape = Microsoft.Office.Interop.Visio.Shape;
+using ConfigurationOverride = MileNor.Core.LANTATRA.ConfigurationOverride;
+
+namespace MileNor.Integrations.Core.Controllers
+{
+    /// <summary>
+    /// Visio play diagram drawings
+    /// </summary>
+    public class VisioDrawingController : DrawingController
+    {
+        #region Instance Fields
+
+        private readonly Application _app;
+        private double _pageHeight;
+
+        #endregion Instance Fields
+
+        #region Constructors
+
+        public VisioDrawingController(Application application)
+        {
+            _app = application ?? throw new ArgumentNullException(nameof(application));
+        }
+
+        #endregion Constructors
+
+        protected override DrawingBatch CreateBatch() => new VisioDrawingBatch();
+
+        /// <summary>
+        /// Creates a drawing directly as a Visio document holding one page for the play.
+        /// </summary>
+        protected override string CreateDrawing(
+            PlayCardSvg playCard,
+            PlayDiagramSettings settings,
+            ConfigurationOverride configuration,
+            JALRITECColumnSet.AutoNames names)
+        {
+            Document document = null;
+
+            try
+            {
+                if (_app.TryAddNewDocument(out document))
+                {
+                    Microsoft.Office.Interop.Visio.Pages pages = document.Pages;
+                    Page page = pages[1];
+
+                    // Visio pages are sized in inches; the play card is laid out in points.
+                    System.Windows.Size pageSize = settings.GetPageSize(72);
+                    page.SetPageSizeInInches(new System.Windows.Size(pageSize.Width / 72, pageSize.Height / 72));
+                    _pageHeight = pageSize.Height;
+
+                    if (playCard.Players != null)
+                    {
+                        foreach (PlayerSvg player in playCard.Players)
+                        {
+                            // The fast path asks the batch for render options instead of
+                            // computing them from settings for each player.
+                            PlayerRenderOptions playerOptions = FastPath ? ActiveBatch.GetPlayerOptions(settings, player) : settings.GetPlayerOptions(player);
+                            if (!playerOptions.Display) continue;
+
+                            IRoute route = player.AtSnap.Route;
+                            if (route != null)
+                            {
+                                if (player.IsOffense)
+                                {
+                                    if (playerOptions.DisplayRoute) DrawRoute(route, page, playerOptions, route.End, false, false);
+                                }
+                                else
+                                {
+                                    if (route.IsDefenderPath && playerOptions.DisplayRoute) DrawRoute(route, page, playerOptions, route.End, false, false);
+                                    if (route.IsCoverage && settings.DisplayCoverage) DrawRoute(route, page, playerOptions, route.End, true, false);
+                                }
+                            }
+
+                            if (player.PreSnap != null && player.PreSnap.Route != null && settings.DisplayMotion)
+                            {
+                                DrawRoute(player.PreSnap.Route, page, playerOptions, settings.MotionAtEnd ? RouteEnd.None : RouteEnd.Circle, true, true);
+                            }
+
+                            DrawPlayer(player, page, settings.MotionAtEnd, playerOptions);
+                        }
+                    }
+
+                    SetPlayMetadata(page, playCard);
+
+                    string savePath = Path.Combine(names.Path, names.Filename + ".vsdx");
+                    FileHelper.SafeDeleteFile(savePath);
+                    document.SaveAs(savePath);
+
+                    return savePath;
+                }
+
+                // A null result means no document could be created and nothing was saved.
+                return null;
+            }
+            finally
+            {
+                if (document != null)
+                {
+                    // The drawing document is always closed, even after a failed save.
+                    document.Close();
+                    Marshal.ReleaseComObject(document);
+                }
+            }
+        }
+
+        protected override bool GetHasActiveDocument()
+        {
+            Document document = null;
+            try { return _app.TryGetActiveDocument(out document); }
+            finally { if (document != null) Marshal.ReleaseComObject(document); }
+        }
+
+        protected override string GetActiveDocumentName()
+        {
+            Document document = null;
+            try { return _app.TryGetActiveDocument(out document) ? Path.GetFileNameWithoutExtension(document.Name) : null; }
+            finally { if (document != null) Marshal.ReleaseComObject(document); }
+        }
+
+        protected override List<ActivePlayDiagram> GetActiveDocumentPlaysInternal()
+        {
+            var plays = new List<ActivePlayDiagram>();
+            Page[] pages = _app.GetActiveDocumentPages();
+
+            for (int i = 0; i < pages.Length; i++)
+            {
+                try
+                {
+                    // Page numbers are 1-based and stored as the play's position.
+                    var play = new ActivePlayDiagram(i + 1, pages[i].Name);
+                    if (pages[i].TryGetTagValueAsDictionary("PlayData", out Dictionary<string, object> playData))
+                    {
+                        play.SetPlayData(playData);
+                    }
+
+                    plays.Add(play);
+                }
+                finally
+                {
+                    Marshal.ReleaseComObject(pages[i]);
+                }
+            }
+
+            return plays;
+        }
+
+        protected override bool CreateActiveDocument()
+        {
+            Document document = null;
+
+            try
+            {
+                // The reference is only used to confirm creation, so it is released right away.
+                return _app.TryAddNewDocument(out document);
+            }
+            catch (Exception ex)
+            {
+                ServiceRegistry.MessageService.HandleException("Could not create a new drawing.", ex);
+                return false;
+            }
+            finally
+            {
+                if (document != null) Marshal.ReleaseComObject(document);
+            }
+        }
+
+        protected override bool AddToActiveDocument(string filePath, PlayCardSvg playCard, PlayDiagramSettings settings, JALRITECColumnSet.AutoNames names)
+        {
+            return InsertPlayFile(filePath, names?.Name, page => SetPlayMetadata(page, playCard));
+        }
+
+        protected override bool AddFileToActiveDocument(string filePath, PlayDiagramSettings settings, string name)
+        {
+            // The saved play file's page carries its metadata in user cells; CopyTo brings them along.
+            return InsertPlayFile(filePath, name, page => { });
+        }
+
+        /// <summary>
+        /// Draws the player at its snap spot (or its pre-snap spot while motion is not drawn at the end).
+        /// </summary>
+        private void DrawPlayer(IPlayer player, Page page, bool motionEnd, PlayerRenderOptions options)
+        {
+            System.Windows.Rect bounds = (player.PreSnap != null && player.PreSnap.Route != null && !motionEnd)
+                ? player.PreSnap.ScaledBounds
+                : player.AtSnap.ScaledBounds;
+
+            // A label falls back to the jersey number when it is empty.
+            string label = string.IsNullOrEmpty(player.Label) ? player.Jersey : player.Label;
+
+            double x1 = bounds.Left / 72, x2 = bounds.Right / 72;
+            double y1 = ToPageY(bounds.Bottom), y2 = ToPageY(bounds.Top);
+            Shape playerShape = null;
+            try
+            {
+                switch (options.Shape)
+                {
+                    case PlayerShape.Circle:
+                    case PlayerShape.Oval:
+                    case PlayerShape.CircleBlock:
+                        playerShape = page.DrawOval(x1, y1, x2, y2);
+                        break;
+                    case PlayerShape.Square:
+                    case PlayerShape.Rectangle:
+                        playerShape = page.DrawRectangle(x1, y1, x2, y2);
+                        break;
+                    case PlayerShape.Triangle:
+                        {
+                            double[] xy = { x1, y1, (x1 + x2) / 2, y2, x2, y1, x1, y1 };
+                            playerShape = page.DrawPolyline(ref xy, 0);
+                            break;
+                        }
+                    default:
+                        // Shapes Visio does not draw show the jersey alone.
+                        playerShape = page.DrawRectangle(x1, y1, x2, y2);
+                        playerShape.NoFill();
+                        playerShape.HideBorder();
+                        break;
+                }
+
+                if (options.DisplayJersey) playerShape.SetText(label);
+                playerShape.SetTextColor(options.Text);
+                if (options.Font != null) playerShape.SetFontSize(options.Font.SizeInPoints);
+                if (options.Shape != PlayerShape.None && options.Shape != PlayerShape.Text && options.Shape != PlayerShape.Star)
+                {
+                    playerShape.SetFillColor(options.Color);
+                    playerShape.SetLineColor(System.Windows.Media.Colors.Black);
+                    playerShape.SetLineWidth(options.PlayerLineWidth);
+                }
+            }
+            finally
+            {
+                if (playerShape != null) Marshal.ReleaseComObject(playerShape);
+            }
+        }
+
+        /// <summary>
+        /// Draws each figure of the route as one polyline (curves flattened), dashed for coverage and motion.
+        /// </summary>
+        private void DrawRoute(IRoute playerRoute, Page page, PlayerRenderOptions options, RouteEnd endType, bool isDashed, bool reverse)
+        {
+            PathGeometry geo = playerRoute.GetPathGeometry(reverse).GetFlattenedPathGeometry();
+
+            foreach (PathFigure fig in geo.Figures)
+            {
+                var xy = new List<double> { fig.StartPoint.X / 72, ToPageY(fig.StartPoint.Y) };
+                foreach (PathSegment seg in fig.Segments)
+                {
+                    IEnumerable<System.Windows.Point> points = seg is PolyLineSegment poly ? poly.Points
+                        : seg is LineSegment lineSeg ? new[] { lineSeg.Point } : new System.Windows.Point[0];
+                    foreach (System.Windows.Point p in points)
+                    {
+                        xy.Add(p.X / 72);
+                        xy.Add(ToPageY(p.Y));
+                    }
+                }
+
+                if (xy.Count < 4) continue;
+
+                double[] xyArray = xy.ToArray();
+                Shape line = null;
+                try
+                {
+                    line = page.DrawPolyline(ref xyArray, 0);
+                    line.SetLineColor(options.Route);
+                    line.SetLineWidth(options.LineWidth);
+                    if (isDashed) line.SetLineStyle(2);
+                    if (endType == RouteEnd.Arrow) line.SetEndArrowType(13);
+                }
+                finally
+                {
+                    if (line != null) Marshal.ReleaseComObject(line);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Play card points (y down) to page inches (y up).
+        /// </summary>
+        private double ToPageY(double y) => (_pageHeight - y) / 72;
+
+        /// <summary>
+        /// Writes the play card's metadata into the page's user cells (PowerPoint keeps them as slide tags).
+        /// </summary>
+        private static void SetPlayMetadata(Page page, PlayCardSvg playCard)
+        {
+            page.SetUserProperty("PlayInfo", playCard.Info);
+            page.SetUserProperty("PlayData", playCard.Data);
+            page.SetUserProperty("LantatraPlayData", playCard.LantatraData);
+        }
+
+        /// <summary>
+        /// Copies the first page of a saved play file onto a new page at the end of the active document.
+        /// An empty first page (e.g. in a fresh drawing) is used for the play instead.
+        /// </summary>
+        private bool InsertPlayFile(string filePath, string name, Action<Page> applyMetadata)
+        {
+            Document document = null;
+            Document source = null;
+            Documents documents = null;
+            Page newPage = null;
+
+            // Opening a temporary copy keeps the user's saved play file from being locked.
+            string tempPath = FileHelper.GetRandomFilePathForExtension(".vsdx");
+
+            try
+            {
+                if (!_app.TryGetActiveDocument(out document))
+                {
+                    ServiceRegistry.MessageService.HandleWarning("There is no open drawing to add the play diagram to.");
+                    return false;
+                }
+
+                File.Copy(filePath, tempPath, true);
+
+                Microsoft.Office.Interop.Visio.Pages pages = document.Pages;
+                newPage = (pages.Count == 1 && pages[1].IsPageEmpty()) ? pages[1] : pages.Add();
+
+                documents = _app.Documents;
+                source = documents.Open(tempPath);
+                Page sourcePage = source.Pages[1];
+                sourcePage.CopyTo(newPage);
+                sourcePage.CopyUserProperties(newPage);
+
+                applyMetadata(newPage);
+                if (!string.IsNullOrEmpty(name)) newPage.Rename(name);
+
+                return true;
+            }
+            catch (Exception ex)
+            {
+                ServiceRegistry.MessageService.HandleException($"An error occurred while adding play diagram '{name}' to the open drawing.", ex);
+                return false;
+            }
+            finally
+            {
+                if (source != null) { source.Close(); Marshal.ReleaseComObject(source); }
+                if (documents != null) Marshal.ReleaseComObject(documents);
+                if (newPage != null) Marshal.ReleaseComObject(newPage);
+                if (document != null) Marshal.ReleaseComObject(document);
+
+                FileHelper.SafeDeleteFile(tempPath);
+            }
+        }
+    }
+}

@@ -223,7 +223,7 @@ namespace MileNor.Integrations.Core.Controllers
                         break;
                     case PlayerShape.Triangle:
                         {
-                            double[] xy = { x1, y1, (x1 + x2) / 2, y2, x2, y1, x1, y1 };
+                            Array xy = new[] { x1, y1, (x1 + x2) / 2, y2, x2, y1, x1, y1 };
                             playerShape = page.DrawPolyline(ref xy, 0);
                             break;
                         }
@@ -274,7 +274,7 @@ namespace MileNor.Integrations.Core.Controllers
 
                 if (xy.Count < 4) continue;
 
-                double[] xyArray = xy.ToArray();
+                Array xyArray = xy.ToArray();
                 Shape line = null;
                 try
                 {

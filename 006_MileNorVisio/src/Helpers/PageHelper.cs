@@ -487,7 +487,7 @@ namespace MileNor.Visio.Helpers
         /// Any formula that does not split into exactly two space-separated parts falls back to
         /// "in", and so does an empty one.
         /// </summary>
-        public static string GetPageMeasurementUnits(VIO.Page page)
+        public static string GetPageMeasurementUnits(this VIO.Page page)
         {
             VIO.Shape pageSheet = page.PageSheet;
             if (pageSheet != null)

@@ -429,7 +429,7 @@ namespace MileNor.Visio.Helpers
         /// <summary>
         /// Returns null for a null shape.
         /// </summary>
-        public static Image ShapeToBitmap(Shape shape)
+        public static Image ShapeToBitmap(this Shape shape)
         {
             Image result = null;
 

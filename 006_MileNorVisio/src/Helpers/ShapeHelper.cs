@@ -685,7 +685,7 @@ internal static class ShapeHelper
         Marshal.ReleaseComObject(cell);
     }
 
-    internal static int GetLineCapStyle(Shape shape)
+    internal static int GetLineCapStyle(this Shape shape)
     {
         var cell = shape.get_CellsSRC((short)VisSectionIndices.visSectionObject, 2, (short)VisCellIndices.visLineCap);
         var result = cell.ResultIU;
@@ -721,7 +721,7 @@ internal static class ShapeHelper
         Marshal.ReleaseComObject(cell);
     }
 
-    internal static void SetLineCap(Shape shape, int capType)
+    internal static void SetLineCap(this Shape shape, int capType)
     {
         var cell = shape.get_CellsSRC((short)VisSectionIndices.visSectionObject, 2, (short)VisCellIndices.visLineCap);
         cell.ResultIU = capType;

@@ -1,6 +1,7 @@
 using Microsoft.Office.Interop.Visio;
 using Newtonsoft.Json.Linq;
 using MileNor.Core;
+using MileNor.Core.Extensions;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Visio.Helpers;
@@ -19,6 +20,7 @@ namespace MileNor.Visio.Models
         public string Name { get; private set; }
         
         public double NavOrder { get; private set; }
+        public SizePosition SizePos { get; private set; }
         public double Width => SizePos.Width.GetValueOrDefault();
         public double Height => SizePos.Height.GetValueOrDefault();
         public double Angle { get; private set; }
@@ -776,7 +778,7 @@ namespace MileNor.Visio.Models
                 {
                     for (int i = 1; i <= paths.Count; i++)
                     {
-                        Path path = paths[i];
+                        IVPath path = paths[i];
                         points.AddRange(GetPointsFromPath(path));
                         Marshal.ReleaseComObject(path);
                     }
@@ -786,7 +788,7 @@ namespace MileNor.Visio.Models
             return points;
         }
 
-        private static List<Point> GetPointsFromPath(Path path)
+        private static List<Point> GetPointsFromPath(IVPath path)
         {
             var points = new List<Point>();
             // The 0.001 tolerance controls how finely curves are flattened. The returned array

@@ -1,3 +1,4 @@
+using MileNor.Core.Extensions;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
 using MileNor.Core.PlayEditing;
@@ -213,7 +214,7 @@ namespace MileNor.Visio.Models
             {
                 var page = pages[1];
                 _pageUnit = page.GetPageMeasurementUnits();
-                var oldLayers = page.GetLayerNames(true);
+                var oldLayers = PageHelper.GetLayerNames(page, true);
                 foreach (var layer in oldLayers)
                 {
                     page.RemoveLayer(layer);

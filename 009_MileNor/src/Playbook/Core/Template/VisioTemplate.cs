@@ -161,11 +161,7 @@ namespace MileNor.Playbook.Core.Template
                 try
                 {
                     shape = shapes[i];
-                    // User rows may be named without their section ("MileNorType" for
-                    // "User.MileNorType"); the template tags are read by their full names.
-                    var tags = shape.TagsToDictionary().Select(x => new KeyValuePair<string, string>(
-                        x.Key.StartsWith("User.", StringComparison.OrdinalIgnoreCase) ? x.Key : "User." + x.Key, x.Value));
-                    var tagged = TaggedShape.From(shape.Name, tags);
+                    var tagged = TaggedShape.From(shape.Name, shape.TagsToDictionary());
                     if (tagged != null) result.Add(tagged);
                 }
                 finally

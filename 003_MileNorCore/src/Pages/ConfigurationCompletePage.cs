@@ -1,7 +1,3 @@
-using System;
-using System.Drawing;
-using System.Windows.Forms;
-using DevExpress.XtraEditors;
 using MileNor.Core.Controls;
 
 namespace MileNor.Core.Pages
@@ -10,80 +6,21 @@ namespace MileNor.Core.Pages
     /// Last page of the configuration wizard: it says whether the libraries that the add-in needs
     /// are in place (IAddInSettings.IsConfigured) and moves on to the add-in's first page.
     /// </summary>
-    public class ConfigurationCompletePage : MultiViewPage
+    public class ConfigurationCompletePage : WizardMessagePage
     {
-        private readonly MultiViewControl _multiViewControl;
-        private TableLayoutPanel contentPanel;
-        private PanelControl panelControl;
-        private PageHeader pageHeader1;
-        private LabelControl titleLabel;
-        private LabelControl lblMessage;
-        private SimpleButton btnContinue;
-
         public ConfigurationCompletePage(MultiViewControl multiViewControl)
+            : base(multiViewControl, "ConfigurationCompletePage", "CONFIGURATION COMPLETE", "Finish")
         {
-            _multiViewControl = multiViewControl ?? throw new ArgumentNullException(nameof(multiViewControl));
-            InitializeComponent();
-            ServiceRegistry.FontAndStyleService.SetFontAndStyle(Controls);
         }
 
         public override void ViewActivated()
         {
-            pageHeader1.Reload();
+            base.ViewActivated();
             // Read on each visit, since the install pages before this one change the settings.
             string appName = ServiceRegistry.AddInEnvironment.AppName;
             lblMessage.Text = ServiceRegistry.SettingsService.Default.IsConfigured
                 ? $"{appName} is configured and ready to use."
                 : $"{appName} still needs its libraries; it will ask for them again the next time it opens.";
-        }
-
-        private void btnContinue_Click(object sender, EventArgs e)
-        {
-            _multiViewControl.SetOkView();
-        }
-
-        private void InitializeComponent()
-        {
-            contentPanel = new TableLayoutPanel();
-            panelControl = new PanelControl();
-            pageHeader1 = new PageHeader();
-            titleLabel = new LabelControl();
-            lblMessage = new LabelControl();
-            btnContinue = new SimpleButton();
-            SuspendLayout();
-
-            titleLabel.Appearance.Font = new Font("Tahoma", 20.25F, FontStyle.Bold);
-            titleLabel.Appearance.Options.UseFont = true;
-            titleLabel.Text = "CONFIGURATION COMPLETE";
-            lblMessage.AutoSizeMode = LabelAutoSizeMode.Vertical;
-            lblMessage.Name = "lblMessage";
-            btnContinue.Name = "btnContinue";
-            btnContinue.Text = "Finish";
-            btnContinue.Click += btnContinue_Click;
-
-            contentPanel.ColumnCount = 1;
-            contentPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-            contentPanel.Dock = DockStyle.Fill;
-            contentPanel.Name = "contentPanel";
-            foreach (Control control in new Control[] { pageHeader1, titleLabel, lblMessage, btnContinue })
-            {
-                control.Dock = DockStyle.Fill;
-                control.Margin = new Padding(10, 5, 10, 5);
-                contentPanel.RowStyles.Add(new RowStyle(SizeType.AutoSize));
-                contentPanel.Controls.Add(control);
-            }
-            contentPanel.RowCount = contentPanel.Controls.Count;
-
-            panelControl.Controls.Add(contentPanel);
-            panelControl.Dock = DockStyle.Fill;
-            panelControl.Name = "panelControl";
-
-            AutoScaleDimensions = new SizeF(6F, 13F);
-            AutoScaleMode = AutoScaleMode.Font;
-            Controls.Add(panelControl);
-            Name = "ConfigurationCompletePage";
-            Size = new Size(352, 696);
-            ResumeLayout(false);
         }
     }
 }

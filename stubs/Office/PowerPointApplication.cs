@@ -59,7 +59,8 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public string Version => "16.0";
 
-        public int HWND { get; }
+        /// <summary>The main window's handle: the host example sets it to its own window, which owns the add-ins' dialogs.</summary>
+        public int HWND { get; set; }
 
         public MsoTriState Visible { get; set; } = MsoTriState.msoTrue;
 

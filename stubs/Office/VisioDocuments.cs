@@ -67,7 +67,8 @@ namespace Microsoft.Office.Interop.Visio
 
         public int ProcessID => System.Diagnostics.Process.GetCurrentProcess().Id;
 
-        public int WindowHandle32 { get; }
+        /// <summary>The main window's handle: the host example sets it to its own window, which owns the add-ins' dialogs.</summary>
+        public int WindowHandle32 { get; set; }
 
         public short AlertResponse { get; set; }
 

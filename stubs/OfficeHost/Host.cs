@@ -19,6 +19,9 @@ namespace OfficeHost
             App = app;
             Module = module;
             Window = new HostWindow(this);
+            // The host's main window is the application's window: the add-ins' dialogs take it as their owner.
+            if (app.Application is Microsoft.Office.Interop.PowerPoint.Application powerPoint) powerPoint.HWND = Window.Handle.ToInt32();
+            if (app.Application is Microsoft.Office.Interop.Visio.Application visio) visio.WindowHandle32 = Window.Handle.ToInt32();
         }
 
         public HostApp App { get; }

@@ -3,7 +3,7 @@ namespace MileNor.Core.Models
     /// <summary>
     /// What an export turns the playbook's pages into, as ExportOptions.ConvertType: None keeps the
     /// host file; the others convert to a PDF, images, a playlist for Hudl, QwikCut or Hublisher,
-    /// or a LearnToWin export or upload.
+    /// or a LearnToWin upload (the LearnToWin dialog names it LearnToWin, the export L2WUpload: one conversion).
     /// </summary>
     public enum ExportConversion
     {
@@ -16,6 +16,6 @@ namespace MileNor.Core.Models
         QwikCutPlaylist,
         HublisherPlaylist,
         LearnToWin,
-        L2WUpload
+        L2WUpload = LearnToWin
     }
 }

@@ -116,6 +116,50 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // The PlayMaker Pro import checks its licence extension itself; this runs what it runs after that check.
+        private sealed class PMPBehindTheLicence : PowerPointPMPImportController
+        {
+            public PMPBehindTheLicence(Application app) : base(app, null) { }
+            public void Transfer(string template, string exportPath, bool flip) => TransferToTemplate(template, exportPath, new FillOptions(), flip);
+        }
+
+        // B12: PlayMaker Pro's Export puts the plays that its import wrote (reading the .fbd file needs WPF) into the
+        // slots of the chosen page template (each slot's frame grouped with the play's picture), in a new presentation,
+        // and removes the import folder.
+        [Fact]
+        public void PlayMakerProExportFillsTheTemplatesSlotsWithThePlays()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pmp-" + Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                var host = OfficeHost.Host.Start(new OfficeHost.PowerPointApp(), (string)null);
+                var app = (Application)host.App.Application;
+                var template = app.Presentations.Add(MsoTriState.msoFalse);
+                var slot = template.Slides.Add(1, PpSlideLayout.ppLayoutBlank).Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 10, 10, 200, 150);
+                slot.Tags.Add("User.MileNorType", "Drawing");
+                slot.Tags.Add("User.MileNorValue", "1");
+                template.SaveAs(Path.Combine(root, "One Play.pptx"));
+                template.Close();
+                var exportPath = Directory.CreateDirectory(Path.Combine(root, "Import", "Page 1")).Parent.FullName;
+                var play = app.Presentations.Add(MsoTriState.msoFalse);
+                play.Slides.Add(1, PpSlideLayout.ppLayoutBlank).Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "Trips Right";
+                play.SaveAs(Path.Combine(exportPath, "Page 1", "Page 1 - Play 1.pptx"));
+                play.Close();
+
+                new PowerPointPlayBookController(app, null, null, new LibraryFileManager(false), false);
+                new PMPBehindTheLicence(app).Transfer(Path.Combine(root, "One Play.pptx"), exportPath, false);
+
+                var filled = app.ActivePresentation.Slides[1].Shapes[1];
+                Assert.Equal(MsoShapeType.msoGroup, filled.Type);
+                Assert.Contains(filled.GroupItems.Cast<Shape>(), s => s.Type == MsoShapeType.msoPicture);
+                Assert.False(Directory.Exists(exportPath));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
         // B13: Go Army Edge's Drill Notes are kept on the active slide and read back from it.
         [Fact]
         public void GoArmyEdgeDrillNotesAreKeptOnTheSlide()

@@ -13,7 +13,7 @@ namespace MileNor.Core.PlayParser
     /// players. Most members read Center, QuarterBack and both tackles without null checks, so
     /// those must be set first.
     /// </summary>
-    internal class ParsedClosed
+    public class ParsedClosed
     {
         public ParsedClosed()
         {
@@ -132,7 +132,7 @@ namespace MileNor.Core.PlayParser
         /// Consumes items from lines and lineEnds in place and returns what no route used. A dashed
         /// first segment becomes a post-snap option.
         /// </summary>
-        internal List<XamlGeometry> LinkRoutes(List<XamlGeometryLine> lines, List<XamlGeometryLineEnd> lineEnds, bool matchColor)
+        public List<XamlGeometry> LinkRoutes(List<XamlGeometryLine> lines, List<XamlGeometryLineEnd> lineEnds, bool matchColor)
         {
             var outputList = new List<XamlGeometry>();
             var players = Offense;
@@ -182,7 +182,7 @@ namespace MileNor.Core.PlayParser
         /// A dashed line that ends on a player is pre-snap motion. Only lines not used here are
         /// returned.
         /// </summary>
-        internal List<XamlGeometry> LinkMotionRoutes(List<XamlGeometryLine> lines)
+        public List<XamlGeometry> LinkMotionRoutes(List<XamlGeometryLine> lines)
         {
             var outputList = new List<XamlGeometry>();
             var players = Offense;
@@ -286,7 +286,7 @@ namespace MileNor.Core.PlayParser
         /// behind-the-line chain becomes motion, and the routes hanging off the end of that chain
         /// are moved to the root.
         /// </summary>
-        internal void IdentifyPreSnapRoutes(double los)
+        public void IdentifyPreSnapRoutes(double los)
         {
             // try to identify pre-snap routes that are incorrectly classified as post snap routes
             foreach (var player in Offense)
@@ -477,7 +477,7 @@ namespace MileNor.Core.PlayParser
         /// lines are removed from the output. Rectangles and rectangle paths are converted but stay
         /// in it.
         /// </summary>
-        internal List<XamlGeometry> FillShading(List<XamlGeometry> shapes)
+        public List<XamlGeometry> FillShading(List<XamlGeometry> shapes)
         {
             var outputList = new List<XamlGeometry>(shapes);
             var players = Offense.ToDictionary(x => x, x => new Rect(x.Bounds.X - 3, x.Bounds.Y - 3, x.Bounds.Width + 6, x.Bounds.Height + 6));
@@ -527,7 +527,7 @@ namespace MileNor.Core.PlayParser
         /// Only positions with Found false take part. Shapes wholly inside their bounds are
         /// attached and dropped from the returned copy. The input list is unchanged.
         /// </summary>
-        internal List<XamlGeometryClosed> FillMissing(List<XamlGeometryClosed> shapes)
+        public List<XamlGeometryClosed> FillMissing(List<XamlGeometryClosed> shapes)
         {
             var outputList = new List<XamlGeometryClosed>(shapes);
             var missingPlayers = Offense.Where(x => !x.Found);
@@ -546,7 +546,7 @@ namespace MileNor.Core.PlayParser
             return outputList;
         }
 
-        internal List<XamlGeometryLine> FillMissing(List<XamlGeometryLine> lines)
+        public List<XamlGeometryLine> FillMissing(List<XamlGeometryLine> lines)
         {
             var outputList = new List<XamlGeometryLine>(lines);
             var missingPlayers = Offense.Where(x => !x.Found);
@@ -569,7 +569,7 @@ namespace MileNor.Core.PlayParser
         /// Only text on the offense's side of the center's edge is considered. A text near two
         /// players is given to both.
         /// </summary>
-        internal List<XamlGeometryTextBlock> AssignText(IEnumerable<XamlGeometryTextBlock> textBlocks)
+        public List<XamlGeometryTextBlock> AssignText(IEnumerable<XamlGeometryTextBlock> textBlocks)
         {
             List<XamlGeometryTextBlock> toNotReturn = new List<XamlGeometryTextBlock>();
 

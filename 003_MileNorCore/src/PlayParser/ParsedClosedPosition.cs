@@ -12,7 +12,7 @@ namespace MileNor.Core.PlayParser
     /// <summary>
     /// Class <c>ParsedClosedPosition</c> models a position parsed from source.
     /// </summary>
-    internal class ParsedClosedPosition
+    public class ParsedClosedPosition
     {
         /// <summary>
         /// Placeholder for an expected spot with no detected shape. Player stays unset, so anything

@@ -10,7 +10,7 @@ namespace MileNor.Core.PlayParser {
 	/// Holds the players of one side and, after IdentifyDefense, their split into line, linebackers
 	/// and backs. The three group lists stay null until IdentifyDefense is called.
 	/// </summary>
-	internal class ParsedTextBlock {
+	public class ParsedTextBlock {
 		public ParsedTextBlock(TeamSide side) {
 			this.Side = side;
 			this.Players = new List<ParsedTextBlockPosition>();
@@ -25,7 +25,7 @@ namespace MileNor.Core.PlayParser {
 		/// <summary>
 		/// Appends to Players on every call, so calling it twice lists each defender twice.
 		/// </summary>
-		internal void IdentifyDefense(IEnumerable<ParsedTextBlockPosition> defensePlayers, Rect oLineBounds, double playerSpacing) {
+		public void IdentifyDefense(IEnumerable<ParsedTextBlockPosition> defensePlayers, Rect oLineBounds, double playerSpacing) {
 			var FOtherPlayers = new List<ParsedTextBlockPosition>(defensePlayers);
 			this.Players.AddRange(FOtherPlayers);
 			// A defender whose centre lies within one player spacing of the offensive line box, on
@@ -68,7 +68,7 @@ namespace MileNor.Core.PlayParser {
 		/// Removes matched items from lines and lineEnds. What remains is returned as unlinked
 		/// geometry.
 		/// </summary>
-		internal List<XamlGeometry> LinkRoutes(List<XamlGeometryLine> lines, List<XamlGeometryLineEnd> lineEnds, bool matchColor) {
+		public List<XamlGeometry> LinkRoutes(List<XamlGeometryLine> lines, List<XamlGeometryLineEnd> lineEnds, bool matchColor) {
 			List<XamlGeometry> geometries = new List<XamlGeometry>();
 
 			foreach(var player in this.Players) {
@@ -167,7 +167,7 @@ namespace MileNor.Core.PlayParser {
 		/// Splits each player's first route into pre-snap and post-snap parts. A single-line route
 		/// is cut by SplitPrePostSnap; a multi-line route is cut at a node found in its tree.
 		/// </summary>
-		internal void IdentifyPreSnapRoutes() {
+		public void IdentifyPreSnapRoutes() {
 			foreach(var player in this.Players) {
 				DataStructure.ITreeNode<TreeRoute> FLastPostSnapNode = player.RouteTree.Children.FirstOrDefault();
 				if(FLastPostSnapNode != null) {

@@ -7,7 +7,7 @@ namespace MileNor.Core.PlayParser {
 	/// <summary>
 	/// Bounds and Center are struct copies taken here and do not follow later changes to Player.
 	/// </summary>
-	internal class ParsedTextBlockPosition {
+	public class ParsedTextBlockPosition {
 		public ParsedTextBlockPosition(XamlGeometryTextBlock player) {
 			this.Player = player;
 			this.RouteTree = new DataStructure.Tree<TreeRoute>();

@@ -1,9 +1,10 @@
+using MileNor.Core.Interfaces;
 using Newtonsoft.Json;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace MileNor.Core.PlayParser {
-	public class ParserSettings {
+	public class ParserSettings : IParserSettings {
 		/// <summary>
 		/// This is a shallow copy, so IgnoreLayers is shared with this instance. A null argument
 		/// returns the plain copy.

@@ -4,6 +4,7 @@ using MileNor.Integrations.Core.Helpers;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models.GoArmyEdge;
 using MileNor.Integrations.Core.Models.PlayParser;
+using PlayCard = MileNor.Core.PlayParser.PlayCard;
 using MileNor.Playbook.Core.Helpers;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Interfaces;

@@ -1,4 +1,5 @@
 using MileNor.Integrations.Core.Enums;
+using MileNor.Core.PlayParser;
 using MileNor.Integrations.Core.Models.PlayParser;
 using System.Windows;
 

@@ -81,7 +81,7 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
             }
         }
 
-        internal override void SetFill(Brush fillBrush)
+        public override void SetFill(Brush fillBrush)
         {
             // A clone is stored, so later changes to the caller's brush do not reach this shape.
             Circle.Fill = fillBrush.Clone();

@@ -37,7 +37,7 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
 
         public DimensionType DimensionType { get; protected set; }
 
-        internal abstract void SetFill(Brush fillBrush);
+        public abstract void SetFill(Brush fillBrush);
 
         public void Move(Point center, Transform transform)
         {

@@ -81,7 +81,7 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
             }
         }
 
-        internal override void SetFill(Brush fillBrush)
+        public override void SetFill(Brush fillBrush)
         {
             Ellipse.Fill = fillBrush.Clone();
         }

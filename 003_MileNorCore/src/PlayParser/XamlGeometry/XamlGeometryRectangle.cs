@@ -96,7 +96,7 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
         // Methods
 
         /// <inheritdoc/>
-        internal override void SetFill(Brush fillBrush)
+        public override void SetFill(Brush fillBrush)
         {
             // The brush is cloned, so later changes to the caller's brush do not reach this shape.
             Rectangle.Fill = fillBrush.Clone();
@@ -243,7 +243,7 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
         // Methods
 
         /// <inheritdoc/>
-        internal override void SetFill(Brush fillBrush)
+        public override void SetFill(Brush fillBrush)
         {
             Rectangle.Fill = fillBrush.Clone();
         }

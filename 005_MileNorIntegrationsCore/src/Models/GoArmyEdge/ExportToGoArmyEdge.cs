@@ -1,3 +1,6 @@
+using MileNor.Core;
+using MileNor.Core.PlayParser;
+using MileNor.Core.RenlaNo;
 using MileNor.Integrations.Core.Enums;
 using MileNor.Integrations.Core.Models.PlayParser;
 using MileNor.Integrations.Core.Models.PlayParser.XamlGeometry;
@@ -9,6 +12,7 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Media;
+using StandardFieldTypes = MileNor.Core.Models.StandardFieldTypes;
 using PathSegment = MileNor.Integrations.Core.Models.PlayParser.XamlGeometry.PathSegment;
 
 namespace MileNor.Integrations.Core.Models.GoArmyEdge
@@ -399,7 +403,7 @@ namespace MileNor.Integrations.Core.Models.GoArmyEdge
                 DPathData = defenseExport.Item1,
                 PrePlayData = prePlayData,
                 HashPosition = RoundPosition(reverseShift),
-                YardLine = playCard.YardLine - 50,
+                YardLine = playCard.Yardline - 50,
             };
             return result;
         }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using DevExpress.Data.Filtering;
 using System.Text.Json.Serialization;
+using MileNor.Core.PlayParser;
 using MileNor.Integrations.Core.Models.PlayParser;
 
 namespace MileNor.Integrations.Core.Models.LANTATRA

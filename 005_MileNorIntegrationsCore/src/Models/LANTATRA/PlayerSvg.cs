@@ -3,6 +3,7 @@ using System;
 using System.Windows;
 
 using System.Text.Json.Serialization;
+using MileNor.Core.PlayParser;
 using MileNor.Integrations.Core.Models.PlayParser;
 
 using MileNor.Integrations.Core.Enums;

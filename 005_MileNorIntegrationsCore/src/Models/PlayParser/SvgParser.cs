@@ -2,6 +2,8 @@ using MileNor.Core;
 using Cyvivia;
 using Cyvivia.Licensing.ReaderSvg;
 using MileNor.Core.Interfaces;
+using MileNor.Core.DataStructure;
+using MileNor.Core.PlayParser;
 using MileNor.Integrations.Core.Models.PlayParser.DataStructure;
 using MileNor.Integrations.Core.Models.PlayParser.XamlGeometry;
 using MileNor.Playbook.Core.Models;
@@ -16,6 +18,7 @@ using System.Windows.Media;
 
 namespace MileNor.Integrations.Core.Models.PlayParser
 {
+    using Enums = MileNor.Core.PlayParser; // PlayerPositionType stands in 003's PlayParser
     public static class SvgParser
     {
         static SvgParser()
@@ -52,8 +55,8 @@ namespace MileNor.Integrations.Core.Models.PlayParser
             playCard = new PlayCard()
             {
                 Name = svgPage.Title,
-                SourceType = svgPage.SourceType,
-                YardLine = svgPage.LineOfScrimmage,
+                SourceType = (SourceType)svgPage.SourceType,
+                Yardline = svgPage.LineOfScrimmage,
                 Hash =
                 svgPage.Hash switch
                 {

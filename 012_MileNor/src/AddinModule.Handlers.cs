@@ -54,6 +54,16 @@ namespace MileNor
 
         private void AddinModule_AddinInitialize(object sender, EventArgs e)
         {
+            // The services that the licence manager reads through ServiceRegistry, as the Playbook add-in's Startup registers them.
+            string version = GetType().Assembly.GetName().Version.ToString();
+            MileNor.Core.ServiceRegistry.Add<MileNor.Core.Interfaces.IAddInEnvironment>(HostType == ADXOfficeHostApp.ohaVisio
+                ? new MileNor.Playbook.Addin.AddInEnvironment((Microsoft.Office.Interop.Visio.Application)HostApplication, AddinName, version, AddinName)
+                : new MileNor.Playbook.Addin.AddInEnvironment(PowerPointApp, AddinName, version, AddinName));
+            MileNor.Core.ServiceRegistry.Add<MileNor.Core.Interfaces.IConfigurationService>(new MileNor.Services.MileNorConfigurationService());
+            MileNor.Core.ServiceRegistry.Initialize(Settings.Default);
+            MessageHandler.PowerPointApp = PowerPointApp;
+            MessageHandler.VisioApp = VisioApp;
+
             licenseManager = new LicenseManager();
             licenseManager.OnlineLicenseCheckCompleted += (s, args) => PostMessage(WM_USER_LICENSECHECKCOMPLETE, IntPtr.Zero, IntPtr.Zero);
             licenseManager.LoadLicense();
@@ -82,6 +92,7 @@ namespace MileNor
                     break;
             }
             LogMessageHandler = new LogMessage(PlaybookController, licenseManager, Path.GetDirectoryName(Settings.FilePath), Settings.FilePath, null);
+            MessageHandler.LogMessage = LogMessageHandler;
             DownloadFile = new DownloadFile(licenseManager, Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "MileNor4", "Downloads"),
                 PlaybookController.DrawingFolder, TemplateController.TemplateFolder, Settings.Default.ImagesPath,
                 Settings.Default.PlayEditorSettings.ShapeLibraryFolder, Settings.Default.PlayEditorSettings.DrawingLibraryFolder, null);

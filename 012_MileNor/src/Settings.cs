@@ -27,7 +27,7 @@ using PlayElement = MileNor.Core.Models.PlayElement;
 
 namespace MileNor
 {
-    public class Settings
+    public class Settings : AddInSettings
     {
         private static readonly string settingsPathOLD = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "MileNor4");
         private static readonly string settingsFilePathOLD = Path.Combine(settingsPathOLD, "settings.json");
@@ -409,7 +409,7 @@ namespace MileNor
         /// Always writes the static Default, not this instance, and creates the folder first so the
         /// write does not fail on first use.
         /// </summary>
-        public void Save()
+        public override void Save()
         {
             if (!Directory.Exists(settingsPath))
             {
@@ -418,6 +418,12 @@ namespace MileNor
             string json = JsonConvert.SerializeObject(Default);
             File.WriteAllText(settingsFilePath, json);
         }
+
+        // The older add-in keeps its folders in its own settings (defaults set in the constructor), with
+        // no libraries or column sets of the newer line's kind.
+        protected override bool IsConfigured => true;
+        protected override Dictionary<string, List<MileNor.Core.Models.Settings.JALRITECColumnSet>> AddInColumnSets() => new Dictionary<string, List<MileNor.Core.Models.Settings.JALRITECColumnSet>>();
+        public override void AddSettings(string type, string path, IEnumerable<string> libraryFolders) { }
 
         /// <summary>
         /// Converts the image to a page size at the given dpi. For example, a 1920x1080 image at 96

@@ -18,7 +18,7 @@ namespace MileNor.Tests
         {
             if (!ServiceRegistry.IsInitialized)
             {
-                var environment = Type.GetType("MileNor.Playbook.Addin.AddInEnvironment, 008_MileNorPlaybookAddin", true);
+                var environment = Type.GetType("MileNor.Playbook.Addin.AddInEnvironment, 003_MileNorCore", true);
                 ServiceRegistry.Add((IAddInEnvironment)Activator.CreateInstance(environment,
                     new Microsoft.Office.Interop.PowerPoint.Application(), "Test", "1.0", Path.GetTempPath()));
                 ServiceRegistry.Add<IConfigurationService>(new PlayEditorConfigurationService());

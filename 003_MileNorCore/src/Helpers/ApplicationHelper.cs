@@ -9,7 +9,9 @@ namespace MileNor.Core.Helpers
         public static bool IsOfficeAppInstalledByProgId(string progId)
         {
             // An unregistered ProgID yields null here, which is read as not installed.
-            Type officeType = Type.GetTypeFromProgID(progId);
+            Type officeType;
+            try { officeType = Type.GetTypeFromProgID(progId); }
+            catch (NotImplementedException) { officeType = null; } // Mono has no COM registration, so no ProgID is registered
             return officeType != null;
         }
 

@@ -31,7 +31,7 @@ namespace MileNor.Tests.PlayEditor
     {
         private static void Register(object app, IExportService export, IConfigurationService configuration, string officeType)
         {
-            var environment = Type.GetType("MileNor.Playbook.Addin.AddInEnvironment, 008_MileNorPlaybookAddin", true);
+            var environment = Type.GetType("MileNor.Playbook.Addin.AddInEnvironment, 003_MileNorCore", true);
             ServiceRegistry.Add((IAddInEnvironment)Activator.CreateInstance(environment, app, "Play Editor Test", "1.0", "MileNorPlayEditorTest"));
             ServiceRegistry.Add(export);
             ServiceRegistry.Add(configuration);

@@ -18,7 +18,7 @@ namespace MileNor.Playbook.Addin
     /// name and version, and its folders (documents, local data, licence, logs, temp), each
     /// named after the add-in's folder.
     /// </summary>
-    class AddInEnvironment : IAddInEnvironment
+    public class AddInEnvironment : IAddInEnvironment
     {
         private readonly Dictionary<string, string> _texts = new Dictionary<string, string>();
         private readonly string _addInFolder;

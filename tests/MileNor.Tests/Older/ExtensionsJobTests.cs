@@ -11,6 +11,7 @@ using MileNor.Servers;
 using OfficeHost;
 using Xunit;
 using Application = Microsoft.Office.Interop.PowerPoint.Application;
+using VisioApplication = Microsoft.Office.Interop.Visio.Application;
 
 namespace MileNor.Tests.Older
 {
@@ -21,13 +22,16 @@ namespace MileNor.Tests.Older
     /// </summary>
     public class ExtensionsJobTests
     {
-        private static void InPowerPoint(Action<Host, AddinModule, Application> job)
+        private static void InPowerPoint(Action<Host, AddinModule, Application> job) =>
+            InHost("powerpoint", (host, module) => job(host, module, (Application)host.App.Application));
+
+        private static void InHost(string hostName, Action<Host, AddinModule> job)
         {
-            var host = Host.Start(new PowerPointApp(), typeof(AddinModule));
+            var host = Host.Start(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp(), typeof(AddinModule));
             try
             {
                 Assert.Empty(host.Errors);
-                job(host, (AddinModule)host.Module, (Application)host.App.Application);
+                job(host, (AddinModule)host.Module);
             }
             finally
             {
@@ -52,15 +56,25 @@ namespace MileNor.Tests.Older
             Assert.Equal(MsoTriState.msoTrue, line.VerticalFlip);
         });
 
-        // B10: JALRITEC's Flip turns the active slide's drawing over: a shape on the left goes to the right.
-        [Fact]
-        public void JalritecFlipMirrorsTheSlidesDrawing() => InPowerPoint((host, module, app) =>
+        // B10: JALRITEC's Flip turns the active slide's or page's drawing over: a shape on the left goes to the right.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void JalritecFlipMirrorsTheDrawing(string hostName) => InHost(hostName, (host, module) =>
         {
-            var box = app.ActivePresentation.Slides[1].Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 10, 20, 50, 30);
-
-            module.PlayController.FlipDrawing();
-
-            Assert.Equal(app.ActivePresentation.PageSetup.SlideWidth - 60, box.Left, 1);
+            if (host.App.Application is Application app)
+            {
+                var box = app.ActivePresentation.Slides[1].Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 10, 20, 50, 30);
+                module.PlayController.FlipDrawing();
+                Assert.Equal(app.ActivePresentation.PageSetup.SlideWidth - 60, box.Left, 1);
+            }
+            else
+            {
+                var page = ((VisioApplication)host.App.Application).ActivePage;
+                var box = page.DrawRectangle(0.5, 1, 1.5, 2);
+                module.PlayController.FlipDrawing();
+                Assert.Equal(page.PageSheet.CellsU["PageWidth"].ResultIU - 1, box.CellsU["PinX"].ResultIU, 2);
+            }
         });
 
         // B11: LearnToWin's Export uploads a picture of each chosen slide into the folder picked in its dialog
@@ -128,9 +142,11 @@ namespace MileNor.Tests.Older
             }
         });
 
-        // B13: Go Army Edge's Drill Notes are kept on the active slide and read back from it.
-        [Fact]
-        public void GoArmyEdgeDrillNotesAreKeptOnTheSlide() => InPowerPoint((host, module, app) =>
+        // B13: Go Army Edge's Drill Notes are kept on the active slide or page and read back from it.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void GoArmyEdgeDrillNotesAreKeptOnThePlay(string hostName) => InHost(hostName, (host, module) =>
         {
             module.PlayController.SetGAEDrillSettings(new List<GAEDrillNote> { new GAEDrillNote { Title = "Trips Right", Note = "Stalk block" } });
 

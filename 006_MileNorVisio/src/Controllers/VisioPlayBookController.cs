@@ -238,9 +238,37 @@ namespace MileNor.Visio.Controllers
             ActivePlayBook?.UpdateNumbering(useLettering, startNumber);
         }
 
+        /// <summary>
+        /// The LearnToWin export uploads a picture of each chosen page that has shapes, as PowerPoint's uploads its
+        /// slides; the other exports go through PowerPoint.
+        /// </summary>
         public override void ExportToFolder(FillOptions fillOptions, ExportOptions exportOptions)
         {
-            throw new NotSupportedException("Visio does not support exporting the playbook to a folder; convert it to PowerPoint first.");
+            if (exportOptions.ConvertType != ExportConversion.L2WUpload)
+                throw new NotSupportedException("Visio does not support exporting the playbook to a folder; convert it to PowerPoint first.");
+            var pages = Application.ActiveDocument.Pages;
+            var failed = new List<string>();
+            var count = 0;
+            foreach (var pageNo in exportOptions.PagesToExport)
+            {
+                var page = pages[pageNo];
+                count++;
+                if (page.Shapes.Count > 0)
+                {
+                    var imageFile = $"{DocumentName}-{count:00}.png";
+                    var imagePath = Path.Combine(Path.GetTempPath(), imageFile);
+                    page.Export(imagePath);
+                    if (!Core.LearnToWin.LearnToWinAPIService.UploadFile(exportOptions.L2WExportFolder.Id, imagePath))
+                        failed.Add(imageFile);
+                    try { File.Delete(imagePath); } catch { }
+                }
+                Marshal.ReleaseComObject(page);
+            }
+            Marshal.ReleaseComObject(pages);
+            var message = $"Uploaded {count - failed.Count} file(s) of {count} to the LearnToWin folder {exportOptions.L2WExportFolder.Title}.";
+            if (failed.Count > 0)
+                message += Environment.NewLine + "The following files encountered errors during upload:" + Environment.NewLine + string.Join(Environment.NewLine, failed);
+            MessageHandler.HandleInformation("Visio", message, false);
         }
 
         public override void ExportToStatusPro(IEnumerable<SVGPage> svgPages, PlayDiagramSettings playDiagramSettings)

@@ -77,10 +77,12 @@ namespace MileNor.Tests.Older
             }
         });
 
-        // B11: LearnToWin's Export uploads a picture of each chosen slide into the folder picked in its dialog
+        // B11: LearnToWin's Export uploads a picture of each chosen slide or page into the folder picked in its dialog
         // (the setting LearnToWinAPIHost points the add-in at the server stand-in).
-        [Fact]
-        public void LearnToWinExportUploadsTheSlidesIntoTheChosenFolder() => InPowerPoint((host, module, app) =>
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void LearnToWinExportUploadsThePlaysIntoTheChosenFolder(string hostName) => InHost(hostName, (host, module) =>
         {
             var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/coach/";
             var saved = Settings.Default.LearnToWinAPIHost;
@@ -92,13 +94,24 @@ namespace MileNor.Tests.Older
                 Assert.True(LearnToWinAPIService.Login("coach@example.org", "secret"));
                 var id = LearnToWinAPIService.AddFolder("Week 1", new List<int>());
                 var folder = LearnToWinAPIService.GetFolders().Single(f => f.Id == id);
-                var player = app.ActivePresentation.Slides[1].Shapes.AddShape(MsoAutoShapeType.msoShapeOval, 100, 100, 40, 40);
-                OlderJobs.Run(() => player.Select());
+                string name;
+                if (host.App.Application is Application app)
+                {
+                    var player = app.ActivePresentation.Slides[1].Shapes.AddShape(MsoAutoShapeType.msoShapeOval, 100, 100, 40, 40);
+                    OlderJobs.Run(() => player.Select());
+                    name = app.ActivePresentation.FullName;
+                }
+                else
+                {
+                    var visio = (VisioApplication)host.App.Application;
+                    visio.ActivePage.DrawOval(1, 1, 1.5, 1.5);
+                    name = visio.ActiveDocument.Name;
+                }
 
                 var shown = OlderJobs.Run(() => module.PlaybookController.ExportToFolder(module.FillOptions,
                     new ExportOptions { ConvertType = ExportConversion.LearnToWin, L2WExportFolder = folder, PagesToExport = new[] { 1 } }));
 
-                Assert.Equal(Path.GetFileNameWithoutExtension(app.ActivePresentation.FullName) + "-01.png", LearnToWinAPIService.GetFilesForFolder(id).Single().Title);
+                Assert.Equal(Path.GetFileNameWithoutExtension(name) + "-01.png", LearnToWinAPIService.GetFilesForFolder(id).Single().Title);
                 Assert.Contains(shown, m => m.Contains("Uploaded 1 file(s) of 1 to the LearnToWin folder Week 1."));
             }
             finally

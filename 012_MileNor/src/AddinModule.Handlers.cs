@@ -414,12 +414,12 @@ namespace MileNor
                     {
                         if (pageFiles != null && pageFiles.Count() > 0)
                         {
-                            var svgPlays = SVGHelper.ToSVG(pageFiles, playParserSettings.PlaySettings, null, playParserSettings.ParserSettings, FillOptions, appController);
+                            var svgPlays = SVGHelper.ToSVG(pageFiles, playParserSettings.PlaySettings, Settings.Default.GAESettings, playParserSettings.ParserSettings, FillOptions, appController);
                             PlaybookController.ExportToStatusPro(svgPlays, playDiagramSettings);
                         }
                         else
                         {
-                            var svgPlays = SVGHelper.ToSVG((int[])null, playParserSettings.PlaySettings, null, playParserSettings.ParserSettings, FillOptions, appController);
+                            var svgPlays = SVGHelper.ToSVG((int[])null, playParserSettings.PlaySettings, Settings.Default.GAESettings, playParserSettings.ParserSettings, FillOptions, appController);
                             PlayController.ExportToStatusPro(svgPlays, playParserSettings.ExportFolder, playDiagramSettings);
                         }
                     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core.LearnToWin;
@@ -40,20 +41,39 @@ namespace MileNor.Tests.Older
             }
         }
 
-        // B9: StatusPro's Flip Line End Pts swaps the ends of the selected line; its tab cannot be clicked unlicensed.
-        [Fact]
-        public void StatusProFlipsTheSelectedLinesEnds() => InPowerPoint((host, module, app) =>
+        // B9: StatusPro's Export asks for its folder, keeps it in the settings, turns the plays into SVG pages and
+        // hands them to the play parser, which reads SVG with WPF: under Mono the export stops there. Its tab cannot be
+        // clicked unlicensed, so the test runs its handler.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void StatusProExportTurnsThePlaysIntoSvgPagesForTheParser(string hostName) => InHost(hostName, (host, module) =>
         {
-            Assert.Throws<InvalidOperationException>(() => host.Click("adxRibbonButtonStatusProFlipLineEndPts"));
-            var line = app.ActivePresentation.Slides[1].Shapes.AddLine(100, 100, 300, 150);
-            // Under the host example the shapes panel is loaded at start, and in PowerPoint each selection change has it
-            // ask the play editor controller for its wizard library, which PowerPoint's does not implement: its message is closed.
-            OlderJobs.Run(() => line.Select());
-
-            module.PlayController.FlipLineEnds();
-
-            Assert.Equal(MsoTriState.msoTrue, line.HorizontalFlip);
-            Assert.Equal(MsoTriState.msoTrue, line.VerticalFlip);
+            Assert.Throws<InvalidOperationException>(() => host.Click("adxRibbonButtonStatusProExport"));
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-sp-" + Guid.NewGuid().ToString("N"))).FullName;
+            if (host.App.Application is VisioApplication visio)
+                visio.ActiveDocument.SaveAs(Path.Combine(folder, "Plays.vsdx"));
+            void OnIdle(object sender, EventArgs e)
+            {
+                foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Forms.PlayParserSettings>().Where(f => f.Visible).ToList())
+                {
+                    form.ExportFolder = folder;
+                    ((System.Windows.Forms.Button)form.Controls.Find("btnOk", true).Single()).PerformClick();
+                }
+            }
+            System.Windows.Forms.Application.Idle += OnIdle;
+            try
+            {
+                var error = Assert.Throws<TargetInvocationException>(() => typeof(AddinModule).GetMethod("adxRibbonButtonStatusProExport_OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(module, new object[] { null, null, false }));
+                Assert.Contains("PresentationFramework", error.InnerException.Message);
+                Assert.Contains("ExportToStatusPro", error.InnerException.StackTrace);
+                Assert.Equal(folder, Settings.Default.StatusProExportFolder);
+            }
+            finally
+            {
+                System.Windows.Forms.Application.Idle -= OnIdle;
+                Directory.Delete(folder, true);
+            }
         });
 
         // B10: JALRITEC's Flip turns the active slide's or page's drawing over: a shape on the left goes to the right.
@@ -141,7 +161,7 @@ namespace MileNor.Tests.Older
                 play.SaveAs(Path.Combine(exportPath, "Page 1", "Page 1 - Play 1.pptx"));
                 play.Close();
 
-                typeof(PMPImportController).GetMethod("TransferToTemplate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                typeof(PMPImportController).GetMethod("TransferToTemplate", BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(module.PMPImportController, new object[] { Path.Combine(root, "One Play.pptx"), exportPath, module.FillOptions, false });
 
                 var filled = app.ActivePresentation.Slides[1].Shapes[1];

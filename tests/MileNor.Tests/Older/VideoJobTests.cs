@@ -32,8 +32,9 @@ namespace MileNor.Tests.Older
                 var shown = OlderJobs.Run(() => controller.ExportToFolder(new FillOptions { ExportSlideSize = VideoExportSlideSize.Widescreen },
                     new ExportOptions { ConvertType = ExportConversion.PowerPointImages, ExportFolder = folder, ExportFormat = VideoExportFormat.PptX, PagesToExport = new[] { 1, 2 } }));
 
-                Assert.Equal(new[] { "Presentation1-01.pptx", "Presentation1-02.pptx" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f));
-                using (var written = new Aspose.Slides.Presentation(Path.Combine(folder, "Presentation1-02.pptx")))
+                var name = Path.GetFileNameWithoutExtension(presentation.Name);
+                Assert.Equal(new[] { name + "-01.pptx", name + "-02.pptx" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f));
+                using (var written = new Aspose.Slides.Presentation(Path.Combine(folder, name + "-02.pptx")))
                 {
                     Assert.Equal(960, written.SlideSize.Size.Width);
                     var picture = written.Slides.Single().Shapes.Single();

@@ -1,0 +1,330 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+using Microsoft.Office.Core;
+using MileNor.Core;
+using MileNor.Core.Extensions;
+using MileNor.Core.Models;
+using MileNor.Playbook.Interfaces;
+using OfficeHost;
+using Xunit;
+using Ppt = Microsoft.Office.Interop.PowerPoint;
+
+namespace MileNor.Tests.Playbook
+{
+    /// <summary>
+    /// Jobs A9-A13 of the Playbook add-in (export, convert, merge, Excel, advanced), each from the add-in's
+    /// start in the host example. The licence server's stand-in refuses, so the ribbon tab stays hidden: each
+    /// test calls what the button's handler calls, the registered IPlaybookUIController.
+    /// </summary>
+    public class ExportJobTests
+    {
+        private static Host Start(HostApp app) => Host.Start(app, typeof(MileNor.Playbook.Addin.AddinModule));
+
+        private static IPlaybookUIController UI => ServiceRegistry.Get<IPlaybookUIController>();
+
+        private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
+
+        private static T Field<T>(Form form, string name) => (T)form.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+
+        private static IEnumerable<Control> All(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+        /// <summary>Runs the job while answering each modal form as it comes up; returns the titles of the forms
+        /// that came up (modal ones and toasts).</summary>
+        private static List<string> Answering(Action job, Action<Form> answer)
+        {
+            var seen = new List<string>();
+            var answered = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+            Exception failure = null;
+            void OnIdle(object sender, EventArgs e)
+            {
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && answered.Add(f)).ToList())
+                {
+                    seen.Add(form.Text);
+                    try { if (form.Modal) answer(form); }
+                    catch (Exception ex) { failure = failure ?? ex; form.DialogResult = DialogResult.Cancel; }
+                }
+            }
+            Application.Idle += OnIdle;
+            try { job(); Application.DoEvents(); }
+            finally { Application.Idle -= OnIdle; }
+            if (failure != null) throw new Exception("answering " + string.Join(", ", seen), failure);
+            return seen;
+        }
+
+        /// <summary>A template library of one template, "Two Up": a slide of two drawing slots, as the add-in's
+        /// settings name it; returns what puts the settings' template libraries back.</summary>
+        private static Action UseTemplateLibrary(string folder)
+        {
+            var template = new Ppt.Application().Presentations.Add();
+            var shapes = template.Slides.Add(1, Ppt.PpSlideLayout.ppLayoutBlank).Shapes;
+            for (var slot = 1; slot <= 2; slot++)
+            {
+                var shape = shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 20 + 340 * (slot - 1), 100, 320, 240);
+                shape.Tags.Add("User.MileNorType", "Drawing");
+                shape.Tags.Add("User.MileNorValue", slot.ToString());
+            }
+            template.SaveAs(Path.Combine(folder, "Two Up.pptx"));
+            template.Close();
+            var libraries = ServiceRegistry.SettingsService.Default.Libraries.Libraries;
+            libraries.TryGetValue("Templates", out var templates);
+            libraries["Templates"] = new List<JALRITECLibrary> { new JALRITECLibrary(folder) };
+            return () => { if (templates == null) libraries.Remove("Templates"); else libraries["Templates"] = templates; };
+        }
+
+        // A9: the export dialog first refuses a range past the last slide, then exports the slide asked for.
+        [Fact]
+        public void ExportWritesTheSlidesOfTheRange()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a9-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = Start(new PowerPointApp());
+            try
+            {
+                Assert.Empty(host.Errors);
+                var deck = ((Ppt.Application)host.App.Application).ActivePresentation;
+                deck.Slides.Add(2, Ppt.PpSlideLayout.ppLayoutBlank)
+                    .Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 10, 10, 200, 40).TextFrame.TextRange.Text = "Blast";
+
+                var seen = Answering(UI.ExportFile, form =>
+                {
+                    if (form.Name != "ExportForm")
+                    {
+                        form.DialogResult = form.Text == "Invalid range" ? DialogResult.OK : DialogResult.No;
+                        return;
+                    }
+                    Find<ButtonEdit>(form, "editExportFolder").EditValue = folder;
+                    Find<TextEdit>(form, "txtFileName").Text = "Plays";
+                    Find<RadioGroup>(form, "rgRange").EditValue = "range";
+                    foreach (var range in new[] { "9", "2" })
+                    {
+                        Find<TextEdit>(form, "txtRange").Text = range;
+                        Find<SimpleButton>(form, "btnExport").PerformClick();
+                    }
+                });
+
+                Assert.Contains("Invalid range", seen);
+                Assert.Contains("Export Completed", seen);
+                var file = Directory.GetFiles(folder, "*.pptx").Single();
+                using (var exported = new Aspose.Slides.Presentation(file))
+                    Assert.Equal(1, exported.Slides.Count);
+            }
+            finally
+            {
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        // A12: the Excel export first refuses an export without columns, then writes the names (the
+        // slide notes) of the slides of its range.
+        [Fact]
+        public void ExportToExcelWritesTheSlideNames()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a12-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = Start(new PowerPointApp());
+            try
+            {
+                var deck = ((Ppt.Application)host.App.Application).ActivePresentation;
+                deck.Slides[1].SetSlideNote("Trips Right");
+                deck.Slides.Add(2, Ppt.PpSlideLayout.ppLayoutBlank).SetSlideNote("Blast");
+                var output = Path.Combine(folder, "Plays.xlsx");
+
+                var seen = Answering(UI.ExportToExcel, form =>
+                {
+                    if (form.Name != "ExportToExcelForm")
+                    {
+                        form.DialogResult = form.Text == "No columns" ? DialogResult.OK : DialogResult.No;
+                        return;
+                    }
+                    Find<ButtonEdit>(form, "editOutputFile").EditValue = output;
+                    foreach (var column in new[] { "cbxName", "cbxTitle", "cbxFileName", "cbxFullPath" })
+                        Find<CheckEdit>(form, column).Checked = false;
+                    Find<SimpleButton>(form, "btnExport").PerformClick();
+                    Find<CheckEdit>(form, "cbxName").Checked = true;
+                    Find<RadioGroup>(form, "rgRange").EditValue = "range";
+                    Find<TextEdit>(form, "txtRange").Text = "2";
+                    Find<SimpleButton>(form, "btnExport").PerformClick();
+                });
+
+                Assert.Contains("No columns", seen);
+                using (var book = new ClosedXML.Excel.XLWorkbook(output))
+                    Assert.Equal(new[] { "Blast" }, book.Worksheets.First().Column(1).CellsUsed().Skip(1).Select(c => c.GetString()));
+            }
+            finally
+            {
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
+        // A11: two decks merged, in the listed order, onto the end of the open presentation.
+        [Fact]
+        public void MergeFilesAddsTheDecksToTheOpenPresentation()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a11-" + Guid.NewGuid().ToString("N"))).FullName;
+            var files = new[] { "Trips", "Blast" }.Select(play =>
+            {
+                var source = new Ppt.Application().Presentations.Add();
+                source.Slides.Add(1, Ppt.PpSlideLayout.ppLayoutBlank)
+                    .Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 10, 10, 200, 40).TextFrame.TextRange.Text = play;
+                var file = Path.Combine(folder, play + ".pptx");
+                source.SaveAs(file);
+                source.Close();
+                return file;
+            }).ToList();
+            var host = Start(new PowerPointApp());
+            try
+            {
+                var mergeEnabledWithoutFiles = true;
+                Answering(UI.MergeFiles, form =>
+                {
+                    if (form.Text != "Merge Files")
+                    {
+                        form.DialogResult = DialogResult.OK;
+                        return;
+                    }
+                    var merge = All(form).OfType<SimpleButton>().Single(b => b.Text == "Merge");
+                    mergeEnabledWithoutFiles = merge.Enabled;
+                    var list = form.Controls.OfType<ListBoxControl>().Single();
+                    files.ForEach(f => list.Items.Add(f));
+                    form.Controls.OfType<CheckEdit>().Single(c => c.Text == "Merge into the open document").Checked = true;
+                    merge.PerformClick();
+                });
+
+                Assert.False(mergeEnabledWithoutFiles);
+                var texts = host.Dump().Split('\n').Select(l => l.Split('\t')).Where(l => l.Length > 2 && l[2] != "").Select(l => l[0] + ":" + l[2]);
+                Assert.Equal(new[] { "Slide 2:Trips", "Slide 3:Blast" }, texts);
+            }
+            finally
+            {
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
+        // A13 Export, run as the handler runs it after the advanced licence check: the pages picked
+        // in the tree are exported, one file each.
+        [Fact]
+        public void AdvancedExportWritesThePickedPages()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a13-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = Start(new PowerPointApp());
+            try
+            {
+                var deck = ((Ppt.Application)host.App.Application).ActivePresentation;
+                deck.Slides.Add(2, Ppt.PpSlideLayout.ppLayoutBlank);
+                var nextWithNothingPicked = true;
+                var seen = Answering(() =>
+                {
+                    using (var form = new MileNor.Playbook.Forms.PlaybookExportForm(ServiceRegistry.Get<IPlaybookController>()))
+                        form.ShowDialog();
+                }, form =>
+                {
+                    if (!(form is MileNor.Playbook.Forms.PlaybookExportForm))
+                    {
+                        form.DialogResult = DialogResult.No;
+                        return;
+                    }
+                    nextWithNothingPicked = Field<SimpleButton>(form, "_btnNext").Enabled;
+                    Field<SimpleButton>(form, "_btnCheckAll").PerformClick();
+                    Field<SimpleButton>(form, "_btnNext").PerformClick();
+                    Field<ButtonEdit>(form, "_editExportFolder").EditValue = folder;
+                    Field<TextEdit>(form, "_txtFileName").Text = "Plays";
+                    Field<SimpleButton>(form, "_btnExport").PerformClick();
+                });
+
+                Assert.False(nextWithNothingPicked);
+                Assert.Contains("Export Completed", seen);
+                Assert.Equal(2, Directory.GetFiles(folder, "*.pptx").Length);
+            }
+            finally
+            {
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
+        // A10 Convert Template: each slide of the open presentation goes into a drawing slot of the
+        // template picked from the template library, in a new file.
+        [Fact]
+        public void ConvertTemplatePutsTheSlidesIntoTheTemplatesSlots()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a10-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = Start(new PowerPointApp());
+            var restore = UseTemplateLibrary(folder);
+            try
+            {
+                var deck = ((Ppt.Application)host.App.Application).ActivePresentation;
+                deck.Slides[1].Shapes[1].TextFrame.TextRange.Text = "Trips";
+                deck.Slides.Add(2, Ppt.PpSlideLayout.ppLayoutBlank)
+                    .Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 10, 10, 200, 40).TextFrame.TextRange.Text = "Blast";
+                var output = Path.Combine(folder, "Converted.pptx");
+                var convertWithoutFile = true;
+
+                Answering(UI.ConvertTemplate, form =>
+                {
+                    if (form.Text != "Convert to Template")
+                    {
+                        form.DialogResult = DialogResult.No;
+                        return;
+                    }
+                    var convert = All(form).OfType<SimpleButton>().Single(b => b.Text == "Convert");
+                    convertWithoutFile = convert.Enabled;
+                    form.Controls.OfType<ButtonEdit>().Single(c => c.GetType() == typeof(ButtonEdit)).EditValue = output;
+                    convert.PerformClick();
+                });
+
+                Assert.False(convertWithoutFile);
+                var converted = new Ppt.Application().Presentations.Open(output);
+                Assert.Equal(1, converted.Slides.Count);
+                Assert.Equal(2, converted.Slides[1].Shapes.Cast<Ppt.Shape>().Count(x => x.Type == MsoShapeType.msoPicture));
+            }
+            finally
+            {
+                restore();
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
+        // A13 Manager, run as the handler runs it after the advanced licence check: a page of the
+        // template picked in the manager goes into the presentation when the changes are applied.
+        [Fact]
+        public void AdvancedManagerStagesATemplatePage()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a13m-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = Start(new PowerPointApp());
+            var restore = UseTemplateLibrary(folder);
+            try
+            {
+                var seen = Answering(() =>
+                {
+                    using (var form = new MileNor.Playbook.Forms.PlaybookManagerForm(ServiceRegistry.Get<IPlaybookController>()))
+                        form.ShowDialog();
+                }, form =>
+                {
+                    if (!(form is MileNor.Playbook.Forms.PlaybookManagerForm))
+                    {
+                        form.DialogResult = DialogResult.OK;
+                        return;
+                    }
+                    Field<SimpleButton>(form, "_btnRemove").PerformClick();
+                    Field<SimpleButton>(form, "_btnAddTemplate").PerformClick();
+                    Field<SimpleButton>(form, "_btnSave").PerformClick();
+                    form.Close();
+                });
+
+                Assert.Contains(seen, t => t.StartsWith("Remove"));
+                var deck = ((Ppt.Application)host.App.Application).ActivePresentation;
+                // The empty title slide takes the template.
+                Assert.Equal(1, deck.Slides.Count);
+                Assert.Equal(2, deck.Slides[1].Shapes.Cast<Ppt.Shape>().Count(x => x.Tags["User.MileNorType"] == "Drawing"));
+            }
+            finally
+            {
+                restore();
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}

@@ -296,7 +296,8 @@ namespace MileNor.Tests.Playbook
             var restore = UseTemplateLibrary(folder);
             try
             {
-                var seen = Answering(() =>
+                var applyWithNoChange = true;
+                Answering(() =>
                 {
                     using (var form = new MileNor.Playbook.Forms.PlaybookManagerForm(ServiceRegistry.Get<IPlaybookController>()))
                         form.ShowDialog();
@@ -307,13 +308,13 @@ namespace MileNor.Tests.Playbook
                         form.DialogResult = DialogResult.OK;
                         return;
                     }
-                    Field<SimpleButton>(form, "_btnRemove").PerformClick();
+                    applyWithNoChange = Field<SimpleButton>(form, "_btnSave").Enabled;
                     Field<SimpleButton>(form, "_btnAddTemplate").PerformClick();
                     Field<SimpleButton>(form, "_btnSave").PerformClick();
                     form.Close();
                 });
 
-                Assert.Contains(seen, t => t.StartsWith("Remove"));
+                Assert.False(applyWithNoChange);
                 var deck = ((Ppt.Application)host.App.Application).ActivePresentation;
                 // The empty title slide takes the template.
                 Assert.Equal(1, deck.Slides.Count);

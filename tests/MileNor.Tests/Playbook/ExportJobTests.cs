@@ -7,11 +7,15 @@ using DevExpress.XtraEditors;
 using Microsoft.Office.Core;
 using MileNor.Core;
 using MileNor.Core.Extensions;
+using MileNor.Core.Helpers;
 using MileNor.Core.Models;
+using MileNor.Playbook.Core.Interfaces;
+using MileNor.Playbook.Core.LibraryItems;
 using MileNor.Playbook.Interfaces;
 using OfficeHost;
 using Xunit;
 using Ppt = Microsoft.Office.Interop.PowerPoint;
+using Vis = Microsoft.Office.Interop.Visio;
 
 namespace MileNor.Tests.Playbook
 {
@@ -323,6 +327,44 @@ namespace MileNor.Tests.Playbook
             finally
             {
                 restore();
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        // A10 Convert to PowerPoint (offered in Visio only), up to where it opens PowerPoint beside Visio through
+        // COM, which Mono lacks: the plays that the add-in put into the drawing's template are what it converts.
+        [Fact]
+        public void ConvertToPowerPointReadsThePlaysOfTheDrawing()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a10v-" + Guid.NewGuid().ToString("N"))).FullName;
+            var visio = new Vis.Application();
+            var document = visio.Documents.Add("");
+            var slot = visio.ActivePage.DrawRectangle(1, 1, 5, 4);
+            foreach (var cell in new[] { "MileNorType=Drawing", "MileNorValue=1", "msvStructureType=Container" })
+                slot.SetUserProperty(cell.Split('=')[0], cell.Split('=')[1]);
+            var templates = Directory.CreateDirectory(Path.Combine(folder, "Templates")).FullName;
+            document.SaveAs(Path.Combine(templates, "One Up.vsdx"));
+            document.Close();
+            document = visio.Documents.Add("");
+            visio.ActivePage.DrawRectangle(1, 1, 2, 2).Text = "QB";
+            var play = Path.Combine(folder, "Trips.vsdx");
+            document.SaveAs(play);
+            document.Close();
+            var host = Start(new VisioApp());
+            try
+            {
+                var controller = ServiceRegistry.Get<IPlaybookController>();
+                controller.SelectedTemplateChanged(ServiceRegistry.Get<ITemplateService>().GetLibraryTemplateItems(new JALRITECLibrary(templates)).Single());
+                controller.AddTemplate();
+                Assert.True(controller.AddItem(new VisioItem(play)));
+
+                var items = ServiceRegistry.Get<ITemplateExportService>().GetItemsFromActiveFile(ExportRange.GetRangeForCount(1));
+
+                Assert.Equal(play, items.Single().FilePath);
+            }
+            finally
+            {
                 host.Window.Dispose();
                 Directory.Delete(folder, true);
             }

@@ -163,6 +163,7 @@ namespace MileNor.Tests.Playbook
                 Directory.Delete(folder, true);
             }
         }
+
         // A11: two decks merged, in the listed order, onto the end of the open presentation.
         [Fact]
         public void MergeFilesAddsTheDecksToTheOpenPresentation()
@@ -207,6 +208,7 @@ namespace MileNor.Tests.Playbook
                 Directory.Delete(folder, true);
             }
         }
+
         // A13 Export, run as the handler runs it after the advanced licence check: the pages picked
         // in the tree are exported, one file each.
         [Fact]
@@ -248,6 +250,7 @@ namespace MileNor.Tests.Playbook
                 Directory.Delete(folder, true);
             }
         }
+
         // A10 Convert Template: each slide of the open presentation goes into a drawing slot of the
         // template picked from the template library, in a new file.
         [Fact]
@@ -290,6 +293,7 @@ namespace MileNor.Tests.Playbook
                 Directory.Delete(folder, true);
             }
         }
+
         // A13 Manager, run as the handler runs it after the advanced licence check: a page of the
         // template picked in the manager goes into the presentation when the changes are applied.
         [Fact]

@@ -1,0 +1,69 @@
+using System.Linq;
+using AddinExpress.PP;
+using MileNor.Core;
+using MileNor.Playbook.Controllers;
+using MileNor.Playbook.Interfaces;
+using OfficeHost;
+using Xunit;
+using PlaybookAddinModule = MileNor.Playbook.Addin.AddinModule;
+
+namespace MileNor.Tests.Playbook
+{
+    /// <summary>The host stand-in starts the Playbook add-in (A1); its ribbon buttons open the panes (A2), the licence server stand-in refusing.</summary>
+    public class PlaybookAddinStartTests : System.IDisposable
+    {
+        // The playbook pane makes itself the wait form's owner; other tests' threads must not wait on this one.
+        public void Dispose() => ServiceRegistry.WaitingService.SetOwner(null);
+
+        [Fact]
+        public void StartsInPowerPointWithItsControllers()
+        {
+            var host = Host.Start(new PowerPointApp(), typeof(PlaybookAddinModule));
+
+            Assert.Empty(host.Errors);
+            Assert.IsType<PowerPointPlaybookUIController>(ServiceRegistry.Get<IPlaybookUIController>());
+            Assert.IsType<PowerPointPlayBookController>(ServiceRegistry.Get<IPlaybookController>());
+            host.Shutdown();
+        }
+
+        [Fact]
+        public void StartsInVisioWithItsControllers()
+        {
+            var host = Host.Start(new VisioApp(), typeof(PlaybookAddinModule));
+
+            Assert.Empty(host.Errors);
+            Assert.IsType<VisioPlaybookUIController>(ServiceRegistry.Get<IPlaybookUIController>());
+            Assert.IsType<VisioPlayBookController>(ServiceRegistry.Get<IPlaybookController>());
+            host.Shutdown();
+        }
+
+        [Fact]
+        public void TogglePanelShowsAndHidesThePlaybookPaneInPowerPoint()
+        {
+            var host = Host.Start(new PowerPointApp(), typeof(PlaybookAddinModule));
+            var ui = ServiceRegistry.Get<IPlaybookUIController>();
+
+            host.Click("adxRibbonButtonTogglePanel");
+            Assert.True(ui.IsTaskPaneVisible);
+            var pane = host.Module.Components.OfType<ADXPowerPointTaskPanesManager>().Single().Items
+                .Cast<ADXPowerPointTaskPanesCollectionItem>().Single(i => i.TaskPaneInstance?.Visible == true).TaskPaneInstance;
+            Assert.Equal("PlaybookTaskPane", pane.GetType().Name);
+
+            host.Click("adxRibbonButtonTogglePanel");
+            Assert.False(ui.IsTaskPaneVisible);
+            host.Shutdown();
+        }
+        [Fact]
+        public void PlayEditorButtonWithoutALicenceShowsThePlaybookPaneInPowerPoint()
+        {
+            var host = Host.Start(new PowerPointApp(), typeof(PlaybookAddinModule));
+
+            host.Click("adxRibbonButtonPlayEditor");
+
+            var visible = host.Module.Components.OfType<ADXPowerPointTaskPanesManager>().Single().Items
+                .Cast<ADXPowerPointTaskPanesCollectionItem>().Where(i => i.TaskPaneInstance?.Visible == true);
+            Assert.Equal(new[] { "PlaybookTaskPane" }, visible.Select(i => i.TaskPaneInstance.GetType().Name));
+            host.Shutdown();
+        }
+    }
+}

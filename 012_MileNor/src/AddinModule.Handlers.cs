@@ -76,7 +76,7 @@ namespace MileNor
             {
                 case ADXOfficeHostApp.ohaVisio:
                     PlayController = new VisioPlayController(VisioApp, ApplicationHelper.IsOfficeAppInstalledByProgId("Powerpoint.Application"));
-                    PlayEditorController = new VisioPlayEditorController();
+                    PlayEditorController = new VisioPlayEditorController(VisioApp, licenseManager);
                     LANTATRAImportController = new VisioLANTATRAImportController(VisioApp, licenseManager);
                     PMPImportController = new VisioPMPImportController(VisioApp, licenseManager);
                     GAEImportController = new VisioGAEImportController(VisioApp, licenseManager);
@@ -84,7 +84,7 @@ namespace MileNor
                     break;
                 case ADXOfficeHostApp.ohaPowerPoint:
                     PlayController = new PowerPointPlayController(PowerPointApp, ApplicationHelper.IsOfficeAppInstalledByProgId("Visio.Application"));
-                    PlayEditorController = new PowerPointPlayEditorController();
+                    PlayEditorController = new PowerPointPlayEditorController(PowerPointApp, licenseManager);
                     LANTATRAImportController = new PowerPointLANTATRAImportController(PowerPointApp, licenseManager);
                     PMPImportController = new PowerPointPMPImportController(PowerPointApp, licenseManager);
                     GAEImportController = new PowerPointGAEImportController(PowerPointApp, licenseManager);

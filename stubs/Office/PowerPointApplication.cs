@@ -59,7 +59,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public string Version => "16.0";
 
-        public int HWND { get; }
+        public int HWND { get; set; } // the host example sets its window's handle
 
         public MsoTriState Visible { get; set; } = MsoTriState.msoTrue;
 

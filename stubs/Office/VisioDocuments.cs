@@ -67,7 +67,7 @@ namespace Microsoft.Office.Interop.Visio
 
         public int ProcessID => System.Diagnostics.Process.GetCurrentProcess().Id;
 
-        public int WindowHandle32 { get; }
+        public int WindowHandle32 { get; set; } // the host example sets its window's handle
 
         public short AlertResponse { get; set; }
 

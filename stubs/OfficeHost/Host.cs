@@ -48,6 +48,9 @@ namespace OfficeHost
             if (module != null && (module.SupportedApps & app.HostType) == 0)
                 throw new InvalidOperationException($"The add-in {module.AddinName} does not support {app.Name}.");
             var host = new Host(app, module);
+            // The application's window is the host's: what the add-in owns by the application's handle opens over it.
+            if (app.Application is Microsoft.Office.Interop.PowerPoint.Application powerPoint) powerPoint.HWND = (int)host.Window.Handle;
+            if (app.Application is Microsoft.Office.Interop.Visio.Application visio) visio.WindowHandle32 = (int)host.Window.Handle;
             if (module != null)
             {
                 module.TaskPaneCreated += (s, e) => host.Window.PlaceTaskPane(e.TaskPane, e.Position);

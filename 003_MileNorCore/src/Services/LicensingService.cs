@@ -621,7 +621,7 @@ namespace MileNor.Core.Services
         {
             var machineKey = new MachineKey
             {
-                Key = MachineLicense.Key,
+                Key = MachineLicense?.Key, // an unlicensed machine asks without a key
                 MachineName = Environment.MachineName
             };
 

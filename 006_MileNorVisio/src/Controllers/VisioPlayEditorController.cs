@@ -32,6 +32,13 @@ namespace MileNor.Visio.Controllers
         public event EventHandler DrawingsLoaded;
         public event EventHandler WizardLibraryChanged;
 
+        // The module creates it with the host application and its licence manager, which no other member sets.
+        public VisioPlayEditorController(IVApplication application, ILicenseManager licenseManager)
+        {
+            _application = application;
+            _licenseManager = licenseManager;
+        }
+
         /// <summary>
         /// Forwards a name to the wizard only when exactly one shape is selected. An empty or
         /// multiple selection leaves the name empty, and nothing is forwarded.

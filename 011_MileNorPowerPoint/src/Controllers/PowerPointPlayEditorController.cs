@@ -28,6 +28,13 @@ namespace MileNor.PowerPoint.Controllers
         public event EventHandler DrawingsLoaded;
         public event EventHandler WizardLibraryChanged;
 
+        // The module creates it with the host application and its licence manager, which no other member sets.
+        public PowerPointPlayEditorController(_Application application, ILicenseManager licenseManager)
+        {
+            _application = application;
+            _licenseManager = licenseManager;
+        }
+
         /// <summary>
         /// Every selection change raises WizardLibraryChanged, whatever the host object is.
         /// </summary>
@@ -45,7 +52,7 @@ namespace MileNor.PowerPoint.Controllers
         bool IPlayEditorController.Loading { get; set; }
         bool IPlayEditorController.CanRunEditWizard => _licenseManager.AllowPlayEditorExtension;
 
-        IPlayEditorLibrary IPlayEditorController.CurrentWizardLibrary => throw new NotImplementedException();
+        IPlayEditorLibrary IPlayEditorController.CurrentWizardLibrary => null; // the wizard is Visio only: the shapes panel reads no library as none
 
         bool IPlayEditorController.PageIsEmpty()
         {

@@ -43,7 +43,7 @@ namespace MileNor.Tests.Older
         internal static System.Collections.Generic.IEnumerable<Control> Panes(Control parent) =>
             All(parent).Where(c => c is ADXPowerPointTaskPane);
 
-        private static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
+        internal static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
             parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
     }
 }

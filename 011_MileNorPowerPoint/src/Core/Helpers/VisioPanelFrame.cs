@@ -36,6 +36,8 @@ namespace MileNor.Core.Helpers
 
         public void Showing()
         {
+            // The hosted panel hides itself when its control is created (as a task pane waits for its host): the frame shows it.
+            if (Controls.Count > 0) Controls[0].Show();
             panel?.Showing();
         }
 

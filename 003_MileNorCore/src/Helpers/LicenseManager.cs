@@ -63,7 +63,7 @@ namespace MileNor.Core.Helpers
         public bool ShowUpdateAvailable => Licensing.ShowUpdateAvailable;
         public string GetLicenseEmail() => Licensing.GetLicenseEmail();
         public int AppId => ServiceRegistry.ConfigurationService.ProductId;
-        public string Key => Licensing.Key;
+        public string Key => Licensing.Key ?? string.Empty; // no licence: a blank key, which RestSharp 108 sends (it refuses a null header value)
         public string Version => ServiceRegistry.AddInEnvironment.AppVersion;
         public bool CheckForNewVersion => Licensing.CheckForNewVersion;
         public string InstallFolder => ServiceRegistry.AddInEnvironment.AppExecutingPath;

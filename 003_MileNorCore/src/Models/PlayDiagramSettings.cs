@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows;
 using ColorConverter = MileNor.Core.Converters.ColorConverter;
 using FontConverter = MileNor.Core.Converters.FontConverter;
+using JsonConverterAttribute = System.Text.Json.Serialization.JsonConverterAttribute; // the converters named are System.Text.Json's; Newtonsoft writes Color and Font through their type converters
 using Size = System.Windows.Size;
 
 namespace MileNor.Core.Models

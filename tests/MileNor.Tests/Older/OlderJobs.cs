@@ -42,11 +42,11 @@ namespace MileNor.Tests.Older
 
         private static readonly Form owner = new Form();
 
-        /// <summary>Registers settings with the given hosts on Dev and gives the message handler the application.</summary>
-        public static void Start(PPT._Application app, params string[] devHosts)
+        /// <summary>Registers settings with the given hosts on Dev and gives the message handler the application, as seen by the add-in.</summary>
+        public static PPT._Application Start(PPT._Application app, params string[] devHosts)
         {
             Registry.Start(new Settings { HostEnvironments = devHosts.ToDictionary(h => h, h => "dev") });
-            MessageHandler.PowerPointApp = (PPT._Application)new OwnerProxy(app, owner).GetTransparentProxy();
+            return MessageHandler.PowerPointApp = (PPT._Application)new OwnerProxy(app, owner).GetTransparentProxy();
         }
 
         /// <summary>Runs the job, recording the text of each modal form or message it shows, and closing it.</summary>

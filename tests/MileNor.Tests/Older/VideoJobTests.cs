@@ -22,18 +22,18 @@ namespace MileNor.Tests.Older
             try
             {
                 var app = new Application();
-                OlderJobs.Start(app);
+                var addinApp = OlderJobs.Start(app);
                 var presentation = app.Presentations.Add();
                 for (int i = 1; i <= 2; i++)
                     presentation.Slides.Add(i, PpSlideLayout.ppLayoutBlank).Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "Play " + i;
-                IPlayBookController controller = new PowerPointPlayBookController(app, null, new LicenseManager(), null, false);
+                IPlayBookController controller = new PowerPointPlayBookController(addinApp, null, new LicenseManager(), null, false);
                 controller.SelectionChanged(null);
 
                 var shown = OlderJobs.Run(() => controller.ExportToFolder(new FillOptions { ExportSlideSize = VideoExportSlideSize.Widescreen },
                     new ExportOptions { ConvertType = ExportConversion.PowerPointImages, ExportFolder = folder, ExportFormat = VideoExportFormat.PptX, PagesToExport = new[] { 1, 2 } }));
 
-                Assert.Equal(new[] { "Presentation1-01.pptx", "Presentation1-02.pptx" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f));
-                using (var written = new Aspose.Slides.Presentation(Path.Combine(folder, "Presentation1-02.pptx")))
+                Assert.Equal(new[] { presentation.Name + "-01.pptx", presentation.Name + "-02.pptx" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f));
+                using (var written = new Aspose.Slides.Presentation(Path.Combine(folder, presentation.Name + "-02.pptx")))
                 {
                     Assert.Equal(960, written.SlideSize.Size.Width);
                     var picture = written.Slides.Single().Shapes.Single();

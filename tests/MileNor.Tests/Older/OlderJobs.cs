@@ -2,73 +2,73 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
-using MileNor.Core.Helpers;
-using MileNor.Core.Models;
-using MileNor.Core.Models.Settings;
-using PPT = Microsoft.Office.Interop.PowerPoint;
+using AddinExpress.MSO;
+using OfficeHost;
+using Xunit;
 
 namespace MileNor.Tests.Older
 {
     /// <summary>
-    /// What the older add-in's job tests share: the settings that point its hosts at the server stand-in, and the
-    /// messages and dialogs that its jobs show, answered as a user would (recorded, then closed).
+    /// The older add-in started as the host example starts it, for its data, video and partner jobs: the given
+    /// hosts point at the server stand-in (its Dev endpoints) while it runs, and each modal form or message it
+    /// shows is recorded (its text) and closed, as a user would.
     /// </summary>
-    internal static class OlderJobs
+    internal sealed class OlderJobs : IDisposable
     {
-        private sealed class Settings : AddInSettings
+        public readonly Host Host;
+        public readonly MileNor.AddinModule Module;
+        public readonly List<string> Shown = new List<string>();
+        /// <summary>Acts on a form as the user would before it is closed (once per form); a form it returns false for is closed at once.</summary>
+        public Func<Form, bool> Answer = form => false;
+        private readonly HashSet<Form> answered = new HashSet<Form>();
+        private readonly string[] devHosts;
+
+        public OlderJobs(HostApp app, params string[] devHosts)
         {
-            public override void Save() { }
-            protected override Dictionary<string, List<JALRITECColumnSet>> AddInColumnSets() => new Dictionary<string, List<JALRITECColumnSet>>();
-            public override void AddSettings(string type, string path, IEnumerable<string> libraryFolders) { }
-            protected override bool IsConfigured => true;
+            this.devHosts = devHosts;
+            Application.Idle += CloseModal;
+            Host = Host.Start(app, typeof(MileNor.AddinModule));
+            Module = (MileNor.AddinModule)Host.Module;
+            Assert.Empty(Host.Errors);
+            // The template folder that an installed add-in has (its page templates): the partner and video dialogs list it.
+            System.IO.Directory.CreateDirectory(Module.TemplatePath);
+            foreach (var key in devHosts) MileNor.Settings.Default.HostEnvironments[key] = "dev";
         }
 
-        /// <summary>The stand-in's windows have no handle that WinForms knows, so the add-in's messages are owned by a form of the test.</summary>
-        private sealed class OwnerProxy : RealProxy
+        public T Control<T>(string field) where T : class =>
+            (T)Module.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Module);
+
+        /// <summary>The ribbon button's handler, as a click runs it (its tab stays hidden behind the licence check).</summary>
+        public void Click(string field) => Control<ADXRibbonButton>(field).Click();
+
+        private void CloseModal(object sender, EventArgs e)
         {
-            private readonly object target;
-            private readonly Form owner;
-            public OwnerProxy(object target, Form owner) : base(typeof(PPT._Application)) { this.target = target; this.owner = owner; }
-            public override IMessage Invoke(IMessage msg)
+            foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
             {
-                var call = (IMethodCallMessage)msg;
-                var result = call.MethodName == "get_HWND" ? (int)owner.Handle : ((MethodInfo)call.MethodBase).Invoke(target, call.Args);
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+                Shown.Add(Texts(form));
+                if (answered.Add(form) && Answer(form)) continue;
+                form.Close();
             }
         }
 
-        private static readonly Form owner = new Form();
+        /// <summary>Asserts that a form or message the add-in showed holds the text (the failure lists what it showed).</summary>
+        public void AssertShown(string text) => Assert.True(Shown.Any(m => m.Contains(text)), "Not shown: " + text + "\n----\n" + string.Join("\n----\n", Shown));
 
-        /// <summary>Registers settings with the given hosts on Dev and gives the message handler the application, as seen by the add-in.</summary>
-        public static PPT._Application Start(PPT._Application app, params string[] devHosts)
-        {
-            Registry.Start(new Settings { HostEnvironments = devHosts.ToDictionary(h => h, h => "dev") });
-            return MessageHandler.PowerPointApp = (PPT._Application)new OwnerProxy(app, owner).GetTransparentProxy();
-        }
-
-        /// <summary>Runs the job, recording the text of each modal form or message it shows, and closing it.</summary>
-        public static List<string> Run(Action job)
-        {
-            var shown = new List<string>();
-            void OnIdle(object sender, EventArgs e)
-            {
-                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
-                {
-                    shown.Add(Texts(form));
-                    form.Close();
-                }
-            }
-            Application.Idle += OnIdle;
-            try { job(); }
-            finally { Application.Idle -= OnIdle; }
-            return shown;
-        }
+        /// <summary>The control's controls, and theirs.</summary>
+        public static IEnumerable<Control> All(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
         // Mono's message box draws its text: it stands in a field of its own.
         private static string Texts(Control control) =>
-            string.Join(" ", new[] { control.Text, control.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(control) as string }.Concat(control.Controls.Cast<Control>().Select(Texts)).Where(t => !string.IsNullOrWhiteSpace(t)));
+            string.Join(" ", new[] { control.Text, control.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(control) as string }
+                .Concat(control.Controls.Cast<Control>().Select(Texts)).Where(t => !string.IsNullOrWhiteSpace(t)));
+
+        public void Dispose()
+        {
+            foreach (var key in devHosts) MileNor.Settings.Default.HostEnvironments.Remove(key);
+            Host.Shutdown();
+            Host.Window.Dispose();
+            Application.Idle -= CloseModal;
+        }
     }
 }

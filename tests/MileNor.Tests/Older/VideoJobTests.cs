@@ -4,46 +4,59 @@ using System.Linq;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core.Enums;
-using MileNor.Core.Helpers;
-using MileNor.Core.Models;
-using MileNor.PowerPoint.Controllers;
+using OfficeHost;
 using Xunit;
 
 namespace MileNor.Tests.Older
 {
     public class VideoJobTests
     {
-        // B7 Video export: each slide with shapes goes to the export folder as a presentation of its own, the
-        // slide drawn as one picture fitted to the export slide size; the add-in tells how many it wrote.
+        private static bool Clicked(System.Windows.Forms.Button button) { button.PerformClick(); return true; }
+
+        // B7 Video: with no export folder, Export opens the video settings, which refuse a folder that does not
+        // exist; once one is set, each slide with shapes (not placeholders only) is written there as a presentation
+        // of its own, the slide drawn as one picture on the export slide size, and the add-in tells what it wrote.
         [Fact]
-        public void EachSlideIsWrittenAsAPresentationOfItsPicture()
+        public void ExportWritesEachSlideAsAPresentationOfItsPicture()
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-video-" + Guid.NewGuid().ToString("N"))).FullName;
-            try
+            var settings = MileNor.Settings.Default;
+            var saved = Tuple.Create(settings.VideoExportFolder, settings.VideoExportFormat, settings.VideoExportOneFile, settings.VideoExportSlideSize);
+            using (var older = new OlderJobs(new PowerPointApp()))
             {
-                var app = new Application();
-                var addinApp = OlderJobs.Start(app);
-                var presentation = app.Presentations.Add();
-                for (int i = 1; i <= 2; i++)
-                    presentation.Slides.Add(i, PpSlideLayout.ppLayoutBlank).Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "Play " + i;
-                IPlayBookController controller = new PowerPointPlayBookController(addinApp, null, new LicenseManager(), null, false);
-                controller.SelectionChanged(null);
-
-                var shown = OlderJobs.Run(() => controller.ExportToFolder(new FillOptions { ExportSlideSize = VideoExportSlideSize.Widescreen },
-                    new ExportOptions { ConvertType = ExportConversion.PowerPointImages, ExportFolder = folder, ExportFormat = VideoExportFormat.PptX, PagesToExport = new[] { 1, 2 } }));
-
-                Assert.Equal(new[] { presentation.Name + "-01.pptx", presentation.Name + "-02.pptx" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f));
-                using (var written = new Aspose.Slides.Presentation(Path.Combine(folder, presentation.Name + "-02.pptx")))
+                try
                 {
-                    Assert.Equal(960, written.SlideSize.Size.Width);
-                    var picture = written.Slides.Single().Shapes.Single();
-                    Assert.True(picture.X >= 0 && picture.X + picture.Width <= 960 && picture.Height == 540);
+                    var presentation = ((Application)older.Host.App.Application).ActivePresentation;
+                    // The new presentation's title slide, and a play.
+                    presentation.Slides.Add(2, PpSlideLayout.ppLayoutBlank).Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "Trips Right";
+                    presentation.Slides[2].Shapes[1].Select();
+                    settings.VideoExportFolder = Path.Combine(folder, "missing");
+                    older.Answer = form => form.Controls.Find("btnOk", true).FirstOrDefault() is System.Windows.Forms.Button ok && Clicked(ok);
+                    older.Click("adxRibbonButtonVideoExport");
+                    older.AssertShown("Please choose an existing folder to export to.");
+
+                    settings.VideoExportFolder = folder;
+                    settings.VideoExportFormat = VideoExportFormat.PptX;
+                    settings.VideoExportOneFile = false;
+                    settings.VideoExportSlideSize = VideoExportSlideSize.Widescreen;
+                    older.Click("adxRibbonButtonVideoExport");
+
+                    // The title slide holds only placeholders: it is skipped, but counted.
+                    var file = Assert.Single(Directory.GetFiles(folder));
+                    Assert.Equal(Path.GetFileNameWithoutExtension(presentation.Name) + "-02.pptx", Path.GetFileName(file));
+                    using (var written = new Aspose.Slides.Presentation(file))
+                    {
+                        Assert.Equal(960, written.SlideSize.Size.Width);
+                        var picture = written.Slides.Single().Shapes.Single();
+                        Assert.True(picture.X >= 0 && picture.X + picture.Width <= 960 && picture.Height == 540);
+                    }
+                    older.AssertShown("Exported 2 file(s)");
                 }
-                Assert.Contains(shown, m => m.Contains("Exported 2 file(s)"));
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
+                finally
+                {
+                    (settings.VideoExportFolder, settings.VideoExportFormat, settings.VideoExportOneFile, settings.VideoExportSlideSize) = saved;
+                    Directory.Delete(folder, true);
+                }
             }
         }
     }

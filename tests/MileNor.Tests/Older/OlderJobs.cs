@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 using AddinExpress.MSO;
 using OfficeHost;
+using MileNor.Servers;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace MileNor.Tests.Older
@@ -50,6 +53,19 @@ namespace MileNor.Tests.Older
                 if (answered.Add(form) && Answer(form)) continue;
                 form.Close();
             }
+        }
+
+        /// <summary>What the coach's team holds on the partner's server stand-in: a playbook folder (at the partner's route), uploads allowed, no columns or angles yet.</summary>
+        public static void FillTeam(string hostKey, Func<string, string> folders, string folderJson)
+        {
+            var web = new WebClient { BaseAddress = HostServer.DevHosts[hostKey] };
+            string Post(string route, JToken body) { web.Headers[HttpRequestHeader.ContentType] = "application/json"; return web.UploadString(route, body.ToString()); }
+            var signIn = JObject.Parse(Post("auth/login", new JObject { ["email"] = "coach@example.org" }));
+            web.Headers["x-ident-cookie"] = (string)signIn["token"];
+            var team = (string)signIn["teamId"];
+            Post(folders(team), JObject.Parse(folderJson));
+            Post("lookups/" + team, new JObject { ["id"] = "uploadconfig", ["supportsUpload"] = true });
+            foreach (var lookup in new[] { "columns", "columnsets", "angles" }) Post("lookups/" + team + "/" + lookup, new JArray());
         }
 
         /// <summary>Asserts that a form or message the add-in showed holds the text (the failure lists what it showed).</summary>

@@ -1,0 +1,68 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Windows.Forms;
+using AdysTech.CredentialManager;
+using Microsoft.Office.Core;
+using MileNor.Core.Hudl;
+using MileNor.Servers;
+using OfficeHost;
+using Xunit;
+using PPT = Microsoft.Office.Interop.PowerPoint;
+
+namespace MileNor.Tests.Older
+{
+    public class HudlJobTests
+    {
+        // B14 Upload Playbook and View Jobs: signed in with the saved Hudl credentials, the playbook goes to the
+        // folder chosen in the Hudl panel: each slide's picture is uploaded and a playlist job is created, which
+        // View Jobs lists. Without a playlist name the dialog does not let it upload.
+        [Fact]
+        public void PlaybookUploadedToTheChosenFolderIsListedInViewJobs()
+        {
+            using (var server = new HostServer())
+            using (var older = new OlderJobs(new PowerPointApp(), "Hudl"))
+            {
+                server.Start("Hudl");
+                OlderJobs.FillTeam("Hudl", team => "folders/" + team, "{ id: 'f7', name: 'Offense' }");
+                var presentation = ((PPT.Application)older.Host.App.Application).ActivePresentation;
+                for (int i = 1; i <= 2; i++)
+                    presentation.Slides.Add(i, PPT.PpSlideLayout.ppLayoutBlank).Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "Play " + i;
+                    presentation.Slides[1].Shapes[1].Select();
+                CredentialManager.SaveCredentials("JALRITEC.Hudl", new NetworkCredential("coach@example.org", "secret"));
+                try
+                {
+                    older.Click("adxRibbonButtonHudlPanel");
+                    var folders = (TreeView)OlderJobs.All(older.Host.Window).Single(c => c.Name == "tvFolders" && c.FindForm()?.GetType().Name == "HudlPanel");
+                    folders.SelectedNode = folders.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Offense");
+
+                    bool uploadWithoutName = true;
+                    older.Answer = form =>
+                    {
+                        if (!(form.Controls.Find("btnUpload", true).FirstOrDefault() is Button upload)) return false;
+                        var name = OlderJobs.All(form).OfType<TextBox>().First();
+                        OlderJobs.All(form).OfType<TextBox>().ElementAt(1).Text = "coach@example.org";
+                        name.Text = "";
+                        uploadWithoutName = upload.Enabled;
+                        name.Text = "Week 1";
+                        upload.PerformClick();
+                        return true;
+                    };
+                    older.Click("adxRibbonButtonHudlUploadPlaybook");
+                    older.Answer = form => false;
+                    older.Click("adxRibbonButtonHudlViewJobs");
+
+                    Assert.False(uploadWithoutName);
+                    older.AssertShown($"Uploaded {presentation.Slides.Count} Play Playlist - {presentation.Slides.Count} Slide Image(s)");
+                    older.AssertShown("to Folder Offense");
+                    older.AssertShown("Hudl Upload Jobs");
+                    Assert.Equal("Week 1", HudlAPIService.GetJobs().Single().Name);
+                }
+                finally
+                {
+                    CredentialManager.RemoveCredentials("JALRITEC.Hudl");
+                }
+            }
+        }
+    }
+}

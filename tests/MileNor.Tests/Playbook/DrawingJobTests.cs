@@ -1,0 +1,376 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using MileNor.Core;
+using MileNor.Core.Extensions;
+using MileNor.Core.Interfaces;
+using MileNor.Core.Models;
+using TemplateItem = MileNor.Playbook.Core.Models.TemplateItem;
+using MileNor.Playbook.Core.Factories;
+using MileNor.Playbook.Core.Interfaces;
+using MileNor.Playbook.Core.Models;
+using MileNor.Playbook.Interfaces;
+using OfficeHost;
+using Xunit;
+using PP = Microsoft.Office.Interop.PowerPoint;
+
+namespace MileNor.Tests.Playbook
+{
+    /// <summary>
+    /// Jobs A2-A8 of the Playbook add-in: the host example starts the add-in's module; the ribbon's
+    /// Playbook tab stays hidden while the licence server refuses, so its jobs are run from behind
+    /// that check through the controllers that the handlers call.
+    /// </summary>
+    public class DrawingJobTests
+    {
+        private static void OnSta(Action body)
+        {
+            Exception failure = null;
+            var thread = new Thread(() => { try { body(); } catch (Exception ex) { failure = ex; } });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (failure != null) throw new Exception("failed on the STA thread", failure);
+        }
+
+        // The text of each message box that the add-in shows while the action runs (each is closed).
+        private static List<string> Messages(Action action)
+        {
+            var shown = new List<string>();
+            void OnIdle(object sender, EventArgs e)
+            {
+                foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Core.Forms.MessageViewForm>().Where(f => f.Visible).ToList())
+                {
+                    shown.Add(form.Text + ": " + form.Controls.Find("txtMessage", true).Single().Text);
+                    form.Close();
+                }
+            }
+            System.Windows.Forms.Application.Idle += OnIdle;
+            try { action(); }
+            finally { System.Windows.Forms.Application.Idle -= OnIdle; }
+            return shown;
+        }
+
+        // ServiceRegistry's built-in services live for the test process, which starts the add-in many
+        // times: each start gets a message service that shows again (a shutdown silences it) and a
+        // settings service over the settings that this start loaded.
+        private static Host Start(HostApp app)
+        {
+            if (ServiceRegistry.IsInitialized)
+                ServiceRegistry.Add<IMessageService>(new MileNor.Core.Services.MessageService());
+            var host = Host.Start(app, typeof(MileNor.Playbook.Addin.AddinModule));
+            ServiceRegistry.Add<ISettingsService>(new MileNor.Core.Services.SettingsService((IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>()));
+            return host;
+        }
+
+        // Runs the action, answering its file dialog (Mono's dialog form, found by its title) with the path.
+        private static void SaveAs(string title, string path, Action action)
+        {
+            void OnIdle(object sender, EventArgs e)
+            {
+                var form = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Visible && f.Text == title);
+                if (form == null) return;
+                System.Windows.Forms.Application.Idle -= OnIdle;
+                Descendants(form).OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = path;
+                Descendants(form).OfType<System.Windows.Forms.Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
+            }
+            System.Windows.Forms.Application.Idle += OnIdle;
+            try { action(); }
+            finally { System.Windows.Forms.Application.Idle -= OnIdle; }
+        }
+
+        private static IEnumerable<System.Windows.Forms.Control> Descendants(System.Windows.Forms.Control control) =>
+            control.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+
+        /// <summary>
+        /// The add-in started by the host example on PowerPoint, with a template library of two
+        /// templates made with the add-in's template editor ("One Up": one slot, "Two Up": two
+        /// slots) and a folder of plays, as the playbook pane loads them.
+        /// </summary>
+        private sealed class PowerPointBook : IDisposable
+        {
+            private readonly string _root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pb-" + Guid.NewGuid().ToString("N"))).FullName;
+
+            public PowerPointBook()
+            {
+                var templates = Directory.CreateDirectory(Path.Combine(_root, "Templates")).FullName;
+                MakeTemplate(templates, "One Up", 2);
+                MakeTemplate(templates, "Two Up", 2, 3);
+                Directory.CreateDirectory(Path.Combine(_root, "Plays"));
+                Host = Start(new PowerPointApp());
+                App = (PP.Application)Host.App.Application;
+                var settings = (IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>();
+                settings.Libraries = new LibraryContainer();
+                settings.AddLibrary("Templates", new JALRITECLibrary(templates));
+                UI.LoadLibraries();
+            }
+
+            public Host Host { get; }
+            public PP.Application App { get; }
+            public IPlaybookUIController UI => ServiceRegistry.Get<IPlaybookUIController>();
+            public IPlaybookController Controller => ServiceRegistry.Get<IPlaybookController>();
+
+            public PP.Slide Slide => App.ActiveWindow.View.Slide as PP.Slide;
+
+            /// <summary>The module's ribbon control in the field of that name.</summary>
+            public T Control<T>(string field) => (T)Host.Module.GetType().GetField(field,
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Host.Module);
+
+            /// <summary>The first slot of the slide's template.</summary>
+            public ITemplateSlot Slot(PP.Slide slide) =>
+                MileNor.Playbook.Core.Template.PowerPointTemplate.Initialize(App, App.GetActivePresentationId(), slide, false).Slots.Values.First();
+
+            /// <summary>Picks the template in the Select Template gallery as its handler does.</summary>
+            public void PickTemplate(string caption)
+            {
+                var gallery = Control<AddinExpress.MSO.ADXRibbonGallery>("adxRibbonGallerySelectTemplate");
+                UI.SelectedTemplateChanged(gallery.Items.ToList().FindIndex(i => i.Caption == caption + ".pptx"));
+            }
+
+            /// <summary>The n-th play picture on the slide.</summary>
+            public PP.Shape Picture(PP.Slide slide, int n) =>
+                slide.Shapes.Cast<PP.Shape>().Where(x => x.Type == Microsoft.Office.Core.MsoShapeType.msoPicture).ElementAt(n);
+
+            /// <summary>Back in the playbook's window with the n-th play of the slide selected.</summary>
+            public void Back(PP.Slide slide, int n)
+            {
+                ((PP.Presentation)slide.Parent).Windows[1].Activate();
+                Picture(slide, n).Select();
+            }
+
+            /// <summary>Adds the play to the next empty slot, as the playbook pane's insert does.</summary>
+            public void Add(ILibraryItem play)
+            {
+                var added = false;
+                Assert.Empty(Messages(() => added = Controller.AddItem(play)));
+                Assert.True(added);
+            }
+
+            /// <summary>A play picture of the given size in the plays folder.</summary>
+            public ILibraryItem Play(string name, int width = 40, int height = 20)
+            {
+                var file = Path.Combine(_root, "Plays", name + ".png");
+                using (var bitmap = new Bitmap(width, height)) bitmap.Save(file, ImageFormat.Png);
+                return LibraryFactory.CreateItem(file);
+            }
+
+            /// <summary>A play drawn on a slide of its own presentation in the plays folder.</summary>
+            public ILibraryItem PptPlay(string name)
+            {
+                var file = Path.Combine(_root, "Plays", name + ".pptx");
+                var app = new PP.Application();
+                var presentation = app.Presentations.Add();
+                presentation.Slides.Add(1, PP.PpSlideLayout.ppLayoutBlank).Shapes
+                    .AddTextbox(Microsoft.Office.Core.MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = name;
+                presentation.SaveAs(file);
+                presentation.Close();
+                return LibraryFactory.CreateItem(file);
+            }
+
+            private static void MakeTemplate(string folder, string name, params int[] groups)
+            {
+                var app = new PP.Application();
+                var presentation = app.Presentations.Add();
+                presentation.Slides.Add(1, PP.PpSlideLayout.ppLayoutBlank);
+                ITemplateEditorController editor = new MileNor.Playbook.Core.Controllers.PowerPointTemplateEditorController(app);
+                foreach (var group in groups)
+                    editor.AddTemplateItems(group, new List<TemplateItem>
+                    {
+                        new TemplateItem { ItemType = "Count", Size = new Size(40, 20) },
+                        new TemplateItem { ItemType = "Title", Size = new Size(200, 20) },
+                        new TemplateItem { ItemType = "Drawing", Size = new Size(300, 200) }
+                    });
+                presentation.SaveAs(Path.Combine(folder, name + ".pptx"));
+                presentation.Close();
+            }
+
+            public void Dispose()
+            {
+                Host.Shutdown();
+                var file = ((IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>()).AddinSettingsFile;
+                foreach (var f in new[] { file, file + ".bak" })
+                    if (File.Exists(f)) File.Delete(f);
+                Directory.Delete(_root, true);
+            }
+        }
+
+
+        // A2 Panes: behind the licence check of the Play Editor button, the play editor pane opens
+        // and closes (the button itself and the playbook pane: PlaybookAddinStartTests).
+        [Fact]
+        public void A2_PlayEditorPaneOpensAndClosesBehindTheLicenceCheck()
+        {
+            OnSta(() =>
+            {
+                var host = Start(new PowerPointApp());
+                try
+                {
+                    var playEditor = ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorUIController>();
+                    playEditor.TogglePlayEditorPane();
+                    Assert.True(playEditor.PlayEditorVisible);
+                    playEditor.TogglePlayEditorPane();
+                    Assert.False(playEditor.PlayEditorVisible);
+                }
+                finally
+                {
+                    // The play editor pane leaves hiding its loading wait to its views, which do not.
+                    ServiceRegistry.WaitingService.Hide();
+                    host.Shutdown();
+                }
+            });
+        }
+
+        // A3 Templates: the template picked in the gallery goes on a new slide (Add) and replaces
+        // the layout of the active slide (Update); with no presentation open, Add says so.
+        [Fact]
+        public void A3_TemplateFromTheGalleryIsAddedAndUpdated()
+        {
+            OnSta(() =>
+            {
+                using (var book = new PowerPointBook())
+                {
+                    book.PickTemplate("One Up");
+                    book.Controller.AddTemplate();
+                    Assert.Equal(3, book.Slide.Shapes.Count);
+
+                    book.PickTemplate("Two Up");
+                    book.Controller.UpdateTemplate();
+                    Assert.Equal(6, book.Slide.Shapes.Count);
+                    Assert.Equal(1, book.App.ActivePresentation.Slides.Count);
+
+                    book.App.ActivePresentation.Close();
+                    Assert.Contains(Messages(() => book.Controller.AddTemplate()), m => m.Contains("Open a playbook document before adding a template"));
+                }
+            });
+        }
+
+        // A4 Drawings: Edit opens the selected slot's play; Save Copy puts a copy of the play in
+        // the slot and opens it; Duplicate puts another copy in the next empty slot. With nothing
+        // selected, Edit asks for a slot.
+        [Fact]
+        public void A4_DrawingIsEditedCopiedAndDuplicated()
+        {
+            OnSta(() =>
+            {
+                using (var book = new PowerPointBook())
+                {
+                    book.PickTemplate("Two Up");
+                    book.Controller.AddTemplate();
+                    var play = book.PptPlay("Trips Right");
+                    book.Add(play);
+                    var slide = book.Slide;
+
+                    Assert.Contains(Messages(() => book.Controller.Edit()), m => m.Contains("Please select a slot shape to edit"));
+
+                    book.Picture(slide, 0).Select();
+                    book.Controller.Edit();
+                    Assert.Equal(play.FilePath, book.App.ActivePresentation.FullName);
+
+                    book.Back(slide, 0);
+                    var copy = Path.Combine(Path.GetDirectoryName(play.FilePath), "Trips Right copy.pptx");
+                    SaveAs("Enter new Filename", copy, () => book.Controller.SaveAs());
+                    Assert.Equal(copy, book.App.ActivePresentation.FullName);
+                    Assert.Equal("Trips Right", book.App.ActivePresentation.Slides[1].Shapes[1].TextFrame.TextRange.Text);
+                    Assert.Equal(new[] { copy }, MileNor.Playbook.Core.Template.PowerPointTemplate.GetTemplateFilenames(slide));
+
+                    book.Back(slide, 0);
+                    var second = Path.Combine(Path.GetDirectoryName(play.FilePath), "Trips Right 2.pptx");
+                    SaveAs("Enter new Filename", second, () => book.Controller.Duplicate());
+                    Assert.Equal(second, book.App.ActivePresentation.FullName);
+                    Assert.Equal(new[] { copy, second }, MileNor.Playbook.Core.Template.PowerPointTemplate.GetTemplateFilenames(slide).OrderBy(f => f != copy));
+                }
+            });
+        }
+
+        // A5 Refresh: a play edited on disk (twice as wide) is taken again into its slot, for the
+        // selected drawing and for all drawings of the presentation.
+        [Fact]
+        public void A5_RefreshTakesThePlayAgainFromItsFile()
+        {
+            OnSta(() =>
+            {
+                using (var book = new PowerPointBook())
+                {
+                    book.PickTemplate("One Up");
+                    book.Controller.AddTemplate();
+                    book.Add(book.Play("Trips Right"));
+                    book.Add(book.Play("Blast"));
+                    var slides = book.App.ActivePresentation.Slides;
+                    Assert.Equal(150f, book.Picture(slides[2], 0).Height);
+
+                    book.Play("Trips Right", 80, 20);
+                    book.Play("Blast", 80, 20);
+                    book.Back(slides[1], 0);
+                    book.Controller.Refresh();
+                    Assert.Equal(75f, book.Picture(slides[1], 0).Height);
+                    Assert.Equal(150f, book.Picture(slides[2], 0).Height);
+
+                    book.Controller.RefreshDocument();
+                    Assert.Equal(75f, book.Picture(slides[2], 0).Height);
+                }
+            });
+        }
+        // A6 Flip: the selected drawing turns over top to bottom, then every drawing of the
+        // presentation left to right; with no drawing selected, Flip asks for one.
+        [Fact]
+        public void A6_DrawingsAreFlipped()
+        {
+            OnSta(() =>
+            {
+                using (var book = new PowerPointBook())
+                {
+                    book.PickTemplate("One Up");
+                    book.Controller.AddTemplate();
+                    book.Add(book.Play("Trips Right"));
+                    book.Add(book.Play("Blast"));
+                    var slides = book.App.ActivePresentation.Slides;
+
+                    book.Back(slides[1], 0);
+                    book.Controller.FlipVertical();
+                    book.Controller.FlipDocumentHorizontal();
+
+                    Assert.Equal(new[] { (true, true), (true, false) }, new[] { 1, 2 }.Select(n => book.Slot(slides[n])).Select(x => (x.IsFlippedHash, x.IsFlippedLos)));
+                    slides[2].Select();
+                    Assert.Contains(Messages(() => book.Controller.FlipVertical()), m => m.Contains("Please select a slot shape to flip vertical"));
+                }
+            });
+        }
+
+        // A8 Numbering: the start number numbers the drawings on from it, a skipped drawing loses
+        // its number, and reset on all slides starts each slide again at the start number; skip
+        // with no drawing selected asks for one and leaves the box unticked.
+        [Fact]
+        public void A8_DrawingsAreNumberedFromTheRibbon()
+        {
+            OnSta(() =>
+            {
+                using (var book = new PowerPointBook())
+                {
+                    book.PickTemplate("Two Up");
+                    book.Controller.AddTemplate();
+                    foreach (var play in new[] { "Trips Right", "Blast", "Dive" })
+                        book.Add(book.Play(play));
+                    var slides = book.App.ActivePresentation.Slides;
+                    string[] Counts() => slides.Cast<PP.Slide>().SelectMany(x => x.Shapes.Cast<PP.Shape>()).Where(x => x.Name == "TextBox 3" || x.Name == "TextBox 8").Select(x => x.TextFrame.TextRange.Text).ToArray();
+
+                    book.UI.SetStartNumber("10");
+                    Assert.Equal(new[] { "10", "11", "12", "" }, Counts());
+                    book.Back(slides[1], 0);
+                    book.UI.SkipNumbering(true);
+                    Assert.Equal(new[] { "", "10", "11", "" }, Counts());
+                    book.UI.ResetNumberingAllPages(true);
+                    Assert.Equal(new[] { "", "10", "10", "" }, Counts());
+                    Assert.True(ServiceRegistry.Get<IPlaybookSettings>().ResetNumbering);
+
+                    slides[2].Select();
+                    Assert.Contains(Messages(() => book.UI.SkipNumbering(true)), m => m.Contains("Please select a slot shape to skip"));
+                    Assert.False(book.Control<AddinExpress.MSO.ADXRibbonCheckBox>("adxRibbonCheckBoxSkipNumbering").Pressed);
+                }
+            });
+        }
+    }
+}

@@ -476,7 +476,7 @@ namespace DevExpress.XtraEditors
             get => ComboBox.SelectedIndex;
             set
             {
-                if (value < -1 || value >= ComboBox.Items.Count || value == ComboBox.SelectedIndex) return;
+                if (value < -1 || value >= Properties.Items.Count || (value >= 0 && Equals(EditValue, Properties.Items[value]))) return;
                 EditValue = value < 0 ? null : Properties.Items[value];
             }
         }

@@ -165,7 +165,7 @@ namespace DevExpress.XtraEditors
                 var item = Items[e.Index];
                 int x = e.Bounds.Left + 2;
                 int index = -1;
-                if (!string.IsNullOrEmpty(ImageIndexMember)) { var v = FilterItemOnProperty(item, ImageIndexMember); if (v is int i) index = i; }
+                if (!string.IsNullOrEmpty(ImageIndexMember)) { var v = System.ComponentModel.TypeDescriptor.GetProperties(item).Find(ImageIndexMember, true)?.GetValue(item); if (v is int i) index = i; }
                 var image = ImageListHelper.GetImage(imageList, index);
                 if (image != null)
                 {

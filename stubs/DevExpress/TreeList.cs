@@ -468,6 +468,8 @@ namespace DevExpress.XtraTreeList
             target.Add(node.TreeNode);
             UpdateImages(node);
             ScheduleStyles();
+            // As the TreeList does, the first node of an empty list takes the focus.
+            if (focusedNode == null && parentNode == null) FocusedNode = node;
             return node;
         }
 

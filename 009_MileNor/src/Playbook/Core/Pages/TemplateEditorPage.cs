@@ -101,6 +101,10 @@ namespace MileNor.Playbook.Core.Pages
 
         private int GroupNo => (int)spinGroupNo.Value;
 
+        // The pane opens this view while it is already showing (ShowTemplateEditor), so the view
+        // loads as it is activated too.
+        public override void ViewActivated() => Showing();
+
         public override void Showing()
         {
             LoadItems();

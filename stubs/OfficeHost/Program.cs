@@ -1,9 +1,11 @@
 // Host example (stands in for PowerPoint or Visio starting an add-in):
 //   OfficeHost.exe --host powerpoint|visio [--addin <add-in dll>] [--click <control id or field>[=<value>]]... [--dump]
 // Opens the host window with the add-in loaded; --click fires ribbon controls as a click would, and --dump
-// prints the document's slides or pages and shapes after the clicks and exits.
+// prints the document's slides or pages and shapes after the clicks and exits (printing and closing each
+// dialog that opens on the way).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace OfficeHost
@@ -31,6 +33,9 @@ namespace OfficeHost
             }
 
             Application.EnableVisualStyles();
+            // A --dump run answers no dialog: each one that opens is printed and closed (cancelled).
+            if (dump)
+                Application.Idle += (s, e) => CloseDialogs();
             Host host;
             try
             {
@@ -63,6 +68,18 @@ namespace OfficeHost
             Application.Run(host.Window);
             return 0;
         }
+
+        private static void CloseDialogs()
+        {
+            foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+            {
+                Console.WriteLine($"dialog '{form.Text}': {string.Join(" | ", Texts(form).Where(t => t.Length > 0))}");
+                form.DialogResult = DialogResult.Cancel;
+            }
+        }
+
+        private static IEnumerable<string> Texts(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(c => new[] { c.Text.Trim() }.Concat(Texts(c)));
 
         private static HostApp CreateApp(string host)
         {

@@ -59,8 +59,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public string Version => "16.0";
 
-        /// <summary>The main window's handle: the host example sets it to its own window, which owns the add-ins' dialogs.</summary>
-        public int HWND { get; set; }
+        public int HWND { get; set; } // the host example sets its window's handle
 
         public MsoTriState Visible { get; set; } = MsoTriState.msoTrue;
 

@@ -67,8 +67,7 @@ namespace Microsoft.Office.Interop.Visio
 
         public int ProcessID => System.Diagnostics.Process.GetCurrentProcess().Id;
 
-        /// <summary>The main window's handle: the host example sets it to its own window, which owns the add-ins' dialogs.</summary>
-        public int WindowHandle32 { get; set; }
+        public int WindowHandle32 { get; set; } // the host example sets its window's handle
 
         public short AlertResponse { get; set; }
 

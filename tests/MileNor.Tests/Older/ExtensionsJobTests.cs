@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core.LearnToWin;
 using MileNor.Core.Models;
+using MileNor.Forms;
 using MileNor.Integrations.Core.Models.GoArmyEdge;
 using MileNor.Servers;
 using OfficeHost;
@@ -18,137 +20,127 @@ namespace MileNor.Tests.Older
 {
     /// <summary>
     /// The older add-in's extension tabs (B9-B13), in the add-in as the host example starts it. Each tab stays hidden
-    /// behind its licence extension (the licence server's stand-in refuses), so each test runs what the tab's
-    /// handler runs after that check, through the module's controllers.
+    /// behind its licence extension (the licence server's stand-in refuses), so each test runs the tab's handler, or
+    /// what it runs, through the module's controllers.
     /// </summary>
     public class ExtensionsJobTests
     {
-        private static void InPowerPoint(Action<Host, AddinModule, Application> job) =>
-            InHost("powerpoint", (host, module) => job(host, module, (Application)host.App.Application));
+        private static HostApp App(string hostName) => hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp();
 
-        private static void InHost(string hostName, Action<Host, AddinModule> job)
-        {
-            var host = Host.Start(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp(), typeof(AddinModule));
-            try
-            {
-                Assert.Empty(host.Errors);
-                job(host, (AddinModule)host.Module);
-            }
-            finally
-            {
-                host.Shutdown();
-                host.Window.Dispose();
-            }
-        }
-
-        // B9: StatusPro's Export asks for its folder, keeps it in the settings, turns the plays into SVG pages and
-        // hands them to the play parser, which reads SVG with WPF: under Mono the export stops there. Its tab cannot be
-        // clicked unlicensed, so the test runs its handler.
+        // B9: StatusPro's Export asks for its folder, keeps it in the settings, turns the plays into SVG pages and hands
+        // them to the play parser, which reads SVG with WPF: under Mono the export stops there, with its error message.
         [Theory]
         [InlineData("powerpoint")]
         [InlineData("visio")]
-        public void StatusProExportTurnsThePlaysIntoSvgPagesForTheParser(string hostName) => InHost(hostName, (host, module) =>
+        public void StatusProExportTurnsThePlaysIntoSvgPagesForTheParser(string hostName)
         {
-            Assert.Throws<InvalidOperationException>(() => host.Click("adxRibbonButtonStatusProExport"));
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-sp-" + Guid.NewGuid().ToString("N"))).FullName;
-            if (host.App.Application is VisioApplication visio)
-                visio.ActiveDocument.SaveAs(Path.Combine(folder, "Plays.vsdx"));
-            void OnIdle(object sender, EventArgs e)
-            {
-                foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Forms.PlayParserSettings>().Where(f => f.Visible).ToList())
-                {
-                    form.ExportFolder = folder;
-                    ((System.Windows.Forms.Button)form.Controls.Find("btnOk", true).Single()).PerformClick();
-                }
-            }
-            System.Windows.Forms.Application.Idle += OnIdle;
+            using (var jobs = new OlderJobs(App(hostName)))
             try
             {
-                var error = Assert.Throws<TargetInvocationException>(() => typeof(AddinModule).GetMethod("adxRibbonButtonStatusProExport_OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(module, new object[] { null, null, false }));
-                Assert.Contains("PresentationFramework", error.InnerException.Message);
-                Assert.Contains("ExportToStatusPro", error.InnerException.StackTrace);
+                Assert.Throws<InvalidOperationException>(() => jobs.Host.Click("adxRibbonButtonStatusProExport"));
+                if (jobs.Host.App.Application is VisioApplication visio)
+                    visio.ActiveDocument.SaveAs(Path.Combine(folder, "Plays.vsdx"));
+                jobs.Answer = form =>
+                {
+                    if (!(form is PlayParserSettings settings)) return false;
+                    settings.ExportFolder = folder;
+                    ((Button)form.Controls.Find("btnOk", true).Single()).PerformClick();
+                    return true;
+                };
+
+                jobs.Click("adxRibbonButtonStatusProExport");
+
                 Assert.Equal(folder, Settings.Default.StatusProExportFolder);
+                jobs.AssertShown("Could not load file or assembly 'PresentationFramework");
             }
             finally
             {
-                System.Windows.Forms.Application.Idle -= OnIdle;
                 Directory.Delete(folder, true);
             }
-        });
+        }
 
         // B10: JALRITEC's Flip turns the active slide's or page's drawing over: a shape on the left goes to the right.
         [Theory]
         [InlineData("powerpoint")]
         [InlineData("visio")]
-        public void JalritecFlipMirrorsTheDrawing(string hostName) => InHost(hostName, (host, module) =>
+        public void JalritecFlipMirrorsTheDrawing(string hostName)
         {
-            if (host.App.Application is Application app)
+            using (var jobs = new OlderJobs(App(hostName)))
             {
-                var box = app.ActivePresentation.Slides[1].Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 10, 20, 50, 30);
-                module.PlayController.FlipDrawing();
-                Assert.Equal(app.ActivePresentation.PageSetup.SlideWidth - 60, box.Left, 1);
+                if (jobs.Host.App.Application is Application app)
+                {
+                    var box = app.ActivePresentation.Slides[1].Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 10, 20, 50, 30);
+                    jobs.Click("adxRibbonButtonJALRITECExtensionsFlip");
+                    Assert.Equal(app.ActivePresentation.PageSetup.SlideWidth - 60, box.Left, 1);
+                }
+                else
+                {
+                    var page = ((VisioApplication)jobs.Host.App.Application).ActivePage;
+                    var box = page.DrawRectangle(0.5, 1, 1.5, 2);
+                    jobs.Click("adxRibbonButtonJALRITECExtensionsFlip");
+                    Assert.Equal(page.PageSheet.CellsU["PageWidth"].ResultIU - 1, box.CellsU["PinX"].ResultIU, 2);
+                }
             }
-            else
-            {
-                var page = ((VisioApplication)host.App.Application).ActivePage;
-                var box = page.DrawRectangle(0.5, 1, 1.5, 2);
-                module.PlayController.FlipDrawing();
-                Assert.Equal(page.PageSheet.CellsU["PageWidth"].ResultIU - 1, box.CellsU["PinX"].ResultIU, 2);
-            }
-        });
+        }
 
         // B11: LearnToWin's Export uploads a picture of each chosen slide or page into the folder picked in its dialog
         // (the setting LearnToWinAPIHost points the add-in at the server stand-in).
         [Theory]
         [InlineData("powerpoint")]
         [InlineData("visio")]
-        public void LearnToWinExportUploadsThePlaysIntoTheChosenFolder(string hostName) => InHost(hostName, (host, module) =>
+        public void LearnToWinExportUploadsThePlaysIntoTheChosenFolder(string hostName)
         {
             var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/coach/";
             var saved = Settings.Default.LearnToWinAPIHost;
             using (var server = new HostServer())
+            using (var jobs = new OlderJobs(App(hostName)))
             try
             {
                 server.Start("LearnToWin", url);
                 Settings.Default.LearnToWinAPIHost = url.TrimEnd('/');
                 Assert.True(LearnToWinAPIService.Login("coach@example.org", "secret"));
                 var id = LearnToWinAPIService.AddFolder("Week 1", new List<int>());
-                var folder = LearnToWinAPIService.GetFolders().Single(f => f.Id == id);
                 string name;
-                if (host.App.Application is Application app)
+                if (jobs.Host.App.Application is Application app)
                 {
-                    var player = app.ActivePresentation.Slides[1].Shapes.AddShape(MsoAutoShapeType.msoShapeOval, 100, 100, 40, 40);
-                    OlderJobs.Run(() => player.Select());
+                    app.ActivePresentation.Slides[1].Shapes.AddShape(MsoAutoShapeType.msoShapeOval, 100, 100, 40, 40).Select();
                     name = app.ActivePresentation.FullName;
                 }
                 else
                 {
-                    var visio = (VisioApplication)host.App.Application;
+                    var visio = (VisioApplication)jobs.Host.App.Application;
                     visio.ActivePage.DrawOval(1, 1, 1.5, 1.5);
                     name = visio.ActiveDocument.Name;
                 }
 
-                var shown = OlderJobs.Run(() => module.PlaybookController.ExportToFolder(module.FillOptions,
-                    new ExportOptions { ConvertType = ExportConversion.LearnToWin, L2WExportFolder = folder, PagesToExport = new[] { 1 } }));
+                jobs.Module.PlaybookController.ExportToFolder(jobs.Module.FillOptions, new ExportOptions
+                {
+                    ConvertType = ExportConversion.LearnToWin,
+                    L2WExportFolder = LearnToWinAPIService.GetFolders().Single(f => f.Id == id),
+                    PagesToExport = new[] { 1 }
+                });
 
                 Assert.Equal(Path.GetFileNameWithoutExtension(name) + "-01.png", LearnToWinAPIService.GetFilesForFolder(id).Single().Title);
-                Assert.Contains(shown, m => m.Contains("Uploaded 1 file(s) of 1 to the LearnToWin folder Week 1."));
+                jobs.AssertShown("Uploaded 1 file(s) of 1 to the LearnToWin folder Week 1.");
             }
             finally
             {
                 Settings.Default.LearnToWinAPIHost = saved;
             }
-        });
+        }
 
         // B12: PlayMaker Pro's Export puts the plays that its import wrote (reading the .fbd file needs WPF) into the
         // slots of the chosen page template (each slot's frame grouped with the play's picture), in a new presentation,
         // and removes the import folder. The controller checks the licence extension itself: this runs what follows.
         [Fact]
-        public void PlayMakerProExportFillsTheTemplatesSlotsWithThePlays() => InPowerPoint((host, module, app) =>
+        public void PlayMakerProExportFillsTheTemplatesSlotsWithThePlays()
         {
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pmp-" + Guid.NewGuid().ToString("N"))).FullName;
+            using (var jobs = new OlderJobs(new PowerPointApp()))
             try
             {
+                var app = (Application)jobs.Host.App.Application;
                 var template = app.Presentations.Add(MsoTriState.msoFalse);
                 var slot = template.Slides.Add(1, PpSlideLayout.ppLayoutBlank).Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 10, 10, 200, 150);
                 slot.Tags.Add("User.MileNorType", "Drawing");
@@ -162,7 +154,7 @@ namespace MileNor.Tests.Older
                 play.Close();
 
                 typeof(PMPImportController).GetMethod("TransferToTemplate", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(module.PMPImportController, new object[] { Path.Combine(root, "One Play.pptx"), exportPath, module.FillOptions, false });
+                    .Invoke(jobs.Module.PMPImportController, new object[] { Path.Combine(root, "One Play.pptx"), exportPath, jobs.Module.FillOptions, false });
 
                 var filled = app.ActivePresentation.Slides[1].Shapes[1];
                 Assert.Equal(MsoShapeType.msoGroup, filled.Type);
@@ -173,19 +165,22 @@ namespace MileNor.Tests.Older
             {
                 Directory.Delete(root, true);
             }
-        });
+        }
 
         // B13: Go Army Edge's Drill Notes are kept on the active slide or page and read back from it.
         [Theory]
         [InlineData("powerpoint")]
         [InlineData("visio")]
-        public void GoArmyEdgeDrillNotesAreKeptOnThePlay(string hostName) => InHost(hostName, (host, module) =>
+        public void GoArmyEdgeDrillNotesAreKeptOnThePlay(string hostName)
         {
-            module.PlayController.SetGAEDrillSettings(new List<GAEDrillNote> { new GAEDrillNote { Title = "Trips Right", Note = "Stalk block" } });
+            using (var jobs = new OlderJobs(App(hostName)))
+            {
+                jobs.Module.PlayController.SetGAEDrillSettings(new List<GAEDrillNote> { new GAEDrillNote { Title = "Trips Right", Note = "Stalk block" } });
 
-            var note = module.PlayController.GetGAEDrillSettings().Single();
-            Assert.Equal("Trips Right", note.Title);
-            Assert.Equal("Stalk block", note.Note);
-        });
+                var note = jobs.Module.PlayController.GetGAEDrillSettings().Single();
+                Assert.Equal("Trips Right", note.Title);
+                Assert.Equal("Stalk block", note.Note);
+            }
+        }
     }
 }

@@ -351,6 +351,8 @@ namespace MileNor
 
             // initializing powerpoint
             if (Default.PlayEditorSettings == null) Default.PlayEditorSettings = new PlayEditorSettings();
+            // The Catapult settings (the LANTATRA field mappings, the player options) that the handlers read: nothing else creates them.
+            if (Default.ThunderCloudSettings == null) Default.ThunderCloudSettings = new ThunderCloudSettings();
             // The libraries are filled once. Once PowerPointInitialized is set, the user's own
             // library lists are never replaced, even if the default folders change.
             if (!Default.PlayEditorSettings.PowerPointInitialized)

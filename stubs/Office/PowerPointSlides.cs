@@ -78,6 +78,16 @@ namespace Microsoft.Office.Interop.PowerPoint
         public void Export(string FileName, string FilterName, int ScaleWidth = 0, int ScaleHeight = 0)
         {
             var setup = Presentation.PageSetup;
+            if (FilterName.TrimStart('.').StartsWith("ppt", StringComparison.OrdinalIgnoreCase))
+            {
+                // The "pptx" filter writes the slide alone as a presentation.
+                var single = new Presentation(Presentation.Application, FileName);
+                single.PageSetup.SlideWidth = setup.SlideWidth;
+                single.PageSetup.SlideHeight = setup.SlideHeight;
+                ((SlidesClass)single.Slides).Insert(1, Copy(single));
+                PowerPointFile.Write(single, FileName);
+                return;
+            }
             StandInImage.Write(FileName, setup.SlideWidth, setup.SlideHeight, ScaleWidth, ScaleHeight,
                 g => StandInImage.DrawSlide(g, this));
         }

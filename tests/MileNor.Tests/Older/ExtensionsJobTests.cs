@@ -35,6 +35,7 @@ namespace MileNor.Tests.Older
         public void StatusProExportTurnsThePlaysIntoSvgPagesForTheParser(string hostName)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-sp-" + Guid.NewGuid().ToString("N"))).FullName;
+            var saved = Settings.Default.StatusProExportFolder;
             using (var jobs = new OlderJobs(App(hostName)))
             try
             {
@@ -56,6 +57,7 @@ namespace MileNor.Tests.Older
             }
             finally
             {
+                Settings.Default.StatusProExportFolder = saved;
                 Directory.Delete(folder, true);
             }
         }

@@ -86,8 +86,8 @@ namespace MileNor.Tests.Older
             }
         }
 
-        // B11: LearnToWin's Export uploads a picture of each chosen slide or page into the folder picked in its dialog
-        // (the setting LearnToWinAPIHost points the add-in at the server stand-in).
+        // B11: LearnToWin's Export uploads a picture of each slide or page into the folder picked in its dialog (the
+        // coach signed in; the setting LearnToWinAPIHost points the add-in at the server stand-in).
         [Theory]
         [InlineData("powerpoint")]
         [InlineData("visio")]
@@ -116,12 +116,16 @@ namespace MileNor.Tests.Older
                     name = visio.ActiveDocument.Name;
                 }
 
-                jobs.Module.PlaybookController.ExportToFolder(jobs.Module.FillOptions, new ExportOptions
+                jobs.Answer = form =>
                 {
-                    ConvertType = ExportConversion.LearnToWin,
-                    L2WExportFolder = LearnToWinAPIService.GetFolders().Single(f => f.Id == id),
-                    PagesToExport = new[] { 1 }
-                });
+                    if (!(form is Learn2WinSettings)) return false;
+                    var folders = (ListBox)form.Controls.Find("lbFolders", true).Single();
+                    folders.SelectedItem = folders.Items.Cast<Folder>().Single(f => f.Id == id);
+                    ((Button)form.Controls.Find("btnOK", true).Single()).PerformClick();
+                    return true;
+                };
+
+                jobs.Click("adxRibbonButtonLearnToWinExport");
 
                 Assert.Equal(Path.GetFileNameWithoutExtension(name) + "-01.png", LearnToWinAPIService.GetFilesForFolder(id).Single().Title);
                 jobs.AssertShown("Uploaded 1 file(s) of 1 to the LearnToWin folder Week 1.");

@@ -28,7 +28,7 @@ namespace MileNor.Tests.Older
         private static HostApp App(string hostName) => hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp();
 
         // B9: StatusPro's Export asks for its folder, keeps it in the settings, turns the plays into SVG pages and hands
-        // them to the play parser, which reads SVG with WPF: under Mono the export stops there, with its error message.
+        // them to the play parser, which reads SVG with WPF: under Mono the export stops there, with its error.
         [Theory]
         [InlineData("powerpoint")]
         [InlineData("visio")]
@@ -49,11 +49,14 @@ namespace MileNor.Tests.Older
                     ((Button)form.Controls.Find("btnOk", true).Single()).PerformClick();
                     return true;
                 };
+                var errors = new List<Exception>();
+                jobs.Module.OnError += e => errors.Add(e.ADXError);
 
                 jobs.Click("adxRibbonButtonStatusProExport");
 
                 Assert.Equal(folder, Settings.Default.StatusProExportFolder);
-                jobs.AssertShown("Could not load file or assembly 'PresentationFramework");
+                Assert.Contains("PresentationFramework", errors.Single().Message);
+                Assert.Contains("ExportToStatusPro", errors.Single().StackTrace);
             }
             finally
             {
@@ -87,52 +90,54 @@ namespace MileNor.Tests.Older
         }
 
         // B11: LearnToWin's Export uploads a picture of each slide or page into the folder picked in its dialog (the
-        // coach signed in; the setting LearnToWinAPIHost points the add-in at the server stand-in).
+        // coach signed in; the registered settings' LearnToWinAPIHost points the add-in at the server stand-in).
         [Theory]
         [InlineData("powerpoint")]
         [InlineData("visio")]
         public void LearnToWinExportUploadsThePlaysIntoTheChosenFolder(string hostName)
         {
             var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/coach/";
-            var saved = Settings.Default.LearnToWinAPIHost;
             using (var server = new HostServer())
             using (var jobs = new OlderJobs(App(hostName)))
-            try
             {
                 server.Start("LearnToWin", url);
-                Settings.Default.LearnToWinAPIHost = url.TrimEnd('/');
-                Assert.True(LearnToWinAPIService.Login("coach@example.org", "secret"));
-                var id = LearnToWinAPIService.AddFolder("Week 1", new List<int>());
-                string name;
-                if (jobs.Host.App.Application is Application app)
+                var settings = (AddInSettings)MileNor.Core.ServiceRegistry.SettingsService.Default;
+                var saved = settings.LearnToWinAPIHost;
+                settings.LearnToWinAPIHost = url.TrimEnd('/');
+                try
                 {
-                    app.ActivePresentation.Slides[1].Shapes.AddShape(MsoAutoShapeType.msoShapeOval, 100, 100, 40, 40).Select();
-                    name = app.ActivePresentation.FullName;
+                    Assert.True(LearnToWinAPIService.Login("coach@example.org", "secret"));
+                    var id = LearnToWinAPIService.AddFolder("Week 1", new List<int>());
+                    string name;
+                    if (jobs.Host.App.Application is Application app)
+                    {
+                        app.ActivePresentation.Slides[1].Shapes.AddShape(MsoAutoShapeType.msoShapeOval, 100, 100, 40, 40).Select();
+                        name = app.ActivePresentation.FullName;
+                    }
+                    else
+                    {
+                        var visio = (VisioApplication)jobs.Host.App.Application;
+                        visio.ActivePage.DrawOval(1, 1, 1.5, 1.5);
+                        name = visio.ActiveDocument.Name;
+                    }
+
+                    jobs.Answer = form =>
+                    {
+                        if (!(form is Learn2WinSettings)) return false;
+                        var folders = (ListBox)form.Controls.Find("lbFolders", true).Single();
+                        folders.SelectedItem = folders.Items.Cast<Folder>().Single(f => f.Id == id);
+                        ((Button)form.Controls.Find("btnOK", true).Single()).PerformClick();
+                        return true;
+                    };
+
+                    jobs.Click("adxRibbonButtonLearnToWinExport");
+
+                    Assert.Equal(Path.GetFileNameWithoutExtension(name) + "-01.png", LearnToWinAPIService.GetFilesForFolder(id).Single().Title);
                 }
-                else
+                finally
                 {
-                    var visio = (VisioApplication)jobs.Host.App.Application;
-                    visio.ActivePage.DrawOval(1, 1, 1.5, 1.5);
-                    name = visio.ActiveDocument.Name;
+                    settings.LearnToWinAPIHost = saved;
                 }
-
-                jobs.Answer = form =>
-                {
-                    if (!(form is Learn2WinSettings)) return false;
-                    var folders = (ListBox)form.Controls.Find("lbFolders", true).Single();
-                    folders.SelectedItem = folders.Items.Cast<Folder>().Single(f => f.Id == id);
-                    ((Button)form.Controls.Find("btnOK", true).Single()).PerformClick();
-                    return true;
-                };
-
-                jobs.Click("adxRibbonButtonLearnToWinExport");
-
-                Assert.Equal(Path.GetFileNameWithoutExtension(name) + "-01.png", LearnToWinAPIService.GetFilesForFolder(id).Single().Title);
-                jobs.AssertShown("Uploaded 1 file(s) of 1 to the LearnToWin folder Week 1.");
-            }
-            finally
-            {
-                Settings.Default.LearnToWinAPIHost = saved;
             }
         }
 

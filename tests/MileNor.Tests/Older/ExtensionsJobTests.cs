@@ -65,7 +65,8 @@ namespace MileNor.Tests.Older
             }
         }
 
-        // B10: JALRITEC's Flip turns the active slide's or page's drawing over: a shape on the left goes to the right.
+        // B10: JALRITEC's Flip turns the active slide's or page's drawing over: a shape on the left goes to the right; the
+        // LANTATRA import settings keep the data file's column mappings that their dialog gives.
         [Theory]
         [InlineData("powerpoint")]
         [InlineData("visio")]
@@ -86,6 +87,15 @@ namespace MileNor.Tests.Older
                     jobs.Click("adxRibbonButtonJALRITECExtensionsFlip");
                     Assert.Equal(page.PageSheet.CellsU["PageWidth"].ResultIU - 1, box.CellsU["PinX"].ResultIU, 2);
                 }
+
+                jobs.Answer = form =>
+                {
+                    if (!(form is ThunderCloudLANTATRAMappings)) return false;
+                    ((Button)form.Controls.Find("btnOk", true).Single()).PerformClick();
+                    return true;
+                };
+                jobs.Click("adxRibbonButtonLANTATRAImportSettings");
+                Assert.Contains("lantatra.lantatra_playid", Settings.Default.ThunderCloudSettings.CatapultLANTATRAFieldMappings.Values);
             }
         }
 

@@ -40,8 +40,23 @@ namespace MileNor.Tests.Older
             /// <summary>The ribbon control's handler, as a click runs it.</summary>
             public void Click(string field) => Control<ADXRibbonButton>(field).Click();
 
+            /// <summary>The file that the next file dialog is answered with (as chosen there, with OK).</summary>
+            public string FileAnswer;
+
             private void CloseMessages(object sender, EventArgs e)
             {
+                const System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+                {
+                    if (form.GetType().GetField("owner", any)?.GetValue(form) is FileDialog dialog && FileAnswer != null)
+                    {
+                        var file = FileAnswer;
+                        FileAnswer = null;
+                        typeof(FileDialog).GetField("fileNames", any).SetValue(dialog, new[] { file });
+                        typeof(FileDialog).GetField("disable_form_closed_event", any).SetValue(dialog, true);
+                        form.DialogResult = DialogResult.OK;
+                    }
+                }
                 // The add-in's message form, and Mono's message box (its text in its msgbox_text field).
                 foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && (f is MessageViewForm || f.GetType().Name == "MessageBoxForm")).ToList())
                 {
@@ -162,6 +177,114 @@ namespace MileNor.Tests.Older
                 Assert.Equal("5", slide.Shapes["Rectangle 6"].TextFrame.TextRange.Text);
                 // The play's drawing is pasted as a picture grouped with its slot's box.
                 Assert.Equal(Microsoft.Office.Core.MsoShapeType.msoGroup, slide.Shapes["Rectangle 5"].Type);
+            }
+        }
+
+        /// <summary>A template slide added with a play in its drawing box; its box selected, as a click on it does.</summary>
+        private static PPT.Shape AddPlay(Older older, PPT.Application app, string play)
+        {
+            older.Click("adxRibbonButtonAddTemplate");
+            older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+            var box = app.ActivePresentation.Slides[app.ActivePresentation.Slides.Count].Shapes["Rectangle 5"];
+            box.Select();
+            return box;
+        }
+
+        /// <summary>The picture of the play's drawing in the slot's box.</summary>
+        private static System.Drawing.Bitmap Drawing(Older older, PPT.Shape box)
+        {
+            var picture = box.GroupItems.Cast<PPT.Shape>().Single(s => s.Type == Microsoft.Office.Core.MsoShapeType.msoPicture);
+            var file = Path.Combine(older.Folder, Guid.NewGuid() + ".png");
+            picture.Export(file, PPT.PpShapeFormat.ppShapeFormatPNG);
+            return new System.Drawing.Bitmap(file);
+        }
+
+        /// <summary>The pixels of the second picture that differ from the first one's, the second turned upside down or not.</summary>
+        private static int Differences(System.Drawing.Bitmap first, System.Drawing.Bitmap second, bool upsideDown)
+        {
+            int count = 0;
+            for (int y = 0; y < first.Height; y++)
+                for (int x = 0; x < first.Width; x++)
+                    if (first.GetPixel(x, y) != second.GetPixel(x, upsideDown ? second.Height - 1 - y : y)) count++;
+            return count;
+        }
+
+        // B4 Plays: Flip Drawing draws the selected play again turned over the line of scrimmage (its player, at the
+        // bottom of the play, ends at the top), Flip Horizontal turns it back over; Use Filename is kept in the settings.
+        [Fact]
+        public void B4_FlipDrawing_DrawsTheSelectedPlayTurnedOver()
+        {
+            using (var older = new Older(new PowerPointApp()))
+            {
+                var app = Fill(older);
+                var box = AddPlay(older, app, Play(app, older.Folder, "Trips Right"));
+                var before = Drawing(older, box);
+
+                older.Click("adxRibbonButtonFlipDrawing");
+                var after = Drawing(older, app.ActivePresentation.Slides[2].Shapes["Rectangle 5"]);
+                Assert.True(older.Module.PlaybookController.ActiveSlot.IsFlippedLos);
+                Assert.True(Differences(before, after, true) < Differences(before, after, false));
+
+                var useFilename = older.Control<ADXRibbonCheckBox>("adxRibbonCheckBoxUseFilename");
+                useFilename.Click();
+                Assert.Equal(useFilename.Pressed, Settings.Default.UseFileNameForTitle);
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
+        // B5 Refresh and flip all: Refresh Document draws every play again from its file as it now is, Flip Playbook
+        // turns every play over.
+        [Fact]
+        public void B5_RefreshDocumentAndFlipPlaybook_DrawEveryPlayAgain()
+        {
+            using (var older = new Older(new PowerPointApp()))
+            {
+                var app = Fill(older);
+                var file = Play(app, older.Folder, "Trips Right");
+                var first = Drawing(older, AddPlay(older, app, file));
+                var play = app.Presentations.Open(file);
+                play.Slides[1].Shapes["X"].Left = 150;
+                play.Save();
+                play.Close();
+
+                older.Click("adxRibbonButtonRefreshDocument");
+                var refreshed = Drawing(older, app.ActivePresentation.Slides[2].Shapes["Rectangle 5"]);
+                Assert.True(first.Width != refreshed.Width || Differences(first, refreshed, false) > 0);
+
+                older.Click("adxRibbonButtonFlipPlaybook");
+                var flipped = Drawing(older, app.ActivePresentation.Slides[2].Shapes["Rectangle 5"]);
+                Assert.True(Differences(refreshed, flipped, false) > 0);
+                Assert.Equal("True", app.ActivePresentation.Slides[2].Shapes["Rectangle 5"].Tags["User.Flipped"]);
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
+        // B6 Convert and merge in PowerPoint: Merge Files appends a saved playbook's slides to the active one and
+        // numbers its plays on; Convert Template writes the playbook again on the gallery's template, read back.
+        [Fact]
+        public void B6_MergeFilesAndConvertTemplate_WriteThePlaybook()
+        {
+            using (var older = new Older(new PowerPointApp()))
+            {
+                var app = Fill(older);
+                AddPlay(older, app, Play(app, older.Folder, "Trips Right"));
+                var saved = Path.Combine(older.Folder, "Week1.pptx");
+                app.ActivePresentation.SaveCopyAs(saved);
+
+                older.FileAnswer = saved;
+                older.Click("adxRibbonButtonMergeFiles");
+                Assert.Equal(4, app.ActivePresentation.Slides.Count);
+                Assert.Equal("2", app.ActivePresentation.Slides[4].Shapes["Rectangle 6"].TextFrame.TextRange.Text);
+
+                var converted = Path.Combine(older.Folder, "Converted.pptx");
+                older.FileAnswer = converted;
+                older.Click("adxRibbonButtonTransferTemplate");
+                var written = app.Presentations.Open(converted);
+                Assert.Equal(4, written.Slides.Count);
+                Assert.Equal("2", written.Slides[4].Shapes["Rectangle 6"].TextFrame.TextRange.Text);
+                Assert.Equal(Microsoft.Office.Core.MsoShapeType.msoGroup, written.Slides[4].Shapes["Rectangle 5"].Type);
+                written.Close();
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
             }
         }
     }

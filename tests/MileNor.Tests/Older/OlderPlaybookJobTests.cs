@@ -209,8 +209,8 @@ namespace MileNor.Tests.Older
             return count;
         }
 
-        // B4 Plays: Flip Drawing draws the selected play again turned over the line of scrimmage (its player, at the
-        // bottom of the play, ends at the top), Flip Horizontal turns it back over; Use Filename is kept in the settings.
+        // B4 Plays: Flip Drawing draws the selected play again turned over the line of scrimmage (its picture nearer the
+        // old one upside down than as it was); Use Filename is kept in the settings; Edit opens the play's file.
         [Fact]
         public void B4_FlipDrawing_DrawsTheSelectedPlayTurnedOver()
         {
@@ -228,12 +228,16 @@ namespace MileNor.Tests.Older
                 var useFilename = older.Control<ADXRibbonCheckBox>("adxRibbonCheckBoxUseFilename");
                 useFilename.Click();
                 Assert.Equal(useFilename.Pressed, Settings.Default.UseFileNameForTitle);
+
+                // Edit opens the selected play's file for editing.
+                older.Click("adxRibbonButtonEditPlay");
+                Assert.Equal("Trips Right.pptx", app.ActivePresentation.Name);
                 Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
             }
         }
 
         // B5 Refresh and flip all: Refresh Document draws every play again from its file as it now is, Flip Playbook
-        // turns every play over.
+        // draws every play again turned over, and its box keeps that it is.
         [Fact]
         public void B5_RefreshDocumentAndFlipPlaybook_DrawEveryPlayAgain()
         {
@@ -266,6 +270,11 @@ namespace MileNor.Tests.Older
         {
             using (var older = new Older(new PowerPointApp()))
             {
+                // Converting before a template is picked says so.
+                older.Click("adxRibbonButtonTransferTemplate");
+                Assert.Contains("Select the template to convert to", older.Messages.Single());
+                older.Messages.Clear();
+
                 var app = Fill(older);
                 AddPlay(older, app, Play(app, older.Folder, "Trips Right"));
                 var saved = Path.Combine(older.Folder, "Week1.pptx");

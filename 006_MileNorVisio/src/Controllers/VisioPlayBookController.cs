@@ -477,12 +477,18 @@ namespace MileNor.Visio.Controllers
 
         private void ApplyTemplate(Dictionary<int, string> textBoxes)
         {
+            // The playbook and its page are held first: opening the template makes its window the active one, which
+            // the window events follow.
+            var playBook = activeVisioPlayBook;
+            var page = playBook.Window.Page;
             var documents = Application.Documents;
             var template = documents.Open(SelectedTemplate.Filename);
             var window = Application.ActiveWindow;
-            activeVisioPlayBook.ApplyTemplate(window, textBoxes);
+            ((IPlayBook)playBook).ViewChanged(page, true);
+            playBook.ApplyTemplate(window, textBoxes);
             template.Saved = true;
             template.Close();
+            activeVisioPlayBook = playBook;
             Marshal.ReleaseComObject(window);
             Marshal.ReleaseComObject(template);
             Marshal.ReleaseComObject(documents);

@@ -180,6 +180,38 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // B3 Templates in Visio: a template of the add-in's containers, picked in the gallery, is added as a new page.
+        [Fact]
+        public void B3_AddTemplate_AddsTheGalleryTemplateAsAPageInVisio()
+        {
+            using (var older = new Older(new VisioApp()))
+            {
+                var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
+                var drawing = app.ActiveDocument;
+                var template = app.Documents.Add("");
+                foreach (var type in new[] { "Drawing", "Count" })
+                {
+                    older.Module.TemplateController.AddContainer();
+                    app.ActiveWindow.DeselectAll();
+                    app.ActiveWindow.Select(app.ActivePage.Shapes[app.ActivePage.Shapes.Count], (short)Microsoft.Office.Interop.Visio.VisSelectArgs.visSelect);
+                    older.Module.TemplateController.SelectionChanged(app.ActiveWindow);
+                    older.Module.TemplateController.Apply("1", type, "");
+                }
+                template.SaveAs(Path.Combine(older.Folder, "Scout.vsdx"));
+                template.Close();
+                older.Module.TemplateController.TemplateFolder = older.Folder;
+                app.ActiveWindow.DeselectAll();
+
+                older.Control<ADXRibbonGallery>("adxRibbonGalleryTemplate").Select(0);
+                older.Click("adxRibbonButtonAddTemplate");
+
+                Assert.Equal(2, drawing.Pages.Count);
+                var page = drawing.Pages[2];
+                Assert.Equal(new[] { "Drawing", "Count" }, Enumerable.Range(1, page.Shapes.Count).Select(i => page.Shapes[i].get_CellsU("User.MileNorType").FormulaU.Trim('"')));
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
         /// <summary>A template slide added with a play in its drawing box; its box selected, as a click on it does.</summary>
         private static PPT.Shape AddPlay(Older older, PPT.Application app, string play)
         {

@@ -28,7 +28,7 @@ namespace Microsoft.Office.Interop.Visio
             ["BeginArrow"] = "0", ["EndArrow"] = "0", ["BeginArrowSize"] = "2", ["EndArrowSize"] = "2", ["LineColorTrans"] = "0%",
             ["FillForegnd"] = "1", ["FillBkgnd"] = "0", ["FillPattern"] = "1", ["FillForegndTrans"] = "0%", ["FillBkgndTrans"] = "0%",
             ["Char.Font"] = "0", ["Char.Color"] = "0", ["Char.Style"] = "0", ["Char.Case"] = "0", ["Char.Size"] = "12 pt",
-            ["Char.Letterspace"] = "0 pt", ["Para.IndFirst"] = "0 in", ["Para.IndLeft"] = "0 in", ["Para.IndRight"] = "0 in", ["Para.HorzAlign"] = "1",
+            ["Char.Letterspace"] = "0 pt", ["Para.IndFirst"] = "0 in", ["Para.IndLeft"] = "0 in", ["Para.IndRight"] = "0 in", ["Para.HorzAlign"] = "1", ["Para.Bullet"] = "0",
             ["LeftMargin"] = "4 pt", ["RightMargin"] = "4 pt", ["TopMargin"] = "4 pt", ["BottomMargin"] = "4 pt", ["VerticalAlign"] = "1",
             ["LockWidth"] = "0", ["LockHeight"] = "0", ["LockMoveX"] = "0", ["LockMoveY"] = "0", ["LockAspect"] = "0", ["LockDelete"] = "0",
             ["LockRotate"] = "0", ["LockSelect"] = "0", ["LockGroup"] = "0", ["LockTextEdit"] = "0", ["LockFormat"] = "0",
@@ -63,7 +63,7 @@ namespace Microsoft.Office.Interop.Visio
         private static readonly Dictionary<int, string> CharCells = new Dictionary<int, string>
         { [0] = "Font", [1] = "Color", [2] = "Style", [3] = "Case", [4] = "Pos", [5] = "FontScale", [7] = "Size", [16] = "Letterspace" };
 
-        private static readonly string[] ParaCells = { "IndFirst", "IndLeft", "IndRight", "SpLine", "SpBefore", "SpAfter", "HorzAlign" };
+        private static readonly string[] ParaCells = { "IndFirst", "IndLeft", "IndRight", "SpLine", "SpBefore", "SpAfter", "HorzAlign", "Bullet" };
         private static readonly string[] GeometryCells = { "X", "Y", "A", "B", "C", "D", "E" };
         private static readonly string[] ComponentCells = { "NoFill", "NoLine", "NoShow", "NoSnap" };
 

@@ -159,7 +159,7 @@ namespace Microsoft.Office.Interop.Visio
             if (_activeWindow == window)
             {
                 _activeWindow = null;
-                var next = WindowList.LastOrDefault(w => w.Document != null);
+                var next = WindowList.LastOrDefault(w => w.Document != null && w.Visible);
                 if (next != null) ActivateWindow(next);
             }
         }
@@ -337,6 +337,7 @@ namespace Microsoft.Office.Interop.Visio
                 if ((Flags & (short)VisOpenSaveArgs.visOpenDocked) != 0 && _application.ActiveWindow != null) _application.ActiveWindow.Stencils.Add(document.FullName);
             }
             else if (!hidden) _application.OpenWindow(document);
+            else _application.WindowList.Add(new Window(_application, document, VisWinTypes.visDrawing, Application.NewHandle()) { Visible = false }); // a hidden window, as Visio opens such a file in
             return document;
         }
 

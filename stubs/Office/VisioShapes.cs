@@ -40,7 +40,8 @@ namespace Microsoft.Office.Interop.Visio
 
         public Shape get_ItemU(object Index) => this[Index];
 
-        public Shape get_ItemFromID(int nID) => All().FirstOrDefault(s => s.ID == nID) ?? throw new COMException($"Invalid sheet identifier: {nID}.");
+        // An ID is unique on its page: a group's or container's collection finds any shape of the page by it, as Visio's does.
+        public Shape get_ItemFromID(int nID) => All().Concat((Owner as Shape)?.ContainingPage?.Shapes.All() ?? Enumerable.Empty<Shape>()).FirstOrDefault(s => s.ID == nID) ?? throw new COMException($"Invalid sheet identifier: {nID}.");
 
         internal IEnumerable<Shape> All() => Items.SelectMany(s => new[] { s }.Concat(s.ShapeList.All()));
 

@@ -180,34 +180,70 @@ namespace MileNor.Tests.Older
             }
         }
 
-        // B3 Templates in Visio: a template of the add-in's containers, picked in the gallery, is added as a new page.
+        /// <summary>
+        /// In Visio: a template of the add-in's containers (a drawing box and its count box) saved into the template
+        /// folder and picked in the gallery; and a play drawing (a player below its route) saved beside it.
+        /// </summary>
+        private static string FillVisio(Older older)
+        {
+            var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
+            var template = app.Documents.Add("");
+            foreach (var type in new[] { "Drawing", "Count" })
+            {
+                older.Module.TemplateController.AddContainer();
+                app.ActiveWindow.DeselectAll();
+                app.ActiveWindow.Select(app.ActivePage.Shapes[app.ActivePage.Shapes.Count], (short)Microsoft.Office.Interop.Visio.VisSelectArgs.visSelect);
+                older.Module.TemplateController.SelectionChanged(app.ActiveWindow);
+                older.Module.TemplateController.Apply("1", type, "");
+            }
+            template.SaveAs(Path.Combine(older.Folder, "Scout.vsdx"));
+            template.Close();
+            var play = app.Documents.Add("");
+            play.Pages[1].DrawOval(1, 1, 1.5, 1.5);
+            play.Pages[1].DrawLine(1.25, 1.5, 1.25, 4);
+            var file = Path.Combine(older.Folder, "Trips.vsdx");
+            play.SaveAs(file);
+            play.Close();
+            older.Module.TemplateController.TemplateFolder = older.Folder;
+            app.ActiveWindow.DeselectAll();
+            older.Control<ADXRibbonGallery>("adxRibbonGalleryTemplate").Select(0);
+            return file;
+        }
+
+        // B3 Templates in Visio: the template picked in the gallery is added as a new page.
         [Fact]
         public void B3_AddTemplate_AddsTheGalleryTemplateAsAPageInVisio()
         {
             using (var older = new Older(new VisioApp()))
             {
-                var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
-                var drawing = app.ActiveDocument;
-                var template = app.Documents.Add("");
-                foreach (var type in new[] { "Drawing", "Count" })
-                {
-                    older.Module.TemplateController.AddContainer();
-                    app.ActiveWindow.DeselectAll();
-                    app.ActiveWindow.Select(app.ActivePage.Shapes[app.ActivePage.Shapes.Count], (short)Microsoft.Office.Interop.Visio.VisSelectArgs.visSelect);
-                    older.Module.TemplateController.SelectionChanged(app.ActiveWindow);
-                    older.Module.TemplateController.Apply("1", type, "");
-                }
-                template.SaveAs(Path.Combine(older.Folder, "Scout.vsdx"));
-                template.Close();
-                older.Module.TemplateController.TemplateFolder = older.Folder;
-                app.ActiveWindow.DeselectAll();
-
-                older.Control<ADXRibbonGallery>("adxRibbonGalleryTemplate").Select(0);
+                var drawing = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument;
+                FillVisio(older);
                 older.Click("adxRibbonButtonAddTemplate");
 
                 Assert.Equal(2, drawing.Pages.Count);
                 var page = drawing.Pages[2];
                 Assert.Equal(new[] { "Drawing", "Count" }, Enumerable.Range(1, page.Shapes.Count).Select(i => page.Shapes[i].get_CellsU("User.MileNorType").FormulaU.Trim('"')));
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
+        // B5 in Visio: Flip Playbook draws every play again turned over: the player, below its route, ends above it.
+        [Fact]
+        public void B5_FlipPlaybook_TurnsEveryPlayOverInVisio()
+        {
+            using (var older = new Older(new VisioApp()))
+            {
+                var drawing = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument;
+                var play = FillVisio(older);
+                older.Click("adxRibbonButtonAddTemplate");
+                older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+                var page = drawing.Pages[2];
+                double Height(string shape) => page.Shapes[shape].get_CellsU("PinY").ResultIU;
+                Assert.True(Height("Sheet.1") < Height("Sheet.2"));
+
+                older.Click("adxRibbonButtonFlipPlaybook");
+
+                Assert.True(Height("Sheet.1") > Height("Sheet.2"));
                 Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
             }
         }

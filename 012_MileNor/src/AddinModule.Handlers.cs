@@ -48,6 +48,8 @@ namespace MileNor
                     ExcludeBackground = Settings.Default.ExcludeBackgroundImage,
                     ShowRefresh = Settings.Default.ShowRefresh,
                     ExportSlideSize = Settings.Default.VideoExportSlideSize,
+                    // The play data column holding the LANTATRA play id, by which Catapult's Refresh Play Data finds the play.
+                    LantatraPlayId = Settings.Default.LANTATRASettings?.DataFileLANTATRAPlayIdColumn,
                 };
             }
         }
@@ -170,9 +172,11 @@ namespace MileNor
             }
             if (TemplateController != null)
             {
-                adxRibbonEditBoxGroupNo.Text = TemplateController.ActiveGroupNo;
-                adxRibbonComboBoxType.Text = TemplateController.ActiveType;
-                adxRibbonComboBoxTypePlayInfo.Text = TemplateController.ActiveTypePlayInfo;
+                // The template editor: a selected box takes the group and type typed in, and the heading of the data
+                // source that the type names (its combo shows for that type only).
+                adxRibbonButtonAddContainer.Enabled = true;
+                adxRibbonButtonApply.Enabled = adxRibbonButtonClear.Enabled = adxRibbonEditBoxGroupNo.Enabled = adxRibbonComboBoxType.Enabled = TemplateController.IsOneShapeSelected;
+                foreach (var heading in Headings) heading.Value.Visible = heading.Value.Enabled = heading.Key == adxRibbonComboBoxType.Text;
             }
             ribbon?.Invalidate();
         }
@@ -236,8 +240,20 @@ namespace MileNor
             TemplateController.SelectionChanged(hostObj);
             PlayController?.SelectionChanged(hostObj);
             PlayEditorController?.SelectionChanged(hostObj);
+            adxRibbonEditBoxGroupNo.Text = TemplateController.ActiveGroupNo;
+            adxRibbonComboBoxType.Text = TemplateController.ActiveType;
+            if (Heading(TemplateController.ActiveType) is ADXRibbonComboBox heading) heading.Text = TemplateController.ActiveTypePlayInfo;
             UpdateMenuUI();
         }
+
+        /// <summary>The heading combo of each data source that a box's type can name.</summary>
+        private Dictionary<string, ADXRibbonComboBox> Headings => new Dictionary<string, ADXRibbonComboBox>
+        {
+            { "PlayInfo", adxRibbonComboBoxTypePlayInfo }, { "Catapult", adxRibbonComboBoxCatapultHeadings }, { "Hudl", adxRibbonComboBoxHudlHeadings },
+            { "QwikCut", adxRibbonComboBoxQwikCutHeadings }, { "DataFile", adxRibbonComboBoxDataFileHeadings },
+        };
+
+        private ADXRibbonComboBox Heading(string type) => type != null && Headings.TryGetValue(type, out var heading) ? heading : null;
         #endregion
 
         #region Home and panels
@@ -279,10 +295,10 @@ namespace MileNor
         private void adxRibbonButtonAddTemplate_OnClick(object sender, IRibbonControl control, bool pressed) { PlaybookController.AddTemplate(); }
         private void adxRibbonButtonUpdateTemplate_OnClick(object sender, IRibbonControl control, bool pressed) { PlaybookController.UpdateTemplate(); }
         private void adxRibbonButtonAddContainer_OnClick(object sender, IRibbonControl control, bool pressed) { TemplateController.AddContainer(); }
-        private void adxRibbonButtonApply_OnClick(object sender, IRibbonControl control, bool pressed) { TemplateController.Apply(adxRibbonEditBoxGroupNo.Text, adxRibbonComboBoxType.Text, adxRibbonComboBoxTypePlayInfo.Text); }
+        private void adxRibbonButtonApply_OnClick(object sender, IRibbonControl control, bool pressed) { TemplateController.Apply(adxRibbonEditBoxGroupNo.Text, adxRibbonComboBoxType.Text, Heading(adxRibbonComboBoxType.Text)?.Text); }
         private void adxRibbonButtonClear_OnClick(object sender, IRibbonControl control, bool pressed) { TemplateController.Clear(); }
         private void adxRibbonEditBoxGroupNo_OnChange(object sender, IRibbonControl Control, string text) { adxRibbonEditBoxGroupNo.Text = text; }
-        private void adxRibbonComboBoxType_OnChange(object sender, IRibbonControl Control, string text) { adxRibbonComboBoxType.Text = text; }
+        private void adxRibbonComboBoxType_OnChange(object sender, IRibbonControl Control, string text) { adxRibbonComboBoxType.Text = text; UpdateMenuUI(); }
         private void adxRibbonComboBoxTypePlayInfo_OnChange(object sender, IRibbonControl Control, string text) { adxRibbonComboBoxTypePlayInfo.Text = text; }
         private void adxRibbonDialogBoxLauncherTemplate_OnAction(object sender, IRibbonControl control, bool pressed) { adxRibbonButtonTemplate_OnClick(sender, control, pressed); }
         #endregion

@@ -37,6 +37,14 @@ namespace MileNor.Tests.Older
             // The template folder that an installed add-in has (its page templates): the partner and video dialogs list it.
             System.IO.Directory.CreateDirectory(Module.TemplatePath);
             foreach (var key in devHosts) MileNor.Settings.Default.HostEnvironments[key] = "dev";
+            SignOut();
+        }
+
+        /// <summary>The partners' services keep their sign-in for the process: each test's server is signed in to afresh.</summary>
+        private static void SignOut()
+        {
+            foreach (var service in new[] { typeof(MileNor.Core.Hudl.HudlAPIService), typeof(MileNor.Core.QwikCut.QwikCutAPIService), typeof(MileNor.Core.ThunderCloud.ThunderCloudAPIService) })
+                service.GetField("token", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         public T Control<T>(string field) where T : class =>
@@ -82,6 +90,7 @@ namespace MileNor.Tests.Older
         public void Dispose()
         {
             foreach (var key in devHosts) MileNor.Settings.Default.HostEnvironments.Remove(key);
+            SignOut();
             Host.Shutdown();
             Host.Window.Dispose();
             Application.Idle -= CloseModal;

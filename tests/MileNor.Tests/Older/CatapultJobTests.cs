@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using AddinExpress.MSO;
+using AdysTech.CredentialManager;
+using Microsoft.Office.Core;
+using MileNor.Core.Helpers;
+using MileNor.PowerPoint.Helpers;
+using MileNor.Servers;
+using Newtonsoft.Json.Linq;
+using OfficeHost;
+using Xunit;
+using PPT = Microsoft.Office.Interop.PowerPoint;
+
+namespace MileNor.Tests.Older
+{
+    public class CatapultJobTests
+    {
+        // B15 Refresh Play Data: the play in the selected slot (a template made with the template editor, the play
+        // added to it) names its LANTATRA play id in the column that the LANTATRA settings name; signed in to
+        // Catapult, that play's data is read from Catapult and written into the play's file.
+        [Fact]
+        public void RefreshPlayDataWritesCatapultsDataIntoThePlay()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-catapult-" + Guid.NewGuid().ToString("N"))).FullName;
+            var lantatra = MileNor.Settings.Default.LANTATRASettings;
+            var savedColumn = lantatra.DataFileLANTATRAPlayIdColumn;
+            using (var server = new HostServer())
+            using (var older = new OlderJobs(new PowerPointApp(), "Catapult"))
+            {
+                server.Start("Catapult");
+                var web = new WebClient { BaseAddress = HostServer.DevHosts["Catapult"] };
+                web.Headers[HttpRequestHeader.ContentType] = "application/json";
+                web.Headers["Authorization"] = "Bearer " + JObject.Parse(web.UploadString("auth/login", "{ email: 'coach@example.org' }"))["token"];
+                web.UploadString("plays", "{ name: 'Trips Right', playFieldValues: { 'lantatra.lantatra_playid': '41', 'down': '3' } }");
+                CredentialManager.SaveCredentials("JALRITEC.ThunderCloud", new NetworkCredential("coach@example.org", "secret"));
+                var templateFolder = older.Module.TemplateController.TemplateFolder;
+                try
+                {
+                    lantatra.DataFileLANTATRAPlayIdColumn = "playid";
+                    // A template made with the template editor (one drawing box), picked in the gallery and added.
+                    var app = (PPT.Application)older.Host.App.Application;
+                    var slide = app.ActivePresentation.Slides[1];
+                    older.Click("adxRibbonButtonAddContainer");
+                    slide.Shapes[slide.Shapes.Count].Select();
+                    older.Control<ADXRibbonEditBox>("adxRibbonEditBoxGroupNo").Change("1");
+                    older.Control<ADXRibbonComboBox>("adxRibbonComboBoxType").Change("Drawing");
+                    older.Click("adxRibbonButtonApply");
+                    app.ActivePresentation.SaveCopyAs(Path.Combine(folder, "Scout.pptx"));
+                    older.Module.TemplateController.TemplateFolder = folder;
+                    older.Control<ADXRibbonGallery>("adxRibbonGalleryTemplate").Select(0);
+                    older.Click("adxRibbonButtonAddTemplate");
+                    // A play drawing whose data names its LANTATRA play, put into the new slide's box and selected.
+                    var play = app.Presentations.Add(MsoTriState.msoFalse);
+                    var drawing = play.Slides.Add(1, PPT.PpSlideLayout.ppLayoutBlank);
+                    drawing.Shapes.AddShape(MsoAutoShapeType.msoShapeOval, 100, 300, 20, 20);
+                    PlayHelper.SetPlayData(drawing, new Dictionary<string, string> { { "playid", "41" }, { "down", "1" } });
+                    var playFile = Path.Combine(folder, "Trips Right.pptx");
+                    play.SaveAs(playFile);
+                    play.Close();
+                    older.Module.PlaybookController.AddPlayToNextEmptySlot(new FileHelper(playFile));
+                    var added = app.ActivePresentation.Slides[app.ActivePresentation.Slides.Count];
+                    added.Shapes.Cast<PPT.Shape>().Single(s => s.Type == MsoShapeType.msoGroup).Select();
+
+                    older.Click("adxRibbonButtonCatapultRefreshPlayData");
+
+                    var refreshed = app.Presentations.Open(playFile, MsoTriState.msoTrue, MsoTriState.msoFalse, MsoTriState.msoFalse);
+                    Assert.Equal("3", refreshed.Slides[1].GetPlayData()["down"]);
+                    refreshed.Close();
+                }
+                finally
+                {
+                    lantatra.DataFileLANTATRAPlayIdColumn = savedColumn;
+                    older.Module.TemplateController.TemplateFolder = templateFolder;
+                    CredentialManager.RemoveCredentials("JALRITEC.ThunderCloud");
+                    Directory.Delete(folder, true);
+                }
+            }
+        }
+    }
+}

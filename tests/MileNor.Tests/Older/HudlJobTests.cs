@@ -16,7 +16,8 @@ namespace MileNor.Tests.Older
     {
         // B14 Upload Playbook and View Jobs: signed in with the saved Hudl credentials, the playbook goes to the
         // folder chosen in the Hudl panel: each slide's picture is uploaded and a playlist job is created, which
-        // View Jobs lists. Without a playlist name the dialog does not let it upload.
+        // View Jobs lists. Without a playlist name the dialog does not let it upload; with no partner video in the
+        // playbook, Prepare and Present says so.
         [Fact]
         public void PlaybookUploadedToTheChosenFolderIsListedInViewJobs()
         {
@@ -51,11 +52,14 @@ namespace MileNor.Tests.Older
                     older.Click("adxRibbonButtonHudlUploadPlaybook");
                     older.Answer = form => false;
                     older.Click("adxRibbonButtonHudlViewJobs");
+                    older.Click("adxRibbonButtonHudlPresent");
 
                     Assert.False(uploadWithoutName);
                     older.AssertShown($"Uploaded {presentation.Slides.Count} Play Playlist - {presentation.Slides.Count} Slide Image(s)");
                     older.AssertShown("to Folder Offense");
                     older.AssertShown("Hudl Upload Jobs");
+                    // Prepare and Present: the playbook's plays hold no partner video.
+                    older.AssertShown("The file does not contain videos for download");
                     Assert.Equal("Week 1", HudlAPIService.GetJobs().Single().Name);
                 }
                 finally

@@ -14,7 +14,8 @@ namespace MileNor.Tests.Older
     public class QwikCutJobTests
     {
         // B16 Upload Playbook and View Jobs: QwikCut takes video, so each slide's picture is made a clip (ffmpeg) and
-        // uploaded as .mp4; the playlist job goes to the folder chosen in the QwikCut panel, and View Jobs lists it.
+        // uploaded as .mp4; the playlist job goes to the folder chosen in the QwikCut panel, and View Jobs lists it;
+        // with no partner video in the playbook, Prepare and Present says so.
         [Fact]
         public void PlaybookUploadedAsClipsIsListedInViewJobs()
         {
@@ -44,10 +45,13 @@ namespace MileNor.Tests.Older
                     older.Click("adxRibbonButtonQwikCutUploadPlaybook");
                     older.Answer = form => false;
                     older.Click("adxRibbonButtonQwikCutViewJobs");
+                    older.Click("adxRibbonButtonQwikCutPresent");
 
                     older.AssertShown("Uploaded 2 Play Playlist - 2 Slide Image(s)");
                     older.AssertShown("to Folder Game 4");
                     older.AssertShown("QwikCut Upload Jobs");
+                    // Prepare and Present: the playbook's plays hold no partner video.
+                    older.AssertShown("The file does not contain videos for download");
                     Assert.Equal("Third down", QwikCutAPIService.GetJobs().Single().Name);
                 }
                 finally

@@ -34,9 +34,14 @@ namespace MileNor.Tests.Older
             Host = Host.Start(app, typeof(MileNor.AddinModule));
             Module = (MileNor.AddinModule)Host.Module;
             Assert.Empty(Host.Errors);
+            // The online licence check's answer, posted to the module, comes first: the refused licence closes the panels.
+            var licenceChecked = false;
+            Module.OnSendMessage += (s, e) => licenceChecked |= e.Message == 0x7E8;
+            for (var wait = System.Diagnostics.Stopwatch.StartNew(); !licenceChecked && wait.Elapsed.TotalSeconds < 30; System.Threading.Thread.Sleep(10))
+                Application.DoEvents();
             // The template folder that an installed add-in has (its page templates): the partner and video dialogs list it.
             System.IO.Directory.CreateDirectory(Module.TemplatePath);
-            foreach (var key in devHosts) MileNor.Settings.Default.HostEnvironments[key] = "dev";
+            foreach (var key in devHosts) HostEnvironments[key] = "dev";
             SignOut();
         }
 
@@ -46,6 +51,9 @@ namespace MileNor.Tests.Older
             foreach (var service in new[] { typeof(MileNor.Core.Hudl.HudlAPIService), typeof(MileNor.Core.QwikCut.QwikCutAPIService), typeof(MileNor.Core.ThunderCloud.ThunderCloudAPIService) })
                 service.GetField("token", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
+
+        /// <summary>The host environments that the add-in's hosts are chosen by (its registered settings').</summary>
+        private static IDictionary<string, string> HostEnvironments => MileNor.Core.ServiceRegistry.SettingsService.Default.HostEnvironments;
 
         public T Control<T>(string field) where T : class =>
             (T)Module.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Module);
@@ -89,7 +97,7 @@ namespace MileNor.Tests.Older
 
         public void Dispose()
         {
-            foreach (var key in devHosts) MileNor.Settings.Default.HostEnvironments.Remove(key);
+            foreach (var key in devHosts) HostEnvironments.Remove(key);
             SignOut();
             Host.Shutdown();
             Host.Window.Dispose();

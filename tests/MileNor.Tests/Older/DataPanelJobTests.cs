@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
@@ -8,6 +9,7 @@ using Newtonsoft.Json.Linq;
 using OfficeHost;
 using Xunit;
 using PPT = Microsoft.Office.Interop.PowerPoint;
+using VIO = Microsoft.Office.Interop.Visio;
 
 namespace MileNor.Tests.Older
 {
@@ -16,11 +18,13 @@ namespace MileNor.Tests.Older
         // B8 Data panels and boxes: the Catapult panel signs in and lists the sides of the ball that Catapult holds,
         // and closes on a second click; in the template editor a box added and selected takes the group number,
         // the data source typed as its type and that source's heading, and Clear takes them off.
-        [Fact]
-        public void CatapultPanelListsItsDataAndABoxTakesAHudlHeading()
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void CatapultPanelListsItsDataAndABoxTakesAHudlHeading(string hostName)
         {
             using (var server = new HostServer())
-            using (var older = new OlderJobs(new PowerPointApp(), "Catapult"))
+            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp(), "Catapult"))
             {
                 server.Start("Catapult");
                 var web = new WebClient { BaseAddress = HostServer.DevHosts["Catapult"] };
@@ -31,7 +35,7 @@ namespace MileNor.Tests.Older
                 try
                 {
                     older.Click("adxRibbonButtonCatapultPanel");
-                    var panel = OlderJobs.All(older.Host.Window).Single(c => c.GetType().Name == "CatapultPanel");
+                    var panel = Application.OpenForms.Cast<Form>().Concat(OlderJobs.All(older.Host.Window)).Distinct().Single(c => c.GetType().Name == "CatapultPanel");
                     Assert.True(panel.Visible);
                     Assert.Equal("Offense", ((MileNor.Core.Models.PlayVideoData.SideOfBall)OlderJobs.All(panel).OfType<ComboBox>().Single().Items[0]).Name);
                     older.Click("adxRibbonButtonCatapultPanel");
@@ -42,11 +46,24 @@ namespace MileNor.Tests.Older
                     CredentialManager.RemoveCredentials("JALRITEC.ThunderCloud");
                 }
 
-                var slide = ((PPT.Application)older.Host.App.Application).ActivePresentation.Slides[1];
-                older.Click("adxRibbonButtonAddContainer");
-                var box = slide.Shapes[slide.Shapes.Count];
+                Func<string> text;
+                Action select;
+                if (older.Host.App.Application is PPT.Application powerPoint)
+                {
+                    var shapes = powerPoint.ActivePresentation.Slides[1].Shapes;
+                    older.Click("adxRibbonButtonAddContainer");
+                    var box = shapes[shapes.Count];
+                    (text, select) = (() => box.TextFrame.TextRange.Text, () => box.Select());
+                }
+                else
+                {
+                    var visio = (VIO.Application)older.Host.App.Application;
+                    older.Click("adxRibbonButtonAddContainer");
+                    var box = visio.ActivePage.Shapes[visio.ActivePage.Shapes.Count];
+                    (text, select) = (() => box.Text, () => visio.ActiveWindow.Select(box, (short)VIO.VisSelectArgs.visSelect));
+                }
                 Assert.False(older.Control<ADXRibbonButton>("adxRibbonButtonApply").Enabled);
-                box.Select();
+                select();
                 Assert.True(older.Control<ADXRibbonButton>("adxRibbonButtonApply").Enabled);
                 older.Control<ADXRibbonEditBox>("adxRibbonEditBoxGroupNo").Change("3");
                 older.Control<ADXRibbonComboBox>("adxRibbonComboBoxType").Change("Hudl");
@@ -55,11 +72,12 @@ namespace MileNor.Tests.Older
                 headings.Change("Down");
                 older.Click("adxRibbonButtonApply");
 
-                Assert.Equal("HudlDown", box.Tags["User.MileNorType"]);
-                Assert.Equal("3", box.Tags["User.MileNorValue"]);
-                Assert.Equal("Down:3", box.TextFrame.TextRange.Text);
+                // The box's tags, as the template editor reads them back.
+                var template = older.Module.TemplateController;
+                Assert.Equal(new[] { "Hudl", "Down", "3" }, new[] { template.ActiveType, template.ActiveTypePlayInfo, template.ActiveGroupNo });
+                Assert.Equal("Down:3", text());
                 older.Click("adxRibbonButtonClear");
-                Assert.Equal("", box.Tags["User.MileNorType"]);
+                Assert.True(string.IsNullOrEmpty(template.ActiveType));
             }
         }
     }

@@ -2,138 +2,151 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
-using MileNor.Core.Helpers;
-using MileNor.Core.Models;
-using MileNor.Integrations.Core.Models.GoArmyEdge;
-using MileNor.PowerPoint.Controllers;
 using MileNor.Core.LearnToWin;
-using MileNor.Core.Models.Settings;
+using MileNor.Core.Models;
+using MileNor.Forms;
+using MileNor.Integrations.Core.Models.GoArmyEdge;
 using MileNor.Servers;
+using OfficeHost;
 using Xunit;
 using Application = Microsoft.Office.Interop.PowerPoint.Application;
+using VisioApplication = Microsoft.Office.Interop.Visio.Application;
 
 namespace MileNor.Tests.Older
 {
     /// <summary>
-    /// The older add-in's extension tabs (B9-B13): each tab stays hidden behind its licence extension, so each
-    /// test runs what the tab's handler runs after that check, through the module's controllers.
+    /// The older add-in's extension tabs (B9-B13), in the add-in as the host example starts it. Each tab stays hidden
+    /// behind its licence extension (the licence server's stand-in refuses), so each test runs the tab's handler, or
+    /// what it runs, through the module's controllers.
     /// </summary>
     public class ExtensionsJobTests
     {
-        // A slide of the open presentation, as the handlers find it: the active window's slide.
-        private static Slide NewSlide(Application app)
+        private static HostApp App(string hostName) => hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp();
+
+        // B9: StatusPro's Export asks for its folder, keeps it in the settings, turns the plays into SVG pages and hands
+        // them to the play parser, which reads SVG with WPF: under Mono the export stops there, with its error message.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void StatusProExportTurnsThePlaysIntoSvgPagesForTheParser(string hostName)
         {
-            var presentation = app.Presentations.Add();
-            return presentation.Slides.Add(1, PpSlideLayout.ppLayoutBlank);
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-sp-" + Guid.NewGuid().ToString("N"))).FullName;
+            var saved = Settings.Default.StatusProExportFolder;
+            using (var jobs = new OlderJobs(App(hostName)))
+            try
+            {
+                Assert.Throws<InvalidOperationException>(() => jobs.Host.Click("adxRibbonButtonStatusProExport"));
+                if (jobs.Host.App.Application is VisioApplication visio)
+                    visio.ActiveDocument.SaveAs(Path.Combine(folder, "Plays.vsdx"));
+                jobs.Answer = form =>
+                {
+                    if (!(form is PlayParserSettings settings)) return false;
+                    settings.ExportFolder = folder;
+                    ((Button)form.Controls.Find("btnOk", true).Single()).PerformClick();
+                    return true;
+                };
+
+                jobs.Click("adxRibbonButtonStatusProExport");
+
+                Assert.Equal(folder, Settings.Default.StatusProExportFolder);
+                jobs.AssertShown("Could not load file or assembly 'PresentationFramework");
+            }
+            finally
+            {
+                Settings.Default.StatusProExportFolder = saved;
+                Directory.Delete(folder, true);
+            }
         }
 
-        // Closes the add-in's messages as the user would, and keeps their text.
-        private static List<string> CloseMessages(System.Action body)
+        // B10: JALRITEC's Flip turns the active slide's or page's drawing over: a shape on the left goes to the right.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void JalritecFlipMirrorsTheDrawing(string hostName)
         {
-            var messages = new List<string>();
-            void OnIdle(object sender, EventArgs e)
+            using (var jobs = new OlderJobs(App(hostName)))
             {
-                foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+                if (jobs.Host.App.Application is Application app)
                 {
-                    // Mono's message box draws its text: it keeps it in a field.
-                    var text = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(form);
-                    messages.Add(text as string ?? string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)));
-                    form.Close();
+                    var box = app.ActivePresentation.Slides[1].Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 10, 20, 50, 30);
+                    jobs.Click("adxRibbonButtonJALRITECExtensionsFlip");
+                    Assert.Equal(app.ActivePresentation.PageSetup.SlideWidth - 60, box.Left, 1);
+                }
+                else
+                {
+                    var page = ((VisioApplication)jobs.Host.App.Application).ActivePage;
+                    var box = page.DrawRectangle(0.5, 1, 1.5, 2);
+                    jobs.Click("adxRibbonButtonJALRITECExtensionsFlip");
+                    Assert.Equal(page.PageSheet.CellsU["PageWidth"].ResultIU - 1, box.CellsU["PinX"].ResultIU, 2);
                 }
             }
-            System.Windows.Forms.Application.Idle += OnIdle;
-            try { body(); }
-            finally { System.Windows.Forms.Application.Idle -= OnIdle; }
-            return messages;
         }
 
-        // B9: StatusPro's Flip Line End Pts swaps the ends of the selected line.
-        [Fact]
-        public void StatusProFlipsTheSelectedLinesEnds()
-        {
-            var app = new Application();
-            var slide = NewSlide(app);
-            var line = slide.Shapes.AddLine(100, 100, 300, 150);
-            line.Select();
-            var controller = new PowerPointPlayController(app, false);
-
-            Assert.True(controller.LineSelected);
-            controller.FlipLineEnds();
-
-            Assert.Equal(MsoTriState.msoTrue, line.HorizontalFlip);
-            Assert.Equal(MsoTriState.msoTrue, line.VerticalFlip);
-        }
-
-        // B10: JALRITEC's Flip turns the active slide's drawing over: a shape on the left goes to the right.
-        [Fact]
-        public void JalritecFlipMirrorsTheSlidesDrawing()
-        {
-            var app = new Application();
-            var slide = NewSlide(app);
-            var width = app.ActivePresentation.PageSetup.SlideWidth;
-            var box = slide.Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 10, 20, 50, 30);
-            var controller = new PowerPointPlayController(app, false);
-
-            controller.FlipDrawing();
-
-            Assert.Equal(width - 60, box.Left, 1);
-        }
-
-        private sealed class L2WSettings : AddInSettings
-        {
-            public override void Save() { }
-            protected override Dictionary<string, List<JALRITECColumnSet>> AddInColumnSets() => new Dictionary<string, List<JALRITECColumnSet>>();
-            public override void AddSettings(string type, string path, IEnumerable<string> libraryFolders) { }
-            protected override bool IsConfigured => true;
-        }
-
-        // B11: LearnToWin's Export uploads a picture of each chosen slide into the folder picked in its dialog.
-        [Fact]
-        public void LearnToWinExportUploadsTheSlidesIntoTheChosenFolder()
+        // B11: LearnToWin's Export uploads a picture of each slide or page into the folder picked in its dialog (the
+        // coach signed in; the setting LearnToWinAPIHost points the add-in at the server stand-in).
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void LearnToWinExportUploadsThePlaysIntoTheChosenFolder(string hostName)
         {
             var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/coach/";
+            var saved = Settings.Default.LearnToWinAPIHost;
             using (var server = new HostServer())
+            using (var jobs = new OlderJobs(App(hostName)))
+            try
             {
                 server.Start("LearnToWin", url);
-                Registry.Start(new L2WSettings { LearnToWinAPIHost = url.TrimEnd('/') });
-                var host = OfficeHost.Host.Start(new OfficeHost.PowerPointApp(), (string)null);
-                var app = (Application)host.App.Application;
-                app.ActivePresentation.Slides[1].Shapes.AddShape(MsoAutoShapeType.msoShapeOval, 100, 100, 40, 40);
-                MessageHandler.PowerPointApp = app;
+                Settings.Default.LearnToWinAPIHost = url.TrimEnd('/');
                 Assert.True(LearnToWinAPIService.Login("coach@example.org", "secret"));
                 var id = LearnToWinAPIService.AddFolder("Week 1", new List<int>());
-                var folder = LearnToWinAPIService.GetFolders().Single(f => f.Id == id);
-                var controller = new PowerPointPlayBookController(app, null, null, new LibraryFileManager(false), false);
-                controller.SelectionChanged(app.ActiveWindow.Selection);
+                string name;
+                if (jobs.Host.App.Application is Application app)
+                {
+                    app.ActivePresentation.Slides[1].Shapes.AddShape(MsoAutoShapeType.msoShapeOval, 100, 100, 40, 40).Select();
+                    name = app.ActivePresentation.FullName;
+                }
+                else
+                {
+                    var visio = (VisioApplication)jobs.Host.App.Application;
+                    visio.ActivePage.DrawOval(1, 1, 1.5, 1.5);
+                    name = visio.ActiveDocument.Name;
+                }
 
-                var messages = CloseMessages(() => controller.ExportToFolder(new FillOptions(), new ExportOptions { ConvertType = ExportConversion.LearnToWin, L2WExportFolder = folder, PagesToExport = new[] { 1 } }));
+                jobs.Answer = form =>
+                {
+                    if (!(form is Learn2WinSettings)) return false;
+                    var folders = (ListBox)form.Controls.Find("lbFolders", true).Single();
+                    folders.SelectedItem = folders.Items.Cast<Folder>().Single(f => f.Id == id);
+                    ((Button)form.Controls.Find("btnOK", true).Single()).PerformClick();
+                    return true;
+                };
 
-                Assert.Equal(Path.GetFileNameWithoutExtension(app.ActivePresentation.FullName) + "-01.png", LearnToWinAPIService.GetFilesForFolder(folder.Id).Single().Title);
-                Assert.Contains(messages, m => m.Contains("Uploaded 1 file(s) of 1"));
+                jobs.Click("adxRibbonButtonLearnToWinExport");
+
+                Assert.Equal(Path.GetFileNameWithoutExtension(name) + "-01.png", LearnToWinAPIService.GetFilesForFolder(id).Single().Title);
+                jobs.AssertShown("Uploaded 1 file(s) of 1 to the LearnToWin folder Week 1.");
             }
-        }
-
-        // The PlayMaker Pro import checks its licence extension itself; this runs what it runs after that check.
-        private sealed class PMPBehindTheLicence : PowerPointPMPImportController
-        {
-            public PMPBehindTheLicence(Application app) : base(app, null) { }
-            public void Transfer(string template, string exportPath, bool flip) => TransferToTemplate(template, exportPath, new FillOptions(), flip);
+            finally
+            {
+                Settings.Default.LearnToWinAPIHost = saved;
+            }
         }
 
         // B12: PlayMaker Pro's Export puts the plays that its import wrote (reading the .fbd file needs WPF) into the
         // slots of the chosen page template (each slot's frame grouped with the play's picture), in a new presentation,
-        // and removes the import folder.
+        // and removes the import folder. The controller checks the licence extension itself: this runs what follows.
         [Fact]
         public void PlayMakerProExportFillsTheTemplatesSlotsWithThePlays()
         {
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pmp-" + Guid.NewGuid().ToString("N"))).FullName;
+            using (var jobs = new OlderJobs(new PowerPointApp()))
             try
             {
-                var host = OfficeHost.Host.Start(new OfficeHost.PowerPointApp(), (string)null);
-                var app = (Application)host.App.Application;
+                var app = (Application)jobs.Host.App.Application;
                 var template = app.Presentations.Add(MsoTriState.msoFalse);
                 var slot = template.Slides.Add(1, PpSlideLayout.ppLayoutBlank).Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 10, 10, 200, 150);
                 slot.Tags.Add("User.MileNorType", "Drawing");
@@ -146,8 +159,8 @@ namespace MileNor.Tests.Older
                 play.SaveAs(Path.Combine(exportPath, "Page 1", "Page 1 - Play 1.pptx"));
                 play.Close();
 
-                new PowerPointPlayBookController(app, null, null, new LibraryFileManager(false), false);
-                new PMPBehindTheLicence(app).Transfer(Path.Combine(root, "One Play.pptx"), exportPath, false);
+                typeof(PMPImportController).GetMethod("TransferToTemplate", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(jobs.Module.PMPImportController, new object[] { Path.Combine(root, "One Play.pptx"), exportPath, jobs.Module.FillOptions, false });
 
                 var filled = app.ActivePresentation.Slides[1].Shapes[1];
                 Assert.Equal(MsoShapeType.msoGroup, filled.Type);
@@ -160,19 +173,20 @@ namespace MileNor.Tests.Older
             }
         }
 
-        // B13: Go Army Edge's Drill Notes are kept on the active slide and read back from it.
-        [Fact]
-        public void GoArmyEdgeDrillNotesAreKeptOnTheSlide()
+        // B13: Go Army Edge's Drill Notes are kept on the active slide or page and read back from it.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void GoArmyEdgeDrillNotesAreKeptOnThePlay(string hostName)
         {
-            var app = new Application();
-            NewSlide(app);
-            var controller = new PowerPointPlayController(app, false);
+            using (var jobs = new OlderJobs(App(hostName)))
+            {
+                jobs.Module.PlayController.SetGAEDrillSettings(new List<GAEDrillNote> { new GAEDrillNote { Title = "Trips Right", Note = "Stalk block" } });
 
-            controller.SetGAEDrillSettings(new List<GAEDrillNote> { new GAEDrillNote { Title = "Trips Right", Note = "Stalk block" } });
-
-            var note = new PowerPointPlayController(app, false).GetGAEDrillSettings().Single();
-            Assert.Equal("Trips Right", note.Title);
-            Assert.Equal("Stalk block", note.Note);
+                var note = jobs.Module.PlayController.GetGAEDrillSettings().Single();
+                Assert.Equal("Trips Right", note.Title);
+                Assert.Equal("Stalk block", note.Note);
+            }
         }
     }
 }

@@ -34,9 +34,11 @@ namespace MileNor.Servers
                         .Select(f => new JObject { ["id"] = side["id"] + "/" + f, ["name"] = f, ["subFolders"] = new JArray(), ["gameplanSummaries"] = Summaries(f) })),
                 });
             }
-            else if (segments.Length == 3 && segments[0] == "plays" && segments[1] == "lantatra" && method == "GET")
+            else if ((segments.Length == 3 || segments.Length == 4) && segments[0] == "plays" && segments[1] == "lantatra" && method == "GET")
             {
-                var play = Items("Catapult/plays").OfType<JObject>().FirstOrDefault(p => (string)p["playFieldValues"]?[LantatraPlayIdField] == segments[2]);
+                // plays/lantatra/{id}[/{the play field that holds it}]
+                var field = segments.Length == 4 ? Uri.UnescapeDataString(segments[3]) : LantatraPlayIdField;
+                var play = Items("Catapult/plays").OfType<JObject>().FirstOrDefault(p => (string)p["playFieldValues"]?[field] == segments[2]);
                 if (play == null) Reply(context, 404, new JObject { ["message"] = "No play with LANTATRA play id " + segments[2] });
                 else Reply(context, 200, play);
             }

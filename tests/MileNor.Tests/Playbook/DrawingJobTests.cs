@@ -340,6 +340,51 @@ namespace MileNor.Tests.Playbook
             });
         }
 
+        // A7 Catapult drawings: behind the Catapult extension's check (the controller registered
+        // as Startup does under it), a drawing's play data is read again from Catapult by its
+        // LANTATRA play id; with Catapult not set up, it says so.
+        [Fact]
+        public void A7_CatapultPlayDataIsReadAgainIntoTheDrawing()
+        {
+            OnSta(() =>
+            {
+                using (var server = new MileNor.Servers.HostServer())
+                using (var book = new PowerPointBook())
+                {
+                    server.Start("Catapult");
+                    var settings = (MileNor.Playbook.Settings)ServiceRegistry.Get<IPlaybookSettings>();
+                    settings.HostEnvironments = new Dictionary<string, string> { { "Catapult", "dev" } };
+                    var web = new System.Net.WebClient { BaseAddress = MileNor.Servers.HostServer.DevHosts["Catapult"] };
+                    string Post(string route, Newtonsoft.Json.Linq.JObject body) { web.Headers[System.Net.HttpRequestHeader.ContentType] = "application/json"; return web.UploadString(route, body.ToString()); }
+                    web.Headers["Authorization"] = "Bearer " + Newtonsoft.Json.Linq.JObject.Parse(Post("auth/login", new Newtonsoft.Json.Linq.JObject { ["email"] = "coach@example.org" }))["token"];
+                    Post("plays", new Newtonsoft.Json.Linq.JObject { ["name"] = "Trips Right", ["playFieldValues"] = new Newtonsoft.Json.Linq.JObject { ["lantatra.lantatra_playid"] = "41", ["down"] = "3" } });
+
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.ICatapultSettings>(settings);
+                    var api = new MileNor.Integrations.Core.ClientAPIs.CatapultAPIService();
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.ICatapultAPIService>(api);
+                    ServiceRegistry.Add<ICatapultUrlsAPIService>(api);
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.ICatapultController>(new MileNor.Integrations.Core.Controllers.CatapultController());
+                    var catapult = ServiceRegistry.Get<MileNor.Integrations.Core.Interfaces.ICatapultController>();
+
+                    book.PickTemplate("One Up");
+                    book.Controller.AddTemplate();
+                    book.Add(book.Play("Trips Right"));
+                    var slide = book.Slide;
+                    book.Slot(slide).PlayData = new Dictionary<string, string> { { "lantatra.lantatra_playid", "41" } };
+                    Assert.Contains(Messages(() => catapult.RefreshDocument()), m => m.Contains("Catapult is not available"));
+
+                    settings.CatapultSettings = new MileNor.Integrations.Core.Models.Catapult.CatapultSettings();
+                    AdysTech.CredentialManager.CredentialManager.SaveCredentials(MileNor.Core.Structs.CredentialTargets.Catapult, new System.Net.NetworkCredential("coach@example.org", "secret"));
+                    try { Assert.True(api.Login()); }
+                    finally { AdysTech.CredentialManager.CredentialManager.RemoveCredentials(MileNor.Core.Structs.CredentialTargets.Catapult); }
+                    book.Back(slide, 0);
+                    catapult.Refresh();
+
+                    Assert.Equal("3", book.Slot(slide).PlayData["down"]);
+                }
+            });
+        }
+
         // A8 Numbering: the start number numbers the drawings on from it, a skipped drawing loses
         // its number, and reset on all slides starts each slide again at the start number; skip
         // with no drawing selected asks for one and leaves the box unticked.

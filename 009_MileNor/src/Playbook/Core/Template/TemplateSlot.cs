@@ -225,7 +225,7 @@ namespace MileNor.Playbook.Core.Template
             var videoInfo = VideoInfo;
             ILibraryItem item = IsBlank ? new BlankItem()
                 : videoInfo != null ? LibraryFactory.CreateItem(videoInfo)
-                : LibraryFactory.CreateItem(Filename);
+                : LibraryFactory.CreateItem(Filename, PlayData);
 
             bool los = IsFlippedLos != flipLos;
             bool hash = IsFlippedHash != flipHash;

@@ -8,7 +8,9 @@ using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core;
 using MileNor.Core.Interfaces;
+using MileNor.Core.Extensions;
 using MileNor.Core.Models;
+using MileNor.Core.Models.Settings;
 using MileNor.Playbook.Core.Interfaces;
 using OfficeHost;
 using Xunit;
@@ -30,9 +32,8 @@ namespace MileNor.Tests.Playbook
         // The messages the add-in showed (modal: closed as the user would), caption and text.
         private static readonly List<string> Messages = new List<string>();
 
-        static PaneJobTests()
+        private static void CloseMessages(object sender, EventArgs e)
         {
-            System.Windows.Forms.Application.Idle += (s, e) =>
             {
                 foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Core.Forms.MessageViewForm>().Where(f => f.Visible).ToList())
                 {
@@ -46,7 +47,7 @@ namespace MileNor.Tests.Playbook
                     Messages.Add(alert.Text + ": " + string.Join(" ", All(alert).Select(c => c.Text)));
                     alert.Close();
                 }
-            };
+            }
         }
 
         // The add-in starts from its default settings (no libraries), which it keeps beside its assembly.
@@ -56,7 +57,23 @@ namespace MileNor.Tests.Playbook
             foreach (var f in new[] { file, file + ".bak" })
                 if (File.Exists(f)) File.Delete(f);
             Messages.Clear();
-            return Host.Start(app, typeof(PlaybookAddinModule));
+            // ServiceRegistry is static: an earlier host's shutdown left its message service silent.
+            if (ServiceRegistry.IsInitialized)
+                ServiceRegistry.Add<IMessageService>(new MileNor.Core.Services.MessageService());
+            System.Windows.Forms.Application.Idle += CloseMessages;
+            var host = Host.Start(app, typeof(PlaybookAddinModule));
+            // ... and an earlier start left its settings as the settings service's Default.
+            ServiceRegistry.Add<ISettingsService>(new MileNor.Core.Services.SettingsService((IAddInSettings)ServiceRegistry.Get<MileNor.Playbook.Interfaces.IPlaybookSettings>()));
+            return host;
+        }
+
+        // The panes own the wait and alert services: other tests' threads must not wait on them.
+        private static void Stop(Host host)
+        {
+            host.Shutdown();
+            ServiceRegistry.WaitingService.SetOwner(null);
+            ServiceRegistry.AlertService.SetOwner(null);
+            System.Windows.Forms.Application.Idle -= CloseMessages;
         }
 
         // Clicks a page's bar button as the user does, on the tool strip item that shows it.
@@ -105,8 +122,7 @@ namespace MileNor.Tests.Playbook
                 var editor = All(pane).OfType<MileNor.Playbook.Core.Pages.TemplateEditorPage>().Single();
                 var add = All(editor).OfType<DevExpress.XtraEditors.SimpleButton>().Single(b => b.Text == "Add to Template");
                 add.PerformClick();
-                Pump(() => Messages.Count > 0);
-                Assert.Contains("Check the items to add", Messages.Single());
+                Assert.Contains(Messages, m => m.Contains("Check the items to add"));
                 var items = All(editor).OfType<DevExpress.XtraEditors.CheckedListBoxControl>().Single();
                 for (int i = 0; i < 3; i++) items.SetItemChecked(i, true);
                 add.PerformClick();
@@ -128,7 +144,98 @@ namespace MileNor.Tests.Playbook
             }
             finally
             {
-                host.Shutdown();
+                Stop(host);
+                Directory.Delete(root, true);
+            }
+        }
+
+        // A15: the play editor pane (opened as its ribbon button opens it once licensed) puts a drawing of its
+        // drawings library on the open slide.
+        [Fact]
+        public void PlayEditorPanePutsALibraryDrawingOnTheSlide()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pe-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = Start(new PowerPointApp(), "ppt");
+            try
+            {
+                var app = (Microsoft.Office.Interop.PowerPoint.Application)host.App.Application;
+                var playbook = app.ActivePresentation;
+                var source = app.Presentations.Add();
+                var drawing = source.Slides.Add(1, PpSlideLayout.ppLayoutBlank);
+                drawing.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "Trips Right";
+                drawing.SetSlideNote("Trips");
+                source.SaveAs(Path.Combine(root, "Formations.pptx"));
+                source.Close();
+                playbook.Windows[1].Activate();
+                ServiceRegistry.SettingsService.Default.AddLibrary("DrawingLibrary", new JALRITECLibrary(root));
+
+                ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorUIController>().TogglePlayEditorPane();
+                var pane = Pane<MileNor.Playbook.Addin.Taskpanes.PlayEditorTaskPane>(host);
+                var tabs = All(pane).OfType<DevExpress.XtraTab.XtraTabControl>().First();
+                tabs.SelectedTabPage = tabs.TabPages.Cast<DevExpress.XtraTab.XtraTabPage>().Single(t => t.Text == "Drawings");
+                var page = All(tabs.SelectedTabPage).OfType<MileNor.PlayEditor.Pages.LibraryPage>().Single();
+                ((DevExpress.XtraEditors.DropDownButton)All(page).Single(c => c.Name == "ddnbtnAdd")).PerformClick();
+
+                Assert.Contains("Trips Right", playbook.Slides[1].Shapes.Cast<Shape>().Where(x => x.HasTextFrame == MsoTriState.msoTrue).Select(x => x.TextFrame.TextRange.Text));
+            }
+            finally
+            {
+                Stop(host);
+                Directory.Delete(root, true);
+            }
+        }
+
+        // A16: the play data pane reads a script file with a column set (its file dialog answered as the
+        // user would), shows its rows and keeps them on the presentation.
+        [Fact]
+        public void PlayDataPaneImportsAScriptAndKeepsItOnThePresentation()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pd-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = Start(new PowerPointApp(), "ppt");
+            string csv = null;
+            var inFolder = new HashSet<Form>();
+            void Answer(object sender, EventArgs e)
+            {
+                // Mono's file dialog: its second combo box takes the folder (Open goes there), then the file name.
+                foreach (var dialog in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "DialogForm").ToList())
+                {
+                    dialog.Controls.OfType<ComboBox>().ElementAt(1).Text = inFolder.Add(dialog) ? Path.GetDirectoryName(csv) : Path.GetFileName(csv);
+                    dialog.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
+                }
+            }
+            System.Windows.Forms.Application.Idle += Answer;
+            try
+            {
+                var app = (Microsoft.Office.Interop.PowerPoint.Application)host.App.Application;
+                var columnSet = new JALRITECColumnSet { Name = "Scout" };
+                columnSet.Columns.Add(new JALRITECColumnSet.JALRITECColumn { Name = "Play" });
+                columnSet.Columns.Add(new JALRITECColumnSet.JALRITECColumn { Name = "Front" });
+                ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorSettings>().ScoutSettings = new MileNor.PlayEditor.Models.ScoutSettings { ColumnSets = { columnSet } };
+
+                // What the play editor UI controller's TogglePlayDataPane does once the Accel extension is licensed.
+                var ui = ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorUIController>();
+                ui.GetType().GetMethod("TogglePlayDataPane", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(ui, null);
+                var pane = Pane<MileNor.Playbook.Addin.TaskPanes.PlayDataTaskPane>(host);
+                var import = (DevExpress.XtraEditors.SimpleButton)All(pane).Single(c => c.Name == "btnImportScript");
+                var grid = All(pane).OfType<MileNor.PlayEditor.Controls.PlayDataGridControl>().Single();
+
+                // A file that is not a spreadsheet: its own message, nothing kept.
+                File.WriteAllText(csv = Path.Combine(root, "Script.xlsx"), "Play,Front");
+                import.PerformClick();
+                Assert.Contains(Messages, m => m.Contains("error occurred while trying to open the play data file"));
+                csv = Path.Combine(root, "Script.csv");
+                File.WriteAllText(csv, "Play,Front\nTrips,Over\nBlast,Under\n");
+                import.PerformClick();
+
+                Assert.Equal(2, grid.DataAsListJson.Count);
+                var kept = app.GetActivePresentationJsonTag("ScoutPlayData");
+                Assert.Contains("\"Play\":\"Trips\",\"Front\":\"Over\"", kept);
+                Assert.Contains("\"Play\":\"Blast\",\"Front\":\"Under\"", kept);
+            }
+            finally
+            {
+                System.Windows.Forms.Application.Idle -= Answer;
+                Stop(host);
                 Directory.Delete(root, true);
             }
         }

@@ -1,5 +1,6 @@
 using AddinExpress.MSO;
 using AddinExpress.PP;
+using MileNor.Core;
 using MileNor.Core.Enums;
 using MileNor.Core.Interfaces;
 using MileNor.Integrations.Core.Interfaces;
@@ -29,27 +30,69 @@ namespace MileNor.Integrations.Core.Controllers
         {
             switch (integrationType)
             {
-                case ExtensionTypes.Hudl: return "Hudl";
+                case ExtensionTypes.Hudl:
+                case ExtensionTypes.HudlSportsCodeEditor: return "Hudl";
                 case ExtensionTypes.HudlIq: return "HudlIq";
                 case ExtensionTypes.QwikCut: return "QwikCut";
-                case ExtensionTypes.Catapult: return "Catapult";
+                case ExtensionTypes.Catapult:
+                case ExtensionTypes.CatapultSports: return "Catapult";
                 default: return null;
+            }
+        }
+
+        /// <summary>
+        /// Signs the view's integration controller in and loads its teams and libraries, which the
+        /// view reads as it opens (as the cutup generator's UI controller does first); false when
+        /// the controller is not registered (not licensed) or the sign-in fails.
+        /// </summary>
+        internal static bool Connect(string viewName)
+        {
+            IIntegrationController controller = null;
+            switch (viewName)
+            {
+                case "Hudl": controller = ServiceRegistry.TryGet<IHudlController>(out var hudl) ? hudl : null; break;
+                case "HudlIq": controller = ServiceRegistry.TryGet<IHudlIqController>(out var hudlIq) ? hudlIq : null; break;
+                case "QwikCut": controller = ServiceRegistry.TryGet<IQwikCutController>(out var qwikCut) ? qwikCut : null; break;
+                case "Catapult": controller = ServiceRegistry.TryGet<ICatapultController>(out var catapult) ? catapult : null; break;
+            }
+            if (controller == null)
+            {
+                ServiceRegistry.MessageService.HandleWarning($"The {viewName} integration is not available. Please ensure you have activated your license.");
+                return false;
+            }
+            try
+            {
+                ServiceRegistry.WaitingService.ShowPanelWait($"Connecting to {viewName}...");
+                if (!controller.Login())
+                    return false;
+                controller.PreLoadData();
+                return true;
+            }
+            catch (Exception exception)
+            {
+                ServiceRegistry.MessageService.HandleException($"Could not connect to {viewName}. Try again, and check the internet connection if it keeps failing.", exception);
+                return false;
+            }
+            finally
+            {
+                ServiceRegistry.WaitingService.Hide();
             }
         }
 
         public void Show(ExtensionTypes integrationType)
         {
             var viewName = GetViewName(integrationType);
-            if (viewName == null || !_taskPanes.TryGetValue("IntegrationGrid", out var item))
+            if (viewName == null || !_taskPanes.TryGetValue("IntegrationGrid", out var item) || !Connect(viewName))
                 return;
 
             item.Enabled = true;
             var taskPane = item.TaskPaneInstance ?? item.CreateTaskPaneInstance();
             if (taskPane is ITaskPane pane)
             {
-                pane.SetActiveView(viewName);
+                // Showing the pane opens its default view, so the integration's view is set after.
                 pane.AllowShow();
                 pane.ShowTaskPane();
+                pane.SetActiveView(viewName);
             }
             else if (taskPane != null)
             {

@@ -25,15 +25,16 @@ namespace MileNor.Integrations.Core.Controllers
         public void Show(ExtensionTypes integrationType)
         {
             var viewName = PowerPointIntegrationUIController.GetViewName(integrationType);
-            if (viewName == null || !_taskPanes.TryGetValue("IntegrationGrid", out var item))
+            if (viewName == null || !_taskPanes.TryGetValue("IntegrationGrid", out var item) || !PowerPointIntegrationUIController.Connect(viewName))
                 return;
 
             var pane = (item.TaskPaneInstance ?? item.CreateTaskPaneInstance())?.TaskPane;
             if (pane == null)
                 return;
-            pane.SetActiveView(viewName);
+            // Showing the pane opens its default view, so the integration's view is set after.
             pane.AllowShow();
             pane.ShowTaskPane();
+            pane.SetActiveView(viewName);
             _shown = integrationType;
         }
 

@@ -239,5 +239,56 @@ namespace MileNor.Tests.Playbook
                 Directory.Delete(root, true);
             }
         }
+
+        // A17: the play selector's QwikCut item shows the integration pane's QwikCut view, signed in to the QwikCut
+        // stand-in, with the team's games that the server holds; unlicensed (no controller registered) it says so.
+        [Fact]
+        public void IntegrationPaneShowsTheQwikCutTeamsGames()
+        {
+            using (var server = new MileNor.Servers.HostServer())
+            {
+                var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/";
+                server.Start("QwikCut", url);
+                var web = new System.Net.WebClient { BaseAddress = url };
+                web.Headers[System.Net.HttpRequestHeader.ContentType] = "application/json";
+                var token = Newtonsoft.Json.Linq.JObject.Parse(web.UploadString("auth/login", "{\"email\":\"coach@example.org\"}"));
+                var team = (string)token["teamId"];
+                web.Headers["Authorization"] = "Bearer " + token["token"];
+                web.Headers[System.Net.HttpRequestHeader.ContentType] = "application/json";
+                web.UploadString($"folders/{team}/root/{team}", "{\"id\":\"g1\",\"name\":\"Week 1 vs Tigers\",\"isGame\":true}");
+
+                // With no column set yet, the view asks for one: the user closes the form.
+                void CloseColumnSets(object sender, EventArgs e)
+                {
+                    foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Integrations.Core.Forms.IntegrationColumnSetsForm>().Where(f => f.Visible).ToList())
+                        form.Close();
+                }
+                var host = Start(new PowerPointApp(), "ppt");
+                System.Windows.Forms.Application.Idle += CloseColumnSets;
+                try
+                {
+                    var ui = ServiceRegistry.Get<MileNor.Integrations.Core.Interfaces.IIntegrationUIController>();
+                    ui.Show(MileNor.Core.Enums.ExtensionTypes.QwikCut);
+                    Assert.Contains(Messages, m => m.Contains("QwikCut integration is not available"));
+
+                    // What Startup registers once the QwikCut extension is licensed, at the stand-in's address.
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IQwikCutAPIService>(new MileNor.Integrations.Core.ClientAPIs.QwikCutAPIService(
+                        () => url, () => "key", "fn", () => new MileNor.Core.Interfaces.Credential("coach@example.org", "pw")));
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IQwikCutController>(new MileNor.Integrations.Core.Controllers.QwikCutController());
+                    ui.Show(MileNor.Core.Enums.ExtensionTypes.QwikCut);
+
+                    var pane = Pane<MileNor.Playbook.Addin.Taskpanes.IntegrationTaskPane>(host);
+                    Assert.True(pane.Visible);
+                    var page = All(pane).OfType<MileNor.Integrations.Core.Pages.QwikCutPage>().Single();
+                    var tree = All(page).OfType<DevExpress.XtraTreeList.TreeList>().First();
+                    Assert.Contains("Week 1 vs Tigers", tree.GetNodeList().Select(n => n.GetValue(0)));
+                }
+                finally
+                {
+                    System.Windows.Forms.Application.Idle -= CloseColumnSets;
+                    Stop(host);
+                }
+            }
+        }
     }
 }

@@ -176,5 +176,98 @@ namespace MileNor.Integrations.Core.Controllers
             // Only these four shapes take a shade glyph; every other shape returns false.
             return shape == PlayerShape.Circle || shape == PlayerShape.Oval || shape == PlayerShape.Rectangle || shape == PlayerShape.Square;
         }
+
+        /// <summary>
+        /// The player's box: its pre-snap spot while it has motion not drawn at the end, else its snap spot.
+        /// </summary>
+        protected static System.Windows.Rect GetPlayerBounds(IPlayer player, bool motionEnd)
+        {
+            return (player.PreSnap != null && player.PreSnap.Route != null && !motionEnd) ? player.PreSnap.ScaledBounds : player.AtSnap.ScaledBounds;
+        }
+
+        /// <summary>
+        /// The shaded part of a player's box: the lineman's gap (a centered strip) for head-up, the whole
+        /// box for a circular player (its half is cut by the host's shape), else the shaded half.
+        /// </summary>
+        protected static System.Windows.Rect GetShadeBounds(System.Windows.Rect posHolder, ShadeSide side, bool circular)
+        {
+            if (side == ShadeSide.HeadUp)
+            {
+                double gapWidth = posHolder.Width * 0.22;
+                // Circular players inset the strip by 1% of the height so it stays inside the
+                // outline. For example, with a height of 20 the strip starts 0.2 below the
+                // top.
+                double edge = circular ? (posHolder.Height * 0.01) : 0;
+                return new System.Windows.Rect(posHolder.Left + (posHolder.Width / 2) - (gapWidth / 2), posHolder.Top + edge, gapWidth, posHolder.Height - (2 * edge));
+            }
+
+            if (circular) return posHolder;
+
+            // For non-circular shapes, any side other than Left shades the right half.
+            double left = (side == ShadeSide.Left) ? posHolder.Left : (posHolder.Left + (posHolder.Width / 2));
+            return new System.Windows.Rect(left, posHolder.Top, posHolder.Width / 2, posHolder.Height);
+        }
+
+        /// <summary>
+        /// The targeted indicator's box: a circle set outside the route's end point, stepped along the end tangent.
+        /// </summary>
+        protected static System.Windows.Rect GetTargetedBounds(System.Windows.Point endPoint, System.Windows.Point endTangent, double lineWidth)
+        {
+            // The radius is twice the route width, and the center sits radius + 3 points beyond
+            // the end along the tangent. For example, a width of 2 gives a 4-point radius centered
+            // 7 points past the end.
+            double radius = lineWidth * 2;
+            var outward = new System.Windows.Vector(endTangent.X, endTangent.Y);
+            // A zero tangent is left unnormalized, which puts the circle centered on the end point
+            // itself.
+            if (outward.Length > 0) outward.Normalize();
+
+            var centerX = endPoint.X + (outward.X * (radius + 3));
+            var centerY = endPoint.Y + (outward.Y * (radius + 3));
+            return new System.Windows.Rect(centerX - radius, centerY - radius, radius * 2, radius * 2);
+        }
+
+        /// <summary>
+        /// The depth label's box: above the depth point, right of it or, for the left side, ending at it.
+        /// </summary>
+        protected System.Windows.Rect GetDepthBounds(IRoute route, System.Drawing.Font font)
+        {
+            System.Windows.Size depthSize = MeasureLabel(route.Depth.ToString(), font);
+
+            double left = route.DepthLocation.X;
+            if (route.DepthSide == MileNor.Core.Models.DepthSide.Left)
+            {
+                left = route.DepthLocation.X - depthSize.Width;
+            }
+
+            return new System.Windows.Rect(left, route.DepthLocation.Y - depthSize.Height, depthSize.Width, depthSize.Height);
+        }
+
+        /// <summary>
+        /// Attached and None splits get no label, and neither does empty text.
+        /// </summary>
+        protected static bool HasSplitLabel(IRenderDetails details)
+        {
+            return !string.IsNullOrEmpty(details.SplitText) && details.Split != SplitMark.Attached && details.Split != SplitMark.None;
+        }
+
+        /// <summary>
+        /// The split label's box under the player: centered for the at-snap split, right-aligned to the
+        /// player's right edge for the pre-snap one.
+        /// </summary>
+        protected System.Windows.Rect GetSplitBounds(IRenderDetails details, System.Drawing.Font font, bool centered)
+        {
+            System.Windows.Rect position = details.ScaledBounds;
+            System.Windows.Size size = MeasureLabel(details.SplitText, font);
+            double newLeft = centered ? position.Left + (position.Width / 2) - (size.Width / 2) : position.Left + position.Width - size.Width;
+            return new System.Windows.Rect(newLeft, position.Bottom, size.Width, size.Height);
+        }
+
+        protected System.Windows.Size MeasureLabel(string text, System.Drawing.Font font)
+        {
+            // The fast path measures text through the batch, while the slow path measures it with
+            // WPF. Both give sizes in the drawing's units.
+            return FastPath ? ActiveBatch.MeasureText(text, font) : MileNor.Core.Helpers.WPFHelper.GetSizeForTextWPF(text, font);
+        }
     }
 }

@@ -735,18 +735,9 @@ namespace MileNor.Integrations.Core.Controllers
         /// <param name="transparentFill">True when a shade glyph sits behind - the disc is drawn with no fill so the shade and its outline read through.</param>
         private void DrawPlayer(IPlayer player, Shapes shapes, bool motionEnd, PlayerRenderOptions options, bool transparentFill = false)
         {
-            Rect posHolder;
-
             // With a pre-snap route, the player is drawn at its pre-snap spot unless motion is
             // drawn at the end.
-            if (player.PreSnap != null && player.PreSnap.Route != null && !motionEnd)
-            {
-                posHolder = player.PreSnap.ScaledBounds;
-            }
-            else
-            {
-                posHolder = player.AtSnap.ScaledBounds;
-            }
+            Rect posHolder = GetPlayerBounds(player, motionEnd);
 
             // A label falls back to the jersey number when it is empty.
             string label = (string.IsNullOrEmpty(player.Label) ? player.Jersey : player.Label);
@@ -961,16 +952,7 @@ namespace MileNor.Integrations.Core.Controllers
 
         private void DrawShade(IPlayer player, Shapes shapes, bool motionEnd, PlayerRenderOptions options, System.Windows.Media.Color shadeColor)
         {
-            Rect posHolder;
-
-            if (player.PreSnap != null && player.PreSnap.Route != null && !motionEnd)
-            {
-                posHolder = player.PreSnap.ScaledBounds;
-            }
-            else
-            {
-                posHolder = player.AtSnap.ScaledBounds;
-            }
+            Rect posHolder = GetPlayerBounds(player, motionEnd);
 
             ShadeSide side = player.Shade.Value;
             bool circular = options.Shape == PlayerShape.Circle || options.Shape == PlayerShape.Oval;
@@ -1002,21 +984,16 @@ namespace MileNor.Integrations.Core.Controllers
             Shape overlay = null;
             try
             {
+                Rect shaded = GetShadeBounds(posHolder, side, circular);
                 if (side == ShadeSide.HeadUp)
                 {
                     // The lineman's gap - a centered strip over the player's height.
-
-                    double gapWidth = posHolder.Width * 0.22;
-                    // Circular players inset the strip by 1% of the height so it stays inside the
-                    // outline. For example, with a height of 20 the strip starts 0.2 below the
-                    // top.
-                    double edge = circular ? (posHolder.Height * 0.01) : 0;
                     overlay = shapes.AddShape(
                         MsoAutoShapeType.msoShapeRectangle,
-                        (float)(posHolder.Left + (posHolder.Width / 2) - (gapWidth / 2)),
-                        (float)(posHolder.Top + edge),
-                        (float)gapWidth,
-                        (float)(posHolder.Height - (2 * edge)));
+                        (float)shaded.Left,
+                        (float)shaded.Top,
+                        (float)shaded.Width,
+                        (float)shaded.Height);
                 }
                 else if (circular)
                 {
@@ -1053,14 +1030,12 @@ namespace MileNor.Integrations.Core.Controllers
                 }
                 else
                 {
-                    // For non-circular shapes, any side other than Left shades the right half.
-                    double left = (side == ShadeSide.Left) ? posHolder.Left : (posHolder.Left + (posHolder.Width / 2));
                     overlay = shapes.AddShape(
                         MsoAutoShapeType.msoShapeRectangle,
-                        (float)left,
-                        (float)posHolder.Top,
-                        (float)(posHolder.Width / 2),
-                        (float)posHolder.Height);
+                        (float)shaded.Left,
+                        (float)shaded.Top,
+                        (float)shaded.Width,
+                        (float)shaded.Height);
                 }
 
                 overlay.SetFillColor(shadeColor);
@@ -1082,28 +1057,21 @@ namespace MileNor.Integrations.Core.Controllers
         /// <param name="color"></param>
         private void DrawSplit(IPlayer player, Shapes shapes, System.Windows.Media.Color color, System.Drawing.Font font, bool displayPreSnap)
         {
-            // Attached and None splits get no label, and neither does empty text.
-            if (!String.IsNullOrEmpty(player.AtSnap.SplitText)
-                && player.AtSnap.Split != SplitMark.Attached
-                && player.AtSnap.Split != SplitMark.None)
+            if (HasSplitLabel(player.AtSnap))
             {
-                Rect position = player.AtSnap.ScaledBounds;
-                Size size = MeasureLabel(player.AtSnap.SplitText, font);
-
                 // The at-snap split is centered under the player. The pre-snap split below is
                 // right-aligned to the player's right edge instead.
-                double newLeft = position.Left + (position.Width / 2) - (size.Width / 2);
-                double newTop = position.Bottom;
+                Rect bounds = GetSplitBounds(player.AtSnap, font, true);
 
                 Shape textBox = null;
                 try
                 {
                     textBox = shapes.AddTextbox(
                         MsoTextOrientation.msoTextOrientationHorizontal,
-                        (float)newLeft,
-                        (float)newTop,
-                        (float)size.Width,
-                        (float)size.Height);
+                        (float)bounds.Left,
+                        (float)bounds.Top,
+                        (float)bounds.Width,
+                        (float)bounds.Height);
 
                     if (FastPath)
                     {
@@ -1125,25 +1093,19 @@ namespace MileNor.Integrations.Core.Controllers
 
             if (displayPreSnap
                 && player.PreSnap != null
-                && !String.IsNullOrEmpty(player.PreSnap.SplitText)
-                && player.PreSnap.Split != SplitMark.Attached
-                && player.PreSnap.Split != SplitMark.None)
+                && HasSplitLabel(player.PreSnap))
             {
-                Rect position = player.PreSnap.ScaledBounds;
-                Size size = MeasureLabel(player.PreSnap.SplitText, font);
-
-                double newLeft = position.Left + position.Width - size.Width;
-                double newTop = position.Bottom;
+                Rect bounds = GetSplitBounds(player.PreSnap, font, false);
 
                 Shape textBox = null;
                 try
                 {
                     textBox = shapes.AddTextbox(
                         MsoTextOrientation.msoTextOrientationHorizontal,
-                        (float)newLeft,
-                        (float)newTop,
-                        (float)size.Width,
-                        (float)size.Height);
+                        (float)bounds.Left,
+                        (float)bounds.Top,
+                        (float)bounds.Width,
+                        (float)bounds.Height);
 
                     if (FastPath)
                     {
@@ -1162,13 +1124,6 @@ namespace MileNor.Integrations.Core.Controllers
                     if (textBox != null) Marshal.ReleaseComObject(textBox);
                 }
             }
-        }
-
-        private Size MeasureLabel(string text, System.Drawing.Font font)
-        {
-            // The fast path measures text through the batch, while the slow path measures it with
-            // WPF. Both give sizes in the drawing's units.
-            return FastPath ? ActiveBatch.MeasureText(text, font) : WPFHelper.GetSizeForTextWPF(text, font);
         }
 
         /// <summary>
@@ -1484,17 +1439,7 @@ namespace MileNor.Integrations.Core.Controllers
         /// </summary>
         private void DrawTargeted(Shapes shapes, Point endPoint, Point endTangent, PlayerRenderOptions options)
         {
-            // The radius is twice the route width, and the center sits radius + 3 points beyond
-            // the end along the tangent. For example, a width of 2 gives a 4-point radius centered
-            // 7 points past the end.
-            double radius = options.LineWidth * 2;
-            var outward = new System.Windows.Vector(endTangent.X, endTangent.Y);
-            // A zero tangent is left unnormalized, which puts the circle centered on the end point
-            // itself.
-            if (outward.Length > 0) outward.Normalize();
-
-            var centerX = endPoint.X + (outward.X * (radius + 3));
-            var centerY = endPoint.Y + (outward.Y * (radius + 3));
+            Rect bounds = GetTargetedBounds(endPoint, endTangent, options.LineWidth);
 
             Shape targeted = null;
 
@@ -1502,10 +1447,10 @@ namespace MileNor.Integrations.Core.Controllers
             {
                 targeted = shapes.AddShape(
                                 MsoAutoShapeType.msoShapeOval,
-                                (float)(centerX - radius),
-                                (float)(centerY - radius),
-                                (float)(radius * 2),
-                                (float)(radius * 2));
+                                (float)bounds.Left,
+                                (float)bounds.Top,
+                                (float)bounds.Width,
+                                (float)bounds.Height);
                 targeted.SetFillColor(options.Route);
                 targeted.SetLine(System.Windows.Media.Colors.Black, options.PlayerLineWidth);
                 targeted.ZOrder(MsoZOrderCmd.msoBringToFront);
@@ -1530,25 +1475,17 @@ namespace MileNor.Integrations.Core.Controllers
                 // The depth label sits above the depth point, right of it or, for the left side,
                 // ending at it.
                 string depthText = route.Depth.ToString();
-                Size depthSize = MeasureLabel(depthText, font);
-
-                double left = route.DepthLocation.X;
-                if (route.DepthSide == DepthSide.Left)
-                {
-                    left = route.DepthLocation.X - depthSize.Width;
-                }
-
-                double top = route.DepthLocation.Y - depthSize.Height;
+                Rect bounds = GetDepthBounds(route, font);
 
                 Shape textBox = null;
                 try
                 {
                     textBox = shapes.AddTextbox(
                         MsoTextOrientation.msoTextOrientationHorizontal,
-                        (float)left,
-                        (float)top,
-                        (float)depthSize.Width,
-                        (float)depthSize.Height);
+                        (float)bounds.Left,
+                        (float)bounds.Top,
+                        (float)bounds.Width,
+                        (float)bounds.Height);
 
                     if (FastPath)
                     {

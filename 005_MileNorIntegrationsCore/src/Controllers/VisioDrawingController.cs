@@ -17,6 +17,7 @@ using PlayerRenderOptions = MileNor.Core.Models.PlayerRenderOptions;
 using PlayerShape = MileNor.Core.Models.PlayerShape;
 using Shape = Microsoft.Office.Interop.Visio.Shape;
 using ConfigurationOverride = MileNor.Core.LANTATRA.ConfigurationOverride;
+using DepthSide = MileNor.Core.Models.DepthSide;
 
 namespace MileNor.Integrations.Core.Controllers
 {
@@ -66,6 +67,12 @@ namespace MileNor.Integrations.Core.Controllers
                     page.SetPageSizeInInches(new System.Windows.Size(pageSize.Width / 72, pageSize.Height / 72));
                     _pageHeight = pageSize.Height;
 
+                    // The play-card-sized invisible rectangle anchors the placement below, as the
+                    // PowerPoint drawing's does; it is deleted once the layout is done.
+                    Shape temp = DrawBox(page, new System.Windows.Rect(0, 9, playCard.Size.Width, playCard.Size.Height), false);
+                    temp.NoFill();
+                    temp.HideBorder();
+
                     if (playCard.Players != null)
                     {
                         foreach (PlayerSvg player in playCard.Players)
@@ -80,7 +87,11 @@ namespace MileNor.Integrations.Core.Controllers
                             {
                                 if (player.IsOffense)
                                 {
-                                    if (playerOptions.DisplayRoute) DrawRoute(route, page, playerOptions, route.End, false, false);
+                                    if (playerOptions.DisplayRoute)
+                                    {
+                                        DrawRoute(route, page, playerOptions, route.End, false, false, playerOptions.DisplayTargeted && player.IsTargeted);
+                                        if (settings.DisplayRouteDepth) DrawDepth(route, page, settings);
+                                    }
                                 }
                                 else
                                 {
@@ -94,9 +105,20 @@ namespace MileNor.Integrations.Core.Controllers
                                 DrawRoute(player.PreSnap.Route, page, playerOptions, settings.MotionAtEnd ? RouteEnd.None : RouteEnd.Circle, true, true);
                             }
 
-                            DrawPlayer(player, page, settings.MotionAtEnd, playerOptions);
+                            // Shading is only drawn for shapes that support a shade glyph; the
+                            // player's own fill is then left clear so the shade shows through.
+                            bool shadeGlyph = settings.DisplayShade && player.Shade.HasValue && SupportsShadeGlyph(playerOptions.Shape);
+                            if (shadeGlyph) DrawShade(player, page, settings, playerOptions);
+
+                            DrawPlayer(player, page, settings.MotionAtEnd, playerOptions, shadeGlyph);
+
+                            if (player.IsOffense && playerOptions.DisplaySplit) DrawSplit(player, page, settings);
                         }
                     }
+
+                    PlaceDrawing(page, playCard, settings, pageSize);
+                    temp.Delete();
+                    Marshal.ReleaseComObject(temp);
 
                     SetPlayMetadata(page, playCard);
 
@@ -196,11 +218,9 @@ namespace MileNor.Integrations.Core.Controllers
         /// <summary>
         /// Draws the player at its snap spot (or its pre-snap spot while motion is not drawn at the end).
         /// </summary>
-        private void DrawPlayer(IPlayer player, Page page, bool motionEnd, PlayerRenderOptions options)
+        private void DrawPlayer(IPlayer player, Page page, bool motionEnd, PlayerRenderOptions options, bool transparentFill)
         {
-            System.Windows.Rect bounds = (player.PreSnap != null && player.PreSnap.Route != null && !motionEnd)
-                ? player.PreSnap.ScaledBounds
-                : player.AtSnap.ScaledBounds;
+            System.Windows.Rect bounds = GetPlayerBounds(player, motionEnd);
 
             // A label falls back to the jersey number when it is empty.
             string label = string.IsNullOrEmpty(player.Label) ? player.Jersey : player.Label;
@@ -240,7 +260,8 @@ namespace MileNor.Integrations.Core.Controllers
                 if (options.Font != null) playerShape.SetFontSize(options.Font.SizeInPoints);
                 if (options.Shape != PlayerShape.None && options.Shape != PlayerShape.Text && options.Shape != PlayerShape.Star)
                 {
-                    playerShape.SetFillColor(options.Color);
+                    if (transparentFill) playerShape.NoFill();
+                    else playerShape.SetFillColor(options.Color);
                     playerShape.SetLineColor(System.Windows.Media.Colors.Black);
                     playerShape.SetLineWidth(options.PlayerLineWidth);
                 }
@@ -254,7 +275,7 @@ namespace MileNor.Integrations.Core.Controllers
         /// <summary>
         /// Draws each figure of the route as one polyline (curves flattened), dashed for coverage and motion.
         /// </summary>
-        private void DrawRoute(IRoute playerRoute, Page page, PlayerRenderOptions options, RouteEnd endType, bool isDashed, bool reverse)
+        private void DrawRoute(IRoute playerRoute, Page page, PlayerRenderOptions options, RouteEnd endType, bool isDashed, bool reverse, bool drawTargeted = false)
         {
             PathGeometry geo = playerRoute.GetPathGeometry(reverse).GetFlattenedPathGeometry();
 
@@ -289,6 +310,164 @@ namespace MileNor.Integrations.Core.Controllers
                     if (line != null) Marshal.ReleaseComObject(line);
                 }
             }
+
+            // The targeted mark follows the path's true end and its tangent.
+            if (drawTargeted && geo.Figures.Count > 0)
+            {
+                geo.GetPointAtFractionLength(1, out System.Windows.Point endPoint, out System.Windows.Point endTangent);
+                Shape targeted = DrawBox(page, GetTargetedBounds(endPoint, endTangent, options.LineWidth), true);
+                targeted.SetFillColor(options.Route);
+                targeted.SetLineColor(System.Windows.Media.Colors.Black);
+                targeted.SetLineWidth(options.PlayerLineWidth);
+                targeted.BringToFront();
+                Marshal.ReleaseComObject(targeted);
+            }
+        }
+
+        /// <summary>
+        /// The player's shape filled with the player color, then the shaded part drawn over it.
+        /// </summary>
+        private void DrawShade(IPlayer player, Page page, PlayDiagramSettings settings, PlayerRenderOptions options)
+        {
+            System.Windows.Rect posHolder = GetPlayerBounds(player, settings.MotionAtEnd);
+            ShadeSide side = player.Shade.Value;
+            bool circular = options.Shape == PlayerShape.Circle || options.Shape == PlayerShape.Oval;
+
+            Shape frame = DrawBox(page, posHolder, circular);
+            frame.SetFillColor(options.Color);
+            frame.HideBorder();
+            // Decoration shapes are marked so that reading the page back skips them as players.
+            frame.SetUserProperty("ExcludeFromParsing", true.ToString());
+            Marshal.ReleaseComObject(frame);
+
+            System.Windows.Rect shaded = GetShadeBounds(posHolder, side, circular);
+            Shape overlay;
+            if (circular && side != ShadeSide.HeadUp)
+            {
+                // Half the ellipse, closed along its vertical diameter: the left half runs over
+                // the top from 90 to 270 degrees, the right half from 270 to 450.
+                double cx = (shaded.Left + shaded.Right) / 2, cy = (shaded.Top + shaded.Bottom) / 2;
+                double start = side == ShadeSide.Left ? 90 : 270;
+                var xy = new List<double>();
+                for (int i = 0; i <= 16; i++)
+                {
+                    double angle = (start + (i * 180.0 / 16)) * Math.PI / 180;
+                    xy.Add((cx + (shaded.Width / 2 * Math.Cos(angle))) / 72);
+                    xy.Add(ToPageY(cy - (shaded.Height / 2 * Math.Sin(angle))));
+                }
+
+                xy.Add(xy[0]);
+                xy.Add(xy[1]);
+                Array xyArray = xy.ToArray();
+                overlay = page.DrawPolyline(ref xyArray, 0);
+            }
+            else
+            {
+                overlay = DrawBox(page, shaded, false);
+            }
+
+            overlay.SetFillColor(ToMediaColor(settings.ShadeColor));
+            overlay.HideBorder();
+            overlay.SetUserProperty("ExcludeFromParsing", true.ToString());
+            Marshal.ReleaseComObject(overlay);
+        }
+
+        /// <summary>
+        /// Writes the route's depth beside its depth point.
+        /// </summary>
+        private void DrawDepth(IRoute route, Page page, PlayDiagramSettings settings)
+        {
+            if (route.DepthSide == DepthSide.None) return;
+            DrawLabel(page, GetDepthBounds(route, settings.RouteDepthFont), route.Depth.ToString(), settings.RouteDepthFont, ToMediaColor(settings.RouteDepthColor));
+        }
+
+        /// <summary>
+        /// Writes the split marks under the player: at snap, and before the snap while motion is drawn.
+        /// </summary>
+        private void DrawSplit(IPlayer player, Page page, PlayDiagramSettings settings)
+        {
+            System.Windows.Media.Color color = ToMediaColor(settings.SplitColor);
+            if (HasSplitLabel(player.AtSnap))
+            {
+                DrawLabel(page, GetSplitBounds(player.AtSnap, settings.SplitFont, true), player.AtSnap.SplitText, settings.SplitFont, color);
+            }
+
+            if (settings.DisplayMotion && player.PreSnap != null && HasSplitLabel(player.PreSnap))
+            {
+                DrawLabel(page, GetSplitBounds(player.PreSnap, settings.SplitFont, false), player.PreSnap.SplitText, settings.SplitFont, color);
+            }
+        }
+
+        /// <summary>
+        /// A borderless, unfilled text box marked as decoration.
+        /// </summary>
+        private void DrawLabel(Page page, System.Windows.Rect bounds, string text, System.Drawing.Font font, System.Windows.Media.Color color)
+        {
+            Shape label = DrawBox(page, bounds, false);
+            label.SetText(text);
+            label.SetTextColor(color);
+            label.SetFontSize(font.SizeInPoints);
+            label.NoFill();
+            label.HideBorder();
+            label.SetUserProperty("ExcludeFromParsing", true.ToString());
+            Marshal.ReleaseComObject(label);
+        }
+
+        /// <summary>
+        /// A rectangle or oval over a play card box (points, y down).
+        /// </summary>
+        private Shape DrawBox(Page page, System.Windows.Rect bounds, bool oval)
+        {
+            double x1 = bounds.Left / 72, x2 = bounds.Right / 72, y1 = ToPageY(bounds.Bottom), y2 = ToPageY(bounds.Top);
+            return oval ? page.DrawOval(x1, y1, x2, y2) : page.DrawRectangle(x1, y1, x2, y2);
+        }
+
+        /// <summary>
+        /// With a background image, it goes behind the play on the Background layer and the play moves
+        /// so that its line of scrimmage lies on the background's; without one, the play is centered at
+        /// the bottom of the page over a page-sized empty rectangle. Offense on top then turns the page
+        /// about its center (the background with it, as the PowerPoint drawing's flipped background).
+        /// </summary>
+        private static void PlaceDrawing(Page page, PlayCardSvg playCard, PlayDiagramSettings settings, System.Windows.Size pageSize)
+        {
+            double pageWidth = pageSize.Width / 72, pageHeight = pageSize.Height / 72;
+            Selection drawing = page.CreateSelection(VisSelectionTypes.visSelTypeAll, VisSelectMode.visSelModeSkipSuper, Type.Missing);
+            try
+            {
+                if (settings.ScaleToBackground && File.Exists(settings.BackgroundFile))
+                {
+                    // The background's line of scrimmage at 72 DPI against the play's scaled line:
+                    // a play line at 300 against a background line at 280 moves everything up 20 points.
+                    float originalLOSPos = (float)settings.ConvertValueToDPI(settings.BackgroundSettings.LineOfScrimmage, 72, false);
+                    float diffLOS = playCard.ScaledLineOfScrimmage - originalLOSPos;
+                    drawing.Move(0, diffLOS / 72);
+
+                    Shape background = page.Import(settings.BackgroundFile);
+                    background.ResizeTo(new System.Drawing.RectangleF(0, 0, (float)pageWidth, (float)pageHeight));
+                    background.SendToBack();
+                    Layer layer = page.AddLayer(MileNor.Core.Structs.VisioConstants.BackgroundLayer);
+                    layer.Add(background, 0);
+                    Marshal.ReleaseComObject(layer);
+                    Marshal.ReleaseComObject(background);
+                }
+                else
+                {
+                    drawing.BoundingBox((short)VisBoundingBoxArgs.visBBoxUprightWH, out double left, out double bottom, out double right, out double top);
+                    drawing.Move(((pageWidth - (right - left)) / 2) - left, -bottom);
+
+                    Shape frame = page.DrawRectangle(0, 0, pageWidth, pageHeight);
+                    frame.NoFill();
+                    frame.HideBorder();
+                    frame.SendToBack();
+                    Marshal.ReleaseComObject(frame);
+                }
+            }
+            finally
+            {
+                Marshal.ReleaseComObject(drawing);
+            }
+
+            if (settings.OffenseOnTop) page.FlipPlay(false, true);
         }
 
         /// <summary>

@@ -221,7 +221,7 @@ namespace MileNor.Visio.Controllers
 
             if (line != null)
             {
-                if (Helpers.ShapeHelper.FlipLine(line))
+                if (line.FlipLine())
                 {
                     RefreshLineEndDisplay();
                 }
@@ -255,7 +255,7 @@ namespace MileNor.Visio.Controllers
 
             if (currentPage != null)
             {
-                var displayLayer = Helpers.PageHelper.GetDisplayEndsLayer(currentPage);
+                var displayLayer = currentPage.GetDisplayEndsLayer();
                 var lines = currentPage.GetLines(ignoreLayers);
 
                 // The stencil is only opened when there is at least one line to mark.
@@ -270,7 +270,7 @@ namespace MileNor.Visio.Controllers
 
                     foreach (var line in lines)
                     {
-                        var points = Helpers.ShapeHelper.GetLinePoints(line);
+                        var points = line.GetLinePoints();
                         var shape1 = currentPage.Drop(master, points.Begin.X, points.Begin.Y);
 
                         // Markers are 0.075 by 0.075 in page units, small enough to sit on a

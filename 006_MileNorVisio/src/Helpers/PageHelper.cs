@@ -326,7 +326,7 @@ namespace MileNor.Visio.Helpers
         /// </summary>
         /// <param name="page"></param>
         /// <returns></returns>
-        public static VIO.Layer GetDisplayEndsLayer(this VIO.Page page)
+        public static VIO.Layer GetDisplayEndsLayer(VIO.Page page)
         {
             if (LayerExists(page, "Display.Ends.Layer"))
             {

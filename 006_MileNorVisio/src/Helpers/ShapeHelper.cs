@@ -2045,7 +2045,7 @@ internal static class ShapeHelper
     /// null when the shape has no geometry. The end cells are converted with XYToPage, so the
     /// result accounts for the shape's own position, rotation and flips.
     /// </summary>
-    public static LinePoints GetLinePoints(this IVisio.Shape shape)
+    public static LinePoints GetLinePoints(IVisio.Shape shape)
     {
         LinePoints retVal = null;
         if (shape.GeometryCount > 0)
@@ -2236,7 +2236,7 @@ internal static class ShapeHelper
     /// Flips all points to the right orientation
     /// </summary>
     /// <param name="selectedLine"></param>
-    public static bool FlipLine(this IVisio.Shape selectedLine)
+    public static bool FlipLine(IVisio.Shape selectedLine)
     {
         var retVal = false;
         if (selectedLine.get_CellsSRCExists((short)VisSectionIndices.visSectionObject, rowXForm1D, oneDBeginX, 0) != 0)

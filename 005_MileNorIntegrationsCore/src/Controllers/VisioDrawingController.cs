@@ -121,8 +121,10 @@ namespace MileNor.Integrations.Core.Controllers
                     Marshal.ReleaseComObject(temp);
 
                     SetPlayMetadata(page, playCard);
+                    // The page's name is the play's name, as the PowerPoint drawing's slide note.
+                    if (!string.IsNullOrEmpty(names.Name)) page.Rename(names.Name);
 
-                    string savePath = Path.Combine(names.Path, names.Filename + ".vsdx");
+                    string savePath = FileHelper.EnsureExtension(names.FilePath, ".vsdx");
                     FileHelper.SafeDeleteFile(savePath);
                     document.SaveAs(savePath);
 
@@ -303,12 +305,22 @@ namespace MileNor.Integrations.Core.Controllers
                     line.SetLineColor(options.Route);
                     line.SetLineWidth(options.LineWidth);
                     if (isDashed) line.SetLineStyle(2);
-                    if (endType == RouteEnd.Arrow) line.SetEndArrowType(13);
+                    // Arrow and circle ends take the arrowheads of the older line's Visio play card.
+                    if (endType == RouteEnd.Arrow || endType == RouteEnd.Circle) line.SetEndArrowType(endType == RouteEnd.Arrow ? 4 : 42);
                 }
                 finally
                 {
                     if (line != null) Marshal.ReleaseComObject(line);
                 }
+            }
+
+            // A block end adds the block's bar across the route's end.
+            if (endType == RouteEnd.Block && playerRoute.Block != null)
+            {
+                Shape block = page.DrawLine(playerRoute.Block.Start.X / 72, ToPageY(playerRoute.Block.Start.Y), playerRoute.Block.End.X / 72, ToPageY(playerRoute.Block.End.Y));
+                block.SetLineColor(options.Route);
+                block.SetLineWidth(options.LineWidth);
+                Marshal.ReleaseComObject(block);
             }
 
             // The targeted mark follows the path's true end and its tangent.

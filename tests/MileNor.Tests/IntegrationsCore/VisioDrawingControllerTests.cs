@@ -40,40 +40,42 @@ namespace MileNor.Tests.IntegrationsCore
             }
         }
 
-        // A play drawn on its background image with offense on top: the saved page holds the picture,
-        // page-sized on the Background layer, turned about the page center with the play. Without a
-        // background the play stands on a page-sized empty frame instead. (A play's players cannot be
-        // made under Mono: their render details need WPF's PresentationCore.)
+        // The Visio add-in's drawing controller (as its start registers it) draws a play on its background
+        // image with offense on top: the saved page holds the picture, page-sized on the Background layer,
+        // turned about the page center with the play. Without a background the play stands on a page-sized
+        // empty frame instead. (A play's players cannot be made under Mono: their render details need WPF's
+        // PresentationCore.)
         [Fact]
         public void Create_PlacesThePlayOnItsBackgroundOrFrame()
         {
-            var app = new Application();
-            IDrawingController controller = new VisioDrawingController(app);
             string folder = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string backgroundFile = Path.Combine(folder, "field.png"); // 720 by 540 pixels at 96 DPI: a 7.5 by 5.625 inch page
             using (var image = new System.Drawing.Bitmap(720, 540)) image.Save(backgroundFile, System.Drawing.Imaging.ImageFormat.Png);
             var card = new MileNor.Integrations.Core.Models.LANTATRA.PlayCardSvg { Size = new System.Drawing.SizeF(600, 300) };
+            var host = OfficeHost.Host.Start(new OfficeHost.VisioApp(), typeof(MileNor.Playbook.Addin.AddinModule));
 
             try
             {
+                var controller = MileNor.Core.ServiceRegistry.Get<IDrawingController>();
                 var settings = new MileNor.Core.Models.PlayDiagramSettings { ScaleToBackground = true, BackgroundFile = backgroundFile, OffenseOnTop = true };
-                Shape background = DrawnShapes(app, controller.Create(card, settings, null, new MileNor.Core.Models.Settings.JALRITECColumnSet.AutoNames(folder, "Onside", "Onside"))).Single();
+                Shape background = DrawnShapes(controller.Create(card, settings, null, new MileNor.Core.Models.Settings.JALRITECColumnSet.AutoNames(folder, "Onside", "Onside"))).Single();
                 Assert.Equal("Background", background.get_Layer(1).Name);
                 Assert.Equal(new[] { 7.5, 5.625, 1, 1 }, new[] { "Width", "Height", "FlipX", "FlipY" }.Select(cell => background.get_CellsU(cell).ResultIU));
 
-                Shape frame = DrawnShapes(app, controller.Create(card, new MileNor.Core.Models.PlayDiagramSettings(), null, new MileNor.Core.Models.Settings.JALRITECColumnSet.AutoNames(folder, "Plain", "Plain"))).Single();
+                Shape frame = DrawnShapes(controller.Create(card, new MileNor.Core.Models.PlayDiagramSettings(), null, new MileNor.Core.Models.Settings.JALRITECColumnSet.AutoNames(folder, "Plain", "Plain"))).Single();
                 Assert.Equal(new[] { 10.0, 7.5, 5, 3.75 }, new[] { "Width", "Height", "PinX", "PinY" }.Select(cell => frame.get_CellsU(cell).ResultIU));
             }
             finally
             {
+                host.Shutdown();
                 Directory.Delete(folder, true);
             }
         }
 
-        private static List<Shape> DrawnShapes(Application app, string drawingFile)
+        private static List<Shape> DrawnShapes(string drawingFile)
         {
-            return app.Documents.Open(drawingFile).Pages[1].Shapes.Cast<Shape>().ToList();
+            return new Application().Documents.Open(drawingFile).Pages[1].Shapes.Cast<Shape>().ToList();
         }
     }
 }

@@ -307,6 +307,8 @@ namespace MileNor.Integrations.Core.Controllers
                     if (isDashed) line.SetLineStyle(2);
                     // Arrow and circle ends take the arrowheads of the older line's Visio play card.
                     if (endType == RouteEnd.Arrow || endType == RouteEnd.Circle) line.SetEndArrowType(endType == RouteEnd.Arrow ? 4 : 42);
+                    // Routes go behind everything already drawn, so every player sits above them.
+                    line.SendToBack();
                 }
                 finally
                 {

@@ -862,47 +862,7 @@ namespace Aspose.Diagram
         /// <summary>A PDF with one page per Visio page, each the page drawn as a JPEG image.</summary>
         public static void Pdf(Stream stream, List<Page> pages, float dpi)
         {
-            var objects = new List<byte[]>();
-            var kids = new List<int>();
-            Func<string, byte[]> ascii = Encoding.ASCII.GetBytes;
-            foreach (var page in pages)
-            {
-                float w = (float)page.PageSheet.PageProps.PageWidth.Value * 72, h = (float)page.PageSheet.PageProps.PageHeight.Value * 72;
-                byte[] jpeg;
-                int pw, ph;
-                using (var bmp = Render(page, Math.Min(dpi, 150)))
-                using (var ms = new MemoryStream())
-                {
-                    pw = bmp.Width; ph = bmp.Height;
-                    bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
-                    jpeg = ms.ToArray();
-                }
-                int img = objects.Count + 3;
-                objects.Add(ascii($"<< /Type /XObject /Subtype /Image /Width {pw} /Height {ph} /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter /DCTDecode /Length {jpeg.Length} >>\nstream\n").Concat(jpeg).Concat(ascii("\nendstream")).ToArray());
-                string draw = string.Format(CultureInfo.InvariantCulture, "q {0:0.##} 0 0 {1:0.##} 0 0 cm /Im0 Do Q", w, h);
-                objects.Add(ascii($"<< /Length {draw.Length} >>\nstream\n{draw}\nendstream"));
-                objects.Add(ascii(string.Format(CultureInfo.InvariantCulture, "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 {0:0.##} {1:0.##}] /Resources << /XObject << /Im0 {2} 0 R >> >> /Contents {3} 0 R >>", w, h, img, img + 1)));
-                kids.Add(img + 2);
-            }
-            objects.Insert(0, ascii("<< /Type /Catalog /Pages 2 0 R >>"));
-            objects.Insert(1, ascii($"<< /Type /Pages /Kids [{string.Join(" ", kids.Select(k => k + " 0 R"))}] /Count {kids.Count} >>"));
-            var offsets = new List<long>();
-            using (var ms = new MemoryStream())
-            {
-                Action<byte[]> put = b => ms.Write(b, 0, b.Length);
-                put(ascii("%PDF-1.4\n"));
-                for (int i = 0; i < objects.Count; i++)
-                {
-                    offsets.Add(ms.Position);
-                    put(ascii($"{i + 1} 0 obj\n")); put(objects[i]); put(ascii("\nendobj\n"));
-                }
-                long xref = ms.Position;
-                put(ascii($"xref\n0 {objects.Count + 1}\n0000000000 65535 f \n"));
-                foreach (long o in offsets) put(ascii(o.ToString("D10") + " 00000 n \n"));
-                put(ascii($"trailer\n<< /Size {objects.Count + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n"));
-                ms.Position = 0;
-                ms.CopyTo(stream);
-            }
+            OpenXmlStandIn.PDoc.SaveImagePdf(stream, pages.Select(page => (Render(page, Math.Min(dpi, 150)), (float)page.PageSheet.PageProps.PageWidth.Value * 72, (float)page.PageSheet.PageProps.PageHeight.Value * 72)));
         }
     }
 }

@@ -11,19 +11,23 @@ using PlayListJob = MileNor.Core.Models.PlayVideoData.PlayListJob;
 namespace MileNor.Integrations.Core.Forms
 {
     /// <summary>
-    /// A partner's play list upload jobs, newest first (name, folder, created, status, message),
-    /// with the log of the chosen job; Refresh asks the partner again.
+    /// A partner's play list upload jobs (or cutup jobs, CutupGeneratorJobLogForm), newest first
+    /// (name, folder, created, status, message), with the log of the chosen job; Refresh asks the partner again.
     /// </summary>
     public class IntegrationJobLogForm : XtraForm
     {
-        private readonly IIntegrationController _controller;
+        private readonly string _partner;
+        private readonly string _kind;
+        private readonly Func<IEnumerable<PlayListJob>> _getJobs;
         private readonly DataGridView _jobs = new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AutoGenerateColumns = false, MultiSelect = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect };
         private readonly ListBox _log = new ListBox { Dock = DockStyle.Bottom, Height = 120, IntegralHeight = false };
 
-        private IntegrationJobLogForm(IIntegrationController controller)
+        private IntegrationJobLogForm(string partner, string kind, Func<IEnumerable<PlayListJob>> getJobs)
         {
-            _controller = controller;
-            Text = $"{controller.PartnerName} Upload Jobs";
+            _partner = partner;
+            _kind = kind;
+            _getJobs = getJobs;
+            Text = $"{partner} {kind} Jobs";
             Size = new Size(760, 480);
             StartPosition = FormStartPosition.CenterParent;
             ShowInTaskbar = false;
@@ -50,7 +54,13 @@ namespace MileNor.Integrations.Core.Forms
         {
             if (controller == null)
                 return;
-            using (var form = new IntegrationJobLogForm(controller))
+            ShowJobLogForm(controller.PartnerName, "Upload", controller.GetJobs);
+        }
+
+        /// <summary>Shows the jobs that getJobs reads, titled "{partner} {kind} Jobs".</summary>
+        internal static void ShowJobLogForm(string partner, string kind, Func<IEnumerable<PlayListJob>> getJobs)
+        {
+            using (var form = new IntegrationJobLogForm(partner, kind, getJobs))
             {
                 form.ShowDialog();
             }
@@ -67,11 +77,11 @@ namespace MileNor.Integrations.Core.Forms
             IEnumerable<PlayListJob> jobs = null;
             try
             {
-                jobs = _controller.GetJobs();
+                jobs = _getJobs();
             }
             catch (Exception ex)
             {
-                ServiceRegistry.MessageService.HandleException($"Could not read the {_controller.PartnerName} upload jobs.", ex);
+                ServiceRegistry.MessageService.HandleException($"Could not read the {_partner} {_kind.ToLower()} jobs.", ex);
             }
             _jobs.DataSource = (jobs ?? Enumerable.Empty<PlayListJob>()).OrderByDescending(x => x.Created).ToList();
         }

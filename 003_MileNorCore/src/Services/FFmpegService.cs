@@ -148,7 +148,10 @@ namespace MileNor.Core.Services
             return Path.Combine(folder, PlayFile.MakeValidFileName(name) + extension);
         }
 
-        private static byte[] Send(RestRequest request)
+        /// <summary>
+        /// Posts the request to the video host and gives back the media it returns (VideoService posts through it too).
+        /// </summary>
+        public static byte[] Send(RestRequest request)
         {
             var options = new RestClientOptions(ServiceRegistry.HostService.VideoHost) { MaxTimeout = (int)Timeout.TotalMilliseconds };
             using (var client = new RestClient(options))

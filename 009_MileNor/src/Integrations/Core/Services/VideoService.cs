@@ -1,4 +1,4 @@
-using MileNor.Core;
+using MileNor.Core.Services;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Integrations.Core.Models.FFMpeg;
 using RestSharp;
@@ -15,8 +15,6 @@ namespace MileNor.Integrations.Core.Services
     /// </summary>
     public class VideoService : IVideoService
     {
-        private static readonly TimeSpan Timeout = TimeSpan.FromMinutes(5);
-
         /// <summary>
         /// A still picture as a short MP4 (a title or a drawing between clips).
         /// </summary>
@@ -24,7 +22,7 @@ namespace MileNor.Integrations.Core.Services
         {
             var request = new RestRequest("convert", Method.Post);
             request.AddFile("file", filename);
-            return Send(request);
+            return FFmpegService.Send(request);
         }
 
         /// <summary>
@@ -38,7 +36,7 @@ namespace MileNor.Integrations.Core.Services
 
             var request = new RestRequest("clip", Method.Post);
             request.AddJsonBody(list);
-            return Save(path, name + ".mp4", Send(request));
+            return Save(path, name + ".mp4", FFmpegService.Send(request));
         }
 
         /// <summary>
@@ -56,19 +54,7 @@ namespace MileNor.Integrations.Core.Services
         {
             var request = new RestRequest("image", Method.Post);
             request.AddJsonBody(new ImageRequest { Url = url, Start = timeInSeconds, Width = width, Height = height });
-            return Send(request);
-        }
-
-        private static byte[] Send(RestRequest request)
-        {
-            var options = new RestClientOptions(ServiceRegistry.HostService.VideoHost) { MaxTimeout = (int)Timeout.TotalMilliseconds };
-            using (var client = new RestClient(options))
-            {
-                var response = client.Execute(request);
-                if (!response.IsSuccessful || response.RawBytes == null)
-                    throw new InvalidOperationException($"The video service could not process the request ({(int)response.StatusCode} {response.ErrorMessage ?? response.StatusDescription}).", response.ErrorException);
-                return response.RawBytes;
-            }
+            return FFmpegService.Send(request);
         }
 
         private static string Save(string path, string fileName, byte[] data)

@@ -58,18 +58,11 @@ namespace MileNor.Integrations.Core.Models.PlayListTree
         public Dictionary<string, string> Fields { get; set; }
     }
 
-    public class PlayerViewAngle
+    /// <summary>
+    /// A play's angle in the package: the members of MileNor.Core.ViewAngle.
+    /// </summary>
+    public class PlayerViewAngle : MileNor.Core.ViewAngle
     {
-        public string Id { get; set; }
-        public string Name { get; set; }
-        public bool IsCutup { get; set; }
-        public string Url { get; set; }
-        public string MediaRef { get; set; }
-        public double? Start { get; set; }
-        public double? End { get; set; }
-        public int? StartFrame { get; set; }
-        public int? EndFrame { get; set; }
-        public double? Fps { get; set; }
     }
 
     public class PlayerColumnSet

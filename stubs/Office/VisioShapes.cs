@@ -377,13 +377,7 @@ namespace Microsoft.Office.Interop.Visio
         }
 
         public void BoundingBox(short Flags, out double lpr8Left, out double lpr8Bottom, out double lpr8Right, out double lpr8Top)
-        {
-            var box = PageBounds();
-            lpr8Left = box.Left;
-            lpr8Bottom = box.Bottom;
-            lpr8Right = box.Right;
-            lpr8Top = box.Top;
-        }
+            => new Selection(Page, new List<Shape> { this }).BoundingBox(Flags, out lpr8Left, out lpr8Bottom, out lpr8Right, out lpr8Top);
 
         public void VisualBoundingBox(short Flags, out double lpr8Left, out double lpr8Bottom, out double lpr8Right, out double lpr8Top)
             => BoundingBox(Flags, out lpr8Left, out lpr8Bottom, out lpr8Right, out lpr8Top);

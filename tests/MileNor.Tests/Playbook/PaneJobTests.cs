@@ -1,0 +1,294 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using AddinExpress.PP;
+using Microsoft.Office.Core;
+using Microsoft.Office.Interop.PowerPoint;
+using MileNor.Core;
+using MileNor.Core.Interfaces;
+using MileNor.Core.Extensions;
+using MileNor.Core.Models;
+using MileNor.Core.Models.Settings;
+using MileNor.Playbook.Core.Interfaces;
+using OfficeHost;
+using Xunit;
+using PlaybookAddinModule = MileNor.Playbook.Addin.AddinModule;
+
+namespace MileNor.Tests.Playbook
+{
+    /// <summary>The Playbook add-in's four task panes (A14-A17), reached as the host starts the add-in; the
+    /// licence server stand-in refuses, so each pane's licensed view is opened as the pane opens it once licensed.</summary>
+    public class PaneJobTests
+    {
+        private static IEnumerable<Control> All(Control control) =>
+            control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+        private static T Pane<T>(Host host) where T : class =>
+            host.Module.Components.OfType<ADXPowerPointTaskPanesManager>().Single().Items
+                .Cast<ADXPowerPointTaskPanesCollectionItem>().Select(i => i.TaskPaneInstance).OfType<T>().Single();
+
+        // The messages the add-in showed (modal: closed as the user would), caption and text.
+        private static readonly List<string> Messages = new List<string>();
+
+        private static void CloseMessages(object sender, EventArgs e)
+        {
+            {
+                foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Core.Forms.MessageViewForm>().Where(f => f.Visible).ToList())
+                {
+                    var ex = typeof(MileNor.Core.Forms.MessageViewForm).GetField("_exception", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+                    Messages.Add(form.Text + ": " + All(form).OfType<DevExpress.XtraEditors.MemoEdit>().Single().Text + " " + ex);
+                    form.Close();
+                }
+                // The alerts that AlertService shows (forms that close themselves).
+                foreach (var alert in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.GetType() == typeof(Form) && f.TopMost && f.Visible).ToList())
+                {
+                    Messages.Add(alert.Text + ": " + string.Join(" ", All(alert).Select(c => c.Text)));
+                    alert.Close();
+                }
+            }
+        }
+
+        // The add-in starts from its default settings (no libraries), which it keeps beside its assembly.
+        private static Host Start(HostApp app, string officeType)
+        {
+            var file = Path.Combine(Path.GetDirectoryName(typeof(AddInSettings).Assembly.Location), $"settings.{officeType}.json");
+            foreach (var f in new[] { file, file + ".bak" })
+                if (File.Exists(f)) File.Delete(f);
+            Messages.Clear();
+            // ServiceRegistry is static: an earlier host's shutdown left its message service silent.
+            if (ServiceRegistry.IsInitialized)
+                ServiceRegistry.Add<IMessageService>(new MileNor.Core.Services.MessageService());
+            System.Windows.Forms.Application.Idle += CloseMessages;
+            var host = Host.Start(app, typeof(PlaybookAddinModule));
+            // ... and an earlier start left its settings as the settings service's Default.
+            ServiceRegistry.Add<ISettingsService>(new MileNor.Core.Services.SettingsService((IAddInSettings)ServiceRegistry.Get<MileNor.Playbook.Interfaces.IPlaybookSettings>()));
+            return host;
+        }
+
+        // The panes own the wait and alert services: other tests' threads must not wait on them.
+        private static void Stop(Host host)
+        {
+            host.Shutdown();
+            ServiceRegistry.WaitingService.SetOwner(null);
+            ServiceRegistry.AlertService.SetOwner(null);
+            System.Windows.Forms.Application.Idle -= CloseMessages;
+        }
+
+        // Clicks a page's bar button as the user does, on the tool strip item that shows it.
+        private static void ClickBarItem(Control page, string field)
+        {
+            var item = page.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(page);
+            IEnumerable<ToolStripItem> Items(ToolStripItemCollection items) => items.Cast<ToolStripItem>()
+                .SelectMany(i => new[] { i }.Concat(i is ToolStripDropDownItem d ? Items(d.DropDownItems) : Enumerable.Empty<ToolStripItem>()));
+            var tsi = All(page).OfType<ToolStrip>().SelectMany(s => Items(s.Items)).First(i => (i.Tag as DevExpress.XtraBars.BarItemLink)?.Item == item);
+            if (tsi is ToolStripSplitButton split) split.PerformButtonClick(); else tsi.PerformClick();
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            for (var until = DateTime.Now.AddSeconds(10); !done() && DateTime.Now < until;)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        // A14: a template made on the slide with the pane's template editor and kept in the template library,
+        // then a play of the play library added from the play selector: it fills the template's slot.
+        [Fact]
+        public void PlaySelectorAddsALibraryPlayToTheTemplateSlot()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pb-" + Guid.NewGuid().ToString("N"))).FullName;
+            var plays = Directory.CreateDirectory(Path.Combine(root, "Plays")).FullName;
+            var templates = Directory.CreateDirectory(Path.Combine(root, "Templates")).FullName;
+            var host = Start(new PowerPointApp(), "ppt");
+            try
+            {
+                var app = (Microsoft.Office.Interop.PowerPoint.Application)host.App.Application;
+                var playbook = app.ActivePresentation;
+                var play = app.Presentations.Add();
+                play.Slides.Add(1, PpSlideLayout.ppLayoutBlank).Shapes
+                    .AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "QB";
+                play.SaveAs(Path.Combine(plays, "Trips Right.pptx"));
+                play.Close();
+                playbook.Windows[1].Activate();
+                ServiceRegistry.SettingsService.Default.AddLibrary("Library", new JALRITECLibrary(plays));
+
+                host.Click("adxRibbonButtonTogglePanel");
+                var pane = Pane<MileNor.Playbook.Addin.Taskpanes.PlaybookTaskPane>(host);
+                ServiceRegistry.Get<MileNor.Playbook.Interfaces.IPlaybookUIController>().ShowTemplateEditor();
+                var editor = All(pane).OfType<MileNor.Playbook.Core.Pages.TemplateEditorPage>().Single();
+                var add = All(editor).OfType<DevExpress.XtraEditors.SimpleButton>().Single(b => b.Text == "Add to Template");
+                add.PerformClick();
+                Assert.Contains(Messages, m => m.Contains("Check the items to add"));
+                var items = All(editor).OfType<DevExpress.XtraEditors.CheckedListBoxControl>().Single();
+                for (int i = 0; i < 3; i++) items.SetItemChecked(i, true);
+                add.PerformClick();
+                playbook.SaveCopyAs(Path.Combine(templates, "One Up.pptx"));
+                ServiceRegistry.SettingsService.Default.AddLibrary("Templates", new JALRITECLibrary(templates));
+
+                // The view the pane opens once licensed and configured (the licence server stand-in refuses).
+                ((ITaskPane)pane).SetActiveView("PlaySelector");
+                var page = All(pane).OfType<MileNor.Playbook.Pages.PlaySelectorPage>().Single();
+                var list = All(page).OfType<DevExpress.XtraEditors.ListBoxControl>().Single(c => c.Name == "lbItems");
+                Pump(() => list.ItemCount > 1);
+                list.ClearSelected();
+                list.SelectedIndex = ((System.Collections.IList)list.DataSource).Cast<ILibraryItem>().ToList().FindIndex(i => i.Name == "Trips Right.pptx");
+                ClickBarItem(page, "bbtnAdd");
+
+                var shapes = playbook.Slides[1].Shapes.Cast<Shape>().ToList();
+                Assert.Equal(new[] { "1", "Trips Right" }, shapes.Where(x => x.Name.StartsWith("TextBox")).Select(x => x.TextFrame.TextRange.Text));
+                Assert.Single(shapes, x => x.Type == MsoShapeType.msoPicture);
+            }
+            finally
+            {
+                Stop(host);
+                Directory.Delete(root, true);
+            }
+        }
+
+        // A15: the play editor pane (opened as its ribbon button opens it once licensed) puts a drawing of its
+        // drawings library on the open slide.
+        [Fact]
+        public void PlayEditorPanePutsALibraryDrawingOnTheSlide()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pe-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = Start(new PowerPointApp(), "ppt");
+            try
+            {
+                var app = (Microsoft.Office.Interop.PowerPoint.Application)host.App.Application;
+                var playbook = app.ActivePresentation;
+                var source = app.Presentations.Add();
+                var drawing = source.Slides.Add(1, PpSlideLayout.ppLayoutBlank);
+                drawing.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "Trips Right";
+                drawing.SetSlideNote("Trips");
+                source.SaveAs(Path.Combine(root, "Formations.pptx"));
+                source.Close();
+                playbook.Windows[1].Activate();
+                ServiceRegistry.SettingsService.Default.AddLibrary("DrawingLibrary", new JALRITECLibrary(root));
+
+                ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorUIController>().TogglePlayEditorPane();
+                var pane = Pane<MileNor.Playbook.Addin.Taskpanes.PlayEditorTaskPane>(host);
+                var tabs = All(pane).OfType<DevExpress.XtraTab.XtraTabControl>().First();
+                tabs.SelectedTabPage = tabs.TabPages.Cast<DevExpress.XtraTab.XtraTabPage>().Single(t => t.Text == "Drawings");
+                var page = All(tabs.SelectedTabPage).OfType<MileNor.PlayEditor.Pages.LibraryPage>().Single();
+                ((DevExpress.XtraEditors.DropDownButton)All(page).Single(c => c.Name == "ddnbtnAdd")).PerformClick();
+
+                Assert.Contains("Trips Right", playbook.Slides[1].Shapes.Cast<Shape>().Where(x => x.HasTextFrame == MsoTriState.msoTrue).Select(x => x.TextFrame.TextRange.Text));
+            }
+            finally
+            {
+                Stop(host);
+                Directory.Delete(root, true);
+            }
+        }
+
+        // A16: the play data pane reads a script file with a column set (its file dialog answered as the
+        // user would), shows its rows and keeps them on the presentation.
+        [Fact]
+        public void PlayDataPaneImportsAScriptAndKeepsItOnThePresentation()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pd-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = Start(new PowerPointApp(), "ppt");
+            string csv = null;
+            var inFolder = new HashSet<Form>();
+            void Answer(object sender, EventArgs e)
+            {
+                // Mono's file dialog: its second combo box takes the folder (Open goes there), then the file name.
+                foreach (var dialog in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "DialogForm").ToList())
+                {
+                    dialog.Controls.OfType<ComboBox>().ElementAt(1).Text = inFolder.Add(dialog) ? Path.GetDirectoryName(csv) : Path.GetFileName(csv);
+                    dialog.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
+                }
+            }
+            System.Windows.Forms.Application.Idle += Answer;
+            try
+            {
+                var app = (Microsoft.Office.Interop.PowerPoint.Application)host.App.Application;
+                var columnSet = new JALRITECColumnSet { Name = "Scout" };
+                columnSet.Columns.Add(new JALRITECColumnSet.JALRITECColumn { Name = "Play" });
+                columnSet.Columns.Add(new JALRITECColumnSet.JALRITECColumn { Name = "Front" });
+                ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorSettings>().ScoutSettings = new MileNor.PlayEditor.Models.ScoutSettings { ColumnSets = { columnSet } };
+
+                // What the play editor UI controller's TogglePlayDataPane does once the Accel extension is licensed.
+                var ui = ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorUIController>();
+                ui.GetType().GetMethod("TogglePlayDataPane", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(ui, null);
+                var pane = Pane<MileNor.Playbook.Addin.TaskPanes.PlayDataTaskPane>(host);
+                var import = (DevExpress.XtraEditors.SimpleButton)All(pane).Single(c => c.Name == "btnImportScript");
+                var grid = All(pane).OfType<MileNor.PlayEditor.Controls.PlayDataGridControl>().Single();
+
+                // A file that is not a spreadsheet: its own message, nothing kept.
+                File.WriteAllText(csv = Path.Combine(root, "Script.xlsx"), "Play,Front");
+                import.PerformClick();
+                Assert.Contains(Messages, m => m.Contains("error occurred while trying to open the play data file"));
+                csv = Path.Combine(root, "Script.csv");
+                File.WriteAllText(csv, "Play,Front\nTrips,Over\nBlast,Under\n");
+                import.PerformClick();
+
+                Assert.Equal(2, grid.DataAsListJson.Count);
+                var kept = app.GetActivePresentationJsonTag("ScoutPlayData");
+                Assert.Contains("\"Play\":\"Trips\",\"Front\":\"Over\"", kept);
+                Assert.Contains("\"Play\":\"Blast\",\"Front\":\"Under\"", kept);
+            }
+            finally
+            {
+                System.Windows.Forms.Application.Idle -= Answer;
+                Stop(host);
+                Directory.Delete(root, true);
+            }
+        }
+
+        // A17: the play selector's QwikCut item shows the integration pane's QwikCut view, signed in to the QwikCut
+        // stand-in, with the team's games that the server holds; unlicensed (no controller registered) it says so.
+        [Fact]
+        public void IntegrationPaneShowsTheQwikCutTeamsGames()
+        {
+            using (var server = new MileNor.Servers.HostServer())
+            {
+                var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/";
+                server.Start("QwikCut", url);
+                var web = new System.Net.WebClient { BaseAddress = url };
+                web.Headers[System.Net.HttpRequestHeader.ContentType] = "application/json";
+                var token = Newtonsoft.Json.Linq.JObject.Parse(web.UploadString("auth/login", "{\"email\":\"coach@example.org\"}"));
+                var team = (string)token["teamId"];
+                web.Headers["Authorization"] = "Bearer " + token["token"];
+                web.Headers[System.Net.HttpRequestHeader.ContentType] = "application/json";
+                web.UploadString($"folders/{team}/root/{team}", "{\"id\":\"g1\",\"name\":\"Week 1 vs Tigers\",\"isGame\":true}");
+
+                // With no column set yet, the view asks for one: the user closes the form.
+                void CloseColumnSets(object sender, EventArgs e)
+                {
+                    foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Integrations.Core.Forms.IntegrationColumnSetsForm>().Where(f => f.Visible).ToList())
+                        form.Close();
+                }
+                var host = Start(new PowerPointApp(), "ppt");
+                System.Windows.Forms.Application.Idle += CloseColumnSets;
+                try
+                {
+                    var ui = ServiceRegistry.Get<MileNor.Integrations.Core.Interfaces.IIntegrationUIController>();
+                    ui.Show(MileNor.Core.Enums.ExtensionTypes.QwikCut);
+                    Assert.Contains(Messages, m => m.Contains("QwikCut integration is not available"));
+
+                    // What Startup registers once the QwikCut extension is licensed, at the stand-in's address.
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IQwikCutAPIService>(new MileNor.Integrations.Core.ClientAPIs.QwikCutAPIService(
+                        () => url, () => "key", "fn", () => new MileNor.Core.Interfaces.Credential("coach@example.org", "pw")));
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IQwikCutController>(new MileNor.Integrations.Core.Controllers.QwikCutController());
+                    ui.Show(MileNor.Core.Enums.ExtensionTypes.QwikCut);
+
+                    var pane = Pane<MileNor.Playbook.Addin.Taskpanes.IntegrationTaskPane>(host);
+                    Assert.True(pane.Visible);
+                    var page = All(pane).OfType<MileNor.Integrations.Core.Pages.QwikCutPage>().Single();
+                    var tree = All(page).OfType<DevExpress.XtraTreeList.TreeList>().First();
+                    Assert.Contains("Week 1 vs Tigers", tree.GetNodeList().Select(n => n.GetValue(0)));
+                }
+                finally
+                {
+                    System.Windows.Forms.Application.Idle -= CloseColumnSets;
+                    Stop(host);
+                }
+            }
+        }
+    }
+}

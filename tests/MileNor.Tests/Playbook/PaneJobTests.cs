@@ -34,19 +34,16 @@ namespace MileNor.Tests.Playbook
 
         private static void CloseMessages(object sender, EventArgs e)
         {
+            foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Core.Forms.MessageViewForm>().Where(f => f.Visible).ToList())
             {
-                foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Core.Forms.MessageViewForm>().Where(f => f.Visible).ToList())
-                {
-                    var ex = typeof(MileNor.Core.Forms.MessageViewForm).GetField("_exception", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
-                    Messages.Add(form.Text + ": " + All(form).OfType<DevExpress.XtraEditors.MemoEdit>().Single().Text + " " + ex);
-                    form.Close();
-                }
-                // The alerts that AlertService shows (forms that close themselves).
-                foreach (var alert in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.GetType() == typeof(Form) && f.TopMost && f.Visible).ToList())
-                {
-                    Messages.Add(alert.Text + ": " + string.Join(" ", All(alert).Select(c => c.Text)));
-                    alert.Close();
-                }
+                Messages.Add(form.Text + ": " + All(form).OfType<DevExpress.XtraEditors.MemoEdit>().Single().Text);
+                form.Close();
+            }
+            // The alerts that AlertService shows (forms that close themselves).
+            foreach (var alert in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.GetType() == typeof(Form) && f.TopMost && f.Visible).ToList())
+            {
+                Messages.Add(alert.Text + ": " + string.Join(" ", All(alert).Select(c => c.Text)));
+                alert.Close();
             }
         }
 
@@ -95,6 +92,10 @@ namespace MileNor.Tests.Playbook
             }
         }
 
+        // Mono's WinForms context posts through one control made on the first UI thread, which an earlier
+        // test's thread may have been: the play selector's awaited folder load continues on the pool instead.
+        private sealed class PoolContext : System.Threading.SynchronizationContext { }
+
         // A14: a template made on the slide with the pane's template editor and kept in the template library,
         // then a play of the play library added from the play selector: it fills the template's slot.
         [Fact]
@@ -133,6 +134,12 @@ namespace MileNor.Tests.Playbook
                 ((ITaskPane)pane).SetActiveView("PlaySelector");
                 var page = All(pane).OfType<MileNor.Playbook.Pages.PlaySelectorPage>().Single();
                 var list = All(page).OfType<DevExpress.XtraEditors.ListBoxControl>().Single(c => c.Name == "lbItems");
+                // The user clicks the library's folder.
+                System.Threading.SynchronizationContext.SetSynchronizationContext(new PoolContext());
+                var folders = All(page).OfType<DevExpress.XtraTreeList.TreeList>().Single();
+                var folder = folders.FocusedNode;
+                folders.FocusedNode = null;
+                folders.FocusedNode = folder;
                 Pump(() => list.ItemCount > 1);
                 list.ClearSelected();
                 list.SelectedIndex = ((System.Collections.IList)list.DataSource).Cast<ILibraryItem>().ToList().FindIndex(i => i.Name == "Trips Right.pptx");

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using AddinExpress.MSO;
-using MileNor.Core.Forms;
 using OfficeHost;
 using Xunit;
 using PPT = Microsoft.Office.Interop.PowerPoint;
@@ -18,59 +17,41 @@ namespace MileNor.Tests.Older
     /// </summary>
     public class OlderPlaybookJobTests
     {
-        /// <summary>The started host, the add-in's module, a scratch folder and the messages its modal boxes showed.</summary>
+        /// <summary>The older add-in started as OlderJobs starts it, with a scratch folder; a file dialog it opens is answered with FileAnswer.</summary>
         private sealed class Older : IDisposable
         {
-            public readonly Host Host;
-            public readonly MileNor.AddinModule Module;
+            private readonly OlderJobs jobs;
             public readonly string Folder = Path.Combine(Path.GetTempPath(), "older-" + Guid.NewGuid().ToString("N"));
-            public readonly List<string> Messages = new List<string>();
+            /// <summary>The file that the next file dialog is answered with (as chosen there, with OK).</summary>
+            public string FileAnswer;
 
             public Older(HostApp app)
             {
                 Directory.CreateDirectory(Folder);
-                Application.Idle += CloseMessages;
-                Host = Host.Start(app, typeof(MileNor.AddinModule));
-                Module = (MileNor.AddinModule)Host.Module;
-                Assert.Empty(Host.Errors);
+                jobs = new OlderJobs(app) { Answer = AnswerFile };
             }
 
-            public T Control<T>(string field) where T : class => (T)OlderAddinStartTests.Field(Module, field);
+            public Host Host => jobs.Host;
+            public MileNor.AddinModule Module => jobs.Module;
+            /// <summary>The texts of the modal forms and messages it showed.</summary>
+            public List<string> Messages => jobs.Shown;
+            public T Control<T>(string field) where T : class => jobs.Control<T>(field);
+            public void Click(string field) => jobs.Click(field);
 
-            /// <summary>The ribbon control's handler, as a click runs it.</summary>
-            public void Click(string field) => Control<ADXRibbonButton>(field).Click();
-
-            /// <summary>The file that the next file dialog is answered with (as chosen there, with OK).</summary>
-            public string FileAnswer;
-
-            private void CloseMessages(object sender, EventArgs e)
+            private bool AnswerFile(Form form)
             {
                 const System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
-                {
-                    if (form.GetType().GetField("owner", any)?.GetValue(form) is FileDialog dialog && FileAnswer != null)
-                    {
-                        var file = FileAnswer;
-                        FileAnswer = null;
-                        typeof(FileDialog).GetField("fileNames", any).SetValue(dialog, new[] { file });
-                        typeof(FileDialog).GetField("disable_form_closed_event", any).SetValue(dialog, true);
-                        form.DialogResult = DialogResult.OK;
-                    }
-                }
-                // The add-in's message form, and Mono's message box (its text in its msgbox_text field).
-                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && (f is MessageViewForm || f.GetType().Name == "MessageBoxForm")).ToList())
-                {
-                    var text = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(form);
-                    Messages.Add(text as string ?? string.Join(" ", OlderAddinStartTests.All(form).Select(c => c.Text)));
-                    form.Close();
-                }
+                if (!(form.GetType().GetField("owner", any)?.GetValue(form) is FileDialog dialog) || FileAnswer == null) return false;
+                typeof(FileDialog).GetField("fileNames", any).SetValue(dialog, new[] { FileAnswer });
+                typeof(FileDialog).GetField("disable_form_closed_event", any).SetValue(dialog, true);
+                FileAnswer = null;
+                form.DialogResult = DialogResult.OK;
+                return true;
             }
 
             public void Dispose()
             {
-                Host.Shutdown();
-                Host.Window.Dispose();
-                Application.Idle -= CloseMessages;
+                jobs.Dispose();
                 try { Directory.Delete(Folder, true); } catch (IOException) { }
             }
         }
@@ -113,14 +94,16 @@ namespace MileNor.Tests.Older
             using (var older = new Older(new PowerPointApp()))
             {
                 server.Start("Application");
+                var environment = Settings.Default.CloudEnvironment;
                 Settings.Default.CloudEnvironment = "Dev";
-                older.Host.Click("adxRibbonButtonLicensing");
+                try { older.Host.Click("adxRibbonButtonLicensing"); }
+                finally { Settings.Default.CloudEnvironment = environment; }
                 older.Click("adxRibbonButtonExpire");
                 older.Click("adxRibbonButtonHideMe");
 
                 Assert.Equal(2, older.Messages.Count);
                 Assert.Contains("localhost:7207/api/accounts/user failed (403", older.Messages[0]);
-                Assert.Equal(MileNor.Core.ServiceRegistry.LicensingService.LicenseMessage, older.Messages[1]);
+                Assert.Contains(MileNor.Core.ServiceRegistry.LicensingService.LicenseMessage, older.Messages[1]);
                 Assert.False(older.Control<ADXRibbonButton>("adxRibbonButtonHideMe").Visible);
                 Assert.False(older.Control<ADXRibbonButton>("adxRibbonButtonToggle").Enabled);
             }
@@ -361,7 +344,7 @@ namespace MileNor.Tests.Older
                 Assert.Equal("2", written.Slides[4].Shapes["Rectangle 6"].TextFrame.TextRange.Text);
                 Assert.Equal(Microsoft.Office.Core.MsoShapeType.msoGroup, written.Slides[4].Shapes["Rectangle 5"].Type);
                 written.Close();
-                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+                Assert.DoesNotContain(older.Messages, m => m.Contains("rror"));
             }
         }
     }

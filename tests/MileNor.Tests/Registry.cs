@@ -16,12 +16,13 @@ namespace MileNor.Tests
     {
         public static void Start(IAddInSettings settings)
         {
+            // Registered each time: an add-in started earlier in the run registers its own.
+            ServiceRegistry.Add<IConfigurationService>(new PlayEditorConfigurationService());
             if (!ServiceRegistry.IsInitialized)
             {
                 var environment = Type.GetType("MileNor.Playbook.Addin.AddInEnvironment, 003_MileNorCore", true);
                 ServiceRegistry.Add((IAddInEnvironment)Activator.CreateInstance(environment,
                     new Microsoft.Office.Interop.PowerPoint.Application(), "Test", "1.0", Path.GetTempPath()));
-                ServiceRegistry.Add<IConfigurationService>(new PlayEditorConfigurationService());
                 ServiceRegistry.Initialize(settings);
             }
             ServiceRegistry.Add<ISettingsService>(new SettingsService(settings));

@@ -26,10 +26,12 @@ namespace MileNor.Tests.Older
         public Func<Form, bool> Answer = form => false;
         private readonly HashSet<Form> answered = new HashSet<Form>();
         private readonly string[] devHosts;
+        private readonly List<Form> formsBefore;
 
         public OlderJobs(HostApp app, params string[] devHosts)
         {
             this.devHosts = devHosts;
+            formsBefore = Application.OpenForms.Cast<Form>().ToList();
             Application.Idle += CloseModal;
             Host = Host.Start(app, typeof(MileNor.AddinModule));
             Module = (MileNor.AddinModule)Host.Module;
@@ -100,7 +102,12 @@ namespace MileNor.Tests.Older
             foreach (var key in devHosts) HostEnvironments.Remove(key);
             SignOut();
             Host.Shutdown();
+            // The add-in gave the message handler its host application: the host is gone with this test.
+            MileNor.Core.Helpers.MessageHandler.PowerPointApp = null;
+            MileNor.Core.Helpers.MessageHandler.VisioApp = null;
             Host.Window.Dispose();
+            // Panes that the host never placed (hidden ones) stay open forms: another test's UI calls would go to them.
+            foreach (var form in Application.OpenForms.Cast<Form>().Except(formsBefore).ToList()) form.Dispose();
             Application.Idle -= CloseModal;
         }
     }

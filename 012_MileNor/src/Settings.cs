@@ -108,6 +108,8 @@ namespace MileNor
             LearnToWinSettings = new LearnToWinSettings()
             {
             };
+            // The Catapult handlers read it without a check (its player, its LANTATRA field mappings); nothing else sets it.
+            ThunderCloudSettings = new ThunderCloudSettings();
         }
 
         public string DrawingPathVisio { get; set; }

@@ -20,7 +20,8 @@ namespace MileNor.Tests.Older
     {
         // B15 Refresh Play Data: the play in the selected slot (a template made with the template editor, the play
         // added to it) names its LANTATRA play id in the column that the LANTATRA settings name; signed in to
-        // Catapult, that play's data is read from Catapult and written into the play's file.
+        // Catapult, that play's data is read from Catapult and written into the play's file. With no Catapult video
+        // in the playbook, Prepare and Present says so.
         [Fact]
         public void RefreshPlayDataWritesCatapultsDataIntoThePlay()
         {
@@ -65,10 +66,13 @@ namespace MileNor.Tests.Older
                     added.Shapes.Cast<PPT.Shape>().Single(s => s.Type == MsoShapeType.msoGroup).Select();
 
                     older.Click("adxRibbonButtonCatapultRefreshPlayData");
+                    older.Click("adxRibbonButtonCatapultPresent");
 
                     var refreshed = app.Presentations.Open(playFile, MsoTriState.msoTrue, MsoTriState.msoFalse, MsoTriState.msoFalse);
                     Assert.Equal("3", refreshed.Slides[1].GetPlayData()["down"]);
                     refreshed.Close();
+                    // Prepare and Present: the play holds no Catapult video.
+                    older.AssertShown("The file does not contain videos for download");
                 }
                 finally
                 {

@@ -35,7 +35,7 @@ namespace MileNor.Tests.Older
                 try
                 {
                     older.Click("adxRibbonButtonCatapultPanel");
-                    var panel = Application.OpenForms.Cast<Form>().Concat(OlderJobs.All(older.Host.Window)).Distinct().Single(c => c.GetType().Name == "CatapultPanel");
+                    var panel = older.Controls.Single(c => c.GetType().Name == "CatapultPanel");
                     Assert.True(panel.Visible);
                     Assert.Equal("Offense", ((MileNor.Core.Models.PlayVideoData.SideOfBall)OlderJobs.All(panel).OfType<ComboBox>().Single().Items[0]).Name);
                     older.Click("adxRibbonButtonCatapultPanel");

@@ -89,6 +89,9 @@ namespace MileNor.Tests.Older
         /// <summary>Asserts that a form or message the add-in showed holds the text (the failure lists what it showed).</summary>
         public void AssertShown(string text) => Assert.True(Shown.Any(m => m.Contains(text)), "Not shown: " + text + "\n----\n" + string.Join("\n----\n", Shown));
 
+        /// <summary>The host window's controls and the forms opened since this host started (Visio's panel frames).</summary>
+        public IEnumerable<Control> Controls => All(Host.Window).Concat(Application.OpenForms.Cast<Form>().Except(formsBefore)).Distinct();
+
         /// <summary>The control's controls, and theirs.</summary>
         public static IEnumerable<Control> All(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 

@@ -13,9 +13,11 @@ namespace MileNor.Tests.Older
 {
     public class QwikCutJobTests
     {
+        private static bool Clicked(Button button) { button.PerformClick(); return true; }
+
         // B16 Upload Playbook and View Jobs: QwikCut takes video, so each slide's picture is made a clip (ffmpeg) and
         // uploaded as .mp4; the playlist job goes to the folder chosen in the QwikCut panel, and View Jobs lists it;
-        // with no partner video in the playbook, Prepare and Present says so.
+        // with no partner video in the playbook, Prepare and Present and Prepare for Offline say so.
         [Fact]
         public void PlaybookUploadedAsClipsIsListedInViewJobs()
         {
@@ -46,12 +48,15 @@ namespace MileNor.Tests.Older
                     older.Answer = form => false;
                     older.Click("adxRibbonButtonQwikCutViewJobs");
                     older.Click("adxRibbonButtonQwikCutPresent");
+                    // Prepare for Offline: the folder offered is taken as it is.
+                    older.Answer = form => OlderJobs.All(form).OfType<Button>().FirstOrDefault(b => b.Text == "OK") is Button ok && Clicked(ok);
+                    older.Click("adxRibbonButtonQwikCutOffline");
 
                     older.AssertShown("Uploaded 2 Play Playlist - 2 Slide Image(s)");
                     older.AssertShown("to Folder Game 4");
                     older.AssertShown("QwikCut Upload Jobs");
                     // Prepare and Present: the playbook's plays hold no partner video.
-                    older.AssertShown("The file does not contain videos for download");
+                    Assert.Equal(2, older.Shown.Count(m => m.Contains("The file does not contain videos for download")));
                     Assert.Equal("Third down", QwikCutAPIService.GetJobs().Single().Name);
                 }
                 finally

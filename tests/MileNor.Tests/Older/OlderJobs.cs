@@ -26,10 +26,12 @@ namespace MileNor.Tests.Older
         public Func<Form, bool> Answer = form => false;
         private readonly HashSet<Form> answered = new HashSet<Form>();
         private readonly string[] devHosts;
+        private readonly List<Form> formsBefore;
 
         public OlderJobs(HostApp app, params string[] devHosts)
         {
             this.devHosts = devHosts;
+            formsBefore = Application.OpenForms.Cast<Form>().ToList();
             Application.Idle += CloseModal;
             Host = Host.Start(app, typeof(MileNor.AddinModule));
             Module = (MileNor.AddinModule)Host.Module;
@@ -87,6 +89,9 @@ namespace MileNor.Tests.Older
         /// <summary>Asserts that a form or message the add-in showed holds the text (the failure lists what it showed).</summary>
         public void AssertShown(string text) => Assert.True(Shown.Any(m => m.Contains(text)), "Not shown: " + text + "\n----\n" + string.Join("\n----\n", Shown));
 
+        /// <summary>The host window's controls and the forms opened since this host started (Visio's panel frames).</summary>
+        public IEnumerable<Control> Controls => All(Host.Window).Concat(Application.OpenForms.Cast<Form>().Except(formsBefore)).Distinct();
+
         /// <summary>The control's controls, and theirs.</summary>
         public static IEnumerable<Control> All(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
@@ -100,7 +105,12 @@ namespace MileNor.Tests.Older
             foreach (var key in devHosts) HostEnvironments.Remove(key);
             SignOut();
             Host.Shutdown();
+            // The add-in gave the message handler its host application: the host is gone with this test.
+            MileNor.Core.Helpers.MessageHandler.PowerPointApp = null;
+            MileNor.Core.Helpers.MessageHandler.VisioApp = null;
             Host.Window.Dispose();
+            // Panes that the host never placed (hidden ones) stay open forms: another test's UI calls would go to them.
+            foreach (var form in Application.OpenForms.Cast<Form>().Except(formsBefore).ToList()) form.Dispose();
             Application.Idle -= CloseModal;
         }
     }

@@ -57,7 +57,8 @@ namespace MileNor.Tests.Playbook
 
         // ServiceRegistry's built-in services live for the test process, which starts the add-in many
         // times: each start gets a message service that shows again (a shutdown silences it) and a
-        // settings service over the settings that this start loaded.
+        // settings service over the settings that this start loaded; each test disposes its host's
+        // window, which the add-in's Office calls would otherwise invoke onto from later threads.
         private static Host Start(HostApp app)
         {
             if (ServiceRegistry.IsInitialized)
@@ -191,6 +192,7 @@ namespace MileNor.Tests.Playbook
             public void Dispose()
             {
                 Host.Shutdown();
+                Host.Window.Dispose();
                 var file = ((IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>()).AddinSettingsFile;
                 foreach (var f in new[] { file, file + ".bak" })
                     if (File.Exists(f)) File.Delete(f);
@@ -220,6 +222,7 @@ namespace MileNor.Tests.Playbook
                     // The play editor pane leaves hiding its loading wait to its views, which do not.
                     ServiceRegistry.WaitingService.Hide();
                     host.Shutdown();
+                    host.Window.Dispose();
                 }
             });
         }
@@ -371,6 +374,7 @@ namespace MileNor.Tests.Playbook
                     book.Add(book.Play("Trips Right"));
                     var slide = book.Slide;
                     book.Slot(slide).PlayData = new Dictionary<string, string> { { "lantatra.lantatra_playid", "41" } };
+                    settings.CatapultSettings = null;
                     Assert.Contains(Messages(() => catapult.RefreshDocument()), m => m.Contains("Catapult is not available"));
 
                     settings.CatapultSettings = new MileNor.Integrations.Core.Models.Catapult.CatapultSettings();
@@ -414,6 +418,56 @@ namespace MileNor.Tests.Playbook
                     slides[2].Select();
                     Assert.Contains(Messages(() => book.UI.SkipNumbering(true)), m => m.Contains("Please select a slot shape to skip"));
                     Assert.False(book.Control<AddinExpress.MSO.ADXRibbonCheckBox>("adxRibbonCheckBoxSkipNumbering").Pressed);
+                }
+            });
+        }
+
+        // A6 in Visio: on a page that the add-in made from a template of the library and filled with
+        // two plays, Flip Document Drawings turns every drawing over left to right.
+        [Fact]
+        public void A6_InVisioDrawingsOfTheDocumentAreFlipped()
+        {
+            OnSta(() =>
+            {
+                var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pbv-" + Guid.NewGuid().ToString("N"))).FullName;
+                var host = Start(new VisioApp());
+                try
+                {
+                    var app = (Microsoft.Office.Interop.Visio.Application)host.App.Application;
+                    var template = app.Documents.Add("");
+                    foreach (var group in new[] { 2, 3 })
+                        ServiceRegistry.Get<ITemplateEditorController>().AddTemplateItems(group, new List<TemplateItem>
+                        {
+                            new TemplateItem { ItemType = "Count", Size = new Size(40, 20) },
+                            new TemplateItem { ItemType = "Title", Size = new Size(200, 20) },
+                            new TemplateItem { ItemType = "Drawing", Size = new Size(300, 200) }
+                        });
+                    template.SaveAs(Path.Combine(root, "Two Up.vsdx"));
+                    template.Close();
+                    var settings = (IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>();
+                    settings.Libraries = new LibraryContainer();
+                    settings.AddLibrary("Templates", new JALRITECLibrary(root));
+                    ServiceRegistry.Get<IPlaybookUIController>().LoadLibraries();
+                    var controller = ServiceRegistry.Get<IPlaybookController>();
+                    controller.AddTemplate();
+                    var play = Path.Combine(root, "Trips Right.png");
+                    using (var bitmap = new Bitmap(40, 20)) bitmap.Save(play, ImageFormat.Png);
+                    Assert.True(controller.AddItem(LibraryFactory.CreateItem(play)));
+                    Assert.True(controller.AddItem(LibraryFactory.CreateItem(play)));
+
+                    controller.FlipDocumentHorizontal();
+
+                    var slots = MileNor.Playbook.Core.Template.VisioTemplate.Initialize(app, app.GetActiveDocumentId(), app.ActivePage, false).Slots.Values;
+                    Assert.Equal(new[] { true, true }, slots.Select(x => x.IsFlippedHash && x.IsFilled));
+                }
+                finally
+                {
+                    host.Shutdown();
+                    host.Window.Dispose();
+                    var file = ((IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>()).AddinSettingsFile;
+                    foreach (var f in new[] { file, file + ".bak" })
+                        if (File.Exists(f)) File.Delete(f);
+                    Directory.Delete(root, true);
                 }
             });
         }

@@ -1402,7 +1402,7 @@ namespace MileNor.Playbook.Core.Template
 
         // Remove the member shapes of the container
         containerProperties = shapeToClear.ContainerProperties;
-        shapes = shapeToClear.Shapes;
+        shapes = shapeToClear.ContainingPage.Shapes;
 
         // Every member of the container is deleted, so the slot is empty before the next fill adds
         // its own shapes.
@@ -1412,7 +1412,7 @@ namespace MileNor.Playbook.Core.Template
           Shape memberShape = null;
           try
           {
-            memberShape = shapes[memberShapeID];
+            memberShape = shapes.get_ItemFromID(memberShapeID);
             memberShape.Delete();
           }
           finally

@@ -1,0 +1,368 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using AddinExpress.MSO;
+using MileNor.Core.Forms;
+using OfficeHost;
+using Xunit;
+using PPT = Microsoft.Office.Interop.PowerPoint;
+
+namespace MileNor.Tests.Older
+{
+    /// <summary>
+    /// Jobs B1-B6 of the older add-in, started as the host example starts it. The licence server's stand-in
+    /// refuses, so the add-in keeps its panels and tabs closed (its Enabled); each job is run from behind that
+    /// check by firing its ribbon control's handler.
+    /// </summary>
+    public class OlderPlaybookJobTests
+    {
+        /// <summary>The started host, the add-in's module, a scratch folder and the messages its modal boxes showed.</summary>
+        private sealed class Older : IDisposable
+        {
+            public readonly Host Host;
+            public readonly MileNor.AddinModule Module;
+            public readonly string Folder = Path.Combine(Path.GetTempPath(), "older-" + Guid.NewGuid().ToString("N"));
+            public readonly List<string> Messages = new List<string>();
+
+            public Older(HostApp app)
+            {
+                Directory.CreateDirectory(Folder);
+                Application.Idle += CloseMessages;
+                Host = Host.Start(app, typeof(MileNor.AddinModule));
+                Module = (MileNor.AddinModule)Host.Module;
+                Assert.Empty(Host.Errors);
+            }
+
+            public T Control<T>(string field) where T : class => (T)OlderAddinStartTests.Field(Module, field);
+
+            /// <summary>The ribbon control's handler, as a click runs it.</summary>
+            public void Click(string field) => Control<ADXRibbonButton>(field).Click();
+
+            /// <summary>The file that the next file dialog is answered with (as chosen there, with OK).</summary>
+            public string FileAnswer;
+
+            private void CloseMessages(object sender, EventArgs e)
+            {
+                const System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+                {
+                    if (form.GetType().GetField("owner", any)?.GetValue(form) is FileDialog dialog && FileAnswer != null)
+                    {
+                        var file = FileAnswer;
+                        FileAnswer = null;
+                        typeof(FileDialog).GetField("fileNames", any).SetValue(dialog, new[] { file });
+                        typeof(FileDialog).GetField("disable_form_closed_event", any).SetValue(dialog, true);
+                        form.DialogResult = DialogResult.OK;
+                    }
+                }
+                // The add-in's message form, and Mono's message box (its text in its msgbox_text field).
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && (f is MessageViewForm || f.GetType().Name == "MessageBoxForm")).ToList())
+                {
+                    var text = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(form);
+                    Messages.Add(text as string ?? string.Join(" ", OlderAddinStartTests.All(form).Select(c => c.Text)));
+                    form.Close();
+                }
+            }
+
+            public void Dispose()
+            {
+                Host.Shutdown();
+                Host.Window.Dispose();
+                Application.Idle -= CloseMessages;
+                try { Directory.Delete(Folder, true); } catch (IOException) { }
+            }
+        }
+
+        private static bool Shown(Older older, string panel) =>
+            Application.OpenForms.Cast<Form>().Concat(OlderAddinStartTests.All(older.Host.Window).OfType<Form>())
+                .Any(f => f.Visible && (f.GetType().Name == panel || OlderAddinStartTests.All(f).Any(c => c.Visible && c.GetType().Name == panel)));
+
+        // B1 Start and panels: Toggle Panel shows the main panel and tab, Template Editor swaps them for the
+        // template panel and tab, Play Editor shows the shapes panel.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void B1_TogglePanelTemplateAndPlayEditor_ShowTheirPanels(string hostName)
+        {
+            using (var older = new Older(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp()))
+            {
+                older.Click("adxRibbonButtonToggle");
+                Assert.True(older.Control<ADXRibbonTab>("adxRibbonTabMain").Visible);
+                Assert.True(Shown(older, "MainPanel"));
+
+                older.Click("adxRibbonButtonTemplate");
+                Assert.False(older.Control<ADXRibbonTab>("adxRibbonTabMain").Visible);
+                Assert.True(older.Control<ADXRibbonTab>("adxRibbonTabTemplate").Visible);
+                Assert.False(Shown(older, "MainPanel"));
+                Assert.True(Shown(older, "TemplatePanel"));
+
+                older.Click("adxRibbonButtonPlayEditor");
+                Assert.True(Shown(older, "ShapesPanel"));
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
+        // B2 Licence notices: Licensing (offered to the unlicensed copy) asks the licence server, whose stand-in
+        // refuses, and says so; the expiry notice shows the licence's message; Hide Me hides itself.
+        [Fact]
+        public void B2_LicensingExpireHideMe_ShowTheirNotices()
+        {
+            using (var server = new MileNor.Servers.HostServer())
+            using (var older = new Older(new PowerPointApp()))
+            {
+                server.Start("Application");
+                Settings.Default.CloudEnvironment = "Dev";
+                older.Host.Click("adxRibbonButtonLicensing");
+                older.Click("adxRibbonButtonExpire");
+                older.Click("adxRibbonButtonHideMe");
+
+                Assert.Equal(2, older.Messages.Count);
+                Assert.Contains("localhost:7207/api/accounts/user failed (403", older.Messages[0]);
+                Assert.Equal(MileNor.Core.ServiceRegistry.LicensingService.LicenseMessage, older.Messages[1]);
+                Assert.False(older.Control<ADXRibbonButton>("adxRibbonButtonHideMe").Visible);
+                Assert.False(older.Control<ADXRibbonButton>("adxRibbonButtonToggle").Enabled);
+            }
+        }
+
+        /// <summary>
+        /// A template made with the add-in's template editor (a drawing box and its count box) saved into the
+        /// template folder and picked in the gallery; and play drawings (a line and a player) saved into a play folder.
+        /// </summary>
+        private static PPT.Application Fill(Older older)
+        {
+            var app = (PPT.Application)older.Host.App.Application;
+            var template = app.ActivePresentation.Slides[1];
+            foreach (var type in new[] { "Drawing", "Count" })
+            {
+                older.Module.TemplateController.AddContainer();
+                template.Shapes[template.Shapes.Count].Select();
+                older.Module.TemplateController.SelectionChanged(app.ActiveWindow.Selection);
+                older.Module.TemplateController.Apply("1", type, "");
+            }
+            app.ActivePresentation.SaveCopyAs(Path.Combine(older.Folder, "Scout.pptx"));
+            older.Module.TemplateController.TemplateFolder = older.Folder;
+            older.Control<ADXRibbonGallery>("adxRibbonGalleryTemplate").Select(0);
+            return app;
+        }
+
+        private static string Play(PPT.Application app, string folder, string name)
+        {
+            var play = app.Presentations.Add(Microsoft.Office.Core.MsoTriState.msoFalse);
+            var slide = play.Slides.Add(1, PPT.PpSlideLayout.ppLayoutBlank);
+            slide.Shapes.AddShape(Microsoft.Office.Core.MsoAutoShapeType.msoShapeOval, 100, 300, 20, 20).Name = "X";
+            slide.Shapes.AddLine(110, 300, 110, 100).Name = "Route";
+            var file = Path.Combine(folder, name + ".pptx");
+            play.SaveAs(file);
+            play.Close();
+            return file;
+        }
+
+        // B3 Templates in PowerPoint: a template made with the add-in's template editor is picked in the gallery and
+        // added as a new slide, its count box numbered from the start number.
+        [Fact]
+        public void B3_AddTemplate_AddsTheGalleryTemplateAsANumberedSlide()
+        {
+            using (var older = new Older(new PowerPointApp()))
+            {
+                var app = Fill(older);
+                older.Click("adxRibbonButtonAddTemplate");
+                older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(Play(app, older.Folder, "Trips Right")));
+                older.Control<ADXRibbonEditBox>("adxRibbonEditBoxStartNumber").Change("5");
+
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+                var slide = app.ActivePresentation.Slides[2];
+                Assert.Equal(2, app.ActivePresentation.Slides.Count);
+                Assert.Equal("5", slide.Shapes["Rectangle 6"].TextFrame.TextRange.Text);
+                // The play's drawing is pasted as a picture grouped with its slot's box.
+                Assert.Equal(Microsoft.Office.Core.MsoShapeType.msoGroup, slide.Shapes["Rectangle 5"].Type);
+            }
+        }
+
+        /// <summary>
+        /// In Visio: a template of the add-in's containers (a drawing box and its count box) saved into the template
+        /// folder and picked in the gallery; and a play drawing (a player below its route) saved beside it.
+        /// </summary>
+        private static string FillVisio(Older older)
+        {
+            var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
+            var template = app.Documents.Add("");
+            foreach (var type in new[] { "Drawing", "Count" })
+            {
+                older.Module.TemplateController.AddContainer();
+                app.ActiveWindow.DeselectAll();
+                app.ActiveWindow.Select(app.ActivePage.Shapes[app.ActivePage.Shapes.Count], (short)Microsoft.Office.Interop.Visio.VisSelectArgs.visSelect);
+                older.Module.TemplateController.SelectionChanged(app.ActiveWindow);
+                older.Module.TemplateController.Apply("1", type, "");
+            }
+            template.SaveAs(Path.Combine(older.Folder, "Scout.vsdx"));
+            template.Close();
+            var play = app.Documents.Add("");
+            play.Pages[1].DrawOval(1, 1, 1.5, 1.5);
+            play.Pages[1].DrawLine(1.25, 1.5, 1.25, 4);
+            var file = Path.Combine(older.Folder, "Trips.vsdx");
+            play.SaveAs(file);
+            play.Close();
+            older.Module.TemplateController.TemplateFolder = older.Folder;
+            app.ActiveWindow.DeselectAll();
+            older.Control<ADXRibbonGallery>("adxRibbonGalleryTemplate").Select(0);
+            return file;
+        }
+
+        // B3 Templates in Visio: the template picked in the gallery is added as a new page.
+        [Fact]
+        public void B3_AddTemplate_AddsTheGalleryTemplateAsAPageInVisio()
+        {
+            using (var older = new Older(new VisioApp()))
+            {
+                var drawing = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument;
+                FillVisio(older);
+                older.Click("adxRibbonButtonAddTemplate");
+
+                Assert.Equal(2, drawing.Pages.Count);
+                var page = drawing.Pages[2];
+                Assert.Equal(new[] { "Drawing", "Count" }, Enumerable.Range(1, page.Shapes.Count).Select(i => page.Shapes[i].get_CellsU("User.MileNorType").FormulaU.Trim('"')));
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
+        // B5 in Visio: Flip Playbook draws every play again turned over: the player, below its route, ends above it.
+        [Fact]
+        public void B5_FlipPlaybook_TurnsEveryPlayOverInVisio()
+        {
+            using (var older = new Older(new VisioApp()))
+            {
+                var drawing = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument;
+                var play = FillVisio(older);
+                older.Click("adxRibbonButtonAddTemplate");
+                older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+                var page = drawing.Pages[2];
+                double Height(string shape) => page.Shapes[shape].get_CellsU("PinY").ResultIU;
+                Assert.True(Height("Sheet.1") < Height("Sheet.2"));
+
+                older.Click("adxRibbonButtonFlipPlaybook");
+
+                Assert.True(Height("Sheet.1") > Height("Sheet.2"));
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
+        /// <summary>A template slide added with a play in its drawing box; its box selected, as a click on it does.</summary>
+        private static PPT.Shape AddPlay(Older older, PPT.Application app, string play)
+        {
+            older.Click("adxRibbonButtonAddTemplate");
+            older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+            var box = app.ActivePresentation.Slides[app.ActivePresentation.Slides.Count].Shapes["Rectangle 5"];
+            box.Select();
+            return box;
+        }
+
+        /// <summary>The picture of the play's drawing in the slot's box.</summary>
+        private static System.Drawing.Bitmap Drawing(Older older, PPT.Shape box)
+        {
+            var picture = box.GroupItems.Cast<PPT.Shape>().Single(s => s.Type == Microsoft.Office.Core.MsoShapeType.msoPicture);
+            var file = Path.Combine(older.Folder, Guid.NewGuid() + ".png");
+            picture.Export(file, PPT.PpShapeFormat.ppShapeFormatPNG);
+            return new System.Drawing.Bitmap(file);
+        }
+
+        /// <summary>The pixels of the second picture that differ from the first one's, the second turned upside down or not.</summary>
+        private static int Differences(System.Drawing.Bitmap first, System.Drawing.Bitmap second, bool upsideDown)
+        {
+            int count = 0;
+            for (int y = 0; y < first.Height; y++)
+                for (int x = 0; x < first.Width; x++)
+                    if (first.GetPixel(x, y) != second.GetPixel(x, upsideDown ? second.Height - 1 - y : y)) count++;
+            return count;
+        }
+
+        // B4 Plays: Flip Drawing draws the selected play again turned over the line of scrimmage (its picture nearer the
+        // old one upside down than as it was); Use Filename is kept in the settings; Edit opens the play's file.
+        [Fact]
+        public void B4_FlipDrawing_DrawsTheSelectedPlayTurnedOver()
+        {
+            using (var older = new Older(new PowerPointApp()))
+            {
+                var app = Fill(older);
+                var box = AddPlay(older, app, Play(app, older.Folder, "Trips Right"));
+                var before = Drawing(older, box);
+
+                older.Click("adxRibbonButtonFlipDrawing");
+                var after = Drawing(older, app.ActivePresentation.Slides[2].Shapes["Rectangle 5"]);
+                Assert.True(older.Module.PlaybookController.ActiveSlot.IsFlippedLos);
+                Assert.True(Differences(before, after, true) < Differences(before, after, false));
+
+                var useFilename = older.Control<ADXRibbonCheckBox>("adxRibbonCheckBoxUseFilename");
+                useFilename.Click();
+                Assert.Equal(useFilename.Pressed, Settings.Default.UseFileNameForTitle);
+
+                // Edit opens the selected play's file for editing.
+                older.Click("adxRibbonButtonEditPlay");
+                Assert.Equal("Trips Right.pptx", app.ActivePresentation.Name);
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
+        // B5 Refresh and flip all: Refresh Document draws every play again from its file as it now is, Flip Playbook
+        // draws every play again turned over, and its box keeps that it is.
+        [Fact]
+        public void B5_RefreshDocumentAndFlipPlaybook_DrawEveryPlayAgain()
+        {
+            using (var older = new Older(new PowerPointApp()))
+            {
+                var app = Fill(older);
+                var file = Play(app, older.Folder, "Trips Right");
+                var first = Drawing(older, AddPlay(older, app, file));
+                var play = app.Presentations.Open(file);
+                play.Slides[1].Shapes["X"].Left = 150;
+                play.Save();
+                play.Close();
+
+                older.Click("adxRibbonButtonRefreshDocument");
+                var refreshed = Drawing(older, app.ActivePresentation.Slides[2].Shapes["Rectangle 5"]);
+                Assert.True(first.Width != refreshed.Width || Differences(first, refreshed, false) > 0);
+
+                older.Click("adxRibbonButtonFlipPlaybook");
+                var flipped = Drawing(older, app.ActivePresentation.Slides[2].Shapes["Rectangle 5"]);
+                Assert.True(Differences(refreshed, flipped, false) > 0);
+                Assert.Equal("True", app.ActivePresentation.Slides[2].Shapes["Rectangle 5"].Tags["User.Flipped"]);
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
+        // B6 Convert and merge in PowerPoint: Merge Files appends a saved playbook's slides to the active one and
+        // numbers its plays on; Convert Template writes the playbook again on the gallery's template, read back.
+        [Fact]
+        public void B6_MergeFilesAndConvertTemplate_WriteThePlaybook()
+        {
+            using (var older = new Older(new PowerPointApp()))
+            {
+                // Converting before a template is picked says so.
+                older.Click("adxRibbonButtonTransferTemplate");
+                Assert.Contains("Select the template to convert to", older.Messages.Single());
+                older.Messages.Clear();
+
+                var app = Fill(older);
+                AddPlay(older, app, Play(app, older.Folder, "Trips Right"));
+                var saved = Path.Combine(older.Folder, "Week1.pptx");
+                app.ActivePresentation.SaveCopyAs(saved);
+
+                older.FileAnswer = saved;
+                older.Click("adxRibbonButtonMergeFiles");
+                Assert.Equal(4, app.ActivePresentation.Slides.Count);
+                Assert.Equal("2", app.ActivePresentation.Slides[4].Shapes["Rectangle 6"].TextFrame.TextRange.Text);
+
+                var converted = Path.Combine(older.Folder, "Converted.pptx");
+                older.FileAnswer = converted;
+                older.Click("adxRibbonButtonTransferTemplate");
+                var written = app.Presentations.Open(converted);
+                Assert.Equal(4, written.Slides.Count);
+                Assert.Equal("2", written.Slides[4].Shapes["Rectangle 6"].TextFrame.TextRange.Text);
+                Assert.Equal(Microsoft.Office.Core.MsoShapeType.msoGroup, written.Slides[4].Shapes["Rectangle 5"].Type);
+                written.Close();
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+    }
+}

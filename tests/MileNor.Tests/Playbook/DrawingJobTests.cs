@@ -63,6 +63,10 @@ namespace MileNor.Tests.Playbook
         {
             if (ServiceRegistry.IsInitialized)
                 ServiceRegistry.Add<IMessageService>(new MileNor.Core.Services.MessageService());
+            // A form that an earlier test left open on its own thread would take the add-in's calls
+            // that marshal to the first open form: it is closed first.
+            foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.InvokeRequired).ToList())
+                form.Dispose();
             var host = Host.Start(app, typeof(MileNor.Playbook.Addin.AddinModule));
             ServiceRegistry.Add<ISettingsService>(new MileNor.Core.Services.SettingsService((IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>()));
             return host;
@@ -290,7 +294,8 @@ namespace MileNor.Tests.Playbook
         }
 
         // A5 Refresh: a play edited on disk (twice as wide) is taken again into its slot, for the
-        // selected drawing and for all drawings of the presentation.
+        // selected drawing and for all drawings of the presentation; with none selected, Refresh
+        // asks for one.
         [Fact]
         public void A5_RefreshTakesThePlayAgainFromItsFile()
         {
@@ -314,6 +319,9 @@ namespace MileNor.Tests.Playbook
 
                     book.Controller.RefreshDocument();
                     Assert.Equal(75f, book.Picture(slides[2], 0).Height);
+
+                    slides[2].Select();
+                    Assert.Contains(Messages(() => book.Controller.Refresh()), m => m.Contains("Please select a slot shape to refresh"));
                 }
             });
         }

@@ -57,7 +57,8 @@ namespace MileNor.Tests.Playbook
 
         // ServiceRegistry's built-in services live for the test process, which starts the add-in many
         // times: each start gets a message service that shows again (a shutdown silences it) and a
-        // settings service over the settings that this start loaded; each test disposes its host's
+        // settings service over the settings that this start loaded, and the play items this start's
+        // Office service; each test disposes its host's
         // window, which the add-in's Office calls would otherwise invoke onto from later threads.
         private static Host Start(HostApp app)
         {
@@ -69,6 +70,9 @@ namespace MileNor.Tests.Playbook
                 form.Dispose();
             var host = Host.Start(app, typeof(MileNor.Playbook.Addin.AddinModule));
             ServiceRegistry.Add<ISettingsService>(new MileNor.Core.Services.SettingsService((IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>()));
+            // The play items take the Office service once per process, in their static constructor.
+            typeof(MileNor.Playbook.Core.LibraryItems.LocalLibraryItem).GetField("_officeAppService", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .SetValue(null, ServiceRegistry.Get<IOfficeApplicationService>());
             return host;
         }
 

@@ -53,6 +53,7 @@ namespace MileNor.Tests.IntegrationsCore
             string backgroundFile = Path.Combine(folder, "field.png"); // 720 by 540 pixels at 96 DPI: a 7.5 by 5.625 inch page
             using (var image = new System.Drawing.Bitmap(720, 540)) image.Save(backgroundFile, System.Drawing.Imaging.ImageFormat.Png);
             var card = new MileNor.Integrations.Core.Models.LANTATRA.PlayCardSvg { Size = new System.Drawing.SizeF(600, 300) };
+            // An earlier start's shutdown silences its message service: this start gets one that shows.
             if (MileNor.Core.ServiceRegistry.IsInitialized)
                 MileNor.Core.ServiceRegistry.Add<MileNor.Core.Interfaces.IMessageService>(new MileNor.Core.Services.MessageService());
             var host = OfficeHost.Host.Start(new OfficeHost.VisioApp(), typeof(MileNor.Playbook.Addin.AddinModule));

@@ -108,8 +108,6 @@ namespace MileNor
             LearnToWinSettings = new LearnToWinSettings()
             {
             };
-            // The Catapult handlers read it without a check (its player, its LANTATRA field mappings); nothing else sets it.
-            ThunderCloudSettings = new ThunderCloudSettings();
         }
 
         public string DrawingPathVisio { get; set; }

@@ -69,6 +69,12 @@ namespace Microsoft.Office.Interop.Visio
 
         public int WindowHandle32 { get; set; } // the host example sets its window's handle
 
+        /// <summary>
+        /// Set by the host example: opens a real window for an add-on's anchored window (the new
+        /// window, its nFlags and nWidth) and returns that window's handle.
+        /// </summary>
+        public Func<Window, int, int, int> AddonWindowOpening { get; set; }
+
         public short AlertResponse { get; set; }
 
         public short ScreenUpdating { get; set; } = -1;
@@ -965,6 +971,7 @@ namespace Microsoft.Office.Interop.Visio
                 Caption = bstrCaption as string ?? "",
                 Visible = (flags & (int)VisWindowStates.visWSVisible) != 0
             };
+            if (_application.AddonWindowOpening != null) window.WindowHandle32 = _application.AddonWindowOpening(window, flags, nWidth is IConvertible w ? Convert.ToInt32(w) : 0);
             _items.Add(window);
             return window;
         }
@@ -1007,9 +1014,25 @@ namespace Microsoft.Office.Interop.Visio
 
         public short Type { get; }
 
-        public bool Visible { get; set; } = true;
+        public bool Visible
+        {
+            get => _visible;
+            set
+            {
+                _visible = value;
+                VisibleChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
 
-        public int WindowHandle32 { get; }
+        private bool _visible = true;
+
+        /// <summary>
+        /// Raised when Visible is set and when the window closes (the host example shows, hides or
+        /// removes its real window).
+        /// </summary>
+        public event EventHandler VisibleChanged, Closed;
+
+        public int WindowHandle32 { get; internal set; }
 
         public string Caption { get; set; } = "";
 
@@ -1129,6 +1152,7 @@ namespace Microsoft.Office.Interop.Visio
             foreach (Window child in Windows) child.Close();
             EventList.Raise((short)(VisEventCodes.visEvtWindow + (int)VisEventCodes.visEvtDel), this);
             ParentWindow.Windows.Remove(this);
+            Closed?.Invoke(this, EventArgs.Empty);
         }
     }
 

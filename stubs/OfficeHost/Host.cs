@@ -50,7 +50,7 @@ namespace OfficeHost
             var host = new Host(app, module);
             // The application's window is the host's: what the add-in owns by the application's handle opens over it.
             if (app.Application is Microsoft.Office.Interop.PowerPoint.Application powerPoint) powerPoint.HWND = (int)host.Window.Handle;
-            if (app.Application is Microsoft.Office.Interop.Visio.Application visio) visio.WindowHandle32 = (int)host.Window.Handle;
+            if (app.Application is Microsoft.Office.Interop.Visio.Application visio) { visio.WindowHandle32 = (int)host.Window.Handle; visio.AddonWindowOpening = host.Window.OpenAddonWindow; }
             if (module != null)
             {
                 module.TaskPaneCreated += (s, e) => host.Window.PlaceTaskPane(e.TaskPane, e.Position);

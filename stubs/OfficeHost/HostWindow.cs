@@ -81,6 +81,17 @@ namespace OfficeHost
             _workspace.Controls.Add(pane);
         }
 
+        /// <summary>A Visio add-on's anchored window: a panel docked at the side its flags name, shown and hidden
+        /// with the window and removed when it closes; its handle is the window's.</summary>
+        public int OpenAddonWindow(Microsoft.Office.Interop.Visio.Window window, int flags, int width)
+        {
+            var panel = new Panel { Width = width > 0 ? width : 300, Visible = window.Visible, Dock = (flags & (int)Microsoft.Office.Interop.Visio.VisWindowStates.visWSDockedLeft) != 0 ? DockStyle.Left : DockStyle.Right };
+            window.VisibleChanged += (s, e) => OnUi(() => panel.Visible = window.Visible);
+            window.Closed += (s, e) => OnUi(panel.Dispose);
+            _workspace.Controls.Add(panel);
+            return (int)panel.Handle;
+        }
+
         /// <summary>Shows the active document's slides or pages and shapes.</summary>
         public void ShowDocument()
         {

@@ -25,9 +25,11 @@ namespace MileNor.Core.Visio
             _form.TopLevel = false;
             _form.FormBorderStyle = FormBorderStyle.None;
             _form.Dock = DockStyle.Fill;
-            User32.SetParent(_form.Handle, handle);
+            var parent = Control.FromHandle(handle);
+            if (parent != null) parent.Controls.Add(_form); // a window of this process (the host example's)
+            else User32.SetParent(_form.Handle, handle);
             _form.Show();
-            JiggleWindow(handle);
+            if (parent == null) JiggleWindow(handle);
         }
 
         /// <summary>

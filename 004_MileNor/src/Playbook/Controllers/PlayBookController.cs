@@ -612,7 +612,7 @@ namespace MileNor.Playbook.Controllers
             {
                 if (_selectedTemplate == null)
                 {
-                    ServiceRegistry.AlertService.ShowWarning("No template selected", "Please select a template before adding drawings.");
+                    ServiceRegistry.AlertService.ShowWarning("Please select a template before adding drawings.", "No template selected");
                     return false;
                 }
 
@@ -970,7 +970,7 @@ namespace MileNor.Playbook.Controllers
 
             if (_selectedTemplate == null)
             {
-                ServiceRegistry.AlertService.ShowWarning("No template selected", "Please select a template before adding drawings.");
+                ServiceRegistry.AlertService.ShowWarning("Please select a template before adding drawings.", "No template selected");
                 return;
             }
 
@@ -1573,7 +1573,7 @@ namespace MileNor.Playbook.Controllers
             }
             else
             {
-                ServiceRegistry.AlertService.ShowWarning("No template selected", "Please select a template before updating.");
+                ServiceRegistry.AlertService.ShowWarning("Please select a template before updating.", "No template selected");
             }
         }
 
@@ -2441,7 +2441,7 @@ namespace MileNor.Playbook.Controllers
                     {
                         if (_selectedTemplate == null)
                         {
-                            ServiceRegistry.AlertService.ShowWarning("No template selected", "Please select a template before adding drawings.");
+                            ServiceRegistry.AlertService.ShowWarning("Please select a template before adding drawings.", "No template selected");
                             // Returning here skips the batch renumbering below. A break instead
                             // still renumbers the items added before it.
                             return;

@@ -22,15 +22,15 @@ namespace MileNor.Tests.Playbook
     /// licence server stand-in refuses, so each pane's licensed view is opened as the pane opens it once licensed.</summary>
     public class PaneJobTests
     {
-        private static IEnumerable<Control> All(Control control) =>
+        internal static IEnumerable<Control> All(Control control) =>
             control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
-        private static T Pane<T>(Host host) where T : class =>
+        internal static T Pane<T>(Host host) where T : class =>
             host.Module.Components.OfType<ADXPowerPointTaskPanesManager>().Single().Items
                 .Cast<ADXPowerPointTaskPanesCollectionItem>().Select(i => i.TaskPaneInstance).OfType<T>().Single();
 
         // The messages the add-in showed (modal: closed as the user would), caption and text.
-        private static readonly List<string> Messages = new List<string>();
+        internal static readonly List<string> Messages = new List<string>();
 
         private static void CloseMessages(object sender, EventArgs e)
         {
@@ -48,7 +48,7 @@ namespace MileNor.Tests.Playbook
         }
 
         // The add-in starts from its default settings (no libraries), which it keeps beside its assembly.
-        private static Host Start(HostApp app, string officeType)
+        internal static Host Start(HostApp app, string officeType)
         {
             var file = Path.Combine(Path.GetDirectoryName(typeof(AddInSettings).Assembly.Location), $"settings.{officeType}.json");
             foreach (var f in new[] { file, file + ".bak" })
@@ -65,7 +65,7 @@ namespace MileNor.Tests.Playbook
         }
 
         // The panes own the wait and alert services: other tests' threads must not wait on them.
-        private static void Stop(Host host)
+        internal static void Stop(Host host)
         {
             host.Shutdown();
             ServiceRegistry.WaitingService.SetOwner(null);
@@ -83,7 +83,7 @@ namespace MileNor.Tests.Playbook
             if (tsi is ToolStripSplitButton split) split.PerformButtonClick(); else tsi.PerformClick();
         }
 
-        private static void Pump(Func<bool> done)
+        internal static void Pump(Func<bool> done)
         {
             for (var until = DateTime.Now.AddSeconds(10); !done() && DateTime.Now < until;)
             {

@@ -21,7 +21,6 @@ namespace MileNor.Tests.Playbook
         {
             foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
             {
-                Console.Error.WriteLine("FORM " + form.GetType() + " " + form.Text);
                 form.Close();
             }
         }
@@ -38,15 +37,18 @@ namespace MileNor.Tests.Playbook
             return (string)token["teamId"];
         }
 
-        // A17 Hudl: the Hudl item shows the Hudl page with the team's folders that the stand-in holds.
+        // A17 Hudl and Catapult: each item shows its page with the folders that its stand-in holds for the signed-in coach.
         [Fact]
-        public void HudlPageShowsTheTeamsFolders()
+        public void HudlAndCatapultPagesShowTheirFolders()
         {
             using (var server = new MileNor.Servers.HostServer())
             {
                 var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/";
+                var catapultUrl = "http://127.0.0.1:" + LocalPort.Free() + "/api/";
                 server.Start("Hudl", url);
+                server.Start("Catapult", catapultUrl);
                 Post(url, team => "folders/" + team, "{\"id\":\"f7\",\"name\":\"Offense\"}");
+                Post(catapultUrl, team => "folders", "{\"id\":\"c1\",\"name\":\"Week 2 Cutups\"}");
                 var host = PaneJobTests.Start(new PowerPointApp(), "ppt");
                 System.Windows.Forms.Application.Idle += CloseForms;
                 try
@@ -61,6 +63,13 @@ namespace MileNor.Tests.Playbook
                     var page = All(pane).OfType<MileNor.Integrations.Core.Pages.HudlPage>().Single();
                     var tree = All(page).OfType<DevExpress.XtraTreeList.TreeList>().First();
                     Assert.Contains("Offense", tree.GetNodeList().Select(n => n.GetValue(0)));
+
+                    ServiceRegistry.Add<ICatapultAPIService>(new MileNor.Integrations.Core.ClientAPIs.CatapultAPIService(
+                        () => catapultUrl, () => "key", "fn", () => new Credential("coach@example.org", "pw")));
+                    ServiceRegistry.Add<ICatapultController>(new MileNor.Integrations.Core.Controllers.CatapultController());
+                    ServiceRegistry.Get<IIntegrationUIController>().Show(MileNor.Core.Enums.ExtensionTypes.Catapult);
+                    var catapult = All(pane).OfType<MileNor.Integrations.Core.Pages.CatapultPage>().Single();
+                    Assert.Contains("Week 2 Cutups", All(catapult).OfType<DevExpress.XtraTreeList.TreeList>().First().GetNodeList().Select(n => n.GetValue(0)));
                 }
                 finally
                 {

@@ -73,9 +73,10 @@ namespace MileNor.Playbook.Addin
         public string AppTempPath => Path.Combine(Path.GetTempPath(), _addInFolder);
         public string AppPrepareAndPresent => Path.Combine(AppDocumentsPath, "PrepareAndPresent");
         public string AppPrepareForOffline => Path.Combine(AppDocumentsPath, "Offline");
-        public string CutupProjectsPath => Path.Combine(AppDocumentsPath, "Cutups", "Projects");
-        public string CutupDefinitionsPath => Path.Combine(AppDocumentsPath, "Cutups", FolderTypes.CutupDefinitions);
-        public string CutupHierarchiesPath => Path.Combine(AppDocumentsPath, "Cutups", "Hierarchies");
+        // The cutup stores read and write their folders without looking for them first: each is made on first use.
+        public string CutupProjectsPath => Directory.CreateDirectory(Path.Combine(AppDocumentsPath, "Cutups", "Projects")).FullName;
+        public string CutupDefinitionsPath => Directory.CreateDirectory(Path.Combine(AppDocumentsPath, "Cutups", FolderTypes.CutupDefinitions)).FullName;
+        public string CutupHierarchiesPath => Directory.CreateDirectory(Path.Combine(AppDocumentsPath, "Cutups", "Hierarchies")).FullName;
         public string UserDocumentsPath => Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
         public string AppLicensePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), _addInFolder);
         public string AppLicenseFile => Path.Combine(AppLicensePath, "license.lic");

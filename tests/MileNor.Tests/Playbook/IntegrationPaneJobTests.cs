@@ -21,9 +21,12 @@ namespace MileNor.Tests.Playbook
         {
             foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
             {
+                Shown.Add(form.Text + ": " + string.Join(" ", All(form).Select(c => c.Text)));
                 form.Close();
             }
         }
+
+        private static readonly List<string> Shown = new List<string>();
 
         // Signs in at the stand-in as the page's client will, and keeps the items under the signed-in team.
         private static string Post(string url, Func<string, string> route, string json)
@@ -37,9 +40,10 @@ namespace MileNor.Tests.Playbook
             return (string)token["teamId"];
         }
 
-        // A17 Hudl and Catapult: each item shows its page with the folders that its stand-in holds for the signed-in coach.
+        // A17 Hudl, cutup generator and Catapult: each page shows what its stand-in holds for the signed-in coach; the
+        // cutup generator generates the Hudl game's plays into its definition's playlist.
         [Fact]
-        public void HudlAndCatapultPagesShowTheirFolders()
+        public void HudlCutupGeneratorAndCatapultPagesWorkFromTheStandIn()
         {
             using (var server = new MileNor.Servers.HostServer())
             {
@@ -48,6 +52,7 @@ namespace MileNor.Tests.Playbook
                 server.Start("Hudl", url);
                 server.Start("Catapult", catapultUrl);
                 Post(url, team => "folders/" + team, "{\"id\":\"f7\",\"name\":\"Offense\"}");
+                Post(url, team => "cutups/" + team + "/list/g1", "[{\"id\":\"p1\",\"name\":\"Trips Right\",\"playFieldValues\":{\"formation\":\"Trips\"}},{\"id\":\"p2\",\"name\":\"Ace Blast\",\"playFieldValues\":{\"formation\":\"Ace\"}}]");
                 Post(catapultUrl, team => "folders", "{\"id\":\"c1\",\"name\":\"Week 2 Cutups\"}");
                 var host = PaneJobTests.Start(new PowerPointApp(), "ppt");
                 System.Windows.Forms.Application.Idle += CloseForms;
@@ -63,6 +68,30 @@ namespace MileNor.Tests.Playbook
                     var page = All(pane).OfType<MileNor.Integrations.Core.Pages.HudlPage>().Single();
                     var tree = All(page).OfType<DevExpress.XtraTreeList.TreeList>().First();
                     Assert.Contains("Offense", tree.GetNodeList().Select(n => n.GetValue(0)));
+
+                    // The cutup generator for Hudl, as its UI controller shows it once licensed: without a project it says so,
+                    // with a project of one game it generates the game's plays, read from the stand-in.
+                    ServiceRegistry.Add<ICutupGeneratorController>(new MileNor.Integrations.Core.Controllers.CutupGeneratorController());
+                    var cutups = ServiceRegistry.Get<ICutupGeneratorUIController>();
+                    cutups.GetType().GetMethod("Show", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(cutups, new object[] { MileNor.Core.Enums.ExtensionTypes.Hudl });
+                    var generator = All(pane).OfType<MileNor.Integrations.Core.Pages.CutupGeneratorPage>().Single();
+                    PaneJobTests.ClickBarItem(generator, "barButtonItemGenerate");
+                    Assert.Contains(Shown, m => m.StartsWith("Cannot Generate"));
+                    var controller = ServiceRegistry.Get<ICutupGeneratorController>();
+                    controller.ActiveProject = new MileNor.Integrations.Core.Models.CutupGenerator.CutupProject { Name = "Week 1", Partner = "Hudl", Games = { new MileNor.Integrations.Core.Models.CutupGenerator.GameSelection { Partner = "Hudl", GameId = "g1" } } };
+                    // An earlier run's hierarchy would be kept rather than generated again.
+                    System.IO.File.Delete(System.IO.Path.Combine(ServiceRegistry.Get<IAddInEnvironment>().CutupHierarchiesPath, "Week 1_All.json"));
+                    var columnSet = new MileNor.Core.Models.Settings.JALRITECColumnSet { Name = "Offense" };
+                    columnSet.Rules.Add(new MileNor.Core.Models.Settings.FolderRule { Id = "r1", Type = MileNor.Core.Models.Settings.FolderRuleType.SortGroup, Name = "By formation", SortRuleId = "s1" });
+                    columnSet.SortRules.Add(new MileNor.Core.Models.Settings.SortRule { Id = "s1", Columns = { new MileNor.Core.Models.Settings.SortRuleColumn { ColumnName = "formation" } } });
+                    ServiceRegistry.SettingsService.Default.TryGetIntegrationDataSetting("Hudl", out IIntegrationDataSettings hudl);
+                    hudl.ColumnSets.Add(columnSet);
+                    controller.ActiveDefinition = new MileNor.Integrations.Core.Models.CutupGenerator.CutupDefinition { Name = "All", ColumnSetName = "Offense", RuleIds = { "r1" } };
+                    PaneJobTests.ClickBarItem(generator, "barButtonItemGenerate");
+                    var root = All(generator).OfType<DevExpress.XtraTreeList.TreeList>().Single(t => t.Name == "treeListHierarchy").Nodes[0];
+                    Assert.Equal("Week 1 (Hudl)", root.GetValue(0));
+                    var playlist = root.TreeList.GetNodeList().Single(n => (string)n.GetValue(0) == "By formation (2)");
+                    Assert.Equal(new[] { "Ace Blast", "Trips Right" }, ((MileNor.Integrations.Core.Models.CutupGenerator.GeneratedFolder)playlist.Tag).Plays.Select(p => p.Name));
 
                     ServiceRegistry.Add<ICatapultAPIService>(new MileNor.Integrations.Core.ClientAPIs.CatapultAPIService(
                         () => catapultUrl, () => "key", "fn", () => new Credential("coach@example.org", "pw")));

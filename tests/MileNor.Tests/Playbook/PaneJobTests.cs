@@ -74,7 +74,7 @@ namespace MileNor.Tests.Playbook
         }
 
         // Clicks a page's bar button as the user does, on the tool strip item that shows it.
-        private static void ClickBarItem(Control page, string field)
+        internal static void ClickBarItem(Control page, string field)
         {
             var item = page.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(page);
             IEnumerable<ToolStripItem> Items(ToolStripItemCollection items) => items.Cast<ToolStripItem>()

@@ -1,0 +1,46 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Windows.Forms;
+using MileNor.Core;
+using Xunit.Sdk;
+
+[assembly: MileNor.Tests.FreshState]
+
+namespace MileNor.Tests
+{
+    /// <summary>
+    /// Each test starts as in a new process: the whole run is one process, and an add-in started by an earlier
+    /// test leaves static state behind (ServiceRegistry's services, which a host's shutdown mutes and disposes,
+    /// their owners bound to its forms and thread; its panes and host windows, still open forms).
+    /// Before each test the forms still open are closed and ServiceRegistry is emptied, so the next start
+    /// (the add-in's own, or Registry.Start) registers and initializes afresh. Every test runs on the runner's thread.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Assembly)]
+    internal sealed class FreshStateAttribute : BeforeAfterTestAttribute
+    {
+        private static readonly Type RegistryType = typeof(ServiceRegistry);
+
+        public override void Before(MethodInfo methodUnderTest)
+        {
+            // Mono's WinForms context posts every continuation through one control, made on the thread that
+            // first creates a control: that must be the tests' own thread, not a test's STA thread that ends.
+            RuntimeHelpers.RunClassConstructor(typeof(WindowsFormsSynchronizationContext).TypeHandle);
+            foreach (var form in Application.OpenForms.Cast<Form>().ToList())
+                form.Dispose();
+            // Initialize hooks these handlers once per initialization; BeginShutdown unhooks them.
+            Application.ThreadException -= (ThreadExceptionEventHandler)Handler(typeof(ThreadExceptionEventHandler), "Application_ThreadException");
+            AppDomain.CurrentDomain.UnhandledException -= (UnhandledExceptionEventHandler)Handler(typeof(UnhandledExceptionEventHandler), "CurrentDomain_UnhandledException");
+            ((IDictionary)Field("_services").GetValue(null)).Clear();
+            Field("_initialized").SetValue(null, false);
+        }
+
+        private static FieldInfo Field(string name) => RegistryType.GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
+
+        private static Delegate Handler(Type type, string name) =>
+            Delegate.CreateDelegate(type, RegistryType.GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static));
+    }
+}

@@ -12,11 +12,12 @@ namespace MileNor.Core.Visio
 
         /// <summary>
         /// Opens the pane as an add-on window docked in the drawing window, puts the form inside
-        /// it and listens for the window being closed.
+        /// it and listens for the window being closed. The window starts hidden: callers show it
+        /// with Visible.
         /// </summary>
         public void CreateWindow(IVisio.Window parentWindow, TaskPaneDock dock)
         {
-            var state = IVisio.VisWindowStates.visWSVisible | DockedState(dock);
+            var state = DockedState(dock);
             _visioWindow = parentWindow.Windows.Add(_form.Text, (int)state, IVisio.VisWinTypes.visAnchorBarAddon,
                 0, 0, _form.Width, _form.Height, AddonWindowMergeId, string.Empty, 0);
             _closeEvent = _visioWindow.EventList.AddAdvise(16385 /* visEvtWindow + visEvtDel */, this, string.Empty, string.Empty);

@@ -51,11 +51,11 @@ namespace AddinExpress.PP
         public object WindowObj { get; internal set; }
 
         /// <summary>Each show raises ADXBeforeTaskPaneShow as the pane comes up; a pane that the handler hides
-        /// again goes straight back down.</summary>
+        /// again goes straight back down. A pane no manager created (a plain form in a Visio add-on window) gets no event.</summary>
         protected override void SetVisibleCore(bool value)
         {
             base.SetVisibleCore(value);
-            if (!value || _showing)
+            if (!value || _showing || WindowObj == null)
                 return;
             _showing = true;
             try

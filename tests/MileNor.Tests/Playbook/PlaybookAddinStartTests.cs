@@ -53,6 +53,29 @@ namespace MileNor.Tests.Playbook
             Assert.False(ui.IsTaskPaneVisible);
             host.Shutdown();
         }
+
+        [Fact]
+        public void TogglePanelShowsAndHidesThePlaybookPaneInVisio()
+        {
+            var host = Host.Start(new VisioApp(), typeof(PlaybookAddinModule));
+            var ui = ServiceRegistry.Get<IPlaybookUIController>();
+
+            host.Click("adxRibbonButtonTogglePanel");
+            Assert.True(ui.IsTaskPaneVisible);
+            var pane = FindControl(host.Window, "PlaybookTaskPane");
+            Assert.True(pane.Visible);
+
+            host.Click("adxRibbonButtonTogglePanel");
+            Assert.False(ui.IsTaskPaneVisible);
+            Assert.False(pane.Visible);
+            host.Shutdown();
+        }
+
+        /// <summary>The control of that type in the host's window (where a Visio pane opens in its add-on window).</summary>
+        internal static System.Windows.Forms.Control FindControl(System.Windows.Forms.Control parent, string typeName) =>
+            parent.GetType().Name == typeName ? parent
+                : parent.Controls.Cast<System.Windows.Forms.Control>().Select(c => FindControl(c, typeName)).FirstOrDefault(c => c != null);
+
         [Fact]
         public void PlayEditorButtonWithoutALicenceShowsThePlaybookPaneInPowerPoint()
         {

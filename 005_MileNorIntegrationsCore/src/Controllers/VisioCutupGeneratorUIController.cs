@@ -25,9 +25,11 @@ namespace MileNor.Integrations.Core.Controllers
             if (partner == null || !_taskPanes.TryGetValue("IntegrationGrid", out var item))
                 return;
 
-            var pane = (item.TaskPaneInstance ?? item.CreateTaskPaneInstance())?.TaskPane;
+            var instance = item.TaskPaneInstance ?? item.CreateTaskPaneInstance();
+            var pane = instance?.TaskPane;
             if (pane == null)
                 return;
+            instance.Visible = true; // its Visio window opens hidden
             pane.SetActiveView("CutupGenerator");
             pane.SetParam(partner);
             pane.AllowShow();

@@ -28,9 +28,11 @@ namespace MileNor.Integrations.Core.Controllers
             if (viewName == null || !_taskPanes.TryGetValue("IntegrationGrid", out var item) || !PowerPointIntegrationUIController.Connect(viewName))
                 return;
 
-            var pane = (item.TaskPaneInstance ?? item.CreateTaskPaneInstance())?.TaskPane;
+            var instance = item.TaskPaneInstance ?? item.CreateTaskPaneInstance();
+            var pane = instance?.TaskPane;
             if (pane == null)
                 return;
+            instance.Visible = true; // its Visio window opens hidden
             // Showing the pane opens its default view, so the integration's view is set after.
             pane.AllowShow();
             pane.ShowTaskPane();

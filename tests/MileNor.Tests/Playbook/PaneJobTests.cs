@@ -249,8 +249,11 @@ namespace MileNor.Tests.Playbook
 
         // A17: the play selector's QwikCut item shows the integration pane's QwikCut view, signed in to the QwikCut
         // stand-in, with the team's games that the server holds; unlicensed (no controller registered) it says so.
-        [Fact]
-        public void IntegrationPaneShowsTheQwikCutTeamsGames()
+        // In Visio the pane opens in its add-on window (a panel of the host's window).
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void IntegrationPaneShowsTheQwikCutTeamsGames(string officeType)
         {
             using (var server = new MileNor.Servers.HostServer())
             {
@@ -270,10 +273,13 @@ namespace MileNor.Tests.Playbook
                     foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Integrations.Core.Forms.IntegrationColumnSetsForm>().Where(f => f.Visible).ToList())
                         form.Close();
                 }
-                var host = Start(new PowerPointApp(), "ppt");
+                var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp(), officeType);
                 System.Windows.Forms.Application.Idle += CloseColumnSets;
                 try
                 {
+                    // The other host's run of this test left its QwikCut controller registered.
+                    ((IDictionary<Type, object>)typeof(ServiceRegistry).GetField("_services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                        .GetValue(null)).Remove(typeof(MileNor.Integrations.Core.Interfaces.IQwikCutController));
                     var ui = ServiceRegistry.Get<MileNor.Integrations.Core.Interfaces.IIntegrationUIController>();
                     ui.Show(MileNor.Core.Enums.ExtensionTypes.QwikCut);
                     Assert.Contains(Messages, m => m.Contains("QwikCut integration is not available"));
@@ -284,7 +290,7 @@ namespace MileNor.Tests.Playbook
                     ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IQwikCutController>(new MileNor.Integrations.Core.Controllers.QwikCutController());
                     ui.Show(MileNor.Core.Enums.ExtensionTypes.QwikCut);
 
-                    var pane = Pane<MileNor.Playbook.Addin.Taskpanes.IntegrationTaskPane>(host);
+                    var pane = All(host.Window).OfType<MileNor.Playbook.Addin.Taskpanes.IntegrationTaskPane>().Single();
                     Assert.True(pane.Visible);
                     var page = All(pane).OfType<MileNor.Integrations.Core.Pages.QwikCutPage>().Single();
                     var tree = All(page).OfType<DevExpress.XtraTreeList.TreeList>().First();

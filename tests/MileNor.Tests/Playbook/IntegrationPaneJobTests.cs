@@ -10,7 +10,7 @@ using Xunit;
 
 namespace MileNor.Tests.Playbook
 {
-    /// <summary>A17, the integration pane's Hudl, Hudl IQ and Catapult pages, its cutup generator and its AI chat, opened as the
+    /// <summary>A17, the integration pane's Hudl and Catapult pages and its cutup generator, opened as the
     /// play selector's menu opens them once licensed (the licence server stand-in refuses), against the server stand-in.</summary>
     public class IntegrationPaneJobTests
     {
@@ -29,7 +29,7 @@ namespace MileNor.Tests.Playbook
         private static readonly List<string> Shown = new List<string>();
 
         // Signs in at the stand-in as the page's client will, and keeps the items under the signed-in team.
-        private static string Post(string url, Func<string, string> route, string json)
+        private static void Post(string url, Func<string, string> route, string json)
         {
             var web = new System.Net.WebClient { BaseAddress = url };
             web.Headers[System.Net.HttpRequestHeader.ContentType] = "application/json";
@@ -37,7 +37,6 @@ namespace MileNor.Tests.Playbook
             web.Headers["x-ident-cookie"] = (string)token["token"];
             web.Headers[System.Net.HttpRequestHeader.ContentType] = "application/json";
             web.UploadString(route((string)token["teamId"]), json);
-            return (string)token["teamId"];
         }
 
         // A17 Hudl, cutup generator and Catapult: each page shows what its stand-in holds for the signed-in coach; the
@@ -55,6 +54,7 @@ namespace MileNor.Tests.Playbook
                 Post(url, team => "cutups/" + team + "/list/g1", "[{\"id\":\"p1\",\"name\":\"Trips Right\",\"playFieldValues\":{\"formation\":\"Trips\"}},{\"id\":\"p2\",\"name\":\"Ace Blast\",\"playFieldValues\":{\"formation\":\"Ace\"}}]");
                 Post(catapultUrl, team => "folders", "{\"id\":\"c1\",\"name\":\"Week 2 Cutups\"}");
                 var host = PaneJobTests.Start(new PowerPointApp(), "ppt");
+                Shown.Clear();
                 System.Windows.Forms.Application.Idle += CloseForms;
                 try
                 {

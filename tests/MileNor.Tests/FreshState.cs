@@ -15,9 +15,9 @@ namespace MileNor.Tests
     /// <summary>
     /// Each test starts as in a new process: the whole run is one process, and an add-in started by an earlier
     /// test leaves static state behind (ServiceRegistry's services, which a host's shutdown mutes and disposes,
-    /// their owners bound to its forms and thread; its panes and host windows, still open forms).
+    /// their owners bound to its forms and thread; its panes and host windows, still open forms; its servers' ports).
     /// Before each test the forms still open are closed and ServiceRegistry is emptied, so the next start
-    /// (the add-in's own, or Registry.Start) registers and initializes afresh. Every test runs on the runner's thread.
+    /// (the add-in's own, or Registry.Start) registers and initializes afresh, and the Dev hosts move to free ports. Every test runs on the runner's thread.
     /// </summary>
     [AttributeUsage(AttributeTargets.Assembly)]
     internal sealed class FreshStateAttribute : BeforeAfterTestAttribute
@@ -36,6 +36,7 @@ namespace MileNor.Tests
             AppDomain.CurrentDomain.UnhandledException -= (UnhandledExceptionEventHandler)Handler(typeof(UnhandledExceptionEventHandler), "CurrentDomain_UnhandledException");
             ((IDictionary)Field("_services").GetValue(null)).Clear();
             Field("_initialized").SetValue(null, false);
+            LocalPort.DevHosts();
         }
 
         private static FieldInfo Field(string name) => RegistryType.GetField(name, BindingFlags.NonPublic | BindingFlags.Static);

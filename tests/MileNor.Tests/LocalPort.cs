@@ -1,5 +1,10 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using MileNor.Servers;
 
 namespace MileNor.Tests
 {
@@ -13,6 +18,27 @@ namespace MileNor.Tests
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             return port;
+        }
+
+        /// <summary>
+        /// Moves the Dev endpoints, the add-in's (its HostService's) and the server stand-in's alike, to free ports
+        /// (hosts that share a port keep sharing one): a test's server takes no fixed port that another run holds.
+        /// </summary>
+        public static void DevHosts()
+        {
+            var ports = new Dictionary<string, string>();
+            string Move(string url) => Regex.Replace(url, @"(?<=:)\d+(?=/)", m => ports.TryGetValue(m.Value, out var port) ? port : ports[m.Value] = Free().ToString());
+            var endpoints = (IDictionary)typeof(MileNor.Core.ServiceRegistry).Assembly.GetType("MileNor.Core.Services.HostService", true)
+                .GetField("_endpoints", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            foreach (var key in endpoints.Keys.Cast<string>().ToList())
+            {
+                var endpoint = endpoints[key];
+                var dev = endpoint.GetType().GetField("Dev");
+                dev.SetValue(endpoint, Move((string)dev.GetValue(endpoint)));
+                endpoints[key] = endpoint;
+            }
+            foreach (var key in HostServer.DevHosts.Keys.ToList())
+                HostServer.DevHosts[key] = Move(HostServer.DevHosts[key]);
         }
     }
 }

@@ -102,7 +102,7 @@ namespace MileNor.Tests.Older
                 older.Click("adxRibbonButtonHideMe");
 
                 Assert.Equal(2, older.Messages.Count);
-                Assert.Contains("localhost:7207/api/accounts/user failed (403", older.Messages[0]);
+                Assert.Contains(new Uri(MileNor.Servers.HostServer.DevHosts["Application"]).Authority + "/api/accounts/user failed (403", older.Messages[0]);
                 Assert.Contains(MileNor.Core.ServiceRegistry.LicensingService.LicenseMessage, older.Messages[1]);
                 Assert.False(older.Control<ADXRibbonButton>("adxRibbonButtonHideMe").Visible);
                 Assert.False(older.Control<ADXRibbonButton>("adxRibbonButtonToggle").Enabled);

@@ -37,6 +37,9 @@ namespace MileNor.Tests
             ((IDictionary)Field("_services").GetValue(null)).Clear();
             Field("_initialized").SetValue(null, false);
             LocalPort.DevHosts();
+            // The Playbook add-in keeps its settings beside its assembly: each start begins from the defaults, as a new install.
+            foreach (var file in System.IO.Directory.GetFiles(System.IO.Path.GetDirectoryName(typeof(MileNor.Core.Models.AddInSettings).Assembly.Location), "settings.*.json*"))
+                System.IO.File.Delete(file);
         }
 
         private static FieldInfo Field(string name) => RegistryType.GetField(name, BindingFlags.NonPublic | BindingFlags.Static);

@@ -434,6 +434,146 @@ namespace MileNor.Tests.Playbook
             });
         }
 
+        /// <summary>
+        /// The add-in started by the host example on Visio, with the template library "One Up"
+        /// (one slot) and "Two Up" (two slots) made with its template editor, and a plays folder.
+        /// </summary>
+        private sealed class VisioBook : IDisposable
+        {
+            private readonly string _root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pbv-" + Guid.NewGuid().ToString("N"))).FullName;
+
+            public VisioBook()
+            {
+                Host = Start(new VisioApp());
+                App = (Microsoft.Office.Interop.Visio.Application)Host.App.Application;
+                MakeTemplate("One Up", 2);
+                MakeTemplate("Two Up", 2, 3);
+                var settings = (IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>();
+                settings.Libraries = new LibraryContainer();
+                settings.AddLibrary("Templates", new JALRITECLibrary(_root));
+                UI.LoadLibraries();
+            }
+
+            public Host Host { get; }
+            public Microsoft.Office.Interop.Visio.Application App { get; }
+            public IPlaybookUIController UI => ServiceRegistry.Get<IPlaybookUIController>();
+            public IPlaybookController Controller => ServiceRegistry.Get<IPlaybookController>();
+
+            public void PickTemplate(string caption)
+            {
+                var gallery = (AddinExpress.MSO.ADXRibbonGallery)Host.Module.GetType().GetField("adxRibbonGallerySelectTemplate",
+                    System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Host.Module);
+                UI.SelectedTemplateChanged(gallery.Items.ToList().FindIndex(i => i.Caption == caption + ".vsdx"));
+            }
+
+            public IEnumerable<ITemplateSlot> Slots(Microsoft.Office.Interop.Visio.Page page) =>
+                MileNor.Playbook.Core.Template.VisioTemplate.Initialize(App, App.GetActiveDocumentId(), page, false).Slots.Values;
+
+            /// <summary>The play picture on the page.</summary>
+            public Microsoft.Office.Interop.Visio.Shape Picture(Microsoft.Office.Interop.Visio.Page page)
+            {
+                IEnumerable<Microsoft.Office.Interop.Visio.Shape> All(Microsoft.Office.Interop.Visio.Shapes shapes) =>
+                    shapes.Cast<Microsoft.Office.Interop.Visio.Shape>().SelectMany(x => new[] { x }.Concat(All(x.Shapes)));
+                return All(page.Shapes).Single(x => x.Type == (short)Microsoft.Office.Interop.Visio.VisShapeTypes.visTypeForeignObject);
+            }
+
+            public void Add(ILibraryItem play)
+            {
+                var added = false;
+                Assert.Empty(Messages(() => added = Controller.AddItem(play)));
+                Assert.True(added);
+            }
+
+            public ILibraryItem Play(string name, int width = 40, int height = 20)
+            {
+                var file = Path.Combine(_root, name + ".png");
+                using (var bitmap = new Bitmap(width, height)) bitmap.Save(file, ImageFormat.Png);
+                return LibraryFactory.CreateItem(file);
+            }
+
+            private void MakeTemplate(string name, params int[] groups)
+            {
+                var template = App.Documents.Add("");
+                foreach (var group in groups)
+                    ServiceRegistry.Get<ITemplateEditorController>().AddTemplateItems(group, new List<TemplateItem>
+                    {
+                        new TemplateItem { ItemType = "Count", Size = new Size(40, 20) },
+                        new TemplateItem { ItemType = "Title", Size = new Size(200, 20) },
+                        new TemplateItem { ItemType = "Drawing", Size = new Size(300, 200) }
+                    });
+                template.SaveAs(Path.Combine(_root, name + ".vsdx"));
+                template.Close();
+            }
+
+            public void Dispose()
+            {
+                Host.Shutdown();
+                Host.Window.Dispose();
+                var file = ((IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>()).AddinSettingsFile;
+                foreach (var f in new[] { file, file + ".bak" })
+                    if (File.Exists(f)) File.Delete(f);
+                Directory.Delete(_root, true);
+            }
+        }
+
+        // A3 in Visio: the picked template goes on a new page (Add) and replaces the active page's
+        // layout (Update); with no document open, Add says so.
+        [Fact]
+        public void A3_InVisioTemplateFromTheGalleryIsAddedAndUpdated()
+        {
+            OnSta(() =>
+            {
+                using (var book = new VisioBook())
+                {
+                    book.PickTemplate("One Up");
+                    book.Controller.AddTemplate();
+                    Assert.Single(book.Slots(book.App.ActivePage));
+
+                    book.PickTemplate("Two Up");
+                    book.Controller.UpdateTemplate();
+                    Assert.Equal(2, book.Slots(book.App.ActivePage).Count());
+                    Assert.Equal(1, book.App.ActiveDocument.Pages.Count);
+
+                    book.App.ActiveDocument.Close();
+                    Assert.Contains(Messages(() => book.Controller.AddTemplate()), m => m.Contains("Open a playbook document before adding a template"));
+                }
+            });
+        }
+
+        // A5 in Visio: a play edited on disk is taken again into its slot for the selected drawing,
+        // then for every drawing of the document; with none selected, Refresh asks for one.
+        [Fact]
+        public void A5_InVisioRefreshTakesThePlayAgainFromItsFile()
+        {
+            OnSta(() =>
+            {
+                using (var book = new VisioBook())
+                {
+                    book.PickTemplate("One Up");
+                    book.Controller.AddTemplate();
+                    book.Add(book.Play("Trips Right"));
+                    book.Add(book.Play("Blast"));
+                    var pages = book.App.ActiveDocument.Pages;
+                    double Height(int n) => book.Picture(pages[n]).Cells["Height"].ResultIU;
+                    var before = Height(2);
+
+                    book.Play("Trips Right", 80, 20);
+                    book.Play("Blast", 80, 20);
+                    book.App.ActiveWindow.Page = pages[1];
+                    book.App.ActiveWindow.Select(book.Picture(pages[1]), 2);
+                    book.Controller.Refresh();
+                    Assert.Equal(before / 2, Height(1), 3);
+                    Assert.Equal(before, Height(2), 3);
+
+                    book.Controller.RefreshDocument();
+                    Assert.Equal(before / 2, Height(2), 3);
+
+                    book.App.ActiveWindow.DeselectAll();
+                    Assert.Contains(Messages(() => book.Controller.Refresh()), m => m.Contains("Please select a slot shape to refresh"));
+                }
+            });
+        }
+
         // A6 in Visio: on a page that the add-in made from a template of the library and filled with
         // two plays, Flip Document Drawings turns every drawing over left to right.
         [Fact]

@@ -470,12 +470,15 @@ namespace MileNor.Tests.Playbook
                 MileNor.Playbook.Core.Template.VisioTemplate.Initialize(App, App.GetActiveDocumentId(), page, false).Slots.Values;
 
             /// <summary>The play picture on the page.</summary>
-            public Microsoft.Office.Interop.Visio.Shape Picture(Microsoft.Office.Interop.Visio.Page page)
-            {
-                IEnumerable<Microsoft.Office.Interop.Visio.Shape> All(Microsoft.Office.Interop.Visio.Shapes shapes) =>
-                    shapes.Cast<Microsoft.Office.Interop.Visio.Shape>().SelectMany(x => new[] { x }.Concat(All(x.Shapes)));
-                return All(page.Shapes).Single(x => x.Type == (short)Microsoft.Office.Interop.Visio.VisShapeTypes.visTypeForeignObject);
-            }
+            public Microsoft.Office.Interop.Visio.Shape Picture(Microsoft.Office.Interop.Visio.Page page, int n = 0) =>
+                All(page.Shapes).Where(x => x.Type == (short)Microsoft.Office.Interop.Visio.VisShapeTypes.visTypeForeignObject).ElementAt(n);
+
+            /// <summary>The number text of each slot on the page (its counter shape's text).</summary>
+            public IEnumerable<string> Counts(Microsoft.Office.Interop.Visio.Page page) =>
+                Slots(page).Select(slot => All(page.Shapes).Single(x => x.Name == slot.Counter).Text);
+
+            private static IEnumerable<Microsoft.Office.Interop.Visio.Shape> All(Microsoft.Office.Interop.Visio.Shapes shapes) =>
+                shapes.Cast<Microsoft.Office.Interop.Visio.Shape>().SelectMany(x => new[] { x }.Concat(All(x.Shapes)));
 
             public void Add(ILibraryItem play)
             {
@@ -570,6 +573,37 @@ namespace MileNor.Tests.Playbook
 
                     book.App.ActiveWindow.DeselectAll();
                     Assert.Contains(Messages(() => book.Controller.Refresh()), m => m.Contains("Please select a slot shape to refresh"));
+                }
+            });
+        }
+
+        // A8 in Visio: the start number numbers the drawings on from it, a skipped drawing loses its
+        // number, reset on all pages starts each page again; skip with nothing selected asks for one.
+        [Fact]
+        public void A8_InVisioDrawingsAreNumberedFromTheRibbon()
+        {
+            OnSta(() =>
+            {
+                using (var book = new VisioBook())
+                {
+                    book.PickTemplate("Two Up");
+                    book.Controller.AddTemplate();
+                    foreach (var play in new[] { "Trips Right", "Blast", "Dive" })
+                        book.Add(book.Play(play));
+                    var pages = book.App.ActiveDocument.Pages;
+                    string[] Counts() => pages.Cast<Microsoft.Office.Interop.Visio.Page>().SelectMany(book.Counts).ToArray();
+
+                    book.UI.SetStartNumber("10");
+                    Assert.Equal(new[] { "10", "11", "12", "" }, Counts());
+                    book.App.ActiveWindow.Page = pages[1];
+                    book.App.ActiveWindow.Select(book.Picture(pages[1], 0), 2);
+                    book.UI.SkipNumbering(true);
+                    Assert.Equal(new[] { "", "10", "11", "" }, Counts());
+                    book.UI.ResetNumberingAllPages(true);
+                    Assert.Equal(new[] { "", "10", "10", "" }, Counts());
+
+                    book.App.ActiveWindow.DeselectAll();
+                    Assert.Contains(Messages(() => book.UI.SkipNumbering(true)), m => m.Contains("Please select a slot shape to skip"));
                 }
             });
         }

@@ -494,6 +494,17 @@ namespace MileNor.Tests.Playbook
                 return LibraryFactory.CreateItem(file);
             }
 
+            /// <summary>A play drawn on a page of its own drawing in the plays folder.</summary>
+            public ILibraryItem VsdxPlay(string name)
+            {
+                var file = Path.Combine(_root, name + ".vsdx");
+                var document = new Microsoft.Office.Interop.Visio.Application().Documents.Add("");
+                document.Pages[1].DrawRectangle(1, 1, 3, 2).Text = name;
+                document.SaveAs(file);
+                document.Close();
+                return LibraryFactory.CreateItem(file);
+            }
+
             private void MakeTemplate(string name, params int[] groups)
             {
                 var template = App.Documents.Add("");
@@ -573,6 +584,45 @@ namespace MileNor.Tests.Playbook
 
                     book.App.ActiveWindow.DeselectAll();
                     Assert.Contains(Messages(() => book.Controller.Refresh()), m => m.Contains("Please select a slot shape to refresh"));
+                }
+            });
+        }
+
+        // A4 in Visio: Edit opens the selected slot's play; Save Copy puts a copy in the slot and
+        // opens it; Duplicate puts another copy in the next empty slot; with nothing selected, Edit asks.
+        [Fact]
+        public void A4_InVisioDrawingIsEditedCopiedAndDuplicated()
+        {
+            OnSta(() =>
+            {
+                using (var book = new VisioBook())
+                {
+                    book.PickTemplate("Two Up");
+                    book.Controller.AddTemplate();
+                    var play = book.VsdxPlay("Trips Right");
+                    book.Add(play);
+                    var window = book.App.ActiveWindow;
+                    var page = book.App.ActivePage;
+                    void Back() { window.Activate(); window.Select(book.Picture(page), 2); }
+
+                    window.DeselectAll();
+                    Assert.Contains(Messages(() => book.Controller.Edit()), m => m.Contains("Please select a slot shape to edit"));
+
+                    Back();
+                    book.Controller.Edit();
+                    Assert.Equal(play.FilePath, book.App.ActiveDocument.FullName);
+
+                    Back();
+                    var copy = Path.Combine(Path.GetDirectoryName(play.FilePath), "Trips Right copy.vsdx");
+                    SaveAs("Enter new Filename", copy, () => book.Controller.SaveAs());
+                    Assert.Equal(copy, book.App.ActiveDocument.FullName);
+                    Assert.Equal(new[] { copy }, MileNor.Playbook.Core.Template.VisioTemplate.GetTemplateFilenames(page));
+
+                    Back();
+                    var second = Path.Combine(Path.GetDirectoryName(play.FilePath), "Trips Right 2.vsdx");
+                    SaveAs("Enter new Filename", second, () => book.Controller.Duplicate());
+                    Assert.Equal(second, book.App.ActiveDocument.FullName);
+                    Assert.Equal(new[] { copy, second }, MileNor.Playbook.Core.Template.VisioTemplate.GetTemplateFilenames(page).OrderBy(f => f != copy));
                 }
             });
         }

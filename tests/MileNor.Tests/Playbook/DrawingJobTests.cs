@@ -570,6 +570,7 @@ namespace MileNor.Tests.Playbook
                     var pages = book.App.ActiveDocument.Pages;
                     double Height(int n) => book.Picture(pages[n]).Cells["Height"].ResultIU;
                     var before = Height(2);
+                    Assert.True(before > 0);
 
                     book.Play("Trips Right", 80, 20);
                     book.Play("Blast", 80, 20);
@@ -665,45 +666,16 @@ namespace MileNor.Tests.Playbook
         {
             OnSta(() =>
             {
-                var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pbv-" + Guid.NewGuid().ToString("N"))).FullName;
-                var host = Start(new VisioApp());
-                try
+                using (var book = new VisioBook())
                 {
-                    var app = (Microsoft.Office.Interop.Visio.Application)host.App.Application;
-                    var template = app.Documents.Add("");
-                    foreach (var group in new[] { 2, 3 })
-                        ServiceRegistry.Get<ITemplateEditorController>().AddTemplateItems(group, new List<TemplateItem>
-                        {
-                            new TemplateItem { ItemType = "Count", Size = new Size(40, 20) },
-                            new TemplateItem { ItemType = "Title", Size = new Size(200, 20) },
-                            new TemplateItem { ItemType = "Drawing", Size = new Size(300, 200) }
-                        });
-                    template.SaveAs(Path.Combine(root, "Two Up.vsdx"));
-                    template.Close();
-                    var settings = (IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>();
-                    settings.Libraries = new LibraryContainer();
-                    settings.AddLibrary("Templates", new JALRITECLibrary(root));
-                    ServiceRegistry.Get<IPlaybookUIController>().LoadLibraries();
-                    var controller = ServiceRegistry.Get<IPlaybookController>();
-                    controller.AddTemplate();
-                    var play = Path.Combine(root, "Trips Right.png");
-                    using (var bitmap = new Bitmap(40, 20)) bitmap.Save(play, ImageFormat.Png);
-                    Assert.True(controller.AddItem(LibraryFactory.CreateItem(play)));
-                    Assert.True(controller.AddItem(LibraryFactory.CreateItem(play)));
+                    book.PickTemplate("Two Up");
+                    book.Controller.AddTemplate();
+                    book.Add(book.Play("Trips Right"));
+                    book.Add(book.Play("Trips Right"));
 
-                    controller.FlipDocumentHorizontal();
+                    book.Controller.FlipDocumentHorizontal();
 
-                    var slots = MileNor.Playbook.Core.Template.VisioTemplate.Initialize(app, app.GetActiveDocumentId(), app.ActivePage, false).Slots.Values;
-                    Assert.Equal(new[] { true, true }, slots.Select(x => x.IsFlippedHash && x.IsFilled));
-                }
-                finally
-                {
-                    host.Shutdown();
-                    host.Window.Dispose();
-                    var file = ((IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>()).AddinSettingsFile;
-                    foreach (var f in new[] { file, file + ".bak" })
-                        if (File.Exists(f)) File.Delete(f);
-                    Directory.Delete(root, true);
+                    Assert.Equal(new[] { true, true }, book.Slots(book.App.ActivePage).Select(x => x.IsFlippedHash && x.IsFilled));
                 }
             });
         }

@@ -5,9 +5,5 @@ cd "$(dirname "$0")"
 dotnet build MileNor.slnx -nologo -v:q -tl:off
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 export MONO_IOMAP=all
-# A run that hangs (seen now and then in the Playbook add-in's tests under Mono, README "Build and test")
-# is stopped after 10 minutes and run once more, printing each test as it starts.
-tests() { timeout 600 xvfb-run -a mono "$runner" tests/MileNor.Tests/bin/Debug/net48/MileNor.Tests.dll -noappdomain -parallel none "$@"; }
-rc=0; tests || rc=$?
-if [ "$rc" = 124 ]; then echo "the test run hung: running it again"; rc=0; tests -verbose || rc=$?; fi
-exit $rc
+# A run that hangs (a dialog left open) is stopped after 10 minutes.
+timeout 600 xvfb-run -a mono "$runner" tests/MileNor.Tests/bin/Debug/net48/MileNor.Tests.dll -noappdomain -parallel none "$@"

@@ -31,20 +31,40 @@ namespace MileNor.Tests
             RuntimeHelpers.RunClassConstructor(typeof(WindowsFormsSynchronizationContext).TypeHandle);
             foreach (var form in Application.OpenForms.Cast<Form>().ToList())
                 form.Dispose();
-            // Initialize hooks these handlers once per initialization; BeginShutdown unhooks them.
-            Application.ThreadException -= (ThreadExceptionEventHandler)Handler(typeof(ThreadExceptionEventHandler), "Application_ThreadException");
-            AppDomain.CurrentDomain.UnhandledException -= (UnhandledExceptionEventHandler)Handler(typeof(UnhandledExceptionEventHandler), "CurrentDomain_UnhandledException");
+            // The earlier add-in's services are disposed as its host's shutdown does (its edit watcher stops).
+            ServiceRegistry.BeginShutdown();
             ((IDictionary)Field("_services").GetValue(null)).Clear();
             Field("_initialized").SetValue(null, false);
             LocalPort.DevHosts();
+            // The library items resolve the Office service once a process: here it is the one of the add-in now started.
+            typeof(MileNor.Playbook.Core.LibraryItems.LocalLibraryItem).GetField("_officeAppService", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, new Current<MileNor.Core.Interfaces.IOfficeApplicationService>().GetTransparentProxy());
             // The Playbook add-in keeps its settings beside its assembly: each start begins from the defaults, as a new install.
             foreach (var file in System.IO.Directory.GetFiles(System.IO.Path.GetDirectoryName(typeof(MileNor.Core.Models.AddInSettings).Assembly.Location), "settings.*.json*"))
                 System.IO.File.Delete(file);
         }
 
-        private static FieldInfo Field(string name) => RegistryType.GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
+        /// <summary>Calls on T go to the T registered when they are made.</summary>
+        private sealed class Current<T> : System.Runtime.Remoting.Proxies.RealProxy where T : class
+        {
+            public Current() : base(typeof(T)) { }
 
-        private static Delegate Handler(Type type, string name) =>
-            Delegate.CreateDelegate(type, RegistryType.GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static));
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage message)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)message;
+                var args = call.Args;
+                try
+                {
+                    var result = call.MethodBase.Invoke(ServiceRegistry.Get<T>(), args);
+                    return new System.Runtime.Remoting.Messaging.ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
+                }
+                catch (TargetInvocationException ex)
+                {
+                    return new System.Runtime.Remoting.Messaging.ReturnMessage(ex.InnerException, call);
+                }
+            }
+        }
+
+        private static FieldInfo Field(string name) => RegistryType.GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
     }
 }

@@ -34,7 +34,7 @@ using System.IO.Compression;
 
 namespace MileNor.Playbook.Controllers
 {
-    public abstract class PlayBookController : IPlaybookController
+    public abstract class PlayBookController : IPlaybookController, IDisposable
     {
         #region Private Fields
 
@@ -329,6 +329,14 @@ namespace MileNor.Playbook.Controllers
             slotsOpenForEdit.FileClosed += SlotsOpenForEdit_FileClosed;
 
             slotsOpenForEdit.Start();
+        }
+
+        /// <summary>
+        /// The add-in's shutdown disposes its services: the watcher stops with it.
+        /// </summary>
+        public void Dispose()
+        {
+            slotsOpenForEdit.Stop();
         }
 
         #endregion

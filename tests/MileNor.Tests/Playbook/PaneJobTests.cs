@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using AddinExpress.PP;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core;
@@ -15,6 +14,7 @@ using MileNor.Playbook.Core.Interfaces;
 using OfficeHost;
 using Xunit;
 using PlaybookAddinModule = MileNor.Playbook.Addin.AddinModule;
+using Vis = Microsoft.Office.Interop.Visio;
 
 namespace MileNor.Tests.Playbook
 {
@@ -25,9 +25,36 @@ namespace MileNor.Tests.Playbook
         internal static IEnumerable<Control> All(Control control) =>
             control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
-        internal static T Pane<T>(Host host) where T : class =>
-            host.Module.Components.OfType<ADXPowerPointTaskPanesManager>().Single().Items
-                .Cast<ADXPowerPointTaskPanesCollectionItem>().Select(i => i.TaskPaneInstance).OfType<T>().Single();
+        // The pane in the host's window (a docked or floating task pane, or the panel of Visio's add-on window).
+        internal static T Pane<T>(Host host) where T : class => host.Window.OwnedForms.Concat(All(host.Window)).OfType<T>().Single();
+
+        // A drawing of one slide or page with one text shape, saved as the host's file; the playbook's window comes back to the front.
+        private static void SaveDrawing(Host host, string file, string text)
+        {
+            if (host.App.Application is Microsoft.Office.Interop.PowerPoint.Application app)
+            {
+                var window = app.ActiveWindow;
+                var drawing = app.Presentations.Add();
+                drawing.Slides.Add(1, PpSlideLayout.ppLayoutBlank).Shapes
+                    .AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = text;
+                drawing.SaveAs(file + ".pptx");
+                drawing.Close();
+                window.Activate();
+            }
+            else
+            {
+                var visio = (Vis.Application)host.App.Application;
+                var window = visio.ActiveWindow;
+                var drawing = visio.Documents.Add("");
+                drawing.Pages[1].DrawRectangle(1, 1, 3, 2).Text = text;
+                drawing.SaveAs(file + ".vsdx");
+                drawing.Close();
+                window.Activate();
+            }
+        }
+
+        // The texts of the active document's shapes, as the host example lists them.
+        private static IEnumerable<string> Texts(Host host) => host.App.Describe().Select(l => l.Split('\t')).Where(l => l[1] != "" && l[2] != "").Select(l => l[2]);
 
         // The messages the add-in showed (modal: closed as the user would), caption and text.
         internal static readonly List<string> Messages = new List<string>();
@@ -47,31 +74,15 @@ namespace MileNor.Tests.Playbook
             }
         }
 
-        // The add-in starts from its default settings (no libraries), which it keeps beside its assembly.
+        // The add-in started by the host, the messages it shows answered.
         internal static Host Start(HostApp app, string officeType)
         {
-            var file = Path.Combine(Path.GetDirectoryName(typeof(AddInSettings).Assembly.Location), $"settings.{officeType}.json");
-            foreach (var f in new[] { file, file + ".bak" })
-                if (File.Exists(f)) File.Delete(f);
             Messages.Clear();
-            // ServiceRegistry is static: an earlier host's shutdown left its message service silent.
-            if (ServiceRegistry.IsInitialized)
-                ServiceRegistry.Add<IMessageService>(new MileNor.Core.Services.MessageService());
             System.Windows.Forms.Application.Idle += CloseMessages;
-            var host = Host.Start(app, typeof(PlaybookAddinModule));
-            // ... and an earlier start left its settings as the settings service's Default.
-            ServiceRegistry.Add<ISettingsService>(new MileNor.Core.Services.SettingsService((IAddInSettings)ServiceRegistry.Get<MileNor.Playbook.Interfaces.IPlaybookSettings>()));
-            return host;
+            return Host.Start(app, typeof(PlaybookAddinModule));
         }
 
-        // The panes own the wait and alert services: other tests' threads must not wait on them.
-        internal static void Stop(Host host)
-        {
-            host.Shutdown();
-            ServiceRegistry.WaitingService.SetOwner(null);
-            ServiceRegistry.AlertService.SetOwner(null);
-            System.Windows.Forms.Application.Idle -= CloseMessages;
-        }
+        internal static void Stop(Host host) => System.Windows.Forms.Application.Idle -= CloseMessages;
 
         // Clicks a page's bar button as the user does, on the tool strip item that shows it.
         internal static void ClickBarItem(Control page, string field)
@@ -96,25 +107,20 @@ namespace MileNor.Tests.Playbook
         // test's thread may have been: the play selector's awaited folder load continues on the pool instead.
         private sealed class PoolContext : System.Threading.SynchronizationContext { }
 
-        // A14: a template made on the slide with the pane's template editor and kept in the template library,
+        // A14: a template made on the slide or page with the pane's template editor and kept in the template library,
         // then a play of the play library added from the play selector: it fills the template's slot.
-        [Fact]
-        public void PlaySelectorAddsALibraryPlayToTheTemplateSlot()
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void PlaySelectorAddsALibraryPlayToTheTemplateSlot(string officeType)
         {
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pb-" + Guid.NewGuid().ToString("N"))).FullName;
             var plays = Directory.CreateDirectory(Path.Combine(root, "Plays")).FullName;
             var templates = Directory.CreateDirectory(Path.Combine(root, "Templates")).FullName;
-            var host = Start(new PowerPointApp(), "ppt");
+            var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp(), officeType);
             try
             {
-                var app = (Microsoft.Office.Interop.PowerPoint.Application)host.App.Application;
-                var playbook = app.ActivePresentation;
-                var play = app.Presentations.Add();
-                play.Slides.Add(1, PpSlideLayout.ppLayoutBlank).Shapes
-                    .AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "QB";
-                play.SaveAs(Path.Combine(plays, "Trips Right.pptx"));
-                play.Close();
-                playbook.Windows[1].Activate();
+                SaveDrawing(host, Path.Combine(plays, "Trips Right"), "QB");
                 ServiceRegistry.SettingsService.Default.AddLibrary("Library", new JALRITECLibrary(plays));
 
                 host.Click("adxRibbonButtonTogglePanel");
@@ -127,7 +133,11 @@ namespace MileNor.Tests.Playbook
                 var items = All(editor).OfType<DevExpress.XtraEditors.CheckedListBoxControl>().Single();
                 for (int i = 0; i < 3; i++) items.SetItemChecked(i, true);
                 add.PerformClick();
-                playbook.SaveCopyAs(Path.Combine(templates, "One Up.pptx"));
+                // Visio keeps no copy: the playbook itself becomes the template's file.
+                if (host.App.Application is Microsoft.Office.Interop.PowerPoint.Application app)
+                    app.ActivePresentation.SaveCopyAs(Path.Combine(templates, "One Up.pptx"));
+                else
+                    ((Vis.Application)host.App.Application).ActiveDocument.SaveAs(Path.Combine(templates, "One Up.vsdx"));
                 ServiceRegistry.SettingsService.Default.AddLibrary("Templates", new JALRITECLibrary(templates));
 
                 // The view the pane opens once licensed and configured (the licence server stand-in refuses).
@@ -142,12 +152,13 @@ namespace MileNor.Tests.Playbook
                 folders.FocusedNode = folder;
                 Pump(() => list.ItemCount > 1);
                 list.ClearSelected();
-                list.SelectedIndex = ((System.Collections.IList)list.DataSource).Cast<ILibraryItem>().ToList().FindIndex(i => i.Name == "Trips Right.pptx");
+                list.SelectedIndex = ((System.Collections.IList)list.DataSource).Cast<ILibraryItem>().ToList().FindIndex(i => i.Name.StartsWith("Trips Right."));
                 ClickBarItem(page, "bbtnAdd");
 
-                var shapes = playbook.Slides[1].Shapes.Cast<Shape>().ToList();
-                Assert.Equal(new[] { "1", "Trips Right" }, shapes.Where(x => x.Name.StartsWith("TextBox")).Select(x => x.TextFrame.TextRange.Text));
-                Assert.Single(shapes, x => x.Type == MsoShapeType.msoPicture);
+                Assert.Equal(new[] { "1", "Trips Right" }, Texts(host));
+                Assert.Equal(1, host.App.Application is Microsoft.Office.Interop.PowerPoint.Application ppt
+                    ? ppt.ActivePresentation.Slides[1].Shapes.Cast<Shape>().Count(x => x.Type == MsoShapeType.msoPicture)
+                    : ((Vis.Application)host.App.Application).ActivePage.Shapes.Cast<Vis.Shape>().Count(x => x.Type == (short)Vis.VisShapeTypes.visTypeForeignObject));
             }
             finally
             {
@@ -157,23 +168,18 @@ namespace MileNor.Tests.Playbook
         }
 
         // A15: the play editor pane (opened as its ribbon button opens it once licensed) puts a drawing of its
-        // drawings library on the open slide.
-        [Fact]
-        public void PlayEditorPanePutsALibraryDrawingOnTheSlide()
+        // drawings library on the open slide or page.
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void PlayEditorPanePutsALibraryDrawingOnTheSlide(string officeType)
         {
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pe-" + Guid.NewGuid().ToString("N"))).FullName;
-            var host = Start(new PowerPointApp(), "ppt");
+            var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp(), officeType);
             try
             {
-                var app = (Microsoft.Office.Interop.PowerPoint.Application)host.App.Application;
-                var playbook = app.ActivePresentation;
-                var source = app.Presentations.Add();
-                var drawing = source.Slides.Add(1, PpSlideLayout.ppLayoutBlank);
-                drawing.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "Trips Right";
-                drawing.SetSlideNote("Trips");
-                source.SaveAs(Path.Combine(root, "Formations.pptx"));
-                source.Close();
-                playbook.Windows[1].Activate();
+                var playbook = host.App.Describe().First();
+                SaveDrawing(host, Path.Combine(root, "Formations"), "Trips Right");
                 ServiceRegistry.SettingsService.Default.AddLibrary("DrawingLibrary", new JALRITECLibrary(root));
 
                 ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorUIController>().TogglePlayEditorPane();
@@ -183,7 +189,8 @@ namespace MileNor.Tests.Playbook
                 var page = All(tabs.SelectedTabPage).OfType<MileNor.PlayEditor.Pages.LibraryPage>().Single();
                 ((DevExpress.XtraEditors.DropDownButton)All(page).Single(c => c.Name == "ddnbtnAdd")).PerformClick();
 
-                Assert.Contains("Trips Right", playbook.Slides[1].Shapes.Cast<Shape>().Where(x => x.HasTextFrame == MsoTriState.msoTrue).Select(x => x.TextFrame.TextRange.Text));
+                Assert.Equal(playbook, host.App.Describe().First());
+                Assert.Equal(new[] { "Trips Right" }, Texts(host));
             }
             finally
             {
@@ -193,12 +200,14 @@ namespace MileNor.Tests.Playbook
         }
 
         // A16: the play data pane reads a script file with a column set (its file dialog answered as the
-        // user would), shows its rows and keeps them on the presentation.
-        [Fact]
-        public void PlayDataPaneImportsAScriptAndKeepsItOnThePresentation()
+        // user would), shows its rows and keeps them on the presentation or drawing.
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void PlayDataPaneImportsAScriptAndKeepsItOnThePresentation(string officeType)
         {
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pd-" + Guid.NewGuid().ToString("N"))).FullName;
-            var host = Start(new PowerPointApp(), "ppt");
+            var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp(), officeType);
             string csv = null;
             var inFolder = new HashSet<Form>();
             void Answer(object sender, EventArgs e)
@@ -213,7 +222,6 @@ namespace MileNor.Tests.Playbook
             System.Windows.Forms.Application.Idle += Answer;
             try
             {
-                var app = (Microsoft.Office.Interop.PowerPoint.Application)host.App.Application;
                 var columnSet = new JALRITECColumnSet { Name = "Scout" };
                 columnSet.Columns.Add(new JALRITECColumnSet.JALRITECColumn { Name = "Play" });
                 columnSet.Columns.Add(new JALRITECColumnSet.JALRITECColumn { Name = "Front" });
@@ -235,7 +243,8 @@ namespace MileNor.Tests.Playbook
                 import.PerformClick();
 
                 Assert.Equal(2, grid.DataAsListJson.Count);
-                var kept = app.GetActivePresentationJsonTag("ScoutPlayData");
+                var kept = host.App.Application is Microsoft.Office.Interop.PowerPoint.Application app
+                    ? app.GetActivePresentationJsonTag("ScoutPlayData") : ((Vis.Application)host.App.Application).GetActiveDocumentJsonTag("ScoutPlayData");
                 Assert.Contains("\"Play\":\"Trips\",\"Front\":\"Over\"", kept);
                 Assert.Contains("\"Play\":\"Blast\",\"Front\":\"Under\"", kept);
             }
@@ -277,9 +286,6 @@ namespace MileNor.Tests.Playbook
                 System.Windows.Forms.Application.Idle += CloseColumnSets;
                 try
                 {
-                    // The other host's run of this test left its QwikCut controller registered.
-                    ((IDictionary<Type, object>)typeof(ServiceRegistry).GetField("_services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-                        .GetValue(null)).Remove(typeof(MileNor.Integrations.Core.Interfaces.IQwikCutController));
                     var ui = ServiceRegistry.Get<MileNor.Integrations.Core.Interfaces.IIntegrationUIController>();
                     ui.Show(MileNor.Core.Enums.ExtensionTypes.QwikCut);
                     Assert.Contains(Messages, m => m.Contains("QwikCut integration is not available"));

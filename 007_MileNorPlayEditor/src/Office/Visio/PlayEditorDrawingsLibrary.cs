@@ -178,7 +178,7 @@ namespace MileNor.PlayEditor.Office.Visio
                         return;
                     }
 
-                    _library = _application.OpenDocument(_libraryFilenameCopy, readOnly: true);
+                    _library = _application.OpenDocument(_libraryFilenameCopy, readOnly: true, visible: false);
 
                     try
                     {

@@ -12,7 +12,6 @@ using MileNor.Core.Models;
 using TemplateItem = MileNor.Playbook.Core.Models.TemplateItem;
 using MileNor.Playbook.Core.Factories;
 using MileNor.Playbook.Core.Interfaces;
-using MileNor.Playbook.Core.Models;
 using MileNor.Playbook.Interfaces;
 using OfficeHost;
 using Xunit;
@@ -55,27 +54,6 @@ namespace MileNor.Tests.Playbook
             return shown;
         }
 
-        // ServiceRegistry's built-in services live for the test process, which starts the add-in many
-        // times: each start gets a message service that shows again (a shutdown silences it) and a
-        // settings service over the settings that this start loaded, and the play items this start's
-        // Office service; each test disposes its host's
-        // window, which the add-in's Office calls would otherwise invoke onto from later threads.
-        private static Host Start(HostApp app)
-        {
-            if (ServiceRegistry.IsInitialized)
-                ServiceRegistry.Add<IMessageService>(new MileNor.Core.Services.MessageService());
-            // A form that an earlier test left open on its own thread would take the add-in's calls
-            // that marshal to the first open form: it is closed first.
-            foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.InvokeRequired).ToList())
-                form.Dispose();
-            var host = Host.Start(app, typeof(MileNor.Playbook.Addin.AddinModule));
-            ServiceRegistry.Add<ISettingsService>(new MileNor.Core.Services.SettingsService((IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>()));
-            // The play items take the Office service once per process, in their static constructor.
-            typeof(MileNor.Playbook.Core.LibraryItems.LocalLibraryItem).GetField("_officeAppService", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-                .SetValue(null, ServiceRegistry.Get<IOfficeApplicationService>());
-            return host;
-        }
-
         // Runs the action, answering its file dialog (Mono's dialog form, found by its title) with the path.
         private static void SaveAs(string title, string path, Action action)
         {
@@ -96,22 +74,23 @@ namespace MileNor.Tests.Playbook
             control.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
 
         /// <summary>
-        /// The add-in started by the host example on PowerPoint, with a template library of two
-        /// templates made with the add-in's template editor ("One Up": one slot, "Two Up": two
-        /// slots) and a folder of plays, as the playbook pane loads them.
+        /// The add-in started by the host example, with a template library of two templates made
+        /// with the add-in's template editor ("One Up": one slot, "Two Up": two slots) and a folder
+        /// of plays, as the playbook pane loads them.
         /// </summary>
-        private sealed class PowerPointBook : IDisposable
+        private abstract class Book : IDisposable
         {
-            private readonly string _root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pb-" + Guid.NewGuid().ToString("N"))).FullName;
+            protected readonly string Root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pb-" + Guid.NewGuid().ToString("N"))).FullName;
+            private readonly string _extension;
 
-            public PowerPointBook()
+            protected Book(HostApp app, string extension)
             {
-                var templates = Directory.CreateDirectory(Path.Combine(_root, "Templates")).FullName;
-                MakeTemplate(templates, "One Up", 2);
-                MakeTemplate(templates, "Two Up", 2, 3);
-                Directory.CreateDirectory(Path.Combine(_root, "Plays"));
-                Host = Start(new PowerPointApp());
-                App = (PP.Application)Host.App.Application;
+                _extension = extension;
+                Host = Host.Start(app, typeof(MileNor.Playbook.Addin.AddinModule));
+                var templates = Directory.CreateDirectory(Path.Combine(Root, "Templates")).FullName;
+                Directory.CreateDirectory(Path.Combine(Root, "Plays"));
+                MakeTemplate(Path.Combine(templates, "One Up" + extension), 2);
+                MakeTemplate(Path.Combine(templates, "Two Up" + extension), 2, 3);
                 var settings = (IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>();
                 settings.Libraries = new LibraryContainer();
                 settings.AddLibrary("Templates", new JALRITECLibrary(templates));
@@ -119,36 +98,18 @@ namespace MileNor.Tests.Playbook
             }
 
             public Host Host { get; }
-            public PP.Application App { get; }
             public IPlaybookUIController UI => ServiceRegistry.Get<IPlaybookUIController>();
             public IPlaybookController Controller => ServiceRegistry.Get<IPlaybookController>();
-
-            public PP.Slide Slide => App.ActiveWindow.View.Slide as PP.Slide;
 
             /// <summary>The module's ribbon control in the field of that name.</summary>
             public T Control<T>(string field) => (T)Host.Module.GetType().GetField(field,
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Host.Module);
 
-            /// <summary>The first slot of the slide's template.</summary>
-            public ITemplateSlot Slot(PP.Slide slide) =>
-                MileNor.Playbook.Core.Template.PowerPointTemplate.Initialize(App, App.GetActivePresentationId(), slide, false).Slots.Values.First();
-
             /// <summary>Picks the template in the Select Template gallery as its handler does.</summary>
             public void PickTemplate(string caption)
             {
                 var gallery = Control<AddinExpress.MSO.ADXRibbonGallery>("adxRibbonGallerySelectTemplate");
-                UI.SelectedTemplateChanged(gallery.Items.ToList().FindIndex(i => i.Caption == caption + ".pptx"));
-            }
-
-            /// <summary>The n-th play picture on the slide.</summary>
-            public PP.Shape Picture(PP.Slide slide, int n) =>
-                slide.Shapes.Cast<PP.Shape>().Where(x => x.Type == Microsoft.Office.Core.MsoShapeType.msoPicture).ElementAt(n);
-
-            /// <summary>Back in the playbook's window with the n-th play of the slide selected.</summary>
-            public void Back(PP.Slide slide, int n)
-            {
-                ((PP.Presentation)slide.Parent).Windows[1].Activate();
-                Picture(slide, n).Select();
+                UI.SelectedTemplateChanged(gallery.Items.ToList().FindIndex(i => i.Caption == caption + _extension));
             }
 
             /// <summary>Adds the play to the next empty slot, as the playbook pane's insert does.</summary>
@@ -162,15 +123,62 @@ namespace MileNor.Tests.Playbook
             /// <summary>A play picture of the given size in the plays folder.</summary>
             public ILibraryItem Play(string name, int width = 40, int height = 20)
             {
-                var file = Path.Combine(_root, "Plays", name + ".png");
+                var file = Path.Combine(Root, "Plays", name + ".png");
                 using (var bitmap = new Bitmap(width, height)) bitmap.Save(file, ImageFormat.Png);
                 return LibraryFactory.CreateItem(file);
+            }
+
+            /// <summary>A template of the slot groups in a new document, saved as the file.</summary>
+            protected abstract void MakeTemplate(string file, params int[] groups);
+
+            /// <summary>Each group's slot (its count, title and drawing), made on the active slide or page with the add-in's template editor.</summary>
+            protected static void AddSlots(int[] groups)
+            {
+                foreach (var group in groups)
+                    ServiceRegistry.Get<ITemplateEditorController>().AddTemplateItems(group, new List<TemplateItem>
+                    {
+                        new TemplateItem { ItemType = "Count", Size = new Size(40, 20) },
+                        new TemplateItem { ItemType = "Title", Size = new Size(200, 20) },
+                        new TemplateItem { ItemType = "Drawing", Size = new Size(300, 200) }
+                    });
+            }
+
+            // The add-in's Office calls would invoke onto the host's window from later threads.
+            public void Dispose()
+            {
+                Host.Window.Dispose();
+                Directory.Delete(Root, true);
+            }
+        }
+
+        /// <summary>The book on PowerPoint.</summary>
+        private sealed class PowerPointBook : Book
+        {
+            public PowerPointBook() : base(new PowerPointApp(), ".pptx") { }
+
+            public PP.Application App => (PP.Application)Host.App.Application;
+
+            public PP.Slide Slide => App.ActiveWindow.View.Slide as PP.Slide;
+
+            /// <summary>The first slot of the slide's template.</summary>
+            public ITemplateSlot Slot(PP.Slide slide) =>
+                MileNor.Playbook.Core.Template.PowerPointTemplate.Initialize(App, App.GetActivePresentationId(), slide, false).Slots.Values.First();
+
+            /// <summary>The n-th play picture on the slide.</summary>
+            public PP.Shape Picture(PP.Slide slide, int n) =>
+                slide.Shapes.Cast<PP.Shape>().Where(x => x.Type == Microsoft.Office.Core.MsoShapeType.msoPicture).ElementAt(n);
+
+            /// <summary>Back in the playbook's window with the n-th play of the slide selected.</summary>
+            public void Back(PP.Slide slide, int n)
+            {
+                ((PP.Presentation)slide.Parent).Windows[1].Activate();
+                Picture(slide, n).Select();
             }
 
             /// <summary>A play drawn on a slide of its own presentation in the plays folder.</summary>
             public ILibraryItem PptPlay(string name)
             {
-                var file = Path.Combine(_root, "Plays", name + ".pptx");
+                var file = Path.Combine(Root, "Plays", name + ".pptx");
                 var app = new PP.Application();
                 var presentation = app.Presentations.Add();
                 presentation.Slides.Add(1, PP.PpSlideLayout.ppLayoutBlank).Shapes
@@ -180,34 +188,17 @@ namespace MileNor.Tests.Playbook
                 return LibraryFactory.CreateItem(file);
             }
 
-            private static void MakeTemplate(string folder, string name, params int[] groups)
+            protected override void MakeTemplate(string file, params int[] groups)
             {
-                var app = new PP.Application();
-                var presentation = app.Presentations.Add();
+                var window = App.ActiveWindow;
+                var presentation = App.Presentations.Add();
                 presentation.Slides.Add(1, PP.PpSlideLayout.ppLayoutBlank);
-                ITemplateEditorController editor = new MileNor.Playbook.Core.Controllers.PowerPointTemplateEditorController(app);
-                foreach (var group in groups)
-                    editor.AddTemplateItems(group, new List<TemplateItem>
-                    {
-                        new TemplateItem { ItemType = "Count", Size = new Size(40, 20) },
-                        new TemplateItem { ItemType = "Title", Size = new Size(200, 20) },
-                        new TemplateItem { ItemType = "Drawing", Size = new Size(300, 200) }
-                    });
-                presentation.SaveAs(Path.Combine(folder, name + ".pptx"));
+                AddSlots(groups);
+                presentation.SaveAs(file);
                 presentation.Close();
-            }
-
-            public void Dispose()
-            {
-                Host.Shutdown();
-                Host.Window.Dispose();
-                var file = ((IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>()).AddinSettingsFile;
-                foreach (var f in new[] { file, file + ".bak" })
-                    if (File.Exists(f)) File.Delete(f);
-                Directory.Delete(_root, true);
+                window.Activate();
             }
         }
-
 
         // A2 Panes: behind the licence check of the Play Editor button, the play editor pane opens
         // and closes (the button itself and the playbook pane: PlaybookAddinStartTests).
@@ -216,7 +207,7 @@ namespace MileNor.Tests.Playbook
         {
             OnSta(() =>
             {
-                var host = Start(new PowerPointApp());
+                var host = Host.Start(new PowerPointApp(), typeof(MileNor.Playbook.Addin.AddinModule));
                 try
                 {
                     var playEditor = ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorUIController>();
@@ -229,7 +220,6 @@ namespace MileNor.Tests.Playbook
                 {
                     // The play editor pane leaves hiding its loading wait to its views, which do not.
                     ServiceRegistry.WaitingService.Hide();
-                    host.Shutdown();
                     host.Window.Dispose();
                 }
             });
@@ -434,37 +424,12 @@ namespace MileNor.Tests.Playbook
             });
         }
 
-        /// <summary>
-        /// The add-in started by the host example on Visio, with the template library "One Up"
-        /// (one slot) and "Two Up" (two slots) made with its template editor, and a plays folder.
-        /// </summary>
-        private sealed class VisioBook : IDisposable
+        /// <summary>The book on Visio.</summary>
+        private sealed class VisioBook : Book
         {
-            private readonly string _root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pbv-" + Guid.NewGuid().ToString("N"))).FullName;
+            public VisioBook() : base(new VisioApp(), ".vsdx") { }
 
-            public VisioBook()
-            {
-                Host = Start(new VisioApp());
-                App = (Microsoft.Office.Interop.Visio.Application)Host.App.Application;
-                MakeTemplate("One Up", 2);
-                MakeTemplate("Two Up", 2, 3);
-                var settings = (IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>();
-                settings.Libraries = new LibraryContainer();
-                settings.AddLibrary("Templates", new JALRITECLibrary(_root));
-                UI.LoadLibraries();
-            }
-
-            public Host Host { get; }
-            public Microsoft.Office.Interop.Visio.Application App { get; }
-            public IPlaybookUIController UI => ServiceRegistry.Get<IPlaybookUIController>();
-            public IPlaybookController Controller => ServiceRegistry.Get<IPlaybookController>();
-
-            public void PickTemplate(string caption)
-            {
-                var gallery = (AddinExpress.MSO.ADXRibbonGallery)Host.Module.GetType().GetField("adxRibbonGallerySelectTemplate",
-                    System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Host.Module);
-                UI.SelectedTemplateChanged(gallery.Items.ToList().FindIndex(i => i.Caption == caption + ".vsdx"));
-            }
+            public Microsoft.Office.Interop.Visio.Application App => (Microsoft.Office.Interop.Visio.Application)Host.App.Application;
 
             public IEnumerable<ITemplateSlot> Slots(Microsoft.Office.Interop.Visio.Page page) =>
                 MileNor.Playbook.Core.Template.VisioTemplate.Initialize(App, App.GetActiveDocumentId(), page, false).Slots.Values;
@@ -480,24 +445,10 @@ namespace MileNor.Tests.Playbook
             private static IEnumerable<Microsoft.Office.Interop.Visio.Shape> All(Microsoft.Office.Interop.Visio.Shapes shapes) =>
                 shapes.Cast<Microsoft.Office.Interop.Visio.Shape>().SelectMany(x => new[] { x }.Concat(All(x.Shapes)));
 
-            public void Add(ILibraryItem play)
-            {
-                var added = false;
-                Assert.Empty(Messages(() => added = Controller.AddItem(play)));
-                Assert.True(added);
-            }
-
-            public ILibraryItem Play(string name, int width = 40, int height = 20)
-            {
-                var file = Path.Combine(_root, name + ".png");
-                using (var bitmap = new Bitmap(width, height)) bitmap.Save(file, ImageFormat.Png);
-                return LibraryFactory.CreateItem(file);
-            }
-
             /// <summary>A play drawn on a page of its own drawing in the plays folder.</summary>
             public ILibraryItem VsdxPlay(string name)
             {
-                var file = Path.Combine(_root, name + ".vsdx");
+                var file = Path.Combine(Root, "Plays", name + ".vsdx");
                 var document = new Microsoft.Office.Interop.Visio.Application().Documents.Add("");
                 document.Pages[1].DrawRectangle(1, 1, 3, 2).Text = name;
                 document.SaveAs(file);
@@ -505,28 +456,12 @@ namespace MileNor.Tests.Playbook
                 return LibraryFactory.CreateItem(file);
             }
 
-            private void MakeTemplate(string name, params int[] groups)
+            protected override void MakeTemplate(string file, params int[] groups)
             {
                 var template = App.Documents.Add("");
-                foreach (var group in groups)
-                    ServiceRegistry.Get<ITemplateEditorController>().AddTemplateItems(group, new List<TemplateItem>
-                    {
-                        new TemplateItem { ItemType = "Count", Size = new Size(40, 20) },
-                        new TemplateItem { ItemType = "Title", Size = new Size(200, 20) },
-                        new TemplateItem { ItemType = "Drawing", Size = new Size(300, 200) }
-                    });
-                template.SaveAs(Path.Combine(_root, name + ".vsdx"));
+                AddSlots(groups);
+                template.SaveAs(file);
                 template.Close();
-            }
-
-            public void Dispose()
-            {
-                Host.Shutdown();
-                Host.Window.Dispose();
-                var file = ((IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>()).AddinSettingsFile;
-                foreach (var f in new[] { file, file + ".bak" })
-                    if (File.Exists(f)) File.Delete(f);
-                Directory.Delete(_root, true);
             }
         }
 

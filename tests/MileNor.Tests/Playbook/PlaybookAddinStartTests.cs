@@ -10,11 +10,8 @@ using PlaybookAddinModule = MileNor.Playbook.Addin.AddinModule;
 namespace MileNor.Tests.Playbook
 {
     /// <summary>The host stand-in starts the Playbook add-in (A1); its ribbon buttons open the panes (A2), the licence server stand-in refusing.</summary>
-    public class PlaybookAddinStartTests : System.IDisposable
+    public class PlaybookAddinStartTests
     {
-        // The playbook pane makes itself the wait form's owner; other tests' threads must not wait on this one.
-        public void Dispose() => ServiceRegistry.WaitingService.SetOwner(null);
-
         [Fact]
         public void StartsInPowerPointWithItsControllers()
         {
@@ -23,7 +20,6 @@ namespace MileNor.Tests.Playbook
             Assert.Empty(host.Errors);
             Assert.IsType<PowerPointPlaybookUIController>(ServiceRegistry.Get<IPlaybookUIController>());
             Assert.IsType<PowerPointPlayBookController>(ServiceRegistry.Get<IPlaybookController>());
-            host.Shutdown();
         }
 
         [Fact]
@@ -34,7 +30,6 @@ namespace MileNor.Tests.Playbook
             Assert.Empty(host.Errors);
             Assert.IsType<VisioPlaybookUIController>(ServiceRegistry.Get<IPlaybookUIController>());
             Assert.IsType<VisioPlayBookController>(ServiceRegistry.Get<IPlaybookController>());
-            host.Shutdown();
         }
 
         [Fact]
@@ -51,7 +46,6 @@ namespace MileNor.Tests.Playbook
 
             host.Click("adxRibbonButtonTogglePanel");
             Assert.False(ui.IsTaskPaneVisible);
-            host.Shutdown();
         }
 
         [Fact]
@@ -68,7 +62,6 @@ namespace MileNor.Tests.Playbook
             host.Click("adxRibbonButtonTogglePanel");
             Assert.False(ui.IsTaskPaneVisible);
             Assert.False(pane.Visible);
-            host.Shutdown();
         }
 
         /// <summary>The control of that type in the host's window (where a Visio pane opens in its add-on window).</summary>
@@ -86,7 +79,6 @@ namespace MileNor.Tests.Playbook
             var visible = host.Module.Components.OfType<ADXPowerPointTaskPanesManager>().Single().Items
                 .Cast<ADXPowerPointTaskPanesCollectionItem>().Where(i => i.TaskPaneInstance?.Visible == true);
             Assert.Equal(new[] { "PlaybookTaskPane" }, visible.Select(i => i.TaskPaneInstance.GetType().Name));
-            host.Shutdown();
         }
     }
 }

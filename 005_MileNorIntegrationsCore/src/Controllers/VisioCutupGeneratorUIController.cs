@@ -38,8 +38,11 @@ namespace MileNor.Integrations.Core.Controllers
 
         protected override void Hide()
         {
-            if (_taskPanes.TryGetValue("IntegrationGrid", out var item))
-                item.TaskPaneInstance?.TaskPane?.HideTaskPane();
+            if (_taskPanes.TryGetValue("IntegrationGrid", out var item) && item.TaskPaneInstance != null)
+            {
+                item.TaskPaneInstance.TaskPane?.HideTaskPane();
+                item.TaskPaneInstance.Visible = false; // and its Visio window, which Show made visible
+            }
         }
     }
 }

@@ -45,7 +45,11 @@ namespace MileNor.Integrations.Core.Controllers
             if (_shown != integrationType || !_taskPanes.TryGetValue("IntegrationGrid", out var item))
                 return;
 
-            item.TaskPaneInstance?.TaskPane?.HideTaskPane();
+            if (item.TaskPaneInstance != null)
+            {
+                item.TaskPaneInstance.TaskPane?.HideTaskPane();
+                item.TaskPaneInstance.Visible = false; // and its Visio window, which Show made visible
+            }
             _shown = null;
         }
     }

@@ -2195,10 +2195,22 @@ namespace MileNor.Core.Extensions
         /// <summary>
         /// Delete the layer if it exists, create a new layer and set the print option to false
         /// </summary>
+        /// <param name="page"></param>
+        /// <returns></returns>
         public static Layer GetDisplayEndsLayer(this Page page)
         {
-            // The layer is created fresh each time, non-printing and locked.
-            return page.CreateLayerAndLock("Display.Ends.Layer");
+            if (LayerExists(page, "Display.Ends.Layer"))
+            {
+                DeleteLayer(page, "Display.Ends.Layer");
+            }
+
+            // The layer is created fresh each time. It is set to non-printing and locked, so its
+            // shapes cannot be selected or edited until it is unlocked.
+            Layer layer = AddLayer(page, "Display.Ends.Layer");
+            layer[(short)VisCellIndices.visLayerPrint].ResultIU = 0;
+            layer[(short)VisCellIndices.visLayerLock].ResultIU = 1;
+
+            return layer;
         }
 
         /// <summary>

@@ -322,27 +322,6 @@ namespace MileNor.Visio.Helpers
         }
 
         /// <summary>
-        /// Delete the layer if it exists, create a new layer and set the print option to false
-        /// </summary>
-        /// <param name="page"></param>
-        /// <returns></returns>
-        public static VIO.Layer GetDisplayEndsLayer(VIO.Page page)
-        {
-            if (LayerExists(page, "Display.Ends.Layer"))
-            {
-                DeleteLayer(page, "Display.Ends.Layer");
-            }
-
-            // The layer is created fresh each time. It is set to non-printing and locked, so its
-            // shapes cannot be selected or edited until it is unlocked.
-            VIO.Layer layer = PageHelper.AddLayer(page, "Display.Ends.Layer");
-            layer[(short)VIO.VisCellIndices.visLayerPrint].ResultIU = 0;
-            layer[(short)VIO.VisCellIndices.visLayerLock].ResultIU = 1;
-
-            return layer;
-        }
-
-        /// <summary>
         /// Check if layer exists then check it is visible
         /// </summary>
         /// <param name="page"></param>

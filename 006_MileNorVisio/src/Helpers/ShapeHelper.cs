@@ -45,12 +45,6 @@ internal static class ShapeHelper
     private static readonly short fillForegndTrans = 6;
     private static readonly short fillBkgndTrans = 7;
 
-    private static readonly short oneDBeginY = 1;
-    private static readonly short oneDEndX = 2;
-    private static readonly short oneDEndY = 3;
-    private static readonly short lineBeginArrow = 5;
-    private static readonly short lineBeginArrowSize = 8;
-    private static readonly short lineEndArrowSize = 4;
     private static readonly short xFormFlipX = 7;
     private static readonly short xFormFlipY = 8;
     private static readonly short xFormAngle = 6;
@@ -2040,38 +2034,6 @@ internal static class ShapeHelper
         return retVal;
     }
 
-    /// <summary>
-    /// Returns the first and last vertices of the first geometry section in page coordinates, or
-    /// null when the shape has no geometry. The end cells are converted with XYToPage, so the
-    /// result accounts for the shape's own position, rotation and flips.
-    /// </summary>
-    public static LinePoints GetLinePoints(IVisio.Shape shape)
-    {
-        LinePoints retVal = null;
-        if (shape.GeometryCount > 0)
-        {
-            var count = shape.get_RowCount(sectionFirstComponent);
-            short start = 1;
-            short end = (short)(count - 1);
-            var xStartCell = shape.get_CellsSRC(sectionFirstComponent, start, x);
-            var yStartCell = shape.get_CellsSRC(sectionFirstComponent, start, y);
-            var xEndCell = shape.get_CellsSRC(sectionFirstComponent, end, x);
-            var yEndCell = shape.get_CellsSRC(sectionFirstComponent, end, y);
-            double xStart = xStartCell.ResultIU;
-            double yStart = yStartCell.ResultIU;
-            double xEnd = xEndCell.ResultIU;
-            double yEnd = yEndCell.ResultIU;
-            shape.XYToPage(xStart, yStart, out double newXStart, out double newYStart);
-            shape.XYToPage(xEnd, yEnd, out double newXEnd, out double newYEnd);
-            retVal = new LinePoints(newXStart, newYStart, newXEnd, newYEnd);
-            Marshal.ReleaseComObject(xStartCell);
-            Marshal.ReleaseComObject(yStartCell);
-            Marshal.ReleaseComObject(xEndCell);
-            Marshal.ReleaseComObject(yEndCell);
-        }
-        return retVal;
-    }
-
     public static void Resize(this IVisio.Shape shape, double height, double width)
     {
         if (shape.get_CellsSRCExists((short)VisSectionIndices.visSectionObject, rowXFormOut, xFormHeight, 0) != 0)
@@ -2228,125 +2190,6 @@ internal static class ShapeHelper
                     break;
                 }
             }
-        }
-        return retVal;
-    }
-
-    /// <summary>
-    /// Flips all points to the right orientation
-    /// </summary>
-    /// <param name="selectedLine"></param>
-    public static bool FlipLine(IVisio.Shape selectedLine)
-    {
-        var retVal = false;
-        if (selectedLine.get_CellsSRCExists((short)VisSectionIndices.visSectionObject, rowXForm1D, oneDBeginX, 0) != 0)
-        {
-            var startX = selectedLine.get_CellsSRC((short)VisSectionIndices.visSectionObject, rowXForm1D, oneDBeginX);
-            var startY = selectedLine.get_CellsSRC((short)VisSectionIndices.visSectionObject, rowXForm1D, oneDBeginY);
-            var endX = selectedLine.get_CellsSRC((short)VisSectionIndices.visSectionObject, rowXForm1D, oneDEndX);
-            var endY = selectedLine.get_CellsSRC((short)VisSectionIndices.visSectionObject, rowXForm1D, oneDEndY);
-            var beginArrow = selectedLine.get_CellsSRC((short)VisSectionIndices.visSectionObject, rowLine, lineBeginArrow);
-            var beginArrowSize = selectedLine.get_CellsSRC((short)VisSectionIndices.visSectionObject, rowLine, lineBeginArrowSize);
-            var endArrow = selectedLine.get_CellsSRC((short)VisSectionIndices.visSectionObject, rowLine, lineEndArrow);
-            var endArrowSize = selectedLine.get_CellsSRC((short)VisSectionIndices.visSectionObject, rowLine, lineEndArrowSize);
-            var xFormFlipY = selectedLine.get_CellsSRC((short)VisSectionIndices.visSectionObject, (short)VisRowIndices.visRowXFormOut, (short)VisCellIndices.visXFormFlipY);
-
-            //switch flip y cell
-            if (xFormFlipY.ResultIU == 0)
-            {
-                xFormFlipY.ResultIUForce = 1;
-            }
-            else
-            {
-                xFormFlipY.ResultIUForce = 0;
-            }
-
-            // The begin point is kept before being overwritten, because it becomes the new end
-            // point.
-            var iX = startX.ResultIU;
-            var iY = startY.ResultIU;
-
-            startX.ResultIUForce = endX.ResultIU;
-            startY.ResultIUForce = endY.ResultIU;
-
-            endX.ResultIUForce = iX;
-            endY.ResultIUForce = iY;
-
-            // All four formulas are read before any is written; writing first would make the
-            // second pair copy the new values back.
-            var baFormula = beginArrow.FormulaU;
-            var basFormula = beginArrowSize.FormulaU;
-            var eaFormula = endArrow.FormulaU;
-            var easFormula = endArrowSize.FormulaU;
-
-            beginArrow.FormulaForceU = eaFormula;
-            beginArrowSize.FormulaForceU = easFormula;
-            endArrow.FormulaForceU = baFormula;
-            endArrowSize.FormulaForceU = basFormula;
-            //now clean up
-            Marshal.ReleaseComObject(xFormFlipY);
-            Marshal.ReleaseComObject(beginArrow);
-            Marshal.ReleaseComObject(beginArrowSize);
-            Marshal.ReleaseComObject(endArrow);
-            Marshal.ReleaseComObject(endArrowSize);
-            Marshal.ReleaseComObject(startX);
-            Marshal.ReleaseComObject(startY);
-            Marshal.ReleaseComObject(endX);
-            Marshal.ReleaseComObject(endY);
-            retVal = true;
-        }
-        else if (selectedLine.GeometryCount > 0)
-        {
-            var countTo = selectedLine.get_RowCount(sectionFirstComponent);
-            var cellListX = new List<IVisio.Cell>();
-            var cellListY = new List<IVisio.Cell>();
-            var valListX = new List<double>();
-            var valListY = new List<double>();
-            // Row 0 of the first geometry section is not a vertex, so vertices run from row 1 to
-            // countTo-1. All values are read before any is written so that no write changes a
-            // value still to be read.
-            for (short s = 1; s < countTo; s++)
-            {
-                var cellX = selectedLine.get_CellsSRC(sectionFirstComponent, s, x);
-                var cellY = selectedLine.get_CellsSRC(sectionFirstComponent, s, y);
-                valListX.Add(cellX.ResultIU);
-                valListY.Add(cellY.ResultIU);
-                cellListX.Add(cellX);
-                cellListY.Add(cellY);
-            }
-            // Reverses the vertex order: vertex s takes the coordinates of vertex countTo-2-s. For
-            // countTo = 5 there are four vertices, rows 1 to 4 map to list entries 3, 2, 1 and 0,
-            // so the first and last points swap and the inner two swap.
-            var listIndex = countTo - 2;
-            for (short s1 = 0; s1 < countTo - 1; s1++)
-            {
-                cellListX[s1].ResultIUForce = valListX[listIndex];
-                cellListY[s1].ResultIUForce = valListY[listIndex];
-                listIndex--;
-            }
-            cellListX.ForEach(x => Marshal.ReleaseComObject(x));
-            cellListY.ForEach(x => Marshal.ReleaseComObject(x));
-
-            var beginArrow = selectedLine.get_CellsSRC((short)VisSectionIndices.visSectionObject, rowLine, lineBeginArrow);
-            var beginArrowSize = selectedLine.get_CellsSRC((short)VisSectionIndices.visSectionObject, rowLine, lineBeginArrowSize);
-            var endArrow = selectedLine.get_CellsSRC((short)VisSectionIndices.visSectionObject, rowLine, lineEndArrow);
-            var endArrowSize = selectedLine.get_CellsSRC((short)VisSectionIndices.visSectionObject, rowLine, lineEndArrowSize);
-
-            var baFormula = beginArrow.FormulaU;
-            var basFormula = beginArrowSize.FormulaU;
-            var eaFormula = endArrow.FormulaU;
-            var easFormula = endArrowSize.FormulaU;
-
-            beginArrow.FormulaForceU = eaFormula;
-            beginArrowSize.FormulaForceU = easFormula;
-            endArrow.FormulaForceU = baFormula;
-            endArrowSize.FormulaForceU = basFormula;
-
-            Marshal.ReleaseComObject(beginArrow);
-            Marshal.ReleaseComObject(beginArrowSize);
-            Marshal.ReleaseComObject(endArrow);
-            Marshal.ReleaseComObject(endArrowSize);
-            retVal = true;
         }
         return retVal;
     }

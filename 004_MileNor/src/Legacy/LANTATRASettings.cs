@@ -455,16 +455,16 @@ namespace MileNor.Legacy
       /// League is matched with ordinal comparison, so case must match exactly: "nfl" or any other
       /// unknown value gives HighSchool.
       /// </summary>
-      public MileNor.Integrations.Core.Enums.StandardFieldTypes GetFieldType()
+      public MileNor.Core.Models.StandardFieldTypes GetFieldType()
       {
          switch (this.League)
          {
             case Constants.PFFNFLLeague:
-               return MileNor.Integrations.Core.Enums.StandardFieldTypes.NFL;
+               return MileNor.Core.Models.StandardFieldTypes.NFL;
             case "NCAA":
-               return MileNor.Integrations.Core.Enums.StandardFieldTypes.College;
+               return MileNor.Core.Models.StandardFieldTypes.College;
             default:
-               return MileNor.Integrations.Core.Enums.StandardFieldTypes.HighSchool;
+               return MileNor.Core.Models.StandardFieldTypes.HighSchool;
          }
       }
 
@@ -488,7 +488,7 @@ namespace MileNor.Legacy
       public double TimeAfterPlaybackEnds { get; set; } = 0;
       public double TimePerDrillArtifact { get; set; } = 3;
       public bool Autoplay { get; set; } = true;
-      public MileNor.Integrations.Core.Enums.StandardFieldTypes FieldType { get; set; }
+      public MileNor.Core.Models.StandardFieldTypes FieldType { get; set; }
       
       public bool Show3DRoutes { get; set; } = false;
       public bool PausePlayAtEnd { get; set; } = false;

@@ -251,7 +251,7 @@ namespace MileNor.Playbook.Core.LibraryItems
                     // Aspose, so the library file itself is never changed.
                     File.Copy(FilePath, svgFilePath, true);
 
-                    var svgExportItem = new SVGExportItem { SourceType = MileNor.Core.Enums.SourceType.PowerPoint };
+                    var svgExportItem = new SVGExportItem { SourceType = MileNor.Core.PlayParser.SourceType.PowerPoint };
                     A.Presentation presentation = null;
                     A.Slides slides = null;
                     A.Slide slide = null;

@@ -554,7 +554,7 @@ namespace MileNor.Playbook.Core.LibraryItems
                         visioPages = visioDocument.Pages;
                         if (visioPages.Count > 0)
                         {
-                            var toReturn = new SVGExportItem() { SourceType = MileNor.Core.Enums.SourceType.Visio };
+                            var toReturn = new SVGExportItem() { SourceType = MileNor.Core.PlayParser.SourceType.Visio };
 
                             visioPage = visioPages[1];
                             visioPage.UnlockLayers();

@@ -19,7 +19,7 @@ namespace MileNor.Playbook.Core.Models
         /// Outer PlayData keys ignore case, as in FillItem.
         /// </summary>
         public Dictionary<string, Dictionary<string, object>> PlayData { get; set; } = new Dictionary<string, Dictionary<string, object>>(StringComparer.OrdinalIgnoreCase);
-        public SourceType SourceType { get; set; }
+        public MileNor.Core.PlayParser.SourceType SourceType { get; set; }
         public void Dispose()
         {
             FileHelper.SafeDeleteFile(TitleImage);

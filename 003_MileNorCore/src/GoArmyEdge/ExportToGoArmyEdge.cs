@@ -805,18 +805,18 @@ namespace MileNor.Core.GoArmyEdge
                 switch (player.PlayerPosition)
                 {
                     case PlayerPositionType.QB:
-                        decorator.MovementType = fieldMovement == FieldMovement.Back ? Structs.MovementTypes.PassDrop : Structs.MovementTypes.DownPath;
-                        decorator.Speed = Structs.Speeds.ThreeQuarters;
+                        decorator.MovementType = fieldMovement == FieldMovement.Back ? MovementTypes.PassDrop : MovementTypes.DownPath;
+                        decorator.Speed = Speeds.ThreeQuarters;
                         break;
 
                     case PlayerPositionType.OL:
                         // Above 65° the segment is mostly vertical.
                         if (routeAngle > 65)
-                            decorator.MovementType = fieldMovement == FieldMovement.Back ? Structs.MovementTypes.PassBlock : Structs.MovementTypes.DriveBlock;
+                            decorator.MovementType = fieldMovement == FieldMovement.Back ? MovementTypes.PassBlock : MovementTypes.DriveBlock;
                         else
-                            decorator.MovementType = Structs.MovementTypes.DownPath;
+                            decorator.MovementType = MovementTypes.DownPath;
 
-                        decorator.Speed = Structs.Speeds.Full;
+                        decorator.Speed = Speeds.Full;
                         break;
 
                     case PlayerPositionType.RB:
@@ -824,13 +824,13 @@ namespace MileNor.Core.GoArmyEdge
                     case PlayerPositionType.WR:
                         if (routeSegment.EndType == LineEndType.Block)
                         {
-                            decorator.MovementType = Structs.MovementTypes.DriveBlock;
+                            decorator.MovementType = MovementTypes.DriveBlock;
                         }
                         else
                         {
-                            decorator.MovementType = Structs.MovementTypes.DownPath;
+                            decorator.MovementType = MovementTypes.DownPath;
                         }
-                        decorator.Speed = Structs.Speeds.Full;
+                        decorator.Speed = Speeds.Full;
                         break;
 
                     case PlayerPositionType.DL:
@@ -840,7 +840,7 @@ namespace MileNor.Core.GoArmyEdge
                         {
                             if (routeAngle > 65)
                             {
-                                decorator.MovementType = Structs.MovementTypes.Backpedal;
+                                decorator.MovementType = MovementTypes.Backpedal;
                             }
                             else
                             {
@@ -848,19 +848,19 @@ namespace MileNor.Core.GoArmyEdge
                                 // they are swapped. None falls to the non-Left result.
                                 if (side == TeamSide.Bottom)
                                 {
-                                    decorator.MovementType = slidelineMovement == SlidelineMovement.Left ? Structs.MovementTypes.StrafeLeft : Structs.MovementTypes.StrafeRight;
+                                    decorator.MovementType = slidelineMovement == SlidelineMovement.Left ? MovementTypes.StrafeLeft : MovementTypes.StrafeRight;
                                 }
                                 else
                                 {
-                                    decorator.MovementType = slidelineMovement == SlidelineMovement.Left ? Structs.MovementTypes.StrafeRight : Structs.MovementTypes.StrafeLeft;
+                                    decorator.MovementType = slidelineMovement == SlidelineMovement.Left ? MovementTypes.StrafeRight : MovementTypes.StrafeLeft;
                                 }
                             }
                         }
                         else
                         {
-                            decorator.MovementType = Structs.MovementTypes.DownPath;
+                            decorator.MovementType = MovementTypes.DownPath;
                         }
-                        decorator.Speed = Structs.Speeds.Full;
+                        decorator.Speed = Speeds.Full;
                         break;
                 }
             }

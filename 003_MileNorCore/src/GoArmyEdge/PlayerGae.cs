@@ -129,8 +129,8 @@ namespace MileNor.Core.GoArmyEdge
                 SegmentList lastSegment = pathData.SegmentList.LastOrDefault();
                 if (lastSegment != null && lastSegment.Decorator != null)
                 {
-                    if (lastSegment.Decorator.MovementType == Structs.MovementTypes.PassBlock ||
-                        lastSegment.Decorator.MovementType == Structs.MovementTypes.DriveBlock)
+                    if (lastSegment.Decorator.MovementType == MovementTypes.PassBlock ||
+                        lastSegment.Decorator.MovementType == MovementTypes.DriveBlock)
                     {
                         routeEnd = RouteEnd.Block;
 

@@ -70,9 +70,12 @@ namespace DevExpress.XtraBars
     /// <summary>One place an item is shown (a bar, a menu or a sub-menu), with its ToolStripItem.</summary>
     public class BarItemLink
     {
+        private bool beginGroup;
         internal BarItemLink(BarItem item, bool beginGroup) { Item = item; BeginGroup = beginGroup; }
         public BarItem Item { get; }
-        public bool BeginGroup { get; set; }
+        /// <summary>A pop-up menu's link starts a group in the menu as its persist info does.</summary>
+        public bool BeginGroup { get => beginGroup; set { beginGroup = value; if (Persist != null) Persist.BeginGroup = value; } }
+        internal LinkPersistInfo Persist { get; set; }
         public string Caption => Item.Caption;
         internal ToolStripItem ToolStripItem { get; set; }
         public void Focus() => ToolStripItem?.Select();
@@ -89,7 +92,7 @@ namespace DevExpress.XtraBars
         public LinkPersistInfo(BarLinkUserDefines userDefine, BarItem item, string caption, bool beginGroup, bool visible, bool mostRecentlyUsed, int width, Image glyph, BarItemPaintStyle paintStyle, string keyTip, string dropDownKeyTip)
             : this(userDefine, item, caption, beginGroup, visible, mostRecentlyUsed, width) { }
         public BarItem Item { get; }
-        public bool BeginGroup { get; }
+        public bool BeginGroup { get; internal set; }
         internal string UserCaption { get; }
         public bool Visible { get; } = true;
         public int Width { get; }
@@ -614,7 +617,7 @@ namespace DevExpress.XtraBars
 
         public event CancelEventHandler BeforePopup;
 
-        public BarItemLink AddItem(BarItem item) { LinksPersistInfo.Add(new LinkPersistInfo(item)); return null; }
+        public BarItemLink AddItem(BarItem item) { var info = new LinkPersistInfo(item); LinksPersistInfo.Add(info); return new BarItemLink(item, false) { Persist = info }; }
         public void AddItems(BarItem[] items) { foreach (var i in items) AddItem(i); }
 
         public void ShowPopup(Point screenPoint) => ShowPopup(Manager, screenPoint);

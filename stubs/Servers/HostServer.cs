@@ -15,7 +15,7 @@ namespace MileNor.Servers
 {
     public sealed partial class HostServer : IDisposable
     {
-        /// <summary>The Dev endpoints of 003's HostService (Broker's is https and is not served), and LearnToWin's and Two Minute Warning's own addresses that their LearnToWinAPIHost and TwoMinuteWarningAPIHost settings point at.</summary>
+        /// <summary>The Dev endpoints of 003's HostService (Broker's is https), and LearnToWin's and Two Minute Warning's own addresses that their LearnToWinAPIHost and TwoMinuteWarningAPIHost settings point at.</summary>
         public static readonly Dictionary<string, string> DevHosts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
             { "Application", "http://localhost:7207/api/" }, { "Hudl", "http://localhost:7005/api/" },
@@ -23,7 +23,7 @@ namespace MileNor.Servers
             { "Video", "http://localhost:7222/api/" }, { "GoRout", "http://localhost:7039/api/" },
             { "LANTATRA", "http://localhost:7261/api/" }, { "AIModel", "http://localhost:7194/api/" },
             { "Conversion", "http://localhost:7262/api/" }, { "LearnToWin", "http://localhost:7301/api/coach/" },
-            { "TwoMinuteWarning", "http://localhost:7302/api/" },
+            { "TwoMinuteWarning", "http://localhost:7302/api/" }, { "Broker", "https://localhost:7258/api/" },
         };
 
         static readonly string[] TokenHeaders = { "x-ident-cookie", "x-user-token", "Authorization" };
@@ -44,6 +44,7 @@ namespace MileNor.Servers
         public void Start(string hostKey, string prefix)
         {
             var listener = new HttpListener();
+            if (prefix.StartsWith("https:", StringComparison.OrdinalIgnoreCase)) UseDevCertificate(new Uri(prefix).Port);
             listener.Prefixes.Add(prefix);
             listener.Start();
             _listeners.Add(listener);
@@ -105,6 +106,7 @@ namespace MileNor.Servers
             }
 
             if (hostKey.Equals("Catapult", StringComparison.OrdinalIgnoreCase) && Catapult(context, route)) return;
+            if (hostKey.Equals("Broker", StringComparison.OrdinalIgnoreCase) && Broker(context, route)) return;
             if (segments.Length == 3 && segments[0].Equals("lookups", StringComparison.OrdinalIgnoreCase) && segments[2].Equals("teams", StringComparison.OrdinalIgnoreCase) && method == "GET")
             {
                 Reply(context, 200, TokenValues(request).Select(t => _teamsByToken.TryGetValue(t, out var teams) ? teams : null).FirstOrDefault(t => t != null) ?? new JObject());

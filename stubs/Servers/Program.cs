@@ -1,5 +1,5 @@
 // Stand-in for the servers that the add-ins call (the application API, Hudl, Catapult, QwikCut,
-// LearnToWin, Video, GoRout, LANTATRA, AI model and Conversion hosts): one HttpListener per Dev
+// LearnToWin, Video, GoRout, LANTATRA, AI model, Broker and Conversion hosts): one HttpListener per Dev
 // endpoint of 003's HostService, serving from an in-memory store what the clients send to it.
 using System;
 using System.Linq;

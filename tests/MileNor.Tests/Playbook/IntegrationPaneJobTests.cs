@@ -107,5 +107,77 @@ namespace MileNor.Tests.Playbook
                 }
             }
         }
+
+        // A17 Hudl IQ: its sign-in is the HudlIq licence check, which the licence server stand-in refuses; from behind it
+        // (what the integration UI runs after the check, on the Broker's Dev endpoint), the page asks for games from the
+        // Broker stand-in's library, and the game the coach picks for the team shows the plays held for it, of the side picked.
+        [Fact]
+        public void HudlIqPageShowsTheBrokersPlaysOfTheGamePicked()
+        {
+            using (var server = new MileNor.Servers.HostServer())
+            {
+                var host = PaneJobTests.Start(new PowerPointApp(), "ppt");
+                void PickGame(object sender, EventArgs e)
+                {
+                    foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Integrations.Core.Forms.HudlIqGameSelectorForm>().Where(f => f.Visible).ToList())
+                    {
+                        All(form).OfType<MileNor.Core.Controls.DictionaryComboBox>().Single(c => c.Name == "cmbTeam").SelectedValue = "hs:2026:t1";
+                        All(form).OfType<DevExpress.XtraEditors.ListBoxControl>().Single(c => c.Name == "listGames").SelectedIndex = 0;
+                        All(form).OfType<DevExpress.XtraEditors.SimpleButton>().Single(b => b.Name == "btnAdd").PerformClick();
+                        All(form).OfType<DevExpress.XtraEditors.SimpleButton>().Single(b => b.Name == "btnOk").PerformClick();
+                    }
+                }
+                var picker = new Timer { Interval = 100 };
+                picker.Tick += PickGame;
+                picker.Start();
+                try
+                {
+                    server.Start("Broker");
+                    ((MileNor.Playbook.Settings)ServiceRegistry.Get<MileNor.Playbook.Interfaces.IPlaybookSettings>()).HostEnvironments = new Dictionary<string, string> { { "Broker", "dev" } };
+                    var web = new System.Net.WebClient { BaseAddress = MileNor.Servers.HostServer.DevHosts["Broker"] };
+                    void Post(string route, string json) { web.Headers[System.Net.HttpRequestHeader.ContentType] = "application/json"; web.UploadString(route, json); }
+                    Post("desktop/library/hudliq", "[{\"id\":\"hs:2026\",\"name\":\"2026\"},{\"id\":\"hs:2026:t1\",\"name\":\"Central\"},{\"id\":\"hs:2026:t1:g1\",\"name\":\"Week 1 vs Tigers\"},{\"id\":\"hs:2026:t2\",\"name\":\"Tigers\"}]");
+                    Post("desktop/plays", "[{\"id\":\"p1\",\"name\":\"Trips Right\",\"fields\":{\"jalritec.cutup.gamesource\":\"hs:2026:t1:g1\",\"jalritec.scout.odk\":\"O\",\"jalritec.scout.offensive_formation\":\"Trips\"}}," +
+                        "{\"id\":\"p2\",\"name\":\"Cover 3\",\"fields\":{\"jalritec.cutup.gamesource\":\"hs:2026:t1:g1\",\"jalritec.scout.odk\":\"D\"}},{\"id\":\"p3\",\"name\":\"Ace Blast\",\"fields\":{\"jalritec.cutup.gamesource\":\"hs:2026:t2:g7\",\"jalritec.scout.odk\":\"O\"}}]");
+                    Post("desktop/columns/hudliq", "{\"name\":\"Off Formation\",\"templateName\":\"jalritec.scout.offensive_formation\"}");
+
+                    // What Startup registers once the HudlIq extension is licensed.
+                    ServiceRegistry.Add<IHudlIqAPIService>(new MileNor.Integrations.Core.ClientAPIs.HudlIqAPIService());
+                    ServiceRegistry.Add<IPlayCardRenderService>(new MileNor.Integrations.Core.ClientAPIs.PlayCardRenderService());
+                    ServiceRegistry.Add<IHudlIqController>(new MileNor.Integrations.Core.Controllers.HudlIqController());
+                    ServiceRegistry.Get<IIntegrationUIController>().Show(MileNor.Core.Enums.ExtensionTypes.HudlIq);
+                    PaneJobTests.Pump(() => PaneJobTests.Messages.Any());
+                    Assert.Contains(PaneJobTests.Messages, m => m.Contains("Your license does not include Hudl IQ."));
+
+                    // After the check: the controller reads the columns, and the pane shows the Hudl IQ view (with a column set made).
+                    ServiceRegistry.Get<IHudlIqController>().PreLoadData();
+                    Assert.Equal("Off Formation", ((IIntegrationController)ServiceRegistry.Get<IHudlIqController>()).Columns.Single().Name);
+                    var columnSet = new MileNor.Core.Models.Settings.JALRITECColumnSet { Name = "Scout" };
+                    columnSet.Columns.Add(new MileNor.Core.Models.Settings.JALRITECColumnSet.JALRITECColumn { Name = "Off Formation", TemplateName = "jalritec.scout.offensive_formation" });
+                    ServiceRegistry.SettingsService.Default.TryGetIntegrationDataSetting("HudlIq", out IIntegrationDataSettings hudlIq);
+                    hudlIq.ColumnSets.Add(columnSet);
+                    var item = host.Module.Components.OfType<AddinExpress.PP.ADXPowerPointTaskPanesManager>().Single().Items.Cast<AddinExpress.PP.ADXPowerPointTaskPanesCollectionItem>()
+                        .Single(i => i.TaskPaneClassName == typeof(MileNor.Playbook.Addin.Taskpanes.IntegrationTaskPane).FullName);
+                    item.Enabled = true;
+                    var pane = (ITaskPane)(item.TaskPaneInstance ?? item.CreateTaskPaneInstance());
+                    pane.AllowShow();
+                    pane.ShowTaskPane();
+                    pane.SetActiveView("HudlIq");
+
+                    var page = All((Control)pane).OfType<MileNor.Integrations.Core.Pages.HudlIqPage>().Single();
+                    var tree = All(page).OfType<DevExpress.XtraTreeList.TreeList>().First();
+                    PaneJobTests.Pump(() => tree.GetNodeList().Count > 1);
+                    var game = tree.GetNodeList().Single(n => (string)n.GetValue(0) == "Week 1 vs Tigers");
+                    tree.FocusedNode = game;
+                    var grid = All(page).OfType<MileNor.Core.Controls.FrequencyGridControl>().Single();
+                    Assert.Equal(new[] { "Trips Right" }, MileNor.Playbook.Core.Models.Play.ToPlays(grid.GetAllRows()).Select(p => p.Name));
+                }
+                finally
+                {
+                    picker.Dispose();
+                    PaneJobTests.Stop(host);
+                }
+            }
+        }
     }
 }

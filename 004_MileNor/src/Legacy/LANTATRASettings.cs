@@ -14,13 +14,13 @@ namespace MileNor.Legacy
       /// The setter is internal, so code outside this assembly can only read this value.
       /// </summary>
       public bool DisplayTargeted { get; internal set; }
-      public MileNor.Core.LANTATRA.PlayElement PlayElement { get; set; }
+      public MileNor.Core.Models.PlayElement PlayElement { get; set; }
       public bool Display { get; set; } = true;
       public bool DisplayJersey { get; set; } = true;
       public bool DisplayRoute { get; set; } = true;
       public bool DisplaySplit { get; set; } = true;       //used for coverage
       public string JerseyNumbers { get; set; }
-      public MileNor.Core.LANTATRA.PlayerShape Shape { get; set; }
+      public MileNor.Core.Models.PlayerShape Shape { get; set; }
       [Newtonsoft.Json.JsonConverter(typeof(Converters.ColorConverter))]
       public System.Drawing.Color Player { get; set; }
       [Newtonsoft.Json.JsonConverter(typeof(Converters.ColorConverter))]

@@ -14,8 +14,6 @@ namespace MileNor.Core.Pages
     public class GetStartedPage : MultiViewPage
     {
         private readonly MultiViewControl _multiViewControl;
-        private TableLayoutPanel contentPanel;
-        private PanelControl panelControl;
         private PageHeader pageHeader1;
         private LabelControl titleLabel;
         private LabelControl lblEmail;
@@ -78,8 +76,6 @@ namespace MileNor.Core.Pages
 
         private void InitializeComponent()
         {
-            contentPanel = new TableLayoutPanel();
-            panelControl = new PanelControl();
             pageHeader1 = new PageHeader();
             titleLabel = new LabelControl();
             lblEmail = new LabelControl();
@@ -109,28 +105,7 @@ namespace MileNor.Core.Pages
             btnSupport.Text = "Contact Support";
             btnSupport.Click += btnSupport_Click;
 
-            contentPanel.ColumnCount = 1;
-            contentPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-            contentPanel.Dock = DockStyle.Fill;
-            contentPanel.Name = "contentPanel";
-            foreach (Control control in new Control[] { pageHeader1, titleLabel, lblEmail, txtEmail, lblKey, txtKey, btnActivate, lblMessage, btnSupport })
-            {
-                control.Dock = DockStyle.Fill;
-                control.Margin = new Padding(10, 5, 10, 5);
-                contentPanel.RowStyles.Add(new RowStyle(SizeType.AutoSize));
-                contentPanel.Controls.Add(control);
-            }
-            contentPanel.RowCount = contentPanel.Controls.Count;
-
-            panelControl.Controls.Add(contentPanel);
-            panelControl.Dock = DockStyle.Fill;
-            panelControl.Name = "panelControl";
-
-            AutoScaleDimensions = new SizeF(6F, 13F);
-            AutoScaleMode = AutoScaleMode.Font;
-            Controls.Add(panelControl);
-            Name = "GetStartedPage";
-            Size = new Size(352, 696);
+            WizardMessagePage.LayOut(this, "GetStartedPage", null, pageHeader1, titleLabel, lblEmail, txtEmail, lblKey, txtKey, btnActivate, lblMessage, btnSupport);
             ResumeLayout(false);
         }
     }

@@ -24,8 +24,6 @@ namespace MileNor.Core.Pages
         private readonly string _folderType;
         private readonly string _title;
         private readonly string _titlePlural;
-        private TableLayoutPanel contentPanel;
-        private PanelControl panelControl;
         private PageHeader pageHeader1;
         private LabelControl titleLabel;
         private LabelControl lblMileNor;
@@ -117,8 +115,6 @@ namespace MileNor.Core.Pages
 
         private void InitializeComponent()
         {
-            contentPanel = new TableLayoutPanel();
-            panelControl = new PanelControl();
             pageHeader1 = new PageHeader();
             titleLabel = new LabelControl();
             lblMileNor = new LabelControl();
@@ -159,28 +155,7 @@ namespace MileNor.Core.Pages
             btnNext.Text = "Next";
             btnNext.Click += btnNext_Click;
 
-            contentPanel.ColumnCount = 1;
-            contentPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-            contentPanel.Dock = DockStyle.Fill;
-            contentPanel.Name = "contentPanel";
-            foreach (Control control in new Control[] { pageHeader1, titleLabel, lblMileNor, gridControlLibraries, btnImport, btnNext })
-            {
-                control.Dock = DockStyle.Fill;
-                control.Margin = new Padding(10, 5, 10, 5);
-                contentPanel.RowStyles.Add(control == gridControlLibraries ? new RowStyle(SizeType.Percent, 100F) : new RowStyle(SizeType.AutoSize));
-                contentPanel.Controls.Add(control);
-            }
-            contentPanel.RowCount = contentPanel.Controls.Count;
-
-            panelControl.Controls.Add(contentPanel);
-            panelControl.Dock = DockStyle.Fill;
-            panelControl.Name = "panelControl";
-
-            AutoScaleDimensions = new SizeF(6F, 13F);
-            AutoScaleMode = AutoScaleMode.Font;
-            Controls.Add(panelControl);
-            Name = "InstallPage";
-            Size = new Size(352, 696);
+            WizardMessagePage.LayOut(this, "InstallPage", gridControlLibraries, pageHeader1, titleLabel, lblMileNor, gridControlLibraries, btnImport, btnNext);
             ResumeLayout(false);
         }
     }

@@ -13,8 +13,6 @@ namespace MileNor.Core.Pages
     public abstract class WizardMessagePage : MultiViewPage
     {
         private readonly MultiViewControl _multiViewControl;
-        private TableLayoutPanel contentPanel;
-        private PanelControl panelControl;
         private PageHeader pageHeader1;
         private LabelControl titleLabel;
         protected LabelControl lblMessage;
@@ -37,10 +35,35 @@ namespace MileNor.Core.Pages
             _multiViewControl.SetOkView();
         }
 
+        /// <summary>
+        /// Lays a wizard page out as its rows one under another, each as tall as it needs except
+        /// fill (may be null), which takes the height left; the panel holding them fills the page.
+        /// </summary>
+        internal static void LayOut(MultiViewPage page, string name, Control fill, params Control[] rows)
+        {
+            var contentPanel = new TableLayoutPanel { ColumnCount = 1, Dock = DockStyle.Fill, Name = "contentPanel" };
+            contentPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+            foreach (Control control in rows)
+            {
+                control.Dock = DockStyle.Fill;
+                control.Margin = new Padding(10, 5, 10, 5);
+                contentPanel.RowStyles.Add(control == fill ? new RowStyle(SizeType.Percent, 100F) : new RowStyle(SizeType.AutoSize));
+                contentPanel.Controls.Add(control);
+            }
+            contentPanel.RowCount = contentPanel.Controls.Count;
+
+            var panelControl = new PanelControl { Dock = DockStyle.Fill, Name = "panelControl" };
+            panelControl.Controls.Add(contentPanel);
+
+            page.AutoScaleDimensions = new SizeF(6F, 13F);
+            page.AutoScaleMode = AutoScaleMode.Font;
+            page.Controls.Add(panelControl);
+            page.Name = name;
+            page.Size = new Size(352, 696);
+        }
+
         private void InitializeComponent(string name, string title, string buttonText)
         {
-            contentPanel = new TableLayoutPanel();
-            panelControl = new PanelControl();
             pageHeader1 = new PageHeader();
             titleLabel = new LabelControl();
             lblMessage = new LabelControl();
@@ -56,28 +79,7 @@ namespace MileNor.Core.Pages
             btnContinue.Text = buttonText;
             btnContinue.Click += btnContinue_Click;
 
-            contentPanel.ColumnCount = 1;
-            contentPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
-            contentPanel.Dock = DockStyle.Fill;
-            contentPanel.Name = "contentPanel";
-            foreach (Control control in new Control[] { pageHeader1, titleLabel, lblMessage, btnContinue })
-            {
-                control.Dock = DockStyle.Fill;
-                control.Margin = new Padding(10, 5, 10, 5);
-                contentPanel.RowStyles.Add(new RowStyle(SizeType.AutoSize));
-                contentPanel.Controls.Add(control);
-            }
-            contentPanel.RowCount = contentPanel.Controls.Count;
-
-            panelControl.Controls.Add(contentPanel);
-            panelControl.Dock = DockStyle.Fill;
-            panelControl.Name = "panelControl";
-
-            AutoScaleDimensions = new SizeF(6F, 13F);
-            AutoScaleMode = AutoScaleMode.Font;
-            Controls.Add(panelControl);
-            Name = name;
-            Size = new Size(352, 696);
+            LayOut(this, name, null, pageHeader1, titleLabel, lblMessage, btnContinue);
             ResumeLayout(false);
         }
     }

@@ -9,7 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
-using AdysTech.CredentialManager;
 using RestSharp;
 using RestSharp.Serializers.NewtonsoftJson;
 using Newtonsoft.Json;
@@ -64,23 +63,7 @@ namespace MileNor.Core.TwoMinuteWarning
             try
             {
                 if (!IsConnected)
-                {
-                    var cred = CredentialManager.GetCredentials(credentialTarget, CredentialType.Generic);
-                    // Saved credentials that fail are deleted, so the next call prompts.
-                    if (cred != null && !Login(cred.UserName, cred.Password))
-                        CredentialManager.RemoveCredentials(credentialTarget, CredentialType.Generic);
-                }
-
-                if (!IsConnected)
-                {
-                    using (var login = new Login() { Title = "Two Minute Warning Login" })
-                    {
-                        if (login.ShowDialog() == DialogResult.OK && Login(login.Username, login.Password) && login.RememberMe)
-                        {
-                            CredentialManager.SaveCredentials(credentialTarget, new NetworkCredential(login.Username, login.Password), CredentialType.Generic);
-                        }
-                    }
-                }
+                    Forms.Login.SignIn(credentialTarget, "Two Minute Warning Login", Login);
             }
             catch (Exception ex)
             {

@@ -5,6 +5,7 @@ using MileNor.Integrations.Core.Models.PlayVideoData;
 using System.Collections.Generic;
 using System.Linq;
 using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
+using ThunderPlayerType = MileNor.Core.ThunderCloud.ThunderPlayerType;
 
 namespace MileNor.Integrations.Core.Models.Catapult
 {

@@ -114,7 +114,16 @@ namespace MileNor.Servers
             }
             if (route.Equals("ai/chat", StringComparison.OrdinalIgnoreCase) && method == "POST")
             {
-                Reply(context, 200, Chat(ReadJson(request) as JObject ?? new JObject()));
+                var asked = ReadJson(request) as JObject ?? new JObject();
+                var answer = Chat(asked);
+                // Each exchange is kept, so a GET of ai/chat lists what was asked and answered.
+                Add(Items(hostKey + "/" + route), new JObject { ["request"] = asked, ["reply"] = answer["content"] });
+                Reply(context, 200, answer);
+                return;
+            }
+            if (route.Equals("ai/library/search", StringComparison.OrdinalIgnoreCase) && method == "POST")
+            {
+                Reply(context, 200, LibrarySearch(ReadJson(request) as JObject ?? new JObject()));
                 return;
             }
 
@@ -214,6 +223,22 @@ namespace MileNor.Servers
                 ["content"] = content,
                 ["promptTokens"] = messages.Sum(m => Words((string)m["content"] ?? string.Empty)),
                 ["completionTokens"] = Words(content),
+            };
+        }
+
+        /// <summary>The AI model's ranking of the candidate files it is sent: each file by the share of the query's words that its name, folder, pages and fields hold.</summary>
+        static JObject LibrarySearch(JObject request)
+        {
+            string[] Words(string text) => (text ?? string.Empty).ToLowerInvariant().Split(new[] { ' ', '\n', '\t', ',', '.', '-', '_', '|' }, StringSplitOptions.RemoveEmptyEntries);
+            var asked = Words((string)request["query"]).Distinct().ToList();
+            var ranking = (request["files"] as JArray ?? new JArray()).OfType<JObject>()
+                .Select(f => new { id = (string)f["id"], words = new HashSet<string>(Words(string.Join(" ", new[] { f["name"], f["folder"] }.Concat(f["pages"] ?? new JArray()).Concat((f["fields"] as JObject ?? new JObject()).Properties().Select(p => p.Value)).Select(t => (string)t)))) })
+                .Select(f => new { f.id, relevance = asked.Count == 0 ? 0d : asked.Count(w => f.words.Contains(w)) / (double)asked.Count })
+                .Where(f => f.relevance > 0).OrderByDescending(f => f.relevance).ToList();
+            return new JObject
+            {
+                ["responseVersion"] = 1, ["mode"] = "on", ["anyMatch"] = ranking.Select(r => r.relevance).DefaultIfEmpty(0).Max(),
+                ["ranking"] = new JArray(ranking.Select(r => new JObject { ["id"] = r.id, ["relevance"] = r.relevance })), ["filters"] = new JArray(),
             };
         }
 

@@ -179,5 +179,59 @@ namespace MileNor.Tests.Playbook
                 }
             }
         }
+
+        // The play selector's AI page: the user searches the play library (indexed as Startup does under the PlayIndex
+        // extension; the AI model stand-in ranks the results) and asks Explain: the page asks the AI model about the
+        // results it shows. (Showing the answer reads Control.DeviceDpi, which Mono's WinForms lacks: followed through the code.)
+        [Fact]
+        public void PlaySelectorAIPageAsksTheAIModelToExplainItsResults()
+        {
+            var plays = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "milenor-ai-" + Guid.NewGuid().ToString("N"))).FullName;
+            using (var server = new MileNor.Servers.HostServer())
+            {
+                var host = PaneJobTests.Start(new PowerPointApp(), "ppt");
+                try
+                {
+                    server.Start("AIModel");
+                    ((MileNor.Playbook.Settings)ServiceRegistry.Get<MileNor.Playbook.Interfaces.IPlaybookSettings>()).HostEnvironments = new Dictionary<string, string> { { "AIModel", "dev" } };
+                    var app = (Microsoft.Office.Interop.PowerPoint.Application)host.App.Application;
+                    var play = app.Presentations.Add();
+                    play.Slides.Add(1, Microsoft.Office.Interop.PowerPoint.PpSlideLayout.ppLayoutBlank);
+                    play.SaveAs(System.IO.Path.Combine(plays, "Trips Right.pptx"));
+                    play.Close();
+                    ServiceRegistry.SettingsService.Default.AddLibrary("Library", new MileNor.Core.Models.JALRITECLibrary(plays));
+
+                    // What Startup registers once the PlayIndex extension is licensed.
+                    ServiceRegistry.Add<IAIModelAPIService>(new MileNor.Integrations.Core.ClientAPIs.AIModelAPIService());
+                    ServiceRegistry.Add<IPlayLibraryIndexService>(new MileNor.Core.Indexing.PlayLibraryIndexService(
+                        () => ServiceRegistry.SettingsService.Default.Libraries["Library"], ServiceRegistry.AddInEnvironment.AppLocalDataPath,
+                        () => ServiceRegistry.SettingsService.Default.AddInColumnSets.Values.Where(v => v != null).SelectMany(v => v),
+                        new MileNor.Core.Indexing.AsposePlayFileReader(), null, ServiceRegistry.AddInEnvironment.AppDocumentsPath));
+                    ServiceRegistry.Add<ILibraryAIService>(new MileNor.Integrations.Core.ClientAPIs.LibraryAIService());
+
+                    host.Click("adxRibbonButtonTogglePanel");
+                    var pane = PaneJobTests.Pane<MileNor.Playbook.Addin.Taskpanes.PlaybookTaskPane>(host);
+                    ((ITaskPane)pane).SetActiveView("PlaySelectorAI");
+                    var page = All(pane).OfType<MileNor.Playbook.Pages.PlaySelectorAIPage>().Single();
+                    All(page).OfType<DevExpress.XtraEditors.ButtonEdit>().Single(c => c.Name == "txtQuery").Text = "trips";
+                    var status = All(page).OfType<DevExpress.XtraEditors.LabelControl>().Single(c => c.Name == "lblSearchStatus");
+                    PaneJobTests.Pump(() => status.Text == "Ranked by AI");
+                    Assert.Equal("Ranked by AI", status.Text);
+                    Assert.Equal("Trips Right.pptx", ((MileNor.Playbook.Core.Interfaces.ILibraryItem)All(page).OfType<DevExpress.XtraEditors.ImageListBoxControl>().Single().SelectedValue).Name);
+                    PaneJobTests.ClickBarItem(page, "bbtnExplain");
+
+                    var chats = new System.Net.WebClient { BaseAddress = MileNor.Servers.HostServer.DevHosts["AIModel"] };
+                    PaneJobTests.Pump(() => chats.DownloadString("ai/chat") != "[]");
+                    var asked = (string)Newtonsoft.Json.Linq.JArray.Parse(chats.DownloadString("ai/chat")).Single()["request"]["messages"].Last["content"];
+                    Assert.StartsWith("Search: trips", asked);
+                    Assert.Contains("1. Trips Right", asked);
+                }
+                finally
+                {
+                    PaneJobTests.Stop(host);
+                    System.IO.Directory.Delete(plays, true);
+                }
+            }
+        }
     }
 }

@@ -15,7 +15,7 @@ namespace MileNor.Servers
 {
     public sealed partial class HostServer : IDisposable
     {
-        /// <summary>The Dev endpoints of 003's HostService (Broker's is https and is not served), and LearnToWin's and Two Minute Warning's own addresses that their LearnToWinAPIHost and TwoMinuteWarningAPIHost settings point at.</summary>
+        /// <summary>The Dev endpoints of 003's HostService (Broker's is https), and LearnToWin's and Two Minute Warning's own addresses that their LearnToWinAPIHost and TwoMinuteWarningAPIHost settings point at.</summary>
         public static readonly Dictionary<string, string> DevHosts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
             { "Application", "http://localhost:7207/api/" }, { "Hudl", "http://localhost:7005/api/" },
@@ -23,7 +23,7 @@ namespace MileNor.Servers
             { "Video", "http://localhost:7222/api/" }, { "GoRout", "http://localhost:7039/api/" },
             { "LANTATRA", "http://localhost:7261/api/" }, { "AIModel", "http://localhost:7194/api/" },
             { "Conversion", "http://localhost:7262/api/" }, { "LearnToWin", "http://localhost:7301/api/coach/" },
-            { "TwoMinuteWarning", "http://localhost:7302/api/" },
+            { "TwoMinuteWarning", "http://localhost:7302/api/" }, { "Broker", "https://localhost:7258/api/" },
         };
 
         static readonly string[] TokenHeaders = { "x-ident-cookie", "x-user-token", "Authorization" };
@@ -44,6 +44,7 @@ namespace MileNor.Servers
         public void Start(string hostKey, string prefix)
         {
             var listener = new HttpListener();
+            if (prefix.StartsWith("https:", StringComparison.OrdinalIgnoreCase)) UseDevCertificate(new Uri(prefix).Port);
             listener.Prefixes.Add(prefix);
             listener.Start();
             _listeners.Add(listener);
@@ -105,6 +106,7 @@ namespace MileNor.Servers
             }
 
             if (hostKey.Equals("Catapult", StringComparison.OrdinalIgnoreCase) && Catapult(context, route)) return;
+            if (hostKey.Equals("Broker", StringComparison.OrdinalIgnoreCase) && Broker(context, route)) return;
             if (segments.Length == 3 && segments[0].Equals("lookups", StringComparison.OrdinalIgnoreCase) && segments[2].Equals("teams", StringComparison.OrdinalIgnoreCase) && method == "GET")
             {
                 Reply(context, 200, TokenValues(request).Select(t => _teamsByToken.TryGetValue(t, out var teams) ? teams : null).FirstOrDefault(t => t != null) ?? new JObject());
@@ -112,7 +114,16 @@ namespace MileNor.Servers
             }
             if (route.Equals("ai/chat", StringComparison.OrdinalIgnoreCase) && method == "POST")
             {
-                Reply(context, 200, Chat(ReadJson(request) as JObject ?? new JObject()));
+                var asked = ReadJson(request) as JObject ?? new JObject();
+                var answer = Chat(asked);
+                // Each exchange is kept, so a GET of ai/chat lists what was asked and answered.
+                Add(Items(hostKey + "/" + route), new JObject { ["request"] = asked, ["reply"] = answer["content"] });
+                Reply(context, 200, answer);
+                return;
+            }
+            if (route.Equals("ai/library/search", StringComparison.OrdinalIgnoreCase) && method == "POST")
+            {
+                Reply(context, 200, LibrarySearch(ReadJson(request) as JObject ?? new JObject()));
                 return;
             }
 
@@ -212,6 +223,22 @@ namespace MileNor.Servers
                 ["content"] = content,
                 ["promptTokens"] = messages.Sum(m => Words((string)m["content"] ?? string.Empty)),
                 ["completionTokens"] = Words(content),
+            };
+        }
+
+        /// <summary>The AI model's ranking of the candidate files it is sent: each file by the share of the query's words that its name, folder, pages and fields hold.</summary>
+        static JObject LibrarySearch(JObject request)
+        {
+            string[] Words(string text) => (text ?? string.Empty).ToLowerInvariant().Split(new[] { ' ', '\n', '\t', ',', '.', '-', '_', '|' }, StringSplitOptions.RemoveEmptyEntries);
+            var asked = Words((string)request["query"]).Distinct().ToList();
+            var ranking = (request["files"] as JArray ?? new JArray()).OfType<JObject>()
+                .Select(f => new { id = (string)f["id"], words = new HashSet<string>(Words(string.Join(" ", new[] { f["name"], f["folder"] }.Concat(f["pages"] ?? new JArray()).Concat((f["fields"] as JObject ?? new JObject()).Properties().Select(p => p.Value)).Select(t => (string)t)))) })
+                .Select(f => new { f.id, relevance = asked.Count == 0 ? 0d : asked.Count(w => f.words.Contains(w)) / (double)asked.Count })
+                .Where(f => f.relevance > 0).OrderByDescending(f => f.relevance).ToList();
+            return new JObject
+            {
+                ["responseVersion"] = 1, ["mode"] = "on", ["anyMatch"] = ranking.Select(r => r.relevance).DefaultIfEmpty(0).Max(),
+                ["ranking"] = new JArray(ranking.Select(r => new JObject { ["id"] = r.id, ["relevance"] = r.relevance })), ["filters"] = new JArray(),
             };
         }
 

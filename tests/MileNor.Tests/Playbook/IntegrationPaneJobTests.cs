@@ -107,5 +107,131 @@ namespace MileNor.Tests.Playbook
                 }
             }
         }
+
+        // A17 Hudl IQ: its sign-in is the HudlIq licence check, which the licence server stand-in refuses; from behind it
+        // (what the integration UI runs after the check, on the Broker's Dev endpoint), the page asks for games from the
+        // Broker stand-in's library, and the game the coach picks for the team shows the plays held for it, of the side picked.
+        [Fact]
+        public void HudlIqPageShowsTheBrokersPlaysOfTheGamePicked()
+        {
+            using (var server = new MileNor.Servers.HostServer())
+            {
+                var host = PaneJobTests.Start(new PowerPointApp(), "ppt");
+                void PickGame(object sender, EventArgs e)
+                {
+                    foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Integrations.Core.Forms.HudlIqGameSelectorForm>().Where(f => f.Visible).ToList())
+                    {
+                        All(form).OfType<MileNor.Core.Controls.DictionaryComboBox>().Single(c => c.Name == "cmbTeam").SelectedValue = "hs:2026:t1";
+                        All(form).OfType<DevExpress.XtraEditors.ListBoxControl>().Single(c => c.Name == "listGames").SelectedIndex = 0;
+                        All(form).OfType<DevExpress.XtraEditors.SimpleButton>().Single(b => b.Name == "btnAdd").PerformClick();
+                        All(form).OfType<DevExpress.XtraEditors.SimpleButton>().Single(b => b.Name == "btnOk").PerformClick();
+                    }
+                }
+                var picker = new Timer { Interval = 100 };
+                picker.Tick += PickGame;
+                picker.Start();
+                try
+                {
+                    server.Start("Broker");
+                    ((MileNor.Playbook.Settings)ServiceRegistry.Get<MileNor.Playbook.Interfaces.IPlaybookSettings>()).HostEnvironments = new Dictionary<string, string> { { "Broker", "dev" } };
+                    var web = new System.Net.WebClient { BaseAddress = MileNor.Servers.HostServer.DevHosts["Broker"] };
+                    void Post(string route, string json) { web.Headers[System.Net.HttpRequestHeader.ContentType] = "application/json"; web.UploadString(route, json); }
+                    Post("desktop/library/hudliq", "[{\"id\":\"hs:2026\",\"name\":\"2026\"},{\"id\":\"hs:2026:t1\",\"name\":\"Central\"},{\"id\":\"hs:2026:t1:g1\",\"name\":\"Week 1 vs Tigers\"},{\"id\":\"hs:2026:t2\",\"name\":\"Tigers\"}]");
+                    Post("desktop/plays", "[{\"id\":\"p1\",\"name\":\"Trips Right\",\"fields\":{\"jalritec.cutup.gamesource\":\"hs:2026:t1:g1\",\"jalritec.scout.odk\":\"O\",\"jalritec.scout.offensive_formation\":\"Trips\"}}," +
+                        "{\"id\":\"p2\",\"name\":\"Cover 3\",\"fields\":{\"jalritec.cutup.gamesource\":\"hs:2026:t1:g1\",\"jalritec.scout.odk\":\"D\"}},{\"id\":\"p3\",\"name\":\"Ace Blast\",\"fields\":{\"jalritec.cutup.gamesource\":\"hs:2026:t2:g7\",\"jalritec.scout.odk\":\"O\"}}]");
+                    Post("desktop/columns/hudliq", "{\"name\":\"Off Formation\",\"templateName\":\"jalritec.scout.offensive_formation\"}");
+
+                    // What Startup registers once the HudlIq extension is licensed.
+                    ServiceRegistry.Add<IHudlIqAPIService>(new MileNor.Integrations.Core.ClientAPIs.HudlIqAPIService());
+                    ServiceRegistry.Add<IPlayCardRenderService>(new MileNor.Integrations.Core.ClientAPIs.PlayCardRenderService());
+                    ServiceRegistry.Add<IHudlIqController>(new MileNor.Integrations.Core.Controllers.HudlIqController());
+                    ServiceRegistry.Get<IIntegrationUIController>().Show(MileNor.Core.Enums.ExtensionTypes.HudlIq);
+                    PaneJobTests.Pump(() => PaneJobTests.Messages.Any());
+                    Assert.Contains(PaneJobTests.Messages, m => m.Contains("Your license does not include Hudl IQ."));
+
+                    // After the check: the controller reads the columns, and the pane shows the Hudl IQ view (with a column set made).
+                    ServiceRegistry.Get<IHudlIqController>().PreLoadData();
+                    Assert.Equal("Off Formation", ((IIntegrationController)ServiceRegistry.Get<IHudlIqController>()).Columns.Single().Name);
+                    var columnSet = new MileNor.Core.Models.Settings.JALRITECColumnSet { Name = "Scout" };
+                    columnSet.Columns.Add(new MileNor.Core.Models.Settings.JALRITECColumnSet.JALRITECColumn { Name = "Off Formation", TemplateName = "jalritec.scout.offensive_formation" });
+                    ServiceRegistry.SettingsService.Default.TryGetIntegrationDataSetting("HudlIq", out IIntegrationDataSettings hudlIq);
+                    hudlIq.ColumnSets.Add(columnSet);
+                    var item = host.Module.Components.OfType<AddinExpress.PP.ADXPowerPointTaskPanesManager>().Single().Items.Cast<AddinExpress.PP.ADXPowerPointTaskPanesCollectionItem>()
+                        .Single(i => i.TaskPaneClassName == typeof(MileNor.Playbook.Addin.Taskpanes.IntegrationTaskPane).FullName);
+                    item.Enabled = true;
+                    var pane = (ITaskPane)(item.TaskPaneInstance ?? item.CreateTaskPaneInstance());
+                    pane.AllowShow();
+                    pane.ShowTaskPane();
+                    pane.SetActiveView("HudlIq");
+
+                    var page = All((Control)pane).OfType<MileNor.Integrations.Core.Pages.HudlIqPage>().Single();
+                    var tree = All(page).OfType<DevExpress.XtraTreeList.TreeList>().First();
+                    PaneJobTests.Pump(() => tree.GetNodeList().Count > 1);
+                    var game = tree.GetNodeList().Single(n => (string)n.GetValue(0) == "Week 1 vs Tigers");
+                    tree.FocusedNode = game;
+                    var grid = All(page).OfType<MileNor.Core.Controls.FrequencyGridControl>().Single();
+                    Assert.Equal(new[] { "Trips Right" }, MileNor.Playbook.Core.Models.Play.ToPlays(grid.GetAllRows()).Select(p => p.Name));
+                }
+                finally
+                {
+                    picker.Dispose();
+                    PaneJobTests.Stop(host);
+                }
+            }
+        }
+
+        // The play selector's AI page: the user searches the play library (indexed as Startup does under the PlayIndex
+        // extension; the AI model stand-in ranks the results) and asks Explain: the page asks the AI model about the
+        // results it shows. (Showing the answer reads Control.DeviceDpi, which Mono's WinForms lacks: followed through the code.)
+        [Fact]
+        public void PlaySelectorAIPageAsksTheAIModelToExplainItsResults()
+        {
+            var plays = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "milenor-ai-" + Guid.NewGuid().ToString("N"))).FullName;
+            using (var server = new MileNor.Servers.HostServer())
+            {
+                var host = PaneJobTests.Start(new PowerPointApp(), "ppt");
+                try
+                {
+                    server.Start("AIModel");
+                    ((MileNor.Playbook.Settings)ServiceRegistry.Get<MileNor.Playbook.Interfaces.IPlaybookSettings>()).HostEnvironments = new Dictionary<string, string> { { "AIModel", "dev" } };
+                    var app = (Microsoft.Office.Interop.PowerPoint.Application)host.App.Application;
+                    var play = app.Presentations.Add();
+                    play.Slides.Add(1, Microsoft.Office.Interop.PowerPoint.PpSlideLayout.ppLayoutBlank);
+                    play.SaveAs(System.IO.Path.Combine(plays, "Trips Right.pptx"));
+                    play.Close();
+                    ServiceRegistry.SettingsService.Default.AddLibrary("Library", new MileNor.Core.Models.JALRITECLibrary(plays));
+
+                    // What Startup registers once the PlayIndex extension is licensed.
+                    ServiceRegistry.Add<IAIModelAPIService>(new MileNor.Integrations.Core.ClientAPIs.AIModelAPIService());
+                    ServiceRegistry.Add<IPlayLibraryIndexService>(new MileNor.Core.Indexing.PlayLibraryIndexService(
+                        () => ServiceRegistry.SettingsService.Default.Libraries["Library"], ServiceRegistry.AddInEnvironment.AppLocalDataPath,
+                        () => ServiceRegistry.SettingsService.Default.AddInColumnSets.Values.Where(v => v != null).SelectMany(v => v),
+                        new MileNor.Core.Indexing.AsposePlayFileReader(), null, ServiceRegistry.AddInEnvironment.AppDocumentsPath));
+                    ServiceRegistry.Add<ILibraryAIService>(new MileNor.Integrations.Core.ClientAPIs.LibraryAIService());
+
+                    host.Click("adxRibbonButtonTogglePanel");
+                    var pane = PaneJobTests.Pane<MileNor.Playbook.Addin.Taskpanes.PlaybookTaskPane>(host);
+                    ((ITaskPane)pane).SetActiveView("PlaySelectorAI");
+                    var page = All(pane).OfType<MileNor.Playbook.Pages.PlaySelectorAIPage>().Single();
+                    All(page).OfType<DevExpress.XtraEditors.ButtonEdit>().Single(c => c.Name == "txtQuery").Text = "trips";
+                    var status = All(page).OfType<DevExpress.XtraEditors.LabelControl>().Single(c => c.Name == "lblSearchStatus");
+                    PaneJobTests.Pump(() => status.Text == "Ranked by AI");
+                    Assert.Equal("Ranked by AI", status.Text);
+                    Assert.Equal("Trips Right.pptx", ((MileNor.Playbook.Core.Interfaces.ILibraryItem)All(page).OfType<DevExpress.XtraEditors.ImageListBoxControl>().Single().SelectedValue).Name);
+                    PaneJobTests.ClickBarItem(page, "bbtnExplain");
+
+                    var chats = new System.Net.WebClient { BaseAddress = MileNor.Servers.HostServer.DevHosts["AIModel"] };
+                    PaneJobTests.Pump(() => chats.DownloadString("ai/chat") != "[]");
+                    var asked = (string)Newtonsoft.Json.Linq.JArray.Parse(chats.DownloadString("ai/chat")).Single()["request"]["messages"].Last["content"];
+                    Assert.StartsWith("Search: trips", asked);
+                    Assert.Contains("1. Trips Right", asked);
+                }
+                finally
+                {
+                    PaneJobTests.Stop(host);
+                    System.IO.Directory.Delete(plays, true);
+                }
+            }
+        }
     }
 }

@@ -131,11 +131,11 @@ namespace MileNor.Tests.Playbook
             /// <summary>A template of the slot groups in a new document, saved as the file.</summary>
             protected abstract void MakeTemplate(string file, params int[] groups);
 
-            /// <summary>Each group's slot (its count, title and drawing), made on the active slide or page with the add-in's template editor.</summary>
-            protected static void AddSlots(int[] groups)
+            /// <summary>Each group's slot (its count, title and drawing), made on the active slide or page with the template editor.</summary>
+            protected static void AddSlots(ITemplateEditorController editor, int[] groups)
             {
                 foreach (var group in groups)
-                    ServiceRegistry.Get<ITemplateEditorController>().AddTemplateItems(group, new List<TemplateItem>
+                    editor.AddTemplateItems(group, new List<TemplateItem>
                     {
                         new TemplateItem { ItemType = "Count", Size = new Size(40, 20) },
                         new TemplateItem { ItemType = "Title", Size = new Size(200, 20) },
@@ -190,13 +190,12 @@ namespace MileNor.Tests.Playbook
 
             protected override void MakeTemplate(string file, params int[] groups)
             {
-                var window = App.ActiveWindow;
-                var presentation = App.Presentations.Add();
+                var app = new PP.Application();
+                var presentation = app.Presentations.Add();
                 presentation.Slides.Add(1, PP.PpSlideLayout.ppLayoutBlank);
-                AddSlots(groups);
+                AddSlots(new MileNor.Playbook.Core.Controllers.PowerPointTemplateEditorController(app), groups);
                 presentation.SaveAs(file);
                 presentation.Close();
-                window.Activate();
             }
         }
 
@@ -459,7 +458,7 @@ namespace MileNor.Tests.Playbook
             protected override void MakeTemplate(string file, params int[] groups)
             {
                 var template = App.Documents.Add("");
-                AddSlots(groups);
+                AddSlots(ServiceRegistry.Get<ITemplateEditorController>(), groups);
                 template.SaveAs(file);
                 template.Close();
             }

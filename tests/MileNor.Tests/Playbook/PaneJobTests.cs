@@ -103,10 +103,6 @@ namespace MileNor.Tests.Playbook
             }
         }
 
-        // Mono's WinForms context posts through one control made on the first UI thread, which an earlier
-        // test's thread may have been: the play selector's awaited folder load continues on the pool instead.
-        private sealed class PoolContext : System.Threading.SynchronizationContext { }
-
         // A14: a template made on the slide or page with the pane's template editor and kept in the template library,
         // then a play of the play library added from the play selector: it fills the template's slot.
         [Theory]
@@ -145,7 +141,6 @@ namespace MileNor.Tests.Playbook
                 var page = All(pane).OfType<MileNor.Playbook.Pages.PlaySelectorPage>().Single();
                 var list = All(page).OfType<DevExpress.XtraEditors.ListBoxControl>().Single(c => c.Name == "lbItems");
                 // The user clicks the library's folder.
-                System.Threading.SynchronizationContext.SetSynchronizationContext(new PoolContext());
                 var folders = All(page).OfType<DevExpress.XtraTreeList.TreeList>().Single();
                 var folder = folders.FocusedNode;
                 folders.FocusedNode = null;

@@ -739,6 +739,8 @@ namespace Microsoft.Office.Interop.Visio
             var clipboard = Application.Clipboard;
             if (clipboard.Count == 0) throw new COMException("Requested operation is presently disabled: the clipboard is empty.");
             var pasted = clipboard.Select(s => AddClone(s)).ToList();
+            for (int i = 0; i < pasted.Count; i++)
+                pasted[i].ContainerMembers.AddRange(pasted.Where((s, j) => clipboard[i].ContainerMembers.Contains(clipboard[j].SourceId)).Select(s => s.ID));
             if (at.HasValue)
             {
                 var box = new Selection(this, pasted).PageBounds();

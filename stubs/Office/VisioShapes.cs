@@ -497,6 +497,8 @@ namespace Microsoft.Office.Interop.Visio
                 ContainerResize = ContainerResize
             };
             CellStore.CopyTo(copy.CellStore);
+            // A shape on the clipboard keeps its source's ID and members, so that a pasted container gets its pasted members.
+            if (page == null) { copy.SourceId = ID; copy.ContainerMembers.AddRange(ContainerMembers); }
             foreach (var child in ShapeList.Items) copy.ShapeList.Items.Add(child.Clone(page, copy.ShapeList));
             if (page != null)
                 foreach (var layer in LayerList)
@@ -513,6 +515,9 @@ namespace Microsoft.Office.Interop.Visio
         /// The layer names of a shape on the clipboard (which has no page).
         /// </summary>
         internal List<string> LayerNames;
+
+        /// <summary>The ID of the shape that a shape on the clipboard was copied from.</summary>
+        internal int SourceId;
     }
 
     internal struct RectangleD

@@ -333,6 +333,8 @@ namespace MileNor.Visio.Controllers
         {
             if (ActiveSlot != null && ActiveSlot.IsFilled)
             {
+                fillOptions.FlipDrawingLos = ActiveSlot.IsFlippedLos;
+                fillOptions.FlipDrawingHash = ActiveSlot.IsFlippedHash;
                 ActivePlayBook.UpdateSlotWithPlay((FileHelper)new FileInfo(ActiveSlot.FileName), ActiveSlot, fillOptions);
             }
         }

@@ -231,6 +231,31 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // B4 in Visio: Flip Drawing draws the selected play again turned over (the player, below its route, ends above
+        // it); Edit opens the play's file.
+        [Fact]
+        public void B4_FlipDrawing_TurnsTheSelectedPlayOverInVisio()
+        {
+            using (var older = new Older(new VisioApp()))
+            {
+                var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
+                var play = FillVisio(older);
+                older.Click("adxRibbonButtonAddTemplate");
+                older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+                var page = app.ActiveDocument.Pages[2];
+                app.ActiveWindow.Select(page.Shapes[1], (short)Microsoft.Office.Interop.Visio.VisSelectArgs.visSelect);
+                double Height(string shape) => page.Shapes[shape].get_CellsU("PinY").ResultIU;
+
+                older.Click("adxRibbonButtonFlipDrawing");
+                Assert.True(older.Module.PlaybookController.ActiveSlot.IsFlippedLos);
+                Assert.True(Height("Sheet.1") > Height("Sheet.2"));
+
+                older.Click("adxRibbonButtonEditPlay");
+                Assert.Equal("Trips.vsdx", app.ActiveDocument.Name);
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
         /// <summary>A template slide added with a play in its drawing box; its box selected, as a click on it does.</summary>
         private static PPT.Shape AddPlay(Older older, PPT.Application app, string play)
         {
@@ -345,6 +370,25 @@ namespace MileNor.Tests.Older
                 Assert.Equal(Microsoft.Office.Core.MsoShapeType.msoGroup, written.Slides[4].Shapes["Rectangle 5"].Type);
                 written.Close();
                 Assert.DoesNotContain(older.Messages, m => m.Contains("rror"));
+            }
+        }
+        // B6 Merge Files in Visio: a saved playbook's pages are appended to the active drawing and its plays numbered on.
+        [Fact]
+        public void B6_MergeFiles_AppendsThePlaybooksPagesInVisio()
+        {
+            using (var older = new Older(new VisioApp()))
+            {
+                var drawing = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument;
+                var play = FillVisio(older);
+                older.Click("adxRibbonButtonAddTemplate");
+                older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+                drawing.SaveAs(Path.Combine(older.Folder, "Week1.vsdx"));
+                File.Copy(drawing.FullName, older.FileAnswer = Path.Combine(older.Folder, "Week2.vsdx"));
+
+                older.Click("adxRibbonButtonMergeFiles");
+                Assert.Equal(4, drawing.Pages.Count);
+                Assert.Equal("2", drawing.Pages[4].Shapes["Plain.2"].Text);
+                Assert.Single(older.Messages); // the file dialog, answered
             }
         }
     }

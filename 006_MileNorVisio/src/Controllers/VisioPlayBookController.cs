@@ -198,8 +198,9 @@ namespace MileNor.Visio.Controllers
         public override void AddVideoToNextEmptySlot(VideoInfo video) { ActivePlayBook?.AddVideoToNextEmptySlot(video, FillOptions); }
         public override void InsertSelectedSlotWithVideo(VideoInfo video) { ActivePlayBook?.InsertSlotWithVideo(video, ActiveSlot, FillOptions); }
         public override void UpdateSelectedSlotWithVideo(VideoInfo video) { ActivePlayBook?.UpdateSlotWithVideo(video, ActiveSlot, FillOptions); }
-        public override bool PrepareVideoForOffline(string folder, string hostType, FillOptions fillOptions) { throw VideoNotSupported(); }
-        public override bool PrepareVideoForPresentation(ThunderPlayerSettings playerSettings, FillOptions fillOptions) { throw VideoNotSupported(); }
+        // As in PowerPoint, a drawing with no video has nothing to prepare.
+        public override bool PrepareVideoForOffline(string folder, string hostType, FillOptions fillOptions) { if (ActivePlayBook?.HasVideo != true) return false; throw VideoNotSupported(); }
+        public override bool PrepareVideoForPresentation(ThunderPlayerSettings playerSettings, FillOptions fillOptions) { if (ActivePlayBook?.HasVideo != true) return false; throw VideoNotSupported(); }
         public override string BuildPlaceHolderFilePath(string path, string name, string option = "") { throw VideoNotSupported(); }
         public override string BuildPlaceHolder(VideoInfo videoInfo) { throw VideoNotSupported(); }
         public override string BuildFieldBackgroundPlay(string path, string name, string imageFile, System.Windows.Size pageSize, Dictionary<string, string> playData) { throw VideoNotSupported(); }
@@ -484,14 +485,17 @@ namespace MileNor.Visio.Controllers
                 ActivePlayBook.UpdateSlotWithPlay(play, slot, FillOptions);
         }
 
+        /// <summary>Catapult's current data for the play, found by the LANTATRA play id in the play file's data, goes into the play file (as in PowerPoint).</summary>
         private bool UpdatePlayData(ISlot slot, string lantatraPlayIdColumn)
         {
-            if (TryGetPlayData(slot.PlayData, slot.FileName, lantatraPlayIdColumn, out var updateData))
-            {
-                ApplyPlayData(new FileInfo(slot.FileName), updateData);
-                return true;
-            }
-            return false;
+            var document = Application.Documents.OpenEx(slot.FileName, (short)(VisOpenSaveArgs.visOpenHidden | VisOpenSaveArgs.visOpenRO));
+            var data = document.Pages[1].GetPlayData();
+            document.Close();
+            Marshal.ReleaseComObject(document);
+            if (!TryGetPlayData(data, slot.FileName, lantatraPlayIdColumn, out var updateData)) return false;
+            foreach (var item in data.Where(x => !updateData.ContainsKey(x.Key))) updateData.Add(item.Key, item.Value);
+            ApplyPlayData(new FileInfo(slot.FileName), updateData);
+            return true;
         }
 
         /// <summary>Downloads the slot's play again by its LANTATRA id into the play's folder and puts it in the slot.</summary>

@@ -13,23 +13,26 @@ using Newtonsoft.Json.Linq;
 using OfficeHost;
 using Xunit;
 using PPT = Microsoft.Office.Interop.PowerPoint;
+using VIO = Microsoft.Office.Interop.Visio;
 
 namespace MileNor.Tests.Older
 {
     public class CatapultJobTests
     {
-        // B15 Refresh Play Data: the play in the selected slot (a template made with the template editor, the play
-        // added to it) names its LANTATRA play id in the column that the LANTATRA settings name; signed in to
+        // B15 Refresh Play Data, in both hosts: the play in the selected slot (a template made with the template editor,
+        // the play added to it) names its LANTATRA play id in the column that the LANTATRA settings name; signed in to
         // Catapult, that play's data is read from Catapult and written into the play's file. With no Catapult video
         // in the playbook, Prepare and Present says so.
-        [Fact]
-        public void RefreshPlayDataWritesCatapultsDataIntoThePlay()
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void RefreshPlayDataWritesCatapultsDataIntoThePlay(string hostName)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-catapult-" + Guid.NewGuid().ToString("N"))).FullName;
             var lantatra = MileNor.Settings.Default.LANTATRASettings;
             var savedColumn = lantatra.DataFileLANTATRAPlayIdColumn;
             using (var server = new HostServer())
-            using (var older = new OlderJobs(new PowerPointApp(), "Catapult"))
+            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp(), "Catapult"))
             {
                 server.Start("Catapult");
                 var web = new WebClient { BaseAddress = HostServer.DevHosts["Catapult"] };
@@ -41,36 +44,13 @@ namespace MileNor.Tests.Older
                 try
                 {
                     lantatra.DataFileLANTATRAPlayIdColumn = "playid";
-                    // A template made with the template editor (one drawing box), picked in the gallery and added.
-                    var app = (PPT.Application)older.Host.App.Application;
-                    var slide = app.ActivePresentation.Slides[1];
-                    older.Click("adxRibbonButtonAddContainer");
-                    slide.Shapes[slide.Shapes.Count].Select();
-                    older.Control<ADXRibbonEditBox>("adxRibbonEditBoxGroupNo").Change("1");
-                    older.Control<ADXRibbonComboBox>("adxRibbonComboBoxType").Change("Drawing");
-                    older.Click("adxRibbonButtonApply");
-                    app.ActivePresentation.SaveCopyAs(Path.Combine(folder, "Scout.pptx"));
-                    older.Module.TemplateController.TemplateFolder = folder;
-                    older.Control<ADXRibbonGallery>("adxRibbonGalleryTemplate").Select(0);
-                    older.Click("adxRibbonButtonAddTemplate");
-                    // A play drawing whose data names its LANTATRA play, put into the new slide's box and selected.
-                    var play = app.Presentations.Add(MsoTriState.msoFalse);
-                    var drawing = play.Slides.Add(1, PPT.PpSlideLayout.ppLayoutBlank);
-                    drawing.Shapes.AddShape(MsoAutoShapeType.msoShapeOval, 100, 300, 20, 20);
-                    PlayHelper.SetPlayData(drawing, new Dictionary<string, string> { { "playid", "41" }, { "down", "1" } });
-                    var playFile = Path.Combine(folder, "Trips Right.pptx");
-                    play.SaveAs(playFile);
-                    play.Close();
-                    older.Module.PlaybookController.AddPlayToNextEmptySlot(new FileHelper(playFile));
-                    var added = app.ActivePresentation.Slides[app.ActivePresentation.Slides.Count];
-                    added.Shapes.Cast<PPT.Shape>().Single(s => s.Type == MsoShapeType.msoGroup).Select();
+                    var data = new Dictionary<string, string> { { "playid", "41" }, { "down", "1" } };
+                    var playFile = hostName == "visio" ? AddVisioPlay(older, folder, data) : AddPowerPointPlay(older, folder, data);
 
                     older.Click("adxRibbonButtonCatapultRefreshPlayData");
                     older.Click("adxRibbonButtonCatapultPresent");
 
-                    var refreshed = app.Presentations.Open(playFile, MsoTriState.msoTrue, MsoTriState.msoFalse, MsoTriState.msoFalse);
-                    Assert.Equal("3", refreshed.Slides[1].GetPlayData()["down"]);
-                    refreshed.Close();
+                    Assert.Equal("3", PlayData(older, playFile)["down"]);
                     // Prepare and Present: the play holds no Catapult video.
                     older.AssertShown("The file does not contain videos for download");
                 }
@@ -82,6 +62,58 @@ namespace MileNor.Tests.Older
                     Directory.Delete(folder, true);
                 }
             }
+        }
+
+        /// <summary>A template made with the template editor (one drawing box) picked in the gallery and added; a play drawing with the data put into its box and selected.</summary>
+        private static string AddPowerPointPlay(OlderJobs older, string folder, Dictionary<string, string> data)
+        {
+            var app = (PPT.Application)older.Host.App.Application;
+            var slide = app.ActivePresentation.Slides[1];
+            older.Click("adxRibbonButtonAddContainer");
+            slide.Shapes[slide.Shapes.Count].Select();
+            older.Control<ADXRibbonEditBox>("adxRibbonEditBoxGroupNo").Change("1");
+            older.Control<ADXRibbonComboBox>("adxRibbonComboBoxType").Change("Drawing");
+            older.Click("adxRibbonButtonApply");
+            app.ActivePresentation.SaveCopyAs(Path.Combine(folder, "Scout.pptx"));
+            older.Module.TemplateController.TemplateFolder = folder;
+            older.Control<ADXRibbonGallery>("adxRibbonGalleryTemplate").Select(0);
+            older.Click("adxRibbonButtonAddTemplate");
+            var play = app.Presentations.Add(MsoTriState.msoFalse);
+            var drawing = play.Slides.Add(1, PPT.PpSlideLayout.ppLayoutBlank);
+            drawing.Shapes.AddShape(MsoAutoShapeType.msoShapeOval, 100, 300, 20, 20);
+            PlayHelper.SetPlayData(drawing, data);
+            var playFile = Path.Combine(folder, "Trips Right.pptx");
+            play.SaveAs(playFile);
+            play.Close();
+            older.Module.PlaybookController.AddPlayToNextEmptySlot(new FileHelper(playFile));
+            var added = app.ActivePresentation.Slides[app.ActivePresentation.Slides.Count];
+            added.Shapes.Cast<PPT.Shape>().Single(s => s.Type == MsoShapeType.msoGroup).Select();
+            return playFile;
+        }
+
+        /// <summary>In Visio: the template page added with the play drawing in its box, the box selected.</summary>
+        private static string AddVisioPlay(OlderJobs older, string folder, Dictionary<string, string> data)
+        {
+            var playFile = OlderPlaybookJobTests.FillVisio(older, folder, data);
+            older.Click("adxRibbonButtonAddTemplate");
+            older.Module.PlaybookController.AddPlayToNextEmptySlot(new FileHelper(playFile));
+            var window = ((VIO.Application)older.Host.App.Application).ActiveWindow;
+            window.Select(window.Page.Shapes[1], (short)VIO.VisSelectArgs.visSelect);
+            return playFile;
+        }
+
+        /// <summary>The play data stored in the play's file.</summary>
+        private static Dictionary<string, string> PlayData(OlderJobs older, string playFile)
+        {
+            if (older.Host.App.Application is VIO.Application visio)
+            {
+                var document = visio.Documents.Open(playFile);
+                try { return MileNor.Visio.Helpers.PlayHelper.GetPlayData(document.Pages[1]); }
+                finally { document.Close(); }
+            }
+            var refreshed = ((PPT.Application)older.Host.App.Application).Presentations.Open(playFile, MsoTriState.msoTrue, MsoTriState.msoFalse, MsoTriState.msoFalse);
+            try { return refreshed.Slides[1].GetPlayData(); }
+            finally { refreshed.Close(); }
         }
     }
 }

@@ -31,6 +31,7 @@ namespace MileNor.Tests.Older
                 jobs = new OlderJobs(app) { Answer = AnswerFile };
             }
 
+            public OlderJobs Jobs => jobs;
             public Host Host => jobs.Host;
             public MileNor.AddinModule Module => jobs.Module;
             /// <summary>The texts of the modal forms and messages it showed.</summary>
@@ -165,9 +166,11 @@ namespace MileNor.Tests.Older
 
         /// <summary>
         /// In Visio: a template of the add-in's containers (a drawing box and its count box) saved into the template
-        /// folder and picked in the gallery; and a play drawing (a player below its route) saved beside it.
+        /// folder and picked in the gallery; and a play drawing (a player below its route, with the play data given) saved beside it.
         /// </summary>
-        private static string FillVisio(Older older)
+        private static string FillVisio(Older older) => FillVisio(older.Jobs, older.Folder);
+
+        internal static string FillVisio(OlderJobs older, string folder, Dictionary<string, string> playData = null)
         {
             var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
             var template = app.Documents.Add("");
@@ -179,15 +182,16 @@ namespace MileNor.Tests.Older
                 older.Module.TemplateController.SelectionChanged(app.ActiveWindow);
                 older.Module.TemplateController.Apply("1", type, "");
             }
-            template.SaveAs(Path.Combine(older.Folder, "Scout.vsdx"));
+            template.SaveAs(Path.Combine(folder, "Scout.vsdx"));
             template.Close();
             var play = app.Documents.Add("");
             play.Pages[1].DrawOval(1, 1, 1.5, 1.5);
             play.Pages[1].DrawLine(1.25, 1.5, 1.25, 4);
-            var file = Path.Combine(older.Folder, "Trips.vsdx");
+            if (playData != null) MileNor.Visio.Helpers.PlayHelper.SetPlayData(play.Pages[1], playData);
+            var file = Path.Combine(folder, "Trips.vsdx");
             play.SaveAs(file);
             play.Close();
-            older.Module.TemplateController.TemplateFolder = older.Folder;
+            older.Module.TemplateController.TemplateFolder = folder;
             app.ActiveWindow.DeselectAll();
             older.Control<ADXRibbonGallery>("adxRibbonGalleryTemplate").Select(0);
             return file;

@@ -8,6 +8,9 @@ using Microsoft.Office.Interop.Visio;
 using MileNor.Core;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
+using MileNor.Core.Models.PlayVideoData;
+using MileNor.Core.Services;
+using PlayBookPlayList = MileNor.Playbook.Core.Models.PlayBookPlayList;
 using VideoInfo = MileNor.Core.VideoInfo;
 using MileNor.Core.PlayParser;
 using MileNor.Core.ThunderCloud;
@@ -245,6 +248,11 @@ namespace MileNor.Visio.Controllers
         /// </summary>
         public override void ExportToFolder(FillOptions fillOptions, ExportOptions exportOptions)
         {
+            if (exportOptions.ConvertType == ExportConversion.HudlPlaylist || exportOptions.ConvertType == ExportConversion.QwikCutPlaylist)
+            {
+                UploadPlaylist(exportOptions);
+                return;
+            }
             if (exportOptions.ConvertType != ExportConversion.L2WUpload)
                 throw new NotSupportedException("Visio does not support exporting the playbook to a folder; convert it to PowerPoint first.");
             var pages = Application.ActiveDocument.Pages;
@@ -270,6 +278,80 @@ namespace MileNor.Visio.Controllers
             if (failed.Count > 0)
                 message += Environment.NewLine + "The following files encountered errors during upload:" + Environment.NewLine + string.Join(Environment.NewLine, failed);
             MessageHandler.HandleInformation("Visio", message, false);
+        }
+
+        /// <summary>
+        /// As PowerPoint's playlist upload: a picture of each chosen page that has shapes and is not all videos goes to the
+        /// partner (QwikCut takes it as a clip), the videos of its slots by their ids, and the partner's playlist job is made.
+        /// </summary>
+        private void UploadPlaylist(ExportOptions exportOptions)
+        {
+            var upload = exportOptions.UploadOptions;
+            var pages = Application.ActiveDocument.Pages;
+            var playList = new List<PlayBookPlayList>();
+            var failed = new List<string>();
+            foreach (var pageNo in exportOptions.PagesToExport)
+            {
+                var page = pages[pageNo];
+                var slots = TemplateHelper.GetSlots(page).ToList();
+                var videos = slots.Select(x => x.GetVideoInfo()).Where(x => x != null).ToList();
+                if ((slots.Count == 0 || videos.Count < slots.Count) && page.Shapes.Count > 0)
+                {
+                    var imageFile = $"{upload.Name}-{playList.Count(x => x.SlideFile != null) + 1}.png";
+                    var first = slots.FirstOrDefault();
+                    var name = first?.Title?.Text;
+                    if (string.IsNullOrEmpty(name)) name = Path.GetFileNameWithoutExtension(first?.FileName ?? imageFile);
+                    var item = new PlayBookPlayList { Name = name, SlideFile = imageFile, SlideGuid = $"{Guid.NewGuid()}.png" };
+                    var imagePath = Path.Combine(Path.GetTempPath(), item.SlideGuid);
+                    page.Export(imagePath);
+                    try
+                    {
+                        if (exportOptions.ConvertType == ExportConversion.HudlPlaylist)
+                        {
+                            Core.Hudl.HudlAPIService.UploadPng(imagePath);
+                        }
+                        else
+                        {
+                            var size = new System.Windows.Size(page.PageSheet.get_CellsU("PageWidth").ResultIU * 96, page.PageSheet.get_CellsU("PageHeight").ResultIU * 96);
+                            var videoFile = FFmpegService.ImageToVideo(imagePath, size, false, true);
+                            try { Core.QwikCut.QwikCutAPIService.UploadMP4(videoFile); }
+                            finally { try { File.Delete(videoFile); } catch { } }
+                            item.SlideFile = Path.GetFileNameWithoutExtension(imageFile) + ".mp4";
+                            item.SlideGuid = Path.GetFileName(videoFile);
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        MessageHandler.HandleException("Visio", $"An Exception Occured uploading Image to {upload.Partner}!", e, true);
+                        failed.Add(item.SlideFile);
+                    }
+                    try { File.Delete(imagePath); } catch { }
+                    playList.Add(item);
+                }
+                playList.AddRange(videos.Select(x => new PlayBookPlayList { PlayId = x.Id, Name = x.Name }));
+                Marshal.ReleaseComObject(page);
+            }
+            Marshal.ReleaseComObject(pages);
+            var format = "{0:" + new string('0', playList.Count.ToString().Length) + "}";
+            for (int i = 0; i < playList.Count; i++) playList[i].FormattedNo = string.Format(format, i + 1);
+            var job = new UploadPlayListJob { Name = upload.Name, Email = upload.Email, Partner = upload.Partner, RootId = upload.RootId, PlayBookFolderId = upload.PlayBookFolderId, PlayList = playList };
+            if (exportOptions.ConvertType == ExportConversion.HudlPlaylist)
+            {
+                job.HudlFolder = upload.HudlFolder;
+                Core.Hudl.HudlAPIService.CreateJob(job);
+            }
+            else
+            {
+                job.QwikCutFolder = upload.QwikCutFolder;
+                Core.QwikCut.QwikCutAPIService.CreateJob(job);
+            }
+            var images = playList.Count(x => x.SlideFile != null) - failed.Count;
+            var videoCount = playList.Count(x => x.SlideFile == null);
+            var message = $"Uploaded {images + videoCount} Play Playlist - {images} Slide Image(s) and {videoCount} Play Video(s).  Job initiated to create {upload.Partner} Playlist {upload.Name} to Folder {upload.FolderName}.  An email will be sent to {upload.Email} when completed.";
+            if (failed.Count > 0)
+                MessageHandler.HandleWarning("Visio", message + Environment.NewLine + "The following Slide Images encountered errors during upload:" + Environment.NewLine + string.Join(Environment.NewLine, failed) + Environment.NewLine + "Please check the log for more details.");
+            else
+                MessageHandler.HandleInformation("Visio", message, false);
         }
 
         public override void ExportToStatusPro(IEnumerable<SVGPage> svgPages, PlayDiagramSettings playDiagramSettings)

@@ -3,38 +3,35 @@ using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using AdysTech.CredentialManager;
-using Microsoft.Office.Core;
 using MileNor.Core.Hudl;
 using MileNor.Servers;
 using OfficeHost;
 using Xunit;
-using PPT = Microsoft.Office.Interop.PowerPoint;
 
 namespace MileNor.Tests.Older
 {
     public class HudlJobTests
     {
-        // B14 Upload Playbook and View Jobs: signed in with the saved Hudl credentials, the playbook goes to the
-        // folder chosen in the Hudl panel: each slide's picture is uploaded and a playlist job is created, which
+        // B14 Upload Playbook and View Jobs, in both hosts: signed in with the saved Hudl credentials, the playbook goes to
+        // the folder chosen in the Hudl panel: each page's picture is uploaded and a playlist job is created, which
         // View Jobs lists. Without a playlist name the dialog does not let it upload; with no partner video in the
         // playbook, Prepare and Present says so.
-        [Fact]
-        public void PlaybookUploadedToTheChosenFolderIsListedInViewJobs()
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void PlaybookUploadedToTheChosenFolderIsListedInViewJobs(string hostName)
         {
             using (var server = new HostServer())
-            using (var older = new OlderJobs(new PowerPointApp(), "Hudl"))
+            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp(), "Hudl"))
             {
                 server.Start("Hudl");
                 OlderJobs.FillTeam("Hudl", team => "folders/" + team, "{ id: 'f7', name: 'Offense' }");
-                var presentation = ((PPT.Application)older.Host.App.Application).ActivePresentation;
-                for (int i = 1; i <= 2; i++)
-                    presentation.Slides.Add(i, PPT.PpSlideLayout.ppLayoutBlank).Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "Play " + i;
-                    presentation.Slides[1].Shapes[1].Select();
+                var pages = older.AddPlays("Play 1", "Play 2");
                 CredentialManager.SaveCredentials("JALRITEC.Hudl", new NetworkCredential("coach@example.org", "secret"));
                 try
                 {
                     older.Click("adxRibbonButtonHudlPanel");
-                    var folders = (TreeView)OlderJobs.All(older.Host.Window).Single(c => c.Name == "tvFolders" && c.FindForm()?.GetType().Name == "HudlPanel");
+                    var folders = older.Folders("HudlPanel");
                     folders.SelectedNode = folders.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Offense");
 
                     bool uploadWithoutName = true;
@@ -55,7 +52,7 @@ namespace MileNor.Tests.Older
                     older.Click("adxRibbonButtonHudlPresent");
 
                     Assert.False(uploadWithoutName);
-                    older.AssertShown($"Uploaded {presentation.Slides.Count} Play Playlist - {presentation.Slides.Count} Slide Image(s)");
+                    older.AssertShown($"Uploaded {pages} Play Playlist - {pages} Slide Image(s)");
                     older.AssertShown("to Folder Offense");
                     older.AssertShown("Hudl Upload Jobs");
                     // Prepare and Present: the playbook's plays hold no partner video.

@@ -9,6 +9,7 @@ using OfficeHost;
 using MileNor.Servers;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using PPT = Microsoft.Office.Interop.PowerPoint;
 
 namespace MileNor.Tests.Older
 {
@@ -85,6 +86,31 @@ namespace MileNor.Tests.Older
             Post("lookups/" + team, new JObject { ["id"] = "uploadconfig", ["supportsUpload"] = true });
             foreach (var lookup in new[] { "columns", "columnsets", "angles" }) Post("lookups/" + team + "/" + lookup, new JArray());
         }
+
+        /// <summary>
+        /// The host's new document given a page of its own for each play (a box naming it) after its first, the first
+        /// play selected; the count of its pages that hold shapes (PowerPoint's title slide holds placeholders).
+        /// </summary>
+        public int AddPlays(params string[] plays)
+        {
+            if (Host.App.Application is Microsoft.Office.Interop.Visio.Application visio)
+            {
+                var pages = visio.ActiveDocument.Pages;
+                foreach (var play in plays) pages.Add().DrawRectangle(1, 1, 3, 2).Text = play;
+                visio.ActiveWindow.Page = pages[2];
+                visio.ActiveWindow.Select(pages[2].Shapes[1], (short)Microsoft.Office.Interop.Visio.VisSelectArgs.visSelect);
+                return plays.Length;
+            }
+            var presentation = ((PPT.Application)Host.App.Application).ActivePresentation;
+            for (int i = 0; i < plays.Length; i++)
+                presentation.Slides.Add(i + 2, PPT.PpSlideLayout.ppLayoutBlank).Shapes.AddTextbox(Microsoft.Office.Core.MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = plays[i];
+            presentation.Slides[2].Shapes[1].Select();
+            return presentation.Slides.Count;
+        }
+
+        /// <summary>The folder tree of the partner's panel (in PowerPoint a task pane, in Visio a panel frame's).</summary>
+        public TreeView Folders(string panel) =>
+            (TreeView)Controls.SelectMany(c => new[] { c }.Concat(All(c))).Distinct().Single(c => c.Name == "tvFolders" && c.FindForm()?.GetType().Name == panel);
 
         /// <summary>Asserts that a form or message the add-in showed holds the text (the failure lists what it showed).</summary>
         public void AssertShown(string text) => Assert.True(Shown.Any(m => m.Contains(text)), "Not shown: " + text + "\n----\n" + string.Join("\n----\n", Shown));

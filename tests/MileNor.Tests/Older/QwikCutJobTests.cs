@@ -2,12 +2,10 @@ using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using AdysTech.CredentialManager;
-using Microsoft.Office.Core;
 using MileNor.Core.QwikCut;
 using MileNor.Servers;
 using OfficeHost;
 using Xunit;
-using PPT = Microsoft.Office.Interop.PowerPoint;
 
 namespace MileNor.Tests.Older
 {
@@ -15,25 +13,25 @@ namespace MileNor.Tests.Older
     {
         private static bool Clicked(Button button) { button.PerformClick(); return true; }
 
-        // B16 Upload Playbook and View Jobs: QwikCut takes video, so each slide's picture is made a clip (ffmpeg) and
-        // uploaded as .mp4; the playlist job goes to the folder chosen in the QwikCut panel, and View Jobs lists it;
-        // with no partner video in the playbook, Prepare and Present and Prepare for Offline say so.
-        [Fact]
-        public void PlaybookUploadedAsClipsIsListedInViewJobs()
+        // B16 Upload Playbook and View Jobs, in both hosts: QwikCut takes video, so each page's picture is made a clip
+        // (ffmpeg) and uploaded as .mp4; the playlist job goes to the folder chosen in the QwikCut panel, and View Jobs
+        // lists it; with no partner video in the playbook, Prepare and Present and Prepare for Offline say so.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void PlaybookUploadedAsClipsIsListedInViewJobs(string hostName)
         {
             using (var server = new HostServer())
-            using (var older = new OlderJobs(new PowerPointApp(), "QwikCut"))
+            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp(), "QwikCut"))
             {
                 server.Start("QwikCut");
                 OlderJobs.FillTeam("QwikCut", team => "folders/" + team + "/root/" + team, "{ id: 'g4', name: 'Game 4' }");
-                var presentation = ((PPT.Application)older.Host.App.Application).ActivePresentation;
-                presentation.Slides.Add(2, PPT.PpSlideLayout.ppLayoutBlank).Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "Trips Right";
-                presentation.Slides[2].Shapes[1].Select();
+                var pages = older.AddPlays("Trips Right");
                 CredentialManager.SaveCredentials("JALRITEC.QwikCut", new NetworkCredential("coach@example.org", "secret"), CredentialType.Generic);
                 try
                 {
                     older.Click("adxRibbonButtonQwikCutPanel");
-                    var folders = (TreeView)OlderJobs.All(older.Host.Window).Single(c => c.Name == "tvFolders" && c.FindForm()?.GetType().Name == "QwikCutPanel");
+                    var folders = older.Folders("QwikCutPanel");
                     folders.SelectedNode = folders.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Game 4");
                     older.Answer = form =>
                     {
@@ -52,7 +50,7 @@ namespace MileNor.Tests.Older
                     older.Answer = form => OlderJobs.All(form).OfType<Button>().FirstOrDefault(b => b.Text == "OK") is Button ok && Clicked(ok);
                     older.Click("adxRibbonButtonQwikCutOffline");
 
-                    older.AssertShown("Uploaded 2 Play Playlist - 2 Slide Image(s)");
+                    older.AssertShown($"Uploaded {pages} Play Playlist - {pages} Slide Image(s)");
                     older.AssertShown("to Folder Game 4");
                     older.AssertShown("QwikCut Upload Jobs");
                     // Prepare and Present: the playbook's plays hold no partner video.

@@ -253,6 +253,11 @@ namespace MileNor.Visio.Controllers
                 UploadPlaylist(exportOptions);
                 return;
             }
+            if (exportOptions.ConvertType == ExportConversion.PowerPointImages || exportOptions.ConvertType == ExportConversion.MileNorPdf)
+            {
+                ExportToVideoFolder(fillOptions, exportOptions);
+                return;
+            }
             if (exportOptions.ConvertType != ExportConversion.L2WUpload)
                 throw new NotSupportedException("Visio does not support exporting the playbook to a folder; convert it to PowerPoint first.");
             var pages = Application.ActiveDocument.Pages;
@@ -352,6 +357,48 @@ namespace MileNor.Visio.Controllers
                 MessageHandler.HandleWarning("Visio", message + Environment.NewLine + "The following Slide Images encountered errors during upload:" + Environment.NewLine + string.Join(Environment.NewLine, failed) + Environment.NewLine + "Please check the log for more details.");
             else
                 MessageHandler.HandleInformation("Visio", message, false);
+        }
+
+        /// <summary>
+        /// As PowerPoint's video export: each chosen page that has shapes is drawn as one picture, fitted and centred on a
+        /// slide of the export slide size, in a presentation of its own (or on the slides of one) in the export folder.
+        /// </summary>
+        private void ExportToVideoFolder(FillOptions options, ExportOptions exportOptions)
+        {
+            var fileName = DocumentName;
+            var format = exportOptions.ConvertType == ExportConversion.MileNorPdf ? Aspose.Slides.Export.SaveFormat.Pdf
+                : exportOptions.ExportFormat == Core.Enums.VideoExportFormat.PowerPoint ? Aspose.Slides.Export.SaveFormat.Ppt : Aspose.Slides.Export.SaveFormat.Pptx;
+            var pages = Application.ActiveDocument.Pages;
+            var page = 0;
+            Aspose.Slides.Presentation presentation = null;
+            foreach (var pageNo in exportOptions.PagesToExport)
+            {
+                var source = pages[pageNo];
+                if (!exportOptions.ExportOneFile) page++;
+                else if (page == 0) page = 1;
+                if (source.Shapes.Count > 0)
+                {
+                    var slide = presentation == null ? (presentation = new Aspose.Slides.Presentation()).Slides[0] : presentation.Slides.AddEmptySlide(null);
+                    float slideWidth = Constants.VideoExportWidth[options.ExportSlideSize], slideHeight = Constants.VideoExportHeight[options.ExportSlideSize];
+                    presentation.SlideSize.SetSize(slideWidth, slideHeight, Aspose.Slides.SlideSizeScaleType.DoNotScale);
+                    var imagePath = Path.Combine(exportOptions.ExportFolder, $"{fileName}-{page:00}.png");
+                    source.Export(imagePath);
+                    var image = presentation.Images.AddImage(File.ReadAllBytes(imagePath));
+                    try { File.Delete(imagePath); } catch { }
+                    var scale = Math.Min(slideWidth / image.Width, slideHeight / image.Height);
+                    slide.Shapes.AddPictureFrame(Aspose.Slides.ShapeType.Rectangle, (slideWidth - image.Width * scale) / 2, (slideHeight - image.Height * scale) / 2, image.Width * scale, image.Height * scale, image);
+                    if (!exportOptions.ExportOneFile)
+                    {
+                        presentation.Save(Path.Combine(exportOptions.ExportFolder, $"{fileName}-{page:00}{exportOptions.ExportFileExtension}"), format);
+                        presentation = null;
+                    }
+                }
+                Marshal.ReleaseComObject(source);
+            }
+            Marshal.ReleaseComObject(pages);
+            presentation?.Save(Path.Combine(exportOptions.ExportFolder, $"{fileName}-{1:00}{exportOptions.ExportFileExtension}"), format);
+            var names = page > 1 ? $"Filenames {fileName}-{1:00}{exportOptions.ExportFileExtension} - {fileName}-{page:00}{exportOptions.ExportFileExtension}" : $"Filename {fileName}-{1:00}{exportOptions.ExportFileExtension}";
+            MessageHandler.HandleInformation("Visio", $"Exported {page} file(s) to the folder {exportOptions.ExportFolder}.  {names}.", false);
         }
 
         public override void ExportToStatusPro(IEnumerable<SVGPage> svgPages, PlayDiagramSettings playDiagramSettings)

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Microsoft.Office.Core;
-using Microsoft.Office.Interop.PowerPoint;
 using MileNor.Core.Enums;
 using OfficeHost;
 using Xunit;
@@ -13,23 +11,23 @@ namespace MileNor.Tests.Older
     {
         private static bool Clicked(System.Windows.Forms.Button button) { button.PerformClick(); return true; }
 
-        // B7 Video: with no export folder, Export opens the video settings, which refuse a folder that does not
-        // exist; once one is set, each slide with shapes (not placeholders only) is written there as a presentation
-        // of its own, the slide drawn as one picture on the export slide size, and the add-in tells what it wrote.
-        [Fact]
-        public void ExportWritesEachSlideAsAPresentationOfItsPicture()
+        // B7 Video, in both hosts: with no export folder, Export opens the video settings, which refuse a folder that
+        // does not exist; once one is set, each page with shapes (not placeholders only) is written there as a presentation
+        // of its own, the page drawn as one picture on the export slide size, and the add-in tells what it wrote.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void ExportWritesEachSlideAsAPresentationOfItsPicture(string hostName)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-video-" + Guid.NewGuid().ToString("N"))).FullName;
             var settings = MileNor.Settings.Default;
             var saved = Tuple.Create(settings.VideoExportFolder, settings.VideoExportFormat, settings.VideoExportOneFile, settings.VideoExportSlideSize);
-            using (var older = new OlderJobs(new PowerPointApp()))
+            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp()))
             {
                 try
                 {
-                    var presentation = ((Application)older.Host.App.Application).ActivePresentation;
-                    // The new presentation's title slide, and a play.
-                    presentation.Slides.Add(2, PpSlideLayout.ppLayoutBlank).Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 100, 100, 200, 40).TextFrame.TextRange.Text = "Trips Right";
-                    presentation.Slides[2].Shapes[1].Select();
+                    // The new document's first page (PowerPoint's title slide), and a play.
+                    older.AddPlays("Trips Right");
                     settings.VideoExportFolder = Path.Combine(folder, "missing");
                     older.Answer = form => form.Controls.Find("btnOk", true).FirstOrDefault() is System.Windows.Forms.Button ok && Clicked(ok);
                     older.Click("adxRibbonButtonVideoExport");
@@ -41,9 +39,9 @@ namespace MileNor.Tests.Older
                     settings.VideoExportSlideSize = VideoExportSlideSize.Widescreen;
                     older.Click("adxRibbonButtonVideoExport");
 
-                    // The title slide holds only placeholders: it is skipped, but counted.
+                    // The first page holds only placeholders (or nothing): it is skipped, but counted.
                     var file = Assert.Single(Directory.GetFiles(folder));
-                    Assert.Equal(Path.GetFileNameWithoutExtension(presentation.Name) + "-02.pptx", Path.GetFileName(file));
+                    Assert.Equal(Path.GetFileNameWithoutExtension(older.Module.ActiveFilename) + "-02.pptx", Path.GetFileName(file));
                     using (var written = new Aspose.Slides.Presentation(file))
                     {
                         Assert.Equal(960, written.SlideSize.Size.Width);

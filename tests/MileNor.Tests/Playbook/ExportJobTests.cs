@@ -28,6 +28,25 @@ namespace MileNor.Tests.Playbook
     {
         private static Host Start(HostApp app) => Host.Start(app, typeof(MileNor.Playbook.Addin.AddinModule));
 
+        private static Host Start(string officeType) => Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
+
+        // A second slide or page holding a text shape, named (the slide's note, the page's name) as its text.
+        private static void AddPage(Host host, string text)
+        {
+            if (host.App.Application is Ppt.Application app)
+            {
+                var slide = app.ActivePresentation.Slides.Add(2, Ppt.PpSlideLayout.ppLayoutBlank);
+                slide.Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 10, 10, 200, 40).TextFrame.TextRange.Text = text;
+                slide.SetSlideNote(text);
+            }
+            else
+            {
+                var page = ((Vis.Application)host.App.Application).ActiveDocument.Pages.Add();
+                page.DrawRectangle(1, 1, 3, 2).Text = text;
+                page.Name = text;
+            }
+        }
+
         private static IPlaybookUIController UI => ServiceRegistry.Get<IPlaybookUIController>();
 
         private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
@@ -79,18 +98,18 @@ namespace MileNor.Tests.Playbook
             return () => { if (templates == null) libraries.Remove("Templates"); else libraries["Templates"] = templates; };
         }
 
-        // A9: the export dialog first refuses a range past the last slide, then exports the slide asked for.
-        [Fact]
-        public void ExportWritesTheSlidesOfTheRange()
+        // A9: the export dialog first refuses a range past the last slide or page, then exports the one asked for.
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void ExportWritesTheSlidesOfTheRange(string officeType)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a9-" + Guid.NewGuid().ToString("N"))).FullName;
-            var host = Start(new PowerPointApp());
+            var host = Start(officeType);
             try
             {
                 Assert.Empty(host.Errors);
-                var deck = ((Ppt.Application)host.App.Application).ActivePresentation;
-                deck.Slides.Add(2, Ppt.PpSlideLayout.ppLayoutBlank)
-                    .Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 10, 10, 200, 40).TextFrame.TextRange.Text = "Blast";
+                AddPage(host, "Blast");
 
                 var seen = Answering(UI.ExportFile, form =>
                 {
@@ -123,17 +142,19 @@ namespace MileNor.Tests.Playbook
         }
 
         // A12: the Excel export first refuses an export without columns, then writes the names (the
-        // slide notes) of the slides of its range.
-        [Fact]
-        public void ExportToExcelWritesTheSlideNames()
+        // slide notes, the page names) of the slides or pages of its range.
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void ExportToExcelWritesTheSlideNames(string officeType)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a12-" + Guid.NewGuid().ToString("N"))).FullName;
-            var host = Start(new PowerPointApp());
+            var host = Start(officeType);
             try
             {
-                var deck = ((Ppt.Application)host.App.Application).ActivePresentation;
-                deck.Slides[1].SetSlideNote("Trips Right");
-                deck.Slides.Add(2, Ppt.PpSlideLayout.ppLayoutBlank).SetSlideNote("Blast");
+                if (host.App.Application is Ppt.Application app)
+                    app.ActivePresentation.Slides[1].SetSlideNote("Trips Right");
+                AddPage(host, "Blast");
                 var output = Path.Combine(folder, "Plays.xlsx");
 
                 var seen = Answering(UI.ExportToExcel, form =>
@@ -164,22 +185,32 @@ namespace MileNor.Tests.Playbook
             }
         }
 
-        // A11: two decks merged, in the listed order, onto the end of the open presentation.
-        [Fact]
-        public void MergeFilesAddsTheDecksToTheOpenPresentation()
+        // A11: two decks or drawings merged, in the listed order, onto the end of the open presentation or drawing.
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void MergeFilesAddsTheDecksToTheOpenPresentation(string officeType)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a11-" + Guid.NewGuid().ToString("N"))).FullName;
             var files = new[] { "Trips", "Blast" }.Select(play =>
             {
+                var file = Path.Combine(folder, play + (officeType == "vis" ? ".vsdx" : ".pptx"));
+                if (officeType == "vis")
+                {
+                    var drawing = new Vis.Application().Documents.Add("");
+                    drawing.Pages[1].DrawRectangle(1, 1, 3, 2).Text = play;
+                    drawing.SaveAs(file);
+                    drawing.Close();
+                    return file;
+                }
                 var source = new Ppt.Application().Presentations.Add();
                 source.Slides.Add(1, Ppt.PpSlideLayout.ppLayoutBlank)
                     .Shapes.AddTextbox(MsoTextOrientation.msoTextOrientationHorizontal, 10, 10, 200, 40).TextFrame.TextRange.Text = play;
-                var file = Path.Combine(folder, play + ".pptx");
                 source.SaveAs(file);
                 source.Close();
                 return file;
             }).ToList();
-            var host = Start(new PowerPointApp());
+            var host = Start(officeType);
             try
             {
                 var mergeEnabledWithoutFiles = true;
@@ -200,7 +231,8 @@ namespace MileNor.Tests.Playbook
 
                 Assert.False(mergeEnabledWithoutFiles);
                 var texts = host.Dump().Split('\n').Select(l => l.Split('\t')).Where(l => l.Length > 2 && l[2] != "").Select(l => l[0] + ":" + l[2]);
-                Assert.Equal(new[] { "Slide 2:Trips", "Slide 3:Blast" }, texts);
+                // Visio keeps each merged page's name, made unique.
+                Assert.Equal(officeType == "vis" ? new[] { "Page-1 (1):Trips", "Page-1 (2):Blast" } : new[] { "Slide 2:Trips", "Slide 3:Blast" }, texts);
             }
             finally
             {
@@ -211,15 +243,16 @@ namespace MileNor.Tests.Playbook
 
         // A13 Export, run as the handler runs it after the advanced licence check: the pages picked
         // in the tree are exported, one file each.
-        [Fact]
-        public void AdvancedExportWritesThePickedPages()
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void AdvancedExportWritesThePickedPages(string officeType)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a13-" + Guid.NewGuid().ToString("N"))).FullName;
-            var host = Start(new PowerPointApp());
+            var host = Start(officeType);
             try
             {
-                var deck = ((Ppt.Application)host.App.Application).ActivePresentation;
-                deck.Slides.Add(2, Ppt.PpSlideLayout.ppLayoutBlank);
+                AddPage(host, "Blast");
                 var nextWithNothingPicked = true;
                 var seen = Answering(() =>
                 {

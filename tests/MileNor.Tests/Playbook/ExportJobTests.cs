@@ -78,20 +78,35 @@ namespace MileNor.Tests.Playbook
             return seen;
         }
 
-        /// <summary>A template library of one template, "Two Up": a slide of two drawing slots, as the add-in's
+        /// <summary>A template library of one template, "Two Up": a slide or page of two drawing slots, as the add-in's
         /// settings name it; returns what puts the settings' template libraries back.</summary>
-        private static Action UseTemplateLibrary(string folder)
+        private static Action UseTemplateLibrary(string folder, string officeType = "ppt")
         {
-            var template = new Ppt.Application().Presentations.Add();
-            var shapes = template.Slides.Add(1, Ppt.PpSlideLayout.ppLayoutBlank).Shapes;
-            for (var slot = 1; slot <= 2; slot++)
+            if (officeType == "vis")
             {
-                var shape = shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 20 + 340 * (slot - 1), 100, 320, 240);
-                shape.Tags.Add("User.MileNorType", "Drawing");
-                shape.Tags.Add("User.MileNorValue", slot.ToString());
+                var drawing = new Vis.Application().Documents.Add("");
+                for (var slot = 1; slot <= 2; slot++)
+                {
+                    var shape = drawing.Pages[1].DrawRectangle(1 + 4 * (slot - 1), 1, 4 + 4 * (slot - 1), 4);
+                    foreach (var cell in new[] { "MileNorType=Drawing", "MileNorValue=" + slot, "msvStructureType=Container" })
+                        shape.SetUserProperty(cell.Split('=')[0], cell.Split('=')[1]);
+                }
+                drawing.SaveAs(Path.Combine(folder, "Two Up.vsdx"));
+                drawing.Close();
             }
-            template.SaveAs(Path.Combine(folder, "Two Up.pptx"));
-            template.Close();
+            else
+            {
+                var template = new Ppt.Application().Presentations.Add();
+                var shapes = template.Slides.Add(1, Ppt.PpSlideLayout.ppLayoutBlank).Shapes;
+                for (var slot = 1; slot <= 2; slot++)
+                {
+                    var shape = shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 20 + 340 * (slot - 1), 100, 320, 240);
+                    shape.Tags.Add("User.MileNorType", "Drawing");
+                    shape.Tags.Add("User.MileNorValue", slot.ToString());
+                }
+                template.SaveAs(Path.Combine(folder, "Two Up.pptx"));
+                template.Close();
+            }
             var libraries = ServiceRegistry.SettingsService.Default.Libraries.Libraries;
             libraries.TryGetValue("Templates", out var templates);
             libraries["Templates"] = new List<JALRITECLibrary> { new JALRITECLibrary(folder) };
@@ -328,13 +343,15 @@ namespace MileNor.Tests.Playbook
         }
 
         // A13 Manager, run as the handler runs it after the advanced licence check: a page of the
-        // template picked in the manager goes into the presentation when the changes are applied.
-        [Fact]
-        public void AdvancedManagerStagesATemplatePage()
+        // template picked in the manager goes into the presentation or drawing when the changes are applied.
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void AdvancedManagerStagesATemplatePage(string officeType)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a13m-" + Guid.NewGuid().ToString("N"))).FullName;
-            var host = Start(new PowerPointApp());
-            var restore = UseTemplateLibrary(folder);
+            var host = Start(officeType);
+            var restore = UseTemplateLibrary(folder, officeType);
             try
             {
                 var applyWithNoChange = true;
@@ -356,10 +373,18 @@ namespace MileNor.Tests.Playbook
                 });
 
                 Assert.False(applyWithNoChange);
-                var deck = ((Ppt.Application)host.App.Application).ActivePresentation;
-                // The empty title slide takes the template.
-                Assert.Equal(1, deck.Slides.Count);
-                Assert.Equal(2, deck.Slides[1].Shapes.Cast<Ppt.Shape>().Count(x => x.Tags["User.MileNorType"] == "Drawing"));
+                // The empty title slide or first page takes the template.
+                if (host.App.Application is Ppt.Application app)
+                {
+                    Assert.Equal(1, app.ActivePresentation.Slides.Count);
+                    Assert.Equal(2, app.ActivePresentation.Slides[1].Shapes.Cast<Ppt.Shape>().Count(x => x.Tags["User.MileNorType"] == "Drawing"));
+                }
+                else
+                {
+                    var pages = ((Vis.Application)host.App.Application).ActiveDocument.Pages;
+                    Assert.Equal(1, pages.Count);
+                    Assert.Equal(2, pages[1].Shapes.Cast<Vis.Shape>().Count(x => x.GetUserPropertyAsString("MileNorType") == "Drawing"));
+                }
             }
             finally
             {

@@ -7,6 +7,7 @@
 // Mono's makecert, gives it to HttpListener for the port (Mono reads it from .mono/httplistener) and
 // trusts it for the current user (.mono/certs and .mono/new-certs), as a development machine trusts its own.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -68,8 +69,11 @@ namespace MileNor.Servers
             return false;
         }
 
+        /// <summary>The certificate files given to HttpListener for the ports served here, removed on Dispose.</summary>
+        readonly List<string> _portCertificates = new List<string>();
+
         /// <summary>Lets HttpListener serve https on the port with a trusted localhost certificate.</summary>
-        static void UseDevCertificate(int port)
+        void UseDevCertificate(int port)
         {
             var mono = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".mono");
             var listener = Directory.CreateDirectory(Path.Combine(mono, "httplistener")).FullName;
@@ -83,8 +87,11 @@ namespace MileNor.Servers
                     makecert.WaitForExit();
                 }
             }
-            File.Copy(cer, Path.Combine(listener, port + ".cer"), true);
-            File.Copy(pvk, Path.Combine(listener, port + ".pvk"), true);
+            foreach (var file in new[] { cer, pvk })
+            {
+                _portCertificates.Add(Path.Combine(listener, port + Path.GetExtension(file)));
+                File.Copy(file, _portCertificates.Last(), true);
+            }
 
             var certificate = new X509Certificate2(cer);
             var store = new X509Store(StoreName.Root, StoreLocation.CurrentUser);

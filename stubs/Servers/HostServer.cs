@@ -385,6 +385,7 @@ namespace MileNor.Servers
         public void Dispose()
         {
             foreach (var listener in _listeners) listener.Close();
+            foreach (var file in _portCertificates) File.Delete(file);
         }
     }
 }

@@ -559,9 +559,19 @@ namespace MileNor.Visio.Controllers
             Marshal.ReleaseComObject(document);
         }
 
+        /// <summary>
+        /// As PowerPoint's convert: the chosen pages' plays (blank slots kept) are laid out again, in order, on pages of the
+        /// selected template in a new drawing, which is saved as the destination and left open.
+        /// </summary>
         public override void ConvertTemplate(string destination, string template, FillOptions fillOptions, ExportOptions exportOptions)
         {
-            throw new NotSupportedException("Visio does not support converting the playbook to another template; convert it to PowerPoint first.");
+            var plays = ActivePlayBook.GetSlotInfo(exportOptions.PagesToExport, true).Select(x => string.IsNullOrEmpty(x.Filename) ? null : new FileHelper(x.Filename)).ToList();
+            var document = Application.Documents.Add("");
+            SelectionChanged(null);
+            UpdateTemplate();
+            UpdatePlaybookWithPlays(plays);
+            document.SaveAs(destination);
+            Marshal.ReleaseComObject(document);
         }
 
         public override void ConvertToPowerPoint(string filename, string template, bool useNewVisioFill, FillOptions options)

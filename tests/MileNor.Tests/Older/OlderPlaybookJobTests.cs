@@ -376,9 +376,10 @@ namespace MileNor.Tests.Older
                 Assert.DoesNotContain(older.Messages, m => m.Contains("rror"));
             }
         }
-        // B6 Merge Files in Visio: a saved playbook's pages are appended to the active drawing and its plays numbered on.
+        // B6 in Visio: Merge Files appends a saved playbook's pages to the active drawing and numbers its plays on; Convert
+        // Template writes the plays again on the gallery's template, a new drawing, read back.
         [Fact]
-        public void B6_MergeFiles_AppendsThePlaybooksPagesInVisio()
+        public void B6_MergeFilesAndConvertTemplate_WriteThePlaybookInVisio()
         {
             using (var older = new Older(new VisioApp()))
             {
@@ -392,7 +393,15 @@ namespace MileNor.Tests.Older
                 older.Click("adxRibbonButtonMergeFiles");
                 Assert.Equal(4, drawing.Pages.Count);
                 Assert.Equal("2", drawing.Pages[4].Shapes["Plain.2"].Text);
-                Assert.Single(older.Messages); // the file dialog, answered
+
+                var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
+                older.FileAnswer = Path.Combine(older.Folder, "Converted.vsdx");
+                older.Click("adxRibbonButtonTransferTemplate");
+                app.ActiveDocument.Close();
+                var written = app.Documents.Open(Path.Combine(older.Folder, "Converted.vsdx"));
+                Assert.Equal(2, written.Pages.Count);
+                Assert.Equal("2", written.Pages[2].Shapes["Plain.2"].Text);
+                Assert.Equal(2, older.Messages.Count); // the file dialogs, answered
             }
         }
     }

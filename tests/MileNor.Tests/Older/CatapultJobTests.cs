@@ -45,7 +45,7 @@ namespace MileNor.Tests.Older
                 {
                     lantatra.DataFileLANTATRAPlayIdColumn = "playid";
                     var data = new Dictionary<string, string> { { "playid", "41" }, { "down", "1" } };
-                    var playFile = hostName == "visio" ? AddVisioPlay(older, folder, data) : AddPowerPointPlay(older, folder, data);
+                    var playFile = hostName == "visio" ? OlderPlaybookJobTests.AddVisioPlay(older, folder, data) : AddPowerPointPlay(older, folder, data);
 
                     older.Click("adxRibbonButtonCatapultRefreshPlayData");
                     older.Click("adxRibbonButtonCatapultPresent");
@@ -88,17 +88,6 @@ namespace MileNor.Tests.Older
             older.Module.PlaybookController.AddPlayToNextEmptySlot(new FileHelper(playFile));
             var added = app.ActivePresentation.Slides[app.ActivePresentation.Slides.Count];
             added.Shapes.Cast<PPT.Shape>().Single(s => s.Type == MsoShapeType.msoGroup).Select();
-            return playFile;
-        }
-
-        /// <summary>In Visio: the template page added with the play drawing in its box, the box selected.</summary>
-        private static string AddVisioPlay(OlderJobs older, string folder, Dictionary<string, string> data)
-        {
-            var playFile = OlderPlaybookJobTests.FillVisio(older, folder, data);
-            older.Click("adxRibbonButtonAddTemplate");
-            older.Module.PlaybookController.AddPlayToNextEmptySlot(new FileHelper(playFile));
-            var window = ((VIO.Application)older.Host.App.Application).ActiveWindow;
-            window.Select(window.Page.Shapes[1], (short)VIO.VisSelectArgs.visSelect);
             return playFile;
         }
 

@@ -168,9 +168,7 @@ namespace MileNor.Tests.Older
         /// In Visio: a template of the add-in's containers (a drawing box and its count box) saved into the template
         /// folder and picked in the gallery; and a play drawing (a player below its route, with the play data given) saved beside it.
         /// </summary>
-        private static string FillVisio(Older older) => FillVisio(older.Jobs, older.Folder);
-
-        internal static string FillVisio(OlderJobs older, string folder, Dictionary<string, string> playData = null)
+        private static string FillVisio(OlderJobs older, string folder, Dictionary<string, string> playData = null)
         {
             var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
             var template = app.Documents.Add("");
@@ -197,6 +195,17 @@ namespace MileNor.Tests.Older
             return file;
         }
 
+        /// <summary>In Visio: the template page added with the play drawing in its box, the box selected; the play's file.</summary>
+        internal static string AddVisioPlay(OlderJobs older, string folder, Dictionary<string, string> playData = null)
+        {
+            var play = FillVisio(older, folder, playData);
+            older.Click("adxRibbonButtonAddTemplate");
+            older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+            var window = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveWindow;
+            window.Select(window.Page.Shapes[1], (short)Microsoft.Office.Interop.Visio.VisSelectArgs.visSelect);
+            return play;
+        }
+
         // B3 Templates in Visio: the template picked in the gallery is added as a new page.
         [Fact]
         public void B3_AddTemplate_AddsTheGalleryTemplateAsAPageInVisio()
@@ -204,7 +213,7 @@ namespace MileNor.Tests.Older
             using (var older = new Older(new VisioApp()))
             {
                 var drawing = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument;
-                FillVisio(older);
+                FillVisio(older.Jobs, older.Folder);
                 older.Click("adxRibbonButtonAddTemplate");
 
                 Assert.Equal(2, drawing.Pages.Count);
@@ -221,9 +230,7 @@ namespace MileNor.Tests.Older
             using (var older = new Older(new VisioApp()))
             {
                 var drawing = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument;
-                var play = FillVisio(older);
-                older.Click("adxRibbonButtonAddTemplate");
-                older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+                AddVisioPlay(older.Jobs, older.Folder);
                 var page = drawing.Pages[2];
                 double Height(string shape) => page.Shapes[shape].get_CellsU("PinY").ResultIU;
                 Assert.True(Height("Sheet.1") < Height("Sheet.2"));
@@ -243,11 +250,8 @@ namespace MileNor.Tests.Older
             using (var older = new Older(new VisioApp()))
             {
                 var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
-                var play = FillVisio(older);
-                older.Click("adxRibbonButtonAddTemplate");
-                older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+                AddVisioPlay(older.Jobs, older.Folder);
                 var page = app.ActiveDocument.Pages[2];
-                app.ActiveWindow.Select(page.Shapes[1], (short)Microsoft.Office.Interop.Visio.VisSelectArgs.visSelect);
                 double Height(string shape) => page.Shapes[shape].get_CellsU("PinY").ResultIU;
 
                 older.Click("adxRibbonButtonFlipDrawing");
@@ -384,9 +388,7 @@ namespace MileNor.Tests.Older
             using (var older = new Older(new VisioApp()))
             {
                 var drawing = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument;
-                var play = FillVisio(older);
-                older.Click("adxRibbonButtonAddTemplate");
-                older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+                AddVisioPlay(older.Jobs, older.Folder);
                 drawing.SaveAs(Path.Combine(older.Folder, "Week1.vsdx"));
                 File.Copy(drawing.FullName, older.FileAnswer = Path.Combine(older.Folder, "Week2.vsdx"));
 

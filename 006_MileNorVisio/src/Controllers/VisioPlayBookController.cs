@@ -243,8 +243,8 @@ namespace MileNor.Visio.Controllers
         }
 
         /// <summary>
-        /// The LearnToWin export uploads a picture of each chosen page that has shapes, as PowerPoint's uploads its
-        /// slides; the other exports go through PowerPoint.
+        /// The partner playlists and the video export go as PowerPoint's do; the LearnToWin export uploads a picture of each
+        /// chosen page that has shapes, as PowerPoint's uploads its slides; the other exports go through PowerPoint.
         /// </summary>
         public override void ExportToFolder(FillOptions fillOptions, ExportOptions exportOptions)
         {

@@ -8,6 +8,9 @@ using Microsoft.Office.Interop.Visio;
 using MileNor.Core;
 using MileNor.Core.Helpers;
 using MileNor.Core.Models;
+using MileNor.Core.Models.PlayVideoData;
+using MileNor.Core.Services;
+using PlayBookPlayList = MileNor.Playbook.Core.Models.PlayBookPlayList;
 using VideoInfo = MileNor.Core.VideoInfo;
 using MileNor.Core.PlayParser;
 using MileNor.Core.ThunderCloud;
@@ -198,8 +201,9 @@ namespace MileNor.Visio.Controllers
         public override void AddVideoToNextEmptySlot(VideoInfo video) { ActivePlayBook?.AddVideoToNextEmptySlot(video, FillOptions); }
         public override void InsertSelectedSlotWithVideo(VideoInfo video) { ActivePlayBook?.InsertSlotWithVideo(video, ActiveSlot, FillOptions); }
         public override void UpdateSelectedSlotWithVideo(VideoInfo video) { ActivePlayBook?.UpdateSlotWithVideo(video, ActiveSlot, FillOptions); }
-        public override bool PrepareVideoForOffline(string folder, string hostType, FillOptions fillOptions) { throw VideoNotSupported(); }
-        public override bool PrepareVideoForPresentation(ThunderPlayerSettings playerSettings, FillOptions fillOptions) { throw VideoNotSupported(); }
+        // As in PowerPoint, a drawing with no video has nothing to prepare.
+        public override bool PrepareVideoForOffline(string folder, string hostType, FillOptions fillOptions) { if (ActivePlayBook?.HasVideo != true) return false; throw VideoNotSupported(); }
+        public override bool PrepareVideoForPresentation(ThunderPlayerSettings playerSettings, FillOptions fillOptions) { if (ActivePlayBook?.HasVideo != true) return false; throw VideoNotSupported(); }
         public override string BuildPlaceHolderFilePath(string path, string name, string option = "") { throw VideoNotSupported(); }
         public override string BuildPlaceHolder(VideoInfo videoInfo) { throw VideoNotSupported(); }
         public override string BuildFieldBackgroundPlay(string path, string name, string imageFile, System.Windows.Size pageSize, Dictionary<string, string> playData) { throw VideoNotSupported(); }
@@ -239,11 +243,21 @@ namespace MileNor.Visio.Controllers
         }
 
         /// <summary>
-        /// The LearnToWin export uploads a picture of each chosen page that has shapes, as PowerPoint's uploads its
-        /// slides; the other exports go through PowerPoint.
+        /// The partner playlists and the video export go as PowerPoint's do; the LearnToWin export uploads a picture of each
+        /// chosen page that has shapes, as PowerPoint's uploads its slides; the other exports go through PowerPoint.
         /// </summary>
         public override void ExportToFolder(FillOptions fillOptions, ExportOptions exportOptions)
         {
+            if (exportOptions.ConvertType == ExportConversion.HudlPlaylist || exportOptions.ConvertType == ExportConversion.QwikCutPlaylist)
+            {
+                UploadPlaylist(exportOptions);
+                return;
+            }
+            if (exportOptions.ConvertType == ExportConversion.PowerPointImages || exportOptions.ConvertType == ExportConversion.MileNorPdf)
+            {
+                ExportToVideoFolder(fillOptions, exportOptions);
+                return;
+            }
             if (exportOptions.ConvertType != ExportConversion.L2WUpload)
                 throw new NotSupportedException("Visio does not support exporting the playbook to a folder; convert it to PowerPoint first.");
             var pages = Application.ActiveDocument.Pages;
@@ -269,6 +283,122 @@ namespace MileNor.Visio.Controllers
             if (failed.Count > 0)
                 message += Environment.NewLine + "The following files encountered errors during upload:" + Environment.NewLine + string.Join(Environment.NewLine, failed);
             MessageHandler.HandleInformation("Visio", message, false);
+        }
+
+        /// <summary>
+        /// As PowerPoint's playlist upload: a picture of each chosen page that has shapes and is not all videos goes to the
+        /// partner (QwikCut takes it as a clip), the videos of its slots by their ids, and the partner's playlist job is made.
+        /// </summary>
+        private void UploadPlaylist(ExportOptions exportOptions)
+        {
+            var upload = exportOptions.UploadOptions;
+            var pages = Application.ActiveDocument.Pages;
+            var playList = new List<PlayBookPlayList>();
+            var failed = new List<string>();
+            foreach (var pageNo in exportOptions.PagesToExport)
+            {
+                var page = pages[pageNo];
+                var slots = TemplateHelper.GetSlots(page).ToList();
+                var videos = slots.Select(x => x.GetVideoInfo()).Where(x => x != null).ToList();
+                if ((slots.Count == 0 || videos.Count < slots.Count) && page.Shapes.Count > 0)
+                {
+                    var imageFile = $"{upload.Name}-{playList.Count(x => x.SlideFile != null) + 1}.png";
+                    var first = slots.FirstOrDefault();
+                    var name = first?.Title?.Text;
+                    if (string.IsNullOrEmpty(name)) name = Path.GetFileNameWithoutExtension(first?.FileName ?? imageFile);
+                    var item = new PlayBookPlayList { Name = name, SlideFile = imageFile, SlideGuid = $"{Guid.NewGuid()}.png" };
+                    var imagePath = Path.Combine(Path.GetTempPath(), item.SlideGuid);
+                    page.Export(imagePath);
+                    try
+                    {
+                        if (exportOptions.ConvertType == ExportConversion.HudlPlaylist)
+                        {
+                            Core.Hudl.HudlAPIService.UploadPng(imagePath);
+                        }
+                        else
+                        {
+                            var size = new System.Windows.Size(page.PageSheet.get_CellsU("PageWidth").ResultIU * 96, page.PageSheet.get_CellsU("PageHeight").ResultIU * 96);
+                            var videoFile = FFmpegService.ImageToVideo(imagePath, size, false, true);
+                            try { Core.QwikCut.QwikCutAPIService.UploadMP4(videoFile); }
+                            finally { try { File.Delete(videoFile); } catch { } }
+                            item.SlideFile = Path.GetFileNameWithoutExtension(imageFile) + ".mp4";
+                            item.SlideGuid = Path.GetFileName(videoFile);
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        MessageHandler.HandleException("Visio", $"An Exception Occured uploading Image to {upload.Partner}!", e, true);
+                        failed.Add(item.SlideFile);
+                    }
+                    try { File.Delete(imagePath); } catch { }
+                    playList.Add(item);
+                }
+                playList.AddRange(videos.Select(x => new PlayBookPlayList { PlayId = x.Id, Name = x.Name }));
+                Marshal.ReleaseComObject(page);
+            }
+            Marshal.ReleaseComObject(pages);
+            var format = "{0:" + new string('0', playList.Count.ToString().Length) + "}";
+            for (int i = 0; i < playList.Count; i++) playList[i].FormattedNo = string.Format(format, i + 1);
+            var job = new UploadPlayListJob { Name = upload.Name, Email = upload.Email, Partner = upload.Partner, RootId = upload.RootId, PlayBookFolderId = upload.PlayBookFolderId, PlayList = playList };
+            if (exportOptions.ConvertType == ExportConversion.HudlPlaylist)
+            {
+                job.HudlFolder = upload.HudlFolder;
+                Core.Hudl.HudlAPIService.CreateJob(job);
+            }
+            else
+            {
+                job.QwikCutFolder = upload.QwikCutFolder;
+                Core.QwikCut.QwikCutAPIService.CreateJob(job);
+            }
+            var images = playList.Count(x => x.SlideFile != null) - failed.Count;
+            var videoCount = playList.Count(x => x.SlideFile == null);
+            var message = $"Uploaded {images + videoCount} Play Playlist - {images} Slide Image(s) and {videoCount} Play Video(s).  Job initiated to create {upload.Partner} Playlist {upload.Name} to Folder {upload.FolderName}.  An email will be sent to {upload.Email} when completed.";
+            if (failed.Count > 0)
+                MessageHandler.HandleWarning("Visio", message + Environment.NewLine + "The following Slide Images encountered errors during upload:" + Environment.NewLine + string.Join(Environment.NewLine, failed) + Environment.NewLine + "Please check the log for more details.");
+            else
+                MessageHandler.HandleInformation("Visio", message, false);
+        }
+
+        /// <summary>
+        /// As PowerPoint's video export: each chosen page that has shapes is drawn as one picture, fitted and centred on a
+        /// slide of the export slide size, in a presentation of its own (or on the slides of one) in the export folder.
+        /// </summary>
+        private void ExportToVideoFolder(FillOptions options, ExportOptions exportOptions)
+        {
+            var fileName = DocumentName;
+            var format = exportOptions.ConvertType == ExportConversion.MileNorPdf ? Aspose.Slides.Export.SaveFormat.Pdf
+                : exportOptions.ExportFormat == Core.Enums.VideoExportFormat.PowerPoint ? Aspose.Slides.Export.SaveFormat.Ppt : Aspose.Slides.Export.SaveFormat.Pptx;
+            var pages = Application.ActiveDocument.Pages;
+            var page = 0;
+            Aspose.Slides.Presentation presentation = null;
+            foreach (var pageNo in exportOptions.PagesToExport)
+            {
+                var source = pages[pageNo];
+                if (!exportOptions.ExportOneFile) page++;
+                else if (page == 0) page = 1;
+                if (source.Shapes.Count > 0)
+                {
+                    var slide = presentation == null ? (presentation = new Aspose.Slides.Presentation()).Slides[0] : presentation.Slides.AddEmptySlide(null);
+                    float slideWidth = Constants.VideoExportWidth[options.ExportSlideSize], slideHeight = Constants.VideoExportHeight[options.ExportSlideSize];
+                    presentation.SlideSize.SetSize(slideWidth, slideHeight, Aspose.Slides.SlideSizeScaleType.DoNotScale);
+                    var imagePath = Path.Combine(exportOptions.ExportFolder, $"{fileName}-{page:00}.png");
+                    source.Export(imagePath);
+                    var image = presentation.Images.AddImage(File.ReadAllBytes(imagePath));
+                    try { File.Delete(imagePath); } catch { }
+                    var scale = Math.Min(slideWidth / image.Width, slideHeight / image.Height);
+                    slide.Shapes.AddPictureFrame(Aspose.Slides.ShapeType.Rectangle, (slideWidth - image.Width * scale) / 2, (slideHeight - image.Height * scale) / 2, image.Width * scale, image.Height * scale, image);
+                    if (!exportOptions.ExportOneFile)
+                    {
+                        presentation.Save(Path.Combine(exportOptions.ExportFolder, $"{fileName}-{page:00}{exportOptions.ExportFileExtension}"), format);
+                        presentation = null;
+                    }
+                }
+                Marshal.ReleaseComObject(source);
+            }
+            Marshal.ReleaseComObject(pages);
+            presentation?.Save(Path.Combine(exportOptions.ExportFolder, $"{fileName}-{1:00}{exportOptions.ExportFileExtension}"), format);
+            var names = page > 1 ? $"Filenames {fileName}-{1:00}{exportOptions.ExportFileExtension} - {fileName}-{page:00}{exportOptions.ExportFileExtension}" : $"Filename {fileName}-{1:00}{exportOptions.ExportFileExtension}";
+            MessageHandler.HandleInformation("Visio", $"Exported {page} file(s) to the folder {exportOptions.ExportFolder}.  {names}.", false);
         }
 
         public override void ExportToStatusPro(IEnumerable<SVGPage> svgPages, PlayDiagramSettings playDiagramSettings)
@@ -333,6 +463,8 @@ namespace MileNor.Visio.Controllers
         {
             if (ActiveSlot != null && ActiveSlot.IsFilled)
             {
+                fillOptions.FlipDrawingLos = ActiveSlot.IsFlippedLos;
+                fillOptions.FlipDrawingHash = ActiveSlot.IsFlippedHash;
                 ActivePlayBook.UpdateSlotWithPlay((FileHelper)new FileInfo(ActiveSlot.FileName), ActiveSlot, fillOptions);
             }
         }
@@ -427,9 +559,19 @@ namespace MileNor.Visio.Controllers
             Marshal.ReleaseComObject(document);
         }
 
+        /// <summary>
+        /// As PowerPoint's convert: the chosen pages' plays (blank slots kept) are laid out again, in order, on pages of the
+        /// selected template in a new drawing, which is saved as the destination and left open.
+        /// </summary>
         public override void ConvertTemplate(string destination, string template, FillOptions fillOptions, ExportOptions exportOptions)
         {
-            throw new NotSupportedException("Visio does not support converting the playbook to another template; convert it to PowerPoint first.");
+            var plays = ActivePlayBook.GetSlotInfo(exportOptions.PagesToExport, true).Select(x => string.IsNullOrEmpty(x.Filename) ? null : new FileHelper(x.Filename)).ToList();
+            var document = Application.Documents.Add("");
+            SelectionChanged(null);
+            UpdateTemplate();
+            UpdatePlaybookWithPlays(plays);
+            document.SaveAs(destination);
+            Marshal.ReleaseComObject(document);
         }
 
         public override void ConvertToPowerPoint(string filename, string template, bool useNewVisioFill, FillOptions options)
@@ -482,14 +624,17 @@ namespace MileNor.Visio.Controllers
                 ActivePlayBook.UpdateSlotWithPlay(play, slot, FillOptions);
         }
 
+        /// <summary>Catapult's current data for the play, found by the LANTATRA play id in the play file's data, goes into the play file (as in PowerPoint).</summary>
         private bool UpdatePlayData(ISlot slot, string lantatraPlayIdColumn)
         {
-            if (TryGetPlayData(slot.PlayData, slot.FileName, lantatraPlayIdColumn, out var updateData))
-            {
-                ApplyPlayData(new FileInfo(slot.FileName), updateData);
-                return true;
-            }
-            return false;
+            var document = Application.Documents.OpenEx(slot.FileName, (short)(VisOpenSaveArgs.visOpenHidden | VisOpenSaveArgs.visOpenRO));
+            var data = document.Pages[1].GetPlayData();
+            document.Close();
+            Marshal.ReleaseComObject(document);
+            if (!TryGetPlayData(data, slot.FileName, lantatraPlayIdColumn, out var updateData)) return false;
+            foreach (var item in data.Where(x => !updateData.ContainsKey(x.Key))) updateData.Add(item.Key, item.Value);
+            ApplyPlayData(new FileInfo(slot.FileName), updateData);
+            return true;
         }
 
         /// <summary>Downloads the slot's play again by its LANTATRA id into the play's folder and puts it in the slot.</summary>

@@ -31,6 +31,7 @@ namespace MileNor.Tests.Older
                 jobs = new OlderJobs(app) { Answer = AnswerFile };
             }
 
+            public OlderJobs Jobs => jobs;
             public Host Host => jobs.Host;
             public MileNor.AddinModule Module => jobs.Module;
             /// <summary>The texts of the modal forms and messages it showed.</summary>
@@ -165,9 +166,9 @@ namespace MileNor.Tests.Older
 
         /// <summary>
         /// In Visio: a template of the add-in's containers (a drawing box and its count box) saved into the template
-        /// folder and picked in the gallery; and a play drawing (a player below its route) saved beside it.
+        /// folder and picked in the gallery; and a play drawing (a player below its route, with the play data given) saved beside it.
         /// </summary>
-        private static string FillVisio(Older older)
+        private static string FillVisio(OlderJobs older, string folder, Dictionary<string, string> playData = null)
         {
             var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
             var template = app.Documents.Add("");
@@ -179,18 +180,30 @@ namespace MileNor.Tests.Older
                 older.Module.TemplateController.SelectionChanged(app.ActiveWindow);
                 older.Module.TemplateController.Apply("1", type, "");
             }
-            template.SaveAs(Path.Combine(older.Folder, "Scout.vsdx"));
+            template.SaveAs(Path.Combine(folder, "Scout.vsdx"));
             template.Close();
             var play = app.Documents.Add("");
             play.Pages[1].DrawOval(1, 1, 1.5, 1.5);
             play.Pages[1].DrawLine(1.25, 1.5, 1.25, 4);
-            var file = Path.Combine(older.Folder, "Trips.vsdx");
+            if (playData != null) MileNor.Visio.Helpers.PlayHelper.SetPlayData(play.Pages[1], playData);
+            var file = Path.Combine(folder, "Trips.vsdx");
             play.SaveAs(file);
             play.Close();
-            older.Module.TemplateController.TemplateFolder = older.Folder;
+            older.Module.TemplateController.TemplateFolder = folder;
             app.ActiveWindow.DeselectAll();
             older.Control<ADXRibbonGallery>("adxRibbonGalleryTemplate").Select(0);
             return file;
+        }
+
+        /// <summary>In Visio: the template page added with the play drawing in its box, the box selected; the play's file.</summary>
+        internal static string AddVisioPlay(OlderJobs older, string folder, Dictionary<string, string> playData = null)
+        {
+            var play = FillVisio(older, folder, playData);
+            older.Click("adxRibbonButtonAddTemplate");
+            older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+            var window = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveWindow;
+            window.Select(window.Page.Shapes[1], (short)Microsoft.Office.Interop.Visio.VisSelectArgs.visSelect);
+            return play;
         }
 
         // B3 Templates in Visio: the template picked in the gallery is added as a new page.
@@ -200,7 +213,7 @@ namespace MileNor.Tests.Older
             using (var older = new Older(new VisioApp()))
             {
                 var drawing = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument;
-                FillVisio(older);
+                FillVisio(older.Jobs, older.Folder);
                 older.Click("adxRibbonButtonAddTemplate");
 
                 Assert.Equal(2, drawing.Pages.Count);
@@ -217,9 +230,7 @@ namespace MileNor.Tests.Older
             using (var older = new Older(new VisioApp()))
             {
                 var drawing = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument;
-                var play = FillVisio(older);
-                older.Click("adxRibbonButtonAddTemplate");
-                older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+                AddVisioPlay(older.Jobs, older.Folder);
                 var page = drawing.Pages[2];
                 double Height(string shape) => page.Shapes[shape].get_CellsU("PinY").ResultIU;
                 Assert.True(Height("Sheet.1") < Height("Sheet.2"));
@@ -227,6 +238,28 @@ namespace MileNor.Tests.Older
                 older.Click("adxRibbonButtonFlipPlaybook");
 
                 Assert.True(Height("Sheet.1") > Height("Sheet.2"));
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
+        // B4 in Visio: Flip Drawing draws the selected play again turned over (the player, below its route, ends above
+        // it); Edit opens the play's file.
+        [Fact]
+        public void B4_FlipDrawing_TurnsTheSelectedPlayOverInVisio()
+        {
+            using (var older = new Older(new VisioApp()))
+            {
+                var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
+                AddVisioPlay(older.Jobs, older.Folder);
+                var page = app.ActiveDocument.Pages[2];
+                double Height(string shape) => page.Shapes[shape].get_CellsU("PinY").ResultIU;
+
+                older.Click("adxRibbonButtonFlipDrawing");
+                Assert.True(older.Module.PlaybookController.ActiveSlot.IsFlippedLos);
+                Assert.True(Height("Sheet.1") > Height("Sheet.2"));
+
+                older.Click("adxRibbonButtonEditPlay");
+                Assert.Equal("Trips.vsdx", app.ActiveDocument.Name);
                 Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
             }
         }
@@ -345,6 +378,32 @@ namespace MileNor.Tests.Older
                 Assert.Equal(Microsoft.Office.Core.MsoShapeType.msoGroup, written.Slides[4].Shapes["Rectangle 5"].Type);
                 written.Close();
                 Assert.DoesNotContain(older.Messages, m => m.Contains("rror"));
+            }
+        }
+        // B6 in Visio: Merge Files appends a saved playbook's pages to the active drawing and numbers its plays on; Convert
+        // Template writes the plays again on the gallery's template, a new drawing, read back.
+        [Fact]
+        public void B6_MergeFilesAndConvertTemplate_WriteThePlaybookInVisio()
+        {
+            using (var older = new Older(new VisioApp()))
+            {
+                var drawing = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument;
+                AddVisioPlay(older.Jobs, older.Folder);
+                drawing.SaveAs(Path.Combine(older.Folder, "Week1.vsdx"));
+                File.Copy(drawing.FullName, older.FileAnswer = Path.Combine(older.Folder, "Week2.vsdx"));
+
+                older.Click("adxRibbonButtonMergeFiles");
+                Assert.Equal(4, drawing.Pages.Count);
+                Assert.Equal("2", drawing.Pages[4].Shapes["Plain.2"].Text);
+
+                var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
+                older.FileAnswer = Path.Combine(older.Folder, "Converted.vsdx");
+                older.Click("adxRibbonButtonTransferTemplate");
+                app.ActiveDocument.Close();
+                var written = app.Documents.Open(Path.Combine(older.Folder, "Converted.vsdx"));
+                Assert.Equal(2, written.Pages.Count);
+                Assert.Equal("2", written.Pages[2].Shapes["Plain.2"].Text);
+                Assert.Equal(2, older.Messages.Count); // the file dialogs, answered
             }
         }
     }

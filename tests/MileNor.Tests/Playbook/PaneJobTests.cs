@@ -199,7 +199,7 @@ namespace MileNor.Tests.Playbook
         [Theory]
         [InlineData("ppt")]
         [InlineData("vis")]
-        public void PlayDataPaneImportsAScriptAndKeepsItOnThePresentation(string officeType)
+        public void PlayDataPaneImportsAScriptAndKeepsItOnTheDocument(string officeType)
         {
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pd-" + Guid.NewGuid().ToString("N"))).FullName;
             var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp(), officeType);

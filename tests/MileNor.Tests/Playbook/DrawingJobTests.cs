@@ -128,6 +128,9 @@ namespace MileNor.Tests.Playbook
                 return LibraryFactory.CreateItem(file);
             }
 
+            /// <summary>The first slot of the active slide or page, read anew, and a way back to its play selected.</summary>
+            public abstract (Func<ITemplateSlot> Slot, Action Select) Drawing();
+
             /// <summary>A template of the slot groups in a new document, saved as the file.</summary>
             protected abstract void MakeTemplate(string file, params int[] groups);
 
@@ -188,6 +191,12 @@ namespace MileNor.Tests.Playbook
                 return LibraryFactory.CreateItem(file);
             }
 
+            public override (Func<ITemplateSlot> Slot, Action Select) Drawing()
+            {
+                var slide = Slide;
+                return (() => Slot(slide), () => Back(slide, 0));
+            }
+
             protected override void MakeTemplate(string file, params int[] groups)
             {
                 var app = new PP.Application();
@@ -201,12 +210,14 @@ namespace MileNor.Tests.Playbook
 
         // A2 Panes: behind the licence check of the Play Editor button, the play editor pane opens
         // and closes (the button itself and the playbook pane: PlaybookAddinStartTests).
-        [Fact]
-        public void A2_PlayEditorPaneOpensAndClosesBehindTheLicenceCheck()
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void A2_PlayEditorPaneOpensAndClosesBehindTheLicenceCheck(string officeType)
         {
             OnSta(() =>
             {
-                var host = Host.Start(new PowerPointApp(), typeof(MileNor.Playbook.Addin.AddinModule));
+                var host = Host.Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp(), typeof(MileNor.Playbook.Addin.AddinModule));
                 try
                 {
                     var playEditor = ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorUIController>();
@@ -347,13 +358,15 @@ namespace MileNor.Tests.Playbook
         // A7 Catapult drawings: behind the Catapult extension's check (the controller registered
         // as Startup does under it), a drawing's play data is read again from Catapult by its
         // LANTATRA play id; with Catapult not set up, it says so.
-        [Fact]
-        public void A7_CatapultPlayDataIsReadAgainIntoTheDrawing()
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void A7_CatapultPlayDataIsReadAgainIntoTheDrawing(string officeType)
         {
             OnSta(() =>
             {
                 using (var server = new MileNor.Servers.HostServer())
-                using (var book = new PowerPointBook())
+                using (var book = officeType == "vis" ? (Book)new VisioBook() : new PowerPointBook())
                 {
                     server.Start("Catapult");
                     var settings = (MileNor.Playbook.Settings)ServiceRegistry.Get<IPlaybookSettings>();
@@ -373,8 +386,8 @@ namespace MileNor.Tests.Playbook
                     book.PickTemplate("One Up");
                     book.Controller.AddTemplate();
                     book.Add(book.Play("Trips Right"));
-                    var slide = book.Slide;
-                    book.Slot(slide).PlayData = new Dictionary<string, string> { { "lantatra.lantatra_playid", "41" } };
+                    var drawing = book.Drawing();
+                    drawing.Slot().PlayData = new Dictionary<string, string> { { "lantatra.lantatra_playid", "41" } };
                     settings.CatapultSettings = null;
                     Assert.Contains(Messages(() => catapult.RefreshDocument()), m => m.Contains("Catapult is not available"));
 
@@ -382,10 +395,10 @@ namespace MileNor.Tests.Playbook
                     AdysTech.CredentialManager.CredentialManager.SaveCredentials(MileNor.Core.Structs.CredentialTargets.Catapult, new System.Net.NetworkCredential("coach@example.org", "secret"));
                     try { Assert.True(api.Login()); }
                     finally { AdysTech.CredentialManager.CredentialManager.RemoveCredentials(MileNor.Core.Structs.CredentialTargets.Catapult); }
-                    book.Back(slide, 0);
-                    catapult.Refresh();
+                    drawing.Select();
+                    Assert.Empty(Messages(() => catapult.Refresh()));
 
-                    Assert.Equal("3", book.Slot(slide).PlayData["down"]);
+                    Assert.Equal("3", drawing.Slot().PlayData["down"]);
                 }
             });
         }
@@ -453,6 +466,13 @@ namespace MileNor.Tests.Playbook
                 document.SaveAs(file);
                 document.Close();
                 return LibraryFactory.CreateItem(file);
+            }
+
+            public override (Func<ITemplateSlot> Slot, Action Select) Drawing()
+            {
+                var page = App.ActivePage;
+                var window = App.ActiveWindow;
+                return (() => Slots(page).First(), () => { window.Activate(); window.DeselectAll(); window.Select(Picture(page), 2); });
             }
 
             protected override void MakeTemplate(string file, params int[] groups)

@@ -53,7 +53,7 @@ namespace MileNor.Tests.Playbook
                 Post(url, team => "folders/" + team, "{\"id\":\"f7\",\"name\":\"Offense\"}");
                 Post(url, team => "cutups/" + team + "/list/g1", "[{\"id\":\"p1\",\"name\":\"Trips Right\",\"playFieldValues\":{\"formation\":\"Trips\"}},{\"id\":\"p2\",\"name\":\"Ace Blast\",\"playFieldValues\":{\"formation\":\"Ace\"}}]");
                 Post(catapultUrl, team => "folders", "{\"id\":\"c1\",\"name\":\"Week 2 Cutups\"}");
-                var host = PaneJobTests.Start(new PowerPointApp(), "ppt");
+                var host = PaneJobTests.Start(new PowerPointApp());
                 Shown.Clear();
                 System.Windows.Forms.Application.Idle += CloseForms;
                 try
@@ -103,7 +103,7 @@ namespace MileNor.Tests.Playbook
                 finally
                 {
                     System.Windows.Forms.Application.Idle -= CloseForms;
-                    PaneJobTests.Stop(host);
+                    PaneJobTests.Stop();
                 }
             }
         }
@@ -116,7 +116,7 @@ namespace MileNor.Tests.Playbook
         {
             using (var server = new MileNor.Servers.HostServer())
             {
-                var host = PaneJobTests.Start(new PowerPointApp(), "ppt");
+                var host = PaneJobTests.Start(new PowerPointApp());
                 void PickGame(object sender, EventArgs e)
                 {
                     foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Integrations.Core.Forms.HudlIqGameSelectorForm>().Where(f => f.Visible).ToList())
@@ -175,7 +175,7 @@ namespace MileNor.Tests.Playbook
                 finally
                 {
                     picker.Dispose();
-                    PaneJobTests.Stop(host);
+                    PaneJobTests.Stop();
                 }
             }
         }
@@ -189,7 +189,7 @@ namespace MileNor.Tests.Playbook
             var plays = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "milenor-ai-" + Guid.NewGuid().ToString("N"))).FullName;
             using (var server = new MileNor.Servers.HostServer())
             {
-                var host = PaneJobTests.Start(new PowerPointApp(), "ppt");
+                var host = PaneJobTests.Start(new PowerPointApp());
                 try
                 {
                     server.Start("AIModel");
@@ -228,7 +228,7 @@ namespace MileNor.Tests.Playbook
                 }
                 finally
                 {
-                    PaneJobTests.Stop(host);
+                    PaneJobTests.Stop();
                     System.IO.Directory.Delete(plays, true);
                 }
             }

@@ -75,14 +75,14 @@ namespace MileNor.Tests.Playbook
         }
 
         // The add-in started by the host, the messages it shows answered.
-        internal static Host Start(HostApp app, string officeType)
+        internal static Host Start(HostApp app)
         {
             Messages.Clear();
             System.Windows.Forms.Application.Idle += CloseMessages;
             return Host.Start(app, typeof(PlaybookAddinModule));
         }
 
-        internal static void Stop(Host host) => System.Windows.Forms.Application.Idle -= CloseMessages;
+        internal static void Stop() => System.Windows.Forms.Application.Idle -= CloseMessages;
 
         // Clicks a page's bar button as the user does, on the tool strip item that shows it.
         internal static void ClickBarItem(Control page, string field)
@@ -113,7 +113,7 @@ namespace MileNor.Tests.Playbook
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pb-" + Guid.NewGuid().ToString("N"))).FullName;
             var plays = Directory.CreateDirectory(Path.Combine(root, "Plays")).FullName;
             var templates = Directory.CreateDirectory(Path.Combine(root, "Templates")).FullName;
-            var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp(), officeType);
+            var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
             try
             {
                 SaveDrawing(host, Path.Combine(plays, "Trips Right"), "QB");
@@ -157,7 +157,7 @@ namespace MileNor.Tests.Playbook
             }
             finally
             {
-                Stop(host);
+                Stop();
                 Directory.Delete(root, true);
             }
         }
@@ -170,7 +170,7 @@ namespace MileNor.Tests.Playbook
         public void PlayEditorPanePutsALibraryDrawingOnTheSlide(string officeType)
         {
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pe-" + Guid.NewGuid().ToString("N"))).FullName;
-            var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp(), officeType);
+            var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
             try
             {
                 var playbook = host.App.Describe().First();
@@ -189,7 +189,7 @@ namespace MileNor.Tests.Playbook
             }
             finally
             {
-                Stop(host);
+                Stop();
                 Directory.Delete(root, true);
             }
         }
@@ -202,7 +202,7 @@ namespace MileNor.Tests.Playbook
         public void PlayDataPaneImportsAScriptAndKeepsItOnTheDocument(string officeType)
         {
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pd-" + Guid.NewGuid().ToString("N"))).FullName;
-            var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp(), officeType);
+            var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
             string csv = null;
             var inFolder = new HashSet<Form>();
             void Answer(object sender, EventArgs e)
@@ -246,7 +246,7 @@ namespace MileNor.Tests.Playbook
             finally
             {
                 System.Windows.Forms.Application.Idle -= Answer;
-                Stop(host);
+                Stop();
                 Directory.Delete(root, true);
             }
         }
@@ -277,7 +277,7 @@ namespace MileNor.Tests.Playbook
                     foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Integrations.Core.Forms.IntegrationColumnSetsForm>().Where(f => f.Visible).ToList())
                         form.Close();
                 }
-                var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp(), officeType);
+                var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
                 System.Windows.Forms.Application.Idle += CloseColumnSets;
                 try
                 {
@@ -300,7 +300,7 @@ namespace MileNor.Tests.Playbook
                 finally
                 {
                     System.Windows.Forms.Application.Idle -= CloseColumnSets;
-                    Stop(host);
+                    Stop();
                 }
             }
         }

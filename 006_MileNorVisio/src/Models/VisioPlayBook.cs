@@ -50,9 +50,9 @@ namespace MileNor.Visio.Models
         {
             Window = window;
             var doc = window.Document;
-            var n = DocumentHelper.GetUserProperyAsInt(doc, "StartNumber");
-            if (n.HasValue)
-                startNumber = n.Value;
+            // UpdateNumbering writes the start number as text (quoted), so it is read back as text.
+            if (int.TryParse(ShapeHelper.GetUserProperyAsString(doc.DocumentSheet, "StartNumber"), out int n))
+                startNumber = n;
             else
                 startNumber = 1;
             filename = doc.Name;

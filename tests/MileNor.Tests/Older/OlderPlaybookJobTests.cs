@@ -264,6 +264,30 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // B3 in Visio: the start number is kept with the drawing: after switching to another drawing and back, the plays
+        // are numbered on from it.
+        [Fact]
+        public void B3_StartNumber_SurvivesSwitchingWindowsInVisio()
+        {
+            using (var older = new Older(new VisioApp()))
+            {
+                var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
+                var playbook = app.ActiveWindow;
+                var drawing = app.ActiveDocument;
+                var play = AddVisioPlay(older.Jobs, older.Folder);
+                older.Control<ADXRibbonEditBox>("adxRibbonEditBoxStartNumber").Change("7");
+                app.Documents.Add("").Pages[1].DrawRectangle(1, 1, 2, 2);
+                app.ActiveWindow.SelectAll();
+                playbook.Activate();
+                playbook.Select(playbook.Page.Shapes[1], (short)Microsoft.Office.Interop.Visio.VisSelectArgs.visSelect);
+
+                older.Click("adxRibbonButtonAddTemplate");
+                older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+                Assert.Equal(new[] { "7", "8" }, new[] { 2, 3 }.Select(i => drawing.Pages[i].Shapes["Plain.2"].Text));
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
         /// <summary>A template slide added with a play in its drawing box; its box selected, as a click on it does.</summary>
         private static PPT.Shape AddPlay(Older older, PPT.Application app, string play)
         {

@@ -263,12 +263,14 @@ namespace MileNor.Visio.Controllers
             var pages = Application.ActiveDocument.Pages;
             var failed = new List<string>();
             var count = 0;
+            var uploads = 0;
             foreach (var pageNo in exportOptions.PagesToExport)
             {
                 var page = pages[pageNo];
                 count++;
                 if (page.Shapes.Count > 0)
                 {
+                    uploads++;
                     var imageFile = $"{DocumentName}-{count:00}.png";
                     var imagePath = Path.Combine(Path.GetTempPath(), imageFile);
                     page.Export(imagePath);
@@ -279,7 +281,7 @@ namespace MileNor.Visio.Controllers
                 Marshal.ReleaseComObject(page);
             }
             Marshal.ReleaseComObject(pages);
-            var message = $"Uploaded {count - failed.Count} file(s) of {count} to the LearnToWin folder {exportOptions.L2WExportFolder.Title}.";
+            var message = $"Uploaded {uploads - failed.Count} file(s) of {uploads} to the LearnToWin folder {exportOptions.L2WExportFolder.Title}.";
             if (failed.Count > 0)
                 message += Environment.NewLine + "The following files encountered errors during upload:" + Environment.NewLine + string.Join(Environment.NewLine, failed);
             MessageHandler.HandleInformation("Visio", message, false);

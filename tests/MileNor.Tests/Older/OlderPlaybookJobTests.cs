@@ -288,6 +288,47 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // LearnToWin's Export in Visio: a page with no shapes is not uploaded, and the summary counts the files uploaded.
+        [Fact]
+        public void LearnToWinExport_CountsTheUploadedPagesInVisio()
+        {
+            var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/coach/";
+            using (var server = new MileNor.Servers.HostServer())
+            using (var older = new Older(new VisioApp()))
+            {
+                server.Start("LearnToWin", url);
+                var settings = (MileNor.Core.Models.AddInSettings)MileNor.Core.ServiceRegistry.SettingsService.Default;
+                var saved = settings.LearnToWinAPIHost;
+                settings.LearnToWinAPIHost = url.TrimEnd('/');
+                try
+                {
+                    Assert.True(MileNor.Core.LearnToWin.LearnToWinAPIService.Login("coach@example.org", "secret"));
+                    var id = MileNor.Core.LearnToWin.LearnToWinAPIService.AddFolder("Week 1", new List<int>());
+                    var pages = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument.Pages;
+                    pages[1].DrawOval(1, 1, 1.5, 1.5);
+                    pages.Add();
+                    pages.Add().DrawOval(1, 1, 1.5, 1.5);
+                    older.Jobs.Answer = form =>
+                    {
+                        if (!(form is MileNor.Forms.Learn2WinSettings)) return false;
+                        var folders = (ListBox)form.Controls.Find("lbFolders", true).Single();
+                        folders.SelectedItem = folders.Items.Cast<MileNor.Core.LearnToWin.Folder>().Single(f => f.Id == id);
+                        ((Button)form.Controls.Find("btnOK", true).Single()).PerformClick();
+                        return true;
+                    };
+
+                    older.Click("adxRibbonButtonLearnToWinExport");
+
+                    Assert.Equal(2, MileNor.Core.LearnToWin.LearnToWinAPIService.GetFilesForFolder(id).Count());
+                    older.Jobs.AssertShown("Uploaded 2 file(s) of 2 ");
+                }
+                finally
+                {
+                    settings.LearnToWinAPIHost = saved;
+                }
+            }
+        }
+
         /// <summary>A template slide added with a play in its drawing box; its box selected, as a click on it does.</summary>
         private static PPT.Shape AddPlay(Older older, PPT.Application app, string play)
         {

@@ -215,13 +215,18 @@ namespace MileNor.Visio.Controllers
         public override void AddTemplate()
         {
             if (SelectedTemplate == null || activeVisioPlayBook == null) return;
+            AddTemplate(SelectedTemplate.Filename);
+        }
+
+        private void AddTemplate(string template)
+        {
             var document = Application.ActiveDocument;
             var pages = document.Pages;
             Dictionary<int, string> textBoxes = pages.Count > 0 ? TemplateHelper.GetTitleBoxesText(pages[pages.Count]) : null;
             var newPage = pages.Add();
             activeVisioPlayBook.Window.Page = newPage;
             ActivePlayBook.ViewChanged(newPage, true);
-            ApplyTemplate(textBoxes);
+            ApplyTemplate(textBoxes, template);
             Marshal.ReleaseComObject(newPage);
             Marshal.ReleaseComObject(pages);
             Marshal.ReleaseComObject(document);
@@ -233,7 +238,7 @@ namespace MileNor.Visio.Controllers
         {
             if (SelectedTemplate == null || activeVisioPlayBook == null) return;
             ActivePlayBook.ViewChanged(activeVisioPlayBook.Window.Page, true);
-            ApplyTemplate(null);
+            ApplyTemplate(null, SelectedTemplate.Filename);
             ChangeActiveSlot();
         }
 
@@ -563,15 +568,38 @@ namespace MileNor.Visio.Controllers
 
         /// <summary>
         /// As PowerPoint's convert: the chosen pages' plays (blank slots kept) are laid out again, in order, on pages of the
-        /// selected template in a new drawing, which is saved as the destination and left open.
+        /// given template in a new drawing, which is saved as the destination and left open. Each play keeps its slot's
+        /// flip, turned over again when the fill options flip the plays.
         /// </summary>
         public override void ConvertTemplate(string destination, string template, FillOptions fillOptions, ExportOptions exportOptions)
         {
-            var plays = ActivePlayBook.GetSlotInfo(exportOptions.PagesToExport, true).Select(x => string.IsNullOrEmpty(x.Filename) ? null : new FileHelper(x.Filename)).ToList();
+            var slots = ActivePlayBook.GetSlotInfo(exportOptions.PagesToExport, true).ToList();
+            var flipDrawingLos = fillOptions.FlipDrawingLos;
             var document = Application.Documents.Add("");
             SelectionChanged(null);
-            UpdateTemplate();
-            UpdatePlaybookWithPlays(plays);
+            ActivePlayBook.ViewChanged(activeVisioPlayBook.Window.Page, true);
+            ApplyTemplate(null, template);
+            try
+            {
+                foreach (var slotInfo in slots)
+                {
+                    if (ActivePlayBook.IsActiveFull) AddTemplate(template);
+                    var slot = activeVisioPlayBook.ActiveTemplate.GetNextAvailableSlot();
+                    if (string.IsNullOrEmpty(slotInfo.Filename))
+                    {
+                        ActivePlayBook.MakeSlotBlank(slot);
+                        continue;
+                    }
+                    fillOptions.FlipDrawingLos = flipDrawingLos ? !slotInfo.FlipDrawing : slotInfo.FlipDrawing;
+                    ActivePlayBook.UpdateSlotWithPlay(new FileHelper(slotInfo.Filename), slot, fillOptions);
+                    slot.IsFlippedLos = fillOptions.FlipDrawingLos;
+                }
+            }
+            finally
+            {
+                fillOptions.FlipDrawingLos = flipDrawingLos;
+            }
+            ActivePlayBook.UpdateNumbering();
             document.SaveAs(destination);
             Marshal.ReleaseComObject(document);
         }
@@ -650,14 +678,14 @@ namespace MileNor.Visio.Controllers
             }
         }
 
-        private void ApplyTemplate(Dictionary<int, string> textBoxes)
+        private void ApplyTemplate(Dictionary<int, string> textBoxes, string templateFile)
         {
             // The playbook and its page are held first: opening the template makes its window the active one, which
             // the window events follow.
             var playBook = activeVisioPlayBook;
             var page = playBook.Window.Page;
             var documents = Application.Documents;
-            var template = documents.Open(SelectedTemplate.Filename);
+            var template = documents.Open(templateFile);
             var window = Application.ActiveWindow;
             ((IPlayBook)playBook).ViewChanged(page, true);
             playBook.ApplyTemplate(window, textBoxes);

@@ -329,6 +329,30 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // B6 in Visio: Convert Template to a second template picked in the gallery keeps each play's flip: the flipped
+        // play (its player, below its route, above it) is drawn flipped in the new drawing.
+        [Fact]
+        public void B6_ConvertTemplate_KeepsTheFlipsInVisio()
+        {
+            using (var older = new Older(new VisioApp()))
+            {
+                var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
+                AddVisioPlay(older.Jobs, older.Folder);
+                older.Click("adxRibbonButtonFlipDrawing");
+                File.Copy(Path.Combine(older.Folder, "Scout.vsdx"), Path.Combine(older.Folder, "Wide.vsdx"));
+                older.Module.TemplateController.TemplateFolder = older.Folder;
+                older.Control<ADXRibbonGallery>("adxRibbonGalleryTemplate").Select(2); // Scout, Trips (the play), Wide
+
+                older.FileAnswer = Path.Combine(older.Folder, "Converted.vsdx");
+                older.Click("adxRibbonButtonTransferTemplate");
+                var page = app.ActiveDocument.Pages[1];
+                double Height(string shape) => page.Shapes[shape].get_CellsU("PinY").ResultIU;
+                Assert.Equal(1, page.Shapes["Plain"].get_CellsU("User.Flipped").ResultIU);
+                Assert.True(Height("Sheet.1") > Height("Sheet.2"));
+                Assert.Equal(1, older.Messages.Count); // the file dialog, answered
+            }
+        }
+
         /// <summary>A template slide added with a play in its drawing box; its box selected, as a click on it does.</summary>
         private static PPT.Shape AddPlay(Older older, PPT.Application app, string play)
         {

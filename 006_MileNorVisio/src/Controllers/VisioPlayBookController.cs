@@ -544,6 +544,7 @@ namespace MileNor.Visio.Controllers
         {
             if (ActiveSlot != null)
             {
+                CheckPlayFile(ActiveSlot, "Refresh LANTATRA Play Diagram");
                 ReimportLANTATRAPlayDiagram(ActiveSlot, importController, importOptions, fillOptions);
             }
         }
@@ -657,25 +658,52 @@ namespace MileNor.Visio.Controllers
         /// <summary>Catapult's current data for the play, found by the LANTATRA play id in the play file's data, goes into the play file (as in PowerPoint).</summary>
         private bool UpdatePlayData(ISlot slot, string lantatraPlayIdColumn)
         {
-            var document = Application.Documents.OpenEx(slot.FileName, (short)(VisOpenSaveArgs.visOpenHidden | VisOpenSaveArgs.visOpenRO));
-            var data = document.Pages[1].GetPlayData();
-            document.Close();
-            Marshal.ReleaseComObject(document);
+            var data = GetPlayData(slot.FileName);
             if (!TryGetPlayData(data, slot.FileName, lantatraPlayIdColumn, out var updateData)) return false;
             foreach (var item in data.Where(x => !updateData.ContainsKey(x.Key))) updateData.Add(item.Key, item.Value);
             ApplyPlayData(new FileInfo(slot.FileName), updateData);
             return true;
         }
 
-        /// <summary>Downloads the slot's play again by its LANTATRA id into the play's folder and puts it in the slot.</summary>
+        /// <summary>The play data on the first page of the play file.</summary>
+        private Dictionary<string, string> GetPlayData(string fileName)
+        {
+            var document = Application.Documents.OpenEx(fileName, (short)(VisOpenSaveArgs.visOpenHidden | VisOpenSaveArgs.visOpenRO));
+            var data = document.Pages[1].GetPlayData();
+            document.Close();
+            Marshal.ReleaseComObject(document);
+            return data;
+        }
+
+        /// <summary>
+        /// Downloads the slot's play again, by the LANTATRA id in its file's play data, into the play's folder and puts it
+        /// in the slot; plays with no id are skipped, and without import settings it says so (as in PowerPoint).
+        /// </summary>
         private void ReimportLANTATRAPlayDiagram(ISlot slot, IPFFImportController importController, ImportOptions importOptions, FillOptions fillOptions)
         {
-            if (slot.PlayData != null && !string.IsNullOrEmpty(fillOptions.LantatraPlayId) && slot.PlayData.TryGetValue(fillOptions.LantatraPlayId, out var playId))
+            var data = GetPlayData(slot.FileName);
+            if (data != null && !string.IsNullOrEmpty(fillOptions.LantatraPlayId) && data.TryGetValue(fillOptions.LantatraPlayId, out var playId) && !string.IsNullOrEmpty(playId))
             {
+                if (!importOptions.IsSetup)
+                {
+                    MessageHandler.HandleWarning("Visio", "Please setup your LANTATRA Import Settings before trying to Re-import a LANTATRA Play Diagram.");
+                    return;
+                }
                 importOptions.ToFolder = Path.GetDirectoryName(slot.FileName);
-                var filename = importController.DownloadPlay(new PlayToDownload { LantatraPlayId = playId, PlayFieldValues = slot.PlayData }, importOptions);
+                var filename = importController.DownloadPlay(new PlayToDownload { LantatraPlayId = playId, PlayFieldValues = data }, importOptions);
                 ActivePlayBook.UpdateSlotWithPlay((FileHelper)new FileInfo(filename), slot, fillOptions);
             }
+        }
+
+        /// <summary>
+        /// As in PowerPoint: the slot's play file is looked for (the library may have moved it, and the slot then follows it);
+        /// a file that is gone stops the function with PowerPoint's message.
+        /// </summary>
+        private void CheckPlayFile(ISlot slot, string function)
+        {
+            if (!libraryFileManager.TryFileExists(slot.FileName, out bool changed, out string newFilename))
+                throw new Exception($"The associated play does not exist at the file location {slot.FileName}.  Cannot perform {function} function.");
+            if (changed) slot.FileName = newFilename;
         }
 
         private void ApplyTemplate(Dictionary<int, string> textBoxes, string templateFile)

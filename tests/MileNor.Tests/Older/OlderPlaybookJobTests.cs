@@ -353,6 +353,39 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // B15 in Visio: Reimport Play Drawing and Reimport All read the play's LANTATRA id from its file's data (the
+        // column that the LANTATRA settings name) and, the diagram settings set up, download it again: the licence
+        // refused, the LANTATRA import says so.
+        [Theory]
+        [InlineData("adxRibbonButtonCatapultReimportPlayDrawing")]
+        [InlineData("adxRibbonButtonCatapultReimportAllPlayDrawings")]
+        public void B15_Reimport_ReadsTheLantatraIdFromThePlayFileInVisio(string button)
+        {
+            var lantatra = Settings.Default.LANTATRASettings;
+            var savedColumn = lantatra.DataFileLANTATRAPlayIdColumn;
+            var savedDiagram = lantatra.SelectedPlayDiagramSetting;
+            var diagram = new MileNor.Core.Models.PlayDiagramSettings { Name = "Scout", RenderSettings = new[] { new MileNor.Core.Models.RenderSettings() } };
+            using (var older = new Older(new VisioApp()))
+            {
+                try
+                {
+                    lantatra.DataFileLANTATRAPlayIdColumn = "playid";
+                    lantatra.PlayDiagramSettings.Add(diagram);
+                    lantatra.SelectedPlayDiagramSetting = diagram.Name;
+                    AddVisioPlay(older.Jobs, older.Folder, new Dictionary<string, string> { { "playid", "41" } });
+
+                    older.Click(button);
+                    older.Jobs.AssertShown("Not Licensed to Import LANTATRA!");
+                }
+                finally
+                {
+                    lantatra.DataFileLANTATRAPlayIdColumn = savedColumn;
+                    lantatra.PlayDiagramSettings.Remove(diagram);
+                    lantatra.SelectedPlayDiagramSetting = savedDiagram;
+                }
+            }
+        }
+
         /// <summary>A template slide added with a play in its drawing box; its box selected, as a click on it does.</summary>
         private static PPT.Shape AddPlay(Older older, PPT.Application app, string play)
         {

@@ -35,6 +35,8 @@ namespace MileNor.Visio.Controllers
         private readonly ILibraryFileManager libraryFileManager;
         private static bool powerPointInstalled;
         private VisioPlayBook activeVisioPlayBook = null;
+        /// <summary>The add-in's thread, on which a slot is filled again after its play was edited.</summary>
+        private static System.Windows.Forms.Form editForm;
 
         public VisioPlayBookController(IVApplication application, IPanelMenuController panelMenuController, ILicenseManager licenseManager, ILibraryFileManager libraryFileManager, bool powerPointInstalled) : base(licenseManager)
         {
@@ -434,24 +436,68 @@ namespace MileNor.Visio.Controllers
             CleanUpPlayCards(playCards);
         }
 
-        /// <summary>Opens the selected slot's play for editing, in its own window.</summary>
+        /// <summary>
+        /// As in PowerPoint: the slot's file is checked first, and the slot's flips go into the options with which the
+        /// slot is filled again once the edited play is closed.
+        /// </summary>
         public override void EditActivePlay(List<string> stencils, FillOptions fillOptions)
         {
-            if (ActiveSlot != null && !string.IsNullOrEmpty(ActiveSlot.FileName))
+            if (ActiveSlot != null)
             {
-                OpenPlay(ActiveSlot.FileName, stencils);
+                CheckPlayFile(ActiveSlot, "Edit");
+                fillOptions.FlipDrawingLos = ActiveSlot.IsFlippedLos;
+                fillOptions.FlipDrawingHash = ActiveSlot.IsFlippedHash;
+                VisioEdit(ActiveSlot, stencils, fillOptions);
             }
         }
 
         /// <summary>Saves a copy of the selected slot's play, puts the copy in the slot and opens it for editing.</summary>
         public override void SaveAsActivePlay(List<string> stencils, FillOptions fillOptions)
         {
-            if (ActiveSlot != null && SaveFileAs(ActiveSlot.FileName, out string outputFile))
+            if (ActiveSlot != null)
             {
-                ActivePlayBook.UpdateSlotWithPlay((FileHelper)new FileInfo(outputFile), ActiveSlot, fillOptions);
-                ChangeDrawingPath();
-                OpenPlay(outputFile, stencils);
+                CheckPlayFile(ActiveSlot, "Save As");
+                ISlot slot = ActiveSlot;
+                fillOptions.FlipDrawingLos = slot.IsFlippedLos;
+                if (SaveFileAs(slot.FileName, out string outputFile))
+                {
+                    ActivePlayBook.UpdateSlotWithPlay((FileHelper)new FileInfo(outputFile), slot, fillOptions);
+                    ChangeDrawingPath();
+                    VisioEdit(slot, stencils, fillOptions);
+                }
             }
+        }
+
+        /// <summary>
+        /// Opens the play in its own window. Where PowerPoint's edit waits in the background until the play's file is no
+        /// longer open, this one follows the application's document events: when the play's document closes (after the
+        /// user saved it, or not), the slot is filled again from the file through FillSlotInvoke, with the given options,
+        /// on the add-in's thread once the close is done.
+        /// </summary>
+        private void VisioEdit(ISlot slot, List<string> stencils, FillOptions fillOptions)
+        {
+            OpenPlay(slot.FileName, stencils);
+            if (!(slot is Slot edited)) return;
+            if (editForm == null)
+            {
+                editForm = new System.Windows.Forms.Form();
+                _ = editForm.Handle;
+            }
+            edited.EditWith(editForm, fillOptions);
+            var fileName = Path.GetFullPath(slot.FileName);
+            var application = (Microsoft.Office.Interop.Visio.Application)Application;
+            EApplication_BeforeDocumentCloseEventHandler closed = null;
+            closed = document =>
+            {
+                if (!string.Equals(document.FullName, fileName, StringComparison.OrdinalIgnoreCase)) return;
+                application.BeforeDocumentClose -= closed;
+                editForm.BeginInvoke(new System.Action(() =>
+                {
+                    try { edited.FillSlotInvoke(fileName, fillOptions); }
+                    catch (Exception e) { MessageHandler.HandleException("Visio", e.Message, e); }
+                }));
+            };
+            application.BeforeDocumentClose += closed;
         }
 
         public override void OpenPlay(string fileName, List<string> stencils)

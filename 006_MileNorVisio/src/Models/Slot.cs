@@ -1644,6 +1644,13 @@ namespace MileNor.Visio.Models
             }
         }
 
+        /// <summary>The slot's play is being edited: FillSlotInvoke fills it again with these options, on the form's thread.</summary>
+        internal void EditWith(Form form, FillOptions fillOptions)
+        {
+            this.form = form;
+            this.fillOptions = fillOptions;
+        }
+
         internal void FillSlotInvoke(string filename, FillOptions fillOptions, bool resetNumber = true)
         {
             if (form != null && form.InvokeRequired)

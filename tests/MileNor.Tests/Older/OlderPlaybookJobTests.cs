@@ -386,6 +386,39 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // B4 in Visio: Edit opens the selected play; once the user has saved and closed it, its slot is drawn again from
+        // the play as it now is, keeping the slot's flip. A play file that is gone gives PowerPoint's message, and Save As
+        // then opens no dialog.
+        [Fact]
+        public void B4_EditPlay_RedrawsTheSlotWhenThePlayIsSavedAndClosedInVisio()
+        {
+            using (var older = new Older(new VisioApp()))
+            {
+                var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
+                var file = AddVisioPlay(older.Jobs, older.Folder);
+                var page = app.ActiveDocument.Pages[2];
+                double Height(string shape) => page.Shapes[shape].get_CellsU("PinY").ResultIU;
+                older.Click("adxRibbonButtonFlipDrawing");
+
+                older.Click("adxRibbonButtonEditPlay");
+                var play = app.ActiveDocument;
+                play.Pages[1].DrawRectangle(3, 3, 4, 4);
+                play.Save();
+                play.Close();
+                Application.DoEvents();
+                // The template's two boxes, the play's player and route, and the box drawn in the edit; the play still flipped.
+                Assert.Equal(5, page.Shapes.Count);
+                Assert.True(Height("Sheet.1") > Height("Sheet.2"));
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+
+                File.Delete(file);
+                older.Click("adxRibbonButtonEditPlay");
+                older.Click("adxRibbonButtonSaveAsPlay");
+                Assert.Equal(2, older.Messages.Count(m => m.Contains("The associated play does not exist at the file location " + file)));
+                Assert.Equal(2, older.Messages.Count);
+            }
+        }
+
         /// <summary>A template slide added with a play in its drawing box; its box selected, as a click on it does.</summary>
         private static PPT.Shape AddPlay(Older older, PPT.Application app, string play)
         {

@@ -165,6 +165,8 @@ namespace MileNor
             if (PlayController != null)
             {
                 adxRibbonButtonEditPlay.Enabled = licensed;
+                // JALRITEC's drawing edits are enabled as Go Army Edge's of the same kind (the tab is the licence's).
+                adxRibbonButtonJALRITECExtensionsSwapEnds.Enabled = adxRibbonButtonJALRITECExtensionsViewEnds.Enabled = adxRibbonButtonJALRITECExtensionsFlip.Enabled = adxRibbonButtonJALRITECExtensionsSettings.Enabled = true;
             }
             if (PlaybookController is PlayBookController playBookController)
             {

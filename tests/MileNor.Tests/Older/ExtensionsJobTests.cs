@@ -99,6 +99,28 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // B10: with a line selected, JALRITEC's Swap Ends, View Ends, Flip and Settings are enabled, as Go Army Edge's are.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void JalritecEditButtonsAreEnabledOnASelectedLine(string hostName)
+        {
+            using (var jobs = new OlderJobs(App(hostName)))
+            {
+                if (jobs.Host.App.Application is Application app)
+                    app.ActivePresentation.Slides[1].Shapes.AddLine(10, 20, 110, 20).Select();
+                else
+                {
+                    var visio = (VisioApplication)jobs.Host.App.Application;
+                    visio.ActiveWindow.Select(visio.ActivePage.DrawLine(1, 1, 3, 1), (short)Microsoft.Office.Interop.Visio.VisSelectArgs.visSelect);
+                }
+
+                Assert.True(jobs.Module.PlayController.LineSelected);
+                foreach (var name in new[] { "SwapEnds", "ViewEnds", "Flip", "Settings" })
+                    Assert.True(jobs.Control<AddinExpress.MSO.ADXRibbonButton>("adxRibbonButtonJALRITECExtensions" + name).Enabled, name);
+            }
+        }
+
         // B11: LearnToWin's Export uploads a picture of each slide or page into the folder picked in its dialog (the
         // coach signed in; the registered settings' LearnToWinAPIHost points the add-in at the server stand-in).
         [Theory]

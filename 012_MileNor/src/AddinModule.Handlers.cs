@@ -445,12 +445,12 @@ namespace MileNor
             }
         }
 
-        /// <summary>Opens the viewer on the active play, parsed with its own (or the saved) settings.</summary>
+        /// <summary>Opens the viewer on the active play, parsed with its own (or the saved, else the export dialog's default) settings.</summary>
         private void adxRibbonButtonJALRITECExtensionsView3D_OnClick(object sender, IRibbonControl control, bool pressed)
         {
             using (var appController = PlaybookController.CreateAppController())
             {
-                var svgPlays = SVGHelper.ToSVG((int[])null, Settings.Default.PlaySettings, Settings.Default.GAESettings, Settings.Default.ParserSettings, FillOptions, appController);
+                var svgPlays = SVGHelper.ToSVG((int[])null, Settings.Default.PlaySettings ?? new MileNor.Core.PlayParser.PlaySettings(), Settings.Default.GAESettings, Settings.Default.ParserSettings ?? new MileNor.Core.PlayParser.ParserSettings(), FillOptions, appController);
                 PlayController.ExportTo3DViewer(svgPlays, null);
             }
         }

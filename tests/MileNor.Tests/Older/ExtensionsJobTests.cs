@@ -121,6 +121,38 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // B10: JALRITEC's View 3D on a new install (no play or parser settings saved) parses the play with the export
+        // dialog's defaults and hands it to the viewer's parser, which reads SVG with WPF: under Mono it stops there.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void JalritecView3DParsesThePlayWithDefaultSettings(string hostName)
+        {
+            var saved = (Settings.Default.PlaySettings, Settings.Default.ParserSettings);
+            Settings.Default.PlaySettings = null;
+            Settings.Default.ParserSettings = null;
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-3d-" + Guid.NewGuid().ToString("N"))).FullName;
+            using (var jobs = new OlderJobs(App(hostName)))
+            try
+            {
+                // Visio's export reads the saved drawing.
+                if (jobs.Host.App.Application is VisioApplication visio)
+                    visio.ActiveDocument.SaveAs(Path.Combine(folder, "Plays.vsdx"));
+                var errors = new List<Exception>();
+                jobs.Module.OnError += e => errors.Add(e.ADXError);
+
+                jobs.Click("adxRibbonButtonJALRITECExtensionsView3D");
+
+                Assert.True(errors.Count == 1 && errors[0].Message.Contains("Presentation"), string.Join("\n", errors));
+                Assert.Contains("ExportTo3DViewer", errors.Single().StackTrace);
+            }
+            finally
+            {
+                (Settings.Default.PlaySettings, Settings.Default.ParserSettings) = saved;
+                Directory.Delete(folder, true);
+            }
+        }
+
         // B11: LearnToWin's Export uploads a picture of each slide or page into the folder picked in its dialog (the
         // coach signed in; the registered settings' LearnToWinAPIHost points the add-in at the server stand-in).
         [Theory]

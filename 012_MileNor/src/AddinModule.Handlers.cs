@@ -302,7 +302,16 @@ namespace MileNor
         private void adxRibbonEditBoxGroupNo_OnChange(object sender, IRibbonControl Control, string text) { adxRibbonEditBoxGroupNo.Text = text; }
         private void adxRibbonComboBoxType_OnChange(object sender, IRibbonControl Control, string text) { adxRibbonComboBoxType.Text = text; UpdateMenuUI(); }
         private void adxRibbonComboBoxTypePlayInfo_OnChange(object sender, IRibbonControl Control, string text) { adxRibbonComboBoxTypePlayInfo.Text = text; }
-        private void adxRibbonDialogBoxLauncherTemplate_OnAction(object sender, IRibbonControl control, bool pressed) { adxRibbonButtonTemplate_OnClick(sender, control, pressed); }
+        /// <summary>Selects the template file location: the host's setting and the template controller keep it, and the gallery is loaded from it.</summary>
+        private void adxRibbonDialogBoxLauncherTemplate_OnAction(object sender, IRibbonControl control, bool pressed)
+        {
+            var folderDialog = new FolderPicker { Title = "Select Template Folder Location", InputPath = TemplatePath };
+            if (folderDialog.ShowDialog() != true) return;
+            if (HostType == ADXOfficeHostApp.ohaVisio) Settings.Default.TemplatePathVisio = folderDialog.ResultPath;
+            else Settings.Default.TemplatePathPowerPoint = folderDialog.ResultPath;
+            Settings.Default.Save();
+            TemplateController.TemplateFolder = folderDialog.ResultPath;
+        }
         #endregion
 
         #region Page and play

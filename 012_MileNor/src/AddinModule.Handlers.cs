@@ -62,6 +62,9 @@ namespace MileNor
                 ? new MileNor.Playbook.Addin.AddInEnvironment((Microsoft.Office.Interop.Visio.Application)HostApplication, AddinName, version, AddinName)
                 : new MileNor.Playbook.Addin.AddInEnvironment(PowerPointApp, AddinName, version, AddinName));
             MileNor.Core.ServiceRegistry.Add<MileNor.Core.Interfaces.IConfigurationService>(new MileNor.Services.MileNorConfigurationService());
+            // The host application, as Startup hands it: the settings dialog lists the Visio stencils of its install.
+            MileNor.Core.ServiceRegistry.Add<MileNor.Core.Interfaces.IOfficeApplicationService>(HostType == ADXOfficeHostApp.ohaVisio
+                ? new MileNor.Core.Services.OfficeApplicationService((Microsoft.Office.Interop.Visio.Application)HostApplication) : new MileNor.Core.Services.OfficeApplicationService(PowerPointApp));
             MileNor.Core.ServiceRegistry.Initialize(Settings.Default);
             MessageHandler.PowerPointApp = PowerPointApp;
             MessageHandler.VisioApp = VisioApp;
@@ -208,11 +211,84 @@ namespace MileNor
             adxRibbonMenuOptions.Controls.Add(knowledgebaseButton);
         }
 
+        /// <summary>
+        /// The settings dialog, filled from this host's settings; OK writes its values back, saves them and puts them in
+        /// effect (the template and drawing folders, the ribbon's check boxes); Cancel changes nothing.
+        /// </summary>
         private void ShowApplicationSettings()
         {
+            var visio = HostType == ADXOfficeHostApp.ohaVisio;
+            var settings = Settings.Default;
             using (var form = new MileNor.Forms.ApplicationSettings())
             {
-                if (form.ShowDialog() == DialogResult.OK) Settings.Default.Save();
+                form.TemplateSearchFilter = TemplateController.TemplateSearchFilter;
+                form.TemplatePath = TemplatePath;
+                form.UserDefaultTemplate = visio ? settings.UseDefaultTemplateVisio : settings.UseDefaultTemplatePowerPoint;
+                form.DefaultTemplate = visio ? settings.DefaultTemplateVisio : settings.DefaultTemplatePowerPoint;
+                form.PlayPath = PlaybookController.DrawingFolder;
+                form.ResetNumberingAllPages = settings.ResetNumbering;
+                form.UseFilenameforTitle = settings.UseFileNameForTitle;
+                form.DoNotResisizeFont = settings.DoNotResuzeFont;
+                form.UsePlayTitleStyle = settings.UsePlayTitleStyle;
+                form.UsePerformanceFeatures = settings.UsePerformanceFeatures;
+                form.EnsureLineStyle = settings.EnsureLineStyle;
+                form.SkipMarginResize = settings.SkipMarginResize;
+                form.UseLegacySizeCalculation = settings.UseLegacySizeCalculation;
+                form.ShowRefresh = settings.ShowRefresh;
+                form.BringPlayToFront = settings.BringPlayToFront;
+                form.SendPlayToBack = settings.SendPlayToBack;
+                form.Align = settings.Alignment;
+                form.ShowPreview = settings.ShowPreview;
+                form.ImagesPath = settings.ImagesPath;
+                form.VideosPath = settings.VideosPath;
+                form.PlayVideoFullScreen = settings.PlayVideoFullScreen;
+                form.PlayBackgroundImage = settings.BackgroundImage;
+                form.AddBackgroundImage = settings.AddBackgroundImage;
+                form.ExcludeBackgroundImage = settings.ExcludeBackgroundImage;
+                form.PrefixHubImageNames = settings.PrefixHubImageNames;
+                form.UseRemote = settings.FFMpegUseRemote;
+                form.LogVideo = settings.FFMpegLogVideo;
+                form.UseShellExecute = settings.FFMpegUseShellExecute;
+                form.EnablePowerPointSettings = !visio;
+                form.AllowStencilSelection = visio;
+                if (visio) form.Stencils = MileNor.Visio.Helpers.VisioStencilHelper.GetStencils().Select(s => { s.Selected = settings.SelectedStencils.Contains(s.FilePath); return s; }).ToList();
+                if (form.ShowDialog() != DialogResult.OK) return;
+
+                if (visio) { settings.TemplatePathVisio = form.TemplatePath; settings.UseDefaultTemplateVisio = form.UserDefaultTemplate; settings.DefaultTemplateVisio = form.DefaultTemplate; settings.DrawingPathVisio = form.PlayPath; settings.SelectedStencils = form.SelectedStencils; }
+                else { settings.TemplatePathPowerPoint = form.TemplatePath; settings.UseDefaultTemplatePowerPoint = form.UserDefaultTemplate; settings.DefaultTemplatePowerPoint = form.DefaultTemplate; settings.DrawingPathPowerPoint = form.PlayPath; }
+                settings.ResetNumbering = form.ResetNumberingAllPages;
+                settings.UseFileNameForTitle = form.UseFilenameforTitle;
+                settings.DoNotResuzeFont = form.DoNotResisizeFont;
+                settings.UsePlayTitleStyle = form.UsePlayTitleStyle;
+                settings.UsePerformanceFeatures = form.UsePerformanceFeatures;
+                settings.EnsureLineStyle = form.EnsureLineStyle;
+                settings.SkipMarginResize = form.SkipMarginResize;
+                settings.UseLegacySizeCalculation = form.UseLegacySizeCalculation;
+                settings.ShowRefresh = form.ShowRefresh;
+                settings.BringPlayToFront = form.BringPlayToFront;
+                settings.SendPlayToBack = form.SendPlayToBack;
+                settings.Alignment = form.Align;
+                settings.ShowPreview = form.ShowPreview;
+                settings.ImagesPath = form.ImagesPath;
+                settings.VideosPath = form.VideosPath;
+                settings.PlayVideoFullScreen = form.PlayVideoFullScreen;
+                settings.BackgroundImage = form.PlayBackgroundImage;
+                settings.AddBackgroundImage = form.AddBackgroundImage;
+                settings.ExcludeBackgroundImage = form.ExcludeBackgroundImage;
+                settings.PrefixHubImageNames = form.PrefixHubImageNames;
+                settings.FFMpegUseRemote = form.UseRemote;
+                settings.FFMpegLogVideo = form.LogVideo;
+                settings.FFMpegUseShellExecute = form.UseShellExecute;
+                settings.Save();
+
+                TemplateController.TemplateFolder = form.TemplatePath;
+                PlaybookController.DrawingFolder = form.PlayPath;
+                adxRibbonCheckBoxUseFilename.Pressed = settings.UseFileNameForTitle;
+                adxRibbonCheckBoxDoNotResizeFont.Pressed = settings.DoNotResuzeFont;
+                adxRibbonCheckBoxUsePlayTitleStyle.Pressed = settings.UsePlayTitleStyle;
+                adxRibbonCheckBoxResetNumbering.Pressed = settings.ResetNumbering;
+                adxRibbonComboBoxAlign.Text = settings.Alignment;
+                UpdateMenuUI();
             }
         }
 

@@ -22,7 +22,7 @@ namespace MileNor.Forms
             InitializeComponent();
 
             //Load Drawing Z Combo
-            cmbDrawingZOrder.DataSource = EnumList.Of<ZOrder>();
+            cmbDrawingZOrder.DataSource = EnumList.Of<ZOrder>().ToList();
             cmbDrawingZOrder.DisplayMember = "Value";
             cmbDrawingZOrder.ValueMember = "Key";
 

@@ -4,6 +4,9 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using AddinExpress.MSO;
+using MileNor.Forms;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using OfficeHost;
 using Xunit;
 
@@ -24,6 +27,54 @@ namespace MileNor.Tests.Older
             dialog.SelectedPath = folder;
             form.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
             return true;
+        }
+
+        // Options > Settings (and the Drawing group's dialog launcher) show this host's settings; OK keeps the values
+        // changed in the settings file and puts them in effect; Cancel changes nothing.
+        [Theory]
+        [InlineData("powerpoint", "Trips.pptx")]
+        [InlineData("visio", "Trips.vsdx")]
+        public void SettingsDialogKeepsWhatTheUserChanges(string hostName, string template)
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-as-" + Guid.NewGuid().ToString("N"))).FullName;
+            File.WriteAllText(Path.Combine(folder, template), "");
+            var saved = JsonConvert.SerializeObject(Settings.Default);
+            using (var jobs = new OlderJobs(App(hostName)))
+            try
+            {
+                string shownTemplatePath = null, templatePath = jobs.Module.TemplatePath;
+                jobs.Answer = form =>
+                {
+                    if (!(form is ApplicationSettings settings)) return false;
+                    shownTemplatePath = settings.TemplatePath;
+                    settings.TemplatePath = settings.PlayPath = settings.ImagesPath = settings.VideosPath = folder;
+                    settings.UseFilenameforTitle = true;
+                    settings.SendPlayToBack = true;
+                    settings.Align = "Left";
+                    ((Button)form.Controls.Find("btnOk", true).Single()).PerformClick();
+                    return true;
+                };
+
+                jobs.Control<ADXRibbonDialogBoxLauncher>("adxRibbonDialogBoxLauncherPlay").Click();
+
+                Assert.Equal(templatePath, shownTemplatePath ?? string.Join("\n", jobs.Shown));
+                var file = JObject.Parse(File.ReadAllText(Settings.FilePath));
+                Assert.Equal(folder, (string)file[hostName == "visio" ? "TemplatePathVisio" : "TemplatePathPowerPoint"]);
+                Assert.True((bool)file["UseFileNameForTitle"] && (bool)file["SendPlayToBack"] && (string)file["Alignment"] == "Left");
+                Assert.Equal(folder, jobs.Module.PlaybookController.DrawingFolder);
+                Assert.Equal("Trips", jobs.Control<ADXRibbonGallery>("adxRibbonGalleryTemplate").Items.Single().Caption);
+                Assert.True(jobs.Control<ADXRibbonCheckBox>("adxRibbonCheckBoxUseFilename").Pressed);
+
+                jobs.Answer = form => false;
+                jobs.Control<ADXRibbonDialogBoxLauncher>("adxRibbonDialogBoxLauncherPlay").Click();
+                Assert.Equal("Left", Settings.Default.Alignment);
+            }
+            finally
+            {
+                JsonConvert.PopulateObject(saved, Settings.Default, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
+                Settings.Default.Save();
+                Directory.Delete(folder, true);
+            }
         }
 
         // The Page Templates group's dialog launcher picks the template folder: the host's setting keeps it and the

@@ -6,7 +6,10 @@ using System.Windows.Forms;
 using AddinExpress.MSO;
 using MileNor.Core.Enums;
 using MileNor.Core.Helpers;
+using MileNor.Core.Hudl;
 using MileNor.Core.Models;
+using MileNor.Core.QwikCut;
+using MileNor.Core.ThunderCloud;
 using MileNor.Forms;
 using MileNor.Helpers;
 using MileNor.TaskPanels;
@@ -102,6 +105,7 @@ namespace MileNor
                 PlaybookController.DrawingFolder, TemplateController.TemplateFolder, Settings.Default.ImagesPath,
                 Settings.Default.PlayEditorSettings.ShapeLibraryFolder, Settings.Default.PlayEditorSettings.DrawingLibraryFolder, null);
             TemplateController.TemplatePathChanged += (s, args) => LoadTemplateGallery();
+            Fill(adxRibbonComboBoxType, TemplateController.GetTypes());
         }
 
         private void AddinModule_AddinStartupComplete(object sender, EventArgs e)
@@ -182,6 +186,7 @@ namespace MileNor
                 adxRibbonButtonAddContainer.Enabled = true;
                 adxRibbonButtonApply.Enabled = adxRibbonButtonClear.Enabled = adxRibbonEditBoxGroupNo.Enabled = adxRibbonComboBoxType.Enabled = TemplateController.IsOneShapeSelected;
                 foreach (var heading in Headings) heading.Value.Visible = heading.Value.Enabled = heading.Key == adxRibbonComboBoxType.Text;
+                if (Heading(adxRibbonComboBoxType.Text) is ADXRibbonComboBox shown && shown.Items.Count == 0) Fill(shown, HeadingItems(adxRibbonComboBoxType.Text));
             }
             ribbon?.Invalidate();
         }
@@ -332,6 +337,29 @@ namespace MileNor
         };
 
         private ADXRibbonComboBox Heading(string type) => type != null && Headings.TryGetValue(type, out var heading) ? heading : null;
+
+        /// <summary>
+        /// The headings that a type's combo lists: a LANTATRA play's info, the columns of the signed-in Catapult, Hudl
+        /// and QwikCut services (those their panels show), the LANTATRA data file's columns.
+        /// </summary>
+        private IEnumerable<string> HeadingItems(string type)
+        {
+            switch (type)
+            {
+                case "PlayInfo": return TemplateController.GetTypesLANTATRA();
+                case "Catapult": return ThunderCloudAPIService.IsConnected ? TemplateController.GetTypesCatapult(ThunderCloudAPIService.Columns.Select(c => c.FieldKey)).Keys : null;
+                case "Hudl": return HudlAPIService.IsConnected ? TemplateController.GetTypesHudl(HudlAPIService.Columns.Select(c => c.FieldKey)).Keys : null;
+                case "QwikCut": return QwikCutAPIService.IsConnected ? TemplateController.GetTypesQwikCut(QwikCutAPIService.Columns.Select(c => c.FieldKey)).Keys : null;
+                default: return Settings.Default.LANTATRASettings?.DataFileColumns;
+            }
+        }
+
+        private static void Fill(ADXRibbonComboBox comboBox, IEnumerable<string> items)
+        {
+            comboBox.Items.Clear();
+            foreach (var item in items ?? Enumerable.Empty<string>())
+                comboBox.Items.Add(new ADXRibbonItem { Caption = item, Id = comboBox.Id + "_" + comboBox.Items.Count });
+        }
         #endregion
 
         #region Home and panels

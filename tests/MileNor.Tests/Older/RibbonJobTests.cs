@@ -1,9 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 using AddinExpress.MSO;
+using AdysTech.CredentialManager;
+using MileNor.Servers;
 using MileNor.Forms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -74,6 +77,42 @@ namespace MileNor.Tests.Older
                 JsonConvert.PopulateObject(saved, Settings.Default, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
                 Settings.Default.Save();
                 Directory.Delete(folder, true);
+            }
+        }
+
+        // The template editor's Type list holds the template controller's types; picking Hudl lists the columns of the
+        // signed-in Hudl team (those its panel shows), so the user picks "Hudl" and "DOWN".
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void TypeListsHoldTheTypesAndTheSignedInPartnersHeadings(string hostName)
+        {
+            using (var server = new HostServer())
+            using (var jobs = new OlderJobs(App(hostName), "Hudl"))
+            {
+                server.Start("Hudl");
+                OlderJobs.FillTeam("Hudl", team => "folders/" + team, "{ id: 'f7', name: 'Offense' }");
+                var web = new WebClient { BaseAddress = HostServer.DevHosts["Hudl"] };
+                web.Headers[HttpRequestHeader.ContentType] = "application/json";
+                var signIn = JObject.Parse(web.UploadString("auth/login", "{ email: 'coach@example.org' }"));
+                web.Headers["x-ident-cookie"] = (string)signIn["token"];
+                web.Headers[HttpRequestHeader.ContentType] = "application/json";
+                web.UploadString("lookups/" + signIn["teamId"] + "/columns", "[{ fieldKey: 'DOWN', name: 'Down', dataType: 0 }]");
+                CredentialManager.SaveCredentials("JALRITEC.Hudl", new NetworkCredential("coach@example.org", "secret"));
+                try
+                {
+                    jobs.Click("adxRibbonButtonHudlPanel");
+                    var type = jobs.Control<ADXRibbonComboBox>("adxRibbonComboBoxType");
+
+                    type.Change("Hudl");
+
+                    Assert.Contains("Hudl", type.Items.Select(i => i.Caption));
+                    Assert.Equal(new[] { "DOWN" }, jobs.Control<ADXRibbonComboBox>("adxRibbonComboBoxHudlHeadings").Items.Select(i => i.Caption));
+                }
+                finally
+                {
+                    CredentialManager.RemoveCredentials("JALRITEC.Hudl");
+                }
             }
         }
 

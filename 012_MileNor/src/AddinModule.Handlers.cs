@@ -582,16 +582,22 @@ namespace MileNor
 
         #region LANTATRA
         /// <summary>
-        /// Draws exported LANTATRA play files (SVG), or the plays of a play data file, with the saved LANTATRA import
-        /// settings and the data file's column mappings.
+        /// Draws exported LANTATRA play files (SVG), or the plays of a play data file, into the LANTATRA settings' save
+        /// folder with the saved LANTATRA import settings and the data file's column mappings; unset import settings are
+        /// named first.
         /// </summary>
         private void adxRibbonButtonJALRITECExtensionsImportLANTATRAFile_OnClick(object sender, IRibbonControl control, bool pressed)
         {
+            var importOptions = Settings.Default.LANTATRASettings.GetImportOptions(Settings.Default.LANTATRASettings.SaveFilesFolder, Extension, true, Settings.Default.ThunderCloudSettings.CatapultLANTATRAFieldMappings);
+            if (!importOptions.IsSetup)
+            {
+                MessageHandler.HandleWarning(Utility.HostTypeToString(HostType), "Please setup your Import Settings before trying to import a LANTATRA Play Diagram.");
+                return;
+            }
             using (var dialog = new OpenFileDialog { Title = "Import LANTATRA Play Files", Filter = "LANTATRA Play Files|*.svg|LANTATRA Data Files|*.csv;*.xls;*.xlsx", Multiselect = true })
             {
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
-                    var importOptions = Settings.Default.LANTATRASettings.GetImportOptions(null, Extension, true, Settings.Default.ThunderCloudSettings.CatapultLANTATRAFieldMappings);
                     ((LANTATRAImportController)LANTATRAImportController).ImportFiles(dialog.FileNames, importOptions);
                 }
             }

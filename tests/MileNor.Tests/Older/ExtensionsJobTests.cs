@@ -153,6 +153,54 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // B10: LANTATRA's Import first says when its import settings are not set up; set up, the play files picked go
+        // to the play cards that draw them into the settings' save folder (a play card holds a WPF transform: under Mono
+        // the import stops there).
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void LantatraImportDrawsThePlayFilesIntoTheSaveFolder(string hostName)
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-lt-" + Guid.NewGuid().ToString("N"))).FullName;
+            System.IO.File.WriteAllText(Path.Combine(folder, "Trips.svg"), "<svg xmlns='http://www.w3.org/2000/svg' width='100' height='50'><rect x='10' y='10' width='5' height='5'/></svg>");
+            var lantatra = Settings.Default.LANTATRASettings;
+            var saved = (lantatra.SaveFilesFolder, lantatra.PlayDiagramSettings, lantatra.SelectedPlayDiagramSetting);
+            using (var jobs = new OlderJobs(App(hostName)))
+            try
+            {
+                lantatra.PlayDiagramSettings = new List<PlayDiagramSettings>();
+                jobs.Click("adxRibbonGroupJALRITECExtensionsLANTATRA");
+                jobs.AssertShown("Please setup your Import Settings");
+
+                lantatra.SaveFilesFolder = folder;
+                lantatra.PlayDiagramSettings = new List<PlayDiagramSettings> { new PlayDiagramSettings { Name = "Scout", RenderSettings = new[] { new RenderSettings { PlayElement = PlayElement.OLine } } } };
+                lantatra.SelectedPlayDiagramSetting = "Scout";
+                jobs.Answer = form =>
+                {
+                    if (form.GetType().Name != "DialogForm") return false;
+                    var name = form.Controls.OfType<ComboBox>().ElementAt(1);
+                    var open = form.Controls.OfType<Button>().Single(b => b.Text == "Open");
+                    name.Text = folder;
+                    open.PerformClick();
+                    name.Text = "Trips.svg";
+                    open.PerformClick();
+                    return true;
+                };
+                var errors = new List<Exception>();
+                jobs.Module.OnError += e => errors.Add(e.ADXError);
+
+                jobs.Click("adxRibbonGroupJALRITECExtensionsLANTATRA");
+
+                Assert.Contains("PresentationCore", errors.Single().Message);
+                Assert.Contains("ImportFiles", errors.Single().StackTrace);
+            }
+            finally
+            {
+                (lantatra.SaveFilesFolder, lantatra.PlayDiagramSettings, lantatra.SelectedPlayDiagramSetting) = saved;
+                Directory.Delete(folder, true);
+            }
+        }
+
         // B11: LearnToWin's Export uploads a picture of each slide or page into the folder picked in its dialog (the
         // coach signed in; the registered settings' LearnToWinAPIHost points the add-in at the server stand-in).
         [Theory]

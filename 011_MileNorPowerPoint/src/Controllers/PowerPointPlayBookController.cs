@@ -2484,9 +2484,8 @@ namespace MileNor.PowerPoint.Controllers
 
                         if (TryGetPlayData(data, filename, lantatraPlayIdColumn, out Dictionary<string, string> updateData))
                         {
-                            // For Visio, keys missing from the update are copied from the existing
-                            // data so no field is lost. The PowerPoint branch writes the update as
-                            // it is.
+                            // Keys missing from the update are copied from the existing data so no
+                            // field is lost (the PowerPoint branch does the same).
                             foreach (var item in data)
                             {
                                 if(!updateData.ContainsKey(item.Key))
@@ -2514,6 +2513,7 @@ namespace MileNor.PowerPoint.Controllers
                         }
                         if (TryGetPlayData(data, filename, lantatraPlayIdColumn, out Dictionary<string, string> updateData))
                         {
+                            foreach (var item in data.Where(x => !updateData.ContainsKey(x.Key))) updateData.Add(item.Key, item.Value);
                             PlayHelper.SetPlayData(slide, updateData);
                             result = true;
                         }

@@ -21,7 +21,7 @@ namespace MileNor.Tests.Older
     {
         // B15 Refresh Play Data, in both hosts: the play in the selected slot (a template made with the template editor,
         // the play added to it) names its LANTATRA play id in the column that the LANTATRA settings name; signed in to
-        // Catapult, that play's data is read from Catapult and written into the play's file. With no Catapult video
+        // Catapult, that play's data is read from Catapult and merged into the play's file, each refresh again. With no Catapult video
         // in the playbook, Prepare and Present says so.
         [Theory]
         [InlineData("powerpoint")]
@@ -38,7 +38,7 @@ namespace MileNor.Tests.Older
                 var web = new WebClient { BaseAddress = HostServer.DevHosts["Catapult"] };
                 web.Headers[HttpRequestHeader.ContentType] = "application/json";
                 web.Headers["Authorization"] = "Bearer " + JObject.Parse(web.UploadString("auth/login", "{ email: 'coach@example.org' }"))["token"];
-                web.UploadString("plays", "{ name: 'Trips Right', playFieldValues: { 'lantatra.lantatra_playid': '41', 'down': '3' } }");
+                var posted = JObject.Parse(web.UploadString("plays", "{ name: 'Trips Right', playFieldValues: { 'lantatra.lantatra_playid': '41', 'down': '3' } }"));
                 CredentialManager.SaveCredentials("JALRITEC.ThunderCloud", new NetworkCredential("coach@example.org", "secret"));
                 var templateFolder = older.Module.TemplateController.TemplateFolder;
                 try
@@ -48,9 +48,14 @@ namespace MileNor.Tests.Older
                     var playFile = hostName == "visio" ? OlderPlaybookJobTests.AddVisioPlay(older, folder, data) : AddPowerPointPlay(older, folder, data);
 
                     older.Click("adxRibbonButtonCatapultRefreshPlayData");
+                    Assert.Equal("3", PlayData(older, playFile)["down"]);
+                    // The play keeps its own data (its id) with Catapult's merged in: a second refresh takes Catapult's changed value.
+                    web.UploadString("plays/" + posted["id"], "PUT", "{ playFieldValues: { 'down': '4' } }");
+                    older.Click("adxRibbonButtonCatapultRefreshPlayData");
                     older.Click("adxRibbonButtonCatapultPresent");
 
-                    Assert.Equal("3", PlayData(older, playFile)["down"]);
+                    var refreshed = PlayData(older, playFile);
+                    Assert.Equal(new[] { "41", "4" }, new[] { refreshed["playid"], refreshed["down"] });
                     // Prepare and Present: the play holds no Catapult video.
                     older.AssertShown("The file does not contain videos for download");
                 }

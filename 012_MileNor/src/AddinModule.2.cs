@@ -825,6 +825,11 @@ namespace MileNor
             this.UpdateMenuUI();
         }
 
+        /// <summary>
+        /// Exports the play data of the playbook's plays to a workbook, a row a play, as the partner panels' Export
+        /// does: the dialog gives its name, folder and options; the columns are those the plays hold (all Catapult's
+        /// too when asked), headed by Catapult's names when signed in and asked.
+        /// </summary>
         private void adxRibbonButtonCatapultExportExcel_OnClick(object sender, AddinExpress.MSO.IRibbonControl control, bool pressed)
         {
             try
@@ -832,6 +837,27 @@ namespace MileNor
                 Cursor.Current = Cursors.WaitCursor;
                 try
                 {
+                    var plays = (this.PlaybookController.ActivePlayBook?.GetSlotInfo(null, false) ?? Enumerable.Empty<SlotInfo>()).Select(x => x.Slot?.PlayData ?? PlayDataOf(x.Filename)).Where(x => x != null).ToList();
+                    using (var exportSettings = new PlayDataExport(false))
+                    {
+                        exportSettings.ExportName = PlayFile.MakeValidFileName(Path.GetFileNameWithoutExtension(this.ActiveFilename));
+                        if (exportSettings.ShowDialog() == DialogResult.OK)
+                        {
+                            var names = ThunderCloudAPIService.IsConnected ? ThunderCloudAPIService.Columns.ToDictionary(x => x.FieldKey, x => x.Name) : new Dictionary<string, string>();
+                            var table = new System.Data.DataTable();
+                            foreach (var key in (exportSettings.ExportAllColumns ? names.Keys : Enumerable.Empty<string>()).Concat(plays.SelectMany(x => x.Keys)).Distinct())
+                            {
+                                table.Columns.Add(new System.Data.DataColumn(key) { Caption = exportSettings.ExportFieldName && names.TryGetValue(key, out var name) ? name : key });
+                            }
+                            foreach (var play in plays)
+                            {
+                                var row = table.NewRow();
+                                foreach (var item in play) row[item.Key] = item.Value;
+                                table.Rows.Add(row);
+                            }
+                            ServiceRegistry.Get<Core.Interfaces.IExportDataTableService>().WriteDataTable(exportSettings.ExportFullPath, exportSettings.ExportName, table);
+                        }
+                    }
                 }
                 finally
                 {
@@ -842,6 +868,24 @@ namespace MileNor
             {
                 MessageHandler.HandleException(Utility.HostTypeToString(HostType), ex.Message, ex);
             }
+        }
+
+        /// <summary>The play data kept in a play file of this host (on its first page or slide, where Refresh Play Data writes it); null for another file.</summary>
+        private Dictionary<string, string> PlayDataOf(string filename)
+        {
+            if (this.HostType == ADXOfficeHostApp.ohaVisio && PlayFile.GetTypeForFile(filename) == Core.Enums.PlayFileType.Visio)
+            {
+                var document = this.VisioApp.Documents.OpenEx(filename, (short)(Microsoft.Office.Interop.Visio.VisOpenSaveArgs.visOpenHidden | Microsoft.Office.Interop.Visio.VisOpenSaveArgs.visOpenRO));
+                try { return MileNor.Visio.Helpers.PlayHelper.GetPlayData(document.Pages[1]); }
+                finally { document.Close(); }
+            }
+            if (this.HostType == ADXOfficeHostApp.ohaPowerPoint && PlayFile.GetTypeForFile(filename) == Core.Enums.PlayFileType.PowerPoint)
+            {
+                var presentation = this.PowerPointApp.Presentations.Open(filename, Microsoft.Office.Core.MsoTriState.msoTrue, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse);
+                try { return MileNor.PowerPoint.Helpers.PlayHelper.GetPlayData(presentation.Slides[1]); }
+                finally { presentation.Close(); }
+            }
+            return null;
         }
     }
 

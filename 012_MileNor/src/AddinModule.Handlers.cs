@@ -65,6 +65,8 @@ namespace MileNor
                 ? new MileNor.Playbook.Addin.AddInEnvironment((Microsoft.Office.Interop.Visio.Application)HostApplication, AddinName, version, AddinName)
                 : new MileNor.Playbook.Addin.AddInEnvironment(PowerPointApp, AddinName, version, AddinName));
             MileNor.Core.ServiceRegistry.Add<MileNor.Core.Interfaces.IConfigurationService>(new MileNor.Services.MileNorConfigurationService());
+            // The partners' Export Data writes its workbook through the export service, as Startup registers it.
+            MileNor.Core.ServiceRegistry.Add<MileNor.Core.Interfaces.IExportDataTableService>(new MileNor.Core.Services.ExportDataTableService());
             // The host application, as Startup hands it: the settings dialog lists the Visio stencils of its install.
             MileNor.Core.ServiceRegistry.Add<MileNor.Core.Interfaces.IOfficeApplicationService>(HostType == ADXOfficeHostApp.ohaVisio
                 ? new MileNor.Core.Services.OfficeApplicationService((Microsoft.Office.Interop.Visio.Application)HostApplication) : new MileNor.Core.Services.OfficeApplicationService(PowerPointApp));

@@ -69,6 +69,47 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // Catapult's Export Data writes the play data of the playbook's plays into the workbook named in its dialog.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void ExportDataWritesThePlaysDataToAWorkbook(string hostName)
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-catapult-" + Guid.NewGuid().ToString("N"))).FullName;
+            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp()))
+            {
+                var templateFolder = older.Module.TemplateController.TemplateFolder;
+                try
+                {
+                    var data = new Dictionary<string, string> { { "playid", "41" }, { "down", "3" } };
+                    if (hostName == "visio") OlderPlaybookJobTests.AddVisioPlay(older, folder, data); else AddPowerPointPlay(older, folder, data);
+                    older.Answer = form =>
+                    {
+                        if (!(form is MileNor.Forms.PlayDataExport)) return false;
+                        var texts = OlderJobs.All(form).OfType<System.Windows.Forms.TextBox>().ToList();
+                        texts[0].Text = "Week 1";
+                        texts[1].Text = folder;
+                        ((System.Windows.Forms.Button)form.Controls.Find("btnOk", true).Single()).PerformClick();
+                        return true;
+                    };
+
+                    older.Click("adxRibbonButtonCatapultExportExcel");
+
+                    using (var workbook = new ClosedXML.Excel.XLWorkbook(Path.Combine(folder, "Week 1.xlsx")))
+                    {
+                        var rows = workbook.Worksheet(1).RowsUsed().Select(r => r.Cells().Select(c => c.GetString()).ToList()).ToList();
+                        Assert.Equal(new[] { "playid", "down" }, rows[0]);
+                        Assert.Equal(new[] { "41", "3" }, rows.Skip(1).Single());
+                    }
+                }
+                finally
+                {
+                    older.Module.TemplateController.TemplateFolder = templateFolder;
+                    Directory.Delete(folder, true);
+                }
+            }
+        }
+
         /// <summary>A template made with the template editor (one drawing box) picked in the gallery and added; a play drawing with the data put into its box and selected.</summary>
         private static string AddPowerPointPlay(OlderJobs older, string folder, Dictionary<string, string> data)
         {

@@ -6,7 +6,10 @@ using System.Windows.Forms;
 using AddinExpress.MSO;
 using MileNor.Core.Enums;
 using MileNor.Core.Helpers;
+using MileNor.Core.Hudl;
 using MileNor.Core.Models;
+using MileNor.Core.QwikCut;
+using MileNor.Core.ThunderCloud;
 using MileNor.Forms;
 using MileNor.Helpers;
 using MileNor.TaskPanels;
@@ -62,6 +65,11 @@ namespace MileNor
                 ? new MileNor.Playbook.Addin.AddInEnvironment((Microsoft.Office.Interop.Visio.Application)HostApplication, AddinName, version, AddinName)
                 : new MileNor.Playbook.Addin.AddInEnvironment(PowerPointApp, AddinName, version, AddinName));
             MileNor.Core.ServiceRegistry.Add<MileNor.Core.Interfaces.IConfigurationService>(new MileNor.Services.MileNorConfigurationService());
+            // The partners' Export Data writes its workbook through the export service, as Startup registers it.
+            MileNor.Core.ServiceRegistry.Add<MileNor.Core.Interfaces.IExportDataTableService>(new MileNor.Core.Services.ExportDataTableService());
+            // The host application, as Startup hands it: the settings dialog lists the Visio stencils of its install.
+            MileNor.Core.ServiceRegistry.Add<MileNor.Core.Interfaces.IOfficeApplicationService>(HostType == ADXOfficeHostApp.ohaVisio
+                ? new MileNor.Core.Services.OfficeApplicationService((Microsoft.Office.Interop.Visio.Application)HostApplication) : new MileNor.Core.Services.OfficeApplicationService(PowerPointApp));
             MileNor.Core.ServiceRegistry.Initialize(Settings.Default);
             MessageHandler.PowerPointApp = PowerPointApp;
             MessageHandler.VisioApp = VisioApp;
@@ -99,6 +107,7 @@ namespace MileNor
                 PlaybookController.DrawingFolder, TemplateController.TemplateFolder, Settings.Default.ImagesPath,
                 Settings.Default.PlayEditorSettings.ShapeLibraryFolder, Settings.Default.PlayEditorSettings.DrawingLibraryFolder, null);
             TemplateController.TemplatePathChanged += (s, args) => LoadTemplateGallery();
+            Fill(adxRibbonComboBoxType, TemplateController.GetTypes());
         }
 
         private void AddinModule_AddinStartupComplete(object sender, EventArgs e)
@@ -165,6 +174,8 @@ namespace MileNor
             if (PlayController != null)
             {
                 adxRibbonButtonEditPlay.Enabled = licensed;
+                // JALRITEC's drawing edits are enabled as Go Army Edge's of the same kind (the tab is the licence's).
+                adxRibbonButtonJALRITECExtensionsSwapEnds.Enabled = adxRibbonButtonJALRITECExtensionsViewEnds.Enabled = adxRibbonButtonJALRITECExtensionsFlip.Enabled = adxRibbonButtonJALRITECExtensionsSettings.Enabled = true;
             }
             if (PlaybookController is PlayBookController playBookController)
             {
@@ -177,6 +188,7 @@ namespace MileNor
                 adxRibbonButtonAddContainer.Enabled = true;
                 adxRibbonButtonApply.Enabled = adxRibbonButtonClear.Enabled = adxRibbonEditBoxGroupNo.Enabled = adxRibbonComboBoxType.Enabled = TemplateController.IsOneShapeSelected;
                 foreach (var heading in Headings) heading.Value.Visible = heading.Value.Enabled = heading.Key == adxRibbonComboBoxType.Text;
+                if (Heading(adxRibbonComboBoxType.Text) is ADXRibbonComboBox shown && shown.Items.Count == 0) Fill(shown, HeadingItems(adxRibbonComboBoxType.Text));
             }
             ribbon?.Invalidate();
         }
@@ -206,11 +218,84 @@ namespace MileNor
             adxRibbonMenuOptions.Controls.Add(knowledgebaseButton);
         }
 
+        /// <summary>
+        /// The settings dialog, filled from this host's settings; OK writes its values back, saves them and puts them in
+        /// effect (the template and drawing folders, the ribbon's check boxes); Cancel changes nothing.
+        /// </summary>
         private void ShowApplicationSettings()
         {
+            var visio = HostType == ADXOfficeHostApp.ohaVisio;
+            var settings = Settings.Default;
             using (var form = new MileNor.Forms.ApplicationSettings())
             {
-                if (form.ShowDialog() == DialogResult.OK) Settings.Default.Save();
+                form.TemplateSearchFilter = TemplateController.TemplateSearchFilter;
+                form.TemplatePath = TemplatePath;
+                form.UserDefaultTemplate = visio ? settings.UseDefaultTemplateVisio : settings.UseDefaultTemplatePowerPoint;
+                form.DefaultTemplate = visio ? settings.DefaultTemplateVisio : settings.DefaultTemplatePowerPoint;
+                form.PlayPath = PlaybookController.DrawingFolder;
+                form.ResetNumberingAllPages = settings.ResetNumbering;
+                form.UseFilenameforTitle = settings.UseFileNameForTitle;
+                form.DoNotResisizeFont = settings.DoNotResuzeFont;
+                form.UsePlayTitleStyle = settings.UsePlayTitleStyle;
+                form.UsePerformanceFeatures = settings.UsePerformanceFeatures;
+                form.EnsureLineStyle = settings.EnsureLineStyle;
+                form.SkipMarginResize = settings.SkipMarginResize;
+                form.UseLegacySizeCalculation = settings.UseLegacySizeCalculation;
+                form.ShowRefresh = settings.ShowRefresh;
+                form.BringPlayToFront = settings.BringPlayToFront;
+                form.SendPlayToBack = settings.SendPlayToBack;
+                form.Align = settings.Alignment;
+                form.ShowPreview = settings.ShowPreview;
+                form.ImagesPath = settings.ImagesPath;
+                form.VideosPath = settings.VideosPath;
+                form.PlayVideoFullScreen = settings.PlayVideoFullScreen;
+                form.PlayBackgroundImage = settings.BackgroundImage;
+                form.AddBackgroundImage = settings.AddBackgroundImage;
+                form.ExcludeBackgroundImage = settings.ExcludeBackgroundImage;
+                form.PrefixHubImageNames = settings.PrefixHubImageNames;
+                form.UseRemote = settings.FFMpegUseRemote;
+                form.LogVideo = settings.FFMpegLogVideo;
+                form.UseShellExecute = settings.FFMpegUseShellExecute;
+                form.EnablePowerPointSettings = !visio;
+                form.AllowStencilSelection = visio;
+                if (visio) form.Stencils = MileNor.Visio.Helpers.VisioStencilHelper.GetStencils().Select(s => { s.Selected = settings.SelectedStencils.Contains(s.FilePath); return s; }).ToList();
+                if (form.ShowDialog() != DialogResult.OK) return;
+
+                if (visio) { settings.TemplatePathVisio = form.TemplatePath; settings.UseDefaultTemplateVisio = form.UserDefaultTemplate; settings.DefaultTemplateVisio = form.DefaultTemplate; settings.DrawingPathVisio = form.PlayPath; settings.SelectedStencils = form.SelectedStencils; }
+                else { settings.TemplatePathPowerPoint = form.TemplatePath; settings.UseDefaultTemplatePowerPoint = form.UserDefaultTemplate; settings.DefaultTemplatePowerPoint = form.DefaultTemplate; settings.DrawingPathPowerPoint = form.PlayPath; }
+                settings.ResetNumbering = form.ResetNumberingAllPages;
+                settings.UseFileNameForTitle = form.UseFilenameforTitle;
+                settings.DoNotResuzeFont = form.DoNotResisizeFont;
+                settings.UsePlayTitleStyle = form.UsePlayTitleStyle;
+                settings.UsePerformanceFeatures = form.UsePerformanceFeatures;
+                settings.EnsureLineStyle = form.EnsureLineStyle;
+                settings.SkipMarginResize = form.SkipMarginResize;
+                settings.UseLegacySizeCalculation = form.UseLegacySizeCalculation;
+                settings.ShowRefresh = form.ShowRefresh;
+                settings.BringPlayToFront = form.BringPlayToFront;
+                settings.SendPlayToBack = form.SendPlayToBack;
+                settings.Alignment = form.Align;
+                settings.ShowPreview = form.ShowPreview;
+                settings.ImagesPath = form.ImagesPath;
+                settings.VideosPath = form.VideosPath;
+                settings.PlayVideoFullScreen = form.PlayVideoFullScreen;
+                settings.BackgroundImage = form.PlayBackgroundImage;
+                settings.AddBackgroundImage = form.AddBackgroundImage;
+                settings.ExcludeBackgroundImage = form.ExcludeBackgroundImage;
+                settings.PrefixHubImageNames = form.PrefixHubImageNames;
+                settings.FFMpegUseRemote = form.UseRemote;
+                settings.FFMpegLogVideo = form.LogVideo;
+                settings.FFMpegUseShellExecute = form.UseShellExecute;
+                settings.Save();
+
+                TemplateController.TemplateFolder = form.TemplatePath;
+                PlaybookController.DrawingFolder = form.PlayPath;
+                adxRibbonCheckBoxUseFilename.Pressed = settings.UseFileNameForTitle;
+                adxRibbonCheckBoxDoNotResizeFont.Pressed = settings.DoNotResuzeFont;
+                adxRibbonCheckBoxUsePlayTitleStyle.Pressed = settings.UsePlayTitleStyle;
+                adxRibbonCheckBoxResetNumbering.Pressed = settings.ResetNumbering;
+                adxRibbonComboBoxAlign.Text = settings.Alignment;
+                UpdateMenuUI();
             }
         }
 
@@ -254,6 +339,29 @@ namespace MileNor
         };
 
         private ADXRibbonComboBox Heading(string type) => type != null && Headings.TryGetValue(type, out var heading) ? heading : null;
+
+        /// <summary>
+        /// The headings that a type's combo lists: a LANTATRA play's info, the columns of the signed-in Catapult, Hudl
+        /// and QwikCut services (those their panels show), the LANTATRA data file's columns.
+        /// </summary>
+        private IEnumerable<string> HeadingItems(string type)
+        {
+            switch (type)
+            {
+                case "PlayInfo": return TemplateController.GetTypesLANTATRA();
+                case "Catapult": return ThunderCloudAPIService.IsConnected ? TemplateController.GetTypesCatapult(ThunderCloudAPIService.Columns.Select(c => c.FieldKey)).Keys : null;
+                case "Hudl": return HudlAPIService.IsConnected ? TemplateController.GetTypesHudl(HudlAPIService.Columns.Select(c => c.FieldKey)).Keys : null;
+                case "QwikCut": return QwikCutAPIService.IsConnected ? TemplateController.GetTypesQwikCut(QwikCutAPIService.Columns.Select(c => c.FieldKey)).Keys : null;
+                default: return Settings.Default.LANTATRASettings?.DataFileColumns;
+            }
+        }
+
+        private static void Fill(ADXRibbonComboBox comboBox, IEnumerable<string> items)
+        {
+            comboBox.Items.Clear();
+            foreach (var item in items ?? Enumerable.Empty<string>())
+                comboBox.Items.Add(new ADXRibbonItem { Caption = item, Id = comboBox.Id + "_" + comboBox.Items.Count });
+        }
         #endregion
 
         #region Home and panels
@@ -300,7 +408,16 @@ namespace MileNor
         private void adxRibbonEditBoxGroupNo_OnChange(object sender, IRibbonControl Control, string text) { adxRibbonEditBoxGroupNo.Text = text; }
         private void adxRibbonComboBoxType_OnChange(object sender, IRibbonControl Control, string text) { adxRibbonComboBoxType.Text = text; UpdateMenuUI(); }
         private void adxRibbonComboBoxTypePlayInfo_OnChange(object sender, IRibbonControl Control, string text) { adxRibbonComboBoxTypePlayInfo.Text = text; }
-        private void adxRibbonDialogBoxLauncherTemplate_OnAction(object sender, IRibbonControl control, bool pressed) { adxRibbonButtonTemplate_OnClick(sender, control, pressed); }
+        /// <summary>Selects the template file location: the host's setting and the template controller keep it, and the gallery is loaded from it.</summary>
+        private void adxRibbonDialogBoxLauncherTemplate_OnAction(object sender, IRibbonControl control, bool pressed)
+        {
+            var folderDialog = new FolderPicker { Title = "Select Template Folder Location", InputPath = TemplatePath };
+            if (folderDialog.ShowDialog() != true) return;
+            if (HostType == ADXOfficeHostApp.ohaVisio) Settings.Default.TemplatePathVisio = folderDialog.ResultPath;
+            else Settings.Default.TemplatePathPowerPoint = folderDialog.ResultPath;
+            Settings.Default.Save();
+            TemplateController.TemplateFolder = folderDialog.ResultPath;
+        }
         #endregion
 
         #region Page and play
@@ -443,12 +560,12 @@ namespace MileNor
             }
         }
 
-        /// <summary>Opens the viewer on the active play, parsed with its own (or the saved) settings.</summary>
+        /// <summary>Opens the viewer on the active play, parsed with its own (or the saved, else the export dialog's default) settings.</summary>
         private void adxRibbonButtonJALRITECExtensionsView3D_OnClick(object sender, IRibbonControl control, bool pressed)
         {
             using (var appController = PlaybookController.CreateAppController())
             {
-                var svgPlays = SVGHelper.ToSVG((int[])null, Settings.Default.PlaySettings, Settings.Default.GAESettings, Settings.Default.ParserSettings, FillOptions, appController);
+                var svgPlays = SVGHelper.ToSVG((int[])null, Settings.Default.PlaySettings ?? new MileNor.Core.PlayParser.PlaySettings(), Settings.Default.GAESettings, Settings.Default.ParserSettings ?? new MileNor.Core.PlayParser.ParserSettings(), FillOptions, appController);
                 PlayController.ExportTo3DViewer(svgPlays, null);
             }
         }
@@ -467,16 +584,22 @@ namespace MileNor
 
         #region LANTATRA
         /// <summary>
-        /// Draws exported LANTATRA play files (SVG), or the plays of a play data file, with the saved LANTATRA import
-        /// settings and the data file's column mappings.
+        /// Draws exported LANTATRA play files (SVG), or the plays of a play data file, into the LANTATRA settings' save
+        /// folder with the saved LANTATRA import settings and the data file's column mappings; unset import settings are
+        /// named first.
         /// </summary>
         private void adxRibbonButtonJALRITECExtensionsImportLANTATRAFile_OnClick(object sender, IRibbonControl control, bool pressed)
         {
+            var importOptions = Settings.Default.LANTATRASettings.GetImportOptions(Settings.Default.LANTATRASettings.SaveFilesFolder, Extension, true, Settings.Default.ThunderCloudSettings.CatapultLANTATRAFieldMappings);
+            if (!importOptions.IsSetup)
+            {
+                MessageHandler.HandleWarning(Utility.HostTypeToString(HostType), "Please setup your Import Settings before trying to import a LANTATRA Play Diagram.");
+                return;
+            }
             using (var dialog = new OpenFileDialog { Title = "Import LANTATRA Play Files", Filter = "LANTATRA Play Files|*.svg|LANTATRA Data Files|*.csv;*.xls;*.xlsx", Multiselect = true })
             {
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
-                    var importOptions = Settings.Default.LANTATRASettings.GetImportOptions(null, Extension, true, Settings.Default.ThunderCloudSettings.CatapultLANTATRAFieldMappings);
                     ((LANTATRAImportController)LANTATRAImportController).ImportFiles(dialog.FileNames, importOptions);
                 }
             }

@@ -21,7 +21,7 @@ namespace MileNor.Tests.Older
     {
         // B15 Refresh Play Data, in both hosts: the play in the selected slot (a template made with the template editor,
         // the play added to it) names its LANTATRA play id in the column that the LANTATRA settings name; signed in to
-        // Catapult, that play's data is read from Catapult and written into the play's file. With no Catapult video
+        // Catapult, that play's data is read from Catapult and merged into the play's file, each refresh again. With no Catapult video
         // in the playbook, Prepare and Present says so.
         [Theory]
         [InlineData("powerpoint")]
@@ -38,7 +38,7 @@ namespace MileNor.Tests.Older
                 var web = new WebClient { BaseAddress = HostServer.DevHosts["Catapult"] };
                 web.Headers[HttpRequestHeader.ContentType] = "application/json";
                 web.Headers["Authorization"] = "Bearer " + JObject.Parse(web.UploadString("auth/login", "{ email: 'coach@example.org' }"))["token"];
-                web.UploadString("plays", "{ name: 'Trips Right', playFieldValues: { 'lantatra.lantatra_playid': '41', 'down': '3' } }");
+                var posted = JObject.Parse(web.UploadString("plays", "{ name: 'Trips Right', playFieldValues: { 'lantatra.lantatra_playid': '41', 'down': '3' } }"));
                 CredentialManager.SaveCredentials("JALRITEC.ThunderCloud", new NetworkCredential("coach@example.org", "secret"));
                 var templateFolder = older.Module.TemplateController.TemplateFolder;
                 try
@@ -48,9 +48,14 @@ namespace MileNor.Tests.Older
                     var playFile = hostName == "visio" ? OlderPlaybookJobTests.AddVisioPlay(older, folder, data) : AddPowerPointPlay(older, folder, data);
 
                     older.Click("adxRibbonButtonCatapultRefreshPlayData");
+                    Assert.Equal("3", PlayData(older, playFile)["down"]);
+                    // The play keeps its own data (its id) with Catapult's merged in: a second refresh takes Catapult's changed value.
+                    web.UploadString("plays/" + posted["id"], "PUT", "{ playFieldValues: { 'down': '4' } }");
+                    older.Click("adxRibbonButtonCatapultRefreshPlayData");
                     older.Click("adxRibbonButtonCatapultPresent");
 
-                    Assert.Equal("3", PlayData(older, playFile)["down"]);
+                    var refreshed = PlayData(older, playFile);
+                    Assert.Equal(new[] { "41", "4" }, new[] { refreshed["playid"], refreshed["down"] });
                     // Prepare and Present: the play holds no Catapult video.
                     older.AssertShown("The file does not contain videos for download");
                 }
@@ -59,6 +64,47 @@ namespace MileNor.Tests.Older
                     lantatra.DataFileLANTATRAPlayIdColumn = savedColumn;
                     older.Module.TemplateController.TemplateFolder = templateFolder;
                     CredentialManager.RemoveCredentials("JALRITEC.ThunderCloud");
+                    Directory.Delete(folder, true);
+                }
+            }
+        }
+
+        // Catapult's Export Data writes the play data of the playbook's plays into the workbook named in its dialog.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void ExportDataWritesThePlaysDataToAWorkbook(string hostName)
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-catapult-" + Guid.NewGuid().ToString("N"))).FullName;
+            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp()))
+            {
+                var templateFolder = older.Module.TemplateController.TemplateFolder;
+                try
+                {
+                    var data = new Dictionary<string, string> { { "playid", "41" }, { "down", "3" } };
+                    if (hostName == "visio") OlderPlaybookJobTests.AddVisioPlay(older, folder, data); else AddPowerPointPlay(older, folder, data);
+                    older.Answer = form =>
+                    {
+                        if (!(form is MileNor.Forms.PlayDataExport)) return false;
+                        var texts = OlderJobs.All(form).OfType<System.Windows.Forms.TextBox>().ToList();
+                        texts[0].Text = "Week 1";
+                        texts[1].Text = folder;
+                        ((System.Windows.Forms.Button)form.Controls.Find("btnOk", true).Single()).PerformClick();
+                        return true;
+                    };
+
+                    older.Click("adxRibbonButtonCatapultExportExcel");
+
+                    using (var workbook = new ClosedXML.Excel.XLWorkbook(Path.Combine(folder, "Week 1.xlsx")))
+                    {
+                        var rows = workbook.Worksheet(1).RowsUsed().Select(r => r.Cells().Select(c => c.GetString()).ToList()).ToList();
+                        Assert.Equal(new[] { "playid", "down" }, rows[0]);
+                        Assert.Equal(new[] { "41", "3" }, rows.Skip(1).Single());
+                    }
+                }
+                finally
+                {
+                    older.Module.TemplateController.TemplateFolder = templateFolder;
                     Directory.Delete(folder, true);
                 }
             }

@@ -99,6 +99,108 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // B10: with a line selected, JALRITEC's Swap Ends, View Ends, Flip and Settings are enabled, as Go Army Edge's are.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void JalritecEditButtonsAreEnabledOnASelectedLine(string hostName)
+        {
+            using (var jobs = new OlderJobs(App(hostName)))
+            {
+                if (jobs.Host.App.Application is Application app)
+                    app.ActivePresentation.Slides[1].Shapes.AddLine(10, 20, 110, 20).Select();
+                else
+                {
+                    var visio = (VisioApplication)jobs.Host.App.Application;
+                    visio.ActiveWindow.Select(visio.ActivePage.DrawLine(1, 1, 3, 1), (short)Microsoft.Office.Interop.Visio.VisSelectArgs.visSelect);
+                }
+
+                Assert.True(jobs.Module.PlayController.LineSelected);
+                foreach (var name in new[] { "SwapEnds", "ViewEnds", "Flip", "Settings" })
+                    Assert.True(jobs.Control<AddinExpress.MSO.ADXRibbonButton>("adxRibbonButtonJALRITECExtensions" + name).Enabled, name);
+            }
+        }
+
+        // B10: JALRITEC's View 3D on a new install (no play or parser settings saved) parses the play with the export
+        // dialog's defaults and hands it to the viewer's parser, which reads SVG with WPF: under Mono it stops there.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void JalritecView3DParsesThePlayWithDefaultSettings(string hostName)
+        {
+            var saved = (Settings.Default.PlaySettings, Settings.Default.ParserSettings);
+            Settings.Default.PlaySettings = null;
+            Settings.Default.ParserSettings = null;
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-3d-" + Guid.NewGuid().ToString("N"))).FullName;
+            using (var jobs = new OlderJobs(App(hostName)))
+            try
+            {
+                // Visio's export reads the saved drawing.
+                if (jobs.Host.App.Application is VisioApplication visio)
+                    visio.ActiveDocument.SaveAs(Path.Combine(folder, "Plays.vsdx"));
+                var errors = new List<Exception>();
+                jobs.Module.OnError += e => errors.Add(e.ADXError);
+
+                jobs.Click("adxRibbonButtonJALRITECExtensionsView3D");
+
+                Assert.True(errors.Count == 1 && errors[0].Message.Contains("Presentation"), string.Join("\n", errors));
+                Assert.Contains("ExportTo3DViewer", errors.Single().StackTrace);
+            }
+            finally
+            {
+                (Settings.Default.PlaySettings, Settings.Default.ParserSettings) = saved;
+                Directory.Delete(folder, true);
+            }
+        }
+
+        // B10: LANTATRA's Import first says when its import settings are not set up; set up, the play files picked go
+        // to the play cards that draw them into the settings' save folder (a play card holds a WPF transform: under Mono
+        // the import stops there).
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void LantatraImportDrawsThePlayFilesIntoTheSaveFolder(string hostName)
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-lt-" + Guid.NewGuid().ToString("N"))).FullName;
+            System.IO.File.WriteAllText(Path.Combine(folder, "Trips.svg"), "<svg xmlns='http://www.w3.org/2000/svg' width='100' height='50'><rect x='10' y='10' width='5' height='5'/></svg>");
+            var lantatra = Settings.Default.LANTATRASettings;
+            var saved = (lantatra.SaveFilesFolder, lantatra.PlayDiagramSettings, lantatra.SelectedPlayDiagramSetting);
+            using (var jobs = new OlderJobs(App(hostName)))
+            try
+            {
+                lantatra.PlayDiagramSettings = new List<PlayDiagramSettings>();
+                jobs.Click("adxRibbonGroupJALRITECExtensionsLANTATRA");
+                jobs.AssertShown("Please setup your Import Settings");
+
+                lantatra.SaveFilesFolder = folder;
+                lantatra.PlayDiagramSettings = new List<PlayDiagramSettings> { new PlayDiagramSettings { Name = "Scout", RenderSettings = new[] { new RenderSettings { PlayElement = PlayElement.OLine } } } };
+                lantatra.SelectedPlayDiagramSetting = "Scout";
+                jobs.Answer = form =>
+                {
+                    if (form.GetType().Name != "DialogForm") return false;
+                    var name = form.Controls.OfType<ComboBox>().ElementAt(1);
+                    var open = form.Controls.OfType<Button>().Single(b => b.Text == "Open");
+                    name.Text = folder;
+                    open.PerformClick();
+                    name.Text = "Trips.svg";
+                    open.PerformClick();
+                    return true;
+                };
+                var errors = new List<Exception>();
+                jobs.Module.OnError += e => errors.Add(e.ADXError);
+
+                jobs.Click("adxRibbonGroupJALRITECExtensionsLANTATRA");
+
+                Assert.Contains("PresentationCore", errors.Single().Message);
+                Assert.Contains("ImportFiles", errors.Single().StackTrace);
+            }
+            finally
+            {
+                (lantatra.SaveFilesFolder, lantatra.PlayDiagramSettings, lantatra.SelectedPlayDiagramSetting) = saved;
+                Directory.Delete(folder, true);
+            }
+        }
+
         // B11: LearnToWin's Export uploads a picture of each slide or page into the folder picked in its dialog (the
         // coach signed in; the registered settings' LearnToWinAPIHost points the add-in at the server stand-in).
         [Theory]

@@ -136,7 +136,7 @@ namespace Microsoft.Office.Interop.PowerPoint
                 Fill = shape.Fill.Visible == MsoTriState.msoFalse ? 1 : 2, FillColor = StandInImage.FromRgb(shape.Fill.ForeColor.RGB),
                 Line = shape.Line.Visible == MsoTriState.msoFalse ? 1 : 2, LineColor = StandInImage.FromRgb(shape.Line.ForeColor.RGB), LineWidth = shape.Line.Weight,
             };
-            if (shape.PictureFile != null && File.Exists(shape.PictureFile)) p.Image = File.ReadAllBytes(shape.PictureFile);
+            if (shape.PictureFile != null && !shape.Linked && File.Exists(shape.PictureFile)) p.ImageType = PDoc.DetectType(p.Image = File.ReadAllBytes(shape.PictureFile));
             var font = shape.TextFrame.TextRange.Font;
             if (shape.TextValue.Length > 0)
                 p.Paras = shape.TextValue.Split('\r').Select(t => new PPara
@@ -178,8 +178,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         private static string PictureFile(byte[] bytes, string type)
         {
-            var extension = type.Contains("jpeg") ? ".jpg" : type.Contains("gif") ? ".gif" : type.Contains("bmp") ? ".bmp" : type.Contains("emf") ? ".emf" : type.Contains("wmf") ? ".wmf" : type.Contains("svg") ? ".svg" : ".png";
-            var path = Path.Combine(Path.GetTempPath(), "StandInPowerPoint", Guid.NewGuid().ToString("N") + extension);
+            var path = Path.Combine(Path.GetTempPath(), "StandInPowerPoint", Guid.NewGuid().ToString("N") + StandInImage.ExtensionOf(type));
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, bytes);
             return path;
@@ -295,7 +294,7 @@ namespace Microsoft.Office.Interop.PowerPoint
                 new XAttribute("rotation", F(shape.Rotation)), new XAttribute("hflip", shape.HorizontalFlip), new XAttribute("vflip", shape.VerticalFlip),
                 new XAttribute("visible", shape.Visible), new XAttribute("lockAspect", shape.LockAspectRatio), new XAttribute("connector", shape.Connector),
                 new XAttribute("placeholder", shape.PlaceholderFormat.Type), new XAttribute("title", shape.Title),
-                shape.PictureFile == null ? null : new XAttribute("picture", shape.PictureFile),
+                shape.PictureFile == null ? null : new XAttribute("picture", shape.PictureFile), shape.Linked ? new XAttribute("linked", true) : null,
                 new XElement("Text", new XAttribute("font", font.Name), new XAttribute("size", F(font.Size)), new XAttribute("bold", font.Bold),
                     new XAttribute("italic", font.Italic), new XAttribute("underline", font.Underline), new XAttribute("color", font.Color.RGB),
                     new XAttribute("wrap", frame.WordWrap), new XAttribute("autoSize", frame.AutoSize), new XAttribute("orientation", frame.Orientation),
@@ -337,6 +336,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             shape.PlaceholderFormat.Type = E<PpPlaceholderType>(element, "placeholder");
             shape.Title = (string)element.Attribute("title");
             shape.PictureFile = (string)element.Attribute("picture");
+            shape.Linked = element.Attribute("linked") != null;
             var text = element.Element("Text");
             var font = shape.TextFrame.TextRange.Font;
             var frame = shape.TextFrame;

@@ -111,8 +111,9 @@ namespace Microsoft.Office.Interop.PowerPoint
                 if (Width < 0) Width = size.Width;
                 if (Height < 0) Height = size.Height;
             }
-            var shape = new Shape(Presentation, MsoShapeType.msoPicture, MsoAutoShapeType.msoShapeRectangle, Left, Top, Width, Height);
-            shape.PictureFile = FileName;
+            var linked = LinkToFile == MsoTriState.msoTrue;
+            var shape = new Shape(Presentation, linked ? MsoShapeType.msoLinkedPicture : MsoShapeType.msoPicture, MsoAutoShapeType.msoShapeRectangle, Left, Top, Width, Height);
+            shape.PictureFile = linked ? FileName : StandInImage.Keep(FileName, "StandInPowerPoint");
             shape.Line.Visible = MsoTriState.msoFalse;
             return Add(shape);
         }
@@ -124,7 +125,8 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             if (!System.IO.File.Exists(FileName)) throw new COMException($"The media file {FileName} was not found.");
             var shape = new Shape(Presentation, MsoShapeType.msoMedia, MsoAutoShapeType.msoShapeRectangle, Left, Top, Width < 0 ? 320 : Width, Height < 0 ? 240 : Height);
-            shape.PictureFile = FileName;
+            shape.Linked = LinkToFile == MsoTriState.msoTrue;
+            shape.PictureFile = shape.Linked ? FileName : StandInImage.Keep(FileName, "StandInPowerPoint");
             return Add(shape);
         }
 
@@ -221,6 +223,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         internal readonly List<ShapeNode> NodeList = new List<ShapeNode>();
         internal readonly ShapesClass GroupList;
         internal string PictureFile;
+        internal bool Linked; // a media shape that links to PictureFile rather than holding it
         internal string TextValue = "";
         internal FontClass TextFontValue;
         internal bool Deleted;
@@ -394,7 +397,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public ActionSettings ActionSettings { get; } = new ActionSettings();
 
-        public LinkFormat LinkFormat => ShapeType == MsoShapeType.msoLinkedPicture ? new LinkFormat(PictureFile) : throw new COMException("This shape is not linked.");
+        public LinkFormat LinkFormat => ShapeType == MsoShapeType.msoLinkedPicture || Linked ? new LinkFormat(this) : throw new COMException("This shape is not linked.");
 
         public GroupShapes GroupItems => ShapeType == MsoShapeType.msoGroup ? new GroupShapes(GroupList.Items) : throw new COMException("This member can only be accessed for a group.");
 
@@ -505,6 +508,7 @@ namespace Microsoft.Office.Interop.PowerPoint
                 LockAspectRatio = LockAspectRatio,
                 Connector = Connector,
                 PictureFile = PictureFile,
+                Linked = Linked,
                 TextValue = TextValue,
                 Title = Title
             };
@@ -818,8 +822,14 @@ namespace Microsoft.Office.Interop.PowerPoint
 
     public class LinkFormat
     {
-        internal LinkFormat(string source) => SourceFullName = source;
+        private readonly Shape _shape;
 
-        public string SourceFullName { get; set; }
+        internal LinkFormat(Shape shape) => _shape = shape;
+
+        public string SourceFullName
+        {
+            get => _shape.PictureFile;
+            set => _shape.PictureFile = value;
+        }
     }
 }

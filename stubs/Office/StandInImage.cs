@@ -51,10 +51,32 @@ namespace Microsoft.Office.Interop
             }
         }
 
+        /// <summary>
+        /// A copy of the picture that the stand-in holds from now on (as Office holds an inserted
+        /// picture in the document), named with the extension of its format.
+        /// </summary>
+        public static string Keep(string fileName, string folder)
+        {
+            var bytes = File.ReadAllBytes(fileName);
+            var type = OpenXmlStandIn.PDoc.DetectType(bytes);
+            var path = Path.Combine(Path.GetTempPath(), folder, Guid.NewGuid().ToString("N")
+                + (type == "image/png" && bytes.Length > 0 && bytes[0] != 0x89 ? Path.GetExtension(fileName) : ExtensionOf(type)));
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, bytes);
+            return path;
+        }
+
+        public static string ExtensionOf(string type) =>
+            type.Contains("jpeg") ? ".jpg" : type.Contains("gif") ? ".gif" : type.Contains("bmp") ? ".bmp" : type.Contains("tiff") ? ".tif" : type.Contains("emf") ? ".emf"
+            : type.Contains("wmf") ? ".wmf" : type.Contains("svg") ? ".svg" : ".png";
+
         public static SizeF PictureSize(string fileName)
         {
+            // A picture that states no resolution (the TIFF that Write makes for a metafile) was
+            // written at one pixel a point, as Write draws.
             using (var image = Image.FromFile(fileName))
-                return new SizeF(image.Width * 72f / Math.Max(1, image.HorizontalResolution), image.Height * 72f / Math.Max(1, image.VerticalResolution));
+                return new SizeF(image.Width * 72f / (image.HorizontalResolution > 1 ? image.HorizontalResolution : 72),
+                    image.Height * 72f / (image.VerticalResolution > 1 ? image.VerticalResolution : 72));
         }
 
         /// <summary>

@@ -505,6 +505,8 @@ namespace Microsoft.Office.Interop.Visio
             var page = new Page(_document, NextId++) { Name = "Page-" + (Items.Count + 1) };
             var previous = Items.LastOrDefault();
             if (previous != null) previous.PageSheet.CellStore.CopyTo(page.PageSheet.CellStore);
+            // As in Visio, the new page takes the page settings but none of the other pages' user cells.
+            page.PageSheet.CellStore.DeleteSection((short)VisSectionIndices.visSectionUser);
             Items.Add(page);
             _document.Changed();
             return page;
@@ -623,6 +625,9 @@ namespace Microsoft.Office.Interop.Visio
         {
             var shape = Box(x1, y1, x2, y2);
             shape.CellStore.Geometry.Add(new List<short> { (short)VisRowTags.visTagComponent, (short)VisRowTags.visTagEllipse });
+            // Visio's ellipse row: its centre (X, Y), the end of one axis (A, B) and of the other (C, D).
+            string[] cells = { "X", "Y", "A", "B", "C", "D" }, formulas = { "Width*0.5", "Height*0.5", "Width*1", "Height*0.5", "Width*0.5", "Height*1" };
+            for (int i = 0; i < cells.Length; i++) shape.CellStore.Formulas[$"Geometry{shape.CellStore.Geometry.Count}.{cells[i]}1"] = formulas[i];
             return Add(shape);
         }
 
@@ -669,7 +674,7 @@ namespace Microsoft.Office.Interop.Visio
             shape.Type = (short)VisShapeTypes.visTypeForeignObject;
             string extension = System.IO.Path.GetExtension(FileName).ToLowerInvariant();
             shape.ForeignType = extension == ".emf" || extension == ".wmf" || extension == ".svg" ? (int)VisForeignObjTypes.visTypeMetafile : (int)VisForeignObjTypes.visTypeBitmap;
-            shape.PictureFile = System.IO.Path.GetFullPath(FileName);
+            shape.PictureFile = StandInImage.Keep(FileName, "StandInVisio");
             shape.AddRectangleGeometry();
             return Add(shape);
         }

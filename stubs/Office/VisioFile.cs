@@ -275,12 +275,6 @@ namespace Microsoft.Office.Interop.Visio
             {
                 foreach (var child in shape.ShapeList.Items) Draw(g, child, toImage, dpi);
             }
-            if (shape.PictureFile != null)
-            {
-                var box = shape.PageBounds();
-                var topLeft = toImage(box.Left, box.Top);
-                StandInImage.DrawPicture(g, shape.PictureFile, new RectangleF(topLeft.X, topLeft.Y, (float)(box.Width * dpi), (float)(box.Height * dpi)));
-            }
             var store = shape.CellStore;
             int fillColor = (int)store.Number("FillForegnd"), lineColor = (int)store.Number("LineColor");
             foreach (var path in shape.LocalPaths())
@@ -296,6 +290,13 @@ namespace Microsoft.Office.Interop.Visio
                     using (var brush = new SolidBrush(VisioColor(fillColor, System.Drawing.Color.White))) g.FillPolygon(brush, points);
                 if (store.Number("LinePattern") != 0)
                     using (var pen = new Pen(VisioColor(lineColor, System.Drawing.Color.Black), (float)Math.Max(1, store.Number("LineWeight") * dpi))) g.DrawLines(pen, points);
+            }
+            // A picture goes over its shape's fill.
+            if (shape.PictureFile != null)
+            {
+                var box = shape.PageBounds();
+                var topLeft = toImage(box.Left, box.Top);
+                StandInImage.DrawPicture(g, shape.PictureFile, new RectangleF(topLeft.X, topLeft.Y, (float)(box.Width * dpi), (float)(box.Height * dpi)));
             }
             if (!string.IsNullOrEmpty(shape.Text))
             {

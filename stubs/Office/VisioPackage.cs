@@ -180,11 +180,12 @@ namespace Microsoft.Office.Interop.Visio
                     new XAttribute("F", "SUM(" + string.Join(",", shape.ContainerMembers.Select(id => $"DEPENDSON(5,Sheet.{id}!SheetRef())")) + ")")));
             if (shape.PictureFile != null && File.Exists(shape.PictureFile))
             {
-                var ext = Path.GetExtension(shape.PictureFile).ToLowerInvariant();
+                var bytes = File.ReadAllBytes(shape.PictureFile);
+                var mediaType = OpenXmlStandIn.PDoc.DetectType(bytes);
+                var ext = StandInImage.ExtensionOf(mediaType);
                 int n = 1;
                 while (package.PartExists(new Uri($"/visio/media/image{n}{ext}", UriKind.Relative))) n++;
-                var media = package.CreatePart(new Uri($"/visio/media/image{n}{ext}", UriKind.Relative), ext == ".emf" ? "image/x-emf" : ext == ".jpg" || ext == ".jpeg" ? "image/jpeg" : ext == ".svg" ? "image/svg+xml" : "image/png");
-                var bytes = File.ReadAllBytes(shape.PictureFile);
+                var media = package.CreatePart(new Uri($"/visio/media/image{n}{ext}", UriKind.Relative), mediaType);
                 using (var s = media.GetStream(FileMode.Create, FileAccess.Write)) s.Write(bytes, 0, bytes.Length);
                 var rel = part.CreateRelationship(new Uri($"../media/image{n}{ext}", UriKind.Relative), TargetMode.Internal, ImageRel);
                 element.Add(new XElement(Ns + "ForeignData", new XAttribute("ForeignType", ext == ".emf" || ext == ".wmf" ? "EnhMetaFile" : "Bitmap"), new XElement(Ns + "Rel", new XAttribute(R + "id", rel.Id))));

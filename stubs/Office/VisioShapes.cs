@@ -464,7 +464,7 @@ namespace Microsoft.Office.Interop.Visio
         public void ChangePicture(string FileName, int ChangePictureFlags)
         {
             if (!System.IO.File.Exists(FileName)) throw new COMException($"File not found: {FileName}.");
-            PictureFile = FileName;
+            PictureFile = StandInImage.Keep(FileName, "StandInVisio");
             Document?.Changed();
         }
 

@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Microsoft.Office.Core;
+using MileNor.Core;
+using MileNor.Core.Extensions;
+using MileNor.Core.Interfaces;
+using MileNor.Core.Models;
+using MileNor.Playbook.Core.Factories;
+using MileNor.Playbook.Core.Interfaces;
+using MileNor.Playbook.Interfaces;
+using OfficeHost;
+using Xunit;
+using Ppt = Microsoft.Office.Interop.PowerPoint;
+using Vis = Microsoft.Office.Interop.Visio;
+
+namespace MileNor.Tests.Office
+{
+    /// <summary>
+    /// What the add-ins' jobs need of the PowerPoint and Visio stand-ins: pictures that keep their
+    /// image, linked media, ovals' geometry, new pages, pictures' sizes; each run through a job of
+    /// the add-in that the host example starts.
+    /// </summary>
+    public class OfficeJobsStandInTests
+    {
+        private static readonly Color Red = Color.FromArgb(255, 0, 0);
+
+        /// <summary>The Playbook add-in started in the host, with a library of one template ("Two Up": two drawing slots).</summary>
+        private static Host StartPlaybook(string officeType, string folder)
+        {
+            var host = Host.Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp(), typeof(MileNor.Playbook.Addin.AddinModule));
+            if (officeType == "vis")
+            {
+                var drawing = new Vis.Application().Documents.Add("");
+                for (var slot = 1; slot <= 2; slot++)
+                {
+                    var shape = drawing.Pages[1].DrawRectangle(1 + 4 * (slot - 1), 1, 4 + 4 * (slot - 1), 4);
+                    foreach (var cell in new[] { "MileNorType=Drawing", "MileNorValue=" + slot, "msvStructureType=Container" })
+                        shape.SetUserProperty(cell.Split('=')[0], cell.Split('=')[1]);
+                }
+                drawing.SaveAs(Path.Combine(folder, "Two Up.vsdx"));
+                drawing.Close();
+            }
+            else
+            {
+                var template = new Ppt.Application().Presentations.Add();
+                var shapes = template.Slides.Add(1, Ppt.PpSlideLayout.ppLayoutBlank).Shapes;
+                for (var slot = 1; slot <= 2; slot++)
+                {
+                    var shape = shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 20 + 340 * (slot - 1), 100, 320, 240);
+                    shape.Tags.Add("User.MileNorType", "Drawing");
+                    shape.Tags.Add("User.MileNorValue", slot.ToString());
+                }
+                template.SaveAs(Path.Combine(folder, "Two Up.pptx"));
+                template.Close();
+            }
+            var settings = (IAddInSettings)ServiceRegistry.Get<IPlaybookSettings>();
+            settings.Libraries = new LibraryContainer();
+            settings.AddLibrary("Templates", new JALRITECLibrary(folder));
+            var ui = ServiceRegistry.Get<IPlaybookUIController>();
+            ui.LoadLibraries();
+            ui.SelectedTemplateChanged(0);
+            return host;
+        }
+
+        /// <summary>A play of the host's own kind: a red box on its slide or page, saved in the folder.</summary>
+        private static ILibraryItem RedPlay(string officeType, string folder)
+        {
+            var file = Path.Combine(folder, "Trips Right." + (officeType == "vis" ? "vsdx" : "pptx"));
+            if (officeType == "vis")
+            {
+                var play = new Vis.Application().Documents.Add("");
+                play.Pages[1].DrawRectangle(2, 2, 4, 3).get_CellsU("FillForegnd").FormulaU = "RGB(255,0,0)";
+                play.SaveAs(file);
+                play.Close();
+            }
+            else
+            {
+                var play = new Ppt.Application().Presentations.Add();
+                play.Slides.Add(1, Ppt.PpSlideLayout.ppLayoutBlank).Shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 200, 200, 200, 100).Fill.ForeColor.RGB = 255;
+                play.SaveAs(file);
+                play.Close();
+            }
+            return LibraryFactory.CreateItem(file);
+        }
+
+        private static int RedPixels(Image image)
+        {
+            using (var bitmap = new Bitmap(image))
+                return Enumerable.Range(0, bitmap.Width * bitmap.Height).Count(i => bitmap.GetPixel(i % bitmap.Width, i / bitmap.Width).ToArgb() == Red.ToArgb());
+        }
+
+        // A3/A5: a play put into a slot of a template page is drawn in the slide or page image and
+        // held, as its own format, in the saved file, once the add-in has deleted its picture.
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void FilledPlayIsInTheSavedFileAndThePageImage(string officeType)
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-i33-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = StartPlaybook(officeType, folder);
+            try
+            {
+                var controller = ServiceRegistry.Get<IPlaybookController>();
+                controller.AddTemplate();
+                Assert.True(controller.AddItem(RedPlay(officeType, folder)));
+
+                var image = Path.Combine(folder, "page.png");
+                var saved = Path.Combine(folder, "Book." + (officeType == "vis" ? "vsdx" : "pptx"));
+                if (host.App.Application is Ppt.Application app)
+                {
+                    app.ActiveWindow.View.Slide.Export(image, "PNG");
+                    app.ActivePresentation.SaveAs(saved);
+                }
+                else
+                {
+                    var visio = (Vis.Application)host.App.Application;
+                    visio.ActivePage.Export(image);
+                    visio.ActiveDocument.SaveAs(saved);
+                }
+
+                using (var page = Image.FromFile(image)) Assert.True(RedPixels(page) > 100);
+                using (var package = ZipFile.OpenRead(saved))
+                {
+                    var media = package.Entries.Where(e => e.FullName.Contains("/media/")).ToList();
+                    Assert.NotEmpty(media);
+                    foreach (var entry in media)
+                        using (var stream = entry.Open())
+                        using (var picture = Image.FromStream(stream))
+                        {
+                            Assert.True(RedPixels(picture) > 100);
+                            var extension = Path.GetExtension(entry.Name);
+                            Assert.Equal((extension.StartsWith(".tif") ? ImageFormat.Tiff : extension == ".jpg" ? ImageFormat.Jpeg : ImageFormat.Png).Guid, picture.RawFormat.Guid);
+                        }
+                }
+            }
+            finally
+            {
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}

@@ -144,5 +144,44 @@ namespace MileNor.Tests.Office
                 Directory.Delete(folder, true);
             }
         }
+    
+
+        // B9/B10/B13 Show Ends on a player drawn as an oval and its route: Visio marks the route's
+        // ends (the oval is no line); PowerPoint lays its line-ends picture over the slide, at the
+        // slide's size.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void ShowEndsMarksTheRouteOfAnOvalPlayer(string hostName)
+        {
+            using (var older = new MileNor.Tests.Older.OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp()))
+            {
+                if (older.Host.App.Application is Vis.Application visio)
+                {
+                    visio.ActivePage.DrawOval(1, 1, 1.5, 1.5);
+                    visio.ActivePage.DrawLine(1.25, 1.5, 1.25, 4);
+                }
+                else
+                {
+                    var shapes = ((Ppt.Application)older.Host.App.Application).ActivePresentation.Slides[1].Shapes;
+                    shapes.AddShape(MsoAutoShapeType.msoShapeOval, 100, 300, 20, 20);
+                    shapes.AddLine(110, 300, 110, 100);
+                }
+
+                older.Click("adxRibbonTabGoArmyEdgeShowEnds");
+
+                Assert.True(older.Module.PlayController.IsLineEndsVisible);
+                if (older.Host.App.Application is Vis.Application drawing)
+                    Assert.Equal(4, drawing.ActivePage.Shapes.Count);
+                else
+                {
+                    var presentation = ((Ppt.Application)older.Host.App.Application).ActivePresentation;
+                    var picture = presentation.Slides[1].Shapes["LineEndRange"];
+                    Assert.Equal(presentation.PageSetup.SlideWidth, picture.Width, 0);
+                    Assert.Equal(presentation.PageSetup.SlideHeight, picture.Height, 0);
+                }
+                Assert.Empty(older.Shown);
+            }
+        }
     }
 }

@@ -41,6 +41,9 @@ namespace MileNor.Tests.Office
                     var shape = drawing.Pages[1].DrawRectangle(1 + 4 * (slot - 1), 1, 4 + 4 * (slot - 1), 4);
                     foreach (var cell in new[] { "MileNorType=Drawing", "MileNorValue=" + slot, "msvStructureType=Container" })
                         shape.SetUserProperty(cell.Split('=')[0], cell.Split('=')[1]);
+                    var count = drawing.Pages[1].DrawRectangle(1 + 4 * (slot - 1), 4.5, 2 + 4 * (slot - 1), 5);
+                    count.SetUserProperty("MileNorType", "Count");
+                    count.SetUserProperty("MileNorValue", slot.ToString());
                 }
                 drawing.SaveAs(Path.Combine(folder, "Two Up.vsdx"));
                 drawing.Close();
@@ -145,6 +148,34 @@ namespace MileNor.Tests.Office
             }
         }
     
+
+        // A8 in Visio: after the numbering of the first page is reset, a play that goes on a new
+        // page numbers on from the plays before it.
+        [Fact]
+        public void PlayOnAPageAddedAfterAResetPageNumbersOn()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-i33-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = StartPlaybook("vis", folder);
+            try
+            {
+                var controller = ServiceRegistry.Get<IPlaybookController>();
+                var visio = (Vis.Application)host.App.Application;
+                controller.AddTemplate();
+                var play = RedPlay("vis", folder);
+                controller.AddItem(play);
+                controller.AddItem(play);
+                ServiceRegistry.Get<IPlaybookUIController>().ResetNumbering(true);
+                controller.AddItem(play);
+                string[] Counts(Vis.Page page) => MileNor.Playbook.Core.Template.VisioTemplate.Initialize(visio, visio.GetActiveDocumentId(), page, false).Slots.Values
+                    .Select(slot => page.Shapes.Cast<Vis.Shape>().Single(x => x.Name == slot.Counter).Text).ToArray();
+                Assert.Equal(new[] { "1", "2", "3", "" }, visio.ActiveDocument.Pages.Cast<Vis.Page>().SelectMany(Counts));
+            }
+            finally
+            {
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
 
         // B9/B10/B13 Show Ends on a player drawn as an oval and its route: Visio marks the route's
         // ends (the oval is no line); PowerPoint lays its line-ends picture over the slide, at the

@@ -10,6 +10,7 @@ using MileNor.Core;
 using MileNor.Core.Extensions;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models;
+using MileNor.Tests.Older;
 using MileNor.Playbook.Core.Factories;
 using MileNor.Playbook.Core.Interfaces;
 using MileNor.Playbook.Interfaces;
@@ -177,6 +178,69 @@ namespace MileNor.Tests.Office
             }
         }
 
+        // B14/B16 Prepare for Offline in PowerPoint: the partner's video of a play, put in a slot of
+        // the playbook, is clipped on the video host and linked, beside the playbook's copy, in the
+        // package written to the offline folder.
+        [Theory]
+        [InlineData("Hudl", "adxRibbonButtonHudlOffline")]
+        [InlineData("QwikCut", "adxRibbonButtonQwikCutOffline")]
+        public void OfflineWritesThePlaybookWithItsLinkedVideo(string partner, string button)
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-i33-" + Guid.NewGuid().ToString("N"))).FullName;
+            var settings = MileNor.Settings.Default;
+            var saved = (settings.HudlSettings, settings.QwikCutSettings);
+            var credential = "JALRITEC." + partner;
+            using (var server = new MileNor.Servers.HostServer())
+            using (var older = new OlderJobs(new PowerPointApp(), partner, "Video"))
+            try
+            {
+                server.Start(partner);
+                server.Start("Video");
+                AdysTech.CredentialManager.CredentialManager.SaveCredentials(credential, new System.Net.NetworkCredential("coach@example.org", "secret"));
+                settings.HudlSettings = new MileNor.Core.Hudl.HudlSettings { OfflineFolder = folder };
+                settings.QwikCutSettings = new MileNor.Core.QwikCut.QwikCutSettings { OfflineFolder = folder };
+                var app = (Ppt.Application)older.Host.App.Application;
+                var template = app.ActivePresentation.Slides[1];
+                older.Module.TemplateController.AddContainer();
+                template.Shapes[template.Shapes.Count].Select();
+                older.Module.TemplateController.SelectionChanged(app.ActiveWindow.Selection);
+                older.Module.TemplateController.Apply("1", "Drawing", "");
+                app.ActivePresentation.SaveCopyAs(Path.Combine(folder, "Scout.pptx"));
+                older.Module.TemplateController.TemplateFolder = folder;
+                older.Control<AddinExpress.MSO.ADXRibbonGallery>("adxRibbonGalleryTemplate").Select(0);
+                older.Click("adxRibbonButtonAddTemplate");
+                var still = Path.Combine(folder, "still.png");
+                using (var bitmap = new Bitmap(64, 36)) bitmap.Save(still, ImageFormat.Png);
+                var clip = Path.Combine(folder, "sideline.mp4");
+                File.WriteAllBytes(clip, new byte[] { 0, 0, 0, 24, 102, 116, 121, 112 });
+                older.Module.PlaybookController.AddVideoToNextEmptySlot(new VideoInfo
+                {
+                    Id = "p1", Name = "Trips Right", VideoType = partner == "Hudl" ? VideoTypes.Hudl : VideoTypes.QuickCut, ImageFileName = still,
+                    ViewAngles = { new ViewAngle { Name = "Sideline", Url = new Uri(clip).AbsoluteUri } }
+                });
+                app.ActivePresentation.SaveAs(Path.Combine(folder, "Week 1.pptx"));
+                older.Answer = form => OlderJobs.All(form).OfType<System.Windows.Forms.Button>().FirstOrDefault(b => b.Text == "OK") is System.Windows.Forms.Button ok && Click(ok);
+
+                older.Click(button);
+
+                older.AssertShown("Copy Week 1.zip to the presenting machine");
+                ZipFile.ExtractToDirectory(Path.Combine(folder, "Week 1.zip"), Path.Combine(folder, "unzipped"));
+                Assert.True(File.Exists(Path.Combine(folder, "unzipped", "Trips Right.mp4")));
+                var offline = new Ppt.Application().Presentations.Open(Path.Combine(folder, "unzipped", "Week 1 (Offline).pptx"));
+                var video = offline.Slides[2].Shapes.Cast<Ppt.Shape>().SelectMany(x => x.Type == MsoShapeType.msoGroup ? x.GroupItems.Cast<Ppt.Shape>() : new[] { x })
+                    .Single(x => x.Type == MsoShapeType.msoMedia);
+                Assert.Equal("Trips Right.mp4", video.LinkFormat.SourceFullName);
+            }
+            finally
+            {
+                AdysTech.CredentialManager.CredentialManager.RemoveCredentials(credential);
+                (settings.HudlSettings, settings.QwikCutSettings) = saved;
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static bool Click(System.Windows.Forms.Button button) { button.PerformClick(); return true; }
+
         // B9/B10/B13 Show Ends on a player drawn as an oval and its route: Visio marks the route's
         // ends (the oval is no line); PowerPoint lays its line-ends picture over the slide, at the
         // slide's size.
@@ -185,7 +249,7 @@ namespace MileNor.Tests.Office
         [InlineData("visio")]
         public void ShowEndsMarksTheRouteOfAnOvalPlayer(string hostName)
         {
-            using (var older = new MileNor.Tests.Older.OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp()))
+            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp()))
             {
                 if (older.Host.App.Application is Vis.Application visio)
                 {

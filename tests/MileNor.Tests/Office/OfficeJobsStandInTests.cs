@@ -98,12 +98,13 @@ namespace MileNor.Tests.Office
                 return Enumerable.Range(0, bitmap.Width * bitmap.Height).Count(i => bitmap.GetPixel(i % bitmap.Width, i / bitmap.Width).ToArgb() == Red.ToArgb());
         }
 
-        // A3/A5: a play put into a slot of a template page is drawn in the slide or page image and
-        // held, as its own format, in the saved file, once the add-in has deleted its picture.
+        // A3/A5 and A9: a play put into a slot of a template page is drawn in the slide or page image
+        // and held, in its own format, in the saved file and the export, once the add-in has deleted
+        // its picture.
         [Theory]
         [InlineData("ppt")]
         [InlineData("vis")]
-        public void FilledPlayIsInTheSavedFileAndThePageImage(string officeType)
+        public void FilledPlayIsInTheSavedAndExportedFilesAndThePageImage(string officeType)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-i33-" + Guid.NewGuid().ToString("N"))).FullName;
             var host = StartPlaybook(officeType, folder);
@@ -127,8 +128,28 @@ namespace MileNor.Tests.Office
                     visio.ActiveDocument.SaveAs(saved);
                 }
 
+                // A9: the export writes the slides or pages, with the play, into a presentation.
+                var export = Directory.CreateDirectory(Path.Combine(folder, "export")).FullName;
+                var exporting = true;
+                void Answer(object sender, EventArgs e)
+                {
+                    foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Visible && f.Modal).ToList())
+                        if (form.Name != "ExportForm") form.DialogResult = System.Windows.Forms.DialogResult.No;
+                        else if (exporting)
+                        {
+                            exporting = false;
+                            ((DevExpress.XtraEditors.ButtonEdit)form.Controls.Find("editExportFolder", true).Single()).EditValue = export;
+                            form.Controls.Find("txtFileName", true).Single().Text = "Plays";
+                            ((DevExpress.XtraEditors.SimpleButton)form.Controls.Find("btnExport", true).Single()).PerformClick();
+                        }
+                }
+                System.Windows.Forms.Application.Idle += Answer;
+                try { ServiceRegistry.Get<IPlaybookUIController>().ExportFile(); }
+                finally { System.Windows.Forms.Application.Idle -= Answer; }
+
                 using (var page = Image.FromFile(image)) Assert.True(RedPixels(page) > 100);
-                using (var package = ZipFile.OpenRead(saved))
+                foreach (var file in new[] { saved, Directory.GetFiles(export, "*.pptx").Single() })
+                using (var package = ZipFile.OpenRead(file))
                 {
                     var media = package.Entries.Where(e => e.FullName.Contains("/media/")).ToList();
                     Assert.NotEmpty(media);

@@ -53,7 +53,8 @@ namespace Microsoft.Office.Interop
 
         /// <summary>
         /// A copy of the picture that the stand-in holds from now on (as Office holds an inserted
-        /// picture in the document), named with the extension of its format.
+        /// picture in the document), named with the extension of its format (a file of another
+        /// kind, a video, keeps its own).
         /// </summary>
         public static string Keep(string fileName, string folder)
         {

@@ -169,7 +169,6 @@ namespace MileNor.Tests.Office
                 Directory.Delete(folder, true);
             }
         }
-    
 
         // A8 in Visio: after the numbering of the first page is reset, a play that goes on a new
         // page numbers on from the plays before it.

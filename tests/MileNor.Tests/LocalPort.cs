@@ -11,12 +11,15 @@ namespace MileNor.Tests
     /// <summary>A port on 127.0.0.1 that nothing listens on, for the tests' local servers.</summary>
     internal static class LocalPort
     {
-        public static int Free()
+        public static int Free() => Free(null);
+
+        /// <summary>A free port; with <paramref name="held"/>, its probe stays open there, so the next call gives another port.</summary>
+        private static int Free(List<TcpListener> held)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            if (held != null) held.Add(probe); else probe.Stop();
             return port;
         }
 
@@ -27,7 +30,8 @@ namespace MileNor.Tests
         public static void DevHosts()
         {
             var ports = new Dictionary<string, string>();
-            string Move(string url) => Regex.Replace(url, @"(?<=:)\d+(?=/)", m => ports.TryGetValue(m.Value, out var port) ? port : ports[m.Value] = Free().ToString());
+            var held = new List<TcpListener>();
+            string Move(string url) => Regex.Replace(url, @"(?<=:)\d+(?=/)", m => ports.TryGetValue(m.Value, out var port) ? port : ports[m.Value] = Free(held).ToString());
             var endpoints = (IDictionary)typeof(MileNor.Core.ServiceRegistry).Assembly.GetType("MileNor.Core.Services.HostService", true)
                 .GetField("_endpoints", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
             foreach (var key in endpoints.Keys.Cast<string>().ToList())
@@ -39,6 +43,7 @@ namespace MileNor.Tests
             }
             foreach (var key in HostServer.DevHosts.Keys.ToList())
                 HostServer.DevHosts[key] = Move(HostServer.DevHosts[key]);
+            held.ForEach(probe => probe.Stop());
         }
     }
 }

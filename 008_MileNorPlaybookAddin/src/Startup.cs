@@ -149,8 +149,10 @@ namespace MileNor.Playbook.Addin
 
             ServiceRegistry.Add<ITemplateService>(new VisioTemplateService());
 
-            ServiceRegistry.Add<IIntegrationUIController>(new VisioIntegrationUIController(app, taskpanes, ribbonTab));
-            ServiceRegistry.Add<ICutupGeneratorUIController>(new VisioCutupGeneratorUIController(app, taskpanes));
+            // One integration pane a window, shared by the integrations' views and the cutup generator, as in PowerPoint.
+            var integrationPanes = VisioTaskPane.FromDictionary(app, taskpanes);
+            ServiceRegistry.Add<IIntegrationUIController>(new VisioIntegrationUIController(integrationPanes, ribbonTab));
+            ServiceRegistry.Add<ICutupGeneratorUIController>(new VisioCutupGeneratorUIController(integrationPanes));
             ServiceRegistry.Add<ILineService>(new VisioLineService(app));
             ServiceRegistry.Add<IOfficeFileService>(new OfficeFileService());
 

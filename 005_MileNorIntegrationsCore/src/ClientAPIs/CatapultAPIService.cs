@@ -48,10 +48,12 @@ namespace MileNor.Integrations.Core.ClientAPIs
         private IEnumerable<DataColumn> _dataColumnsThunder;
         private IEnumerable<ColumnSet> _dataColumnSets;
 
-        /// <summary>The add-in's own service: host and licence key from the registry, the saved Catapult sign-in.</summary>
+        /// <summary>
+        /// The add-in's own service: host and licence key from the registry, the saved Catapult
+        /// sign-in or else the sign-in dialog (given no credentials).
+        /// </summary>
         public CatapultAPIService()
-            : this(() => ServiceRegistry.HostService.CatapultAPIHost, () => ServiceRegistry.LicensingService.Key, APIs.Catapult,
-                   () => ServiceRegistry.CredentialService.GetCredentials(CredentialTargets.Catapult))
+            : this(() => ServiceRegistry.HostService.CatapultAPIHost, () => ServiceRegistry.LicensingService.Key, APIs.Catapult, null)
         {
         }
 
@@ -80,24 +82,33 @@ namespace MileNor.Integrations.Core.ClientAPIs
         public bool IsConnected => _client.TokenValue != null;
         public string Username { get; private set; }
 
-        /// <summary>Already connected returns true at once; otherwise signs in with the saved credentials.</summary>
+        /// <summary>
+        /// Already connected returns true at once; otherwise signs in with the credentials given,
+        /// or without them as Login.SignIn does (the saved ones, else the sign-in dialog, which
+        /// saves them).
+        /// </summary>
         public bool Login()
         {
             if (IsConnected)
                 return true;
+            var credential = _credentials?.Invoke();
+            if (credential != null)
+                return SignIn(credential.Username, credential.Password);
+            MileNor.Core.Forms.Login.SignIn(CredentialTargets.Catapult, "Catapult Login", SignIn);
+            return IsConnected;
+        }
+
+        private bool SignIn(string username, string password)
+        {
             try
             {
-                var credential = _credentials?.Invoke();
-                if (credential == null)
-                    return false;
-
-                var token = _client.Post<CatapultToken>("auth/login", new Credentials { Email = credential.Username, Password = credential.Password });
+                var token = _client.Post<CatapultToken>("auth/login", new Credentials { Email = username, Password = password });
                 if (token == null || !token.Success)
                 {
                     ServiceRegistry.MessageService.HandleWarning("Login to Catapult failed: " + token?.Message, "Catapult");
                     return false;
                 }
-                Username = credential.Username;
+                Username = username;
                 _client.TokenHeader = "Authorization";
                 _client.TokenValue = "Bearer " + token.Token;
                 return true;

@@ -46,11 +46,11 @@ namespace MileNor.Integrations.Core.ClientAPIs
 
         /// <summary>
         /// The add-in's own service: host and licence key from the registry, the saved Hudl
-        /// sign-in, and the code typed into the verification code form.
+        /// sign-in or else the sign-in dialog (given no credentials), and the code typed into the
+        /// verification code form.
         /// </summary>
         public HudlAPIService()
-            : this(() => ServiceRegistry.HostService.HudlAPIHost, () => ServiceRegistry.LicensingService.Key, APIs.Hudl,
-                   () => ServiceRegistry.CredentialService.GetCredentials(CredentialTargets.Hudl),
+            : this(() => ServiceRegistry.HostService.HudlAPIHost, () => ServiceRegistry.LicensingService.Key, APIs.Hudl, null,
                    () => UserVerificationCodeForm.TryGetVerificationCode(CredentialTargets.Hudl, out var code) ? code : null)
         {
         }
@@ -82,20 +82,27 @@ namespace MileNor.Integrations.Core.ClientAPIs
         }
 
         /// <summary>
-        /// Already connected returns true at once. Otherwise signs in with the saved credentials,
-        /// with the code step when Hudl asks for it; teamId, when given, becomes the current team.
+        /// Already connected returns true at once. Otherwise signs in with the credentials given,
+        /// or without them as Login.SignIn does (the saved ones, else the sign-in dialog, which
+        /// saves them), with the code step when Hudl asks for it; teamId, when given, becomes the
+        /// current team.
         /// </summary>
         public bool Login(string teamId = null)
         {
             if (IsConnected)
                 return true;
+            var credential = _credentials?.Invoke();
+            if (credential != null)
+                return SignIn(credential.Username, credential.Password, teamId);
+            MileNor.Core.Forms.Login.SignIn(CredentialTargets.Hudl, "Hudl Login", (username, password) => SignIn(username, password, teamId));
+            return IsConnected;
+        }
+
+        private bool SignIn(string username, string password, string teamId)
+        {
             try
             {
-                var credential = _credentials?.Invoke();
-                if (credential == null)
-                    return false;
-
-                var token = _client.Post<HudlToken>("auth/login", new Credentials { Email = credential.Username, Password = credential.Password });
+                var token = _client.Post<HudlToken>("auth/login", new Credentials { Email = username, Password = password });
                 if (token != null && token.Success && token.RequiresCode)
                 {
                     var code = _askCode?.Invoke();

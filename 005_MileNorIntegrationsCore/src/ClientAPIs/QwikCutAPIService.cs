@@ -40,10 +40,12 @@ namespace MileNor.Integrations.Core.ClientAPIs
         private IEnumerable<DataColumn> _columns;
         private IEnumerable<ColumnSet> _columnSets;
 
-        /// <summary>The add-in's own service: host and licence key from the registry, the saved QwikCut sign-in.</summary>
+        /// <summary>
+        /// The add-in's own service: host and licence key from the registry, the saved QwikCut
+        /// sign-in or else the sign-in dialog (given no credentials).
+        /// </summary>
         public QwikCutAPIService()
-            : this(() => ServiceRegistry.HostService.QwikCutAPIHost, () => ServiceRegistry.LicensingService.Key, APIs.QwikCut,
-                   () => ServiceRegistry.CredentialService.GetCredentials(CredentialTargets.QwikCut))
+            : this(() => ServiceRegistry.HostService.QwikCutAPIHost, () => ServiceRegistry.LicensingService.Key, APIs.QwikCut, null)
         {
         }
 
@@ -69,20 +71,26 @@ namespace MileNor.Integrations.Core.ClientAPIs
         }
 
         /// <summary>
-        /// Already connected returns true at once. Otherwise signs in with the saved credentials;
-        /// the team is teamId when given, else the user's first team.
+        /// Already connected returns true at once. Otherwise signs in with the credentials given,
+        /// or without them as Login.SignIn does (the saved ones, else the sign-in dialog, which
+        /// saves them); the team is teamId when given, else the user's first team.
         /// </summary>
         public bool Login(string teamId = null)
         {
             if (IsConnected)
                 return true;
+            var credential = _credentials?.Invoke();
+            if (credential != null)
+                return SignIn(credential.Username, credential.Password, teamId);
+            MileNor.Core.Forms.Login.SignIn(CredentialTargets.QwikCut, "QwikCut Login", (username, password) => SignIn(username, password, teamId));
+            return IsConnected;
+        }
+
+        private bool SignIn(string username, string password, string teamId)
+        {
             try
             {
-                var credential = _credentials?.Invoke();
-                if (credential == null)
-                    return false;
-
-                var token = _client.Post<JwtToken>("auth/login", new Credentials { Email = credential.Username, Password = credential.Password });
+                var token = _client.Post<JwtToken>("auth/login", new Credentials { Email = username, Password = password });
                 if (token == null || !token.Success)
                 {
                     ServiceRegistry.MessageService.HandleWarning("Login to QwikCut failed: " + token?.Message, "QwikCut");
@@ -90,7 +98,7 @@ namespace MileNor.Integrations.Core.ClientAPIs
                 }
 
                 _token = token;
-                Username = credential.Username;
+                Username = username;
                 _client.TokenHeader = "x-user-token";
                 _client.TokenValue = token.Token;
                 TeamId = string.IsNullOrEmpty(teamId) ? Teams.Keys.FirstOrDefault() : teamId;

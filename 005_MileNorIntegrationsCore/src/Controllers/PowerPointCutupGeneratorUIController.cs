@@ -28,10 +28,11 @@ namespace MileNor.Integrations.Core.Controllers
             item.Enabled = true;
             if ((item.TaskPaneInstance ?? item.CreateTaskPaneInstance()) is ITaskPane pane)
             {
-                pane.SetActiveView("CutupGenerator");
-                pane.SetParam(partner);
+                // Showing the pane opens its default view, so the generator's view is set after.
                 pane.AllowShow();
                 pane.ShowTaskPane();
+                pane.SetActiveView("CutupGenerator");
+                pane.SetParam(partner);
             }
         }
 

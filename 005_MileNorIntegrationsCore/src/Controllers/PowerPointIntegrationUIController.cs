@@ -11,7 +11,9 @@ namespace MileNor.Integrations.Core.Controllers
 {
     /// <summary>
     /// Shows each integration as its own view of the "IntegrationGrid" task pane in PowerPoint.
-    /// Hide only hides the pane while it shows that integration's view.
+    /// Hide only hides the pane while it shows that integration's view, or, given a type of no
+    /// view of its own (the pages' Close and Logout give VideoWindow, JALRITEC_CORE, PartnerId),
+    /// whatever view it shows.
     /// </summary>
     public class PowerPointIntegrationUIController : IIntegrationUIController
     {
@@ -39,6 +41,12 @@ namespace MileNor.Integrations.Core.Controllers
                 default: return null;
             }
         }
+
+        /// <summary>
+        /// Whether Hide(integrationType) hides the pane while it shows the integration shown.
+        /// </summary>
+        internal static bool Hides(ExtensionTypes? shown, ExtensionTypes integrationType) =>
+            shown != null && (GetViewName(integrationType) ?? GetViewName(shown.Value)) == GetViewName(shown.Value);
 
         /// <summary>
         /// Signs the view's integration controller in and loads its teams and libraries, which the
@@ -103,7 +111,7 @@ namespace MileNor.Integrations.Core.Controllers
 
         public void Hide(ExtensionTypes integrationType)
         {
-            if (_shown != integrationType || !_taskPanes.TryGetValue("IntegrationGrid", out var item))
+            if (!Hides(_shown, integrationType) || !_taskPanes.TryGetValue("IntegrationGrid", out var item))
                 return;
 
             var taskPane = item.TaskPaneInstance;

@@ -7,16 +7,16 @@ namespace MileNor.Integrations.Core.Controllers
 {
     /// <summary>
     /// Visio's form of PowerPointCutupGeneratorUIController: the "CutupGenerator" view of the
-    /// "IntegrationGrid" pane, given the partner.
+    /// "IntegrationGrid" pane, given the partner; the panes are those of the integration UI
+    /// controller (one pane a window, as in PowerPoint).
     /// </summary>
     public class VisioCutupGeneratorUIController : CutupGeneratorUIController
     {
         private readonly Dictionary<string, VisioTaskPane> _taskPanes;
 
-        public VisioCutupGeneratorUIController(Microsoft.Office.Interop.Visio.Application application, Dictionary<string, VisioTaskPaneDefinition> taskPanes)
+        public VisioCutupGeneratorUIController(Dictionary<string, VisioTaskPane> taskPanes)
         {
-            if (taskPanes == null) throw new ArgumentNullException(nameof(taskPanes));
-            _taskPanes = VisioTaskPane.FromDictionary(application ?? throw new ArgumentNullException(nameof(application)), taskPanes);
+            _taskPanes = taskPanes ?? throw new ArgumentNullException(nameof(taskPanes));
         }
 
         protected override void Show(ExtensionTypes integrationType)
@@ -30,10 +30,11 @@ namespace MileNor.Integrations.Core.Controllers
             if (pane == null)
                 return;
             instance.Visible = true; // its Visio window opens hidden
-            pane.SetActiveView("CutupGenerator");
-            pane.SetParam(partner);
+            // Showing the pane opens its default view, so the generator's view is set after.
             pane.AllowShow();
             pane.ShowTaskPane();
+            pane.SetActiveView("CutupGenerator");
+            pane.SetParam(partner);
         }
 
         protected override void Hide()

@@ -9,17 +9,17 @@ namespace MileNor.Integrations.Core.Controllers
 {
     /// <summary>
     /// Visio's form of PowerPointIntegrationUIController: each integration is a view of the
-    /// "IntegrationGrid" pane, and Hide only hides the pane while it shows that integration.
+    /// "IntegrationGrid" pane, and Hide only hides the pane while it shows that integration (or,
+    /// given a type of no view of its own, whatever it shows).
     /// </summary>
     public class VisioIntegrationUIController : IIntegrationUIController
     {
         private readonly Dictionary<string, VisioTaskPane> _taskPanes;
         private ExtensionTypes? _shown;
 
-        public VisioIntegrationUIController(Microsoft.Office.Interop.Visio.Application application, Dictionary<string, VisioTaskPaneDefinition> taskPanes, ADXRibbonTab ribbonTab)
+        public VisioIntegrationUIController(Dictionary<string, VisioTaskPane> taskPanes, ADXRibbonTab ribbonTab)
         {
-            if (taskPanes == null) throw new ArgumentNullException(nameof(taskPanes));
-            _taskPanes = VisioTaskPane.FromDictionary(application ?? throw new ArgumentNullException(nameof(application)), taskPanes);
+            _taskPanes = taskPanes ?? throw new ArgumentNullException(nameof(taskPanes));
         }
 
         public void Show(ExtensionTypes integrationType)
@@ -42,7 +42,7 @@ namespace MileNor.Integrations.Core.Controllers
 
         public void Hide(ExtensionTypes integrationType)
         {
-            if (_shown != integrationType || !_taskPanes.TryGetValue("IntegrationGrid", out var item))
+            if (!PowerPointIntegrationUIController.Hides(_shown, integrationType) || !_taskPanes.TryGetValue("IntegrationGrid", out var item))
                 return;
 
             if (item.TaskPaneInstance != null)

@@ -83,6 +83,9 @@ namespace MileNor.PlayEditor.Controllers
 
         protected void RaiseActiveFileOpened(object sender, ScoutFileOpenedEventArgs e)
         {
+            // A file opened with play data opens the Play Data pane (under the Accel extension), whose page loads it.
+            if (!string.IsNullOrEmpty(GetPlayDataAsJson()) && ServiceRegistry.TryGet<IPlayEditorUIController>(out var ui))
+                ui.ShowPlayDataPane();
             _scoutFileOpened?.Invoke(sender, e);
         }
         protected void RaiseActiveFileClosed(object sender, ScoutFileClosedEventArgs e)

@@ -27,7 +27,14 @@ namespace MileNor.PlayEditor.Pages
             _shapesPage = new LibraryPage { LibraryType = "ShapeLibrary", LibraryName = "Shape", Dock = DockStyle.Fill };
             _drawingsPage = new LibraryPage { LibraryType = "DrawingLibrary", LibraryName = "Drawing", Dock = DockStyle.Fill };
             _walkthroughPage = new WalkthroughPage { Dock = DockStyle.Fill };
-            _drawingsPage.HandDrawSelected += (s, e) => ServiceRegistry.Get<IPlayDataController>().HandDraw(e.Item);
+            _drawingsPage.HandDrawSelected += (s, e) =>
+            {
+                // Hand Draw reads the Play Data pane's rows: the pane opens beside it (under the Accel extension).
+                var ui = ServiceRegistry.Get<IPlayEditorUIController>();
+                if (!ui.PlayDataVisible)
+                    ui.TogglePlayDataPane();
+                ServiceRegistry.Get<IPlayDataController>().HandDraw(e.Item);
+            };
 
             _shapesTab = new XtraTabPage { Text = "Shapes" };
             _shapesTab.Controls.Add(_shapesPage);

@@ -19,7 +19,7 @@ namespace MileNor.Tests.Playbook
         // The forms the pages open on the way (the column sets to choose, with none yet): the user closes them.
         private static void CloseForms(object sender, EventArgs e)
         {
-            foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList())
+            foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !(f is MileNor.Core.Forms.Login)).ToList())
             {
                 Shown.Add(form.Text + ": " + string.Join(" ", All(form).Select(c => c.Text)));
                 form.Close();
@@ -39,28 +39,31 @@ namespace MileNor.Tests.Playbook
             web.UploadString(route((string)token["teamId"]), json);
         }
 
-        // A17 Hudl, cutup generator and Catapult: each page shows what its stand-in holds for the signed-in coach; the
-        // cutup generator generates the Hudl game's plays into its definition's playlist.
+        // A17 Hudl, cutup generator and Catapult: a new user signs in to Hudl and Catapult through the sign-in dialog
+        // (then saved); each page shows what its stand-in holds for the signed-in coach; the cutup generator generates
+        // the Hudl game's plays into its definition's playlist.
         [Fact]
         public void HudlCutupGeneratorAndCatapultPagesWorkFromTheStandIn()
         {
             using (var server = new MileNor.Servers.HostServer())
             {
-                var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/";
-                var catapultUrl = "http://127.0.0.1:" + LocalPort.Free() + "/api/";
-                server.Start("Hudl", url);
-                server.Start("Catapult", catapultUrl);
+                server.Start("Hudl");
+                server.Start("Catapult");
+                var url = MileNor.Servers.HostServer.DevHosts["Hudl"];
+                var catapultUrl = MileNor.Servers.HostServer.DevHosts["Catapult"];
                 Post(url, team => "folders/" + team, "{\"id\":\"f7\",\"name\":\"Offense\"}");
                 Post(url, team => "cutups/" + team + "/list/g1", "[{\"id\":\"p1\",\"name\":\"Trips Right\",\"playFieldValues\":{\"formation\":\"Trips\"}},{\"id\":\"p2\",\"name\":\"Ace Blast\",\"playFieldValues\":{\"formation\":\"Ace\"}}]");
                 Post(catapultUrl, team => "folders", "{\"id\":\"c1\",\"name\":\"Week 2 Cutups\"}");
                 var host = PaneJobTests.Start(new PowerPointApp());
                 Shown.Clear();
+                System.Windows.Forms.Application.Idle += PaneJobTests.SignIn;
                 System.Windows.Forms.Application.Idle += CloseForms;
+                PaneJobTests.ForgetSignIns();
                 try
                 {
-                    // What Startup registers once the Hudl extension is licensed, at the stand-in's address.
-                    ServiceRegistry.Add<IHudlAPIService>(new MileNor.Integrations.Core.ClientAPIs.HudlAPIService(
-                        () => url, () => "key", "fn", () => new Credential("coach@example.org", "pw"), () => null));
+                    // What Startup registers once the Hudl and Catapult extensions are licensed, pointed at the stand-in.
+                    ((MileNor.Playbook.Settings)ServiceRegistry.Get<MileNor.Playbook.Interfaces.IPlaybookSettings>()).HostEnvironments = new Dictionary<string, string> { { "Hudl", "dev" }, { "Catapult", "dev" } };
+                    ServiceRegistry.Add<IHudlAPIService>(new MileNor.Integrations.Core.ClientAPIs.HudlAPIService());
                     ServiceRegistry.Add<IHudlController>(new MileNor.Integrations.Core.Controllers.HudlController());
                     ServiceRegistry.Get<IIntegrationUIController>().Show(MileNor.Core.Enums.ExtensionTypes.Hudl);
 
@@ -93,12 +96,99 @@ namespace MileNor.Tests.Playbook
                     var playlist = root.TreeList.GetNodeList().Single(n => (string)n.GetValue(0) == "By formation (2)");
                     Assert.Equal(new[] { "Ace Blast", "Trips Right" }, ((MileNor.Integrations.Core.Models.CutupGenerator.GeneratedFolder)playlist.Tag).Plays.Select(p => p.Name));
 
-                    ServiceRegistry.Add<ICatapultAPIService>(new MileNor.Integrations.Core.ClientAPIs.CatapultAPIService(
-                        () => catapultUrl, () => "key", "fn", () => new Credential("coach@example.org", "pw")));
+                    ServiceRegistry.Add<ICatapultAPIService>(new MileNor.Integrations.Core.ClientAPIs.CatapultAPIService());
                     ServiceRegistry.Add<ICatapultController>(new MileNor.Integrations.Core.Controllers.CatapultController());
                     ServiceRegistry.Get<IIntegrationUIController>().Show(MileNor.Core.Enums.ExtensionTypes.Catapult);
                     var catapult = All(pane).OfType<MileNor.Integrations.Core.Pages.CatapultPage>().Single();
                     Assert.Contains("Week 2 Cutups", All(catapult).OfType<DevExpress.XtraTreeList.TreeList>().First().GetNodeList().Select(n => n.GetValue(0)));
+                    Assert.Equal("coach@example.org", ServiceRegistry.CredentialService.GetCredentials(MileNor.Core.Structs.CredentialTargets.Hudl).Username);
+                    Assert.Equal("coach@example.org", ServiceRegistry.CredentialService.GetCredentials(MileNor.Core.Structs.CredentialTargets.Catapult).Username);
+                }
+                finally
+                {
+                    PaneJobTests.ForgetSignIns();
+                    System.Windows.Forms.Application.Idle -= PaneJobTests.SignIn;
+                    System.Windows.Forms.Application.Idle -= CloseForms;
+                    PaneJobTests.Stop();
+                }
+            }
+        }
+
+        // What Startup registers once the Hudl extension is licensed, at the stand-in's address and with the coach's sign-in.
+        private static void RegisterHudl(string url)
+        {
+            ServiceRegistry.Add<IHudlAPIService>(new MileNor.Integrations.Core.ClientAPIs.HudlAPIService(
+                () => url, () => "key", "fn", () => new Credential("coach@example.org", "pw"), () => null));
+            ServiceRegistry.Add<IHudlController>(new MileNor.Integrations.Core.Controllers.HudlController());
+        }
+
+        // A17 Hudl Logout: confirmed, it ends the session and closes the integration pane.
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void HudlLogoutClosesTheIntegrationPane(string officeType)
+        {
+            using (var server = new MileNor.Servers.HostServer())
+            {
+                var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/";
+                server.Start("Hudl", url);
+                var host = PaneJobTests.Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
+                void Confirm(object sender, EventArgs e)
+                {
+                    foreach (var box in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Text == "Confirm Logout").ToList())
+                        All(box).OfType<Button>().Single(b => b.Text.Replace("&", "") == "Yes").PerformClick();
+                }
+                System.Windows.Forms.Application.Idle += CloseForms;
+                try
+                {
+                    RegisterHudl(url);
+                    ServiceRegistry.Get<IIntegrationUIController>().Show(MileNor.Core.Enums.ExtensionTypes.Hudl);
+                    var pane = PaneJobTests.Pane<MileNor.Playbook.Addin.Taskpanes.IntegrationTaskPane>(host);
+                    Assert.True(pane.Visible);
+                    System.Windows.Forms.Application.Idle -= CloseForms;
+                    System.Windows.Forms.Application.Idle += Confirm;
+                    // What the Upload menu's Logout item runs.
+                    var page = All(pane).OfType<MileNor.Integrations.Core.Pages.HudlPage>().Single();
+                    page.GetType().GetMethod("barButtonItemLogout_ItemClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(page, new object[] { null, null });
+                    Assert.False(ServiceRegistry.Get<IHudlAPIService>().IsConnected);
+                    Assert.False(pane.Visible);
+                }
+                finally
+                {
+                    System.Windows.Forms.Application.Idle -= CloseForms;
+                    System.Windows.Forms.Application.Idle -= Confirm;
+                    PaneJobTests.Stop();
+                }
+            }
+        }
+
+        // A17 cutup generator: its first show (signed in and loaded, as its UI controller does once licensed) shows its
+        // page; the integrations' views then share its pane, one a window (in Visio too).
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void CutupGeneratorShowsItsPageFirstInTheWindowsOneIntegrationPane(string officeType)
+        {
+            using (var server = new MileNor.Servers.HostServer())
+            {
+                var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/";
+                server.Start("Hudl", url);
+                var host = PaneJobTests.Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
+                System.Windows.Forms.Application.Idle += CloseForms;
+                try
+                {
+                    RegisterHudl(url);
+                    ServiceRegistry.Add<ICutupGeneratorController>(new MileNor.Integrations.Core.Controllers.CutupGeneratorController());
+                    Assert.True(ServiceRegistry.Get<IHudlController>().Login());
+                    ServiceRegistry.Get<IHudlController>().PreLoadData();
+                    var cutups = ServiceRegistry.Get<ICutupGeneratorUIController>();
+                    cutups.GetType().GetMethod("Show", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(cutups, new object[] { MileNor.Core.Enums.ExtensionTypes.Hudl });
+                    var pane = PaneJobTests.Pane<MileNor.Playbook.Addin.Taskpanes.IntegrationTaskPane>(host);
+                    Assert.True(All(pane).OfType<MileNor.Integrations.Core.Pages.CutupGeneratorPage>().Single().Visible);
+
+                    ServiceRegistry.Get<IIntegrationUIController>().Show(MileNor.Core.Enums.ExtensionTypes.Hudl);
+                    Assert.Same(pane, PaneJobTests.Pane<MileNor.Playbook.Addin.Taskpanes.IntegrationTaskPane>(host));
+                    Assert.True(All(pane).OfType<MileNor.Integrations.Core.Pages.HudlPage>().Single().Visible);
                 }
                 finally
                 {

@@ -84,6 +84,26 @@ namespace MileNor.Tests.Playbook
 
         internal static void Stop() => System.Windows.Forms.Application.Idle -= CloseMessages;
 
+        // A new user (no sign-in saved) signs in through the service's sign-in dialog, remembered.
+        internal static void SignIn(object sender, EventArgs e)
+        {
+            foreach (var login in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Core.Forms.Login>().Where(f => f.Visible && f.DialogResult == DialogResult.None).ToList())
+            {
+                var boxes = All(login).OfType<TextBox>().ToList();
+                boxes[0].Text = "coach@example.org";
+                boxes[1].Text = "pw";
+                All(login).OfType<CheckBox>().Single().Checked = true;
+                All(login).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+            }
+        }
+
+        // The partners' saved sign-ins, removed before (a new user) and after a test.
+        internal static void ForgetSignIns()
+        {
+            foreach (var target in new[] { MileNor.Core.Structs.CredentialTargets.Hudl, MileNor.Core.Structs.CredentialTargets.QwikCut, MileNor.Core.Structs.CredentialTargets.Catapult })
+                AdysTech.CredentialManager.CredentialManager.RemoveCredentials(target);
+        }
+
         // Clicks a page's bar button as the user does, on the tool strip item that shows it.
         internal static void ClickBarItem(Control page, string field)
         {
@@ -251,8 +271,31 @@ namespace MileNor.Tests.Playbook
             }
         }
 
+        // A16's way in: the play editor's Hand Draw (offered under the Accel extension) opens the play data pane whose
+        // rows it reads; the licence server stand-in refuses, so the pane's own Accel check says so.
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void HandDrawOpensThePlayDataPane(string officeType)
+        {
+            var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
+            try
+            {
+                ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorUIController>().TogglePlayEditorPane();
+                var page = All(Pane<MileNor.Playbook.Addin.Taskpanes.PlayEditorTaskPane>(host)).OfType<MileNor.PlayEditor.Pages.LibraryPage>().Single(p => p.LibraryType == "DrawingLibrary");
+                // What the Hand Draw button runs (the button shows under the Accel extension).
+                page.GetType().GetMethod("ddbtnHandDraw_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(page, new object[] { null, EventArgs.Empty });
+                Assert.Contains(Messages, m => m.Contains("The Play Data pane is not available"));
+            }
+            finally
+            {
+                Stop();
+            }
+        }
+
         // A17: the play selector's QwikCut item shows the integration pane's QwikCut view, signed in to the QwikCut
-        // stand-in, with the team's games that the server holds; unlicensed (no controller registered) it says so.
+        // stand-in through the sign-in dialog (a new user's, then saved), with the team's games that the server holds;
+        // unlicensed (no controller registered) it says so.
         // In Visio the pane opens in its add-on window (a panel of the host's window).
         [Theory]
         [InlineData("ppt")]
@@ -261,8 +304,8 @@ namespace MileNor.Tests.Playbook
         {
             using (var server = new MileNor.Servers.HostServer())
             {
-                var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/";
-                server.Start("QwikCut", url);
+                server.Start("QwikCut");
+                var url = MileNor.Servers.HostServer.DevHosts["QwikCut"];
                 var web = new System.Net.WebClient { BaseAddress = url };
                 web.Headers[System.Net.HttpRequestHeader.ContentType] = "application/json";
                 var token = Newtonsoft.Json.Linq.JObject.Parse(web.UploadString("auth/login", "{\"email\":\"coach@example.org\"}"));
@@ -279,15 +322,17 @@ namespace MileNor.Tests.Playbook
                 }
                 var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
                 System.Windows.Forms.Application.Idle += CloseColumnSets;
+                System.Windows.Forms.Application.Idle += SignIn;
+                ForgetSignIns();
                 try
                 {
                     var ui = ServiceRegistry.Get<MileNor.Integrations.Core.Interfaces.IIntegrationUIController>();
                     ui.Show(MileNor.Core.Enums.ExtensionTypes.QwikCut);
                     Assert.Contains(Messages, m => m.Contains("QwikCut integration is not available"));
 
-                    // What Startup registers once the QwikCut extension is licensed, at the stand-in's address.
-                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IQwikCutAPIService>(new MileNor.Integrations.Core.ClientAPIs.QwikCutAPIService(
-                        () => url, () => "key", "fn", () => new MileNor.Core.Interfaces.Credential("coach@example.org", "pw")));
+                    // What Startup registers once the QwikCut extension is licensed, pointed at the stand-in.
+                    ((MileNor.Playbook.Settings)ServiceRegistry.Get<MileNor.Playbook.Interfaces.IPlaybookSettings>()).HostEnvironments = new Dictionary<string, string> { { "QwikCut", "dev" } };
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IQwikCutAPIService>(new MileNor.Integrations.Core.ClientAPIs.QwikCutAPIService());
                     ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IQwikCutController>(new MileNor.Integrations.Core.Controllers.QwikCutController());
                     ui.Show(MileNor.Core.Enums.ExtensionTypes.QwikCut);
 
@@ -296,9 +341,12 @@ namespace MileNor.Tests.Playbook
                     var page = All(pane).OfType<MileNor.Integrations.Core.Pages.QwikCutPage>().Single();
                     var tree = All(page).OfType<DevExpress.XtraTreeList.TreeList>().First();
                     Assert.Contains("Week 1 vs Tigers", tree.GetNodeList().Select(n => n.GetValue(0)));
+                    Assert.Equal("coach@example.org", ServiceRegistry.CredentialService.GetCredentials(MileNor.Core.Structs.CredentialTargets.QwikCut).Username);
                 }
                 finally
                 {
+                    ForgetSignIns();
+                    System.Windows.Forms.Application.Idle -= SignIn;
                     System.Windows.Forms.Application.Idle -= CloseColumnSets;
                     Stop();
                 }

@@ -162,12 +162,12 @@ namespace MileNor.Tests.Playbook
             }
         }
 
-        // A17 cutup generator: its first show (signed in and loaded, as its UI controller does once licensed) shows its
-        // page; the integrations' views then share its pane, one a window (in Visio too).
+        // A17 cutup generator: its show (signed in and loaded, as its UI controller does once licensed) shows its page,
+        // the first time and after it was hidden; the integrations' views then share its pane, one a window (in Visio too).
         [Theory]
         [InlineData("ppt")]
         [InlineData("vis")]
-        public void CutupGeneratorShowsItsPageFirstInTheWindowsOneIntegrationPane(string officeType)
+        public void CutupGeneratorShowsItsPageInTheWindowsOneIntegrationPane(string officeType)
         {
             using (var server = new MileNor.Servers.HostServer())
             {
@@ -184,6 +184,9 @@ namespace MileNor.Tests.Playbook
                     var cutups = ServiceRegistry.Get<ICutupGeneratorUIController>();
                     cutups.GetType().GetMethod("Show", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(cutups, new object[] { MileNor.Core.Enums.ExtensionTypes.Hudl });
                     var pane = PaneJobTests.Pane<MileNor.Playbook.Addin.Taskpanes.IntegrationTaskPane>(host);
+                    Assert.True(All(pane).OfType<MileNor.Integrations.Core.Pages.CutupGeneratorPage>().Single().Visible);
+                    cutups.Hide();
+                    cutups.GetType().GetMethod("Show", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(cutups, new object[] { MileNor.Core.Enums.ExtensionTypes.Hudl });
                     Assert.True(All(pane).OfType<MileNor.Integrations.Core.Pages.CutupGeneratorPage>().Single().Visible);
 
                     ServiceRegistry.Get<IIntegrationUIController>().Show(MileNor.Core.Enums.ExtensionTypes.Hudl);

@@ -165,12 +165,12 @@ namespace MileNor.Integrations.Core.Controllers
             return ServiceRegistry.TryGet<ICatapultAPIService>(out var api) ? api.GetCutupPlays(currentPlaylist) : new List<Play>();
         }
 
-        void ICatapultController.Reimport() => Reimport(TryGetSelectedSlots);
-        void ICatapultController.ReimportPage() => Reimport(TryGetPageSlots);
+        void ICatapultController.Reimport() => Reimport(TryGetSelectedSlots("reimport"));
+        void ICatapultController.ReimportPage() => Reimport(TryGetPageSlots("reimport"));
         void ICatapultController.ReimportDocument() => Reimport(TryGetDocumentSlots);
 
-        void ICatapultController.Refresh() => RefreshPlayData(TryGetSelectedSlots);
-        void ICatapultController.RefreshPage() => RefreshPlayData(TryGetPageSlots);
+        void ICatapultController.Refresh() => RefreshPlayData(TryGetSelectedSlots("refresh"));
+        void ICatapultController.RefreshPage() => RefreshPlayData(TryGetPageSlots("refresh"));
         void ICatapultController.RefreshDocument() => RefreshPlayData(TryGetDocumentSlots);
 
         #endregion
@@ -261,14 +261,17 @@ namespace MileNor.Integrations.Core.Controllers
 
         private delegate bool SlotGetter(IPlaybookController playbook, out IEnumerable<ITemplateSlot> slots);
 
-        private static bool TryGetSelectedSlots(IPlaybookController playbook, out IEnumerable<ITemplateSlot> slots)
+        /// <summary>
+        /// The selected drawing; the warning when there is none names the action.
+        /// </summary>
+        private static SlotGetter TryGetSelectedSlots(string action) => (IPlaybookController playbook, out IEnumerable<ITemplateSlot> slots) =>
         {
-            slots = playbook.TryGetSelectedSlot("reimport", out var slot) ? new[] { slot } : null;
+            slots = playbook.TryGetSelectedSlot(action, out var slot) ? new[] { slot } : null;
             return slots != null;
-        }
+        };
 
-        private static bool TryGetPageSlots(IPlaybookController playbook, out IEnumerable<ITemplateSlot> slots)
-            => playbook.TryGetPageSlots("reimport", out slots);
+        private static SlotGetter TryGetPageSlots(string action) => (IPlaybookController playbook, out IEnumerable<ITemplateSlot> slots)
+            => playbook.TryGetPageSlots(action, out slots);
 
         private static bool TryGetDocumentSlots(IPlaybookController playbook, out IEnumerable<ITemplateSlot> slots)
             => playbook.TryGetDocumentSlots(out slots);
@@ -345,8 +348,9 @@ namespace MileNor.Integrations.Core.Controllers
         }
 
         /// <summary>
-        /// Applies the step to each drawing of the selection, page or document; a warning says
-        /// when no drawing had a LANTATRA play.
+        /// Applies the step to each drawing of the selection, page or document, then numbers the
+        /// drawings again, as the playbook's refresh does; a warning says when no drawing had a
+        /// LANTATRA play.
         /// </summary>
         private static void ForEachSlot(SlotGetter getSlots, string waitMessage, string errorTitle, Func<ITemplateSlot, FillOptions, bool> step)
         {
@@ -375,6 +379,8 @@ namespace MileNor.Integrations.Core.Controllers
 
             if (count == 0)
                 ServiceRegistry.AlertService.ShowWarning("No drawings with a LANTATRA play were found.", "No drawings found");
+            else
+                playbook.ResetNumberingChanged();
         }
 
         #endregion

@@ -131,6 +131,12 @@ namespace MileNor.Tests.Playbook
             /// <summary>The first slot of the active slide or page, read anew, and a way back to its play selected.</summary>
             public abstract (Func<ITemplateSlot> Slot, Action Select) Drawing();
 
+            /// <summary>The text of the named shape and the count of play pictures on the active slide or page.</summary>
+            public abstract (string Text, int Pictures) Read(string shape);
+
+            /// <summary>Leaves no shape selected on the active slide or page.</summary>
+            public abstract void Deselect();
+
             /// <summary>A template of the slot groups in a new document, saved as the file.</summary>
             protected abstract void MakeTemplate(string file, params int[] groups);
 
@@ -196,6 +202,11 @@ namespace MileNor.Tests.Playbook
                 var slide = Slide;
                 return (() => Slot(slide), () => Back(slide, 0));
             }
+
+            public override void Deselect() => Slide.Select();
+
+            public override (string Text, int Pictures) Read(string shape) =>
+                (Slide.Shapes.Cast<PP.Shape>().Single(x => x.Name == shape).TextFrame.TextRange.Text, Slide.Shapes.Cast<PP.Shape>().Count(x => x.Type == Microsoft.Office.Core.MsoShapeType.msoPicture));
 
             protected override void MakeTemplate(string file, params int[] groups)
             {
@@ -395,10 +406,91 @@ namespace MileNor.Tests.Playbook
                     AdysTech.CredentialManager.CredentialManager.SaveCredentials(MileNor.Core.Structs.CredentialTargets.Catapult, new System.Net.NetworkCredential("coach@example.org", "secret"));
                     try { Assert.True(api.Login()); }
                     finally { AdysTech.CredentialManager.CredentialManager.RemoveCredentials(MileNor.Core.Structs.CredentialTargets.Catapult); }
+                    book.Deselect();
+                    Assert.Contains(Messages(() => catapult.Refresh()), m => m.Contains("Please select a slot shape to refresh"));
                     drawing.Select();
                     Assert.Empty(Messages(() => catapult.Refresh()));
 
                     Assert.Equal("3", drawing.Slot().PlayData["down"]);
+                    Assert.Equal("1", book.Read(drawing.Slot().Counter).Text);
+                }
+            });
+        }
+
+        // A5 with the play's file gone: Refresh says so and leaves the drawing, its title and number
+        // as they were.
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void A5_RefreshOfAPlayWhoseFileIsGoneKeepsTheDrawing(string officeType)
+        {
+            OnSta(() =>
+            {
+                using (var book = officeType == "vis" ? (Book)new VisioBook() : new PowerPointBook())
+                {
+                    book.PickTemplate("One Up");
+                    book.Controller.AddTemplate();
+                    var play = book.Play("Trips Right");
+                    book.Add(play);
+                    var drawing = book.Drawing();
+                    File.Delete(play.FilePath);
+
+                    drawing.Select();
+                    Assert.Contains(Messages(() => book.Controller.Refresh()), m => m.Contains(play.FilePath));
+                    var slot = drawing.Slot();
+                    Assert.Equal(("Trips Right", "1", 1), (book.Read(slot.Title).Text, book.Read(slot.Counter).Text, book.Read(slot.Counter).Pictures));
+                }
+            });
+        }
+
+        // A6 then A5: after Flip Document Horizontal, a Refresh of the active page's drawing (refreshed
+        // once before) draws it with the flip that its slot holds, so it stays flipped once.
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void A6_DrawingFlippedWithTheDocumentStaysFlippedOnRefresh(string officeType)
+        {
+            OnSta(() =>
+            {
+                using (var book = officeType == "vis" ? (Book)new VisioBook() : new PowerPointBook())
+                {
+                    book.PickTemplate("One Up");
+                    book.Controller.AddTemplate();
+                    book.Add(book.Play("Trips Right"));
+                    var drawing = book.Drawing();
+
+                    drawing.Select();
+                    book.Controller.Refresh();
+                    book.Controller.FlipDocumentHorizontal();
+                    drawing.Select();
+                    book.Controller.Refresh();
+
+                    Assert.True(drawing.Slot().IsFlippedHash);
+                }
+            });
+        }
+
+        // A14 Blank: the playbook pane's Blank puts a blank in the selected drawing's slot: no
+        // picture, and the slot marked blank.
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void A14_BlankReplacesTheSelectedDrawing(string officeType)
+        {
+            OnSta(() =>
+            {
+                using (var book = officeType == "vis" ? (Book)new VisioBook() : new PowerPointBook())
+                {
+                    book.PickTemplate("One Up");
+                    book.Controller.AddTemplate();
+                    book.Add(book.Play("Trips Right"));
+                    var drawing = book.Drawing();
+
+                    drawing.Select();
+                    Assert.Empty(Messages(() => book.Controller.UpdateItem(new MileNor.Playbook.Core.LibraryItems.BlankItem())));
+
+                    var slot = drawing.Slot();
+                    Assert.Equal((true, true, 0), (slot.IsFilled, slot.IsBlank, book.Read(slot.Counter).Pictures));
                 }
             });
         }
@@ -474,6 +566,11 @@ namespace MileNor.Tests.Playbook
                 var window = App.ActiveWindow;
                 return (() => Slots(page).First(), () => { window.Activate(); window.DeselectAll(); window.Select(Picture(page), 2); });
             }
+
+            public override void Deselect() => App.ActiveWindow.DeselectAll();
+
+            public override (string Text, int Pictures) Read(string shape) =>
+                (All(App.ActivePage.Shapes).Single(x => x.Name == shape).Text, All(App.ActivePage.Shapes).Count(x => x.Type == (short)Microsoft.Office.Interop.Visio.VisShapeTypes.visTypeForeignObject));
 
             protected override void MakeTemplate(string file, params int[] groups)
             {

@@ -220,7 +220,16 @@ namespace MileNor.Playbook.Core.Template
         /// </summary>
         public void Refresh(FillOptions fillOptions, bool flipLos = false, bool flipHash = false)
         {
+            // The state as the shapes hold it now: another slot object of the page (a flip or refresh
+            // of the whole document) may have changed it since this one was loaded.
+            InitializeContainerValues(GetValues(Container));
+            InitializeCounterValues(GetValues(Counter));
             if (!IsFilled) return;
+            if (!IsFileValid())
+            {
+                ServiceRegistry.AlertService.ShowWarning("The drawing's file was not found: " + Filename, "File not found");
+                return;
+            }
 
             var videoInfo = VideoInfo;
             ILibraryItem item = IsBlank ? new BlankItem()

@@ -294,7 +294,7 @@ namespace MileNor.Playbook.Core.Template
                       if (titleContainerShape != null) Marshal.ReleaseComObject(titleContainerShape);
                     }
                   }
-                  else
+                  else if (!itemToAdd.IsBlank)
                   {
                     FillContainerWithImage(
                       page,

@@ -78,33 +78,34 @@ namespace MileNor.Tests.Playbook
             return seen;
         }
 
-        /// <summary>A template library of one template, "Two Up": a slide or page of two drawing slots, as the add-in's
-        /// settings name it; returns what puts the settings' template libraries back.</summary>
-        private static Action UseTemplateLibrary(string folder, string officeType = "ppt")
+        /// <summary>A template library of one template, "Two Up": a slide or page of two drawing slots (or "One Up" of
+        /// one), as the add-in's settings name it; returns what puts the settings' template libraries back.</summary>
+        private static Action UseTemplateLibrary(string folder, string officeType = "ppt", int slots = 2)
         {
+            var name = slots == 1 ? "One Up" : "Two Up";
             if (officeType == "vis")
             {
                 var drawing = new Vis.Application().Documents.Add("");
-                for (var slot = 1; slot <= 2; slot++)
+                for (var slot = 1; slot <= slots; slot++)
                 {
                     var shape = drawing.Pages[1].DrawRectangle(1 + 4 * (slot - 1), 1, 4 + 4 * (slot - 1), 4);
                     foreach (var cell in new[] { "MileNorType=Drawing", "MileNorValue=" + slot, "msvStructureType=Container" })
                         shape.SetUserProperty(cell.Split('=')[0], cell.Split('=')[1]);
                 }
-                drawing.SaveAs(Path.Combine(folder, "Two Up.vsdx"));
+                drawing.SaveAs(Path.Combine(folder, name + ".vsdx"));
                 drawing.Close();
             }
             else
             {
                 var template = new Ppt.Application().Presentations.Add();
                 var shapes = template.Slides.Add(1, Ppt.PpSlideLayout.ppLayoutBlank).Shapes;
-                for (var slot = 1; slot <= 2; slot++)
+                for (var slot = 1; slot <= slots; slot++)
                 {
                     var shape = shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 20 + 340 * (slot - 1), 100, 320, 240);
                     shape.Tags.Add("User.MileNorType", "Drawing");
                     shape.Tags.Add("User.MileNorValue", slot.ToString());
                 }
-                template.SaveAs(Path.Combine(folder, "Two Up.pptx"));
+                template.SaveAs(Path.Combine(folder, name + ".pptx"));
                 template.Close();
             }
             var libraries = ServiceRegistry.SettingsService.Default.Libraries.Libraries;
@@ -151,6 +152,63 @@ namespace MileNor.Tests.Playbook
             }
             finally
             {
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        // A9 with Transpose to Template: plays kept two a slide or page, exported into a one-slot template with the
+        // notes (page names) for file names, give one file a play, named for the play it holds.
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void TransposedExportNamesEachFileForItsPlay(string officeType)
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a9t-" + Guid.NewGuid().ToString("N"))).FullName;
+            var output = Directory.CreateDirectory(Path.Combine(folder, "Export")).FullName;
+            var host = Start(officeType);
+            var restore = UseTemplateLibrary(folder, officeType);
+            UseTemplateLibrary(folder, officeType, 1);
+            try
+            {
+                var controller = ServiceRegistry.Get<IPlaybookController>();
+                controller.SelectedTemplateChanged(ServiceRegistry.Get<ITemplateService>().GetLibraryTemplateItems(new JALRITECLibrary(folder)).Single(x => x.NameToEdit == "Two Up"));
+                controller.AddTemplate();
+                foreach (var play in new[] { "Trips Right", "Counter Trey", "Blast" })
+                {
+                    var file = Path.Combine(folder, play + ".png");
+                    using (var bitmap = new System.Drawing.Bitmap(40, 20)) bitmap.Save(file);
+                    Assert.True(controller.AddItem(MileNor.Playbook.Core.Factories.LibraryFactory.CreateItem(file)));
+                }
+                var names = new[] { "Goal Line", "Red Zone" };
+                if (host.App.Application is Ppt.Application app)
+                    for (var n = 1; n <= 2; n++) app.ActivePresentation.Slides[n].SetSlideNote(names[n - 1]);
+                else
+                    for (var n = 1; n <= 2; n++) ((Vis.Application)host.App.Application).ActiveDocument.Pages[n].Name = names[n - 1];
+
+                Answering(UI.ExportFile, form =>
+                {
+                    if (form.Name != "ExportForm")
+                    {
+                        form.DialogResult = DialogResult.No;
+                        return;
+                    }
+                    Find<ButtonEdit>(form, "editExportFolder").EditValue = output;
+                    Find<TextEdit>(form, "txtFileName").Text = "Plays";
+                    Find<RadioGroup>(form, "rgPage").EditValue = "slide";
+                    Find<RadioGroup>(form, "rgFileType").EditValue = "pptx";
+                    Find<CheckEdit>(form, "cbxUseNote").Checked = true;
+                    Find<CheckEdit>(form, "cbxTransform").Checked = true;
+                    var templates = Find<ComboBoxEdit>(form, "cmbTemplates");
+                    templates.SelectedItem = templates.Properties.Items.Cast<ITemplateItem>().Single(x => x.NameToEdit == "One Up");
+                    Find<SimpleButton>(form, "btnExport").PerformClick();
+                });
+
+                Assert.Equal(new[] { "Blast.pptx", "Counter Trey.pptx", "Trips Right.pptx" }, Directory.GetFiles(output).Select(Path.GetFileName).OrderBy(x => x));
+            }
+            finally
+            {
+                restore();
                 host.Window.Dispose();
                 Directory.Delete(folder, true);
             }

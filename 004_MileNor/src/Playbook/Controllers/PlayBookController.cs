@@ -1935,6 +1935,9 @@ namespace MileNor.Playbook.Controllers
 
                     exportService.ActiveFileToNewTemplate(settings.SelectedTemplate, templateFilePath, fillOptions, options.Range);
                     emfs = ServiceRegistry.ExportService.FileToEmfs(templateFilePath);
+                    // The transposed pages hold other plays than the pages of the same number, so
+                    // they are named for the plays they hold.
+                    if (pageNames != null) pageNames = MileNor.Playbook.Core.Template.PlaybookFileMetadataRewriter.GetPagePlayNames(templateFilePath);
                     FileHelper.SafeDeleteFile(templateFilePath);
 
                     var powerPointFile = AsposeSlidesHelper.EmfsToPowerPointTemplate(options.Filename, emfs, settings.SlideSize);

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Aspose.Diagram;
 using Aspose.Slides;
 using Aspose.Slides.Export;
@@ -48,6 +50,26 @@ namespace MileNor.Playbook.Core.Template
 
             return 0;
         }
+
+        /// <summary>
+        /// What each slide or page of the file holds, as an export of single plays names it: the
+        /// names of its slots' play files (without folder and extension) in slot order.
+        /// </summary>
+        public static List<string> GetPagePlayNames(string filePath)
+        {
+            if (Path.GetExtension(filePath).StartsWith(".pp", StringComparison.OrdinalIgnoreCase))
+            {
+                using (var presentation = new Presentation(filePath))
+                    return presentation.Slides.Cast<ISlide>().Select(slide => PlayNames(slide.Shapes.Select(x => (x.CustomData?.Tags?["User.MileNorValue"], x.CustomData?.Tags?[_powerPointTagKeys[0]])))).ToList();
+            }
+
+            string User(Aspose.Diagram.Shape shape, string name) => shape.Users?.Cast<User>().FirstOrDefault(x => string.Equals(x.NameU, name, StringComparison.OrdinalIgnoreCase))?.Value?.Val;
+            using (var diagram = new Diagram(filePath))
+                return diagram.Pages.Cast<Page>().Select(page => PlayNames(page.Shapes.Cast<Aspose.Diagram.Shape>().Select(x => (User(x, "MileNorValue"), User(x, _visioUserCellNames[0]))))).ToList();
+        }
+
+        private static string PlayNames(IEnumerable<(string Slot, string File)> slots) => string.Join(", ", slots
+            .Where(x => !string.IsNullOrEmpty(x.File)).OrderBy(x => int.TryParse(x.Slot, out var slot) ? slot : 0).Select(x => Path.GetFileNameWithoutExtension(x.File)));
 
         private static int UpdatePowerPointFile(string filePath, Func<string, string> rewritePath)
         {

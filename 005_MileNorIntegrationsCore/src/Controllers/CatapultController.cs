@@ -312,10 +312,13 @@ namespace MileNor.Integrations.Core.Controllers
                 if (slot.PlayData == null || !TryGetLantatraPlayId(slot, settings, out _))
                     return false;
 
-                var item = lantatra.GetLANTATRAPlayDiagram(slot.PlayData, FileHelper.GetRandomFilePathForExtension(".vsdx"));
+                // The diagram takes the place of the drawing's file, in the host's format, so a later
+                // edit or refresh finds it; the slot is filled again from it as a refresh fills it.
+                var item = lantatra.GetLANTATRAPlayDiagram(slot.PlayData, System.IO.Path.ChangeExtension(slot.Filename, MileNor.Core.Structs.OfficeSettingTypes.GetExtension(AddInSettings.OfficeType)));
                 if (item == null)
                     return false;
-                slot.Fill(item, fillOptions);
+                slot.Filename = item.FilePath;
+                slot.Refresh(fillOptions);
                 return true;
             });
         }

@@ -5,7 +5,9 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using MileNor.Integrations.Core.Interfaces;
+using MileNor.Core.Models;
 using MileNor.Integrations.Core.Models.HudlIq;
+using Color = System.Drawing.Color;
 using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 
 namespace MileNor.Integrations.Core.Forms
@@ -93,9 +95,19 @@ namespace MileNor.Integrations.Core.Forms
             ShowSelected();
         }
 
+        /// <summary>
+        /// A new configuration starts from the default render settings: each play element of its
+        /// type's group shown, players and routes black with white jersey text.
+        /// </summary>
         private void btnNew_Click(object sender, EventArgs e)
         {
-            Add(new PlayDiagramSettings { Name = GetUniqueName("New Configuration") });
+            var configuration = new PlayDiagramSettings { Name = GetUniqueName("New Configuration") };
+            configuration.RenderSettings = PlayElementGroups.List[configuration.Type].Where(x => x.PlayElement != PlayElement.None).Select(x => new RenderSettings
+            {
+                PlayElement = x.PlayElement, DisplayRoute = x.IsRouteVisible, DisplaySplit = x.IsSplitVisible,
+                Player = Color.Black, Text = Color.White, Route = Color.Black, Font = MileNor.Core.Constants.DefaultFont
+            }).ToList();
+            Add(configuration);
         }
 
         private void btnCopy_Click(object sender, EventArgs e)

@@ -495,6 +495,77 @@ namespace MileNor.Tests.Playbook
             });
         }
 
+        /// <summary>The LANTATRA controller with its drawing step (WPF, which Mono lacks) done by copying a drawn play.</summary>
+        private sealed class CopiedDiagrams : MileNor.Integrations.Core.Controllers.LANTATRAController, MileNor.Integrations.Core.Interfaces.IPFFController
+        {
+            private readonly string _drawn;
+
+            public CopiedDiagrams(string drawn) { _drawn = drawn; }
+
+            ILibraryItem MileNor.Integrations.Core.Interfaces.IPFFController.GetLANTATRAPlayDiagram(Dictionary<string, string> playFieldValues, string filePath)
+            {
+                File.Copy(_drawn, filePath, true);
+                return LibraryFactory.CreateItem(filePath, playFieldValues);
+            }
+        }
+
+        // A7 Reimport: with a configuration made with New in the import configurations form, the
+        // reimport reaches the drawing of the LANTATRA diagram (WPF); drawn, the diagram replaces
+        // the drawing and is kept in place of the play's file.
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void A7_CatapultReimportReplacesTheDrawing(string officeType)
+        {
+            OnSta(() =>
+            {
+                using (var server = new MileNor.Servers.HostServer())
+                using (var book = officeType == "vis" ? (Book)new VisioBook() : new PowerPointBook())
+                {
+                    server.Start("LANTATRA");
+                    var settings = (MileNor.Playbook.Settings)ServiceRegistry.Get<IPlaybookSettings>();
+                    settings.HostEnvironments = new Dictionary<string, string> { { "LANTATRA", "dev" } };
+                    settings.CatapultSettings = new MileNor.Integrations.Core.Models.Catapult.CatapultSettings();
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.ICatapultSettings>(settings);
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IDiagramConfigurationManager>(settings);
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IPFFAPIService>(new MileNor.Integrations.Core.ClientAPIs.PFFAPIService());
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IPFFController>(new MileNor.Integrations.Core.Controllers.LANTATRAController());
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.ICatapultController>(new MileNor.Integrations.Core.Controllers.CatapultController());
+                    var catapult = ServiceRegistry.Get<MileNor.Integrations.Core.Interfaces.ICatapultController>();
+
+                    settings.TryGetDiagramConfigurations("LANTATRA", out var configurations);
+                    void OnIdle(object sender, EventArgs e)
+                    {
+                        var form = System.Windows.Forms.Application.OpenForms.OfType<MileNor.Integrations.Core.Forms.ImportDiagramConfigurationsForm>().FirstOrDefault(f => f.Visible);
+                        if (form == null) return;
+                        System.Windows.Forms.Application.Idle -= OnIdle;
+                        foreach (var button in new[] { "New", "Save" })
+                            form.Controls.OfType<DevExpress.XtraEditors.SimpleButton>().Single(b => b.Text == button).PerformClick();
+                    }
+                    System.Windows.Forms.Application.Idle += OnIdle;
+                    Assert.True(MileNor.Integrations.Core.Forms.ImportDiagramConfigurationsForm.TryUpdateDiagramConfigurations(configurations, null, out _));
+                    settings.CatapultSettings.SelectedPlayDiagramSetting = configurations.SelectedPlayDiagramSetting = "New Configuration";
+
+                    book.PickTemplate("One Up");
+                    book.Controller.AddTemplate();
+                    var play = book.Play("Trips Right");
+                    book.Add(play);
+                    var drawing = book.Drawing();
+                    drawing.Slot().PlayData = new Dictionary<string, string> { { "lantatra.lantatra_playid", "41" } };
+                    drawing.Select();
+                    Assert.Contains(Messages(() => catapult.Reimport()), m => m.Contains("Error Getting LANTATRA Play Diagram 41") && !m.Contains("Value cannot be null"));
+
+                    var drawn = book is VisioBook visio ? visio.VsdxPlay("Diagram") : ((PowerPointBook)book).PptPlay("Diagram");
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IPFFController>(new CopiedDiagrams(drawn.FilePath));
+                    drawing.Select();
+                    Assert.Empty(Messages(() => catapult.Reimport()));
+
+                    var slot = drawing.Slot();
+                    Assert.Equal((Path.ChangeExtension(play.FilePath, Path.GetExtension(drawn.FilePath)), true, 1), (slot.Filename, File.Exists(slot.Filename), book.Read(slot.Counter).Pictures));
+                }
+            });
+        }
+
         // A8 Numbering: the start number numbers the drawings on from it, a skipped drawing loses
         // its number, and reset on all slides starts each slide again at the start number; skip
         // with no drawing selected asks for one and leaves the box unticked.

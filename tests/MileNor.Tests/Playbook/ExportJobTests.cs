@@ -157,12 +157,14 @@ namespace MileNor.Tests.Playbook
             }
         }
 
-        // A9 with Transpose to Template: plays kept two a slide or page, exported into a one-slot template with the
-        // notes (page names) for file names, give one file a play, named for the play it holds.
+        // A9 (and A13's export) with Transpose to Template: plays kept two a slide or page, exported into a one-slot
+        // template with the notes (page names) for file names, give one file a play, named for the play it holds.
         [Theory]
-        [InlineData("ppt")]
-        [InlineData("vis")]
-        public void TransposedExportNamesEachFileForItsPlay(string officeType)
+        [InlineData("ppt", false)]
+        [InlineData("vis", false)]
+        [InlineData("ppt", true)]
+        [InlineData("vis", true)]
+        public void TransposedExportNamesEachFileForItsPlay(string officeType, bool advanced)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a9t-" + Guid.NewGuid().ToString("N"))).FullName;
             var output = Directory.CreateDirectory(Path.Combine(folder, "Export")).FullName;
@@ -186,7 +188,31 @@ namespace MileNor.Tests.Playbook
                 else
                     for (var n = 1; n <= 2; n++) ((Vis.Application)host.App.Application).ActiveDocument.Pages[n].Name = names[n - 1];
 
-                Answering(UI.ExportFile, form =>
+                if (advanced)
+                    Answering(() =>
+                    {
+                        using (var form = new MileNor.Playbook.Forms.PlaybookExportForm(controller))
+                            form.ShowDialog();
+                    }, form =>
+                    {
+                        if (!(form is MileNor.Playbook.Forms.PlaybookExportForm))
+                        {
+                            form.DialogResult = DialogResult.No;
+                            return;
+                        }
+                        Field<SimpleButton>(form, "_btnCheckAll").PerformClick();
+                        Field<SimpleButton>(form, "_btnNext").PerformClick();
+                        Field<ButtonEdit>(form, "_editExportFolder").EditValue = output;
+                        Field<TextEdit>(form, "_txtFileName").Text = "Plays";
+                        Field<RadioGroup>(form, "_rgPage").EditValue = "slide";
+                        Field<RadioGroup>(form, "_rgFileType").EditValue = "pptx";
+                        Field<CheckEdit>(form, "_cbxUseNote").Checked = true;
+                        Field<CheckEdit>(form, "_cbxTransform").Checked = true;
+                        var templates = Field<ComboBoxEdit>(form, "_cmbTemplates");
+                        templates.SelectedItem = templates.Properties.Items.Cast<ITemplateItem>().Single(x => x.NameToEdit == "One Up");
+                        Field<SimpleButton>(form, "_btnExport").PerformClick();
+                    });
+                else Answering(UI.ExportFile, form =>
                 {
                     if (form.Name != "ExportForm")
                     {

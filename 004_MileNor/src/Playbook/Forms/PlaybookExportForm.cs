@@ -703,6 +703,8 @@ namespace MileNor.Playbook.Forms
                     // collected in filePaths, and the finally block deletes them, so they must not
                     // be handed out as final results.
                     filePaths = ServiceRegistry.ExportService.FileToEmfs(tempPptx);
+                    // The transposed pages are named for the plays they hold.
+                    if (pageNames != null) pageNames = MileNor.Playbook.Core.Template.PlaybookFileMetadataRewriter.GetPagePlayNames(tempPptx);
                 }
                 else
                 {

@@ -309,12 +309,16 @@ namespace MileNor.Integrations.Core.Controllers
 
             ForEachSlot(getSlots, "Reimporting play diagrams...", "Error Reimporting Play Diagrams", (slot, fillOptions) =>
             {
-                if (slot.PlayData == null || !TryGetLantatraPlayId(slot, settings, out _))
+                if (slot.PlayData == null || !TryGetLantatraPlayId(slot, settings, out var playId))
                     return false;
 
-                // The diagram takes the place of the drawing's file, in the host's format, so a later
-                // edit or refresh finds it; the slot is filled again from it as a refresh fills it.
-                var item = lantatra.GetLANTATRAPlayDiagram(slot.PlayData, System.IO.Path.ChangeExtension(slot.Filename, MileNor.Core.Structs.OfficeSettingTypes.GetExtension(AddInSettings.OfficeType)));
+                // The diagram is kept beside the drawing's file, named as the LANTATRA diagrams are
+                // ("{play name} {LANTATRA play id}", so a reimported diagram takes its own place), so
+                // a later edit or refresh finds it; the slot is filled again from it as a refresh fills it.
+                var name = System.IO.Path.GetFileNameWithoutExtension(slot.Filename);
+                if (!name.EndsWith(" " + playId)) name += " " + playId;
+                var file = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(slot.Filename), name + MileNor.Core.Structs.OfficeSettingTypes.GetExtension(AddInSettings.OfficeType));
+                var item = lantatra.GetLANTATRAPlayDiagram(slot.PlayData, file);
                 if (item == null)
                     return false;
                 slot.Filename = item.FilePath;

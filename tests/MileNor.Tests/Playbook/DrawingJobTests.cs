@@ -511,7 +511,7 @@ namespace MileNor.Tests.Playbook
 
         // A7 Reimport: with a configuration made with New in the import configurations form, the
         // reimport reaches the drawing of the LANTATRA diagram (WPF); drawn, the diagram replaces
-        // the drawing and is kept in place of the play's file.
+        // the drawing and is kept beside the play's file, named for the play and its LANTATRA id.
         [Theory]
         [InlineData("ppt")]
         [InlineData("vis")]
@@ -561,7 +561,7 @@ namespace MileNor.Tests.Playbook
                     Assert.Empty(Messages(() => catapult.Reimport()));
 
                     var slot = drawing.Slot();
-                    Assert.Equal((Path.ChangeExtension(play.FilePath, Path.GetExtension(drawn.FilePath)), true, 1), (slot.Filename, File.Exists(slot.Filename), book.Read(slot.Counter).Pictures));
+                    Assert.Equal((Path.Combine(Path.GetDirectoryName(play.FilePath), "Trips Right 41" + Path.GetExtension(drawn.FilePath)), true, 1), (slot.Filename, File.Exists(slot.Filename), book.Read(slot.Counter).Pictures));
                 }
             });
         }

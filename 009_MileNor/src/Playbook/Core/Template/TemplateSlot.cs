@@ -216,7 +216,8 @@ namespace MileNor.Playbook.Core.Template
         /// <summary>
         /// Fills the slot again with its own play (or blank, or partner media) in place of its
         /// drawing. flipLos and flipHash flip it once more over the line of scrimmage and across
-        /// the hash; without them it keeps the flips it has.
+        /// the hash; without them it keeps the flips it has. A play whose file is gone is reported,
+        /// and the slot kept as it is.
         /// </summary>
         public void Refresh(FillOptions fillOptions, bool flipLos = false, bool flipHash = false)
         {

@@ -216,11 +216,21 @@ namespace MileNor.Playbook.Core.Template
         /// <summary>
         /// Fills the slot again with its own play (or blank, or partner media) in place of its
         /// drawing. flipLos and flipHash flip it once more over the line of scrimmage and across
-        /// the hash; without them it keeps the flips it has.
+        /// the hash; without them it keeps the flips it has. A play whose file is gone is reported,
+        /// and the slot kept as it is.
         /// </summary>
         public void Refresh(FillOptions fillOptions, bool flipLos = false, bool flipHash = false)
         {
+            // The state as the shapes hold it now: another slot object of the page (a flip or refresh
+            // of the whole document) may have changed it since this one was loaded.
+            InitializeContainerValues(GetValues(Container));
+            InitializeCounterValues(GetValues(Counter));
             if (!IsFilled) return;
+            if (!IsFileValid())
+            {
+                ServiceRegistry.AlertService.ShowWarning("The drawing's file was not found: " + Filename, "File not found");
+                return;
+            }
 
             var videoInfo = VideoInfo;
             ILibraryItem item = IsBlank ? new BlankItem()

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MileNor.Core.Models;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 using RestSharp;
 using RestSharp.Serializers.NewtonsoftJson;
 
@@ -21,7 +23,13 @@ namespace MileNor.Core.LANTATRA
         public static IEnumerable<PlayCardCloud> DownloadPlayCards(IEnumerable<PlayData> playData, ImportOptions options, string key)
         {
             var client = new RestClient(Hosts.LANTATRAHost);
-            client.UseNewtonsoftJson();
+            // RestSharp's own settings but for the names: the play data's column names (dictionary keys) go out as they are
+            client.UseNewtonsoftJson(new JsonSerializerSettings
+            {
+                ContractResolver = new DefaultContractResolver { NamingStrategy = new CamelCaseNamingStrategy() },
+                NullValueHandling = NullValueHandling.Ignore,
+                ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
+            });
 
             var request = new RestRequest(playCardsResource, Method.Post);
             request.AddHeader("x-lic-id", key ?? "");

@@ -31,7 +31,7 @@ namespace MileNor.Tests.Servers
         }
 
         [Fact]
-        public void PlayCardsCarryThePlaysTheyWereAskedFor()
+        public void PlayCardsCarryThePlaysTheyWereAskedForWithTheirColumnNames()
         {
             using (Start("LANTATRA"))
             {
@@ -40,11 +40,11 @@ namespace MileNor.Tests.Servers
                     League = "NCAA", RenderSettings = new List<RenderSettings>(), BackGroundSettings = new BackgroundSettings(),
                     OffenseJerseyLabels = new List<JerseyLabelMapping>(), DefenseJerseyLabels = new List<JerseyLabelMapping>(),
                 };
-                var plays = new[] { new PlayData { PlayId = 41, Data = new Dictionary<string, string> { { "down", "3" } } } };
+                var plays = new[] { new PlayData { PlayId = 41, Data = new Dictionary<string, string> { { "PlayNo", "7" }, { "Wk", "3" } } } };
 
                 var card = PFFAPIService.DownloadPlayCards(plays, options, "key").Single();
                 Assert.Equal(41, card.Info.LANTATRAPlayId);
-                Assert.Equal("3", card.Data["down"]);
+                Assert.Equal(new[] { "PlayNo", "Wk" }, card.Data.Keys);
             }
         }
 

@@ -330,6 +330,8 @@ namespace MileNor.Core.LearnToWin
                 // status.
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
+                    // the connection goes back to the pool: the runtime opens two to a host
+                    response.Close();
                     request = new("add-content");
                     request.AddParameter("content_bank_folder_id", folderId);
                     request.AddParameter("file_id", keyName);

@@ -21,22 +21,23 @@ namespace MileNor.Tests.Servers
         }
 
         [Fact]
-        public void AnExportedPlayIsListedInItsNewFolder()
+        public void ExportedPlaysAreListedInTheirNewFolder()
         {
             var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/coach/";
             using (var server = new HostServer())
             {
                 server.Start("LearnToWin", url);
                 Registry.Start(new Settings { LearnToWinAPIHost = url.TrimEnd('/') });
-                var play = Path.Combine(Path.GetTempPath(), "Trips Right.png");
-                System.IO.File.WriteAllBytes(play, new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' });
+                // five plays: more than the two connections that the runtime opens to one host
+                var plays = Enumerable.Range(1, 5).Select(i => Path.Combine(Path.GetTempPath(), "Trips Right " + i + ".png")).ToList();
+                foreach (var play in plays) System.IO.File.WriteAllBytes(play, new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' });
 
                 Assert.True(LearnToWinAPIService.Login("coach@example.org", "secret"));
                 int folder = LearnToWinAPIService.AddFolder("Week 1", new List<int>());
-                Assert.True(LearnToWinAPIService.UploadFile(folder, play));
+                foreach (var play in plays) Assert.True(LearnToWinAPIService.UploadFile(folder, play));
 
                 Assert.Contains(LearnToWinAPIService.GetFolders(), f => f.Title == "Week 1");
-                Assert.Equal("Trips Right.png", LearnToWinAPIService.GetFilesForFolder(folder).Single().Title);
+                Assert.Equal(plays.Select(Path.GetFileName), LearnToWinAPIService.GetFilesForFolder(folder).Select(f => f.Title));
             }
         }
     }

@@ -89,6 +89,13 @@ namespace MileNor.Servers
             }
             if (hostKey.Equals("TwoMinuteWarning", StringComparison.OrdinalIgnoreCase)) { TwoMinuteWarning(context, route); return; }
             if (hostKey.Equals("LANTATRA", StringComparison.OrdinalIgnoreCase) && route == "playcards" && method == "POST") { PlayCards(context); return; }
+            if (hostKey.Equals("Application", StringComparison.OrdinalIgnoreCase) && route == "getlatest" && method == "POST")
+            {
+                // The newest release posted to releases for the product asked (a query naming none, as the older add-in's, has 0), or none.
+                var product = (int?)(ReadJson(request) as JObject)?["productId"] ?? 0;
+                Reply(context, 200, Items("Application/releases").LastOrDefault(r => ((int?)r["productId"] ?? 0) == product) ?? JValue.CreateNull());
+                return;
+            }
             if (segments[0].Equals("sso", StringComparison.OrdinalIgnoreCase))
             {
                 SingleSignOn(context, hostKey, segments.Length > 1 ? segments[1].ToLowerInvariant() : string.Empty);
@@ -365,11 +372,14 @@ namespace MileNor.Servers
 
         static string HeaderValue(string headers, string name)
         {
-            var key = " " + name + "=\"";
+            var key = " " + name + "=";
             var start = headers.IndexOf(key, StringComparison.OrdinalIgnoreCase);
             if (start < 0) return null;
             start += key.Length;
-            return headers.Substring(start, headers.IndexOf('"', start) - start);
+            if (headers[start] == '"') return headers.Substring(start + 1, headers.IndexOf('"', start + 1) - start - 1);
+            // unquoted, as RestSharp writes part names (name=name)
+            var end = headers.IndexOfAny(new[] { ';', '\r', '\n' }, start);
+            return (end < 0 ? headers.Substring(start) : headers.Substring(start, end - start)).Trim();
         }
 
         static void Reply(HttpListenerContext context, int status, JToken body)

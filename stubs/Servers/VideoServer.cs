@@ -1,9 +1,13 @@
 // Stand-in for the video host (009's VideoService; FFMpeg on the real server): convert hands back
-// the posted picture's bytes as the "video", clip joins the bytes that each clip's address (a file
-// or http address) holds, and image draws a PNG of the size asked, naming the video and the time.
+// the posted picture's bytes as the "video", clip cuts each clip's video (read from its file or http
+// address) to the range it asks for and joins them with ffmpeg, and image draws a PNG of the size
+// asked, naming the video and the time.
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -25,16 +29,26 @@ namespace MileNor.Servers
             }
             else if (route == "clip")
             {
-                using (var joined = new MemoryStream())
-                using (var web = new WebClient())
+                var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-clip-" + Guid.NewGuid().ToString("N"))).FullName;
+                try
                 {
-                    foreach (var clip in (ReadJson(request) as JArray ?? new JArray()))
+                    var parts = new List<string>();
+                    using (var web = new WebClient())
+                        foreach (var clip in (ReadJson(request) as JArray ?? new JArray()))
+                        {
+                            var file = Path.Combine(folder, parts.Count + ".source");
+                            web.DownloadFile((string)clip["url"], file);
+                            parts.Add(Cut(file, clip, Path.Combine(folder, parts.Count + ".mp4")));
+                        }
+                    var joined = Path.Combine(folder, "joined.mp4");
+                    if (parts.Count > 1)
                     {
-                        var bytes = web.DownloadData((string)clip["url"]);
-                        joined.Write(bytes, 0, bytes.Length);
+                        File.WriteAllLines(Path.Combine(folder, "list.txt"), parts.Select(p => $"file '{p}'"));
+                        FFmpeg($"-f concat -safe 0 -i \"{Path.Combine(folder, "list.txt")}\" \"{joined}\"");
                     }
-                    ReplyFile(context, joined.ToArray(), "video/mp4");
+                    ReplyFile(context, parts.Count == 0 ? new byte[0] : File.ReadAllBytes(parts.Count > 1 ? joined : parts[0]), "video/mp4");
                 }
+                finally { Directory.Delete(folder, true); }
             }
             else if (route == "image")
             {
@@ -52,6 +66,28 @@ namespace MileNor.Servers
                 }
             }
             else Reply(context, 404, new JObject { ["message"] = "Not served: " + route });
+        }
+
+        /// <summary>The clip's range of the file (its frames, else its seconds) as an MP4; the file itself when it asks for none.</summary>
+        static string Cut(string file, JToken clip, string cut)
+        {
+            var (startFrame, endFrame, start, end) = ((int?)clip["startFrame"], (int?)clip["endFrame"], (double?)clip["start"], (double?)clip["end"]);
+            if (startFrame != null && endFrame != null)
+                FFmpeg($"-i \"{file}\" -vf \"trim=start_frame={startFrame}:end_frame={endFrame},setpts=PTS-STARTPTS\" -an \"{cut}\"");
+            else if (start != null || end != null)
+                FFmpeg(string.Format(CultureInfo.InvariantCulture, "-ss {0} -i \"{1}\" {2} \"{3}\"", start ?? 0, file, end == null ? "" : "-t " + (end - (start ?? 0)), cut));
+            else return file;
+            return cut;
+        }
+
+        static void FFmpeg(string arguments)
+        {
+            using (var ffmpeg = Process.Start(new ProcessStartInfo("ffmpeg", "-y -loglevel error " + arguments) { UseShellExecute = false, RedirectStandardError = true }))
+            {
+                var errors = ffmpeg.StandardError.ReadToEnd();
+                ffmpeg.WaitForExit();
+                if (ffmpeg.ExitCode != 0) throw new InvalidOperationException("ffmpeg: " + errors);
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using MileNor.Core.LANTATRA;
@@ -49,22 +50,30 @@ namespace MileNor.Tests.Servers
         }
 
         [Fact]
-        public void ClipsAreJoinedAndFramesAreDrawnAtTheSizeAsked()
+        public void ClipsAreCutToTheirRangesAndJoinedAndFramesAreDrawnAtTheSizeAsked()
         {
             using (Start("Video"))
             {
-                var first = Path.GetTempFileName();
-                var second = Path.GetTempFileName();
-                File.WriteAllBytes(first, new byte[] { 1, 2 });
-                File.WriteAllBytes(second, new byte[] { 3 });
+                var source = Path.Combine(Path.GetTempPath(), "milenor-clip-source.mp4");
+                using (var make = Process.Start(new ProcessStartInfo("ffmpeg", $"-v error -y -f lavfi -i testsrc=duration=4:size=160x120:rate=25 -pix_fmt yuv420p \"{source}\"") { UseShellExecute = false }))
+                    make.WaitForExit();
                 var video = new VideoService();
 
-                var clip = video.GetClip(Path.GetTempPath(), "joined", new[] { new ClipRequest { Url = new System.Uri(first).AbsoluteUri }, new ClipRequest { Url = new System.Uri(second).AbsoluteUri } });
-                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(clip));
-                Assert.Equal(new byte[] { 1, 2 }, video.ConvertImageToMP4(first));
+                // a playlist's clips: seconds 1 to 2.5 of one angle, frames 25 to 75 of another
+                var clip = video.GetClip(Path.GetTempPath(), "joined", new[] { new ClipRequest { Url = new System.Uri(source).AbsoluteUri, Start = 1, End = 2.5 }, new ClipRequest { Url = new System.Uri(source).AbsoluteUri, StartFrame = 25, EndFrame = 75 } });
+                using (var probe = Process.Start(new ProcessStartInfo("ffprobe", $"-v error -show_entries format=duration -of csv=p=0 \"{clip}\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+                    Assert.Equal(3.5, double.Parse(probe.StandardOutput.ReadToEnd().Trim(), System.Globalization.CultureInfo.InvariantCulture), 1);
+                Assert.Equal(new byte[] { 1, 2 }, video.ConvertImageToMP4(WriteBytes(new byte[] { 1, 2 })));
                 using (var frame = System.Drawing.Image.FromStream(new MemoryStream(video.GetImage("http://127.0.0.1/p1.mp4", 2.5, 64, 36))))
                     Assert.Equal(new System.Drawing.Size(64, 36), frame.Size);
             }
+        }
+
+        private static string WriteBytes(byte[] bytes)
+        {
+            var file = Path.GetTempFileName();
+            File.WriteAllBytes(file, bytes);
+            return file;
         }
     }
 }

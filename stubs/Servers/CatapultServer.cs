@@ -1,9 +1,10 @@
 // Stand-in for the Catapult (ThunderCloud) routes that 003's ThunderCloudAPIService calls beyond the
 // generic store (lookups/columns, lookups/angles, sobs and elements/{id}/urls are lists posted there):
 // a side of the ball's game plan folder is built from the game plans posted with its sobId, a play
-// is found by the LANTATRA play id among its field values, a player command's url is built from its
-// parameters, and the Hub's sign-on opens a new edit of the name given, with a token of its own.
+// is found by the LANTATRA play id among its field values, a cutup's plays (cutups/plays, 005's
+// CatapultAPIService) are those posted to it, a player command's url is built from its parameters, and the Hub's sign-on opens a new edit of the name given, with a token of its own.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using Newtonsoft.Json.Linq;
@@ -41,6 +42,13 @@ namespace MileNor.Servers
                 var play = Items("Catapult/plays").OfType<JObject>().FirstOrDefault(p => (string)p["playFieldValues"]?[field] == segments[2]);
                 if (play == null) Reply(context, 404, new JObject { ["message"] = "No play with LANTATRA play id " + segments[2] });
                 else Reply(context, 200, play);
+            }
+            else if (route == "cutups/plays" && method == "POST")
+            {
+                // a query: the plays posted to cutups/{id}/plays for the cutup asked and its sub-folders
+                IEnumerable<JToken> Plays(JToken cutup) => Items("Catapult/cutups/" + (string)cutup["id"] + "/plays")
+                    .Concat((cutup["subFolder"] as JArray ?? new JArray()).SelectMany(Plays));
+                Reply(context, 200, new JArray(Plays(ReadJson(request) as JObject ?? new JObject())));
             }
             else if (route == "commands" && method == "POST")
             {

@@ -148,8 +148,9 @@ namespace MileNor.Servers
                 }
                 if (route.Equals("plays", StringComparison.OrdinalIgnoreCase) && method == "POST" && body is JArray uploaded)
                 {
+                    // a play's id is text, as the add-in's partner plays read it
                     var files = new JArray(uploaded.Where(p => p["fileName"] != null));
-                    var play = new JObject(uploaded.Where(p => p["fileName"] == null).Select(p => new JProperty((string)p["name"], p["value"]))) { ["files"] = files };
+                    var play = new JObject(uploaded.Where(p => p["fileName"] == null).Select(p => new JProperty((string)p["name"], p["value"]))) { ["files"] = files, ["id"] = (++_nextId).ToString() };
                     Add(items, play);
                     Reply(context, 200, new JObject { ["success"] = true, ["files"] = new JArray(files.Select(f => f["fileName"])), ["plays"] = new JArray(items) });
                     return;

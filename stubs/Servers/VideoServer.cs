@@ -75,7 +75,7 @@ namespace MileNor.Servers
             if (startFrame != null && endFrame != null)
                 FFmpeg($"-i \"{file}\" -vf \"trim=start_frame={startFrame}:end_frame={endFrame},setpts=PTS-STARTPTS\" -an \"{cut}\"");
             else if (start != null || end != null)
-                FFmpeg(string.Format(CultureInfo.InvariantCulture, "-ss {0} -i \"{1}\" {2} \"{3}\"", start ?? 0, file, end == null ? "" : "-t " + (end - (start ?? 0)), cut));
+                FFmpeg(string.Format(CultureInfo.InvariantCulture, "-ss {0} -i \"{1}\" {2} \"{3}\"", start ?? 0, file, end == null ? "" : string.Format(CultureInfo.InvariantCulture, "-t {0}", end - (start ?? 0)), cut));
             else return file;
             return cut;
         }

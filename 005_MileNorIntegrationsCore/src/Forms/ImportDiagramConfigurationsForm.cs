@@ -7,6 +7,7 @@ using DevExpress.XtraEditors;
 using MileNor.Integrations.Core.Interfaces;
 using MileNor.Core.Models;
 using MileNor.Integrations.Core.Models.HudlIq;
+using MileNor.Integrations.Core.Structs;
 using Color = System.Drawing.Color;
 using PlayDiagramSettings = MileNor.Core.Models.PlayDiagramSettings;
 
@@ -97,7 +98,7 @@ namespace MileNor.Integrations.Core.Forms
 
         /// <summary>
         /// A new configuration starts from the default render settings: each play element of its
-        /// type's group shown, players and routes black with white jersey text.
+        /// type's group shown, players and routes in the default colour and font, white jersey text.
         /// </summary>
         private void btnNew_Click(object sender, EventArgs e)
         {
@@ -105,7 +106,7 @@ namespace MileNor.Integrations.Core.Forms
             configuration.RenderSettings = PlayElementGroups.List[configuration.Type].Where(x => x.PlayElement != PlayElement.None).Select(x => new RenderSettings
             {
                 PlayElement = x.PlayElement, DisplayRoute = x.IsRouteVisible, DisplaySplit = x.IsSplitVisible,
-                Player = Color.Black, Text = Color.White, Route = Color.Black, Font = MileNor.Core.Constants.DefaultFont
+                Player = Defaults.Color, Text = Color.White, Route = Defaults.Color, Font = Defaults.Font
             }).ToList();
             Add(configuration);
         }

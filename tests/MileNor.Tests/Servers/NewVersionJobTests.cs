@@ -10,7 +10,7 @@ namespace MileNor.Tests.Servers
     public class NewVersionJobTests
     {
         // B2 New Version, in both hosts (its button shows when the version check finds one): the Application host's
-        // getlatest answers with the newest release posted for the product asked; with none posted, nothing is shown.
+        // getlatest answers with the newest release posted for the product asked; with none posted, the add-in says so.
         [Theory]
         [InlineData("powerpoint")]
         [InlineData("visio")]
@@ -20,9 +20,8 @@ namespace MileNor.Tests.Servers
             using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp(), "Application"))
             {
                 server.Start("Application");
-                var shown = older.Shown.Count;
                 older.Click("adxRibbonButtonNewVersion");
-                Assert.Equal(shown, older.Shown.Count);
+                older.AssertShown("There is no new version available.");
 
                 var web = new WebClient { BaseAddress = HostServer.DevHosts["Application"] };
                 foreach (var release in new[] { "{ name: 'MileNor 9.0', fileName: 'MileNor90.msi', noteGroups: [] }",

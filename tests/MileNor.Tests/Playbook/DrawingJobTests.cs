@@ -16,6 +16,7 @@ using MileNor.Playbook.Interfaces;
 using OfficeHost;
 using Xunit;
 using PP = Microsoft.Office.Interop.PowerPoint;
+using LANTATRA = MileNor.Integrations.Core.Models.LANTATRA;
 
 namespace MileNor.Tests.Playbook
 {
@@ -495,22 +496,30 @@ namespace MileNor.Tests.Playbook
             });
         }
 
-        /// <summary>The LANTATRA controller with its drawing step (WPF, which Mono lacks) done by copying a drawn play.</summary>
-        private sealed class CopiedDiagrams : MileNor.Integrations.Core.Controllers.LANTATRAController, MileNor.Integrations.Core.Interfaces.IPFFController
+        /// <summary>LANTATRA's play cards without their players, whose render details need WPF (which Mono lacks).</summary>
+        private sealed class PlayerlessCards : MileNor.Integrations.Core.ClientAPIs.PFFAPIService, MileNor.Integrations.Core.Interfaces.IPFFAPIService
+        {
+            IEnumerable<LANTATRA.PlayCardSvg> MileNor.Integrations.Core.Interfaces.IPFFAPIService.GetPlayCards(IEnumerable<LANTATRA.PlayData> playData, MileNor.Core.LANTATRA.ConfigurationOverride config) =>
+                playData.Select(x => new LANTATRA.PlayCardSvg { Size = new SizeF(600, 300) }).ToList();
+        }
+
+        /// <summary>PowerPoint's drawing controller with its drawing of a card (in WPF's colours) done by copying a drawn play.</summary>
+        private sealed class CopiedDrawing : MileNor.Integrations.Core.Controllers.PowerPointDrawingController
         {
             private readonly string _drawn;
 
-            public CopiedDiagrams(string drawn) { _drawn = drawn; }
+            public CopiedDrawing(PP.Application app, string drawn) : base(app) { _drawn = drawn; }
 
-            ILibraryItem MileNor.Integrations.Core.Interfaces.IPFFController.GetLANTATRAPlayDiagram(Dictionary<string, string> playFieldValues, string filePath)
+            protected override string CreateDrawing(LANTATRA.PlayCardSvg playCard, PlayDiagramSettings settings, MileNor.Core.LANTATRA.ConfigurationOverride configuration, MileNor.Core.Models.Settings.JALRITECColumnSet.AutoNames names)
             {
-                File.Copy(_drawn, filePath, true);
-                return LibraryFactory.CreateItem(filePath, playFieldValues);
+                File.Copy(_drawn, names.FilePath);
+                return names.FilePath;
             }
         }
 
         // A7 Reimport: with a configuration made with New in the import configurations form, the
-        // reimport reaches the drawing of the LANTATRA diagram (WPF); drawn, the diagram replaces
+        // reimport reaches LANTATRA's play card (its players need WPF); with the card (and, in
+        // PowerPoint, its drawing) given, the add-in's controllers draw the diagram, which replaces
         // the drawing and is kept beside the play's file, named for the play and its LANTATRA id.
         [Theory]
         [InlineData("ppt")]
@@ -555,13 +564,14 @@ namespace MileNor.Tests.Playbook
                     drawing.Select();
                     Assert.Contains(Messages(() => catapult.Reimport()), m => m.Contains("Error Getting LANTATRA Play Diagram 41") && !m.Contains("Value cannot be null"));
 
-                    var drawn = book is VisioBook visio ? visio.VsdxPlay("Diagram") : ((PowerPointBook)book).PptPlay("Diagram");
-                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IPFFController>(new CopiedDiagrams(drawn.FilePath));
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IPFFAPIService>(new PlayerlessCards());
+                    if (book is PowerPointBook powerPoint)
+                        ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IDrawingController>(new CopiedDrawing(powerPoint.App, powerPoint.PptPlay("Diagram").FilePath));
                     drawing.Select();
                     Assert.Empty(Messages(() => catapult.Reimport()));
 
                     var slot = drawing.Slot();
-                    Assert.Equal((Path.Combine(Path.GetDirectoryName(play.FilePath), "Trips Right 41" + Path.GetExtension(drawn.FilePath)), true, 1), (slot.Filename, File.Exists(slot.Filename), book.Read(slot.Counter).Pictures));
+                    Assert.Equal((Path.Combine(Path.GetDirectoryName(play.FilePath), "Trips Right 41" + (officeType == "vis" ? ".vsdx" : ".pptx")), true, 1), (slot.Filename, File.Exists(slot.Filename), book.Read(slot.Counter).Pictures));
                 }
             });
         }

@@ -897,7 +897,7 @@ namespace DevExpress.XtraGrid.Views.Base
             var g = Grid;
             if (g == null) return;
             g.RowCount = 0;
-            g.RowCount = rows.Length;
+            if (g.ColumnCount > 0) g.RowCount = rows.Length; // Mono's DataGridView takes no rows without columns
             g.Invalidate();
         }
 

@@ -271,25 +271,66 @@ namespace MileNor.Tests.Playbook
             }
         }
 
-        // A16's way in: the play editor's Hand Draw (offered under the Accel extension) opens the play data pane whose
-        // rows it reads; the licence server stand-in refuses, so the pane's own Accel check says so.
+        // A16's way in: with the coach's file of play data opened, the play editor's Hand Draw (offered under the Accel
+        // extension) opens the play data pane whose rows it reads; the licence server stand-in refuses, so the pane's own
+        // Accel check says so. Opened as the check lets it once licensed, the pane shows the opened file's rows.
         [Theory]
         [InlineData("ppt")]
         [InlineData("vis")]
-        public void HandDrawOpensThePlayDataPane(string officeType)
+        public void HandDrawOpensThePlayDataPaneWithTheOpenedFilesRows(string officeType)
         {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-hd-" + Guid.NewGuid().ToString("N"))).FullName;
             var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
             try
             {
-                ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorUIController>().TogglePlayEditorPane();
+                var columnSet = new JALRITECColumnSet { Name = "Scout" };
+                columnSet.Columns.Add(new JALRITECColumnSet.JALRITECColumn { Name = "Play" });
+                columnSet.Columns.Add(new JALRITECColumnSet.JALRITECColumn { Name = "Front" });
+                ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorSettings>().ScoutSettings = new MileNor.PlayEditor.Models.ScoutSettings { ColumnSets = { columnSet } };
+                var data = ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayDataController>();
+                var file = Path.Combine(root, "Script");
+                const string rows = "[{\"Play\":\"Trips\",\"Front\":\"Over\"},{\"Play\":\"Blast\",\"Front\":\"Under\"}]";
+                if (host.App.Application is Microsoft.Office.Interop.PowerPoint.Application app)
+                {
+                    var window = app.ActiveWindow;
+                    var script = app.Presentations.Add();
+                    data.SetPlayData(rows);
+                    script.SaveAs(file += ".pptx");
+                    script.Close();
+                    window.Activate();
+                    app.Presentations.Open(file);
+                }
+                else
+                {
+                    var visio = (Vis.Application)host.App.Application;
+                    var window = visio.ActiveWindow;
+                    var script = visio.Documents.Add("");
+                    data.SetPlayData(rows);
+                    script.SaveAs(file += ".vsdx");
+                    script.Close();
+                    window.Activate();
+                    visio.Documents.Open(file);
+                }
+
+                var ui = ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorUIController>();
+                ui.TogglePlayEditorPane();
                 var page = All(Pane<MileNor.Playbook.Addin.Taskpanes.PlayEditorTaskPane>(host)).OfType<MileNor.PlayEditor.Pages.LibraryPage>().Single(p => p.LibraryType == "DrawingLibrary");
                 // What the Hand Draw button runs (the button shows under the Accel extension).
                 page.GetType().GetMethod("ddbtnHandDraw_Click", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(page, new object[] { null, EventArgs.Empty });
                 Assert.Contains(Messages, m => m.Contains("The Play Data pane is not available"));
+                Assert.False(ui.PlayDataVisible);
+
+                // What the play editor UI controller's TogglePlayDataPane does once the Accel extension is licensed.
+                ui.GetType().GetMethod("TogglePlayDataPane", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(ui, null);
+                Assert.True(ui.PlayDataVisible);
+                var grid = All(Pane<MileNor.Playbook.Addin.TaskPanes.PlayDataTaskPane>(host)).OfType<MileNor.PlayEditor.Controls.PlayDataGridControl>().Single();
+                Assert.Equal(2, grid.DataAsListJson.Count);
+                Assert.Contains("\"Play\":\"Trips\",\"Front\":\"Over\"", grid.Json);
             }
             finally
             {
                 Stop();
+                Directory.Delete(root, true);
             }
         }
 

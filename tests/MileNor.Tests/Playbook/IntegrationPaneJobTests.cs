@@ -39,11 +39,13 @@ namespace MileNor.Tests.Playbook
             web.UploadString(route((string)token["teamId"]), json);
         }
 
-        // A17 Hudl, cutup generator and Catapult: a new user signs in to Hudl and Catapult through the sign-in dialog
+        // A17 Hudl, cutup generator and Catapult (both hosts): a new user signs in to Hudl and Catapult through the sign-in dialog
         // (then saved); each page shows what its stand-in holds for the signed-in coach; the cutup generator generates
         // the Hudl game's plays into its definition's playlist.
-        [Fact]
-        public void HudlCutupGeneratorAndCatapultPagesWorkFromTheStandIn()
+        [Theory]
+        [InlineData("ppt")]
+        [InlineData("vis")]
+        public void HudlCutupGeneratorAndCatapultPagesWorkFromTheStandIn(string officeType)
         {
             using (var server = new MileNor.Servers.HostServer())
             {
@@ -54,7 +56,7 @@ namespace MileNor.Tests.Playbook
                 Post(url, team => "folders/" + team, "{\"id\":\"f7\",\"name\":\"Offense\"}");
                 Post(url, team => "cutups/" + team + "/list/g1", "[{\"id\":\"p1\",\"name\":\"Trips Right\",\"playFieldValues\":{\"formation\":\"Trips\"}},{\"id\":\"p2\",\"name\":\"Ace Blast\",\"playFieldValues\":{\"formation\":\"Ace\"}}]");
                 Post(catapultUrl, team => "folders", "{\"id\":\"c1\",\"name\":\"Week 2 Cutups\"}");
-                var host = PaneJobTests.Start(new PowerPointApp());
+                var host = PaneJobTests.Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
                 Shown.Clear();
                 System.Windows.Forms.Application.Idle += PaneJobTests.SignIn;
                 System.Windows.Forms.Application.Idle += CloseForms;

@@ -5,6 +5,7 @@
 // are unchanged by another program. Other extensions get the plain XML alone. Presentations.Open and
 // Slides.InsertFromFile read either.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -52,9 +53,9 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             var bytes = File.ReadAllBytes(fileName);
             XElement root = null;
+            PDoc doc = null;
             if (bytes.Length > 1 && bytes[0] == 'P' && bytes[1] == 'K')
             {
-                PDoc doc;
                 try
                 {
                     doc = PDoc.Load(new MemoryStream(bytes));
@@ -84,7 +85,15 @@ namespace Microsoft.Office.Interop.PowerPoint
             }
             if (root == null || root.Name != Root) throw new COMException($"PowerPoint can't read {fileName}: it is not a presentation.");
             FromXml(presentation, root);
+            // A picture (or embedded video) holds the package's own media, not the copy that the plain XML names.
+            if (doc != null)
+                foreach (var (slide, s) in presentation.Slides.Cast<Slide>().Zip(doc.Slides, (slide, s) => (slide, s)))
+                    foreach (var (shape, p) in Flatten(slide.ShapeList.Items).Zip(s.Shapes.SelectMany(x => x.Flatten()), (shape, p) => (shape, p)))
+                        if (p.Image != null && shape.PictureFile != null && !shape.Linked) shape.PictureFile = PictureFile(p.Image, Path.GetExtension(shape.PictureFile));
         }
+
+        private static IEnumerable<Shape> Flatten(IEnumerable<Shape> shapes) =>
+            shapes.SelectMany(shape => new[] { shape }.Concat(Flatten(shape.GroupList.Items)));
 
         /// <summary>
         /// What another program may change in the .pptx: slides, their tags, and each shape's name,
@@ -162,7 +171,7 @@ namespace Microsoft.Office.Interop.PowerPoint
                 if (s.BackImage != null)
                 {
                     slide.FollowMasterBackground = MsoTriState.msoFalse;
-                    fill.UserPicture(PictureFile(s.BackImage, "image/png"));
+                    fill.UserPicture(PictureFile(s.BackImage, ".png"));
                 }
                 else if (s.BackColor != null)
                 {
@@ -176,9 +185,9 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         private static int Rgb(System.Drawing.Color c) => c.R + (c.G << 8) + (c.B << 16);
 
-        private static string PictureFile(byte[] bytes, string type)
+        private static string PictureFile(byte[] bytes, string extension)
         {
-            var path = Path.Combine(Path.GetTempPath(), "StandInPowerPoint", Guid.NewGuid().ToString("N") + StandInImage.ExtensionOf(type));
+            var path = Path.Combine(Path.GetTempPath(), "StandInPowerPoint", Guid.NewGuid().ToString("N") + extension);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, bytes);
             return path;
@@ -200,7 +209,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             if (p.Line == 1) shape.Line.Visible = MsoTriState.msoFalse;
             else if (p.Line == 2) shape.Line.ForeColor.RGB = Rgb(p.LineColor);
             shape.Line.Weight = p.LineWidth;
-            if (p.Image != null) shape.PictureFile = PictureFile(p.Image, p.ImageType ?? "image/png");
+            if (p.Image != null) shape.PictureFile = PictureFile(p.Image, StandInImage.ExtensionOf(p.ImageType ?? "image/png"));
             shape.TextValue = p.Text;
             var run = p.Paras.SelectMany(para => para.Runs).FirstOrDefault();
             if (run != null)

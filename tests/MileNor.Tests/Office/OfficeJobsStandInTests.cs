@@ -7,6 +7,7 @@ using System.IO.Compression;
 using System.Linq;
 using Microsoft.Office.Core;
 using MileNor.Core;
+using MileNor.Core.Enums;
 using MileNor.Core.Extensions;
 using MileNor.Core.Interfaces;
 using MileNor.Core.Models;
@@ -98,13 +99,15 @@ namespace MileNor.Tests.Office
                 return Enumerable.Range(0, bitmap.Width * bitmap.Height).Count(i => bitmap.GetPixel(i % bitmap.Width, i / bitmap.Width).ToArgb() == Red.ToArgb());
         }
 
-        // A3/A5 and A9: a play put into a slot of a template page is drawn in the slide or page image
-        // and held, in its own format, in the saved file and the export, once the add-in has deleted
-        // its picture.
+        // A3/A5 and A9 or B7: a play put into a slot of a template page is drawn in the slide or page
+        // image and held, in its own format, in the saved file and the export, once the add-in has
+        // deleted its picture.
         [Theory]
-        [InlineData("ppt")]
-        [InlineData("vis")]
-        public void FilledPlayIsInTheSavedAndExportedFilesAndThePageImage(string officeType)
+        [InlineData("ppt", "A9")]
+        [InlineData("vis", "A9")]
+        [InlineData("ppt", "B7")]
+        [InlineData("vis", "B7")]
+        public void FilledPlayIsInTheSavedAndExportedFilesAndThePageImage(string officeType, string job)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-i33-" + Guid.NewGuid().ToString("N"))).FullName;
             var host = StartPlaybook(officeType, folder);
@@ -128,7 +131,8 @@ namespace MileNor.Tests.Office
                     visio.ActiveDocument.SaveAs(saved);
                 }
 
-                // A9: the export writes the slides or pages, with the play, into a presentation.
+                // A9: the export writes the slides or pages, with the play, into a presentation; B7 (the
+                // older add-in's video export) the saved playbook's pages, each as a presentation of its picture.
                 var export = Directory.CreateDirectory(Path.Combine(folder, "export")).FullName;
                 var exporting = true;
                 void Answer(object sender, EventArgs e)
@@ -143,9 +147,13 @@ namespace MileNor.Tests.Office
                             ((DevExpress.XtraEditors.SimpleButton)form.Controls.Find("btnExport", true).Single()).PerformClick();
                         }
                 }
-                System.Windows.Forms.Application.Idle += Answer;
-                try { ServiceRegistry.Get<IPlaybookUIController>().ExportFile(); }
-                finally { System.Windows.Forms.Application.Idle -= Answer; }
+                if (job == "B7") ExportVideo(host, saved, export);
+                else
+                {
+                    System.Windows.Forms.Application.Idle += Answer;
+                    try { ServiceRegistry.Get<IPlaybookUIController>().ExportFile(); }
+                    finally { System.Windows.Forms.Application.Idle -= Answer; }
+                }
 
                 using (var page = Image.FromFile(image)) Assert.True(RedPixels(page) > 100);
                 foreach (var file in new[] { saved, Directory.GetFiles(export, "*.pptx").Single() })
@@ -168,6 +176,32 @@ namespace MileNor.Tests.Office
                 host.Window.Dispose();
                 Directory.Delete(folder, true);
             }
+        }
+
+        /// <summary>
+        /// B7 of the saved playbook, opened by the older add-in in a host of its own, as on another machine:
+        /// without the copies of its pictures that the stand-in kept (named in the stand-in's part of a pptx).
+        /// </summary>
+        private static void ExportVideo(Host playbook, string saved, string export)
+        {
+            playbook.Window.Dispose();
+            using (var package = ZipFile.OpenRead(saved))
+                foreach (var entry in package.Entries.Where(e => e.FullName.StartsWith("customXml/")))
+                    using (var reader = new StreamReader(entry.Open()))
+                        foreach (System.Text.RegularExpressions.Match picture in System.Text.RegularExpressions.Regex.Matches(reader.ReadToEnd(), "picture=\"([^\"]+)\""))
+                            File.Delete(System.Net.WebUtility.HtmlDecode(picture.Groups[1].Value));
+            var settings = MileNor.Settings.Default;
+            var kept = (settings.VideoExportFolder, settings.VideoExportFormat, settings.VideoExportOneFile, settings.VideoExportSlideSize);
+            using (var older = new OlderJobs(saved.EndsWith(".vsdx") ? (HostApp)new VisioApp() : new PowerPointApp()))
+                try
+                {
+                    (settings.VideoExportFolder, settings.VideoExportFormat, settings.VideoExportOneFile, settings.VideoExportSlideSize) = (export, VideoExportFormat.PptX, false, VideoExportSlideSize.Widescreen);
+                    if (older.Host.App.Application is Vis.Application visio) visio.Documents.Open(saved);
+                    else ((Ppt.Application)older.Host.App.Application).Presentations.Open(saved).Slides[1].Shapes[1].Select(); // a click in it
+                    older.Click("adxRibbonButtonVideoExport");
+                    older.AssertShown("Exported");
+                }
+                finally { (settings.VideoExportFolder, settings.VideoExportFormat, settings.VideoExportOneFile, settings.VideoExportSlideSize) = kept; }
         }
 
         // A8 in Visio: after the numbering of the first page is reset, a play that goes on a new

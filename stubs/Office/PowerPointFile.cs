@@ -85,11 +85,15 @@ namespace Microsoft.Office.Interop.PowerPoint
             }
             if (root == null || root.Name != Root) throw new COMException($"PowerPoint can't read {fileName}: it is not a presentation.");
             FromXml(presentation, root);
-            // A picture (or embedded video) holds the package's own media, not the copy that the plain XML names.
+            // A picture (or embedded video, or background) holds the package's own media, not the copy that the plain XML names.
             if (doc != null)
                 foreach (var (slide, s) in presentation.Slides.Cast<Slide>().Zip(doc.Slides, (slide, s) => (slide, s)))
+                {
                     foreach (var (shape, p) in Flatten(slide.ShapeList.Items).Zip(s.Shapes.SelectMany(x => x.Flatten()), (shape, p) => (shape, p)))
                         if (p.Image != null && shape.PictureFile != null && !shape.Linked) shape.PictureFile = PictureFile(p.Image, Path.GetExtension(shape.PictureFile));
+                    var fill = (FillFormatClass)(slide.FollowMasterBackground == MsoTriState.msoTrue ? presentation.SlideMaster.BackgroundShape : slide.BackgroundShape).Fill;
+                    if (s.BackImage != null && fill.Type == MsoFillType.msoFillPicture) fill.Restore(fill.Type, fill.Pattern, PictureFile(s.BackImage, Path.GetExtension(fill.PictureFile)));
+                }
         }
 
         private static IEnumerable<Shape> Flatten(IEnumerable<Shape> shapes) =>

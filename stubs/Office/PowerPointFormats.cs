@@ -79,7 +79,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         public void UserPicture(string PictureFile)
         {
             Type = MsoFillType.msoFillPicture;
-            this.PictureFile = PictureFile;
+            this.PictureFile = StandInImage.Keep(PictureFile, "StandInPowerPoint");
             Visible = MsoTriState.msoTrue;
             _shape.Changed();
         }

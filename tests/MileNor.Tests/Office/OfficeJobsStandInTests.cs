@@ -178,18 +178,21 @@ namespace MileNor.Tests.Office
             }
         }
 
-        /// <summary>
-        /// B7 of the saved playbook, opened by the older add-in in a host of its own, as on another machine:
-        /// without the copies of its pictures that the stand-in kept (named in the stand-in's part of a pptx).
-        /// </summary>
-        private static void ExportVideo(Host playbook, string saved, string export)
+        /// <summary>The copies of a saved file's pictures that the stand-in kept (named in the stand-in's part of a pptx) are gone, as on another machine.</summary>
+        private static void ForgetKeptPictures(string saved)
         {
-            playbook.Window.Dispose();
             using (var package = ZipFile.OpenRead(saved))
                 foreach (var entry in package.Entries.Where(e => e.FullName.StartsWith("customXml/")))
                     using (var reader = new StreamReader(entry.Open()))
                         foreach (System.Text.RegularExpressions.Match picture in System.Text.RegularExpressions.Regex.Matches(reader.ReadToEnd(), "picture=\"([^\"]+)\""))
                             File.Delete(System.Net.WebUtility.HtmlDecode(picture.Groups[1].Value));
+        }
+
+        /// <summary>B7 of the saved playbook, opened by the older add-in in a host of its own, without the stand-in's copies of its pictures.</summary>
+        private static void ExportVideo(Host playbook, string saved, string export)
+        {
+            playbook.Window.Dispose();
+            ForgetKeptPictures(saved);
             var settings = MileNor.Settings.Default;
             var kept = (settings.VideoExportFolder, settings.VideoExportFormat, settings.VideoExportOneFile, settings.VideoExportSlideSize);
             using (var older = new OlderJobs(saved.EndsWith(".vsdx") ? (HostApp)new VisioApp() : new PowerPointApp()))
@@ -202,6 +205,55 @@ namespace MileNor.Tests.Office
                     older.AssertShown("Exported");
                 }
                 finally { (settings.VideoExportFolder, settings.VideoExportFormat, settings.VideoExportOneFile, settings.VideoExportSlideSize) = kept; }
+        }
+
+        // A3 in PowerPoint with the play editor open and Add to New Page set: a play drawn on a
+        // picture background goes onto a slide of its own with its background, once the add-in has
+        // deleted the picture that it applied.
+        [Fact]
+        public void PlayAddedAsASlideKeepsItsBackgroundPicture()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-i33-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = StartPlaybook("ppt", folder);
+            var settings = ServiceRegistry.Get<IPlaybookSettings>();
+            try
+            {
+                var field = Path.Combine(folder, "field.png");
+                using (var bitmap = new Bitmap(96, 54))
+                {
+                    using (var g = Graphics.FromImage(bitmap)) g.Clear(Red);
+                    bitmap.Save(field, ImageFormat.Png);
+                }
+                var file = Path.Combine(folder, "Field Goal.pptx");
+                var play = new Ppt.Application().Presentations.Add();
+                var slide = play.Slides.Add(1, Ppt.PpSlideLayout.ppLayoutBlank);
+                slide.FollowMasterBackground = MsoTriState.msoFalse;
+                slide.Background.Fill.UserPicture(field);
+                slide.Shapes.AddLine(100, 300, 100, 100);
+                play.SaveAs(file);
+                play.Close();
+                ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorUIController>().TogglePlayEditorPane();
+                settings.AddToNewPage = true;
+
+                Assert.True(ServiceRegistry.Get<IPlaybookController>().AddItem(LibraryFactory.CreateItem(file)));
+
+                var app = (Ppt.Application)host.App.Application;
+                var saved = Path.Combine(folder, "Book.pptx");
+                app.ActivePresentation.SaveAs(saved);
+                var image = Path.Combine(folder, "slide.png");
+                app.ActiveWindow.View.Slide.Export(image, "PNG");
+                using (var page = Image.FromFile(image)) Assert.True(RedPixels(page) > 1000);
+                // The saved playbook opened again without the stand-in's copies of its pictures.
+                ForgetKeptPictures(saved);
+                app.Presentations.Open(saved).Slides[1].Export(image, "PNG");
+                using (var page = Image.FromFile(image)) Assert.True(RedPixels(page) > 1000);
+            }
+            finally
+            {
+                settings.AddToNewPage = false;
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
         }
 
         // A8 in Visio: after the numbering of the first page is reset, a play that goes on a new

@@ -2,8 +2,8 @@
 // stand-in's OpenXml core, so that the parts' Aspose/Syncfusion code reads what PowerPoint saved and
 // the other way round) holding also the stand-in's own plain XML of the presentation, which keeps
 // what .pptx shapes here do not (freeform points, arrowheads, dashes...) for as long as the slides
-// are unchanged by another program. Other extensions get the plain XML alone. Presentations.Open and
-// Slides.InsertFromFile read either.
+// are unchanged by another program (pictures are read from the package's media). Other extensions get
+// the plain XML alone. Presentations.Open and Slides.InsertFromFile read either.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -25,10 +25,10 @@ namespace MileNor.Tests.Older
             /// <summary>The file that the next file dialog is answered with (as chosen there, with OK).</summary>
             public string FileAnswer;
 
-            public Older(HostApp app)
+            public Older(HostApp app, params string[] devHosts)
             {
                 Directory.CreateDirectory(Folder);
-                jobs = new OlderJobs(app) { Answer = AnswerFile };
+                jobs = new OlderJobs(app, devHosts) { Answer = AnswerFile };
             }
 
             public OlderJobs Jobs => jobs;
@@ -353,9 +353,45 @@ namespace MileNor.Tests.Older
             }
         }
 
+        /// <summary>A downloaded play card drawn (WPF, which Mono lacks) by copying a drawn play into the folder asked.</summary>
+        private sealed class CopiedCard : MileNor.Core.Models.IPlayCard
+        {
+            public string Drawn;
+            public MileNor.Core.Models.IPlayInfo Info { get; set; }
+            public IEnumerable<MileNor.Core.Models.IPlayer> Players { get; set; }
+            public string PlayName => "LANTATRA " + Info.LANTATRAPlayId;
+            public Dictionary<string, string> Data { get; set; }
+            public Dictionary<string, string> Off { get; set; }
+            public Dictionary<string, string> Def { get; set; }
+            public bool HasError { get; set; }
+            public string ErrorMsg { get; set; }
+            public Exception Error { get; set; }
+            public string Filename { get; set; }
+            public string CreateDrawing(bool overwrite = true, string playName = null) { File.Copy(Drawn, Filename, overwrite); return Filename; }
+        }
+
+        /// <summary>The Visio LANTATRA import's steps after its licence check: the play cards asked of the LANTATRA server, each drawn by copying.</summary>
+        private sealed class DownloadedCards : MileNor.Core.Models.LANTATRAImportController
+        {
+            private readonly string drawn;
+            public readonly List<MileNor.Core.Models.IPlayCard> Cards = new List<MileNor.Core.Models.IPlayCard>();
+            public DownloadedCards(string drawn) : base(null) { this.drawn = drawn; }
+
+            protected override IEnumerable<MileNor.Core.Models.IPlayCard> CreatePlayCards(IEnumerable<MileNor.Core.LANTATRA.PlayData> playData, MileNor.Core.Models.ImportOptions options)
+            {
+                Cards.AddRange(MileNor.Core.LANTATRA.PFFAPIService.DownloadPlayCards(playData, options, null));
+                return Cards.Select(c => new CopiedCard { Drawn = drawn, Info = c.Info, Data = c.Data, Filename = Path.Combine(options.GetOutputFolder(), "LANTATRA " + c.Info.LANTATRAPlayId + ".vsdx") });
+            }
+
+            protected override MileNor.Core.Models.IPlayCard CreatePlayCard(Stream stream, string filename, MileNor.Core.Models.ImportOptions options, Dictionary<string, string> data = null) => throw new NotSupportedException();
+            protected override MileNor.Core.Models.IPlayCard CreatePlayCard(System.Data.DataRow row, MileNor.Core.Models.ImportOptions options) => throw new NotSupportedException();
+            protected override MileNor.Core.Helpers.WindowWrapper GetWindowWrapper() => throw new NotSupportedException();
+        }
+
         // B15 in Visio: Reimport Play Drawing and Reimport All read the play's LANTATRA id from its file's data (the
-        // column that the LANTATRA settings name) and, the diagram settings set up, download it again: the licence
-        // refused, the LANTATRA import says so.
+        // column that the LANTATRA settings name); the licence refused, the LANTATRA import says so. Behind that check,
+        // the play is asked of the LANTATRA server by that id with its file's columns as named (PlayNo, Wk), and the
+        // drawing made of it (WPF, here copied) fills the slot again.
         [Theory]
         [InlineData("adxRibbonButtonCatapultReimportPlayDrawing")]
         [InlineData("adxRibbonButtonCatapultReimportAllPlayDrawings")]
@@ -365,17 +401,40 @@ namespace MileNor.Tests.Older
             var savedColumn = lantatra.DataFileLANTATRAPlayIdColumn;
             var savedDiagram = lantatra.SelectedPlayDiagramSetting;
             var diagram = new MileNor.Core.Models.PlayDiagramSettings { Name = "Scout", RenderSettings = new[] { new MileNor.Core.Models.RenderSettings() } };
-            using (var older = new Older(new VisioApp()))
+            using (var server = new MileNor.Servers.HostServer())
+            using (var older = new Older(new VisioApp(), "LANTATRA"))
             {
                 try
                 {
+                    server.Start("LANTATRA");
                     lantatra.DataFileLANTATRAPlayIdColumn = "playid";
                     lantatra.PlayDiagramSettings.Add(diagram);
                     lantatra.SelectedPlayDiagramSetting = diagram.Name;
-                    AddVisioPlay(older.Jobs, older.Folder, new Dictionary<string, string> { { "playid", "41" } });
+                    var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
+                    var play = AddVisioPlay(older.Jobs, older.Folder, new Dictionary<string, string> { { "playid", "41" }, { "PlayNo", "7" }, { "Wk", "3" } });
 
                     older.Click(button);
                     older.Jobs.AssertShown("Not Licensed to Import LANTATRA!");
+
+                    var drawing = app.Documents.Add("");
+                    foreach (var x in new[] { 1, 2, 3 }) drawing.Pages[1].DrawOval(x, 1, x + 0.5, 1.5);
+                    var drawn = Path.Combine(Path.GetTempPath(), "lantatra-drawn-" + Guid.NewGuid().ToString("N") + ".vsdx");
+                    drawing.SaveAs(drawn);
+                    drawing.Close();
+                    var importOptions = Settings.Default.LANTATRASettings.GetImportOptions(null, older.Module.Extension, true, Settings.Default.ThunderCloudSettings.CatapultLANTATRAFieldMappings);
+                    var fillOptions = older.Module.FillOptions.MakeCopy(importOptions.BackgroundFile);
+                    var cards = new DownloadedCards(drawn);
+                    if (button.EndsWith("AllPlayDrawings")) older.Module.PlaybookController.ReimportLANTATRAPlayDiagrams(cards, importOptions, fillOptions);
+                    else older.Module.PlaybookController.ReimportActiveLANTATRAPlayDiagram(cards, importOptions, fillOptions);
+                    File.Delete(drawn);
+
+                    var card = cards.Cards.Single();
+                    Assert.Equal((41, "7", "3"), (card.Info.LANTATRAPlayId, card.Data["PlayNo"], card.Data["Wk"]));
+                    var page = app.ActiveDocument.Pages[2];
+                    // The template's two boxes and the three players drawn; the slot holds the drawing, beside the play.
+                    Assert.Equal(5, page.Shapes.Count);
+                    Assert.Equal(Path.Combine(Path.GetDirectoryName(play), "LANTATRA 41.vsdx"), older.Module.PlaybookController.ActiveSlot.FileName);
+                    Assert.Single(older.Messages);
                 }
                 finally
                 {

@@ -96,6 +96,14 @@ namespace MileNor.Servers
                 Reply(context, 200, Items("Application/releases").LastOrDefault(r => ((int?)r["productId"] ?? 0) == product) ?? JValue.CreateNull());
                 return;
             }
+            if (hostKey.Equals("Application", StringComparison.OrdinalIgnoreCase) && segments.Length == 2 && segments[0] == "downloads" && method == "POST")
+            {
+                // The file of the release posted with that downloadId (its content in base64, as an uploaded file is kept).
+                var release = Items("Application/releases").LastOrDefault(r => (string)r["downloadId"] == segments[1] && r["content"] != null);
+                if (release == null) Reply(context, 404, new JObject { ["message"] = "No release file " + segments[1] });
+                else ReplyFile(context, Convert.FromBase64String((string)release["content"]));
+                return;
+            }
             if (segments[0].Equals("sso", StringComparison.OrdinalIgnoreCase))
             {
                 SingleSignOn(context, hostKey, segments.Length > 1 ? segments[1].ToLowerInvariant() : string.Empty);

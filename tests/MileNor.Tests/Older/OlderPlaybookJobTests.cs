@@ -288,7 +288,8 @@ namespace MileNor.Tests.Older
             }
         }
 
-        // LearnToWin's Export in Visio: a page with no shapes is not uploaded, and the summary counts the files uploaded.
+        // B11 LearnToWin's Export in Visio: each page with shapes is uploaded (five, each storage upload's connection given
+        // back) and listed in the folder; a page with no shapes is not, and the summary counts the files uploaded.
         [Fact]
         public void LearnToWinExport_CountsTheUploadedPagesInVisio()
         {
@@ -307,7 +308,8 @@ namespace MileNor.Tests.Older
                     var pages = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument.Pages;
                     pages[1].DrawOval(1, 1, 1.5, 1.5);
                     pages.Add();
-                    pages.Add().DrawOval(1, 1, 1.5, 1.5);
+                    // five plays in all: more than the two connections that the runtime opens to one host
+                    for (int i = 0; i < 4; i++) pages.Add().DrawOval(1, 1, 1.5, 1.5);
                     older.Jobs.Answer = form =>
                     {
                         if (!(form is MileNor.Forms.Learn2WinSettings)) return false;
@@ -319,8 +321,8 @@ namespace MileNor.Tests.Older
 
                     older.Click("adxRibbonButtonLearnToWinExport");
 
-                    Assert.Equal(2, MileNor.Core.LearnToWin.LearnToWinAPIService.GetFilesForFolder(id).Count());
-                    older.Jobs.AssertShown("Uploaded 2 file(s) of 2 ");
+                    Assert.Equal(5, MileNor.Core.LearnToWin.LearnToWinAPIService.GetFilesForFolder(id).Count());
+                    older.Jobs.AssertShown("Uploaded 5 file(s) of 5 ");
                 }
                 finally
                 {

@@ -83,7 +83,9 @@ namespace MileNor.Core.Models
         void IDownloadFile.InstallNewVersion()
         {
             var download = ApplicationAPIService.GetNewVersion(_licenseManager.Key);
-            if (download != null && Forms.InstallUpdateForm.ShowInstallUpdateForm(download))
+            if (download == null)
+                MessageBox.Show(_owner, "There is no new version available.", "New Version");
+            else if (Forms.InstallUpdateForm.ShowInstallUpdateForm(download))
             {
                 System.Diagnostics.Process.Start(ApplicationAPIService.DownloadFile(_licenseManager.Key, downloadsFolder, download));
             }

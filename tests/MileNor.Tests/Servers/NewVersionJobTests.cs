@@ -10,7 +10,7 @@ namespace MileNor.Tests.Servers
     public class NewVersionJobTests
     {
         // B2 New Version, in both hosts (its button shows when the version check finds one): the Application host's
-        // getlatest answers with the newest release posted for the product asked (with none posted, nothing is shown);
+        // getlatest answers with the newest release posted for the product asked (with none posted, it says there is none);
         // the form's Download New Version fetches that release's file into the downloads folder, which it then starts
         // (through Windows' shell, which Mono lacks).
         [Theory]
@@ -23,7 +23,7 @@ namespace MileNor.Tests.Servers
             {
                 server.Start("Application");
                 older.Click("adxRibbonButtonNewVersion");
-                Assert.Empty(older.Shown);
+                older.AssertShown("There is no new version available.");
 
                 var web = new WebClient { BaseAddress = HostServer.DevHosts["Application"] };
                 var installer = System.Text.Encoding.ASCII.GetBytes("MileNor 9.1 installer");

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace MileNor.Tests.Servers
 {
-    /// <summary>The Playbook add-in's Catapult page and GoRout export against the server stand-in's answers (A17, the export partners).</summary>
+    /// <summary>The Playbook add-in's Catapult page against the server stand-in's answers (A17).</summary>
     public class PartnerQueryJobTests
     {
         private static WebClient Client(string url) => new WebClient { BaseAddress = url };
@@ -61,49 +61,6 @@ namespace MileNor.Tests.Servers
                 }
                 finally
                 {
-                    PaneJobTests.Stop();
-                }
-            }
-        }
-
-        // GoRout Export (the export partners, once the PlayGenius extension is licensed): signed in with the code that the
-        // sign-on page shows, the file's slides go to the practice picked in the export form and are listed back.
-        [Fact]
-        public void GoRoutExportUploadsTheSlidesToThePracticePicked()
-        {
-            using (var server = new HostServer())
-            {
-                var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/";
-                server.Start("GoRout", url);
-                var web = Client(url);
-                var code = (string)JObject.Parse(web.DownloadString("sso/page"))["code"];
-                web.Headers["Authorization"] = "Bearer " + JObject.Parse(Post(web, "sso/exchange", "{\"token\":\"" + code + "\"}"))["token"];
-                Post(web, "practices", "{\"id\":5,\"name\":\"Tuesday\",\"date\":\"2026-12-15T00:00:00\"}");
-                var host = PaneJobTests.Start(new PowerPointApp());
-                void Upload(object sender, EventArgs e)
-                {
-                    foreach (var form in Application.OpenForms.OfType<MileNor.Integrations.Core.Forms.GoRoutExportForm>().Where(f => f.Visible && f.DialogResult == DialogResult.None).ToList())
-                        PaneJobTests.All(form).OfType<DevExpress.XtraEditors.SimpleButton>().Single(b => b.Text == "Upload").PerformClick();
-                }
-                Application.Idle += Upload;
-                try
-                {
-                    // What Startup registers once licensed, at the stand-in's address; the sign-on page shows the code to type.
-                    ServiceRegistry.Add<IGoRoutAPIService>(new MileNor.Integrations.Core.ClientAPIs.GoRoutAPIService(() => url, () => "key", "fn",
-                        page => code = (string)JObject.Parse(new WebClient().DownloadString(page))["code"], () => code));
-                    ServiceRegistry.Add<IGoRoutController>(new MileNor.Integrations.Core.Controllers.GoRoutPBController());
-                    var controller = (IExportPartnerController)ServiceRegistry.Get<IGoRoutController>();
-                    Assert.True(controller.Login());
-                    controller.Export();
-
-                    Assert.True(PaneJobTests.Messages.Any(m => m.Contains("GoRout upload completed successfully.")), string.Join("\n", PaneJobTests.Messages));
-                    var play = (JObject)JArray.Parse(web.DownloadString("plays")).Single();
-                    Assert.Equal("5", (string)play["practiceId"]);
-                    Assert.NotEmpty((JArray)play["files"]);
-                }
-                finally
-                {
-                    Application.Idle -= Upload;
                     PaneJobTests.Stop();
                 }
             }

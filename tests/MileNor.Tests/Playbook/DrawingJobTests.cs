@@ -21,9 +21,10 @@ using LANTATRA = MileNor.Integrations.Core.Models.LANTATRA;
 namespace MileNor.Tests.Playbook
 {
     /// <summary>
-    /// Jobs A2-A8 of the Playbook add-in: the host example starts the add-in's module; the ribbon's
-    /// Playbook tab stays hidden while the licence server refuses, so its jobs are run from behind
-    /// that check through the controllers that the handlers call.
+    /// Jobs A2-A8 of the Playbook add-in (and A17's Prepare for Offline of a partner play): the
+    /// host example starts the add-in's module; the ribbon's Playbook tab stays hidden while the
+    /// licence server refuses, so its jobs are run from behind that check through the controllers
+    /// that the handlers call.
     /// </summary>
     public class DrawingJobTests
     {
@@ -414,6 +415,67 @@ namespace MileNor.Tests.Playbook
 
                     Assert.Equal("3", drawing.Slot().PlayData["down"]);
                     Assert.Equal("1", book.Read(drawing.Slot().Counter).Text);
+                }
+            });
+        }
+
+        // A17 Catapult page, Prepare for Offline (PowerPoint; Visio says it is not implemented):
+        // a partner play added from the page (its clips' frames at the selected angles) is made a
+        // video on the video host (the extension's VideoService, registered as Startup does), and
+        // the zip written to the folder picked holds it as long as its clips' ranges.
+        [Fact]
+        public void A17_PlayPreparedForOfflineIsAsLongAsItsClipsRanges()
+        {
+            OnSta(() =>
+            {
+                using (var server = new MileNor.Servers.HostServer())
+                using (var book = new PowerPointBook())
+                {
+                    server.Start("Video");
+                    ((MileNor.Playbook.Settings)ServiceRegistry.Get<IPlaybookSettings>()).HostEnvironments = new Dictionary<string, string> { { "Video", "dev" } };
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IVideoService>(new MileNor.Integrations.Core.Services.VideoService());
+                    ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.ICatapultController>(new MileNor.Integrations.Core.Controllers.CatapultController());
+                    ServiceRegistry.SettingsService.Default.TryGetIntegrationDataSetting("Catapult", out IIntegrationDataSettings catapult);
+                    catapult.SelectedMediaTypes = new List<MileNor.Core.Enums.MediaTypes> { MileNor.Core.Enums.MediaTypes.Video };
+                    var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a17-" + Guid.NewGuid().ToString("N"))).FullName;
+                    var source = Path.Combine(folder, "source.mp4");
+                    using (var make = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("ffmpeg", $"-v error -y -f lavfi -i testsrc=duration=4:size=160x120:rate=25 -pix_fmt yuv420p \"{source}\"") { UseShellExecute = false }))
+                        make.WaitForExit();
+                    book.PickTemplate("One Up");
+                    book.Controller.AddTemplate();
+                    book.App.ActivePresentation.SaveAs(Path.Combine(folder, "Week 1.pptx"));
+
+                    // The page's Add: the play's clips of frames 25-75 (Sideline) and 50-75 (End Zone), 3 seconds at 25 fps.
+                    var play = new MileNor.Playbook.Core.Models.Play { Id = "p1", Name = "Trips Right", Clips = new List<MileNor.Playbook.Core.Models.Clip>
+                    {
+                        new MileNor.Playbook.Core.Models.Clip { AngleId = "a1", FrameStart = 25, FrameEnd = 75, Url = new Uri(source).AbsoluteUri },
+                        new MileNor.Playbook.Core.Models.Clip { AngleId = "a2", FrameStart = 50, FrameEnd = 75, Url = new Uri(source).AbsoluteUri },
+                    } };
+                    var rows = MileNor.Playbook.Core.Models.Play.ToDataTable(new[] { play }, new MileNor.Core.Models.Settings.JALRITECColumnSet { Name = "Scout" }).Select();
+                    var angles = new List<MileNor.Core.Models.Settings.JALRITECColumnSet.JALRITECAngle> { new MileNor.Core.Models.Settings.JALRITECColumnSet.JALRITECAngle { Id = "a1", Value = "Sideline" }, new MileNor.Core.Models.Settings.JALRITECColumnSet.JALRITECAngle { Id = "a2", Value = "End Zone" } };
+                    Assert.Empty(Messages(() => ((MileNor.Integrations.Core.Interfaces.IIntegrationController)ServiceRegistry.Get<MileNor.Integrations.Core.Interfaces.ICatapultController>())
+                        .AddMedia("Week 1", rows, angles, new MileNor.Integrations.Core.Controllers.FolderOptions("Week 1", "Week 1"))));
+
+                    // The page's Prepare for Offline, the folder picked in Mono's folder dialog; the zip's location shown is closed.
+                    void Answer(object sender, EventArgs e)
+                    {
+                        foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Visible).ToList())
+                            if (form.GetType().GetField("owner", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(form) is System.Windows.Forms.FolderBrowserDialog dialog)
+                            {
+                                dialog.SelectedPath = Directory.CreateDirectory(Path.Combine(folder, "Offline")).FullName;
+                                form.Controls.OfType<System.Windows.Forms.Button>().Single(b => b.Text == "OK").PerformClick();
+                            }
+                            else if (form.Text == "Playbook ready for offline") form.Close();
+                    }
+                    System.Windows.Forms.Application.Idle += Answer;
+                    try { Assert.Empty(Messages(() => book.Controller.PrepareForOffline())); }
+                    finally { System.Windows.Forms.Application.Idle -= Answer; }
+
+                    var unzipped = Path.Combine(folder, "Unzipped");
+                    System.IO.Compression.ZipFile.ExtractToDirectory(Path.Combine(folder, "Offline", "Week 1 (Offline).zip"), unzipped);
+                    using (var probe = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("ffprobe", $"-v error -show_entries format=duration -of csv=p=0 \"{Path.Combine(unzipped, "1 Trips Right.mp4")}\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+                        Assert.Equal(3.0, double.Parse(probe.StandardOutput.ReadToEnd().Trim(), System.Globalization.CultureInfo.InvariantCulture), 1);
+                    Directory.Delete(folder, true);
                 }
             });
         }

@@ -202,7 +202,8 @@ namespace MileNor.Core.Models
 
         /// <summary>
         /// The play's current values from Catapult, found by the LANTATRA play id that the play's data holds under
-        /// lantatraPlayIdColumn; false when the play has no id or Catapult has no values for it.
+        /// lantatraPlayIdColumn, with the play's own values that Catapult lacks kept, so no field is lost; false when
+        /// the play has no id or Catapult has no values for it.
         /// </summary>
         protected bool TryGetPlayData(Dictionary<string, string> data, string filename, string lantatraPlayIdColumn, out Dictionary<string, string> updateData)
         {
@@ -210,7 +211,14 @@ namespace MileNor.Core.Models
             if (data == null || string.IsNullOrEmpty(lantatraPlayIdColumn) || !data.TryGetValue(lantatraPlayIdColumn, out string playId) || string.IsNullOrEmpty(playId))
                 return false;
             updateData = ThunderCloudAPIService.GetPlayData(playId);
-            return updateData != null && updateData.Count > 0;
+            if (updateData == null || updateData.Count == 0)
+                return false;
+            foreach (var item in data)
+            {
+                if (!updateData.ContainsKey(item.Key))
+                    updateData.Add(item.Key, item.Value);
+            }
+            return true;
         }
 
         /// <summary>

@@ -557,10 +557,6 @@ namespace MileNor.Visio.Controllers
         {
             if (TryGetPlayData(data, fileName, lantatraPlayIdColumn, out var updateData))
             {
-                foreach (var item in data.Where(x => !updateData.ContainsKey(x.Key)))
-                {
-                    updateData.Add(item.Key, item.Value);
-                }
                 ApplyPlayData(new FileInfo(fileName), updateData);
             }
         }
@@ -706,7 +702,6 @@ namespace MileNor.Visio.Controllers
         {
             var data = GetPlayData(slot.FileName);
             if (!TryGetPlayData(data, slot.FileName, lantatraPlayIdColumn, out var updateData)) return false;
-            foreach (var item in data.Where(x => !updateData.ContainsKey(x.Key))) updateData.Add(item.Key, item.Value);
             ApplyPlayData(new FileInfo(slot.FileName), updateData);
             return true;
         }

@@ -2484,15 +2484,6 @@ namespace MileNor.PowerPoint.Controllers
 
                         if (TryGetPlayData(data, filename, lantatraPlayIdColumn, out Dictionary<string, string> updateData))
                         {
-                            // Keys missing from the update are copied from the existing data so no
-                            // field is lost (the PowerPoint branch does the same).
-                            foreach (var item in data)
-                            {
-                                if(!updateData.ContainsKey(item.Key))
-                                {
-                                    updateData.Add(item.Key, item.Value);
-                                }
-                            }
                             PlayHelper.SetPlayData(page, updateData);
                             result = true;
                         }
@@ -2513,7 +2504,6 @@ namespace MileNor.PowerPoint.Controllers
                         }
                         if (TryGetPlayData(data, filename, lantatraPlayIdColumn, out Dictionary<string, string> updateData))
                         {
-                            foreach (var item in data.Where(x => !updateData.ContainsKey(x.Key))) updateData.Add(item.Key, item.Value);
                             PlayHelper.SetPlayData(slide, updateData);
                             result = true;
                         }

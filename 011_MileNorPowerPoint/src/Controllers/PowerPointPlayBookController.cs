@@ -1336,7 +1336,6 @@ namespace MileNor.PowerPoint.Controllers
                 foreach (var slidePage in exportOptions.PagesToExport)
                 {
                     PPT.Slide slide = slides[slidePage];
-                    count++;
 
                     PPT.Shapes shapes = slide.Shapes;
                     var templateSlots = TemplateHelper.GetTemplateSlots(shapes, false);
@@ -1356,6 +1355,7 @@ namespace MileNor.PowerPoint.Controllers
 
                     if (shapes.Count > 0)
                     {
+                        count++;
                         string imageFile = string.Format(imageFormat, imageName, ".png", count);
                         string imagePath = System.IO.Path.Combine(tempPath, imageFile);
                         form.FileName = imageFile;

@@ -288,14 +288,16 @@ namespace MileNor.Tests.Older
             }
         }
 
-        // B11 LearnToWin's Export in Visio: each page with shapes is uploaded (five, each storage upload's connection given
-        // back) and listed in the folder; a page with no shapes is not, and the summary counts the files uploaded.
-        [Fact]
-        public void LearnToWinExport_CountsTheUploadedPagesInVisio()
+        // B11 LearnToWin's Export: each page or slide with shapes is uploaded (five, each storage upload's connection given
+        // back) and listed in the folder; one with no shapes is not, and the summary counts the files uploaded.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void LearnToWinExport_CountsTheUploadedPages(string hostName)
         {
             var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/coach/";
             using (var server = new MileNor.Servers.HostServer())
-            using (var older = new Older(new VisioApp()))
+            using (var older = new Older(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp()))
             {
                 server.Start("LearnToWin", url);
                 var settings = (MileNor.Core.Models.AddInSettings)MileNor.Core.ServiceRegistry.SettingsService.Default;
@@ -305,11 +307,20 @@ namespace MileNor.Tests.Older
                 {
                     Assert.True(MileNor.Core.LearnToWin.LearnToWinAPIService.Login("coach@example.org", "secret"));
                     var id = MileNor.Core.LearnToWin.LearnToWinAPIService.AddFolder("Week 1", new List<int>());
-                    var pages = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument.Pages;
-                    pages[1].DrawOval(1, 1, 1.5, 1.5);
-                    pages.Add();
-                    // five plays in all: more than the two connections that the runtime opens to one host
-                    for (int i = 0; i < 4; i++) pages.Add().DrawOval(1, 1, 1.5, 1.5);
+                    // five plays in all (PowerPoint's title slide the first, each oval selected as a click does): more than the two connections that the runtime opens to one host
+                    if (older.Host.App.Application is PPT.Application app)
+                    {
+                        var slides = app.ActivePresentation.Slides;
+                        slides.Add(2, PPT.PpSlideLayout.ppLayoutBlank);
+                        for (int i = 3; i <= 6; i++) slides.Add(i, PPT.PpSlideLayout.ppLayoutBlank).Shapes.AddShape(Microsoft.Office.Core.MsoAutoShapeType.msoShapeOval, 100, 100, 20, 20).Select();
+                    }
+                    else
+                    {
+                        var pages = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument.Pages;
+                        pages[1].DrawOval(1, 1, 1.5, 1.5);
+                        pages.Add();
+                        for (int i = 0; i < 4; i++) pages.Add().DrawOval(1, 1, 1.5, 1.5);
+                    }
                     older.Jobs.Answer = form =>
                     {
                         if (!(form is MileNor.Forms.Learn2WinSettings)) return false;

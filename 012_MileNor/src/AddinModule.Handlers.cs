@@ -51,8 +51,8 @@ namespace MileNor
                     ExcludeBackground = Settings.Default.ExcludeBackgroundImage,
                     ShowRefresh = Settings.Default.ShowRefresh,
                     ExportSlideSize = Settings.Default.VideoExportSlideSize,
-                    // The play data column holding the LANTATRA play id, by which Catapult's Refresh Play Data finds the play.
-                    LantatraPlayId = Settings.Default.LANTATRASettings?.DataFileLANTATRAPlayIdColumn,
+                    // The play data column holding the LANTATRA play id, by which Catapult's Refresh Play Data finds the play, as Data File Settings names it (its default until set).
+                    LantatraPlayId = Settings.Default.ThunderCloudSettings.CatapultLANTATRAFieldMappings?.TryGetValue("lantatra.lantatra_playid", out string playIdColumn) == true ? playIdColumn : "lantatra.lantatra_playid",
                 };
             }
         }

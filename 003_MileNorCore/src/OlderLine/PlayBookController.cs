@@ -202,13 +202,14 @@ namespace MileNor.Core.Models
 
         /// <summary>
         /// The play's current values from Catapult, found by the LANTATRA play id that the play's data holds under
-        /// lantatraPlayIdColumn, with the play's own values that Catapult lacks kept, so no field is lost; false when
+        /// lantatraPlayIdColumn (whatever its case), with the play's own values that Catapult lacks kept, so no field is lost; false when
         /// the play has no id or Catapult has no values for it.
         /// </summary>
         protected bool TryGetPlayData(Dictionary<string, string> data, string filename, string lantatraPlayIdColumn, out Dictionary<string, string> updateData)
         {
             updateData = null;
-            if (data == null || string.IsNullOrEmpty(lantatraPlayIdColumn) || !data.TryGetValue(lantatraPlayIdColumn, out string playId) || string.IsNullOrEmpty(playId))
+            string playId = data?.FirstOrDefault(x => string.Equals(x.Key, lantatraPlayIdColumn, StringComparison.OrdinalIgnoreCase)).Value;
+            if (string.IsNullOrEmpty(lantatraPlayIdColumn) || string.IsNullOrEmpty(playId))
                 return false;
             updateData = ThunderCloudAPIService.GetPlayData(playId);
             if (updateData == null || updateData.Count == 0)

@@ -19,18 +19,19 @@ namespace MileNor.Tests.Older
 {
     public class CatapultJobTests
     {
-        // B15 Refresh Play Data, in both hosts: the play in the selected slot (a template made with the template editor,
-        // the play added to it) names its LANTATRA play id in the column that the LANTATRA settings name; signed in to
-        // Catapult, that play's data is read from Catapult and merged into the play's file, each refresh again. With no Catapult video
+        // B15 Refresh Play Data and Refresh All, in both hosts: the play in the selected slot (a template made with the template
+        // editor, the play added to it) names its LANTATRA play id in the column that Data File Settings names (a new user's
+        // default, or one named there, matched whatever its case); signed in to Catapult, that play's data is read from Catapult
+        // and merged into the play's file, each refresh again, Refresh All into a second play too. With no Catapult video
         // in the playbook, Prepare and Present says so.
         [Theory]
-        [InlineData("powerpoint")]
-        [InlineData("visio")]
-        public void RefreshPlayDataWritesCatapultsDataIntoThePlay(string hostName)
+        [InlineData("powerpoint", "LtId")]
+        [InlineData("visio", "lantatra.lantatra_playid")]
+        public void RefreshPlayDataWritesCatapultsDataIntoThePlay(string hostName, string column)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-catapult-" + Guid.NewGuid().ToString("N"))).FullName;
-            var lantatra = MileNor.Settings.Default.LANTATRASettings;
-            var savedColumn = lantatra.DataFileLANTATRAPlayIdColumn;
+            var thunder = MileNor.Settings.Default.ThunderCloudSettings;
+            var savedMappings = thunder.CatapultLANTATRAFieldMappings;
             using (var server = new HostServer())
             using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp(), "Catapult"))
             {
@@ -43,25 +44,28 @@ namespace MileNor.Tests.Older
                 var templateFolder = older.Module.TemplateController.TemplateFolder;
                 try
                 {
-                    lantatra.DataFileLANTATRAPlayIdColumn = "playid";
-                    var data = new Dictionary<string, string> { { "playid", "41" }, { "down", "1" } };
+                    thunder.CatapultLANTATRAFieldMappings = column == "lantatra.lantatra_playid" ? new Dictionary<string, string>() : new Dictionary<string, string> { { "lantatra.lantatra_playid", column } };
+                    var data = new Dictionary<string, string> { { column, "41" }, { "down", "1" } };
                     var playFile = hostName == "visio" ? OlderPlaybookJobTests.AddVisioPlay(older, folder, data) : AddPowerPointPlay(older, folder, data);
+                    var secondFile = Path.Combine(folder, "Second" + Path.GetExtension(playFile));
+                    File.Copy(playFile, secondFile);
 
                     older.Click("adxRibbonButtonCatapultRefreshPlayData");
                     Assert.Equal("3", PlayData(older, playFile)["down"]);
-                    // The play keeps its own data (its id) with Catapult's merged in: a second refresh takes Catapult's changed value.
+                    // The play keeps its own data (its id) with Catapult's merged in: Refresh All takes Catapult's changed value, into both plays.
+                    older.Module.PlaybookController.AddPlayToNextEmptySlot(new FileHelper(secondFile));
                     web.UploadString("plays/" + posted["id"], "PUT", "{ playFieldValues: { 'down': '4' } }");
-                    older.Click("adxRibbonButtonCatapultRefreshPlayData");
+                    older.Click("adxRibbonButtonCatapultRefreshAllPlayData");
                     older.Click("adxRibbonButtonCatapultPresent");
 
                     var refreshed = PlayData(older, playFile);
-                    Assert.Equal(new[] { "41", "4" }, new[] { refreshed["playid"], refreshed["down"] });
+                    Assert.Equal(new[] { "41", "4", "4" }, new[] { refreshed[column.ToLower()], refreshed["down"], PlayData(older, secondFile)["down"] });
                     // Prepare and Present: the play holds no Catapult video.
                     older.AssertShown("The file does not contain videos for download");
                 }
                 finally
                 {
-                    lantatra.DataFileLANTATRAPlayIdColumn = savedColumn;
+                    thunder.CatapultLANTATRAFieldMappings = savedMappings;
                     older.Module.TemplateController.TemplateFolder = templateFolder;
                     CredentialManager.RemoveCredentials("JALRITEC.ThunderCloud");
                     Directory.Delete(folder, true);

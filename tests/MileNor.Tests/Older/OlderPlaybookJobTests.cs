@@ -391,7 +391,7 @@ namespace MileNor.Tests.Older
         }
 
         // B15 in Visio: Reimport Play Drawing and Reimport All read the play's LANTATRA id from its file's data (the
-        // column that the LANTATRA settings name); the licence refused, the LANTATRA import says so. Behind that check,
+        // column that Data File Settings names); the licence refused, the LANTATRA import says so. Behind that check,
         // the play is asked of the LANTATRA server by that id with its file's columns as named (PlayNo, Wk), and the
         // drawing made of it (WPF, here copied) fills the slot again.
         [Theory]
@@ -400,7 +400,7 @@ namespace MileNor.Tests.Older
         public void B15_Reimport_ReadsTheLantatraIdFromThePlayFileInVisio(string button)
         {
             var lantatra = Settings.Default.LANTATRASettings;
-            var savedColumn = lantatra.DataFileLANTATRAPlayIdColumn;
+            var savedMappings = Settings.Default.ThunderCloudSettings.CatapultLANTATRAFieldMappings;
             var savedDiagram = lantatra.SelectedPlayDiagramSetting;
             var diagram = new MileNor.Core.Models.PlayDiagramSettings { Name = "Scout", RenderSettings = new[] { new MileNor.Core.Models.RenderSettings() } };
             using (var server = new MileNor.Servers.HostServer())
@@ -409,7 +409,7 @@ namespace MileNor.Tests.Older
                 try
                 {
                     server.Start("LANTATRA");
-                    lantatra.DataFileLANTATRAPlayIdColumn = "playid";
+                    Settings.Default.ThunderCloudSettings.CatapultLANTATRAFieldMappings = new Dictionary<string, string> { { "lantatra.lantatra_playid", "playid" } };
                     lantatra.PlayDiagramSettings.Add(diagram);
                     lantatra.SelectedPlayDiagramSetting = diagram.Name;
                     var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
@@ -440,7 +440,7 @@ namespace MileNor.Tests.Older
                 }
                 finally
                 {
-                    lantatra.DataFileLANTATRAPlayIdColumn = savedColumn;
+                    Settings.Default.ThunderCloudSettings.CatapultLANTATRAFieldMappings = savedMappings;
                     lantatra.PlayDiagramSettings.Remove(diagram);
                     lantatra.SelectedPlayDiagramSetting = savedDiagram;
                 }

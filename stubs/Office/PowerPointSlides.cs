@@ -38,7 +38,23 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public Shapes Shapes => ShapeList;
 
-        public ShapeRange Background => new ShapeRange(new List<Shape> { BackgroundShape });
+        /// <summary>
+        /// The slide's own background; while the slide follows its master it answers the master's,
+        /// which it shows, as PowerPoint does.
+        /// </summary>
+        public ShapeRange Background
+        {
+            get
+            {
+                if (FollowMasterBackground == MsoTriState.msoTrue)
+                {
+                    var saved = Presentation.Saved; // reading changes nothing
+                    Master.BackgroundShape.CopyFormatTo(BackgroundShape);
+                    Presentation.Saved = saved;
+                }
+                return new ShapeRange(new List<Shape> { BackgroundShape });
+            }
+        }
 
         public int SlideID { get; }
 
@@ -267,7 +283,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     }
 
     /// <summary>
-    /// The slide master: its size follows the page setup, and it has its own background.
+    /// The slide master: its size follows the page setup, and it has its own background (white at first).
     /// </summary>
     public class Master
     {
@@ -278,6 +294,8 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             _presentation = presentation;
             _background = new Shape(presentation, MsoShapeType.msoAutoShape) { Name = "Background" };
+            _background.Fill.ForeColor.RGB = 0xFFFFFF; // PowerPoint's default master is white
+            presentation.Saved = MsoTriState.msoTrue; // a new presentation is unchanged
             ShapeList = new ShapesClass(presentation, this);
         }
 

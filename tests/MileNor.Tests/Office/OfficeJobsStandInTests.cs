@@ -156,6 +156,15 @@ namespace MileNor.Tests.Office
                 }
 
                 using (var page = Image.FromFile(image)) Assert.True(RedPixels(page) > 100);
+                // A3's plain template slide is white, in the slide image and in the saved file.
+                if (officeType == "ppt")
+                    using (var page = new Bitmap(image))
+                    using (var package = ZipFile.OpenRead(saved))
+                    using (var slide = new StreamReader(package.GetEntry("ppt/slides/slide1.xml").Open()))
+                    {
+                        Assert.Equal(Color.White.ToArgb(), page.GetPixel(0, 0).ToArgb());
+                        Assert.DoesNotMatch("srgbClr val=\"(?!FFFFFF)", System.Text.RegularExpressions.Regex.Match(slide.ReadToEnd(), "<p:bg>.*</p:bg>").Value);
+                    }
                 foreach (var file in new[] { saved, Directory.GetFiles(export, "*.pptx").Single() })
                 using (var package = ZipFile.OpenRead(file))
                 {

@@ -874,11 +874,7 @@ namespace MileNor
         private Dictionary<string, string> PlayDataOf(string filename)
         {
             if (this.HostType == ADXOfficeHostApp.ohaVisio && PlayFile.GetTypeForFile(filename) == Core.Enums.PlayFileType.Visio)
-            {
-                var document = this.VisioApp.Documents.OpenEx(filename, (short)(Microsoft.Office.Interop.Visio.VisOpenSaveArgs.visOpenHidden | Microsoft.Office.Interop.Visio.VisOpenSaveArgs.visOpenRO));
-                try { return MileNor.Visio.Helpers.PlayHelper.GetPlayData(document.Pages[1]); }
-                finally { document.Close(); }
-            }
+                return ((MileNor.Visio.Controllers.VisioPlayBookController)this.PlaybookController).GetPlayData(filename);
             if (this.HostType == ADXOfficeHostApp.ohaPowerPoint && PlayFile.GetTypeForFile(filename) == Core.Enums.PlayFileType.PowerPoint)
             {
                 var presentation = this.PowerPointApp.Presentations.Open(filename, Microsoft.Office.Core.MsoTriState.msoTrue, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse);

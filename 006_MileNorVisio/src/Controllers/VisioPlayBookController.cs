@@ -706,8 +706,8 @@ namespace MileNor.Visio.Controllers
             return true;
         }
 
-        /// <summary>The play data on the first page of the play file.</summary>
-        private Dictionary<string, string> GetPlayData(string fileName)
+        /// <summary>The play data on the first page of the play file (the older add-in's Export Data reads it too).</summary>
+        public Dictionary<string, string> GetPlayData(string fileName)
         {
             var document = Application.Documents.OpenEx(fileName, (short)(VisOpenSaveArgs.visOpenHidden | VisOpenSaveArgs.visOpenRO));
             var data = document.Pages[1].GetPlayData();

@@ -63,6 +63,7 @@ namespace OfficeHost
                 Application.DoEvents();
                 Console.WriteLine(host.Dump());
                 host.Shutdown();
+                host.Window.Dispose();
                 return 0;
             }
             Application.Run(host.Window);

@@ -189,13 +189,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         private static int Rgb(System.Drawing.Color c) => c.R + (c.G << 8) + (c.B << 16);
 
-        private static string PictureFile(byte[] bytes, string extension)
-        {
-            var path = Path.Combine(Path.GetTempPath(), "StandInPowerPoint", Guid.NewGuid().ToString("N") + extension);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, bytes);
-            return path;
-        }
+        private static string PictureFile(byte[] bytes, string extension) => StandInImage.Write(bytes, "StandInPowerPoint", extension);
 
         private static Shape FromPShape(Presentation presentation, PShape p)
         {

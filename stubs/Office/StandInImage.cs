@@ -60,8 +60,13 @@ namespace Microsoft.Office.Interop
         {
             var bytes = File.ReadAllBytes(fileName);
             var type = OpenXmlStandIn.PDoc.DetectType(bytes);
-            var path = Path.Combine(Path.GetTempPath(), folder, Guid.NewGuid().ToString("N")
-                + (type == "image/png" && bytes.Length > 0 && bytes[0] != 0x89 ? Path.GetExtension(fileName) : ExtensionOf(type)));
+            return Write(bytes, folder, type == "image/png" && bytes.Length > 0 && bytes[0] != 0x89 ? Path.GetExtension(fileName) : ExtensionOf(type));
+        }
+
+        /// <summary>The bytes in a new file of the stand-in's folder (under the temporary folder), with the extension given.</summary>
+        public static string Write(byte[] bytes, string folder, string extension)
+        {
+            var path = Path.Combine(Path.GetTempPath(), folder, Guid.NewGuid().ToString("N") + extension);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, bytes);
             return path;

@@ -85,6 +85,9 @@ namespace MileNor.Tests.Playbook
             protected readonly string Root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pb-" + Guid.NewGuid().ToString("N"))).FullName;
             private readonly string _extension;
 
+            /// <summary>A playbook in Visio ("vis") or PowerPoint (any other type).</summary>
+            public static Book Of(string officeType) => officeType == "vis" ? new VisioBook() : (Book)new PowerPointBook();
+
             protected Book(HostApp app, string extension)
             {
                 _extension = extension;
@@ -379,7 +382,7 @@ namespace MileNor.Tests.Playbook
             OnSta(() =>
             {
                 using (var server = new MileNor.Servers.HostServer())
-                using (var book = officeType == "vis" ? (Book)new VisioBook() : new PowerPointBook())
+                using (var book = Book.Of(officeType))
                 {
                     server.Start("Catapult");
                     var settings = (MileNor.Playbook.Settings)ServiceRegistry.Get<IPlaybookSettings>();
@@ -489,7 +492,7 @@ namespace MileNor.Tests.Playbook
         {
             OnSta(() =>
             {
-                using (var book = officeType == "vis" ? (Book)new VisioBook() : new PowerPointBook())
+                using (var book = Book.Of(officeType))
                 {
                     book.PickTemplate("One Up");
                     book.Controller.AddTemplate();
@@ -515,7 +518,7 @@ namespace MileNor.Tests.Playbook
         {
             OnSta(() =>
             {
-                using (var book = officeType == "vis" ? (Book)new VisioBook() : new PowerPointBook())
+                using (var book = Book.Of(officeType))
                 {
                     book.PickTemplate("One Up");
                     book.Controller.AddTemplate();
@@ -542,7 +545,7 @@ namespace MileNor.Tests.Playbook
         {
             OnSta(() =>
             {
-                using (var book = officeType == "vis" ? (Book)new VisioBook() : new PowerPointBook())
+                using (var book = Book.Of(officeType))
                 {
                     book.PickTemplate("One Up");
                     book.Controller.AddTemplate();
@@ -591,7 +594,7 @@ namespace MileNor.Tests.Playbook
             OnSta(() =>
             {
                 using (var server = new MileNor.Servers.HostServer())
-                using (var book = officeType == "vis" ? (Book)new VisioBook() : new PowerPointBook())
+                using (var book = Book.Of(officeType))
                 {
                     server.Start("LANTATRA");
                     var settings = (MileNor.Playbook.Settings)ServiceRegistry.Get<IPlaybookSettings>();

@@ -21,6 +21,11 @@ internal class Base64Decoder
         // Each 4-character block yields 3 bytes; a partial trailing block still counts as one.
         // Example: 8 chars with "==" at the end gives 2 blocks, 6 - 2 = 4 bytes.
         int blockCount = (length - 1) / 4 + 1;
+        // A short final block without '=' lacks the same bytes that padding would mark.
+        if (length % 4 > 1)
+        {
+            paddingCount = 4 - length % 4;
+        }
         byte[] result = new byte[blockCount * 3 - paddingCount];
         for (int blockIndex = 0; blockIndex < blockCount; blockIndex++)
         {

@@ -112,9 +112,12 @@ class FontFamilyResolver {
         string[] familyNames = styled.GetStyleValue("font-family").Split(',');
         string firstName = null;
         foreach (string part in familyNames) {
-            if (!string.IsNullOrEmpty(part)) {
+            if (result != null) {
+                break;
+            }
+            if (!string.IsNullOrWhiteSpace(part)) {
                 // Strips at most one quote character from each end, so 'Times' becomes Times.
-                string name = part;
+                string name = part.Trim();
                 if (name.StartsWith("\"") || name.StartsWith("'")) {
                     name = name.Substring(1);
                 }

@@ -148,6 +148,16 @@ internal class GradientPaint : PaintSource
 		}
 		// The mode is chosen from the raw coordinates, not from the mapped points.
 		LinearGradientMode linearGradientMode = ((!(y1 == y2)) ? ((x1 == x2) ? LinearGradientMode.Vertical : ((!(x1 < x2)) ? LinearGradientMode.BackwardDiagonal : LinearGradientMode.ForwardDiagonal)) : LinearGradientMode.Horizontal);
+		// An end point left of (horizontal) or above (otherwise) the start runs the blend backwards.
+		bool reverse = (linearGradientMode == LinearGradientMode.Horizontal) ? (x2 < x1) : (y2 < y1);
+		if (reverse && linearGradientMode == LinearGradientMode.ForwardDiagonal)
+		{
+			linearGradientMode = LinearGradientMode.BackwardDiagonal;
+		}
+		else if (reverse && linearGradientMode == LinearGradientMode.BackwardDiagonal)
+		{
+			linearGradientMode = LinearGradientMode.ForwardDiagonal;
+		}
 		// The brush rectangle must have a positive size. A zero extent falls back to the bounds
 		// size, and a negative extent is flipped.
 		float width = endX - startX;
@@ -170,12 +180,21 @@ internal class GradientPaint : PaintSource
 		}
 		// The rectangle is grown by 1 on every side. The White colours passed here are replaced by
 		// InterpolationColors below.
-		LinearGradientBrush linearGradientBrush = new LinearGradientBrush(new RectangleF(startX - 1f, startY - 1f, width + 2f, height + 2f), Color.White, Color.White, linearGradientMode);
+		LinearGradientBrush linearGradientBrush = new LinearGradientBrush(new RectangleF(Math.Min(startX, endX) - 1f, Math.Min(startY, endY) - 1f, width + 2f, height + 2f), Color.White, Color.White, linearGradientMode);
 		XmlNodeList stops = gradient.Stops;
 		ColorBlend colorBlend = new ColorBlend();
 		float[] positions = null;
 		Color[] colors = null;
 		ParseStops(stops, ref positions, ref colors);
+		if (reverse)
+		{
+			Array.Reverse(colors);
+			Array.Reverse(positions);
+			for (int i = 0; i < positions.Length; i++)
+			{
+				positions[i] = 1f - positions[i];
+			}
+		}
 		colorBlend.Colors = colors;
 		colorBlend.Positions = positions;
 		linearGradientBrush.InterpolationColors = colorBlend;

@@ -34,7 +34,7 @@ internal class PathBuilder
 					if (figure != null)
 					{
 						figure.Segments = segments;
-						figure.IsClosed = closeWithLine;
+						figure.IsClosed |= closeWithLine;
 						figures.Add(figure);
 					}
 					figure = new PathFigure();

@@ -408,9 +408,11 @@ namespace MileNor.Core.Controls
                 if (!isFrequencySort)
                     continue;
 
-                // Tables are cached by field name only. One is rebuilt only after the hash check
-                // above, SetState, DataSourceChanged or a clear handler has removed it.
-                if (!columnFrequencyMaps.ContainsKey(column.FieldName))
+                // Tables are cached by field name. One is rebuilt after the hash check above,
+                // SetState, DataSourceChanged or a clear handler has removed it, or when its
+                // group key length no longer matches the column's sort level.
+                if (!columnFrequencyMaps.TryGetValue(column.FieldName, out Dictionary<GroupKey, Dictionary<object, int>> cachedMap)
+                    || cachedMap.Keys.Any(k => k.Keys.Length != level))
                 {
                     var groupedMap = new Dictionary<GroupKey, Dictionary<object, int>>();
 

@@ -23,8 +23,8 @@ namespace MileNor.Core.Controls
         private string _defaultViewName;
         private string _configureViewName;
         /// <summary>
-        /// -1 means no view has been activated yet. SetViews only auto-activates while it is -1 and
-        /// never resets it.
+        /// -1 means no view has been activated yet. SetViews resets it to -1 and then auto-activates
+        /// the first view.
         /// </summary>
         private int _currentIndex = -1;
 
@@ -52,6 +52,7 @@ namespace MileNor.Core.Controls
             if (views == null) throw new ArgumentNullException(nameof(views));
 
             _views.Clear();
+            _currentIndex = -1;
             _viewsNext = new Dictionary<string, string>();
             _viewsPrevious = new Dictionary<string, string>();
 

@@ -49,7 +49,7 @@ namespace MileNor.Core.Controls
           return System.Drawing.Image.FromFile(ofd.FileName);
         }
       }
-      return null;
+      return picUser.Image;
     }
   }
 }

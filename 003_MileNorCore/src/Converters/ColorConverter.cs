@@ -17,7 +17,7 @@ namespace MileNor.Core.Converters
             }
 
             // Handle number token
-            if (reader.TryGetInt32(out var argb))
+            if (reader.TokenType == JsonTokenType.Number && reader.TryGetInt32(out var argb))
             {
                 // Numbers are signed 32-bit ARGB, matching Write's ToArgb output. For example,
                 // opaque red is -65536.

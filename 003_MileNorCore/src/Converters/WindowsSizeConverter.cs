@@ -18,7 +18,8 @@ namespace MileNor.Core.Converters
 			// nested object would end reading early.
 			while (loop)
 			{
-				reader.Read();
+				if (!reader.Read())
+					break;
 				var val = reader.Value == null ? null : reader.Value.ToString();
 
 				switch (reader.TokenType)

@@ -99,7 +99,7 @@ namespace MileNor.Core.Extensions.AsposeSlides
                 INotesSlide notesSlide = notesSideManager.NotesSlide;
 
                 // Check if notesslide contains Name
-                if (notesSlide.NotesTextFrame.Text == name)
+                if (notesSlide != null && notesSlide.NotesTextFrame.Text == name)
                 {
                     foundSlide = slide;
                     return true;

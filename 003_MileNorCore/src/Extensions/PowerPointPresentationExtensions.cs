@@ -363,7 +363,7 @@ namespace MileNor.Core.Extensions
 
                     // The fourth argument gives the presentation a window, so it can become the
                     // ActivePresentation that the window-based helpers below rely on.
-                    return presentations.Open(localPath, MsoTriState.msoFalse, MsoTriState.msoFalse, MsoTriState.msoTrue); //opened with a window
+                    return presentations.Open(localPath, readOnly ? MsoTriState.msoTrue : MsoTriState.msoFalse, MsoTriState.msoFalse, MsoTriState.msoTrue); //opened with a window
                 }
                 catch (COMException) when (attempt < 2)
                 {

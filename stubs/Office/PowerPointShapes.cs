@@ -621,6 +621,9 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public ShapeRange Ungroup() => new ShapeRange(Items.SelectMany(s => s.Ungroup().Items).ToList());
 
+        /// <summary>Groups again the shapes that an Ungroup gave; the stand-in makes a new group of them.</summary>
+        public Shape Regroup() => Group();
+
         /// <summary>
         /// Merges the shapes into one freeform: with msoMergeIntersect it covers the area they all
         /// share, otherwise the area of all of them. The result is the newest shape on the slide.
@@ -779,6 +782,18 @@ namespace Microsoft.Office.Interop.PowerPoint
         public int BeginConnectionSite { get; internal set; }
 
         public int EndConnectionSite { get; internal set; }
+
+        public void BeginConnect(Shape ConnectedShape, int ConnectionSite)
+        {
+            BeginConnectedShape = ConnectedShape;
+            BeginConnectionSite = ConnectionSite;
+        }
+
+        public void EndConnect(Shape ConnectedShape, int ConnectionSite)
+        {
+            EndConnectedShape = ConnectedShape;
+            EndConnectionSite = ConnectionSite;
+        }
 
         public void BeginDisconnect()
         {

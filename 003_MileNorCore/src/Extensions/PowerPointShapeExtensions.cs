@@ -1073,8 +1073,8 @@ namespace MileNor.Core.Extensions
         /// <summary>
         /// Runs in three passes. The first pass detaches both ends of every connector before any
         /// shape moves, since attached ends follow the shapes they are glued to. The second pass
-        /// mirrors each unlocked shape by the same rules as FlipShapesFast. The third pass releases
-        /// every COM reference taken in the first.
+        /// mirrors each unlocked shape by the same rules as FlipShapesFast. The third pass reconnects
+        /// the detached ends and releases every COM reference taken in the first.
         /// </summary>
         public static void FlipShapes(this Shapes shapes, SizeF size, bool flipBoth)
         {
@@ -1186,18 +1186,20 @@ namespace MileNor.Core.Extensions
             }
 
             // Format is non-null only for connectors, so only those entries hold begin and end
-            // references to release.
+            // references to reconnect and release.
             foreach (var connectorSite in connectorSites)
             {
                 if (connectorSite.Format != null)
                 {
                     if (connectorSite.BeginShape != null)
                     {
+                        connectorSite.Format.BeginConnect(connectorSite.BeginShape, connectorSite.BeginSite);
                         Marshal.ReleaseComObject(connectorSite.BeginShape);
                     }
 
                     if (connectorSite.EndShape != null)
                     {
+                        connectorSite.Format.EndConnect(connectorSite.EndShape, connectorSite.EndSite);
                         Marshal.ReleaseComObject(connectorSite.EndShape);
                     }
 

@@ -555,7 +555,7 @@ public static class PowerPointSlideExtensions
                     placeholder = shapePlaceholders[i];
                     // A placeholder counts as filled when it has text, holds anything other than
                     // an auto shape, or has a chart, SmartArt or a table.
-                    if (!(placeholder.TextFrame.HasText != MsoTriState.msoTrue &&
+                    if (!((placeholder.HasTextFrame != MsoTriState.msoTrue || placeholder.TextFrame.HasText != MsoTriState.msoTrue) &&
                         placeholder.PlaceholderFormat.ContainedType == MsoShapeType.msoAutoShape &&
                         placeholder.HasChart != MsoTriState.msoTrue &&
                         placeholder.HasSmartArt != MsoTriState.msoTrue) ||
@@ -1369,11 +1369,13 @@ public static class PowerPointSlideExtensions
                 var shape = shapes[i];
                 if (shape.Type == MsoShapeType.msoGroup)
                 {
+                    var countBefore = list.Count;
                     var group = shape.Ungroup();
                     group.GetAndUngroupAllShapes(ref list);
                     Marshal.ReleaseComObject(group);
                     // The group object is released here; only leaf shapes are added to the list.
                     Marshal.ReleaseComObject(shape);
+                    i += list.Count - countBefore - 1;
                     continue;
                 }
                 list.Add(shape);

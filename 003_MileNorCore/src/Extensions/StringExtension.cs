@@ -51,6 +51,7 @@ namespace MileNor.Core.Extensions
             {
                 int index = int.Parse(m.Groups[1].Value);
                 if (index > minIndex) return "{" + (index - 1) + m.Groups[2].Value + m.Groups[3].Value + "}";
+                if (index == minIndex) return string.Format("{0" + m.Groups[2].Value + m.Groups[3].Value + "}", arg);
                 return m.Value;
             });
 

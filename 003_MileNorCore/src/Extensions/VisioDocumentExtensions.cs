@@ -1938,17 +1938,34 @@ namespace MileNor.Core.Extensions
             }
             finally
             {
-                if (document != null)
+                var saved = false;
+                try
                 {
-                    // SaveAs and Close run in the finally block, so the file is written even when
-                    // an earlier step throws, holding whatever had been built by then.
-                    document.SaveAs(filename);
-                    document.Close();
+                    if (document != null)
+                    {
+                        // SaveAs and Close run in the finally block, so the file is written even when
+                        // an earlier step throws, holding whatever had been built by then.
+                        document.SaveAs(filename);
+                        saved = true;
+                    }
                 }
-
-                if (newPage != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(newPage);
-                if (pages != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(pages);
-                if (document != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                finally
+                {
+                    try
+                    {
+                        if (document != null) document.Close();
+                    }
+                    catch (COMException) when (!saved)
+                    {
+                        // The save error is the one that propagates.
+                    }
+                    finally
+                    {
+                        if (newPage != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(newPage);
+                        if (pages != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(pages);
+                        if (document != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                    }
+                }
             }
         }
 

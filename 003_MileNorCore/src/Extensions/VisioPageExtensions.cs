@@ -204,10 +204,9 @@ namespace MileNor.Core.Extensions
                 application = page.Application;
 
                 var sizeF = page.GetSizeF();
-                var unit = page.GetMeasurementUnits();
 
-                var width = application.ConvertResult(sizeF.Width, unit, "pt");
-                var height = application.ConvertResult(sizeF.Height, unit, "pt");
+                var width = application.ConvertResult(sizeF.Width, "in", "pt");
+                var height = application.ConvertResult(sizeF.Height, "in", "pt");
 
                 return new SizeF((float)width, (float)height);
             }
@@ -2682,7 +2681,7 @@ namespace MileNor.Core.Extensions
                     previousResY,
                     previousResUnit);
 
-                page.ExportRetry(outputPath);
+                page.ExportRetry(outputPath, rasterDpi: 0);
             }
             finally
             {

@@ -48,6 +48,7 @@ namespace MileNor.Core.Forms
             };
 
             btnReleaseNotes.Click += (sender, e) => OpenUrl();
+            chkShowWhenVersionIsAvailable.VisibleChanged += (sender, e) => btnReleaseNotes.Left = chkShowWhenVersionIsAvailable.Visible ? chkShowWhenVersionIsAvailable.Right + 12 : chkShowWhenVersionIsAvailable.Left;
             panelControlFooter.Controls.Add(btnReleaseNotes);
         }
 

@@ -67,6 +67,7 @@ namespace MileNor.Core.Forms
 		protected override void OnLoad(EventArgs e)
 		{
 			ConfigureDialog();
+			base.OnLoad(e);
 		}
 
         private void ConfigureDialog()

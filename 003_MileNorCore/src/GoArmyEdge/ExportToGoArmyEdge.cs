@@ -613,13 +613,17 @@ namespace MileNor.Core.GoArmyEdge
         /// <summary>
         /// The QB counts as under center when it is less than 1.2 times the center-to-right-guard
         /// gap behind the center. With a gap of 20 and the QB 15 back, 15 &lt; 24 gives
-        /// UnderCenter. QB, Center and RightGuard must all be present.
+        /// UnderCenter. A missing QB, Center or RightGuard gives no stance.
         /// </summary>
         private static string CalcQBStance(List<Player> offensePlayers)
         {
             var qb = offensePlayers.Where(x => x.PlayerPosition == PlayerPositionType.QB).FirstOrDefault();
             var c = offensePlayers.Where(x => x.Position == "Center").FirstOrDefault();
             var g = offensePlayers.Where(x => x.Position == "RightGuard").FirstOrDefault();
+            if (qb == null || c == null || g == null)
+            {
+                return null;
+            }
             var offsetX = Math.Abs(c.Center.X - g.Center.X) * 1.2;
             var offsetY = Math.Abs(c.Center.Y - qb.Center.Y);
 

@@ -252,6 +252,14 @@ namespace MileNor.Core.Helpers
 
                                         if (fileType.ToLower() == "png")
                                         {
+                                            single.Save(fullPath, new ImageSaveOptions(SaveFileFormat.PNG) { PageIndex = 0, Resolution = 300 });
+                                        }
+                                        else if (fileType.ToLower() == "svg")
+                                        {
+                                            single.Save(fullPath, new SVGSaveOptions { PageIndex = 0 });
+                                        }
+                                        else if (fileType.ToLower() == "pdf")
+                                        {
                                             single.Save(fullPath, SaveFileFormat.PDF);
                                         }
                                         else

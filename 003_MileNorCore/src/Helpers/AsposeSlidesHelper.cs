@@ -487,9 +487,28 @@ namespace MileNor.Core.Helpers
                                     // Save the slide directly to the file
                                     if (fileType.ToLower() == "pdf")
                                     {
-                                        // Every non-PDF type, PNG and SVG included, falls into the
-                                        // Pptx save here.
+                                        // PNG and SVG keep their own formats below; only PPTX
+                                        // falls into the Pptx save here.
                                         targetPres.Save(fnameMatches, SaveFormat.Pdf, retryPdfOptions);
+                                    }
+                                    else if (fileType.ToLower() == "png")
+                                    {
+                                        IImage image = slide.GetImage(5f, 5f);
+                                        try
+                                        {
+                                            image.Save(fnameMatches, ImageFormat.Png);
+                                        }
+                                        finally
+                                        {
+                                            (image as IDisposable)?.Dispose();
+                                        }
+                                    }
+                                    else if (fileType.ToLower() == "svg")
+                                    {
+                                        using (FileStream svgFile = File.Create(fnameMatches))
+                                        {
+                                            slide.WriteAsSvg(svgFile, new SVGOptions());
+                                        }
                                     }
                                     else
                                     {

@@ -134,7 +134,15 @@ namespace MileNor.Core.Helpers
             {
                 var thread = new Thread(() =>                                             
                 {
-                    var dataObject = System.Windows.Forms.Clipboard.GetDataObject();
+                    IDataObject dataObject = null;
+                    try
+                    {
+                        dataObject = System.Windows.Forms.Clipboard.GetDataObject();
+                    }
+                    catch (Exception err)
+                    {
+                        ServiceRegistry.MessageService.HandleException("Error occurred attempting to Get Clipboard Data, Key: " + format, err);
+                    }
                     if (dataObject != null)
                     {
                         try 
@@ -174,6 +182,8 @@ namespace MileNor.Core.Helpers
         {
             var thread = new Thread(() =>
             {
+                try
+                {
                 // Cleared first, so that an empty clipboard leaves null. In that case a later
                 // Restore clears the clipboard.
                 dataObjectFormats = null;
@@ -203,6 +213,11 @@ namespace MileNor.Core.Helpers
                             }
                         }
                     }
+                }
+                }
+                catch (Exception err)
+                {
+                    ServiceRegistry.MessageService.HandleException("Error occurred attempting to Store Clipboard.", err);
                 }
 
             });
@@ -250,7 +265,14 @@ namespace MileNor.Core.Helpers
                                         }
                                         else
                                         {
-                                            System.Windows.Forms.Clipboard.Clear();
+                                            try
+                                            {
+                                                System.Windows.Forms.Clipboard.Clear();
+                                            }
+                                            catch (Exception err)
+                                            {
+                                                ServiceRegistry.MessageService.HandleException("Error occurred attempting to Clear Clipboard.", err);
+                                            }
                                         }
                                     });
             thread.SetApartmentState(ApartmentState.STA);

@@ -26,7 +26,15 @@ namespace MileNor.Core.Helpers
                 // The field carries the result out of the thread, and Join makes it visible to the
                 // return below. It stays null when the clipboard holds no data object.
                 dataObjectFormats = null;
-                var dataObject = System.Windows.Forms.Clipboard.GetDataObject();
+                System.Windows.Forms.IDataObject dataObject = null;
+                try
+                {
+                    dataObject = System.Windows.Forms.Clipboard.GetDataObject();
+                }
+                catch (Exception ex)
+                {
+                    ServiceRegistry.MessageService.HandleException("Error occurred attempting to get DataObject from Clipboard.", ex, "Clipboard");
+                }
                 if (dataObject != null)
                 {
                     dataObjectFormats = new Dictionary<string, object>();
@@ -98,7 +106,7 @@ namespace MileNor.Core.Helpers
                     // Set the DataObject back into the Clipboard
                     try
                     {
-                        System.Windows.Forms.Clipboard.SetDataObject(dataObject);
+                        System.Windows.Forms.Clipboard.SetDataObject(dataObject, true);
                     }
                     catch (Exception ex)
                     {
@@ -111,7 +119,14 @@ namespace MileNor.Core.Helpers
                 }
                 else
                 {
-                    System.Windows.Forms.Clipboard.Clear();
+                    try
+                    {
+                        System.Windows.Forms.Clipboard.Clear();
+                    }
+                    catch (Exception ex)
+                    {
+                        ServiceRegistry.MessageService.HandleException("Error occurred attempting to clear the Clipboard during restore.", ex, "Clipboard");
+                    }
                 }
             });
 

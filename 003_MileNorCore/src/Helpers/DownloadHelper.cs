@@ -18,7 +18,7 @@ namespace MileNor.Core.Helpers
                 var request = new RestRequest(url);
 
                 var fileName = Path.Combine(folder, PlayFile.MakeValidFileName(name) + ".mp4");
-                using (var writer = File.OpenWrite(fileName))
+                using (var writer = File.Create(fileName))
                 {
                     request = new RestRequest(url) { ResponseWriter = responseStream =>
                     {

@@ -20,7 +20,10 @@ namespace MileNor.Core.Helpers
                 System.Windows.Media.Imaging.BitmapEncoder enc = new BmpBitmapEncoder();
                 enc.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(bitmapsource));
                 enc.Save(outStream);
-                bitmap = new System.Drawing.Bitmap(outStream);
+                using (var decoded = new System.Drawing.Bitmap(outStream))
+                {
+                    bitmap = new System.Drawing.Bitmap(decoded);
+                }
             }
             return bitmap;
         }

@@ -14,15 +14,16 @@ namespace MileNor.Core.Helpers
 		static readonly short[] characterSettings = [0, 1, 2, 3, 4, 17, 8, 5, 57, 16, 9, 10];
 
 		/// <summary>
-		/// For each listed character cell, copies the formula row by row until the source has no
-		/// such row. FormulaForceU writes even guarded cells.
+		/// For each listed character cell, copies the formula row by row until the source or the
+		/// target has no such row. FormulaForceU writes even guarded cells.
 		/// </summary>
 		public static void Copy(Visio.Shape fromShape, Visio.Shape toShape)
 		{
 			foreach (short setting in characterSettings)
 			{
 				short row = 0;
-				while (fromShape.CellsSRCExists[(short)Visio.VisSectionIndices.visSectionCharacter, (short)(0 + row), setting, 0] != 0)
+				while (fromShape.CellsSRCExists[(short)Visio.VisSectionIndices.visSectionCharacter, (short)(0 + row), setting, 0] != 0
+					&& toShape.CellsSRCExists[(short)Visio.VisSectionIndices.visSectionCharacter, (short)(0 + row), setting, 0] != 0)
 				{
 					Visio.Cell fromCell = fromShape.CellsSRC[(short)Visio.VisSectionIndices.visSectionCharacter, (short)(0 + row), setting];
 					Visio.Cell toCell = toShape.CellsSRC[(short)Visio.VisSectionIndices.visSectionCharacter, (short)(0 + row), setting];
@@ -102,8 +103,8 @@ namespace MileNor.Core.Helpers
 			if (fromShape.CellsSRCExists[(short)Visio.VisSectionIndices.visSectionCharacter, 0, (short)Visio.VisCellIndices.visCharacterFont, 0] != 0)
 			{
 				Visio.Cell rgbCell = fromShape.CellsSRC[(short)Visio.VisSectionIndices.visSectionCharacter, 0, (short)Visio.VisCellIndices.visCharacterFont];
-				// The font cell's integer result indexes the document's font collection.
-				Visio.Font rgbFont = fromShape.Application.ActiveDocument.Fonts[rgbCell.ResultIU];
+				// The font cell's integer result is the font ID in the document's font collection.
+				Visio.Font rgbFont = fromShape.Application.ActiveDocument.Fonts.get_ItemFromID((int)rgbCell.ResultIU);
 				toFont.Name = rgbFont.Name;
 			}
 

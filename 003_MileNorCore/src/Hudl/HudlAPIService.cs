@@ -41,12 +41,13 @@ namespace MileNor.Core.Hudl
         public static string TeamId
         { 
             get { return token?.TeamId; } 
-            // Switching team drops the cached columns, column sets and upload config so they
+            // Switching team drops the cached angles, columns, column sets and upload config so they
             // reload for the new team. With no token the value is discarded, but the caches are
             // still cleared.
             set 
             { 
                 if (token != null) token.TeamId = value; 
+                _angles = null;
                 _columns = null;
                 _columnSets = null;
                 _uploadConfig = null; 

@@ -157,6 +157,7 @@ namespace MileNor.Core.Indexing
 
             new FieldMapping("formation",       "football.formation", "lantatra.lantatra_offformation",
                                                 "off_form", "formation", "offformation"),
+            new FieldMapping("def_personnel",   "lantatra.lantatra_defpersonnel", "defpersonnel", "play.defense.personnel"),
             new FieldMapping("personnel",       "football.offpersonnel", "lantatra.lantatra_offpersonnel",
                                                 "personnel", "offpersonnel", "offpers"),
 
@@ -193,8 +194,6 @@ namespace MileNor.Core.Indexing
                                                 "fieldposition", "field_position", "fldpos"),
             new FieldMapping("direction",       "football.direction", "lantatra.lantatra_playdirection",
                                                 "lantatra.lantatra_rbdirection", "direction", "playdirection"),
-
-            new FieldMapping("def_personnel",   "lantatra.lantatra_defpersonnel", "defpersonnel", "play.defense.personnel"),
 
             // Team fields.
             new FieldMapping("off_team",        "play.offenseteamabrv", "lantatra.lantatra_offteam", "offteam"),
@@ -440,7 +439,7 @@ namespace MileNor.Core.Indexing
             // ODK (O/D/K) and "Offense"/"Defense"/"Special Teams" are shorthand for the
             // same three buckets, so match the alias, whichever form is asked for,
             // against the play's own form.
-            if (actual.IndexOf(filterValue.Trim(), StringComparison.OrdinalIgnoreCase) >= 0)
+            if (string.Equals(actual, filterValue.Trim(), StringComparison.OrdinalIgnoreCase))
                 return true;
 
             // Exact short forms only, so "O" does not match a play type such as "Option".
@@ -462,7 +461,7 @@ namespace MileNor.Core.Indexing
                        actual.IndexOf("Special", StringComparison.OrdinalIgnoreCase) >= 0 ||
                        actual.IndexOf("Kick", StringComparison.OrdinalIgnoreCase) >= 0;
 
-            return false;
+            return actual.IndexOf(filterValue.Trim(), StringComparison.OrdinalIgnoreCase) >= 0;
         }
 
         private static bool MatchesRunPass(string actual, string filterValue)

@@ -217,12 +217,12 @@ namespace MileNor.Core.LANTATRA {
           if(segment is BezierSegment) {
             BezierSegment bz = segment as BezierSegment;
             // A cubic whose control points both sit on its end point is replaced by a straight
-            // line to that point. The new Path carries only the geometry, not the fill, stroke or
-            // dash settings of the original.
+            // line to that point. The new Path carries the geometry together with the fill, stroke
+            // and dash settings of the original.
             if(bz.Point1 == bz.Point2 && bz.Point2 == bz.Point3) {
               figure.Segments.Clear();
               figure.Segments.Add(new LineSegment(bz.Point1, true));
-              return new Path { Data = pg };
+              return new Path { Data = pg, Fill = path.Fill, Stroke = path.Stroke, StrokeDashArray = path.StrokeDashArray };
             }
           }
         }
@@ -250,7 +250,7 @@ namespace MileNor.Core.LANTATRA {
               figure.Segments.Clear();
               figure.Segments.Add(qbz);
               figure.Segments.Add(ls);
-              return new Path { Data = pg };
+              return new Path { Data = pg, Fill = path.Fill, Stroke = path.Stroke, StrokeDashArray = path.StrokeDashArray };
             }
           }
         }

@@ -78,7 +78,7 @@ namespace MileNor.Core.LearnToWin
                 // A failed login drops any earlier token, so IsConnected reports false afterwards.
                 token = null;
                 MessageHandler.HandleException("L2W",
-                    "Error logging into LearnToWin Account: " + error.Message, null, false);
+                    "Error logging into LearnToWin Account: " + (error?.Message ?? irestResponse.ErrorMessage), null, false);
                 return false;
             }
         }
@@ -243,8 +243,8 @@ namespace MileNor.Core.LearnToWin
         {
             try
             {
-                // The local download folder is created on first use so that OpenWrite has a
-                // directory to write into.
+                // The local download folder is created on first use so that the file has a
+                // directory to be written into.
                 if (!Directory.Exists(FileHelper.L2WLocalFolder))
                 {
                     Directory.CreateDirectory(FileHelper.L2WLocalFolder);
@@ -260,7 +260,7 @@ namespace MileNor.Core.LearnToWin
                 // otherwise the downloaded file is sometimes corrupt with extra data at the end.
 
                 string filePath = Path.Combine(file.FullName);
-                using (FileStream writer = System.IO.File.OpenWrite(filePath))
+                using (FileStream writer = System.IO.File.Create(filePath))
                 {
                     // The response body is streamed straight into the open file instead of being
                     // buffered in memory.
@@ -324,7 +324,7 @@ namespace MileNor.Core.LearnToWin
                 // only the bare object address.
                 string link = parts[0];
 
-                HttpWebResponse response = UploadToAWS(url, filename);
+                using HttpWebResponse response = UploadToAWS(url, filename);
 
                 // The content record is added only after storage has accepted the PUT with a 200
                 // status.
@@ -402,7 +402,14 @@ namespace MileNor.Core.LearnToWin
                     }
                 }
             }
-            return request.GetResponse() as HttpWebResponse;
+            try
+            {
+                return request.GetResponse() as HttpWebResponse;
+            }
+            catch (WebException ex) when (ex.Response is HttpWebResponse errorResponse)
+            {
+                return errorResponse;
+            }
         }
     }
 

@@ -140,7 +140,7 @@ namespace MileNor.Helpers.Extensions
                 var destWs = copiedRange.Worksheet;
 
                 // iterate pictures on the source worksheet and duplicate those anchored inside the source range
-                foreach (var pic in sourceWs.Pictures)
+                foreach (var pic in sourceWs.Pictures.ToList())
                 {
                     try
                     {

@@ -32,13 +32,12 @@ namespace MileNor.Visio.Helpers
 
             string myDocs = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             string myShapesPath = Path.Combine(myDocs, MyStencilFolder);
-            // A missing My Shapes folder also returns an empty list, so built-in stencils are not
-            // listed either.
-            if (string.IsNullOrEmpty(myShapesPath) || !Directory.Exists(myShapesPath))
-                return stencils;
+            // A missing My Shapes folder adds no local stencils; built-in stencils are still
+            // listed.
+            bool hasMyShapes = !string.IsNullOrEmpty(myShapesPath) && Directory.Exists(myShapesPath);
 
             //local stencils first
-            var localStencilFiles = Directory.GetFiles(myShapesPath, StencilExt);
+            var localStencilFiles = hasMyShapes ? Directory.GetFiles(myShapesPath, StencilExt) : new string[0];
             foreach (var filePath in localStencilFiles)
             {
                 // Local entries are named from the file name without extension and get Order 0,

@@ -19,6 +19,7 @@ namespace MileNor.Core.Models
         /// </summary>
         public FilenamesNotes(SlideRange notesPage)
         {
+            Filenames = new List<FilenameId>();
             var shapes = notesPage.Shapes;
             for (int i = 1; i <= shapes.Count; i++)
             {

@@ -63,7 +63,8 @@ namespace MileNor.Core.Models
 				{
 					InitializeSharePointSettings();
 				}
-				if (fileName.StartsWith(baseUserPath, StringComparison.InvariantCultureIgnoreCase)
+				if (initialized
+					&& fileName.StartsWith(baseUserPath, StringComparison.InvariantCultureIgnoreCase)
 					&& !fileName.StartsWith(baseUserNamePath, StringComparison.InvariantCultureIgnoreCase))
 				{
 					// subname keeps its leading backslash. With base "C:\Users\" and user "me",

@@ -207,10 +207,9 @@ namespace MileNor.Core.Models
                 ShapeLineWidth = ShapeLineWidth
             };
 
-            // Select is not materialised. The clone holds a query over the source collection, and
-            // each enumeration clones the source items as they are at that moment. Edits made to
-            // items yielded by one enumeration are not seen by the next.
-            clone.RenderSettings = RenderSettings == null ? null : RenderSettings.Select(x => x.Clone());
+            // The source items are cloned once into a list. The clone holds its own items, so edits
+            // made to them persist and later changes to the source are not seen.
+            clone.RenderSettings = RenderSettings == null ? null : RenderSettings.Select(x => x.Clone()).ToList();
             // Both label lists must be non-null here, because Select throws on a null source. Each
             // mapping is cloned separately, so the lists share no items.
             clone.OffenseJerseyLabels = OffenseJerseyLabels.Select(x => x.Clone()).ToList();

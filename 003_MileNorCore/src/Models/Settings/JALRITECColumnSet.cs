@@ -270,7 +270,7 @@ namespace MileNor.Core.Models.Settings
                     if (rows.Count == 0) return colSet;
 
                     // The header at list position n is paired with sheet column n.
-                    var headers = rows[0].CellsUsed().Select(c => c.GetString()).ToList();
+                    var headers = rows[0].Cells(1, rows[0].LastCellUsed().Address.ColumnNumber).Select(c => c.GetString()).ToList();
 
                     for (int colIdx = 1; colIdx <= headers.Count; colIdx++)
                     {
@@ -355,7 +355,7 @@ namespace MileNor.Core.Models.Settings
                 case JALRITECColumnTypes.Number:
                     // Parsing here relies on the values having passed the same column's type
                     // inference. Ordering is numeric, so "10" sorts after "9".
-                    return values.OrderBy(v => double.Parse(v, CultureInfo.InvariantCulture)).ToList();
+                    return values.OrderBy(v => double.Parse(v, NumberStyles.Any, CultureInfo.InvariantCulture)).ToList();
 
                 case JALRITECColumnTypes.Date:
                     return values.OrderBy(v => DateTime.Parse(v, CultureInfo.InvariantCulture)).ToList();
@@ -437,7 +437,7 @@ namespace MileNor.Core.Models.Settings
                     if (rows.Count == 0) return dt;
 
                     var headerRow = rows[0];
-                    var headers = headerRow.CellsUsed().Select(c => c.GetString()).ToList();
+                    var headers = headerRow.Cells(1, headerRow.LastCellUsed().Address.ColumnNumber).Select(c => c.GetString()).ToList();
 
                     if (columnSet == null)
                     {
@@ -556,13 +556,14 @@ namespace MileNor.Core.Models.Settings
 
         private static object ConvertStringToType(string raw, Type targetType)
         {
-            // Null or empty input always becomes DBNull. Whitespace is not treated as empty here
-            // and goes on to parsing.
+            // Null or empty input always becomes DBNull. Whitespace-only input is kept for text
+            // columns and becomes DBNull for all other types.
             if (string.IsNullOrEmpty(raw)) return DBNull.Value;
 
             try
             {
                 if (targetType == typeof(string)) return raw;
+                if (string.IsNullOrWhiteSpace(raw)) return DBNull.Value;
                 // Whole numbers are tried first. A decimal text like "2.7" is then rounded by
                 // Convert.ChangeType to 3, and "2.5" rounds to even, giving 2. A value outside the
                 // int range makes ChangeType throw, and the catch returns the raw text.

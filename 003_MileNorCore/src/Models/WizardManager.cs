@@ -58,7 +58,7 @@ namespace MileNor.Core.Models
                 }
                 else
                 {
-                    return _currentShapeNode.Value.ShapeLibrary;
+                    return _currentShapeNode?.Value.ShapeLibrary;
                 }
             }
         }
@@ -95,7 +95,7 @@ namespace MileNor.Core.Models
                     gotoLast = true;
                 }
 
-                if (!gotoLast)
+                if (!gotoLast && _currentShapeNode != null)
                 {
                     // Shapes without a shape library are skipped by moving on again. Each call
                     // advances one node, so the recursion ends at the last shape.
@@ -113,7 +113,7 @@ namespace MileNor.Core.Models
 
         public void Previous()
         {
-            if (!IsFirst)
+            if (!IsFirst || !_isDrawingState)
             {
                 if (_isDrawingState)
                 {

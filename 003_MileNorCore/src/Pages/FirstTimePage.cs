@@ -20,6 +20,8 @@ namespace MileNor.Core.Pages
     {
         private MultiViewControl _multiViewControl;
         private List<PagePlayData> _pages;
+        // Page index shown by each slide, since pages without a usable picture add no slide.
+        private readonly List<int> _slidePageIndices = new List<int>();
         private TableLayoutPanel contentPanel;
         private PictureBox logoControl;
         private LabelControl titleLabel;
@@ -100,11 +102,17 @@ namespace MileNor.Core.Pages
                 oldImage?.Dispose();
 
             // Add new images from page data
+            _slidePageIndices.Clear();
+            int pageIndex = 0;
             foreach (var page in _pages)
             {
                 Image image = TryDecode(page.ImageBytes, page.Title);
                 if (image != null)
+                {
                     imageSlider.Images.Add(image);
+                    _slidePageIndices.Add(pageIndex);
+                }
+                pageIndex++;
             }
 
             // Manage visibility of the slider itself
@@ -116,7 +124,7 @@ namespace MileNor.Core.Pages
                 imageSlider.CurrentImageIndex = 0;
             }
 
-            UpdateContent(0);
+            UpdateContent(_slidePageIndices.Count > 0 ? _slidePageIndices[0] : 0);
         }
 
         private static Image TryDecode(byte[] bytes, string pageTitle)
@@ -155,9 +163,9 @@ namespace MileNor.Core.Pages
 
         private void imageSlider_CurrentImageIndexChanged(object sender, ImageSliderCurrentImageIndexChangedEventArgs e)
         {
-            if (_pages != null && imageSlider.CurrentImageIndex >= 0 && imageSlider.CurrentImageIndex < _pages.Count)
+            if (_pages != null && imageSlider.CurrentImageIndex >= 0 && imageSlider.CurrentImageIndex < _slidePageIndices.Count)
             {
-                UpdateContent(imageSlider.CurrentImageIndex);
+                UpdateContent(_slidePageIndices[imageSlider.CurrentImageIndex]);
             }
         }
 

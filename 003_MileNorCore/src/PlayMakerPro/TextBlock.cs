@@ -192,13 +192,17 @@ namespace MileNor.Core.PlayMakerPro
 
                             if (prevFont != newFont)
                             {
-                                size = WPFHelper.GetSizeForTextGDI(currentText.ToString(), newFont.Name, newFont.Size, newFont.Bold, newFont.Italic, true);
-                                finalW += size.Width;
-                                if (size.Height > finalH)
-                                    finalH = size.Height;
+                                if (prevFont != null)
+                                {
+                                    size = WPFHelper.GetSizeForTextGDI(currentText.ToString(), prevFont.Name, prevFont.Size, prevFont.Bold, prevFont.Italic, true);
+                                    finalW += size.Width;
+                                    if (size.Height > finalH)
+                                        finalH = size.Height;
+                                }
 
                                 currentText = new StringBuilder();
                                 prevFont = newFont;
+                                currentText.Append(lines[line][c]);
                             }
                             else
                             {

@@ -425,7 +425,8 @@ namespace MileNor.Core.PlayParser
 
             foreach (var line in endLines)
             {
-                lines.Remove(line);
+                if (!lines.Remove(line))
+                    continue;
                 node.Children.Insert(0, new TreeNode<TreeRoute>(new TreeRoute(line, RouteType.PreSnap)));
 
                 LinkMotionLine(node, ref lines);

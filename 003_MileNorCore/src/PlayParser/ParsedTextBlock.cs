@@ -76,7 +76,7 @@ namespace MileNor.Core.PlayParser {
 				// loop.
 				var FLines = lines.Where(x => player.Bounds.IntersectsWith(x.StartRect)).ToList();
 				foreach(var line in FLines) {
-					if(IsClosestPlayer(player, line, this.Players) && LineIsClosestPlayer(line, player, lines)) {
+					if(lines.Contains(line) && IsClosestPlayer(player, line, this.Players) && LineIsClosestPlayer(line, player, lines)) {
 						var FRouteItem = player.RouteTree.Children.Add(new DataStructure.TreeNode<TreeRoute>(new TreeRoute(line, RouteType.PostSnap)));
 						FRouteItem.Value.StartPoint = player.Center;
 						lines.Remove(line);
@@ -249,6 +249,7 @@ namespace MileNor.Core.PlayParser {
 				FNode = FSubNode;
 			} else {
 				FSubNode = null;
+				FCount = 0;
 				DataStructure.ITreeNode<TreeRoute> FEndLineItem = routeLines.Last() as DataStructure.ITreeNode<TreeRoute>;
 				double FDesLength = FEndLineItem.Value.RoutePath.Length;
 				double FLength = node.Value.RoutePath.Length;

@@ -204,7 +204,7 @@ namespace MileNor.Core.PlayParser
 
                 otherUsedLines = ppkDefense.LinkRoutes(lines, lineEnds, matchColor);
 
-                otherUsedLines = otherUsedLines.Union(extraGeometry).ToList();
+                otherUsedLines = otherUsedLines.Union(extraGeometry.Where(x => !(x is XamlGeometryLine) && !(x is XamlGeometryLineEnd))).ToList();
 
 
 
@@ -378,7 +378,7 @@ namespace MileNor.Core.PlayParser
                 {
                     // For a bottom-side offense this keeps only players whose center is below the
                     // line of scrimmage.
-                    if (skill.Center.Y > defenseLine * losMultiplier)
+                    if (skill.Center.Y * losMultiplier > defenseLine * losMultiplier)
                     {
                         players.Add(CreatePlayer("SkilledPos", PlayerPositionType.RB, offense.Side, skill, PlayType.Offense));
                     }
@@ -386,7 +386,7 @@ namespace MileNor.Core.PlayParser
                 // Don't add players past the LOS
                 foreach (var skill in offense.TightEnds)
                 {
-                    if (skill.Center.Y > defenseLine * losMultiplier)
+                    if (skill.Center.Y * losMultiplier > defenseLine * losMultiplier)
                     {
                         players.Add(CreatePlayer("SkilledPos", PlayerPositionType.TE, offense.Side, skill, PlayType.Offense));
                     }
@@ -394,7 +394,7 @@ namespace MileNor.Core.PlayParser
                 // Don't add players past the LOS
                 foreach (var skill in offense.WideReceivers)
                 {
-                    if (skill.Center.Y > defenseLine * losMultiplier)
+                    if (skill.Center.Y * losMultiplier > defenseLine * losMultiplier)
                     {
                         players.Add(CreatePlayer("SkilledPos", PlayerPositionType.WR, offense.Side, skill, PlayType.Offense));
                     }

@@ -51,8 +51,8 @@ namespace MileNor.Core.PlayParser
 			// Culture is fixed to en-us and pixels per dip to 1.0, whatever the system settings.
 			var t = new FormattedText(TextBlock.Text, System.Globalization.CultureInfo.GetCultureInfo("en-us"), TextBlock.FlowDirection,
 				 new Typeface(TextBlock.FontFamily, TextBlock.FontStyle, TextBlock.FontWeight, TextBlock.FontStretch), TextBlock.FontSize, Brushes.Black, 1.0);
-			// The text's top-left is placed at Center, not at Bounds.TopLeft.
-			return t.BuildGeometry(Center);
+			// The text's top-left is placed at Bounds.TopLeft.
+			return t.BuildGeometry(Bounds.TopLeft);
 		}
 
 		public Material GetTextAsMaterial()

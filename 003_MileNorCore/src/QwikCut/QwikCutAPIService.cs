@@ -42,11 +42,12 @@ namespace MileNor.Core.QwikCut
             {
                 return _teamId;
             }
-            // Columns and column sets are fetched per team, so changing the team drops them and
+            // Angles, columns and column sets are fetched per team, so changing the team drops them and
             // the next read refetches.
             set
             {
                 _teamId = value;
+                _angles = null;
                 _columns = null;
                 _columnSets = null;
             }

@@ -210,6 +210,10 @@ namespace MileNor.Core.Services
                             return;
                         }
                     }
+                    finally
+                    {
+                        mutex.ReleaseMutex();
+                    }
                 }
                 catch (IOException ioEx)
                 {

@@ -252,8 +252,9 @@ namespace MileNor.Core.Services
             if (byteArray == null || byteArray.Length == 0) return null;
 
             using (MemoryStream ms = new MemoryStream(byteArray))
+            using (Image image = Image.FromStream(ms))
             {
-                return Image.FromStream(ms);
+                return new Bitmap(image);
             }
         }
 

@@ -33,7 +33,7 @@ namespace MileNor.Core.Services
                 string sheetname = Clean(name);
 
                 var sheet = wb.Worksheets.Add(sheetname);
-                var table = sheet.Cell(1, 1).InsertTable(dataTable.AsEnumerable());
+                var table = sheet.Cell(1, 1).InsertTable(dataTable);
 
                 // disable styling on JALRITEC exports
                 table.Theme = XLTableTheme.None;
@@ -75,7 +75,7 @@ namespace MileNor.Core.Services
                     usedNames.Add(sheetName);
 
                     var sheet = wb.Worksheets.Add(sheetName);
-                    var table = sheet.Cell(1, 1).InsertTable(item.Table.AsEnumerable());
+                    var table = sheet.Cell(1, 1).InsertTable(item.Table);
 
                     // disable styling on JALRITEC exports
                     table.Theme = XLTableTheme.None;

@@ -257,6 +257,7 @@ namespace MileNor.Core.Services
             {
                 if (presentation != null)
                 {
+                    try { presentation.Close(); } catch (COMException) { /* ignore */ }
                     Marshal.ReleaseComObject(presentation);
                 }
             }
@@ -297,6 +298,7 @@ namespace MileNor.Core.Services
             {
                 if (presentation != null)
                 {
+                    try { presentation.Close(); } catch (COMException) { /* ignore */ }
                     Marshal.ReleaseComObject(presentation);
                 }
             }

@@ -44,7 +44,8 @@ namespace System.Data
         /// <returns></returns>
         public static List<string> ToJsonList(this DataTable dataTable)
         {
-            // Rows are shaped as in ToDictionaryList. Each returned string is what
+            // Rows are shaped as in ToDictionaryList, except that null fields become null, as in
+            // ToJson. Each returned string is what
             // JsonTagHelper.JsonToTag makes of that row's JSON.
             var options = new JsonSerializerOptions { WriteIndented = false };
             var result = new List<string>();
@@ -54,7 +55,7 @@ namespace System.Data
                 var dict = new Dictionary<string, object>();
                 foreach (DataColumn col in dataTable.Columns)
                 {
-                    dict[col.ColumnName] = row[col] ?? null;
+                    dict[col.ColumnName] = row.IsNull(col) ? null : row[col];
                 }
 
                 var json = JsonSerializer.Serialize(dict, options);

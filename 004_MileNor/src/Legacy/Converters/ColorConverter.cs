@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 namespace MileNor.Legacy.Converters
 {
     /// <summary>
-    /// Writes System.Drawing.Color to JSON as an HTML color string and reads it back from an integer (ARGB).
+    /// Writes System.Drawing.Color to JSON as an HTML color string and reads it back from an HTML color string or an integer (ARGB).
     /// </summary>
     internal class ColorConverter : JsonConverter<Color>
     {
@@ -37,14 +37,15 @@ namespace MileNor.Legacy.Converters
                     if (!string.IsNullOrEmpty(htmlColor))
                     {
                         int value;
-                        // Only whole-number text parses, so any other text, including an HTML
-                        // color string, returns Color.Black.
+                        // Whole-number text is read as ARGB; any other text is read as an HTML
+                        // color string, and unreadable text returns Color.Black.
                         if (int.TryParse(htmlColor, out value))
                         {
                             // The integer packs alpha in the high byte: -16777216 (0xFF000000)
                             // gives opaque black.
                             return Color.FromArgb(value);
                         }
+                        return ColorTranslator.FromHtml(htmlColor);
                     }
                 }
             }

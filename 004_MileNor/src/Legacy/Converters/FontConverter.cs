@@ -7,7 +7,7 @@ namespace MileNor.Legacy.Converters
 {
     /// <summary>
     /// Writes System.Drawing.Font to JSON as an object with Name, Size and Style,
-    /// and reads it from a pipe-delimited string: Name|Size|Style.
+    /// and reads it from that object or from a pipe-delimited string: Name|Size|Style.
     /// </summary>
     internal class FontConverter : JsonConverter<Font>
     {
@@ -40,6 +40,14 @@ namespace MileNor.Legacy.Converters
         {
             try
             {
+                // Handle case where the value is the object WriteJson writes
+                if (reader.TokenType == JsonToken.StartObject)
+                {
+                    var fontObject = JObject.Load(reader);
+                    var objectFamily = new FontFamily((string)fontObject[Prop_Name]);
+                    return new Font(objectFamily, (float)fontObject[Prop_Size], (FontStyle)(int)fontObject[Prop_Style]);
+                }
+
                 // Handle case where the value is a string
                 string fontDefinition = reader.Value as string;
                 if (!string.IsNullOrEmpty(fontDefinition))
@@ -69,7 +77,7 @@ namespace MileNor.Legacy.Converters
                 // Silently fall back to SystemFonts.DefaultFont on any error
             }
 
-            // Null, empty or non-string tokens, including the object WriteJson writes, end here.
+            // Null, empty, unreadable or other non-string tokens end here.
             return SystemFonts.DefaultFont;
         }
     }

@@ -80,8 +80,8 @@ namespace MileNor.Playbook.Archive
                 Copy = (src, dst) => dst.Libraries = JsonClone(src.Libraries) ?? new LibraryContainer(),
                 Merge = MergeLibraries,
                 HasData = s => s.Libraries != null && s.Libraries.HasLibraries,
-                GetContentRoots = s => s.Libraries.Libraries
-                    .SelectMany(kvp => kvp.Value.Where(lib => lib.LibraryType == "Local" && !string.IsNullOrEmpty(lib.Path))
+                GetContentRoots = s => (s.Libraries?.Libraries ?? new Dictionary<string, List<JALRITECLibrary>>())
+                    .SelectMany(kvp => (kvp.Value ?? new List<JALRITECLibrary>()).Where(lib => lib.LibraryType == "Local" && !string.IsNullOrEmpty(lib.Path))
                         .Select(lib => new ContentRootCandidate { Path = lib.Path, DisplayName = lib.Name, GroupId = "Libraries", Category = kvp.Key })),
             },
             new SettingsGroupDefinition

@@ -3106,10 +3106,9 @@ namespace MileNor.Playbook.Controllers
                     continue;
                 }
 
-                // Unlike NormalizeItemPaths, a resolved path is accepted here whether or not
-                // exists is true.
+                // As in NormalizeItemPaths, a resolved path is accepted only when exists is true.
                 if (libraryFileService.TryFileExists(item.FilePath, out var exists, out var resolved)
-                    && !string.IsNullOrEmpty(resolved))
+                    && exists && !string.IsNullOrEmpty(resolved))
                 {
                     var newItem = LibraryFactory.CreateItem(resolved);
                     if (item.Stencils != null) newItem.Stencils = item.Stencils;

@@ -385,11 +385,12 @@ namespace MileNor.Playbook.Controllers
         }
 
         /// <summary>
-        /// The edit box is filled before the controller handles the new file. The checkboxes are
-        /// read afterwards, so they reflect the state the controller has for the file just opened.
+        /// The edit box and the checkboxes are filled after the controller handles the new file,
+        /// so they reflect the state the controller has for the file just opened.
         /// </summary>
         void IPlaybookUIController.FileOpened(object hostObj, string officeAppName)
         {
+            _controller.FileOpened(hostObj, officeAppName);
             int? startNumber = _controller.StartNumber;
             string text = string.Empty;
             if (startNumber.HasValue)
@@ -398,7 +399,6 @@ namespace MileNor.Playbook.Controllers
                 text = startNumber.Value.ToString();
             }
             _startNumberEditBox!.Text = text;
-            _controller.FileOpened(hostObj, officeAppName);
             _skipDrawingChkBox!.Pressed = _controller.SkipDrawing;
             _resetPageChkBox!.Pressed = _controller.ResetNumbering;
         }
@@ -945,7 +945,15 @@ namespace MileNor.Playbook.Controllers
                 // This is called while the lock is held. A nested call back into
                 // ProcessLoadTemplatesQueue on the same thread re-enters the lock, because Monitor
                 // is reentrant.
-                InternalStartLoadTemplates(next);
+                try
+                {
+                    InternalStartLoadTemplates(next);
+                }
+                catch
+                {
+                    _isLoadingTemplates = false;
+                    throw;
+                }
             }
         }
 

@@ -722,7 +722,18 @@ namespace MileNor.Playbook.Controllers
             finally
             {
                 if (slides != null) Marshal.ReleaseComObject(slides);
-                if (presentation != null) Marshal.ReleaseComObject(presentation);
+                if (presentation != null)
+                {
+                    try
+                    {
+                        presentation.Close();
+                    }
+                    catch (COMException)
+                    {
+                        // already closed
+                    }
+                    Marshal.ReleaseComObject(presentation);
+                }
             }
         }
         private DocumentSlots GetDocumentSlotsFromSlides(Slide[] slides, string presentationId, int[] range)

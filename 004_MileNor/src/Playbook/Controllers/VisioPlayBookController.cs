@@ -907,7 +907,11 @@ namespace MileNor.Playbook.Controllers
       finally
       {
         if (documentPages != null) Marshal.ReleaseComObject(documentPages);
-        if (document != null) Marshal.ReleaseComObject(document);
+        if (document != null)
+        {
+          try { document.Close(); } catch (COMException) { }
+          Marshal.ReleaseComObject(document);
+        }
       }
     }
 
@@ -1494,11 +1498,11 @@ namespace MileNor.Playbook.Controllers
                   {
                     targetPageName = $"Page-{pageNumber}";
                   }
-                  targetPage.Name = GetUniquePageName(targetDocument, targetPageName);
+                  targetPage.Name = string.Equals(targetPage.Name, targetPageName, StringComparison.OrdinalIgnoreCase) ? targetPageName : GetUniquePageName(targetDocument, targetPageName);
                 }
                 else
                 {
-                  targetPage.Name = GetUniquePageName(targetDocument, sourcePage.Name);
+                  targetPage.Name = string.Equals(targetPage.Name, sourcePage.Name, StringComparison.OrdinalIgnoreCase) ? sourcePage.Name : GetUniquePageName(targetDocument, sourcePage.Name);
                 }
 
                 pageNumber++;

@@ -581,6 +581,10 @@ namespace MileNor.Playbook.Controls
                 if (index >= 0)
                 {
                     _lbItems.SelectedIndex = index;
+                    // The narrowed selection replaces the history so a later press does not bring
+                    // back the earlier multi-selection.
+                    _currentSelection = SelectedItems.Where(i => i != null).ToList();
+                    _previousSelection = _currentSelection;
                 }
             }
             _dragPending = false;

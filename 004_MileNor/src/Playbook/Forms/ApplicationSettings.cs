@@ -334,8 +334,9 @@ namespace MileNor.Playbook.Forms
             _settings.ExcludeBoundingBox = ExcludeBoundingBox;
 
             // The stencil list is only filled when the Visio tab is first opened. If it never
-            // opened, this saves an empty list.
-            _settings.SelectedStencils = SelectedStencils;
+            // opened, the saved selection is kept as it is.
+            if (_availableStencils != null)
+                _settings.SelectedStencils = SelectedStencils;
 
             _settings.Save();
             this.DialogResult = DialogResult.OK;

@@ -713,16 +713,18 @@ namespace MileNor.Playbook.Forms
                 }
 
                 // Every non-PowerPoint path ends here: the rendered files are packed into a
-                // presentation in the export folder. That presentation is only an intermediate and
+                // presentation in a private temporary folder. That presentation is only an intermediate and
                 // is deleted once Export has written the real outputs, so the final files come
                 // from AsposeSlidesHelper.Export, not from this call.
-                string pptx = AsposeSlidesHelper.EmfsToPowerPointTemplate(Path.Combine(folder, fileName + ".pptx"), filePaths, _rgSlideSize.EditValue as string ?? "standard");
+                string intermediateFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(intermediateFolder);
+                string pptx = AsposeSlidesHelper.EmfsToPowerPointTemplate(Path.Combine(intermediateFolder, fileName + ".pptx"), filePaths, _rgSlideSize.EditValue as string ?? "standard");
                 AsposeSlidesHelper.Export(pptx, folder, _rgPage.EditValue as string ?? "slide", _rgFileType.EditValue as string ?? "pptx", pageNames, _cbxNumber.Checked, null, null);
                 // Deleting the intermediate presentation relies on Export having already written
-                // its files. If the chosen file type is "pptx" and Export writes to the same name,
-                // this delete removes that output too, so keep the file names apart when changing
-                // either call.
+                // its files. The intermediate lives outside the export folder, so this delete
+                // never touches an output or an existing file there.
                 FileHelper.SafeDeleteFile(pptx);
+                try { Directory.Delete(intermediateFolder); } catch (IOException) { } catch (UnauthorizedAccessException) { }
                 // The index is told the folder changed so new outputs appear without a full
                 // rescan.
                 PlayIndexChanges.FolderChanged(folder);

@@ -130,6 +130,7 @@ namespace MileNor.Playbook.Pages
                 // end.
                 if (dropIndex < 0) // dropped in empty area -> append to end
                     dropIndex = bound.Count;
+                int removedBefore = selected.Count(it => { int i = bound.IndexOf(it); return i >= 0 && i < dropIndex; });
 
                 // Remove selected items from the binding list
                 foreach (var it in selected)
@@ -138,7 +139,7 @@ namespace MileNor.Playbook.Pages
                 }
 
                 // Compute insert index and clamp
-                int insertIndex = Math.Min(dropIndex, bound.Count);
+                int insertIndex = Math.Min(dropIndex - removedBefore, bound.Count);
 
                 // Insert items preserving their relative order
                 foreach (var it in selected)

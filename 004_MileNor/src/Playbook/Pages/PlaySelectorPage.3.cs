@@ -89,7 +89,18 @@ public partial class PlaySelectorPage : MultiViewPage
         var generation = ++_folderLoadGeneration;
 
         if (folder == null)
+        {
+            // The bump above keeps any in-flight load from clearing its wait state, so it is
+            // cleared here.
+            _loadWaitTimer?.Stop();
+            if (_folderWaitShown)
+            {
+                ServiceRegistry.WaitingService.Hide();
+                _folderWaitShown = false;
+            }
+            Cursor = Cursors.Default;
             return;
+        }
 
         // Stop followed by Start restarts the delay for each new request, so the overlay only
         // appears once a single load has run past the delay.

@@ -260,7 +260,10 @@ namespace MileNor.Playbook.Pages
             // The page may have been closed while the version check was awaited. Touching it
             // afterwards would act on a disposed control.
             if (IsDisposed)
+            {
+                ServiceRegistry.WaitingService.Hide();
                 return;
+            }
 
             void show()
             {

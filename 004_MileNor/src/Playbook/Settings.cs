@@ -222,6 +222,7 @@ namespace MileNor.Playbook
                         // produces a warning and changes nothing.
                         if (PlayDiagramSettings.TryImport(path, out var workspace))
                         {
+                            LANTATRAConfigurations = LANTATRAConfigurations ?? new IntegrationDiagramConfigurations();
                             LANTATRAConfigurations.PlayDiagramSettings.Add(workspace);
                             Save();
                         }
@@ -723,7 +724,7 @@ namespace MileNor.Playbook
                 // The file no longer exists at the saved path. Try to find a moved copy.
                 if (libraryFileService != null
                     && libraryFileService.TryFileExists(entry.FileName, out var existsAtOriginalPath, out var foundCandidatePath)
-                    && existsAtOriginalPath && !string.IsNullOrEmpty(foundCandidatePath))
+                    && !string.IsNullOrEmpty(foundCandidatePath))
                 {
                     // This changes the stored entry in place, so the Save below persists the new
                     // path.

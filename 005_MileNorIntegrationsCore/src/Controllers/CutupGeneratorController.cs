@@ -110,6 +110,7 @@ namespace MileNor.Integrations.Core.Controllers
             if (project != null && string.Equals(project.Partner, partner, StringComparison.OrdinalIgnoreCase))
             {
                 _activeProject = project;
+                _cachedPlays   = null;
                 return true;
             }
             return false;

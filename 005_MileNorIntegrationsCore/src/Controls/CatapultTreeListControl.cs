@@ -323,7 +323,7 @@ namespace MileNor.Integrations.Core.Controls
             {
                 if (node.Level == 1)
                 {
-                    if (node.Tag is FolderDataQwikCut folder)
+                    if (node.Tag is FolderDataCatapult folder)
                     {
                         return folder.Id;
                     }

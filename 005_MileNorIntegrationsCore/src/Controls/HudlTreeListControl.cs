@@ -108,7 +108,7 @@ namespace MileNor.Integrations.Core.Controls
                     // Ensure parents are expanded
                     var parent = node.ParentNode;
                     // Every ancestor is expanded so the node can be shown. With ShowPlayLists on,
-                    // expanding an ancestor that has no child nodes yet also fetches its cutups.
+                    // expanding an ancestor whose cutups are not loaded yet also fetches them.
                     while (parent != null)
                     {
                         parent.Expanded = true;
@@ -260,10 +260,10 @@ namespace MileNor.Integrations.Core.Controls
             {
                 e.Node.StateImageIndex = 2;
             }
-            // Cutups are fetched only while a folder has no child nodes yet. A folder that already
-            // has subfolders never gets its cutups, and a folder whose fetch returned none is
-            // fetched again on each expand.
-            if (ShowPlayLists && e.Node.Nodes.Count == 0)
+            // Cutups are fetched only while a folder has no child nodes besides its subfolders;
+            // cutup nodes carry a FolderDataHudl too, so they are told apart by count. A folder
+            // whose fetch returned none is fetched again on each expand.
+            if (ShowPlayLists && e.Node.Nodes.Count == ((e.Node.Tag as FolderDataHudl)?.SubFolders?.Count ?? 0))
             {
                 FillChildNodes(e.Node);
             }

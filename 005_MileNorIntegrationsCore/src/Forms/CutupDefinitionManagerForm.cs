@@ -119,8 +119,13 @@ namespace MileNor.Integrations.Core.Forms {
         private void GridViewDefinitions_DoubleClick(object sender, EventArgs e) {
             try {
                 if (_selectedDefinition == null) return;
-                if (CutupDefinitionEditorForm.Edit(_selectedDefinition, _columnSets))
+                var previousColumnSetName = _selectedDefinition.ColumnSetName;
+                if (CutupDefinitionEditorForm.Edit(_selectedDefinition, _columnSets)) {
                     gridViewDefinitions.RefreshData();
+                    if (!string.Equals(previousColumnSetName, _selectedDefinition.ColumnSetName, StringComparison.OrdinalIgnoreCase)) {
+                        LoadRulesForDefinition(_selectedDefinition);
+                    }
+                }
             } catch (Exception ex) {
                 ServiceRegistry.MessageService.HandleException("Error Editing Definition", ex);
             }
@@ -188,7 +193,7 @@ namespace MileNor.Integrations.Core.Forms {
 
         private void BtnMoveDown_Click(object sender, EventArgs e) {
             var index = gridViewRules.FocusedRowHandle;
-            if (index >= _rules.Count - 1) return;
+            if (index < 0 || index >= _rules.Count - 1) return;
 
             var item = _rules[index];
             _rules.RemoveAt(index);

@@ -182,11 +182,14 @@ namespace MileNor.Integrations.Core.Forms
           };
           folder = resultFolder;
 
-          settings.NotifyEmail = f.uploadJobDataControl.Email;
-          // Stored as 1 for New Folders and 0 for Classic. OnLoad casts the stored value back to
-          // HudlFolderMode to pick the starting tab.
-          settings.HudlPreferredFolderMode = isNew ? 1 : 0;
-          settings.Save();
+          if (settings != null)
+          {
+            settings.NotifyEmail = f.uploadJobDataControl.Email;
+            // Stored as 1 for New Folders and 0 for Classic. OnLoad casts the stored value back to
+            // HudlFolderMode to pick the starting tab.
+            settings.HudlPreferredFolderMode = isNew ? 1 : 0;
+            settings.Save();
+          }
           return true;
         }
       }

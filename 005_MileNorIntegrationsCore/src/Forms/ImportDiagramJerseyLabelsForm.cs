@@ -111,6 +111,7 @@ namespace MileNor.Integrations.Core.Forms
                 else
                 {
                     this._offense = new BindingList<JerseyLabelMapping>();
+                    this.gridControlOffense.DataSource = this._offense;
                 }
 
                 this.gridControlOffense.Refresh();
@@ -141,6 +142,7 @@ namespace MileNor.Integrations.Core.Forms
                 else
                 {
                     this._defense = new BindingList<JerseyLabelMapping>();
+                    this.gridControlDefense.DataSource = this._defense;
                 }
 
                 this.gridControlDefense.Refresh();

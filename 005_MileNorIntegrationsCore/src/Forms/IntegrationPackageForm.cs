@@ -63,7 +63,7 @@ namespace MileNor.Integrations.Core.Forms
 						Partner = form._partnerName,
 						PackageName = form.PackageName,
 						PackageFolderId = form._packageFolderId,
-						FileId = form._fileId,
+						FileId = form.PackageName == form._fileName?.Trim() ? form._fileId : -1,
 						FolderItemId = form._folderId,
 						SelectedUserIds = form.chkcmbUsers.Properties.Items.GetCheckedValues().OfType<PackageUser>().Select(u => u.Id).ToArray(),
 						SelectedGroupIds = form.chkcmbGroups.Properties.Items.GetCheckedValues().OfType<PackageGroup>().Select(g => g.Id).ToArray()

@@ -209,35 +209,43 @@ namespace MileNor.Integrations.Core.Models.GoArmyEdge
             }
             else
             {
-                // Only OL players count as spacing samples; lastX is set from the first one and
-                // never updated, so each later lineman adds its distance from that first lineman,
-                // not from its neighbour.
+                // Only OL players count as spacing samples, taken from left to right (the parser
+                // lists them Center, guards, tackles); lastX follows the previous lineman, so each
+                // later lineman adds its distance from its neighbour.
                 double lastX = -1;
                 int counter = 0;
                 double splitTotal = 0;
-                foreach (Player player in players.Where(x => x.PlayerPosition == PlayerPositionType.OL))
+                foreach (Player player in players.Where(x => x.PlayerPosition == PlayerPositionType.OL).OrderBy(x => x.Center.X))
                 {
                     counter++;
                     if (lastX >= 0)
                     {
                         splitTotal += Math.Abs(player.Center.X - lastX);
+                        lastX = player.Center.X;
                     }
                     else
                     {
                         lastX = player.Center.X;
                     }
                 }
-                // With no OL player counter is zero, and 0 / 0 gives NaN in double arithmetic,
-                // which then spreads through both scale factors and every exported position.
-                double specifiedSpacing = splitTotal / counter;
+                // With fewer than two OL players no spacing can be measured, so the field width
+                // is used instead.
+                if (counter > 1)
+                {
+                    double specifiedSpacing = splitTotal / (counter - 1);
 
-                // Maps the measured diagram spacing onto SPACE_BETWEEN_OLINEMEN field units; e.g.
-                // an average spacing of 30 diagram units gives xScale = 1.5 / 30 = 0.05.
-                xScale = SPACE_BETWEEN_OLINEMEN / specifiedSpacing;
+                    // Maps the measured diagram spacing onto SPACE_BETWEEN_OLINEMEN field units; e.g.
+                    // an average spacing of 30 diagram units gives xScale = 1.5 / 30 = 0.05.
+                    xScale = SPACE_BETWEEN_OLINEMEN / specifiedSpacing;
 
-                // Depth is stretched 1.4 times the width scale, so with xScale 0.05 the yScale is
-                // 0.07.
-                yScale = 1.4 * xScale;
+                    // Depth is stretched 1.4 times the width scale, so with xScale 0.05 the yScale is
+                    // 0.07.
+                    yScale = 1.4 * xScale;
+                }
+                else
+                {
+                    xScale = yScale = SCRIMMAGE_WIDTH / bounds.Width;
+                }
             }
 
             Point scaleFactors = new Point(xScale, yScale);
@@ -439,7 +447,7 @@ namespace MileNor.Integrations.Core.Models.GoArmyEdge
             Point playCenter = new Point((playCard.Bounds.Left + playCard.Bounds.Right) / 2, (playCard.Bounds.Top + playCard.Bounds.Bottom) / 2);
             ScaleTransform scaleTransform = new ScaleTransform(scaleFactors.X, scaleFactors.Y);
             Point scaledPlayCenter = scaleTransform.Transform(playCenter);
-            Point scaledShiftCenter = scaleTransform.Transform(center.Center);
+            Point scaledShiftCenter = center != null ? scaleTransform.Transform(center.Center) : scaledPlayCenter;
 
             int scrimmagePlus1 = 1;
             Player topLeftDefensePlayer = playCard.Players
@@ -575,8 +583,12 @@ namespace MileNor.Integrations.Core.Models.GoArmyEdge
             Player QB = offensePlayers.Where(x => x.PlayerPosition == PlayerPositionType.QB).FirstOrDefault();
             Player center = offensePlayers.Where(x => x.Position == "Center").FirstOrDefault();
             // The player in the "RightGuard" position supplies the Center–guard split used as the
-            // reference; a missing QB, Center or guard throws.
+            // reference; a missing QB, Center or guard gives no stance.
             Player leftFoul = offensePlayers.Where(x => x.Position == "RightGuard").FirstOrDefault();
+            if (QB == null || center == null || leftFoul == null)
+            {
+                return null;
+            }
 
             // The QB counts as under centre when its depth below the Center is less than 1.2 times
             // the Center–guard split; e.g. a split of 20 allows depth under 24.

@@ -29,13 +29,15 @@ namespace MileNor.Integrations.Core.Models.GoArmyEdge
         /// </summary>
         public GAESettings Merge(GAESettings settings)
         {
-            // MemberwiseClone also copies the cached label dictionaries, so a merged copy built
-            // after a lookup keeps the old cache even if its mappings differ.
+            // MemberwiseClone also copies the cached label dictionaries, so they are cleared on
+            // the merged copy and rebuilt from its own mappings on the next lookup.
             GAESettings merged = this.MemberwiseClone() as GAESettings;
             if (settings != null)
             {
                 merged.CopyValues(settings);
             }
+            merged._offenseMapping = null;
+            merged._defenseMapping = null;
             return merged;
         }
 

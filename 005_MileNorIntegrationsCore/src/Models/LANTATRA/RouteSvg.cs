@@ -95,8 +95,8 @@ namespace MileNor.Integrations.Core.Models.LANTATRA
         }
 
         /// <summary>
-        /// Parses both strings lazily; Geometry.Parse throws if either string is null or malformed,
-        /// so both must be set before use.
+        /// Parses both strings lazily; Geometry.Parse throws if the base string is null or either string
+        /// is malformed. A null transformed string is left unparsed.
         /// </summary>
         private void EnsurePathCreated()
         {
@@ -108,7 +108,7 @@ namespace MileNor.Integrations.Core.Models.LANTATRA
                     Data = pg,
                 };
             }
-            if (transformedPath == null)
+            if (transformedPath == null && transformedPathAsStr != null)
             {
                 var pg = PathGeometry.CreateFromGeometry(Geometry.Parse(transformedPathAsStr));
                 transformedPath = new Path()
@@ -122,8 +122,8 @@ namespace MileNor.Integrations.Core.Models.LANTATRA
         {
             EnsurePathCreated();
             PathGeometry pg;
-            // After EnsurePathCreated the transformed path is always built, so the untransformed
-            // branch is taken only if that parse yields no path.
+            // The untransformed branch is taken when no transformed string has been set and no
+            // transform has been applied.
             if (transformedPath == null)
             {
                 pg = PathGeometry.CreateFromGeometry(path.Data);

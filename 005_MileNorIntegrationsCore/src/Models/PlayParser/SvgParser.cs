@@ -152,9 +152,9 @@ namespace MileNor.Integrations.Core.Models.PlayParser
                 les = connectedLines.Where(x => x is XamlGeometryLineEnd).Select(x => x as XamlGeometryLineEnd).ToList();
                 connectedLines = kickoffReturn.LinkRoutes(lns, les, matchColor);
 
-                // Union removes duplicates, so lines left by both passes appear once among the
-                // orphans.
-                lines = connectedLines.Union(lines).ToList();
+                // Only lines left by both passes join the non-line geometry among the orphans, and
+                // Union removes duplicates.
+                lines = connectedLines.Union(lines.Where(x => !(x is XamlGeometryLine) && !(x is XamlGeometryLineEnd))).ToList();
 
                 var players = new List<Player>();
 

@@ -146,13 +146,14 @@ public abstract class XamlGeometry
 
             foreach (var segment in figure.Segments)
             {
-                // A single line becomes a two-point segment; the start is not advanced here, so a
-                // later segment in the same figure begins at the old start.
+                // A single line becomes a two-point segment, and its end becomes the start of the
+                // next segment in the same figure.
                 if (segment is LineSegment)
                 {
                     var line = segment as LineSegment;
                     var endLine = defaultTransform ? line.Point : transform.Transform(line.Point);
                     segments.Add(new PathSegment { Points = new List<Point> { start, endLine } });
+                    start = endLine;
                     continue;
                 }
 
@@ -203,14 +204,17 @@ public abstract class XamlGeometry
                     continue;
                 }
 
-                // Any other segment is sampled with 298 points from the whole geometry, so the
-                // samples cover every figure and not just this segment.
+                // Any other segment is sampled with 298 points from a geometry that holds only
+                // this segment.
+                var segmentIndex = figure.Segments.IndexOf(segment);
+                var segmentStart = segmentIndex == 0 ? figure.StartPoint : GetEndPoint(new PathFigure(figure.StartPoint, figure.Segments.Take(segmentIndex), false));
+                var segmentGeometry = new PathGeometry(new[] { new PathFigure(segmentStart, new[] { segment }, false) });
                 var bezierPoints = new List<Point> { start };
-                bezierPoints.AddRange(this.GetPathPoints(geometry, transform, 298));
+                bezierPoints.AddRange(this.GetPathPoints(segmentGeometry, transform, 298));
 
                 segments.Add(new PathSegment { Points = new List<Point>(bezierPoints) });
                 // The next segment starts at the last sampled point; since sampling stops short of
-                // fraction 1.0, this is near but not exactly the path end.
+                // fraction 1.0, this is near but not exactly the segment end.
                 start = bezierPoints.Last();
             }
         }
@@ -842,7 +846,7 @@ public abstract class XamlGeometry
 
                 var mainFigureGeo = new PathFigure(
                                                    mainFigure.StartPoint,
-                                                   new System.Windows.Media.PathSegment[] { lineSegment },
+                                                   mainFigure.Segments.Take(mainFigure.Segments.Count - 1).Concat(new System.Windows.Media.PathSegment[] { lineSegment }),
                                                    false);
                 
                 endLinePath = new Path
@@ -940,7 +944,7 @@ public abstract class XamlGeometry
 
                 var mainFigureGeo = new PathFigure(
                                                    mainFigure.StartPoint,
-                                                   new System.Windows.Media.PathSegment[] { lineSegment },
+                                                   mainFigure.Segments.Take(mainFigure.Segments.Count - 1).Concat(new System.Windows.Media.PathSegment[] { lineSegment }),
                                                    false);
 
                 endLinePath = new Path

@@ -196,9 +196,9 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
                     // point stays in the first segment.
                     if (distanceStart > 0.0)
                     {
-                        // A point moves to the second segment once its step is closer to the first
-                        // step than to the last, and all later points follow it there.
-                        if (Math.Abs(d.Value - distanceStart) < Math.Abs(distanceEnd - d.Value))
+                        // A point moves to the second segment once its step is closer to the last
+                        // step than to the first, and all later points follow it there.
+                        if (Math.Abs(distanceEnd - d.Value) < Math.Abs(d.Value - distanceStart))
                         {
                             isSnapped = false;
                         }

@@ -118,8 +118,11 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
 
         public override bool IntersectsWith(Rect rectangle)
         {
-            // The line hits the rectangle only if it crosses one of the four edges. A line that
-            // sits entirely inside the rectangle touches no edge and returns false.
+            // The line hits the rectangle if it crosses one of the four edges or if it sits
+            // inside the rectangle.
+            if (rectangle.Contains(this.Start) || rectangle.Contains(this.End))
+                return true;
+
             if (Intersects(this.Start, this.End, rectangle.TopLeft, rectangle.TopRight) ||
                 Intersects(this.Start, this.End, rectangle.TopRight, rectangle.BottomRight) ||
                 Intersects(this.Start, this.End, rectangle.BottomRight, rectangle.BottomLeft) ||

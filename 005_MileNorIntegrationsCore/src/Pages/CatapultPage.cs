@@ -54,6 +54,7 @@ namespace MileNor.Integrations.Core.Pages
         private ICatapultController _partnerController = null;
         private IIntegrationController _integrationController = null;
         private FolderDataCatapult _currentPlaylist = null;
+        private TreeListNode _currentPlaylistNode = null;
         private FolderDataCatapult _currentFolder = null;
         private string _currentFolderPath = null;
 
@@ -295,6 +296,7 @@ namespace MileNor.Integrations.Core.Pages
             if (folder.HasPlays)
             {
                 _currentPlaylist = folder;
+                _currentPlaylistNode = node;
                 // The parent node's folder is null when the playlist sits at the root of the tree.
                 playFolder = node?.ParentNode?.Tag as FolderDataCatapult;
                 _currentFolder = playFolder;
@@ -477,7 +479,7 @@ namespace MileNor.Integrations.Core.Pages
         {
             // This reloads the last loaded playlist. When none has been loaded yet, LoadGridData
             // returns without doing anything.
-            LoadGridData(_currentPlaylist, catapultTreeListControl.SelectedNode);
+            LoadGridData(_currentPlaylist, _currentPlaylistNode);
         }
 
         /// <summary>

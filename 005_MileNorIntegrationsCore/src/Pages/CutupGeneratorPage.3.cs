@@ -315,10 +315,10 @@ namespace MileNor.Integrations.Core.Pages
             if (hi.Node?.Tag is GeneratedFolder node && node.IsPlaylist &&
                 hi.Node.ParentNode?.Tag is GeneratedFolder parent && parent.IsAdHoc)
             {
-                // Only a Before position over a playlist node counts as dropping onto it. Other
+                // Only an AsChild position over a playlist node counts as dropping onto it. Other
                 // positions would read as an insert between tree nodes, which is not supported, so
                 // they are refused.
-                if (e.InsertType == DevExpress.Utils.DragDrop.InsertType.Before)
+                if (e.InsertType == DevExpress.Utils.DragDrop.InsertType.AsChild)
                 {
                     e.Action = DevExpress.Utils.DragDrop.DragDropActions.Copy;
                     e.Cursor = Cursors.Default;

@@ -415,12 +415,13 @@ namespace MileNor.Integrations.Core.Pages
                 if (string.IsNullOrEmpty(e.MediaItem.ThumbnailBase64)) return;
 
                 var imageBytes = Convert.FromBase64String(e.MediaItem.ThumbnailBase64);
-                // The image is decoded while the stream is open and the stream is then disposed.
-                // The form receives the Image object.
+                // The image is decoded and copied into a new bitmap while the stream is open, and
+                // the stream is then disposed. The form receives the copied Image object.
                 Image image;
                 using (var ms = new MemoryStream(imageBytes))
+                using (var decoded = Image.FromStream(ms))
                 {
-                    image = Image.FromStream(ms);
+                    image = new Bitmap(decoded);
                 }
 
                 var form = new Forms.MediaQuickViewForm(image, e.MediaItem.DisplayName);

@@ -503,6 +503,11 @@ namespace MileNor.Integrations.Core.Pages
                 // Selected node name, or the team name when the root is selected.
                 _integrationController.AddMedia(_currentGame?.Name ?? _partnerController.Pick?.RootName, rows, new List<JALRITECColumnSet.JALRITECAngle>(), null);
             }
+            catch (Exception ex)
+            {
+                ServiceRegistry.MessageService.HandleException("Error Adding Hudl IQ Media", ex);
+                return;
+            }
             finally
             {
                 Cursor = Cursors.Default;

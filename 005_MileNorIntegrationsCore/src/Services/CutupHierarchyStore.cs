@@ -82,8 +82,14 @@ namespace MileNor.Integrations.Core.Services
                     {
                         var resaveJson = JsonSerializer.Serialize(hierarchy, _jsonOptions);
                         hierarchy.Dehydrate();                               // ensure only layout ids are on disk
-                        File.WriteAllText(filePath, JsonSerializer.Serialize(hierarchy, _jsonOptions));
-                        hierarchy.Hydrate();                                 // immediately restore in-memory slides
+                        try
+                        {
+                            File.WriteAllText(filePath, JsonSerializer.Serialize(hierarchy, _jsonOptions));
+                        }
+                        finally
+                        {
+                            hierarchy.Hydrate();                             // immediately restore in-memory slides
+                        }
                     }
                     catch (Exception migrationEx)
                     {

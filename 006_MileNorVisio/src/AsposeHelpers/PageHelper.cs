@@ -316,10 +316,11 @@ namespace MileNor.Visio.AsposeHelpers
                 return lineStyle;
             }
 
-            for (int i = 1; i <= shapes.Count; i++)
+            for (int i = 0; i < shapes.Count; i++)
             {
                 Aspose.Slides.IShape shape = shapes[i];
-                Marshal.ReleaseComObject((object)shape);
+                if (Marshal.IsComObject(shape))
+                    Marshal.ReleaseComObject((object)shape);
             }
 
             return lineStyle;

@@ -451,10 +451,9 @@ namespace MileNor.Visio.AsposeHelpers
         private void FillPlayData()
         {
             var data = PlayData;
-            if (data != null && data.Count > 0)
+            if (data != null && data.Count > 0 && PlayInfo != null)
             {
-                // The data holds entries but PlayInfo is not checked for null here, so a slot
-                // without play-info shapes throws.
+                // A slot without play-info shapes leaves the stored data unused.
                 foreach (var pair in PlayInfo)
                 {
                     if (data.TryGetValue(pair.Key, out var value))

@@ -72,6 +72,7 @@ namespace MileNor.Visio.Controllers
             set
             {
                 mainVisible = value;
+                templateVisible = false;
                 // Main and template modes exclude each other, so showing or hiding main always
                 // hides the template tab.
                 if (templateMenu != null)
@@ -127,6 +128,7 @@ namespace MileNor.Visio.Controllers
             set
             {
                 templateVisible = value;
+                mainVisible = false;
                 if (mainMenu != null)
                 {
                     mainMenu.Visible = false;
@@ -148,9 +150,9 @@ namespace MileNor.Visio.Controllers
                             var panel = panelGroup.Value.Item2 as IPanel;
                             if (panel != null)
                             {
-                                // Tests mainVisible, not the new template value, so template
-                                // panels get Showing or Hiding from the main flag.
-                                if (mainVisible)
+                                // Template panels get Showing or Hiding from the new template
+                                // value.
+                                if (templateVisible)
                                     panel.Showing();
                                 else
                                     panel.Hiding();
@@ -371,10 +373,14 @@ namespace MileNor.Visio.Controllers
                     {
                         panelFrames[window.ID].Item2.DestroyWindow();
                     }
-                    // Only the main and template entry is removed. Shapes and extension entries
-                    // keep their key after the panel window is destroyed, so reopening a window
-                    // with the same ID would throw on Add.
+                    // The main, template, shapes and extension entries are removed, so a window
+                    // reopened with the same ID registers its panels again.
                     panelFrames.Remove(window.ID);
+                }
+                if (shapesPanelFrames.ContainsKey(window.ID))
+                {
+                    shapesPanelFrames[window.ID].DestroyWindow();
+                    shapesPanelFrames.Remove(window.ID);
                 }
                 if (cataputPanelFrames.ContainsKey(window.ID))
                 {
@@ -383,12 +389,14 @@ namespace MileNor.Visio.Controllers
                         cataputPanelFrames[window.ID].DestroyWindow();
                     }                    
                 }
+                cataputPanelFrames.Remove(window.ID);
                 if (hudlPanelFrames.ContainsKey(window.ID))
                 {
                     if (hudlPanelFrames[window.ID] != null)
                     {
                         hudlPanelFrames[window.ID].DestroyWindow();
                     }
+                    hudlPanelFrames.Remove(window.ID);
                 }
                 if (qwikCutPanelFrames.ContainsKey(window.ID))
                 {
@@ -396,6 +404,7 @@ namespace MileNor.Visio.Controllers
                     {
                         qwikCutPanelFrames[window.ID].DestroyWindow();
                     }
+                    qwikCutPanelFrames.Remove(window.ID);
                 }
             }
         }

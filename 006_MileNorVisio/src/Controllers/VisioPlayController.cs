@@ -328,6 +328,12 @@ namespace MileNor.Visio.Controllers
         public override void FlipDrawing()
         {
             var page = _application.ActivePage;
+
+            if (page == null)
+            {
+                return;
+            }
+
             var pageBounds = page.GetPageSize();
             var box = page.DrawRectangle(0, 0, pageBounds.Width, pageBounds.Height);
 

@@ -383,6 +383,7 @@ namespace MileNor.Visio.Controllers
                                         {
                                             System.Windows.Forms.Application.DoEvents();
                                             shape = GroupShapes(pastedShape, shape);
+                                            pastedShape = null;
                                         }
                                         break;
                                     case ItemType.ShadeLeft:
@@ -393,17 +394,22 @@ namespace MileNor.Visio.Controllers
                                         // Edge and centre markers are always grouped with their
                                         // shape, so they move together with it.
                                         shape = GroupShapes(pastedShape, shape);
+                                        pastedShape = null;
                                         break;
                                     case ItemType.Shape:
                                         if (styling.GroupShape)
                                         {
                                             shape = GroupShapes(pastedShape, shape);
+                                            pastedShape = null;
                                         }
                                         break;
                                 }
                                 System.Windows.Forms.Application.DoEvents();
                                 shapes.Add(shape);
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(pastedShape);
+                                if (pastedShape != null)
+                                {
+                                    System.Runtime.InteropServices.Marshal.ReleaseComObject(pastedShape);
+                                }
                             }
                             // Reselects every result, whether a shape or a group, so the user ends
                             // with the edited shapes selected. Each shape is released once it has
@@ -456,8 +462,8 @@ namespace MileNor.Visio.Controllers
 
         /// <summary>
         /// Only a group of exactly two shapes under a marker item type is changed. The group is
-        /// ungrouped before the names are checked. When one part's name starts with "SHADE"
-        /// (case-insensitive), that part is deleted and the other part is returned.
+        /// ungrouped only when one part's name starts with "SHADE" (case-insensitive). That part
+        /// is then deleted and the other part is returned.
         /// </summary>
         private Microsoft.Office.Interop.Visio.Shape RemoveShade(Microsoft.Office.Interop.Visio.Shape shape, ItemType type)
         {
@@ -468,7 +474,10 @@ namespace MileNor.Visio.Controllers
                 {
                     Shape shape1 = shape.Shapes[1];
                     Shape shape2 = shape.Shapes[2];
-                    shape.Ungroup();
+                    if (shape1.Name.ToUpper().StartsWith("SHADE") || shape2.Name.ToUpper().StartsWith("SHADE"))
+                    {
+                        shape.Ungroup();
+                    }
                     if (shape1.Name.ToUpper().StartsWith("SHADE"))
                     {
                         shape1.Delete();
@@ -824,8 +833,14 @@ namespace MileNor.Visio.Controllers
                     }
                 }
                 System.Windows.Forms.Application.DoEvents();
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(page);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(window);
+                if (page != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(page);
+                }
+                if (window != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(window);
+                }
             }
         }
 

@@ -269,14 +269,17 @@ namespace MileNor.Visio.Controllers
                     activeShape.Text = string.Format("{0}:{1}", type, groupNo);
                 }
 
-                // Group shapes get the same flat container settings as AddContainer.
+                // Group shapes that are containers get the same flat container settings as AddContainer.
                 if (activeShape.Type == (int)VisShapeTypes.visTypeGroup)
                 {
                     var containerProperties = activeShape.ContainerProperties;
-                    containerProperties.HeadingStyle = 0;
-                    containerProperties.ResizeAsNeeded = VisContainerAutoResize.visContainerAutoResizeNone;
-                    containerProperties.SetMargin(VisUnitCodes.visInches, 0.0);
-                    Marshal.ReleaseComObject(containerProperties);
+                    if (containerProperties != null)
+                    {
+                        containerProperties.HeadingStyle = 0;
+                        containerProperties.ResizeAsNeeded = VisContainerAutoResize.visContainerAutoResizeNone;
+                        containerProperties.SetMargin(VisUnitCodes.visInches, 0.0);
+                        Marshal.ReleaseComObject(containerProperties);
+                    }
                 }
             }
         }

@@ -2,6 +2,7 @@ using Microsoft.Office.Interop.Visio;
 using MileNor.Core.Helpers;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 namespace MileNor.Visio.Helpers
@@ -286,13 +287,14 @@ namespace MileNor.Visio.Helpers
         }
 
         /// <summary>
-        /// Expects exactly "number unit", as in "12 pt". The unit is not checked, and parsing uses
-        /// the current culture.
+        /// Expects exactly "number unit", as in "12 pt". Only the pt unit is accepted, and parsing uses
+        /// the invariant culture.
         /// </summary>
         private bool TryGetPointSize(string description, out double size)
         {
             var components = description.Split(' ');
-            if (components.Length == 2 && float.TryParse(components[0], out var point))
+            if (components.Length == 2 && string.Equals(components[1], "pt", StringComparison.OrdinalIgnoreCase)
+                && float.TryParse(components[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var point))
             {
                 size = point;
                 return true;

@@ -509,7 +509,7 @@ internal static class ShapeHelper
     internal static void SetFontSize(Shape shape, float size)
     {
         var cell = shape.get_CellsSRC((short)VisSectionIndices.visSectionCharacter, 0, (short)VisCellIndices.visCharacterSize);
-        cell.FormulaForceU = string.Format(ptSizeFormat, size);
+        cell.FormulaForceU = string.Format(System.Globalization.CultureInfo.InvariantCulture, ptSizeFormat, size);
         Marshal.ReleaseComObject(cell);
     }
 
@@ -675,7 +675,7 @@ internal static class ShapeHelper
     internal static void SetLineWidth(Shape shape, double width)
     {
         var cell = shape.get_CellsSRC((short)VisSectionIndices.visSectionObject, 2, (short)VisCellIndices.visLineWeight);
-        cell.FormulaForceU = string.Format(ptSizeFormat, width);
+        cell.FormulaForceU = string.Format(System.Globalization.CultureInfo.InvariantCulture, ptSizeFormat, width);
         Marshal.ReleaseComObject(cell);
     }
 
@@ -1036,7 +1036,8 @@ internal static class ShapeHelper
             {
                 deleteShapes.Add(subShape);
             }
-            else if (subShape.get_RowType((short)VisSectionIndices.visSectionFirstComponent, 1) == infiniteLine)
+            else if (subShape.get_RowCount((short)VisSectionIndices.visSectionFirstComponent) > 1 &&
+                     subShape.get_RowType((short)VisSectionIndices.visSectionFirstComponent, 1) == infiniteLine)
             {
                 deleteShapes.Add(subShape);
             }

@@ -51,6 +51,7 @@ namespace MileNor.Visio.Helpers
                                 Marshal.ReleaseComObject(loopDocument);
                         }
                         Marshal.ReleaseComObject(windows);
+                        windows = null;
                         var pages = document.Pages;
                         var page = pages[1];
                         var innerShapes = page.Shapes;
@@ -117,9 +118,9 @@ namespace MileNor.Visio.Helpers
                         Marshal.ReleaseComObject(page);
                         Marshal.ReleaseComObject(pages);
                         Marshal.ReleaseComObject(window);
-                        // windows was already released earlier, so this is a second release of the
-                        // same proxy.
-                        Marshal.ReleaseComObject(windows);
+                        // windows was already released earlier, so it is only released here if it
+                        // is still held.
+                        if (windows != null) Marshal.ReleaseComObject(windows);
                         Marshal.ReleaseComObject(app);
                 }
         }

@@ -272,7 +272,7 @@ namespace MileNor.Visio.Models
                         // largest width and height.
                         if (image == null)
                         {
-                            image = new Bitmap((int)width, (int)height);
+                            image = new Bitmap(Math.Max(1, (int)(width * 96)), Math.Max(1, (int)(height * 96)));
                             using (var graphics = Graphics.FromImage(image))
                             {
                                 graphics.Clear(System.Drawing.Color.White);

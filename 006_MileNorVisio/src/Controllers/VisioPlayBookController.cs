@@ -493,7 +493,7 @@ namespace MileNor.Visio.Controllers
                 application.BeforeDocumentClose -= closed;
                 editForm.BeginInvoke(new System.Action(() =>
                 {
-                    try { edited.FillSlotInvoke(fileName, fillOptions); }
+                    try { edited.FillSlotInvoke(fileName, fillOptions, false); }
                     catch (Exception e) { MessageHandler.HandleException("Visio", e.Message, e); }
                 }));
             };

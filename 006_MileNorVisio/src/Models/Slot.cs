@@ -1655,14 +1655,13 @@ namespace MileNor.Visio.Models
         {
             if (form != null && form.InvokeRequired)
             {
-                // The filename and fillOptions arguments are ignored. This refills with the
-                // current FileName and the stored field fillOptions, without resetting the number,
-                // marshalled to the form's thread when needed.
-                form.Invoke(new Action(() => this.FillSlot(FileName, this.fillOptions, false)));
+                // This fills with the given filename and fillOptions, marshalled to the form's
+                // thread when needed.
+                form.Invoke(new Action(() => this.FillSlot(filename, fillOptions, resetNumber)));
             }
             else
             {
-                this.FillSlot(FileName, this.fillOptions, false);
+                this.FillSlot(filename, fillOptions, resetNumber);
             }
             this.form = null;
         }

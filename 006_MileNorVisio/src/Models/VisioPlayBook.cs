@@ -377,7 +377,7 @@ namespace MileNor.Visio.Models
         }
 
         /// <summary>
-        /// An unparseable number resets to 1. The raw string, not the converted number, is what
+        /// An unparseable number resets to 1. The converted number, not the raw string, is what
         /// gets saved in the StartNumber document property.
         /// </summary>
         void IPlayBook.UpdateNumbering(bool useLettering, string startNumber)
@@ -399,7 +399,7 @@ namespace MileNor.Visio.Models
                 }
             }
             var document = Window.Document;
-            DocumentHelper.SetUserProperty(document, "StartNumber", startNumber);
+            DocumentHelper.SetUserProperty(document, "StartNumber", this.startNumber.ToString());
             Marshal.ReleaseComObject(document);
             UpdateNumbering();
         }
@@ -1022,12 +1022,12 @@ namespace MileNor.Visio.Models
             var count = 0;
             var videoList = new Dictionary<ISlot, VideoInfo>();
             VideoSlotGroup? slotGroup = null;
-            // Consecutive video slots form one group, and any non-video slot ends the current
-            // group. For example, slots V V x V give groups [V, V] and [V].
+            // Consecutive Catapult slots form one group, and any other slot ends the current
+            // group. For example, slots C C x C give groups [C, C] and [C].
             foreach (var slot in videoSlots)
             {
                 var info = slot.GetVideoInfo();
-                if (info != null)
+                if (info != null && info.VideoType == VideoTypes.Catapult)
                 {
                     videoList.Add(slot, info);
                     if (slotGroup == null)
@@ -1039,6 +1039,11 @@ namespace MileNor.Visio.Models
                 }
                 else
                 {
+                    if (info != null)
+                    {
+                        videoList.Add(slot, info);
+                        count++;
+                    }
                     if (slotGroup != null)
                     {
                         videoGroup.Add(slotGroup);
@@ -1070,11 +1075,12 @@ namespace MileNor.Visio.Models
                         IEnumerable<string>? list = null;
                         foreach (var group in videoGroup)
                         {
-                            // A ThunderAngles slot gets a command covering its whole group's ids.
-                            // Otherwise it gets a single-play command.
+                            // A Catapult slot in a group of several gets a command covering
+                            // its whole group's ids. Otherwise it gets a single-play command.
                             if (group.Group.Any(x => x.Slot == slot))
                             {
-                                list = group.Group.Select(x => x.Info.Id);
+                                if (group.Group.Count > 1)
+                                    list = group.Group.Select(x => x.Info.Id);
                                 break;
                             }
                         }

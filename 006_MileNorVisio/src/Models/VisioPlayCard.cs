@@ -617,7 +617,7 @@ namespace MileNor.Visio.Models
                         {
                             if (end)
                             {
-                                // When end is false, the marker goes on the beginning of the last
+                                // When end is false, the marker goes on the beginning of the first
                                 // segment. Motion routes are drawn reversed, so that is the
                                 // player's start point.
                                 VIO.Shape linkShape = segments.Last();
@@ -625,7 +625,7 @@ namespace MileNor.Visio.Models
                             }
                             else
                             {
-                                VIO.Shape linkShape = segments.Last();
+                                VIO.Shape linkShape = segments.First();
                                 ShapeHelper.SetBeginArrowType(linkShape, arrowType);
                             }
                         }
@@ -679,7 +679,7 @@ namespace MileNor.Visio.Models
 
             // When motion is shown and MotionEnd is false, the player is drawn at its pre-snap
             // spot. Otherwise it is drawn at the snap position.
-            if (player.PreSnap != null && player.PreSnap.Route != null && !motionEnd)
+            if (player.PreSnap != null && player.PreSnap.Route != null && !motionEnd && ImportOptions.DisplayMotion)
             {
                 bounds = BoundsForUnit(player.PreSnap.ScaledBounds, pageUnit);
             }

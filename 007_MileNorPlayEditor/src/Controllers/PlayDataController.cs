@@ -187,6 +187,7 @@ namespace MileNor.PlayEditor.Controllers
                                 Directory.CreateDirectory(exportFolder);
                             }
                             var settings = ServiceRegistry.Get<IPlayEditorSettings>();
+                            if (settings.ScoutSettings == null) settings.ScoutSettings = new ScoutSettings();
                             var playData = new TagPlayData
                             {
                                 TagName = "PlayData",
@@ -212,7 +213,7 @@ namespace MileNor.PlayEditor.Controllers
                                 ServiceRegistry.WaitingService.UpdateMessage($"Generating playbook {Path.GetFileNameWithoutExtension(templateFilename)} with template {Path.GetFileNameWithoutExtension(template)}...");
                                 var service = ServiceRegistry.Get<ITemplateExportService>();
                                 var items = exported.Select(x => Playbook.Core.Factories.LibraryFactory.CreateItem(x, null)).ToList();
-                                 service.ItemsToTemplate(template, items, templateFilename, false, options);
+                                 service.ItemsToTemplate(template, items, templateFilename, true, options);
                                 // The wait panel is hidden before the completion form opens so the
                                 // two do not overlap; finally hides it again for the failure
                                 // paths.

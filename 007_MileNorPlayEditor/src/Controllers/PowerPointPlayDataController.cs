@@ -103,11 +103,12 @@ namespace MileNor.PlayEditor.Controllers
                                 slide.Export(imagePath, "PNG", 0, 0);
 
                                 using (var fileStream = new FileStream(imagePath, FileMode.Open, FileAccess.Read))
+                                using (var sourceImage = Image.FromStream(fileStream))
                                 {
                                     // Reads through a stream instead of a file path so the image
                                     // does not keep the temp file locked, which lets the delete
                                     // below succeed.
-                                    var image = Image.FromStream(fileStream);
+                                    var image = new Bitmap(sourceImage);
                                     thumbnails.Add(slideName, image);
                                 }
                             }

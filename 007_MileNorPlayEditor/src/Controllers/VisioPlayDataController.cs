@@ -128,8 +128,11 @@ namespace MileNor.PlayEditor.Controllers
                                     // The image is decoded while the stream is open. The temporary
                                     // file is deleted in finally right after, whether or not
                                     // loading succeeded.
-                                    var image = System.Drawing.Image.FromStream(fs);
-                                    retVal.Add(name, image);
+                                    using (var loaded = System.Drawing.Image.FromStream(fs))
+                                    {
+                                        var image = new System.Drawing.Bitmap(loaded);
+                                        retVal.Add(name, image);
+                                    }
                                 }
                             }
                             finally

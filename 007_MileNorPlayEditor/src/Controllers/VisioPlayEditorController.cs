@@ -460,8 +460,18 @@ namespace MileNor.PlayEditor.Controllers
                 // with the same name.
                 string uniquePathName = FileHelper.GetUniqueFilePath(pathName);
 
-                // A null or empty range exports the document as it stands; any other range builds
-                // a temporary document holding just those pages.
+                // A vsdx export always builds a temporary document holding the requested pages
+                // (all of them when no range is given), so the open document keeps its own name.
+                if (fileType == "vsdx" && (range == null || range.Length == 0))
+                {
+                    var documentPages = document.Pages;
+                    int documentPageCount = documentPages.Count;
+                    Marshal.ReleaseComObject(documentPages);
+                    range = ExportRange.GetRangeForCount(documentPageCount);
+                }
+
+                // A null or empty range exports a pdf of the document as it stands; any other
+                // range builds a temporary document holding just those pages.
                 if (range == null || range.Length == 0)
                 {
                     // Most export options don't work with macros disabled, instead stnadard SaveAs must be used
@@ -507,16 +517,18 @@ namespace MileNor.PlayEditor.Controllers
                         selectionState = ServiceRegistry.ClipboardService.Store();
 
                         // Iterate through the range of pages to export and copy them
+                        int position = 0;
                         foreach (int i in range)
                         {
                             Page sourcePage = null;
                             Page exportPage = null;
+                            position++;
                             try
                             {
                                 sourcePage = pages[i];
 
                                 // Add or retrieve the corresponding page in the new document
-                                if (newPages.Count < i)
+                                if (newPages.Count < position)
                                 {
                                     // add a new page
                                     exportPage = newPages.Add();
@@ -524,11 +536,12 @@ namespace MileNor.PlayEditor.Controllers
                                 else
                                 {
                                     // get the existing page
-                                    exportPage = newPages[i];
+                                    exportPage = newPages[position];
                                 }
 
-                                // Copy the source page to the new document
+                                // Copy the source page, and its name, to the new document
                                 sourcePage.CopyTo(exportPage, false);
+                                exportPage.Name = sourcePage.Name;
 
                                 // Apply user properties to the copied page
                                 if (playData != null && playData.TryGetPlayData(i - 1, out var tagValue))

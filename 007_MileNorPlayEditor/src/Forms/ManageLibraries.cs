@@ -71,7 +71,7 @@ namespace MileNor.PlayEditor.Forms
 
 		private void gridControlMyLibraries_EmbeddedNavigator_ButtonClick(object sender, DevExpress.XtraEditors.NavigatorButtonClickEventArgs e)
 		{
-			if (gridViewMyLibraries.FocusedRowHandle >= 0 && e.Button.ButtonType == DevExpress.XtraEditors.NavigatorButtonType.Remove && gridViewMyLibraries.GetRow(gridViewMyLibraries.FocusedRowHandle) is JALRITECLibrary d)
+			if (gridViewMyLibraries.FocusedRowHandle >= 0 && e.Button.ButtonType == DevExpress.XtraEditors.NavigatorButtonType.Remove && gridViewMyLibraries.GetRow(gridViewMyLibraries.FocusedRowHandle) is PlayEditorLibrarySettings d)
 			{
 				if (XtraMessageBox.Show("Are you sure you want to remove the Library " + d.Name + "?", "Confirm Delete", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 				{

@@ -47,7 +47,7 @@ namespace MileNor.PlayEditor.Forms
 			var excelTemplate = dialog.cmbExcelTemplates.SelectedItem as ITemplateItem;
 
 			// Ensure folder exists
-			if (!Directory.Exists(dialog.txtExportTemplate.Text))
+			if (dialog.chkExportTemplate.Checked && !Directory.Exists(dialog.txtExportTemplate.Text))
 				Directory.CreateDirectory(dialog.txtExportTemplate.Text);
 
 			// Output file names join the export folder, the typed name and the chosen template's

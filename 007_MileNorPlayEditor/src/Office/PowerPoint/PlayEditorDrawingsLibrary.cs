@@ -331,7 +331,7 @@ namespace MileNor.PlayEditor.Office.PowerPoint
                         Marshal.ReleaseComObject(pageSetup);
 
                         // for each slide
-                        _items = slidesList.Select(x => new PlayEditorDrawingsItem(this, _application, x, slideSize));
+                        _items = slidesList.Select(x => new PlayEditorDrawingsItem(this, _application, x, slideSize)).ToList();
                     }
 
                     // Releasing the Slides collection leaves the Slide objects captured in

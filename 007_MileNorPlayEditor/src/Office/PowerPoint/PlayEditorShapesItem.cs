@@ -1256,8 +1256,8 @@ internal class PlayEditorShapesItem : IPlayEditorItem
         {
             var range = shape.Ungroup();
 
-            // Only a two-child group is split this way; with any other child count the group stays
-            // ungrouped and the original reference is returned.
+            // Only a two-child group is split this way; with any other child count the original
+            // group is rebuilt with Regroup and returned.
             if (range.Count == 2)
             {
                 var shape1 = range[1];
@@ -1280,12 +1280,20 @@ internal class PlayEditorShapesItem : IPlayEditorItem
                 }
                 else
                 {
-                    // Neither child is a shade/head — result stays the original `shape`;
-                    // only the two shapes produced by Ungroup need releasing.
+                    // Neither child is a shade/head — the original group is rebuilt with Regroup,
+                    // and the two shapes produced by Ungroup are released.
                     Marshal.ReleaseComObject(shape1);
                     Marshal.ReleaseComObject(shape2);
+                    result = range.Regroup();
+                    Marshal.ReleaseComObject(shape);
                 }
 
+                Marshal.ReleaseComObject(range);
+            }
+            else if (range.Count > 1)
+            {
+                result = range.Regroup();
+                Marshal.ReleaseComObject(shape);
                 Marshal.ReleaseComObject(range);
             }
         }

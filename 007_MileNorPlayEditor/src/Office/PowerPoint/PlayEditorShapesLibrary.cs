@@ -257,8 +257,8 @@ internal class PlayEditorShapesLibrary : IPlayEditorLibrary
             var slide = slides[1];
             var shapes = slide.Shapes;
             var enumerable = shapes.Cast<Shape>();
-            var maxY = enumerable.Max(x => x.Height);
-            var maxX = enumerable.Max(x => x.Width);
+            var maxY = enumerable.Select(x => x.Height).DefaultIfEmpty(0f).Max();
+            var maxX = enumerable.Select(x => x.Width).DefaultIfEmpty(0f).Max();
             // The square size is the largest width or height across all shapes. For example,
             // shapes 40×90 and 120×30 give 120.
             int squareSize = (int)Math.Max(maxX, maxY);

@@ -194,17 +194,19 @@ namespace MileNor.PlayEditor.Office.PowerPoint
                 }
             }
             // Each COM reference gathered in the first pass is released here, after all moves are
-            // done. The connection sites are recorded, but this method never reattaches them.
+            // done. The recorded connection sites are reattached before release.
             foreach (var connector in connectors)
             {
                 if (connector.Format != null)
                 {
                     if (connector.BeginShape != null)
                     {
+                        connector.Format.BeginConnect(connector.BeginShape, connector.BeginSite);
                         Marshal.ReleaseComObject(connector.BeginShape);
                     }
                     if (connector.EndShape != null)
                     {
+                        connector.Format.EndConnect(connector.EndShape, connector.EndSite);
                         Marshal.ReleaseComObject(connector.EndShape);
                     }
                     Marshal.ReleaseComObject(connector.Format);

@@ -274,7 +274,7 @@ namespace MileNor.PlayEditor.Office.Visio
                             double copyX = size.Width / 2;
                             double copyY = size.Height / 2;
 
-                            int undoScopeId = _application.BeginUndoScope("Add Drawing");
+                            int undoScopeId = _canCopy ? _application.BeginUndoScope("Add Drawing") : -1;
                         
                             if (_canCopy)
                             {

@@ -388,6 +388,7 @@ internal class PlayEditorShapesItem : IPlayEditorItem
                                             {
                                                 System.Windows.Forms.Application.DoEvents();
                                                 matchedShape = GroupShapes(pastedShape, matchedShape);
+                                                pastedShape = null;
                                             }
 
                                             break;
@@ -403,6 +404,7 @@ internal class PlayEditorShapesItem : IPlayEditorItem
                                             // they stay attached.
                                             var lines = ShapeHelper.GetRouteShapes(matchedShape);
                                             matchedShape = GroupShapes(pastedShape, matchedShape);
+                                            pastedShape = null;
                                             ShapeHelper.SetRouteShape(matchedShape, lines);
                                             break;
                                         }
@@ -410,6 +412,7 @@ internal class PlayEditorShapesItem : IPlayEditorItem
                                             if (styling.GroupShape)
                                             {
                                                 matchedShape = GroupShapes(pastedShape, matchedShape);
+                                                pastedShape = null;
                                             }
 
                                             break;
@@ -418,8 +421,8 @@ internal class PlayEditorShapesItem : IPlayEditorItem
                                     System.Windows.Forms.Application.DoEvents();
                                     processedShapes.Add(matchedShape);
                                     // GroupShapes already releases pastedShape on the grouping
-                                    // paths. This call releases it again.
-                                    Marshal.ReleaseComObject(pastedShape);
+                                    // paths, so only an ungrouped paste is released here.
+                                    if (pastedShape != null) Marshal.ReleaseComObject(pastedShape);
                                 }
 
                                 if (processedShapes.Count > 0)

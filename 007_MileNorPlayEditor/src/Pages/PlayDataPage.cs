@@ -31,9 +31,8 @@ namespace MileNor.PlayEditor.Pages
                     {
                         if (playDataGridControl != null)
                         {
-                            // Only the first file opened is loaded into the grid, because the
-                            // handler does nothing once filename holds a value.
-                            if (string.IsNullOrEmpty(filename))
+                            // Each file opened is loaded into the grid and its name kept for
+                            // save handling.
                             {
                                 filename = e.Filename;
                                 var scoutData = __controller.GetPlayData();
@@ -185,7 +184,10 @@ namespace MileNor.PlayEditor.Pages
 
         private void UpdateUI()
         {
-            btnOpen.ImageOptions.ImageIndex = _controller.ImageIndex;
+            if (_controller != null)
+            {
+                btnOpen.ImageOptions.ImageIndex = _controller.ImageIndex;
+            }
 
             var hasColumnSets = _settings.ScoutSettings != null &&
                 _settings.ScoutSettings.ColumnSets != null &&

@@ -740,7 +740,7 @@ namespace MileNor.PlayEditor.Pages
 
         private void ddbtnSettings_Click(object sender, EventArgs e)
         {
-            if (SelectedLibraryFolder is not null)
+            if (SelectedLibraryFolder is not null && _controller is not null)
             {
                 using (ManageLibraries form = new ManageLibraries(LibraryName, LibraryType, SelectedLibraryFolder, _controller.SupportedExtensions))
                 {

@@ -24,7 +24,7 @@ namespace MileNor.PlayEditor {
         public static Settings Default { get; private set; }
 
         public string ExportFolder { get; set; }
-        public ScoutSettings ScoutSettings { get; set; }
+        public ScoutSettings ScoutSettings { get; set; } = new ScoutSettings();
         public GoRoutSettings GoRoutSettings { get; set; }
 
         public Dictionary<string, List<PlayEditorLibrarySettings>> ShapeLibraries { get; set; } = new Dictionary<string, List<PlayEditorLibrarySettings>>();
@@ -88,6 +88,10 @@ namespace MileNor.PlayEditor {
                         return;
                     }
                     // Fall through to reset-to-defaults below.
+                } catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException) {
+                    // The file is locked or unreadable: use defaults without overwriting it.
+                    Default = new Settings();
+                    return;
                 }
             }
 

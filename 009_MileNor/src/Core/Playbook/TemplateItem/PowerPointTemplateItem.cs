@@ -39,7 +39,10 @@ namespace MileNor.Core.Playbook.TemplateItem
                                     memoryStream.Position = 0;
 
                                     // Create the image from the memory stream.
-                                    return Image.FromStream(memoryStream);
+                                    using (var streamImage = Image.FromStream(memoryStream))
+                                    {
+                                        return new Bitmap(streamImage);
+                                    }
                                 }
                             }
                         }

@@ -119,17 +119,19 @@ namespace MileNor.Playbook.Core.Controllers
 								selecteditems.Add(shape);
 								break;
 							default:
-								// Every column box uses the same top-left position, so the columns
-								// of one item overlap. Only one height is subtracted after the
-								// whole loop.
+								// Column boxes stack downward, one box height apart, as each item
+								// does. The last box's height is subtracted after the switch.
+								var columnTop = top;
 								foreach (var column in item.Columns)
 								{
 									var tbShape = AddTextBox(page, item.GetItemText(groupNo, column),
-										new PointF(left, top), size);
+										new PointF(left, columnTop - size.Height), size);
 									tbShape.SetUserProperty("User.MileNorType", item.GetItemType(column));
 									tbShape.SetUserProperty("User.MileNorValue", groupNo.ToString());
 									tbShape.SetUserProperty("User.MileNorColumnSet", item.ColumnSetType);
 									selecteditems.Add(tbShape);
+									top = columnTop;
+									columnTop -= size.Height;
 								}
 								break;
 						}

@@ -512,6 +512,7 @@ namespace MileNor.Playbook.Core.Factories
                     // An existing image with the same name is replaced, so re-importing a PDF
                     // refreshes its pages.
                     imageToExport.Save(pageFile, DevExpress.Drawing.DXImageFormat.Png);
+                    imageToExport.Dispose();
                     // The rendered .png goes through CreateItem and becomes an ImageItem.
                     list.Add(CreateItem(pageFile));
                 }

@@ -30,10 +30,10 @@ namespace MileNor.Playbook.Core.Helpers
             {
                 rec.Height = drawing.Height;
                 rec.Width = drawing.Width;
-                // Keeps the drawing's size and centers it horizontally. Y stays at the
-                // placeholder's top.
+                // Keeps the drawing's size and centers it horizontally. Y aligns it to the
+                // placeholder's bottom.
                 rec.X = placeholder.Left + (placeholder.Width - rec.Width) / 2;
-                rec.Y = placeholder.Top;
+                rec.Y = placeholder.Top + (placeholder.Height - rec.Height);
             }
             else
             {

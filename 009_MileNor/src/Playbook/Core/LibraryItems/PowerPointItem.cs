@@ -102,10 +102,10 @@ namespace MileNor.Playbook.Core.LibraryItems
                                         image.Save(png, Aspose.Slides.ImageFormat.Png);
 
                                         png.Seek(0, SeekOrigin.Begin);
-                                        // The image is read from a stream that is disposed when
-                                        // this block ends; GDI+ expects its source stream to stay
-                                        // open while the image is in use.
-                                        return Image.FromStream(png);
+                                        // Copying into a new Bitmap separates the result from the
+                                        // stream, which is disposed when this block ends.
+                                        using (Image img = Image.FromStream(png))
+                                            return new Bitmap(img);
                                     }
                                 }
                             }
@@ -214,9 +214,9 @@ namespace MileNor.Playbook.Core.LibraryItems
                                         presentation.Slides[0].WriteAsEmf(emf);
 
                                         emf.Seek(0, SeekOrigin.Begin);
-                                        // The EMF is read from a stream that is disposed when this
-                                        // block ends.
-                                        return Image.FromStream(emf);
+                                        // The EMF is read from its own copy of the bytes, which
+                                        // stays open while the metafile is in use.
+                                        return Image.FromStream(new MemoryStream(emf.ToArray()));
                                     }
                                 }
                             }

@@ -79,7 +79,10 @@ namespace MileNor.Playbook.Core.LibraryItems
                                 {
                                     diagram.Save(ms, Aspose.Diagram.SaveFileFormat.Png);
                                     ms.Seek(0, SeekOrigin.Begin);
-                                    return Image.FromStream(ms);
+                                    using (var image = Image.FromStream(ms))
+                                    {
+                                        return new Bitmap(image);
+                                    }
                                 }
                             }
                         }
@@ -194,12 +197,11 @@ namespace MileNor.Playbook.Core.LibraryItems
                         {
                             if (diagram.Pages.Count > 0)
                             {
-                                using (var ms = new MemoryStream())
-                                {
-                                    diagram.Save(ms, saveOptions);
-                                    ms.Seek(0, SeekOrigin.Begin);
-                                    return Image.FromStream(ms);
-                                }
+                                // The stream stays open for the lifetime of the returned image.
+                                var ms = new MemoryStream();
+                                diagram.Save(ms, saveOptions);
+                                ms.Seek(0, SeekOrigin.Begin);
+                                return Image.FromStream(ms);
                             }
                         }
                     }
@@ -1292,6 +1294,7 @@ namespace MileNor.Playbook.Core.LibraryItems
                     }
 
                     Marshal.ReleaseComObject(documents);
+                    documents = null;
 
                 }
                 return hWnd;

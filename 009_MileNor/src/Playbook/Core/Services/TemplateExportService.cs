@@ -81,14 +81,21 @@ namespace MileNor.Playbook.Core.Services
 								}
 							}
 							// With no usable name the sheet gets a default name; a duplicate or
-							// invalid period name would be rejected by ClosedXML.
+							// invalid period name, which ClosedXML rejects, also gets a default name.
 							if (string.IsNullOrEmpty(periodName))
 							{
 							    thing = exportWorkbook.AddWorksheet();
 							}
 							else
 							{
-							    thing = exportWorkbook.AddWorksheet(periodName);
+							    try
+							    {
+							        thing = exportWorkbook.AddWorksheet(periodName);
+							    }
+							    catch (ArgumentException)
+							    {
+							        thing = exportWorkbook.AddWorksheet();
+							    }
 							}
 						    }
 						    
@@ -204,6 +211,10 @@ namespace MileNor.Playbook.Core.Services
 						// row lands on the next sheet row.
 						if (hasData)
 						{
+							if (thing == null)
+							{
+								thing = exportWorkbook.AddWorksheet();
+							}
 							if (dataBodyColumns.Count > 0)
 							{
 								foreach (var item in dataBodyColumns)
@@ -443,9 +454,9 @@ namespace MileNor.Playbook.Core.Services
                     {
                         var range = item.Value.AsRange();
                         var colIdx = range.RangeAddress.FirstAddress.ColumnNumber;
-                        // Cell is relative to the block, while colIdx is a sheet column, so this
-                        // lines up only when the data block starts in column A.
-                        var cell = dataBody.Container.Cell(1, colIdx);
+                        // colIdx is a sheet column, so the cell is taken from the sheet at the
+                        // data block's first row.
+                        var cell = dataBody.Container.Worksheet.Cell(dataBody.Container.RangeAddress.FirstAddress.RowNumber, colIdx);
                         dataBodyColumns.Add(item.Key, cell);
                     }
                 }

@@ -17,7 +17,7 @@ using SaveOptions = Aspose.Diagram.Saving.SaveOptions;
 
 namespace Aspose.Diagram
 {
-    public enum SaveFileFormat { VSDX = 1, Vsdx = 1, VDX = 2, Vdx = 2, PDF = 3, Pdf = 3, XPS = 4, Xps = 4, BMP = 5, Bmp = 5, JPEG = 6, Jpeg = 6, PNG = 7, Png = 7, TIFF = 8, Tiff = 8, EMF = 9, Emf = 9, SVG = 10, Svg = 10, HTML = 11, Html = 11, VSDM = 12, Vsdm = 12 }
+    public enum SaveFileFormat { VSDX = 1, Vsdx = 1, VDX = 2, Vdx = 2, PDF = 3, Pdf = 3, XPS = 4, Xps = 4, BMP = 5, Bmp = 5, JPEG = 6, Jpeg = 6, PNG = 7, Png = 7, TIFF = 8, Tiff = 8, EMF = 9, Emf = 9, SVG = 10, Svg = 10, HTML = 11, Html = 11, VSDM = 12, Vsdm = 12, VSSX = 13, Vssx = 13, VSTX = 14, Vstx = 14, VSSM = 15, Vssm = 15, VSTM = 16, Vstm = 16, VSX = 17, Vsx = 17, VTX = 18, Vtx = 18 }
     public enum BOOL { False = 0, True = 1, Undefined = 2 }
     public enum TypeValue { Group, Shape, Foreign, Guide, Undefined }
     public enum EmfRenderSetting { EmfOnly, EmfPlusPrefer, EmfPlusDualRender, ForCopy }
@@ -248,7 +248,7 @@ namespace Aspose.Diagram
 
         public void Save(Stream stream, SaveFileFormat format)
         {
-            if (format == SaveFileFormat.VSDX || format == SaveFileFormat.VSDM) SavePackage(stream);
+            if (MainParts.TryGetValue(format, out var mainPart)) SavePackage(stream, mainPart);
             else if (format == SaveFileFormat.SVG) Save(stream, new SVGSaveOptions());
             else Save(stream, new ImageSaveOptions(format));
         }
@@ -278,13 +278,21 @@ namespace Aspose.Diagram
             }
         }
 
-        private void SavePackage(Stream stream)
+        /// <summary>The main part's content type of each package format: drawings, stencils and templates, plain or with macros.</summary>
+        private static readonly Dictionary<SaveFileFormat, string> MainParts = new Dictionary<SaveFileFormat, string>
+        {
+            [SaveFileFormat.VSDX] = "drawing.main+xml", [SaveFileFormat.VSDM] = "drawing.macroEnabled.main+xml",
+            [SaveFileFormat.VSSX] = "stencil.main+xml", [SaveFileFormat.VSSM] = "stencil.macroEnabled.main+xml",
+            [SaveFileFormat.VSTX] = "template.main+xml", [SaveFileFormat.VSTM] = "template.macroEnabled.main+xml",
+        };
+
+        private void SavePackage(Stream stream, string mainPart = "drawing.main+xml")
         {
             using (var ms = new MemoryStream())
             {
                 using (var package = Package.Open(ms, FileMode.Create, FileAccess.ReadWrite))
                 {
-                    var doc = Write(package, "/visio/document.xml", "drawing.main+xml", Document);
+                    var doc = Write(package, "/visio/document.xml", mainPart, Document);
                     package.CreateRelationship(doc.Uri, TargetMode.Internal, Vx.RelBase + "document");
                     if (Masters.Count > 0)
                     {

@@ -10,6 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Aspose.Slides.Export;
+using DocumentFormat.OpenXml;
 using OpenXmlStandIn;
 
 namespace Aspose.Slides
@@ -142,6 +143,9 @@ namespace Aspose.Slides
                 Doc.SavePdf(stream, Doc.Slides, (options as PdfOptions)?.SufficientResolution ?? 150);
             else if (format == SaveFormat.Pptx)
                 Doc.Save(stream);
+            else if (format == SaveFormat.Ppsx || format == SaveFormat.Pptm || format == SaveFormat.Ppsm || format == SaveFormat.Potx)
+                Doc.Save(stream, format == SaveFormat.Ppsx ? PresentationDocumentType.Slideshow : format == SaveFormat.Pptm ? PresentationDocumentType.MacroEnabledPresentation
+                    : format == SaveFormat.Ppsm ? PresentationDocumentType.MacroEnabledSlideshow : PresentationDocumentType.Template);
             else
                 throw new NotSupportedException("Save format " + format + " is not written by this stand-in.");
         }
@@ -999,7 +1003,7 @@ namespace Aspose.Slides
 
 namespace Aspose.Slides.Export
 {
-    public enum SaveFormat { Ppt = 0, Pdf = 1, Xps = 2, Pptx = 3, Ppsx = 4, Tiff = 5, Odp = 6, Pptm = 7, Html = 13, Potx = 17 }
+    public enum SaveFormat { Ppt = 0, Pdf = 1, Xps = 2, Pptx = 3, Ppsx = 4, Tiff = 5, Odp = 6, Pptm = 7, Html = 13, Potx = 17, Pps = 18, Ppsm = 19 }
     public enum PdfCompliance { Pdf15, PdfA1b, PdfA1a, PdfUa, Pdf16, Pdf17, PdfA2a, PdfA2b, PdfA2u, PdfA3a, PdfA3b }
     public enum PdfTextCompression { None, Flate }
 

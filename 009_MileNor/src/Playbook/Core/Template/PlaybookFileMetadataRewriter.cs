@@ -86,11 +86,24 @@ namespace MileNor.Playbook.Core.Template
                 // on disk.
                 if (changedTagCount > 0)
                 {
-                    presentation.Save(filePath, PowerPointSaveFormat.Pptx);
+                    presentation.Save(filePath, GetPowerPointSaveFormat(filePath));
                 }
             }
 
             return changedTagCount;
+        }
+
+        private static PowerPointSaveFormat GetPowerPointSaveFormat(string filePath)
+        {
+            switch (Path.GetExtension(filePath).ToLowerInvariant())
+            {
+                case ".ppt": return PowerPointSaveFormat.Ppt;
+                case ".pps": return PowerPointSaveFormat.Pps;
+                case ".ppsx": return PowerPointSaveFormat.Ppsx;
+                case ".pptm": return PowerPointSaveFormat.Pptm;
+                case ".ppsm": return PowerPointSaveFormat.Ppsm;
+                default: return PowerPointSaveFormat.Pptx;
+            }
         }
 
         private static int UpdateShapes(IShapeCollection shapes, Func<string, string> rewritePath)
@@ -148,11 +161,27 @@ namespace MileNor.Playbook.Core.Template
 
                 if (changedTagCount > 0)
                 {
-                    diagram.Save(filePath, VisioSaveFileFormat.VSDX);
+                    diagram.Save(filePath, GetVisioSaveFormat(filePath));
                 }
             }
 
             return changedTagCount;
+        }
+
+        private static VisioSaveFileFormat GetVisioSaveFormat(string filePath)
+        {
+            switch (Path.GetExtension(filePath).ToLowerInvariant())
+            {
+                case ".vssx": return VisioSaveFileFormat.VSSX;
+                case ".vstx": return VisioSaveFileFormat.VSTX;
+                case ".vsdm": return VisioSaveFileFormat.VSDM;
+                case ".vssm": return VisioSaveFileFormat.VSSM;
+                case ".vstm": return VisioSaveFileFormat.VSTM;
+                case ".vdx": return VisioSaveFileFormat.VDX;
+                case ".vsx": return VisioSaveFileFormat.VSX;
+                case ".vtx": return VisioSaveFileFormat.VTX;
+                default: return VisioSaveFileFormat.VSDX;
+            }
         }
 
         private static int UpdateShapes(Aspose.Diagram.ShapeCollection shapes, Func<string, string> rewritePath)

@@ -48,9 +48,8 @@ namespace MileNor.Core.Playbook.TemplateItem
                         // Create a new MemoryStream for the image
                         if (diagram.Pages.Count > 0)
                         {
-                            // The stream is disposed when this block ends while the image still
-                            // came from it; the image depends on whatever the decoder kept from
-                            // it.
+                            // The stream is disposed when this block ends, so the decoded image is
+                            // copied into a bitmap that does not depend on it.
                             using (var ms = new MemoryStream())
                             {
                                 // Create ImageSaveOptions with PNG format
@@ -70,7 +69,10 @@ namespace MileNor.Core.Playbook.TemplateItem
                                 // Rewinding first is required because Save leaves the position at
                                 // the end of the stream, and decoding from there would find no
                                 // data.
-                                _thumbnail = Image.FromStream(ms);
+                                using (var decoded = Image.FromStream(ms))
+                                {
+                                    _thumbnail = new Bitmap(decoded);
+                                }
                             }
                         }
                     }

@@ -177,6 +177,7 @@ namespace MileNor.PowerPoint.Controllers
         templatePpt = presentations.Open(templateName, MsoTriState.msoTrue, MsoTriState.msoTrue, MsoTriState.msoFalse);
         var newPpt = presentations.Add(MsoTriState.msoTrue);
         System.Runtime.InteropServices.Marshal.ReleaseComObject(presentations);
+        presentations = null;
         var slides = newPpt.Slides;
         var book = new PowerPointPlayBook(newPpt);
         // The search is recursive and the wildcard matches any .ppt-family extension. With zero
@@ -218,7 +219,7 @@ namespace MileNor.PowerPoint.Controllers
         System.Runtime.InteropServices.Marshal.ReleaseComObject(slide);
         System.Runtime.InteropServices.Marshal.ReleaseComObject(slides);
         System.Runtime.InteropServices.Marshal.ReleaseComObject(newPpt);
-        System.Runtime.InteropServices.Marshal.ReleaseComObject(presentations);
+        if (presentations != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(presentations);
       }
       catch (Exception e)
       {
@@ -350,7 +351,7 @@ namespace MileNor.PowerPoint.Controllers
 
           foreach (var player in play.Defense)
           {
-            if (player.Visible) Render(slide, player, transformGroup, tg, true);
+            if (player.Visible) Render(slide, player, transformGroup, tg, true, oval);
           }
         }
 
@@ -1036,9 +1037,13 @@ namespace MileNor.PowerPoint.Controllers
         hypox -= 2 * width;
       }
 
-      // c is the number of whole humps that fit. If it is zero, no humps are drawn and the
-      // polyline is only the final point.
+      // c is the number of whole humps that fit. If none fit, a plain straight line is drawn
+      // instead.
       var c = (int)Math.Floor(hypox / width);
+      if (c < 1)
+      {
+        return CreateLineSegment(shapes, begin, end);
+      }
       var leftOrRight = 1;
       if (end.X < begin.X) leftOrRight = -1;
       var steps = 30;

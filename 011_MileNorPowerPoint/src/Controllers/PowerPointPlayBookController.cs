@@ -608,11 +608,11 @@ namespace MileNor.PowerPoint.Controllers
                 else
                 {
                     PPT.Shape shape = shapes.AddPicture(videoInfo.ImageFileName, MsoTriState.msoFalse, MsoTriState.msoTrue, 0.0f, 0.0f, -1f, -1f);
-                    // Height is passed as the rectangle's width and width as its height. The image
+                    // Width is passed as the rectangle's width and height as its height. The image
                     // rectangle below uses the same order, so SizePosition compares like with
                     // like.
-                    System.Drawing.RectangleF parentSize = new System.Drawing.RectangleF(0, 0, pageSetup.SlideHeight, pageSetup.SlideWidth);
-                    System.Drawing.RectangleF imageSize = new System.Drawing.RectangleF(0f, 0f, shape.Height, shape.Width);
+                    System.Drawing.RectangleF parentSize = new System.Drawing.RectangleF(0, 0, pageSetup.SlideWidth, pageSetup.SlideHeight);
+                    System.Drawing.RectangleF imageSize = new System.Drawing.RectangleF(0f, 0f, shape.Width, shape.Height);
                     RectangleF resizedImage = SizePosition.GetSize(parentSize, imageSize, "Center");
                     shape.LockAspectRatio = MsoTriState.msoTrue;
                     shape.Width = resizedImage.Width;
@@ -1269,7 +1269,6 @@ namespace MileNor.PowerPoint.Controllers
                 var templateSlots = TemplateHelper.GetTemplateSlots(shapes, false);
 
                 Marshal.ReleaseComObject(shapes);
-                Marshal.ReleaseComObject(slide);
 
                 foreach (var templateSlot in templateSlots)
                 {
@@ -1283,9 +1282,11 @@ namespace MileNor.PowerPoint.Controllers
                         var mediaFile = $"{fileName}-{page:00}-S{templateSlot.Key:00}{extension}";
                         var mediaPath = System.IO.Path.Combine(exportOptions.ExportFolder, mediaFile);
 
-                        System.IO.File.Copy(container.FileName, mediaPath);
+                        System.IO.File.Copy(container.FileName, mediaPath, true);
                     }
                 }
+
+                Marshal.ReleaseComObject(slide);
             }
 
             StringBuilder sb = new StringBuilder();

@@ -373,8 +373,11 @@ namespace MileNor.PowerPoint.Controllers
         public override void HideLineEnds()
         {
             var slide = GetActiveSlide();
-            SlideHelper.RemoveShapeByName(slide, "LineEndRange");
-            Marshal.ReleaseComObject(slide);
+            if (slide != null)
+            {
+                SlideHelper.RemoveShapeByName(slide, "LineEndRange");
+                Marshal.ReleaseComObject(slide);
+            }
         }
 
         private Shape GetSelectedLine()

@@ -464,9 +464,9 @@ namespace MileNor.PowerPoint.Controllers
         }
 
         /// <summary>
-        /// Returns the original shape when nothing is ungrouped or no part is named "SHADE". Once
-        /// ungrouped, the group is not rebuilt, even when neither part matches, and the original
-        /// shape reference is then still returned.
+        /// Returns the original shape when nothing is ungrouped. When the group was ungrouped but no
+        /// part is named "SHADE", or it does not have exactly two parts, the group is rebuilt and
+        /// the rebuilt group is returned.
         /// </summary>
         private Shape RemoveShade(Shape shape, ItemType type)
         {
@@ -475,8 +475,8 @@ namespace MileNor.PowerPoint.Controllers
                 && (type == ItemType.ShadeLeft || type == ItemType.ShadeRight || type == ItemType.ShadeTop || type == ItemType.ShadeBottom || (type == ItemType.ShadeCenter)))
             {
                 var ungrouped = shape.Ungroup();
-                // Only a group of exactly two shapes is handled. Larger groups are left ungrouped,
-                // and their parts are not tracked.
+                // Only a group of exactly two shapes is handled. Other groups are rebuilt as they
+                // were.
                 if (ungrouped.Count == 2)
                 {
                     var shape1 = ungrouped[1];
@@ -499,7 +499,15 @@ namespace MileNor.PowerPoint.Controllers
                     {
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(shape1);
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(shape2);
+                        result = ungrouped.Regroup();
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(shape);
                     }
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ungrouped);
+                }
+                else
+                {
+                    result = ungrouped.Regroup();
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(shape);
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(ungrouped);
                 }
             }

@@ -8,8 +8,8 @@ namespace MileNor.PowerPoint.Helpers
     {
         /// <summary>
         /// Paths over 254 characters are saved under a short temporary name and moved into place
-        /// after closing. The move must follow Close, which releases the file, and File.Move fails
-        /// if the target already exists.
+        /// after closing. The move must follow Close, which releases the file, and an existing
+        /// target is deleted first, since File.Move fails on it.
         /// </summary>
         public static void SafeSaveAsAndClose(this Presentation presentation, string fileName, PpSaveAsFileType fileFormat = PpSaveAsFileType.ppSaveAsDefault, MsoTriState embedTrueTypeFonts = MsoTriState.msoTriStateMixed)
         {
@@ -27,6 +27,8 @@ namespace MileNor.PowerPoint.Helpers
 
             if (hasFileNameTooLong)
             {
+                if (File.Exists(fileName))
+                    File.Delete(fileName);
                 File.Move(safeFileName, fileName);
             }
         }
@@ -34,6 +36,8 @@ namespace MileNor.PowerPoint.Helpers
         public static SafeFileInfo SafeOpen(this Presentations presentations, string fileName, MsoTriState readOnly = MsoTriState.msoFalse, MsoTriState untitled = MsoTriState.msoFalse, MsoTriState withWindow = MsoTriState.msoTrue)
         {
             SafeFileInfo safeFileInfo = SafeFileInfo.Create(fileName);
+            if (safeFileInfo.FileName != safeFileInfo.SafeFileName && File.Exists(fileName))
+                File.Copy(fileName, safeFileInfo.SafeFileName);
             safeFileInfo.presentation = presentations.Open(safeFileInfo.SafeFileName, readOnly, untitled, withWindow);
             return safeFileInfo;
         }
@@ -47,6 +51,8 @@ namespace MileNor.PowerPoint.Helpers
 
             if (fileInfo.FileName != fileInfo.SafeFileName)
             {
+                if (File.Exists(fileInfo.FileName))
+                    File.Delete(fileInfo.FileName);
                 File.Move(fileInfo.SafeFileName, fileInfo.FileName);
             }
         }

@@ -97,6 +97,9 @@ namespace MileNor.PowerPoint.Helpers
 
                     // MarshalオブジェクトのリリースはShapeより先に
                     Marshal.ReleaseComObject(shapeRange);
+
+                    // The group is gone, so the shape now at this index has not been checked yet
+                    shapeIndex--;
                 }
 
                 Marshal.ReleaseComObject(shape);
@@ -226,9 +229,16 @@ namespace MileNor.PowerPoint.Helpers
         {
             if (shapes != null)
             {
+                // Take the shapes first, since ungrouping changes the slide's collection
+                List<Microsoft.Office.Interop.PowerPoint.Shape> current = new List<Microsoft.Office.Interop.PowerPoint.Shape>();
+
                 for (int shapeIndex = 1; shapeIndex <= shapes.Count; shapeIndex++)
                 {
-                    Microsoft.Office.Interop.PowerPoint.Shape shape = shapes[shapeIndex];
+                    current.Add(shapes[shapeIndex]);
+                }
+
+                foreach (Microsoft.Office.Interop.PowerPoint.Shape shape in current)
+                {
 
                     if (shape.Type == Microsoft.Office.Core.MsoShapeType.msoGroup)
                     {

@@ -27,9 +27,9 @@ namespace MileNor.PowerPoint.Helpers
 
                 foreach (Models.Slot slotDataPart in slotDataPartsSlides)
                 {
-                    // The path is read from the slot, but the replacement is written to its
-                    // Container.
-                    string path = slotDataPart.FileName;
+                    // The path is read from the slot's Container, and the replacement is written
+                    // to its Container.
+                    string path = slotDataPart.Container.FileName;
 
                     if (!string.IsNullOrEmpty(path))
                     {

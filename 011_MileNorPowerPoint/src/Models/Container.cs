@@ -348,10 +348,17 @@ namespace MileNor.PowerPoint.Models
                     }
                     Marshal.ReleaseComObject(s);
                 }
+                if (shapePlay == null)
+                {
+                    shaper.Delete();
+                    Marshal.ReleaseComObject(shaper);
+                    Marshal.ReleaseComObject(shapes);
+                    return;
+                }
                 Marshal.ReleaseComObject(shaper);
 
 
-                // If no pasted shape matched, shapePlay is null and this line throws.
+                // An unmatched paste was removed and returned above, so shapePlay is set here.
                 RectangleF size = GetSize(Shape, shapePlay, fillOptions.AlignPlay);
                 // Aspect ratio is locked so that setting Width and Height keeps the drawing's
                 // proportions inside the computed box.
@@ -605,6 +612,7 @@ namespace MileNor.PowerPoint.Models
             if (Shape != null)
             {
                 string s1 = Shape.Name;
+                Dictionary<string, string> tags = TagHelper.ToDictionary(Shape.Tags);
                 Shape shapePlayB = null;
                 Shape shapePos = null;
                 if (Shape.Type == MsoShapeType.msoGroup)
@@ -646,6 +654,7 @@ namespace MileNor.PowerPoint.Models
                     Marshal.ReleaseComObject(Shape);
                     Shape = range.Group();
                     Shape.Name = s1;
+                    TagHelper.ToTags(Shape.Tags, tags);
                     Marshal.ReleaseComObject(shapes);
                 }
                 else

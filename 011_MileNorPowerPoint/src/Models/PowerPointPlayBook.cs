@@ -577,6 +577,7 @@ namespace MileNor.PowerPoint.Models
                         {
                             var range = slide.NotesPage;
                             var note = new FilenamesNotes(range);
+                            result.Add(note);
                             Marshal.ReleaseComObject(range);
                         }
                         var shapes = slide.Shapes;

@@ -289,7 +289,7 @@ namespace MileNor.PowerPoint.Models
             Rect r;
             // With motion drawn and MotionEnd off, the player stands at his pre-snap spot, where
             // the motion route starts.
-            if (player.PreSnap != null && player.PreSnap.Route != null && !motionEnd)
+            if (player.PreSnap != null && player.PreSnap.Route != null && !motionEnd && ImportOptions.DisplayMotion)
             {
                 r = player.PreSnap.ScaledBounds;
             }

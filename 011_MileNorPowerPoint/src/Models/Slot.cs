@@ -495,7 +495,7 @@ namespace MileNor.PowerPoint.Models
         private void FillPlayInfo(Microsoft.Office.Interop.Visio.Page page)
         {
             // Apply the info based on parameters.
-            if (PlayInfo.Count > 0)
+            if (PlayInfo != null && PlayInfo.Count > 0)
             {
 
                 var playInfo = page.GetPlayInfo();

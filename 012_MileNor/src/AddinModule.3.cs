@@ -121,7 +121,10 @@ namespace MileNor
             string ErrorFile = Path.Combine(DestinationPath, "ErrorLog.json");
             foreach (string fileName in files)
             {
-                Microsoft.Office.Interop.Visio.Document Source = Documents.OpenEx(fileName, (short)(VisOpenSaveArgs.visOpenHidden | VisOpenSaveArgs.visOpenDontList));
+                Microsoft.Office.Interop.Visio.Document Source = null;
+                try
+                {
+                Source = Documents.OpenEx(fileName, (short)(VisOpenSaveArgs.visOpenHidden | VisOpenSaveArgs.visOpenDontList));
                 Microsoft.Office.Interop.Visio.Pages Pages = Source.Pages;
                 // Visio collections are 1-based, so the loop runs from 1 to Count inclusive.
                 for (int page = 1; page <= Pages.Count; page++)
@@ -198,10 +201,18 @@ namespace MileNor
                     Marshal.ReleaseComObject(P);
                 }
                 Marshal.ReleaseComObject(Pages);
+                }
+                catch (Exception ex) { Errors.Add(new ExtractedSlotError { PlayBookName = Path.GetFileName(fileName), FileName = fileName, Exception = ex }); }
+                finally
+                {
+                if (Source != null)
+                {
                 if (!Source.Saved)
                     Source.Saved = true;
                 Source.Close();
                 Marshal.ReleaseComObject(Source);
+                }
+                }
             }
             // Errors are serialized as JSON. With no failures the file contains "[]".
             File.WriteAllText(ErrorFile, JsonConvert.SerializeObject(Errors));

@@ -124,7 +124,7 @@ namespace MileNor.Forms
                         // empty.
                         if (System.IO.File.Exists(library.FileName))
                         {
-                            var lvi = new ListViewItem(library.Name) {Tag = library};
+                            var lvi = new ListViewItem(library.Name) {Tag = CopyLibrary(library)};
                             lvShapeLibraries.Items.Add(lvi);
                         }
                     }
@@ -156,12 +156,20 @@ namespace MileNor.Forms
                     {
                         if (System.IO.File.Exists(library.FileName))
                         {
-                            var lvi = new ListViewItem(library.Name) {Tag = library};
+                            var lvi = new ListViewItem(library.Name) {Tag = CopyLibrary(library)};
                             lvDrawingLibraries.Items.Add(lvi);
                         }
                     }
                 }
             }
+        }
+
+        static PlayLibrary CopyLibrary(PlayLibrary library)
+        {
+            return new PlayLibrary
+            {
+                Name = library.Name, FileName = library.FileName, Order = library.Order, ZOrder = library.ZOrder
+            };
         }
 
         bool AlwaysOpenPlayEditor
@@ -404,7 +412,10 @@ namespace MileNor.Forms
                 {
                     // already at top of the list?
                     if (i == 0 || listView.Items[i - 1].Selected)
+                    {
+                        insertIndex = i + 1;
                         continue;
+                    }
 
                     // remove it and insert it at index
                     listView.Items.RemoveAt(i);
@@ -475,7 +486,10 @@ namespace MileNor.Forms
                 {
                     // Already at bottom?
                     if (i == maxIndex || listView.Items[i + 1].Selected)
+                    {
+                        insertIndex = i - 1;
                         continue;
+                    }
 
                     // remove it and insert it at index
                     listView.Items.RemoveAt(i);

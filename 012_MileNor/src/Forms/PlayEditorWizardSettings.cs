@@ -399,22 +399,31 @@ namespace MileNor.Forms
 
     private void buttonTopConfig_Click(object sender, EventArgs e)
     {
-      MoveToTop(lvSettings);
+      MoveSettings(MoveToTop);
     }
 
     private void buttonUpConfig_Click(object sender, EventArgs e)
     {
-      MoveUp(lvSettings);
+      MoveSettings(MoveUp);
     }
 
     private void buttonDownConfig_Click(object sender, EventArgs e)
     {
-      MoveDown(lvSettings);
+      MoveSettings(MoveDown);
     }
 
     private void buttonBottomConfig_Click(object sender, EventArgs e)
     {
-      MoveToBottom(lvSettings);
+      MoveSettings(MoveToBottom);
+    }
+
+    private void MoveSettings(Action<ListView> move)
+    {
+      // Rows change index while moving, so the shown libraries are stored before the move.
+      StoreSettingValues(selectedSetting);
+      storeValues = false;
+      move(lvSettings);
+      storeValues = true;
     }
 
     /// <summary>
@@ -743,6 +752,7 @@ namespace MileNor.Forms
 
               // Selecting the new row loads its libraries without writing lvSelected back into
               // selectedSetting.
+              StoreSettingValues(selectedSetting);
               storeValues = false;
               lvSettings.Items[idx].Selected = true;
               lvSettings.Items[idx].BeginEdit();
@@ -765,6 +775,7 @@ namespace MileNor.Forms
 
     private void btnExport_Click(object sender, EventArgs e)
     {
+      StoreSettingValues(selectedSetting);
       var wiz = GetConfigurationSettings(GetSelectedSettingIndex());
       if (wiz != null)
       {

@@ -103,16 +103,16 @@ namespace MileNor.Forms
         }
 
         /// <summary>
-        /// Depth-first search that returns the first node whose tag is a GamePlan with a matching
+        /// Depth-first search that returns the first node whose tag is a GameplanSummary with a matching
         /// id, or null when none matches.
         /// </summary>
         private TreeNode FindNode(TreeNodeCollection nodes, string id)
         {
             foreach (TreeNode node in nodes)
             {
-                if (node.Tag is GamePlan gamePlan)
+                if (node.Tag is GameplanSummary summary)
                 {
-                    if (gamePlan.Id == id)
+                    if (summary.Id == id)
                     {
                         return node;
                     }

@@ -114,7 +114,7 @@ namespace MileNor.Helpers
                         retVal.SourceType = SourceType.Visio;
                         retVal.PlaySettings = playSettings;
                         retVal.ParserSettings = parserSettings;
-                        retVal.GAESettings = exportGAESettings;
+                        retVal.GAESettings = gaeSettings;
                         retVal.GAEDrillNotes = drillSettings;
                         retVal.WRSettings = Visio.Helpers.PlayHelper.GetWRSettings(page);
                         Marshal.ReleaseComObject(page);
@@ -243,8 +243,8 @@ namespace MileNor.Helpers
                 Microsoft.Office.Interop.PowerPoint.Presentations presentations = appController.PowerPointApp.Presentations;
                 presentation = presentations.Open(newPlayFileNameAndPath, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse);
                 Microsoft.Office.Interop.PowerPoint.Slides oSlides = presentation.Slides;
-                // If the presentation has no slides, retVal stays null and the retVal.Error check
-                // after the finally block throws a NullReferenceException.
+                // If the presentation has no slides, retVal stays null and null is returned, as
+                // the Visio export does for a document with no pages.
                 if (oSlides != null && oSlides.Count > 0)
                 {
                     // PowerPoint interop slides are 1-based, while the Aspose collection below is
@@ -265,7 +265,7 @@ namespace MileNor.Helpers
                     retVal.SourceType = SourceType.PowerPoint;
                     retVal.PlaySettings = playSettings;
                     retVal.ParserSettings = parserSettings;
-                    retVal.GAESettings = exportGAESettings;
+                    retVal.GAESettings = gaeSettings;
                     retVal.GAEDrillNotes = drillSettings;
                     retVal.WRSettings = PowerPoint.Helpers.PlayHelper.GetWRSettings(slide);
                     Marshal.ReleaseComObject(slide);
@@ -290,7 +290,7 @@ namespace MileNor.Helpers
                 }
             }
 
-            if (retVal.Error == null)
+            if (retVal != null && retVal.Error == null)
             {
                 // Write the file as an SVG
                 try
@@ -365,7 +365,7 @@ namespace MileNor.Helpers
                     svgPage.SourceType = SourceType.PowerPoint;
                     svgPage.PlaySettings = playSettings;
                     svgPage.ParserSettings = parserSettings;
-                    svgPage.GAESettings = exportGAESettings;
+                    svgPage.GAESettings = gaeSettings;
                     svgPage.GAEDrillNotes = drillSettings;
                     svgPage.WRSettings = wrSettings;
                     retVal.Add(svgPage);

@@ -193,6 +193,7 @@ namespace MileNor
                 // exist, so a failed copy leaves it in place.
                 if (!File.Exists(settingsFilePath) && File.Exists(settingsFilePathOLD))
                 {
+                    Directory.CreateDirectory(settingsPath);
                     File.Copy(settingsFilePathOLD, settingsFilePath);
                     if (File.Exists(settingsFilePath))
                     {

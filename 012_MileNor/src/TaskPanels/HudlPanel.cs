@@ -391,9 +391,9 @@ namespace MileNor.TaskPanels
           foreach (var twoPlay in playData)
           {
             // Play ids are embedded in a DataTable.Select filter literal, so each single quote is
-            // doubled. For example, an id of O'Neil becomes the filter jalritec.playid='O''Neil'.
+            // doubled. For example, an id of O'Neil becomes the filter [jalritec.playid]='O''Neil'.
             // Without the doubling, the quote would end the literal early.
-            var dtRows = playDataTable.Select($"jalritec.playid='{twoPlay.PlayId?.Replace("'", "''")}'");
+            var dtRows = playDataTable.Select($"[jalritec.playid]='{twoPlay.PlayId?.Replace("'", "''")}'");
             if (dtRows != null)
             {
               foreach (var dtRow in dtRows)

@@ -584,6 +584,10 @@ namespace MileNor.TaskPanels
                         }
                         else
                         {
+                            if (fileHelper.IsRemoteFile)
+                            {
+                                Core.LearnToWin.LearnToWinAPIService.DownloadFile(fileHelper);
+                            }
                             playBookController.AddPlayToNextEmptySlot(fileHelper);
                         }
                         // DoEvents lets the pane repaint and process input between plays during a
@@ -1511,7 +1515,10 @@ namespace MileNor.TaskPanels
                     // Overwrite is allowed because the dialog itself handles confirmation of
                     // existing names. Choosing the source file's own name gives newFileName equal
                     // to the source path.
-                    File.Copy(fileName, saveFileDialog.FileName, true);
+                    if (!string.Equals(Path.GetFullPath(fileName), Path.GetFullPath(saveFileDialog.FileName), StringComparison.OrdinalIgnoreCase))
+                    {
+                        File.Copy(fileName, saveFileDialog.FileName, true);
+                    }
                     newFileName = saveFileDialog.FileName;
                     retVal = true;
                 }
@@ -1576,6 +1583,10 @@ namespace MileNor.TaskPanels
                                 if (MessageBox.Show($"The File {newFileName} already exists, do you want to overwrite it?",
                                   "MileNor", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
                                 {
+                                    if (!string.Equals(newFile, fileHelper.FullName, StringComparison.OrdinalIgnoreCase))
+                                    {
+                                        File.Delete(newFile);
+                                    }
                                     RenameSelectedItem(newFile);
                                 }
                             }

@@ -1233,6 +1233,8 @@ namespace MileNor.TaskPanels
         {
             // SelectedItem can be null after Items.Clear in Load2MWSettingsCombo raises this
             // event.
+            if (toolStripComboBox2MWSelectedSetting.SelectedItem == null)
+                return;
             Settings.Default.TwoMinuteWarningSettings.SelectedPlayDiagramSetting = toolStripComboBox2MWSelectedSetting.SelectedItem.ToString();
             Settings.Default.Save();
         }

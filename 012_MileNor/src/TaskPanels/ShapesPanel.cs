@@ -256,9 +256,9 @@ namespace MileNor.TaskPanels
                     }
                     // Images from several libraries can differ in size, so the image lists use the
                     // largest width and the largest height in each size class. For example, widths
-                    // 64 and 96 with heights 80 and 48 give 96x80. Max throws if there are no
-                    // libraries.
-                    if (checkBoxSearchAll.Checked)
+                    // 64 and 96 with heights 80 and 48 give 96x80. This branch only runs when there
+                    // is at least one library.
+                    if (checkBoxSearchAll.Checked && CurrentLibraries.Any())
                     {
                         var libraries = CurrentLibraries;
                         var maxLargeWidth = libraries.Max(x => x.LargeImageSize.Width);
@@ -269,11 +269,14 @@ namespace MileNor.TaskPanels
                         var maxSmallHeight = libraries.Max(x => x.SmallImageSize.Height);
                         LoadImageLists(items, new Size(maxLargeWidth, maxLargeHeight), new Size(maxMediumWidth, maxMediumHeight), new Size(maxSmallWidth, maxSmallHeight));
                     }
+                    else if (SelectedLibrary != null)
+                    {
+                        var library = SelectedLibrary;
+                        LoadImageLists(items, library.LargeImageSize, library.MediumImageSize, library.SmallImageSize);
+                    }
 
-                    // ImageIndex is the item's position in the filtered list. This only matches
-                    // the image lists when they were rebuilt from the same filtered list, as in
-                    // the all-libraries branch. In the single-library case, the image lists still
-                    // hold the library's full item order.
+                    // ImageIndex is the item's position in the filtered list. This matches the
+                    // image lists because they were rebuilt from the same filtered list above.
                     for (int i = 0; items != null && i < items.Count; i++)
                     {
                         lvItemsToAdd.Items.Add(new ListViewItem(items[i].Name) { ImageIndex = i, Tag = items[i] });
@@ -290,8 +293,8 @@ namespace MileNor.TaskPanels
 
         /// <summary>
         /// Wizard counterpart of Assistant_Idled. It filters only the current wizard library and
-        /// never rebuilds the wizard image lists, so ImageIndex is the position in the filtered
-        /// list.
+        /// rebuilds the wizard image lists from the filtered list, so ImageIndex is the position
+        /// in the filtered list.
         /// </summary>
         private void AssistantWizard_Idled(object sender, System.EventArgs e)
         {
@@ -312,6 +315,9 @@ namespace MileNor.TaskPanels
                             items = items.Where(x => !string.IsNullOrEmpty(x.Name) && x.Name.IndexOf(token, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
                         }
                     }
+
+                    var wizardLibrary = _playEditorController.CurrentWizardLibrary;
+                    LoadWizardImageLists(items, wizardLibrary.LargeImageSize, wizardLibrary.MediumImageSize, wizardLibrary.SmallImageSize);
 
                     for (int i = 0; i < items.Count; i++)
                     {

@@ -11,6 +11,24 @@ namespace MileNor.Tests.Libs
 {
     public class PowerPointFileTests
     {
+        // A slide show keeps its own format when its paths are rewritten, so PowerPoint still opens
+        // it under its .ppsx name.
+        [Fact]
+        public void UpdateFilePathTags_KeepsASlideShowASlideShow()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "MileNorTests", "Libs", "Playbook.ppsx");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (var pres = new Presentation())
+            {
+                pres.Slides[0].Shapes.AddAutoShape(ShapeType.Rectangle, 10, 10, 100, 50).CustomData.Tags.Add("User.MileNorFileName", @"C:\Plays\Trips.pptx");
+                pres.Save(path, SaveFormat.Ppsx);
+            }
+
+            Assert.Equal(1, PlaybookFileMetadataRewriter.UpdateFilePathTags(path, p => p.Replace(@"C:\Plays", @"D:\Archive")));
+            using (var doc = PresentationDocument.Open(path, false))
+                Assert.Equal(DocumentFormat.OpenXml.PresentationDocumentType.Slideshow, doc.DocumentType);
+        }
+
         // The archive job rewrites the file paths stored in a playbook's shape tags, nested groups
         // included, and saves the .pptx; the saved file is read back with the Open XML SDK.
         [Fact]

@@ -952,18 +952,20 @@ namespace MileNor.PowerPoint.Helpers
                 }
             }
 
-            // The Begin/End site values are recorded but never used to reconnect here; this loop
-            // only releases the COM references.
+            // The recorded Begin/End sites are reconnected here before the COM references are
+            // released.
             foreach (var item in states)
             {
                 if (item.Format != null)
                 {
                     if (item.BeginShape != null)
                     {
+                        item.Format.BeginConnect(item.BeginShape, item.BeginSite);
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(item.BeginShape);
                     }
                     if (item.EndShape != null)
                     {
+                        item.Format.EndConnect(item.EndShape, item.EndSite);
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(item.EndShape);
                     }
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(item.Format);

@@ -371,6 +371,24 @@ namespace MileNor.Tests.Playbook
             });
         }
 
+        // A6 on a play added to a page turned over: a route glued to its player and its target
+        // stays glued, at the same connection sites, once the play is flipped.
+        [Fact]
+        public void A6_FlippedPlayKeepsItsConnectorsGlued()
+        {
+            var slide = new PP.Application().Presentations.Add().Slides.Add(1, PP.PpSlideLayout.ppLayoutBlank);
+            var player = slide.Shapes.AddShape(Microsoft.Office.Core.MsoAutoShapeType.msoShapeOval, 100, 100, 20, 20);
+            var target = slide.Shapes.AddShape(Microsoft.Office.Core.MsoAutoShapeType.msoShapeRectangle, 300, 100, 20, 20);
+            var route = slide.Shapes.AddLine(120, 110, 300, 110);
+            route.ConnectorFormat.BeginConnect(player, 3);
+            route.ConnectorFormat.EndConnect(target, 1);
+
+            slide.FlipPlay(new SizeF(960, 540), true, false);
+
+            Assert.Equal((player, 3), (route.ConnectorFormat.BeginConnectedShape, route.ConnectorFormat.BeginConnectionSite));
+            Assert.Equal((target, 1), (route.ConnectorFormat.EndConnectedShape, route.ConnectorFormat.EndConnectionSite));
+        }
+
         // A7 Catapult drawings: behind the Catapult extension's check (the controller registered
         // as Startup does under it), a drawing's play data is read again from Catapult by its
         // LANTATRA play id; with Catapult not set up, it says so.

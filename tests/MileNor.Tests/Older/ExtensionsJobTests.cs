@@ -99,6 +99,23 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // B10: JALRITEC's Flip in PowerPoint keeps a route glued to its player, at the same connection site.
+        [Fact]
+        public void JalritecFlipKeepsConnectorsGlued()
+        {
+            using (var jobs = new OlderJobs(App("powerpoint")))
+            {
+                var shapes = ((Application)jobs.Host.App.Application).ActivePresentation.Slides[1].Shapes;
+                var player = shapes.AddShape(MsoAutoShapeType.msoShapeOval, 100, 100, 20, 20);
+                var route = shapes.AddLine(120, 110, 300, 110);
+                route.ConnectorFormat.BeginConnect(player, 3);
+
+                jobs.Click("adxRibbonButtonJALRITECExtensionsFlip");
+
+                Assert.Equal((player, 3), (route.ConnectorFormat.BeginConnectedShape, route.ConnectorFormat.BeginConnectionSite));
+            }
+        }
+
         // B10: with a line selected, JALRITEC's Swap Ends, View Ends, Flip and Settings are enabled, as Go Army Edge's are.
         [Theory]
         [InlineData("powerpoint")]

@@ -7,6 +7,22 @@ namespace MileNor.Tests.Office
 {
     public class VisioPageCopyTests
     {
+        // A page of a metric drawing (its page scale in millimetres) is measured in points all the
+        // same: 8.5 x 11 in gives 612 x 792 pt.
+        [Fact]
+        public void GetPointSizeF_OfAMetricPage_GivesPoints()
+        {
+            var app = new Application();
+            app.Documents.Add("");
+            var page = app.ActivePage;
+            page.PageSheet.CellsU["PageScale"].FormulaU = "10 mm";
+
+            var size = page.GetPointSizeF();
+
+            Assert.Equal(612f, size.Width, 1);
+            Assert.Equal(792f, size.Height, 1);
+        }
+
         // A play page copied onto a playbook page: its shapes land at the same place with their
         // text, and the page's play properties go with them.
         [Fact]

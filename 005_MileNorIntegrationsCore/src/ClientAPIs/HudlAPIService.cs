@@ -66,8 +66,8 @@ namespace MileNor.Integrations.Core.ClientAPIs
         public string Username => _token?.Username;
 
         /// <summary>
-        /// Switching team drops the cached columns, column sets and upload config so that they
-        /// load again for the new team.
+        /// Switching team drops the cached angles, columns, column sets and upload config so that
+        /// they load again for the new team.
         /// </summary>
         public string TeamId
         {
@@ -75,6 +75,7 @@ namespace MileNor.Integrations.Core.ClientAPIs
             set
             {
                 if (_token != null) _token.TeamId = value;
+                _angles = null;
                 _columns = null;
                 _columnSets = null;
                 _uploadConfig = null;

@@ -30,6 +30,27 @@ namespace MileNor.Tests.Playbook
         }
 
         [Fact]
+        public void OffenseFilterLeavesOutKickoffs()
+        {
+            var filters = new[] { new LibraryFilter { Column = "ODK", Values = { V("O", 0.9) } } };
+
+            var filter = PlaySearchComposer.FiltersFromResponse(filters, new[] { "ODK" }, null, null);
+
+            Assert.True(filter.Matches(new Dictionary<string, string> { { "ODK", "O" } }, null));
+            Assert.False(filter.Matches(new Dictionary<string, string> { { "ODK", "Kickoff" } }, null));
+        }
+
+        [Fact]
+        public void DefensivePersonnelFilterFindsThePlaysDefensivePersonnel()
+        {
+            var filters = new[] { new LibraryFilter { Column = "def_personnel", Values = { V("Nickel", 0.9) } } };
+
+            var filter = PlaySearchComposer.FiltersFromResponse(filters, new[] { "def_personnel" }, null, null);
+
+            Assert.True(filter.Matches(new Dictionary<string, string> { { "play.defense.personnel", "Nickel" } }, null));
+        }
+
+        [Fact]
         public void ExactMatchesLeadThenRelevantRanksThenLocalHits()
         {
             var hits = new[]

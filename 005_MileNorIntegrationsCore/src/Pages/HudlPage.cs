@@ -57,6 +57,7 @@ namespace MileNor.Integrations.Core.Pages
         /// and the playlist name for adds, uploads and exports.
         /// </summary>
         FolderDataHudl _currentPlaylist = null;
+        TreeListNode _currentPlaylistNode = null;
         /// <summary>
         /// Parent of the loaded playlist, or the last selected folder without plays. It is passed
         /// to the upload forms.
@@ -253,7 +254,7 @@ namespace MileNor.Integrations.Core.Pages
 
         void RefreshGridData()
         {
-            LoadGridData(_currentPlaylist, hudlTreeListControl.SelectedNode);
+            LoadGridData(_currentPlaylist, _currentPlaylistNode);
         }
 
         /// <summary>
@@ -271,6 +272,7 @@ namespace MileNor.Integrations.Core.Pages
                 if (folder.HasPlays)
                 {
                     _currentPlaylist = folder;
+                    _currentPlaylistNode = node;
                     // Null when there is no node, when the node is a root, or when the parent's
                     // Tag is not a FolderDataHudl.
                     _currentFolder = node?.ParentNode?.Tag as FolderDataHudl;

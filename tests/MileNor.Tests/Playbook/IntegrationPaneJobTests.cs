@@ -164,6 +164,38 @@ namespace MileNor.Tests.Playbook
             }
         }
 
+        // A17 Hudl: a folder that also holds subfolders shows its cutups once expanded, and only once when expanded again.
+        [Fact]
+        public void HudlPageShowsTheCutupsOfAFolderThatHasSubfolders()
+        {
+            using (var server = new MileNor.Servers.HostServer())
+            {
+                var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/";
+                server.Start("Hudl", url);
+                Post(url, team => "folders/" + team, "{\"id\":\"f7\",\"name\":\"Offense\",\"subFolder\":[{\"id\":\"f8\",\"name\":\"Red Zone\"}]}");
+                Post(url, team => "folders/" + team + "/details/f7", "[{\"id\":\"c1\",\"name\":\"Week 1 Passing\",\"hasPlays\":true}]");
+                var host = PaneJobTests.Start(new PowerPointApp());
+                System.Windows.Forms.Application.Idle += CloseForms;
+                try
+                {
+                    RegisterHudl(url);
+                    ServiceRegistry.Get<IIntegrationUIController>().Show(MileNor.Core.Enums.ExtensionTypes.Hudl);
+                    var page = All(PaneJobTests.Pane<MileNor.Playbook.Addin.Taskpanes.IntegrationTaskPane>(host)).OfType<MileNor.Integrations.Core.Pages.HudlPage>().Single();
+                    var tree = All(page).OfType<DevExpress.XtraTreeList.TreeList>().First();
+                    var offense = tree.GetNodeList().Single(n => (string)n.GetValue(0) == "Offense");
+                    offense.Expanded = true;
+                    offense.Expanded = false;
+                    offense.Expanded = true;
+                    Assert.Equal(new[] { "Red Zone", "Week 1 Passing" }, offense.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Select(n => (string)n.GetValue(0)));
+                }
+                finally
+                {
+                    System.Windows.Forms.Application.Idle -= CloseForms;
+                    PaneJobTests.Stop();
+                }
+            }
+        }
+
         // A17 cutup generator: its show (signed in and loaded, as its UI controller does once licensed) shows its page,
         // the first time and after it was hidden; the integrations' views then share its pane, one a window (in Visio too).
         [Theory]

@@ -48,7 +48,7 @@ namespace MileNor.PowerPoint.Helpers
                 var shape = shapes[i];
                 // The row-type check runs before the bounds test and ends the iteration, so
                 // infinite lines are removed even when they cross the page.
-                if (shape.get_RowType(pageRow, 1) == infiniteLine)
+                if (shape.get_RowCount(pageRow) > 1 && shape.get_RowType(pageRow, 1) == infiniteLine)
                 {
                     shapesToRemove.Add(shape);
                     continue;

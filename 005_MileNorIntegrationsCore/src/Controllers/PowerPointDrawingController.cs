@@ -195,12 +195,12 @@ namespace MileNor.Integrations.Core.Controllers
                                         DrawShade(
                                             player,
                                             shapes,
-                                            settings.MotionAtEnd,
+                                            settings.MotionAtEnd || !settings.DisplayMotion,
                                             playerOptions,
                                             shadeColor);
                                     }
 
-                                    DrawPlayer(player, shapes, settings.MotionAtEnd, playerOptions, shadeGlyph);
+                                    DrawPlayer(player, shapes, settings.MotionAtEnd || !settings.DisplayMotion, playerOptions, shadeGlyph);
 
                                     if (!FastPath)
                                     {

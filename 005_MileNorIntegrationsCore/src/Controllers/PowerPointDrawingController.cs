@@ -1350,13 +1350,13 @@ namespace MileNor.Integrations.Core.Controllers
                             arrowType = MsoArrowheadStyle.msoArrowheadTriangle;
                         }
 
-                        // The arrowhead goes on the last drawn piece. With an empty figure nothing
-                        // is styled.
+                        // The arrowhead goes on the end of the last drawn piece or the beginning of
+                        // the first. With an empty figure nothing is styled.
                         if (addedLinesCurves.Count > 0)
                         {
-                            // `end` picks which end of the last piece carries the head. Motion
-                            // routes pass false when motion is not drawn at the end, so the head
-                            // marks the pre-snap start.
+                            // `end` picks the route's end or its beginning for the head. Motion
+                            // routes pass false when motion is drawn at the end, so the head
+                            // marks the start of the reversed route.
                             if (end)
                             {
                                 var kewl = addedLinesCurves.Last();
@@ -1364,7 +1364,7 @@ namespace MileNor.Integrations.Core.Controllers
                             }
                             else
                             {
-                                var kewl = addedLinesCurves.Last();
+                                var kewl = addedLinesCurves.First();
                                 kewl.SetBeginArrowType(arrowType);
                             }
                         }

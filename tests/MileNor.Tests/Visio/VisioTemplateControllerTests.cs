@@ -7,6 +7,27 @@ namespace MileNor.Tests.Visio
 {
     public class VisioTemplateControllerTests
     {
+        // Template Editor's Apply on a grouped shape that is not a container tags the group as it
+        // tags any shape.
+        [Fact]
+        public void Apply_TagsSelectedGroupThatIsNoContainer()
+        {
+            var app = new Application();
+            app.Documents.Add("");
+            app.ActivePage.DrawRectangle(1, 1, 2, 2);
+            app.ActivePage.DrawRectangle(3, 1, 4, 2);
+            app.ActiveWindow.SelectAll();
+            var group = app.ActiveWindow.Selection.Group();
+            app.ActiveWindow.Select(group, (short)VisSelectArgs.visSelect);
+            ITemplateController controller = new VisioTemplateController(app, null, null);
+            controller.SelectionChanged(app.ActiveWindow);
+
+            controller.Apply("2", "Hudl", "Down");
+
+            Assert.Equal("Down:2", group.Text);
+            Assert.Equal("2", controller.ActiveGroupNo);
+        }
+
         // Template Editor's Apply: the selected shape is tagged with its source type and group
         // number, labelled "extended:group", and the ribbon reads the tag back split at the prefix.
         [Fact]

@@ -86,6 +86,24 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // B1 in Visio: after the Template Editor, Toggle Panel shows the main mode alone, in a window opened then too.
+        [Fact]
+        public void B1_TogglePanelAfterTemplate_OpensNewWindowsWithoutTheTemplatePanelInVisio()
+        {
+            using (var older = new Older(new VisioApp()))
+            {
+                var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
+                older.Click("adxRibbonButtonTemplate");
+                older.Click("adxRibbonButtonToggle");
+
+                app.Documents.Add("");
+
+                Assert.True(Shown(older, "MainPanel"));
+                Assert.False(Shown(older, "TemplatePanel"));
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
         // B2 Licence notices: Licensing (offered to the unlicensed copy) asks the licence server, whose stand-in
         // refuses, and says so; the expiry notice shows the licence's message; Hide Me hides itself.
         [Fact]
@@ -284,6 +302,31 @@ namespace MileNor.Tests.Older
                 older.Click("adxRibbonButtonAddTemplate");
                 older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
                 Assert.Equal(new[] { "7", "8" }, new[] { 2, 3 }.Select(i => drawing.Pages[i].Shapes["Plain.2"].Text));
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
+        // B3 in Visio with lettering: a start letter is kept with the drawing as its number, so after switching to another
+        // drawing and back the plays are numbered on from it.
+        [Fact]
+        public void B3_StartLetter_SurvivesSwitchingWindowsInVisio()
+        {
+            using (var older = new Older(new VisioApp()))
+            {
+                var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
+                var playbook = app.ActiveWindow;
+                var drawing = app.ActiveDocument;
+                var play = AddVisioPlay(older.Jobs, older.Folder);
+                older.Control<ADXRibbonCheckBox>("adxRibbonCheckBoxUseLettering").Pressed = true;
+                older.Control<ADXRibbonEditBox>("adxRibbonEditBoxStartNumber").Change("C");
+                app.Documents.Add("").Pages[1].DrawRectangle(1, 1, 2, 2);
+                app.ActiveWindow.SelectAll();
+                playbook.Activate();
+                playbook.Select(playbook.Page.Shapes[1], (short)Microsoft.Office.Interop.Visio.VisSelectArgs.visSelect);
+
+                older.Click("adxRibbonButtonAddTemplate");
+                older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+                Assert.Equal(new[] { "3", "4" }, new[] { 2, 3 }.Select(i => drawing.Pages[i].Shapes["Plain.2"].Text));
                 Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
             }
         }

@@ -310,9 +310,9 @@ namespace MileNor.PlayEditor.Office.Visio
 
 					var libraryShapes = shapes.Cast<Shape>();
 					var maxSize = libraryShapes.ToArray().GetMaxSize();
-					var unitsOfMeasurement = page.GetMeasurementUnits();
-					var width = this._application.UnitToPoint(maxSize.Width, unitsOfMeasurement);
-					var height = this._application.UnitToPoint(maxSize.Height, unitsOfMeasurement);
+					// GetMaxSize gives inches (the internal unit), whatever the page's unit.
+					var width = this._application.UnitToPoint(maxSize.Width, "in");
+					var height = this._application.UnitToPoint(maxSize.Height, "in");
 					// Icons are scaled against a square whose side is the larger of the widest and
 					// tallest shape, converted to points.
 					var maxSquareSideInches = Math.Max(width, height);

@@ -307,6 +307,38 @@ namespace MileNor.Tests.Playbook
             }
         }
 
+        // The integration pages' play grid: sorted by side, then by the most frequent formation; when the side's sort is
+        // cleared, the formations stay sorted by how often they occur.
+        [Fact]
+        public void PlayGridKeepsItsFrequencySortWhenTheSortBeforeItIsCleared()
+        {
+            using (var form = new Form())
+            {
+                var grid = new MileNor.Core.Controls.FrequencyGridControl { Dock = DockStyle.Fill };
+                form.Controls.Add(grid);
+                form.Show();
+                var columnSet = new MileNor.Core.Models.Settings.JALRITECColumnSet { Name = "Scout" };
+                columnSet.Columns.Add(new MileNor.Core.Models.Settings.JALRITECColumnSet.JALRITECColumn { Name = "ODK", TemplateName = "odk" });
+                columnSet.Columns.Add(new MileNor.Core.Models.Settings.JALRITECColumnSet.JALRITECColumn { Name = "Formation", TemplateName = "formation" });
+                grid.ApplyColumnSet(columnSet);
+                var table = new System.Data.DataTable();
+                table.Columns.Add("odk");
+                table.Columns.Add("formation");
+                foreach (var row in new[] { "O Ace", "O Trips", "D Trips", "D Trips" })
+                    table.Rows.Add(row.Split(' '));
+                grid.SetData(table);
+                var state = new MileNor.Core.Controls.GridState();
+                state.SortSettings.Add(new MileNor.Core.Controls.SortSetting { FieldName = "odk", SortOrder = DevExpress.Data.ColumnSortOrder.Ascending });
+                state.SortSettings.Add(new MileNor.Core.Controls.SortSetting { FieldName = "formation", SortOrder = DevExpress.Data.ColumnSortOrder.Descending, IsFrequency = true });
+                grid.SetState(state);
+
+                // The column menu's Clear Sorting on ODK.
+                grid.MainView.Columns["odk"].SortOrder = DevExpress.Data.ColumnSortOrder.None;
+
+                Assert.Equal(new[] { "Trips", "Trips", "Trips", "Ace" }, Enumerable.Range(0, grid.MainView.DataRowCount).Select(i => (string)grid.MainView.GetDataRow(i)["formation"]));
+            }
+        }
+
         // The play selector's AI page: the user searches the play library (indexed as Startup does under the PlayIndex
         // extension; the AI model stand-in ranks the results) and asks Explain: the page asks the AI model about the
         // results it shows. (Showing the answer reads Control.DeviceDpi, which Mono's WinForms lacks: followed through the code.)

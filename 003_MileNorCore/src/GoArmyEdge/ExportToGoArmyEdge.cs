@@ -212,24 +212,24 @@ namespace MileNor.Core.GoArmyEdge
                 var count = 0;
                 var distanceX = 0.0;
 
-                // prevX is set from the first OL only, so distanceX sums each later OL's distance
-                // from that first one. It is then divided by the count including the first. OL at
-                // X 100, 120, 140, 160 and 180 give 200 / 5 = 40, so xScale = 1.5 / 40 = 0.0375.
-                // With no OL the result is NaN; with one OL it is infinity.
-                foreach (var player in players.Where(x => x.PlayerPosition == PlayerPositionType.OL))
+                // The OL are taken from left to right, and distanceX sums each one's distance from
+                // its neighbour. OL at X 100, 120, 140, 160 and 180 give 80 / 4 = 20, so
+                // xScale = 1.5 / 20 = 0.075. With fewer than two OL the field width is used.
+                foreach (var player in players.Where(x => x.PlayerPosition == PlayerPositionType.OL).OrderBy(x => x.Center.X))
                 {
                     count++;
                     if (prevX >= 0)
                     {
                         distanceX = distanceX + Math.Abs(player.Center.X - prevX);
                     }
-                    else
-                    {
-                        prevX = player.Center.X;
-                    }
+                    prevX = player.Center.X;
                 }
 
-                var avgPlayerXDistance = distanceX / count;
+                if (count < 2)
+                {
+                    return CalculateScale(players, ExportScaleType.ByField, bounds);
+                }
+                var avgPlayerXDistance = distanceX / (count - 1);
                 xScale = 1.5 / avgPlayerXDistance;
                 // The vertical scale is always 1.4 times the horizontal one in this mode.
                 yScale = 1.4 * xScale;

@@ -143,9 +143,10 @@ namespace MileNor.Core.PlayParser
                 var intersectingLines = lines.Where(x => player.Bounds.IntersectsWith(x.StartRect)).ToList();
                 foreach (var line in intersectingLines)
                 {
-                    // Both tests must pass. This player must be the nearest player to the line
-                    // start, and the start must not be read as the continuation of another line.
-                    if (IsClosestPlayer(player, line, otherPlayers) && LineIsClosestPlayer(line, player, lines))
+                    // The line must not have been linked already by an earlier recursion, and both
+                    // tests must pass. This player must be the nearest player to the line start,
+                    // and the start must not be read as the continuation of another line.
+                    if (lines.Contains(line) && IsClosestPlayer(player, line, otherPlayers) && LineIsClosestPlayer(line, player, lines))
                     {
                         var node = player.RouteTree.Children.Add(new TreeNode<TreeRoute>(new TreeRoute(line, line.IsDashed ? RouteType.PostSnapOption : RouteType.PostSnap)));
                         node.Value.StartPoint = player.Center;

@@ -58,13 +58,14 @@ namespace MileNor.Integrations.Core.ClientAPIs
         public bool IsConnected => _token != null;
         public string Username { get; private set; }
 
-        /// <summary>Columns and column sets are per team, so a new team drops them.</summary>
+        /// <summary>Angles, columns and column sets are per team, so a new team drops them.</summary>
         public string TeamId
         {
             get { return _teamId; }
             set
             {
                 _teamId = value;
+                _angles = null;
                 _columns = null;
                 _columnSets = null;
             }

@@ -157,6 +157,33 @@ namespace MileNor.Tests.Playbook
             }
         }
 
+        // Rendering a saved deck to pictures (as the transposed export renders its temporary deck)
+        // closes the hidden presentation it opened.
+        [Fact]
+        public void PictureExportOfAFileClosesTheDeckItOpened()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a9p-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = Start("ppt");
+            try
+            {
+                var app = (Ppt.Application)host.App.Application;
+                var deck = app.Presentations.Add();
+                deck.Slides.Add(1, Ppt.PpSlideLayout.ppLayoutBlank);
+                var file = Path.Combine(folder, "Plays.pptx");
+                deck.SaveAs(file);
+                deck.Close();
+                var open = app.Presentations.Count;
+
+                foreach (var png in ServiceRegistry.ExportService.FileToPngs(file)) File.Delete(png);
+                Assert.Equal(open, app.Presentations.Count);
+            }
+            finally
+            {
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
+
         // A9 (and A13's export) with Transpose to Template: plays kept two a slide or page, exported into a one-slot
         // template with the notes (page names) for file names, give one file a play, named for the play it holds.
         [Theory]

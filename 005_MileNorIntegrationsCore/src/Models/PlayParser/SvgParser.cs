@@ -291,21 +291,21 @@ namespace MileNor.Integrations.Core.Models.PlayParser
 
                 foreach (var p in parsedClosed.RunningBacks)
                 {
-                    if (p.Center.Y > los * normalizer)
+                    if (p.Center.Y * normalizer > los * normalizer)
                     {
                         playerList.Add(CreatePlayer("SkilledPos", Enums.PlayerPositionType.RB, parsedClosed.Side, p, PlayType.Offense));
                     }
                 }
                 foreach (var p in parsedClosed.TightEnds)
                 {
-                    if (p.Center.Y > los * normalizer)
+                    if (p.Center.Y * normalizer > los * normalizer)
                     {
                         playerList.Add(CreatePlayer("SkilledPos", Enums.PlayerPositionType.TE, parsedClosed.Side, p, PlayType.Offense));
                     }
                 }
                 foreach (var p in parsedClosed.WideReceivers)
                 {
-                    if (p.Center.Y > los * normalizer)
+                    if (p.Center.Y * normalizer > los * normalizer)
                     {
                         playerList.Add(CreatePlayer("SkilledPos", Enums.PlayerPositionType.WR, parsedClosed.Side, p, PlayType.Offense));
                     }

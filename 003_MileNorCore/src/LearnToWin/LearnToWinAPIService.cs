@@ -105,7 +105,7 @@ namespace MileNor.Core.LearnToWin
             {
                 Error error = JsonConvert.DeserializeObject<Error>(irestResponse.Content);
                 MessageHandler.HandleException("L2W",
-                    "Error getting Folders from LearnToWin Account: " + error.Message, null, false);
+                    "Error getting Folders from LearnToWin Account: " + (error?.Message ?? irestResponse.ErrorMessage), null, false);
                 // Null signals failure, and the error has already been reported to the user.
                 return null;
             }
@@ -144,7 +144,7 @@ namespace MileNor.Core.LearnToWin
             {
                 Error error = JsonConvert.DeserializeObject<Error>(irestResponse.Content);
                 MessageHandler.HandleException("L2W",
-                    "Error adding Folder to LearnToWin Account: " + error.Message, null, false);
+                    "Error adding Folder to LearnToWin Account: " + (error?.Message ?? irestResponse.ErrorMessage), null, false);
                 // 0 is the failure value, so callers must treat a returned id of 0 as "no folder
                 // created".
                 return 0;
@@ -176,7 +176,7 @@ namespace MileNor.Core.LearnToWin
                 if (error.Code != "201")  // No records
                 {
                     MessageHandler.HandleException("L2W",
-                        "Error getting Files from LearnToWin Folder: " + error.Message, null, false);
+                        "Error getting Files from LearnToWin Folder: " + (error?.Message ?? irestResponse.ErrorMessage), null, false);
                 }
                 return null;
             }
@@ -223,7 +223,7 @@ namespace MileNor.Core.LearnToWin
                 {
                     Error error = JsonConvert.DeserializeObject<Error>(irestResponse.Content);
                     MessageHandler.HandleException("L2W",
-                        "Error getting Groups from LearnToWin Account: " + error.Message, null, false);
+                        "Error getting Groups from LearnToWin Account: " + (error?.Message ?? irestResponse.ErrorMessage), null, false);
                     // A failure on any page drops the groups already collected, so callers get
                     // either the full list or null.
                     return null;
@@ -348,7 +348,7 @@ namespace MileNor.Core.LearnToWin
                     {
                         Error error = JsonConvert.DeserializeObject<Error>(response2.Content);
                         MessageHandler.HandleException("L2W",
-                            "Error adding file content record to LearnToWin: " + error.Message, null, true);
+                            "Error adding file content record to LearnToWin: " + (error?.Message ?? response2.ErrorMessage), null, true);
                         return false;
                     }
                 }

@@ -33,9 +33,9 @@ namespace MileNor.Playbook.Archive
 
       if (settings.Libraries?.Libraries != null)
       {
-        // Each library key maps to a list of libraries; a null list here would throw, unlike the
-        // play-editor maps below, which filter out null lists.
-        foreach (JALRITECLibrary lib in settings.Libraries.Libraries.Values.SelectMany(list => list))
+        // Each library key maps to a list of libraries; null lists are filtered out, as in the
+        // play-editor maps below.
+        foreach (JALRITECLibrary lib in settings.Libraries.Libraries.Values.Where(list => list != null).SelectMany(list => list))
           lib.Path = apf(lib.Path);
       }
 

@@ -187,6 +187,35 @@ namespace MileNor.Tests.Office
             }
         }
 
+        // A17 Hudl or Catapult upload of a transformed playbook: its play list is read from the
+        // saved file, which the add-in opens hidden and closes again.
+        [Fact]
+        public void PlayListOfASavedPlaybookClosesTheFile()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-i44-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = StartPlaybook("ppt", folder);
+            try
+            {
+                var controller = ServiceRegistry.Get<IPlaybookController>();
+                controller.AddTemplate();
+                Assert.True(controller.AddItem(RedPlay("ppt", folder)));
+                var app = (Ppt.Application)host.App.Application;
+                var saved = Path.Combine(folder, "Book.pptx");
+                app.ActivePresentation.SaveCopyAs(saved);
+                var open = app.Presentations.Count;
+
+                var playList = controller.PlaybookToPlayList(saved, "Book", null, Directory.CreateDirectory(Path.Combine(folder, "temp")).FullName);
+
+                Assert.Equal("Trips Right", playList.Single().Name);
+                Assert.Equal(open, app.Presentations.Count);
+            }
+            finally
+            {
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
+
         /// <summary>The copies of a saved file's pictures that the stand-in kept (named in the stand-in's part of a pptx) are gone, as on another machine.</summary>
         private static void ForgetKeptPictures(string saved)
         {

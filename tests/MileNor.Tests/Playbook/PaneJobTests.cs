@@ -182,6 +182,33 @@ namespace MileNor.Tests.Playbook
             }
         }
 
+        // A14 Settings (the play selector's menu): OK, with the Visio tab never opened, keeps the stencils picked before.
+        [Fact]
+        public void SettingsOkKeepsTheStencilsPickedBefore()
+        {
+            Start(new PowerPointApp());
+            var settings = ServiceRegistry.Get<MileNor.Playbook.Interfaces.IPlaybookSettings>();
+            void Ok(object sender, EventArgs e)
+            {
+                foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Playbook.Forms.ApplicationSettings>().Where(f => f.Visible).ToList())
+                    ((DevExpress.XtraEditors.SimpleButton)form.Controls.Find("btnOk", true).Single()).PerformClick();
+            }
+            System.Windows.Forms.Application.Idle += Ok;
+            try
+            {
+                settings.SelectedStencils = new List<string> { "/stencils/Players.vssx" };
+
+                Assert.Equal(DialogResult.OK, MileNor.Playbook.Forms.ApplicationSettings.ShowSettingsDialog());
+
+                Assert.Equal(new[] { "/stencils/Players.vssx" }, settings.SelectedStencils);
+            }
+            finally
+            {
+                System.Windows.Forms.Application.Idle -= Ok;
+                Stop();
+            }
+        }
+
         // A15: the play editor pane (opened as its ribbon button opens it once licensed) puts a drawing of its
         // drawings library on the open slide or page.
         [Theory]

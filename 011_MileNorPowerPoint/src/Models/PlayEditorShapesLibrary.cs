@@ -162,11 +162,11 @@ namespace MileNor.PowerPoint.Models
             {
                 using (var pres = new Presentation(folderedFilename))
                 {
-                    // Only the first slide is read. A file with no slides fails on this index, and
-                    // Max throws if that slide has no shapes.
+                    // Only the first slide is read. A file with no slides fails on this index; a
+                    // slide with no shapes gives no items.
                     var firstSlide = pres.Slides[0];
-                    float maxHeight = firstSlide.Shapes.Max(x => x.Height);
-                    float maxWidth = firstSlide.Shapes.Max(x => x.Width);
+                    float maxHeight = firstSlide.Shapes.Select(x => x.Height).DefaultIfEmpty(0f).Max();
+                    float maxWidth = firstSlide.Shapes.Select(x => x.Width).DefaultIfEmpty(0f).Max();
                     // The square canvas side is the largest shape dimension: shapes of at most
                     // 80x120 give 120.
                     int size = (int)Math.Max(maxHeight, maxWidth);

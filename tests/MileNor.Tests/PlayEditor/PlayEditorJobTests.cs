@@ -195,6 +195,94 @@ namespace MileNor.Tests.PlayEditor
             }
         }
 
+        // A Visio playbook of two named pages, saved, with the play editor started on it.
+        private static IPlayEditorController StartVisio(Microsoft.Office.Interop.Visio.Application app, string file)
+        {
+            var playbook = app.Documents.Add("");
+            var pages = playbook.Pages;
+            pages[1].Name = "Trips";
+            pages[1].DrawRectangle(1, 1, 1.5, 1.5).Text = "Trips";
+            var second = pages.Add();
+            second.Name = "Blast";
+            second.DrawRectangle(1, 1, 1.5, 1.5).Text = "Blast";
+            playbook.SaveAs(file);
+            Register(app, new ExportVisioService(app), new PlayEditorConfigurationServiceForVisio(), "vis");
+            IPlayEditorController controller = new VisioPlayEditorController(app);
+            ServiceRegistry.Add(controller);
+            return controller;
+        }
+
+        // The play editor's vsdx export of the active Visio document (its success message is closed).
+        private static string[] ExportVisio(IPlayEditorController controller, string folder, int[] range)
+        {
+            void OnIdle(object sender, EventArgs e)
+            {
+                foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Core.Forms.MessageViewForm>().Where(f => f.Visible).ToList())
+                    form.Close();
+            }
+            System.Windows.Forms.Application.Idle += OnIdle;
+            try
+            {
+                Assert.True(controller.TryExportActiveFile(folder, "file", "vsdx", false, false, range, null, out var files));
+                return files.ToArray();
+            }
+            finally { System.Windows.Forms.Application.Idle -= OnIdle; }
+        }
+
+        // A vsdx export of the whole Visio document writes its pages to the export folder, and the
+        // open document keeps its own file.
+        [Fact]
+        public void VisioExportOfTheWholeDocumentKeepsTheOpenFile()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pe-" + Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                OnSta(() =>
+                {
+                    var app = new Microsoft.Office.Interop.Visio.Application();
+                    var file = Path.Combine(root, "Playbook.vsdx");
+                    var controller = StartVisio(app, file);
+
+                    var files = ExportVisio(controller, Path.Combine(root, "Plays"), null);
+
+                    Assert.Equal(file, app.ActiveDocument.FullName);
+                    var exported = app.Documents.Open(files.Single());
+                    Assert.Equal(new[] { "Trips", "Blast" }, exported.Pages.Cast<Microsoft.Office.Interop.Visio.Page>().Select(x => x.Name));
+                });
+            }
+            finally
+            {
+                DeleteSettingsFile();
+                Directory.Delete(root, true);
+            }
+        }
+
+        // A vsdx export of a page range that leaves out page 1 writes just the pages asked for.
+        [Fact]
+        public void VisioExportOfAPageRangeWritesOnlyThosePages()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pe-" + Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                OnSta(() =>
+                {
+                    var app = new Microsoft.Office.Interop.Visio.Application();
+                    var controller = StartVisio(app, Path.Combine(root, "Playbook.vsdx"));
+
+                    var files = ExportVisio(controller, Path.Combine(root, "Plays"), new[] { 2 });
+
+                    var exported = app.Documents.Open(files.Single());
+                    var page = exported.Pages.Cast<Microsoft.Office.Interop.Visio.Page>().Single();
+                    Assert.Equal("Blast", page.Shapes.Cast<Microsoft.Office.Interop.Visio.Shape>().Single().Text);
+                });
+            }
+            finally
+            {
+                DeleteSettingsFile();
+                Directory.Delete(root, true);
+            }
+        }
+
         // A16: play data read with a column set is kept on the open presentation, the play data
         // pane shows it, and its export writes each row into the drawing of its slide.
         [Fact]

@@ -283,6 +283,32 @@ namespace MileNor.Tests.PlayEditor
             }
         }
 
+        // A column set installed from its file on a first start (no settings file yet) is kept in
+        // the scout settings.
+        [Fact]
+        public void ColumnSetInstalledOnAFirstStartIsKept()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pd-" + Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                OnSta(() =>
+                {
+                    Start(new Application());
+                    var file = Path.Combine(root, "Scout.jalritec.cs");
+                    new JALRITECColumnSet { Name = "Scout" }.ExportToFile(file);
+
+                    MileNor.PlayEditor.Settings.Default.AddSettings("ScoutColumnSets", file, null);
+
+                    Assert.Equal("Scout", MileNor.PlayEditor.Settings.Default.ScoutSettings.ColumnSets.Single().Name);
+                });
+            }
+            finally
+            {
+                DeleteSettingsFile();
+                Directory.Delete(root, true);
+            }
+        }
+
         // A16: play data read with a column set is kept on the open presentation, the play data
         // pane shows it, and its export writes each row into the drawing of its slide.
         [Fact]

@@ -1358,7 +1358,7 @@ namespace MileNor.PlayEditor.Pages
         /// </summary>
         private void ddbtnSettings_Click(object sender, EventArgs e)
         {
-            if (SelectedLibraryFolder != null)
+            if (SelectedLibraryFolder != null && _controller != null)
             {
                 using (var frm = new ManageLibraries(LibraryName, LibraryType, SelectedLibraryFolder, _controller.SupportedExtensions))
                 {

@@ -1056,13 +1056,18 @@ namespace MileNor.PowerPoint.Models
             var totalVideos = 0;
             var videoSlots = new Dictionary<ISlot, VideoInfo>();
             VideoSlotGroup group = null;
-            // Consecutive video slots in document order form one group, and any non-video slot
-            // ends the current group. Example: video, video, play, video makes two groups of 2 and
-            // 1.
+            // Consecutive Catapult slots in document order form one group, and any other slot
+            // ends the current group. Example: Catapult, Catapult, play, Catapult makes two groups
+            // of 2 and 1.
             foreach (var slot in slots)
             {
                 var video = slot.GetVideoInfo();
-                if (video != null)
+                if (video != null && video.VideoType != VideoTypes.Catapult)
+                {
+                    videoSlots.Add(slot, video);
+                    totalVideos++;
+                }
+                if (video != null && video.VideoType == VideoTypes.Catapult)
                 {
                     // A slot that appeared twice would make Add throw. GetSlots returns each slot
                     // once per slide.

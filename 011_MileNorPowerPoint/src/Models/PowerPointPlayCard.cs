@@ -572,8 +572,8 @@ namespace MileNor.PowerPoint.Models
 
                         if (shapeList.Count > 0)
                         {
-                            // The chosen end marker always goes on the last shape, at its end or
-                            // at its start.
+                            // The chosen end marker goes on the end of the last shape or on the
+                            // start of the first.
                             if (end)
                             {
                                 // End
@@ -583,7 +583,7 @@ namespace MileNor.PowerPoint.Models
                             else
                             {
                                 // Start
-                                var lastShape = shapeList.Last();
+                                var lastShape = shapeList.First();
                                 lastShape.SetBeginArrowType(arrow);
                             }
                         }

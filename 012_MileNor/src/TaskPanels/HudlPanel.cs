@@ -1228,6 +1228,9 @@ namespace MileNor.TaskPanels
 
     private void toolStripComboBox2MWSelectedSetting_SelectedIndexChanged(object sender, EventArgs e)
     {
+      // SelectedItem can be null after Items.Clear in Load2MWSettingsCombo raises this event.
+      if (toolStripComboBox2MWSelectedSetting.SelectedItem == null)
+        return;
       Settings.Default.TwoMinuteWarningSettings.SelectedPlayDiagramSetting = toolStripComboBox2MWSelectedSetting.SelectedItem.ToString();
       Settings.Default.Save();
     }

@@ -11,6 +11,32 @@ namespace MileNor.Tests.Older
     {
         private static bool Clicked(System.Windows.Forms.Button button) { button.PerformClick(); return true; }
 
+        // Hudl and QwikCut placeholders: the video's picture is fitted whole into the placeholder slide and centred.
+        [Fact]
+        public void PlaceholderFitsTheVideosPictureIntoTheSlide()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-video-" + Guid.NewGuid().ToString("N"))).FullName;
+            var image = Path.Combine(folder, "clip.png");
+            using (var bitmap = new System.Drawing.Bitmap(320, 240)) bitmap.Save(image, System.Drawing.Imaging.ImageFormat.Png);
+            try
+            {
+                using (var older = new OlderJobs(new PowerPointApp()))
+                {
+                    var info = new MileNor.Core.VideoInfo { PlaceholderFilename = Path.Combine(folder, "Play 1-Placeholder.pptx"), ImageFileName = image };
+                    older.Module.PlaybookController.BuildPlaceHolder(info);
+                    using (var written = new Aspose.Slides.Presentation(info.PlaceholderFilename))
+                    {
+                        var picture = written.Slides.Single().Shapes.Last();
+                        Assert.Equal(new[] { 120f, 0f, 720f, 540f }, new[] { picture.X, picture.Y, picture.Width, picture.Height }.Select(v => (float)Math.Round(v)));
+                    }
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
         // B7 Video, in both hosts: with no export folder, Export opens the video settings, which refuse a folder that
         // does not exist; once one is set, each page with shapes (not placeholders only) is written there as a presentation
         // of its own, the page drawn as one picture on the export slide size, and the add-in tells what it wrote.

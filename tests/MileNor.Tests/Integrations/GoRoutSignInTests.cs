@@ -31,7 +31,7 @@ namespace MileNor.Tests.Integrations
                 var own = (string)Newtonsoft.Json.Linq.JObject.Parse(web.DownloadString("sso/page"))["code"];
                 web.Headers["Authorization"] = "Bearer " + Newtonsoft.Json.Linq.JObject.Parse(web.UploadString("sso/exchange", "{\"token\":\"" + own + "\"}"))["token"];
                 web.UploadString("practices", "{\"id\":5,\"name\":\"Tuesday\",\"date\":\"2026-12-15T00:00:00\"}");
-                var host = PaneJobTests.Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
+                var host = PaneJobTests.Start(officeType == "vis" ? new VisioApp() : new PowerPointApp());
                 string code = null;
                 void Type(object sender, EventArgs e)
                 {

@@ -34,7 +34,7 @@ namespace MileNor.Tests.Office
         /// <summary>The Playbook add-in started in the host, with a library of one template ("Two Up": two drawing slots).</summary>
         private static Host StartPlaybook(string officeType, string folder)
         {
-            var host = Host.Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp(), typeof(MileNor.Playbook.Addin.AddinModule));
+            var host = Host.Start(officeType == "vis" ? new VisioApp() : new PowerPointApp(), typeof(MileNor.Playbook.Addin.AddinModule));
             if (officeType == "vis")
             {
                 var drawing = new Vis.Application().Documents.Add("");
@@ -233,7 +233,7 @@ namespace MileNor.Tests.Office
             ForgetKeptPictures(saved);
             var settings = MileNor.Settings.Default;
             var kept = (settings.VideoExportFolder, settings.VideoExportFormat, settings.VideoExportOneFile, settings.VideoExportSlideSize);
-            using (var older = new OlderJobs(saved.EndsWith(".vsdx") ? (HostApp)new VisioApp() : new PowerPointApp()))
+            using (var older = new OlderJobs(saved.EndsWith(".vsdx") ? new VisioApp() : new PowerPointApp()))
                 try
                 {
                     (settings.VideoExportFolder, settings.VideoExportFormat, settings.VideoExportOneFile, settings.VideoExportSlideSize) = (export, VideoExportFormat.PptX, false, VideoExportSlideSize.Widescreen);
@@ -393,7 +393,7 @@ namespace MileNor.Tests.Office
         [InlineData("visio")]
         public void ShowEndsMarksTheRouteOfAnOvalPlayer(string hostName)
         {
-            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp()))
+            using (var older = new OlderJobs(hostName == "visio" ? new VisioApp() : new PowerPointApp()))
             {
                 if (older.Host.App.Application is Vis.Application visio)
                 {

@@ -33,7 +33,7 @@ namespace MileNor.Tests.Older
             var thunder = MileNor.Settings.Default.ThunderCloudSettings;
             var savedMappings = thunder.CatapultLANTATRAFieldMappings;
             using (var server = new HostServer())
-            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp(), "Catapult"))
+            using (var older = new OlderJobs(hostName == "visio" ? new VisioApp() : new PowerPointApp(), "Catapult"))
             {
                 server.Start("Catapult");
                 var web = new WebClient { BaseAddress = HostServer.DevHosts["Catapult"] };
@@ -80,7 +80,7 @@ namespace MileNor.Tests.Older
         public void ExportDataWritesThePlaysDataToAWorkbook(string hostName)
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-catapult-" + Guid.NewGuid().ToString("N"))).FullName;
-            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp()))
+            using (var older = new OlderJobs(hostName == "visio" ? new VisioApp() : new PowerPointApp()))
             {
                 var templateFolder = older.Module.TemplateController.TemplateFolder;
                 try

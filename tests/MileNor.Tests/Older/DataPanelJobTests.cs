@@ -24,7 +24,7 @@ namespace MileNor.Tests.Older
         public void CatapultPanelListsItsDataAndABoxTakesAHudlHeading(string hostName)
         {
             using (var server = new HostServer())
-            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp(), "Catapult"))
+            using (var older = new OlderJobs(hostName == "visio" ? new VisioApp() : new PowerPointApp(), "Catapult"))
             {
                 server.Start("Catapult");
                 var web = new WebClient { BaseAddress = HostServer.DevHosts["Catapult"] };

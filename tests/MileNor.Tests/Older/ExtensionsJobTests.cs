@@ -25,7 +25,7 @@ namespace MileNor.Tests.Older
     /// </summary>
     public class ExtensionsJobTests
     {
-        private static HostApp App(string hostName) => hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp();
+        private static HostApp App(string hostName) => hostName == "visio" ? new VisioApp() : new PowerPointApp();
 
         // B9: StatusPro's Export asks for its folder, keeps it in the settings, turns the plays into SVG pages and hands
         // them to the play parser, which reads SVG with WPF: under Mono the export stops there, with its error.

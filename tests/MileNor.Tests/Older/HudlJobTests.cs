@@ -22,7 +22,7 @@ namespace MileNor.Tests.Older
         public void PlaybookUploadedToTheChosenFolderIsListedInViewJobs(string hostName)
         {
             using (var server = new HostServer())
-            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp(), "Hudl"))
+            using (var older = new OlderJobs(hostName == "visio" ? new VisioApp() : new PowerPointApp(), "Hudl"))
             {
                 server.Start("Hudl");
                 OlderJobs.FillTeam("Hudl", team => "folders/" + team, "{ id: 'f7', name: 'Offense' }");

@@ -16,7 +16,7 @@ namespace MileNor.Tests.Older
         [InlineData("visio")]
         public void StartsWithItsTabsAndPanels(string hostName)
         {
-            var host = Host.Start(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp(), typeof(MileNor.AddinModule));
+            var host = Host.Start(hostName == "visio" ? new VisioApp() : new PowerPointApp(), typeof(MileNor.AddinModule));
             try
             {
                 Assert.Empty(host.Errors);

@@ -68,7 +68,7 @@ namespace MileNor.Tests.Older
         [InlineData("visio")]
         public void B1_TogglePanelTemplateAndPlayEditor_ShowTheirPanels(string hostName)
         {
-            using (var older = new Older(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp()))
+            using (var older = new Older(hostName == "visio" ? new VisioApp() : new PowerPointApp()))
             {
                 older.Click("adxRibbonButtonToggle");
                 Assert.True(older.Control<ADXRibbonTab>("adxRibbonTabMain").Visible);
@@ -340,7 +340,7 @@ namespace MileNor.Tests.Older
         {
             var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/coach/";
             using (var server = new MileNor.Servers.HostServer())
-            using (var older = new Older(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp()))
+            using (var older = new Older(hostName == "visio" ? new VisioApp() : new PowerPointApp()))
             {
                 server.Start("LearnToWin", url);
                 var settings = (MileNor.Core.Models.AddInSettings)MileNor.Core.ServiceRegistry.SettingsService.Default;

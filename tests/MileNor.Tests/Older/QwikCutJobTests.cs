@@ -22,7 +22,7 @@ namespace MileNor.Tests.Older
         public void PlaybookUploadedAsClipsIsListedInViewJobs(string hostName)
         {
             using (var server = new HostServer())
-            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp(), "QwikCut"))
+            using (var older = new OlderJobs(hostName == "visio" ? new VisioApp() : new PowerPointApp(), "QwikCut"))
             {
                 server.Start("QwikCut");
                 OlderJobs.FillTeam("QwikCut", team => "folders/" + team + "/root/" + team, "{ id: 'g4', name: 'Game 4' }");

@@ -21,7 +21,7 @@ namespace MileNor.Tests.Older
     /// </summary>
     public class RibbonJobTests
     {
-        private static HostApp App(string hostName) => hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp();
+        private static HostApp App(string hostName) => hostName == "visio" ? new VisioApp() : new PowerPointApp();
 
         /// <summary>Mono's folder dialog (a CommonDialog's form) answered with the folder, as the user picks it.</summary>
         private static bool PickFolder(Form form, string folder)

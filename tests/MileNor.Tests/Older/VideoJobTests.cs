@@ -48,7 +48,7 @@ namespace MileNor.Tests.Older
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-video-" + Guid.NewGuid().ToString("N"))).FullName;
             var settings = MileNor.Settings.Default;
             var saved = Tuple.Create(settings.VideoExportFolder, settings.VideoExportFormat, settings.VideoExportOneFile, settings.VideoExportSlideSize);
-            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp()))
+            using (var older = new OlderJobs(hostName == "visio" ? new VisioApp() : new PowerPointApp()))
             {
                 try
                 {

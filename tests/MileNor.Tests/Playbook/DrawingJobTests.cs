@@ -86,7 +86,7 @@ namespace MileNor.Tests.Playbook
             private readonly string _extension;
 
             /// <summary>A playbook in Visio ("vis") or PowerPoint (any other type).</summary>
-            public static Book Of(string officeType) => officeType == "vis" ? new VisioBook() : (Book)new PowerPointBook();
+            public static Book Of(string officeType) => officeType == "vis" ? new VisioBook() : new PowerPointBook();
 
             protected Book(HostApp app, string extension)
             {
@@ -233,7 +233,7 @@ namespace MileNor.Tests.Playbook
         {
             OnSta(() =>
             {
-                var host = Host.Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp(), typeof(MileNor.Playbook.Addin.AddinModule));
+                var host = Host.Start(officeType == "vis" ? new VisioApp() : new PowerPointApp(), typeof(MileNor.Playbook.Addin.AddinModule));
                 try
                 {
                     var playEditor = ServiceRegistry.Get<MileNor.PlayEditor.Interfaces.IPlayEditorUIController>();

@@ -28,7 +28,7 @@ namespace MileNor.Tests.Playbook
     {
         private static Host Start(HostApp app) => Host.Start(app, typeof(MileNor.Playbook.Addin.AddinModule));
 
-        private static Host Start(string officeType) => Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
+        private static Host Start(string officeType) => Start(officeType == "vis" ? new VisioApp() : new PowerPointApp());
 
         // A second slide or page holding a text shape, named (the slide's note, the page's name) as its text.
         private static void AddPage(Host host, string text)

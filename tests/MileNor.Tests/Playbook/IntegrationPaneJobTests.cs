@@ -56,7 +56,7 @@ namespace MileNor.Tests.Playbook
                 Post(url, team => "folders/" + team, "{\"id\":\"f7\",\"name\":\"Offense\"}");
                 Post(url, team => "cutups/" + team + "/list/g1", "[{\"id\":\"p1\",\"name\":\"Trips Right\",\"playFieldValues\":{\"formation\":\"Trips\"}},{\"id\":\"p2\",\"name\":\"Ace Blast\",\"playFieldValues\":{\"formation\":\"Ace\"}}]");
                 Post(catapultUrl, team => "folders", "{\"id\":\"c1\",\"name\":\"Week 2 Cutups\"}");
-                var host = PaneJobTests.Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
+                var host = PaneJobTests.Start(officeType == "vis" ? new VisioApp() : new PowerPointApp());
                 Shown.Clear();
                 System.Windows.Forms.Application.Idle += PaneJobTests.SignIn;
                 System.Windows.Forms.Application.Idle += CloseForms;
@@ -134,7 +134,7 @@ namespace MileNor.Tests.Playbook
             {
                 var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/";
                 server.Start("Hudl", url);
-                var host = PaneJobTests.Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
+                var host = PaneJobTests.Start(officeType == "vis" ? new VisioApp() : new PowerPointApp());
                 void Confirm(object sender, EventArgs e)
                 {
                     foreach (var box in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Text == "Confirm Logout").ToList())
@@ -207,7 +207,7 @@ namespace MileNor.Tests.Playbook
             {
                 var url = "http://127.0.0.1:" + LocalPort.Free() + "/api/";
                 server.Start("Hudl", url);
-                var host = PaneJobTests.Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
+                var host = PaneJobTests.Start(officeType == "vis" ? new VisioApp() : new PowerPointApp());
                 System.Windows.Forms.Application.Idle += CloseForms;
                 try
                 {

@@ -133,7 +133,7 @@ namespace MileNor.Tests.Playbook
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pb-" + Guid.NewGuid().ToString("N"))).FullName;
             var plays = Directory.CreateDirectory(Path.Combine(root, "Plays")).FullName;
             var templates = Directory.CreateDirectory(Path.Combine(root, "Templates")).FullName;
-            var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
+            var host = Start(officeType == "vis" ? new VisioApp() : new PowerPointApp());
             try
             {
                 SaveDrawing(host, Path.Combine(plays, "Trips Right"), "QB");
@@ -217,7 +217,7 @@ namespace MileNor.Tests.Playbook
         public void PlayEditorPanePutsALibraryDrawingOnTheSlide(string officeType)
         {
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pe-" + Guid.NewGuid().ToString("N"))).FullName;
-            var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
+            var host = Start(officeType == "vis" ? new VisioApp() : new PowerPointApp());
             try
             {
                 var playbook = host.App.Describe().First();
@@ -249,7 +249,7 @@ namespace MileNor.Tests.Playbook
         public void PlayDataPaneImportsAScriptAndKeepsItOnTheDocument(string officeType)
         {
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-pd-" + Guid.NewGuid().ToString("N"))).FullName;
-            var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
+            var host = Start(officeType == "vis" ? new VisioApp() : new PowerPointApp());
             string csv = null;
             var inFolder = new HashSet<Form>();
             void Answer(object sender, EventArgs e)
@@ -307,7 +307,7 @@ namespace MileNor.Tests.Playbook
         public void HandDrawOpensThePlayDataPaneWithTheOpenedFilesRows(string officeType)
         {
             var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-hd-" + Guid.NewGuid().ToString("N"))).FullName;
-            var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
+            var host = Start(officeType == "vis" ? new VisioApp() : new PowerPointApp());
             try
             {
                 var columnSet = new JALRITECColumnSet { Name = "Scout" };
@@ -388,7 +388,7 @@ namespace MileNor.Tests.Playbook
                     foreach (var form in System.Windows.Forms.Application.OpenForms.OfType<MileNor.Integrations.Core.Forms.IntegrationColumnSetsForm>().Where(f => f.Visible).ToList())
                         form.Close();
                 }
-                var host = Start(officeType == "vis" ? (HostApp)new VisioApp() : new PowerPointApp());
+                var host = Start(officeType == "vis" ? new VisioApp() : new PowerPointApp());
                 System.Windows.Forms.Application.Idle += CloseColumnSets;
                 System.Windows.Forms.Application.Idle += SignIn;
                 ForgetSignIns();

@@ -19,7 +19,7 @@ namespace MileNor.Tests.Servers
         public void NewVersionShowsTheNewestReleasePostedForTheProduct(string hostName)
         {
             using (var server = new HostServer())
-            using (var older = new OlderJobs(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp(), "Application"))
+            using (var older = new OlderJobs(hostName == "visio" ? new VisioApp() : new PowerPointApp(), "Application"))
             {
                 server.Start("Application");
                 older.Click("adxRibbonButtonNewVersion");

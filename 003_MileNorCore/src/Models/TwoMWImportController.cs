@@ -18,8 +18,8 @@ namespace MileNor.Core.Models
         /// </summary>
         public string ImportPlay(IEnumerable<PlayTrackingData> playTrackingData, PlayData playData, string filename, ImportOptions options, Dictionary<string, string> data)
         {
-            var courtesy = CreatePlayCard(playTrackingData, playData, filename, options, data);
-            return courtesy.CreateDrawing(options.OverwriteFile, null);
+            var playCard = CreatePlayCard(playTrackingData, playData, filename, options, data);
+            return playCard.CreateDrawing(options.OverwriteFile, null);
         }
     }
 }

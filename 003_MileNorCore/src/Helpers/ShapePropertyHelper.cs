@@ -130,7 +130,7 @@ namespace MileNor.Core.Helpers
 			// holds a positive size.
 			do
 			{
-				sectionRowColumns = BulidSectionRowColumn(3, (short)(0 + row), (short)(VisCellIndices.visCharacterSize));
+				sectionRowColumns = BulidSectionRowColumn((short)VisSectionIndices.visSectionCharacter, (short)(0 + row), (short)(VisCellIndices.visCharacterSize));
 				noMoreFontResizes = ResizePtByMultiplier(fontMultiplier, sectionRowColumns);
 				row++;
 			}
@@ -147,7 +147,7 @@ namespace MileNor.Core.Helpers
 			// whatever the multiplier.
 			do
 			{
-				sectionRowColumns = BulidSectionRowColumn(3, (short)(0 + row), (short)(VisCellIndices.visCharacterLetterspace));
+				sectionRowColumns = BulidSectionRowColumn((short)VisSectionIndices.visSectionCharacter, (short)(0 + row), (short)(VisCellIndices.visCharacterLetterspace));
 				notMore = CompressMarginPt(fontMultiplier, sectionRowColumns);
 				row++;
 			}
@@ -193,7 +193,7 @@ namespace MileNor.Core.Helpers
 			Array units = new object[] { VisUnitCodes.visInches };
 
 			Array resultsResize;
-			Array resultsSectionRowColumn = BulidSectionRowColumn((short)1, (short)1, shapeSizes);
+			Array resultsSectionRowColumn = BulidSectionRowColumn((short)VisSectionIndices.visSectionObject, (short)VisRowIndices.visRowXFormOut, shapeSizes);
 			page.GetResults(ref resultsSectionRowColumn, 0, ref units, out resultsResize);
 			for (int i = 0; i < resultsResize.Length; i++)
 			{

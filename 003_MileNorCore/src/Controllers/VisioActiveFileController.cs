@@ -35,7 +35,7 @@ namespace MileNor.Core.Controllers
                         pages = doc.Pages;
                         if (pages != null)
                         {
-                            return (int)pages.Count;
+                            return pages.Count;
                         }
                     }
                     return null;

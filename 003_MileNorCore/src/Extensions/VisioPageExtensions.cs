@@ -2359,7 +2359,7 @@ namespace MileNor.Core.Extensions
                 layers = page.Layers;
                 // The loop runs from the last index down, so deleting a layer does not shift the
                 // indices still to visit.
-                for (var i = (short)layers.Count; i >= 1; --i)
+                for (var i = layers.Count; i >= 1; --i)
                 {
                     Layer layer = null;
                     Cell lockCell = null;

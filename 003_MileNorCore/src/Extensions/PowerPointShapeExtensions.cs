@@ -241,8 +241,7 @@ namespace MileNor.Core.Extensions
             {
                 try
                 {
-                    var shapeRange = shapes.Paste();
-                    return shapeRange;
+                    return shapes.Paste();
                 }
                 catch (COMException ex)
                 {

@@ -58,8 +58,7 @@ namespace MileNor.Core.Helpers
         {
             LogPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal),
                                                 "MileNor4", "Log");
-            var folder = LogPath;
-            if (!Directory.Exists(folder))
+            if (!Directory.Exists(LogPath))
             {
                 Directory.CreateDirectory(LogPath);
             }

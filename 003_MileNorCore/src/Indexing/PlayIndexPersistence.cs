@@ -158,7 +158,7 @@ namespace MileNor.Core.Indexing
             }
             catch (Exception ex)
             {
-                var logger = log ?? (IPlayIndexLog)PlayIndexLog.AddIn;
+                var logger = log ?? PlayIndexLog.AddIn;
                 logger.Warning("Play index: could not load " + target + ", rebuilding. " + ex.Message);
                 return null;
             }
@@ -193,7 +193,7 @@ namespace MileNor.Core.Indexing
                 {
                     Directory.CreateDirectory(newDir);
                     File.Move(legacyIndex, newIndex);
-                    (log ?? (IPlayIndexLog)PlayIndexLog.AddIn).Information("Play index: moved " + legacyIndex + " to " + newIndex + ".");
+                    (log ?? PlayIndexLog.AddIn).Information("Play index: moved " + legacyIndex + " to " + newIndex + ".");
                 }
 
                 DeleteIfExists(Path.Combine(legacyDir, LegacyEmbeddingsFileName));
@@ -206,7 +206,7 @@ namespace MileNor.Core.Indexing
             }
             catch (Exception ex)
             {
-                (log ?? (IPlayIndexLog)PlayIndexLog.AddIn).Warning(
+                (log ?? PlayIndexLog.AddIn).Warning(
                     "Play index: could not move the index out of " + (legacyDir ?? legacyRootPath) + ", rebuilding. " + ex.Message);
             }
         }

@@ -83,7 +83,7 @@ namespace MileNor.Core.Indexing {
         public DateTime? LastBuiltUtc {
             get {
                 var ticks = Interlocked.Read(ref _lastBuiltTicks);
-                return ticks == 0 ? (DateTime?) null : new DateTime(ticks, DateTimeKind.Utc);
+                return ticks == 0 ? null : new DateTime(ticks, DateTimeKind.Utc);
             }
         }
 

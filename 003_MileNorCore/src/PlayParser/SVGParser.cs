@@ -23,7 +23,7 @@ namespace MileNor.Core.PlayParser
             if (svgPage.Error == null)
             {
                 var reader = new Cyvivia.ReaderSvg() { OptimizeObjectGroups = true, FlattenHierarchies = true, UseSimpleText = true };
-                var drawingPanel = reader.Read(svgPage.Filename) as Viewbox;
+                var drawingPanel = reader.Read(svgPage.Filename);
 
                 var canvas = drawingPanel.Child as Canvas;
                 // The file is only needed for the read above, and a failed delete is ignored so

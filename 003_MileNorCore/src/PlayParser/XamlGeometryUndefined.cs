@@ -15,7 +15,7 @@ namespace MileNor.Core.PlayParser
 		internal XamlGeometryUndefined(UIElement uiElement)
 			: base(uiElement)
 		{
-			Visual = uiElement as Visual;
+			Visual = uiElement;
 			Bounds = XamlGeometry.BoundingBoxFromUIElement(uiElement);
 			Center = XamlGeometry.CenterFromBounds(Bounds);
 			IsVisible = false;

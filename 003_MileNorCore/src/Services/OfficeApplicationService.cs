@@ -871,7 +871,7 @@ namespace MileNor.Core.Services
                 {
                     Attempts = string.Join("; ", attempts),
                     Flags = $"readOnly={readOnly}, visible={visible}, usedTempCopy={openedTempCopy}",
-                    FileState = $"lastWrite={lastWrite}, readProbe={(OneDriveHelper.CloudFileReadiness)readyState}{(string.IsNullOrEmpty(readyNote) ? string.Empty : $" ({readyNote})")}, {OneDriveHelper.GetDiagnosticSnapshot(localPath)}",
+                    FileState = $"lastWrite={lastWrite}, readProbe={readyState}{(string.IsNullOrEmpty(readyNote) ? string.Empty : $" ({readyNote})")}, {OneDriveHelper.GetDiagnosticSnapshot(localPath)}",
                     VisioState = app.GetDiagnosticSnapshot(),
                     Process = ProcessResourceProbe.Describe(),
                     Apartment = $"apartment={Thread.CurrentThread.GetApartmentState()}, onUiThread={_uiInvoker is null || _uiInvoker.IsDisposed || !_uiInvoker.InvokeRequired}"

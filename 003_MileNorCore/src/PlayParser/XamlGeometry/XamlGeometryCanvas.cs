@@ -20,7 +20,7 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
             {
                 // When a render transform is set, the canvas is replaced by the transformed copy,
                 // so width and height are read after the transform is applied.
-                Canvas = TrueTransform.Transform((Panel)Canvas, Canvas.RenderTransform) as Canvas;
+                Canvas = TrueTransform.Transform(Canvas, Canvas.RenderTransform) as Canvas;
             }
 
             // The bounds start at the origin and take only the canvas size. A canvas only groups

@@ -44,7 +44,7 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
             // The geometry is first turned into a PathGeometry copy so the transform works on a
             // copy, not on the stored instance.
             var geometry = PathGeometry.CreateFromGeometry(Geometry);
-            Geometry = TrueTransform.Transform((Geometry)geometry, transform) as Geometry;
+            Geometry = TrueTransform.Transform(geometry, transform) as Geometry;
             // The centre is set to the passed value, not worked out from the moved geometry, so
             // the caller must keep the two consistent.
             Center = center;

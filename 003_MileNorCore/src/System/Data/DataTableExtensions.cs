@@ -180,7 +180,7 @@ namespace System.Data
 
                         object converted = ConvertStringToType(raw, col.DataType);
 
-                        dataRow[col.ColumnName] = converted ?? (object)DBNull.Value;
+                        dataRow[col.ColumnName] = converted ?? DBNull.Value;
                     }
                     else
                     {
@@ -192,7 +192,7 @@ namespace System.Data
                         {
                             var raw = JsonElementToString(found.Value);
                             var converted = ConvertStringToType(raw, col.DataType);
-                            dataRow[col.ColumnName] = converted ?? (object)DBNull.Value;
+                            dataRow[col.ColumnName] = converted ?? DBNull.Value;
                         }
                         else
                         {

@@ -64,21 +64,21 @@ namespace MileNor.Core.LearnToWin
             request.AddJsonBody(login);
 
             // Make the POST request and put response into RestResponse
-            RestResponse<LoginResult> irestResponse =
+            RestResponse<LoginResult> restResponse =
                 client.Execute<LoginResult>(request, Method.Post);
 
-            if (irestResponse.IsSuccessful)
+            if (restResponse.IsSuccessful)
             {
-                token = irestResponse.Data.AccessToken;
+                token = restResponse.Data.AccessToken;
                 return true;
             }
             else
             {
-                Error error = JsonConvert.DeserializeObject<Error>(irestResponse.Content);
+                Error error = JsonConvert.DeserializeObject<Error>(restResponse.Content);
                 // A failed login drops any earlier token, so IsConnected reports false afterwards.
                 token = null;
                 MessageHandler.HandleException("L2W",
-                    "Error logging into LearnToWin Account: " + (error?.Message ?? irestResponse.ErrorMessage), null, false);
+                    "Error logging into LearnToWin Account: " + (error?.Message ?? restResponse.ErrorMessage), null, false);
                 return false;
             }
         }
@@ -93,19 +93,19 @@ namespace MileNor.Core.LearnToWin
 
             RestRequest request = new("get-playbook-folders");
 
-            RestResponse<Folders> irestResponse =
+            RestResponse<Folders> restResponse =
                     client.Execute<Folders>(request, Method.Get);
 
-            if (irestResponse.IsSuccessful)
+            if (restResponse.IsSuccessful)
             {
                 // The folder list sits three levels deep in the response: data, result, folders.
-                return irestResponse.Data.Data.Result.Folders;
+                return restResponse.Data.Data.Result.Folders;
             }
             else
             {
-                Error error = JsonConvert.DeserializeObject<Error>(irestResponse.Content);
+                Error error = JsonConvert.DeserializeObject<Error>(restResponse.Content);
                 MessageHandler.HandleException("L2W",
-                    "Error getting Folders from LearnToWin Account: " + (error?.Message ?? irestResponse.ErrorMessage), null, false);
+                    "Error getting Folders from LearnToWin Account: " + (error?.Message ?? restResponse.ErrorMessage), null, false);
                 // Null signals failure, and the error has already been reported to the user.
                 return null;
             }
@@ -134,17 +134,17 @@ namespace MileNor.Core.LearnToWin
 
             request.AddJsonBody(addData);
 
-            RestResponse<AddFolderResult> irestResponse = client.Execute<AddFolderResult>(request, Method.Post);
+            RestResponse<AddFolderResult> restResponse = client.Execute<AddFolderResult>(request, Method.Post);
 
-            if (irestResponse.IsSuccessful)
+            if (restResponse.IsSuccessful)
             {
-                return irestResponse.Data.Data.FolderId;
+                return restResponse.Data.Data.FolderId;
             }
             else
             {
-                Error error = JsonConvert.DeserializeObject<Error>(irestResponse.Content);
+                Error error = JsonConvert.DeserializeObject<Error>(restResponse.Content);
                 MessageHandler.HandleException("L2W",
-                    "Error adding Folder to LearnToWin Account: " + (error?.Message ?? irestResponse.ErrorMessage), null, false);
+                    "Error adding Folder to LearnToWin Account: " + (error?.Message ?? restResponse.ErrorMessage), null, false);
                 // 0 is the failure value, so callers must treat a returned id of 0 as "no folder
                 // created".
                 return 0;
@@ -162,21 +162,21 @@ namespace MileNor.Core.LearnToWin
 
             // The folder id is put into the path, not the query string.
             RestRequest request = new(string.Format("content-list/{0}", id));
-            RestResponse<Files> irestResponse = client.Execute<Files>(request, Method.Get);
+            RestResponse<Files> restResponse = client.Execute<Files>(request, Method.Get);
 
-            if (irestResponse.IsSuccessful)
+            if (restResponse.IsSuccessful)
             {
-                return irestResponse.Data.Data.Result;
+                return restResponse.Data.Data.Result;
             }
             else
             {
-                Error error = JsonConvert.DeserializeObject<Error>(irestResponse.Content);
+                Error error = JsonConvert.DeserializeObject<Error>(restResponse.Content);
                 // Code "201" means the folder has no records, so no message is shown. The method
                 // still returns null, which is the same result a real failure gives.
                 if (error.Code != "201")  // No records
                 {
                     MessageHandler.HandleException("L2W",
-                        "Error getting Files from LearnToWin Folder: " + (error?.Message ?? irestResponse.ErrorMessage), null, false);
+                        "Error getting Files from LearnToWin Folder: " + (error?.Message ?? restResponse.ErrorMessage), null, false);
                 }
                 return null;
             }
@@ -205,14 +205,14 @@ namespace MileNor.Core.LearnToWin
                 RestRequest request = new(string.Format("group-list?page={0}", page));
 
                 // Make the GET request and put response into RestResponse
-                RestResponse<Groups> irestResponse =
+                RestResponse<Groups> restResponse =
                         client.Execute<Groups>(request, Method.Get);
 
-                if (irestResponse.IsSuccessful)
+                if (restResponse.IsSuccessful)
                 {
-                    if (irestResponse.Data.Data.Groups.Count > 0)
+                    if (restResponse.Data.Data.Groups.Count > 0)
                     {
-                        groups.AddRange(irestResponse.Data.Data.Groups);
+                        groups.AddRange(restResponse.Data.Data.Groups);
                     }
                     else
                     {
@@ -221,9 +221,9 @@ namespace MileNor.Core.LearnToWin
                 }
                 else
                 {
-                    Error error = JsonConvert.DeserializeObject<Error>(irestResponse.Content);
+                    Error error = JsonConvert.DeserializeObject<Error>(restResponse.Content);
                     MessageHandler.HandleException("L2W",
-                        "Error getting Groups from LearnToWin Account: " + (error?.Message ?? irestResponse.ErrorMessage), null, false);
+                        "Error getting Groups from LearnToWin Account: " + (error?.Message ?? restResponse.ErrorMessage), null, false);
                     // A failure on any page drops the groups already collected, so callers get
                     // either the full list or null.
                     return null;
@@ -309,14 +309,14 @@ namespace MileNor.Core.LearnToWin
 
             RestRequest request = new(string.Format("get-signed-s3-url/put?keys[]={0}", keyName));
 
-            RestResponse<SignedS3Url> irestResponse =
+            RestResponse<SignedS3Url> restResponse =
                 client.Execute<SignedS3Url>(request, Method.Get);
 
-            if (irestResponse.IsSuccessful)
+            if (restResponse.IsSuccessful)
             {
                 // One key is requested, so the first inner list belongs to it and its first entry
                 // is the upload URL.
-                string url = irestResponse.Data.Data.Result[0][0];
+                string url = restResponse.Data.Data.Result[0][0];
 
                 // Remove query string
                 string[] parts = url.Split('?');
@@ -367,7 +367,7 @@ namespace MileNor.Core.LearnToWin
             }
             else
             {
-                Error cResults = JsonConvert.DeserializeObject<Error>(irestResponse.Content);
+                Error cResults = JsonConvert.DeserializeObject<Error>(restResponse.Content);
                 MessageHandler.HandleException("L2W",
                     "Error getting Signed S3 URL from LearnToWin: " + cResults.Message, null, true);
                 return false;

@@ -24,7 +24,7 @@ namespace MileNor.Core.Services
             var environment = ServiceRegistry.AddInEnvironment;
 
             // An automated launch does not report the opened-plugin activity.
-            if (activityType == 0 && environment.IsAutomationLaunch)
+            if (activityType == ActivityType.Startup && environment.IsAutomationLaunch)
                 return;
 
             Task.Run(() =>

@@ -520,12 +520,12 @@ namespace MileNor.Playbook.Pages {
                 // The query is copied first, so the fallback search uses the text this result set
                 // belongs to.
                 var paths = PlaySearchComposer.OrderResults(_localHits, _ranked, _candidateIds, passing,
-                    () => _index.Search(query, 200, null), out var serverKept);
+                    () => _index.Search(query, PlaySearchComposer.WideSearchTop, null), out var serverKept);
                 // A ranked answer with no kept results counts as no match only if the server's
                 // AnyMatch is below 0.35. For example, 0.2 shows NoMatchStatus and 0.5 keeps the
                 // ranked status. When a removed filter brings results back, the status reverts to
                 // ranked.
-                if (_ranked != null && serverKept == 0 && _anyMatch < 0.35)
+                if (_ranked != null && serverKept == 0 && _anyMatch < PlaySearchComposer.NoMatchBelow)
                     SetSearchStatus(NoMatchStatus);
                 else if (_ranked != null && lblSearchStatus.Text == NoMatchStatus)
                     SetSearchStatus(RankedStatus);

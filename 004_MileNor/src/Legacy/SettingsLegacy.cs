@@ -147,8 +147,8 @@ namespace MileNor.Legacy
 
         private string _backgroundFile;
         private System.Windows.Size _backgroundFileImageSize;
-        private double _backgroundFileHorizontalResolution = 96;
-        private double _backgroundFileVerticalResolution = 96;
+        private double _backgroundFileHorizontalResolution = Constants.StandardImageDPI;
+        private double _backgroundFileVerticalResolution = Constants.StandardImageDPI;
         /// <summary>
         /// Setting this path also reads the image's size and resolution. Every set first resets
         /// them to 960x720 at 96 DPI, so a missing, empty or unreadable file leaves those defaults
@@ -164,8 +164,8 @@ namespace MileNor.Legacy
             {
                 _backgroundFile = value;
                 _backgroundFileImageSize = new System.Windows.Size { Width = 960, Height = 720 };
-                _backgroundFileHorizontalResolution = 96;
-                _backgroundFileVerticalResolution = 96;
+                _backgroundFileHorizontalResolution = Constants.StandardImageDPI;
+                _backgroundFileVerticalResolution = Constants.StandardImageDPI;
                 if (!string.IsNullOrEmpty(_backgroundFile) && File.Exists(_backgroundFile))
                 {
                     try

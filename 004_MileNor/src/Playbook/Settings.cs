@@ -264,13 +264,11 @@ namespace MileNor.Playbook
             }
             if (CatapultSettings != null)
             {
-                // The cast selects the base IntegrationDataSettings view of ColumnSets for this
-                // subclass.
-                settings.Add("Catapult", ((MileNor.Integrations.Core.Models.IntegrationDataSettings)CatapultSettings).ColumnSets);
+                settings.Add("Catapult", CatapultSettings.ColumnSets);
             }
             if (HudlIqSettings != null)
             {
-                settings.Add("HudlIq", ((MileNor.Integrations.Core.Models.IntegrationDataSettings)HudlIqSettings).ColumnSets);
+                settings.Add("HudlIq", HudlIqSettings.ColumnSets);
             }
 
             return settings;

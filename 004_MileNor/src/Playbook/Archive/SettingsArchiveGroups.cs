@@ -318,7 +318,7 @@ namespace MileNor.Playbook.Archive
                     dst.HudlIqConfigurations = JsonClone(src.HudlIqConfigurations);
                 },
                 HasData = s => s.HudlIqSettings != null || s.HudlIqConfigurations != null,
-                GetContentRoots = s => FileRoots("HudlIq", ((IntegrationDataSettings)s.HudlIqSettings)?.BackgroundFile, "Backgrounds")
+                GetContentRoots = s => FileRoots("HudlIq", s.HudlIqSettings?.BackgroundFile, "Backgrounds")
                     .Concat(FileRoots("HudlIq", s.HudlIqSettings?.FileFolder))
                     .Concat((s.HudlIqConfigurations?.PlayDiagramSettings ?? new List<PlayDiagramSettings>())
                         .SelectMany(pds => FileRoots("HudlIq", pds.BackgroundFile, "Backgrounds"))),
@@ -345,7 +345,7 @@ namespace MileNor.Playbook.Archive
                     dst.CatapultSettings = clone;
                 },
                 HasData = s => s.CatapultSettings != null,
-                GetContentRoots = s => FileRoots("Catapult", ((IntegrationDataSettings)s.CatapultSettings)?.BackgroundFile, "Backgrounds")
+                GetContentRoots = s => FileRoots("Catapult", s.CatapultSettings?.BackgroundFile, "Backgrounds")
                     .Concat(FileRoots("Catapult", s.CatapultSettings?.FileFolder)),
             },
             new SettingsGroupDefinition
@@ -360,8 +360,8 @@ namespace MileNor.Playbook.Archive
                     // own identity.
                     if (src.CatapultSettings == null) return;
                     if (dst.CatapultSettings == null) dst.CatapultSettings = new CatapultSettings();
-                    ((IntegrationDataSettings)dst.CatapultSettings).TeamId = ((IntegrationDataSettings)src.CatapultSettings).TeamId;
-                    ((IntegrationDataSettings)dst.CatapultSettings).NotifyEmail = ((IntegrationDataSettings)src.CatapultSettings).NotifyEmail;
+                    dst.CatapultSettings.TeamId = src.CatapultSettings.TeamId;
+                    dst.CatapultSettings.NotifyEmail = src.CatapultSettings.NotifyEmail;
                     dst.CatapultSettings.SelectedSobId = src.CatapultSettings.SelectedSobId;
                     dst.CatapultSettings.SelectedGameplanId = src.CatapultSettings.SelectedGameplanId;
                     // The folders are cloned so the target does not share the list with the

@@ -333,7 +333,7 @@ namespace MileNor.Playbook.Archive
             notifyEmail = notifyEmail.Trim();
             if (target.HudlSettings != null) target.HudlSettings.NotifyEmail = notifyEmail;
             if (target.QwikCutSettings != null) target.QwikCutSettings.NotifyEmail = notifyEmail;
-            if (target.CatapultSettings != null) ((IntegrationDataSettings)target.CatapultSettings).NotifyEmail = notifyEmail;
+            if (target.CatapultSettings != null) target.CatapultSettings.NotifyEmail = notifyEmail;
         }
 
         /// <summary>

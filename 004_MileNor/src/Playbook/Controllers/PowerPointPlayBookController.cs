@@ -1125,7 +1125,7 @@ namespace MileNor.Playbook.Controllers
             {
                 // A copy of the library file is opened rather than the original, so the library
                 // file is not held open or changed. The copy is deleted in finally.
-                sourcePresentation = OpenSourcePresentationCopy(((LocalLibraryItem)item).FilePath, out tempCopyPath);
+                sourcePresentation = OpenSourcePresentationCopy(item.FilePath, out tempCopyPath);
 
                 sourceSlides = sourcePresentation.Slides;
                 if (sourceSlides.Count < 1)

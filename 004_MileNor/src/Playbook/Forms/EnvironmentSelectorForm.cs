@@ -119,7 +119,7 @@ namespace MileNor.Playbook.Forms
         private void LoadCurrentSelections()
         {
             var settingsManager = ServiceRegistry.SettingsService;
-            var settings = settingsManager?.Default as IAddInSettings;
+            var settings = settingsManager?.Default;
             if (settings?.HostEnvironments == null) return;
 
             foreach (var kvp in _combos)
@@ -162,7 +162,7 @@ namespace MileNor.Playbook.Forms
         {
             try
             {
-                var settings = ServiceRegistry.SettingsService?.Default as IAddInSettings;
+                var settings = ServiceRegistry.SettingsService?.Default;
                 if (settings == null) return;
                 foreach (var kvp in _combos)
                 {

@@ -450,7 +450,7 @@ namespace MileNor.Playbook.Core.Services
                     // page count.
                     if (range == null)
                     {
-                        range = ExportRange.GetRangeForCount((int)activeDocumentPages.Count);
+                        range = ExportRange.GetRangeForCount(activeDocumentPages.Count);
                     }
 
                     // Range values go straight to the 1-based pages collection, so they must be

@@ -1321,8 +1321,8 @@ namespace MileNor.Integrations.Core.Controllers
                     {
                         // A block end requires at least one drawn segment. With none, Last()
                         // throws.
-                        var kewl = addedLinesCurves.Last();
-                        kewl.SetLineCapSquare();
+                        var lastPiece = addedLinesCurves.Last();
+                        lastPiece.SetLineCapSquare();
 
                         if (playerRoute.Block != null)
                         {
@@ -1359,13 +1359,13 @@ namespace MileNor.Integrations.Core.Controllers
                             // marks the start of the reversed route.
                             if (end)
                             {
-                                var kewl = addedLinesCurves.Last();
-                                kewl.SetEndArrowType(arrowType);
+                                var lastPiece = addedLinesCurves.Last();
+                                lastPiece.SetEndArrowType(arrowType);
                             }
                             else
                             {
-                                var kewl = addedLinesCurves.First();
-                                kewl.SetBeginArrowType(arrowType);
+                                var firstPiece = addedLinesCurves.First();
+                                firstPiece.SetBeginArrowType(arrowType);
                             }
                         }
                     }

@@ -199,11 +199,11 @@ namespace MileNor.Integrations.Core.Models.PlayParser
                 var defense = new List<XamlGeometryClosed>();
 
                 //get defense positions
-                foreach (var kys in avgSizes)
+                foreach (var sizeEntry in avgSizes)
                 {
-                    if (kys.Key != offense)
+                    if (sizeEntry.Key != offense)
                     {
-                        defense.AddRange(kys.Value.SelectMany(x => x.Geometries));
+                        defense.AddRange(sizeEntry.Value.SelectMany(x => x.Geometries));
                     }
                 }
 
@@ -363,15 +363,15 @@ namespace MileNor.Integrations.Core.Models.PlayParser
             // one with a row group holding exactly one rectangle among more than four shapes,
             // taken to be the center inside the line. If none qualifies, the most common size is
             // used.
-            foreach (var kys in allSizes)
+            foreach (var sizeEntry in allSizes)
             {
-                var sizeGroups = avgSizes[kys.Key];
+                var sizeGroups = avgSizes[sizeEntry.Key];
                 foreach (var group in sizeGroups)
                 {
                     var rxShapes = group.Geometries.Where(x => x is XamlGeometryRectangle || x is XamlGeometryRectanglePath);
                     if (rxShapes.Count() == 1 && group.Geometries.Count > 4)
                     {
-                        return kys.Key;
+                        return sizeEntry.Key;
                     }
                 }
             }

@@ -489,7 +489,7 @@ namespace MileNor.Integrations.Core.Controllers
             {
                 presentations = _app.Presentations;
                 // The reference is only used to confirm creation, so it is released right away.
-                newPres = presentations.Add(MsoTriState.msoTrue) as Presentation;
+                newPres = presentations.Add(MsoTriState.msoTrue);
                 return newPres != null;
             }
             catch (Exception ex)

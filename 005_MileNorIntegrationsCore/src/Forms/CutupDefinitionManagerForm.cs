@@ -316,7 +316,7 @@ namespace MileNor.Integrations.Core.Forms {
                 var settings = _controller.PartnerSettings;
                 if (controller == null || settings == null) return;
 
-                if (IntegrationColumnSetsForm.ManageColumnSets(controller, (JALRITECColumnSet)null, settings, true)) {
+                if (IntegrationColumnSetsForm.ManageColumnSets(controller, null, settings, true)) {
                     _columnSets.Clear();
                     // The clone list is refreshed from the controller after column sets are
                     // edited, and the current rules are re-resolved against the new sets.

@@ -178,7 +178,7 @@ namespace MileNor.Integrations.Core.Forms {
                             // Inverse of the mouse mapping in picBackground_MouseMove. For
                             // example, value 500 on an image 1000 wide in a control 500 wide gives
                             // screen X 250.
-                            int _screenX = (int)Math.Round(_valueD * this.picBackground.ClientSize.Width / (double)_image.Width);
+                            int _screenX = (int)Math.Round(_valueD * this.picBackground.ClientSize.Width / _image.Width);
                             using (Pen _pen = new Pen(Color.LimeGreen, 1f)) {
                                 _g.DrawLine(_pen, _screenX, 0, _screenX, this.picBackground.ClientSize.Height);
                             }
@@ -205,7 +205,7 @@ namespace MileNor.Integrations.Core.Forms {
                                 }
                             }
                         } else if (_tag.Equals("Y", StringComparison.OrdinalIgnoreCase)) {
-                            int _screenY = (int)Math.Round(_valueD * this.picBackground.ClientSize.Height / (double)_image.Height);
+                            int _screenY = (int)Math.Round(_valueD * this.picBackground.ClientSize.Height / _image.Height);
                             using (Pen _pen = new Pen(Color.Yellow, 1f)) {
                                 _g.DrawLine(_pen, 0, _screenY, this.picBackground.ClientSize.Width, _screenY);
                             }

@@ -55,7 +55,7 @@ namespace MileNor.Integrations.Core.Models.PlayParser
             playCard = new PlayCard()
             {
                 Name = svgPage.Title,
-                SourceType = (SourceType)svgPage.SourceType,
+                SourceType = svgPage.SourceType,
                 Yardline = svgPage.LineOfScrimmage,
                 Hash =
                 svgPage.Hash switch

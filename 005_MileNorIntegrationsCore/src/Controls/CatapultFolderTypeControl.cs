@@ -97,7 +97,7 @@ namespace MileNor.Integrations.Core.Controls
 
 			// Type 0 needs both a SOB id and a game plan id. If either is missing, the game plan
 			// dialog opens instead of raising the event directly.
-			if ((this.SelectedFolderType == 0) && ((String.IsNullOrEmpty(this._partnerController.SelectedSobId)) || (String.IsNullOrEmpty(this._partnerController.SelectedGameplanId))))
+			if ((this.SelectedFolderType == CatapultFolderTypes.GamePlanFolders) && ((String.IsNullOrEmpty(this._partnerController.SelectedSobId)) || (String.IsNullOrEmpty(this._partnerController.SelectedGameplanId))))
 			{
 				this.OpenGamePlan();
 			}

@@ -731,12 +731,12 @@ namespace MileNor.Integrations.Core.Pages
             {
                 //Set access level visibility
 
-                barButtonItemAddMyJALRITECFolder.Visibility = _partnerController.SelectedFolderType == 1 ? BarItemVisibility.Never : BarItemVisibility.Always;
+                barButtonItemAddMyJALRITECFolder.Visibility = _partnerController.SelectedFolderType == Structs.CatapultFolderTypes.MyJALRITECFolders ? BarItemVisibility.Never : BarItemVisibility.Always;
 
                 // Remove is offered only for folder type 1 and only at tree level 1. Add is hidden
                 // for folder type 1.
                 barButtonItemRemoveMyJALRITECFolder.Visibility =
-                    _partnerController.SelectedFolderType == 1 &&
+                    _partnerController.SelectedFolderType == Structs.CatapultFolderTypes.MyJALRITECFolders &&
                     catapultTreeListControl.SelectedNode.Level == 1 ? BarItemVisibility.Always : BarItemVisibility.Never;
                 // Import needs the selected node to hold plays and some playlist to have been
                 // loaded. The import itself works on the loaded grid and _currentPlaylist.

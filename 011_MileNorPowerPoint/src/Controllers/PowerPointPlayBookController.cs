@@ -37,7 +37,6 @@ using Microsoft.Office.Interop.PowerPoint;
 using PPT = Microsoft.Office.Interop.PowerPoint;
 using VIO = Microsoft.Office.Interop.Visio;
 using Draw = System.Drawing.Imaging;
-using LOS = System.IO.IOException;
 using File = System.IO.File;
 using GEN = MileNor.Core;
 using System.Diagnostics;
@@ -1916,7 +1915,7 @@ namespace MileNor.PowerPoint.Controllers
                 {
                     newPresentation.SaveAs(pptFullPath, saveFileType);
                 }
-                catch (Exception ex) when (ex is LOS)
+                catch (Exception ex) when (ex is IOException)
                 {
                     MessageHandler.HandleException("Visio", $"An error occurred while trying to export {pptFullPath} to your video folder.  Please ensure the file is not open in another window.", ex, false);
                 }
@@ -2028,7 +2027,7 @@ namespace MileNor.PowerPoint.Controllers
                             {
                                 newPresentation.SaveAs(pptFullPath, saveFileType);
                             }
-                            catch (Exception ex) when (ex is LOS)
+                            catch (Exception ex) when (ex is IOException)
                             {
                                 MessageHandler.HandleException("Visio", $"An error occurred while trying to export {pptFullPath} to your video folder.  Please ensure the file is not open in another window.", ex, false);
                             }
@@ -2782,7 +2781,7 @@ namespace MileNor.PowerPoint.Controllers
 
                 worker.RunWorkerAsync(argument);
             }
-            catch(LOS ex)
+            catch(IOException ex)
             {
                 worker.DoWork -= BackgroundWorker_DoWork;
                 worker.RunWorkerCompleted -= BackgroundWorker_RunWorkerCompleted;
@@ -2831,7 +2830,7 @@ namespace MileNor.PowerPoint.Controllers
 
                 worker.RunWorkerAsync(argument);
             }
-            catch (LOS ex)
+            catch (IOException ex)
             {
                 worker.DoWork -= BackgroundWorker_DoWork;
                 worker.RunWorkerCompleted -= BackgroundWorker_RunWorkerCompleted;

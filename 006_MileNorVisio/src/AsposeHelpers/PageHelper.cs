@@ -320,7 +320,7 @@ namespace MileNor.Visio.AsposeHelpers
             {
                 Aspose.Slides.IShape shape = shapes[i];
                 if (Marshal.IsComObject(shape))
-                    Marshal.ReleaseComObject((object)shape);
+                    Marshal.ReleaseComObject(shape);
             }
 
             return lineStyle;

@@ -135,9 +135,9 @@ namespace MileNor.Visio.Helpers
             }
             foreach (var row in textBlockMargins)
             {
-                if (shape.get_CellsSRCExists((short)1, (short)11, row, (short)0) != 0)
+                if (shape.get_CellsSRCExists(1, 11, row, 0) != 0)
                 {
-                    var cell = shape.get_CellsSRC((short)1, (short)11, row);
+                    var cell = shape.get_CellsSRC(1, 11, row);
                     if (cell != null)
                     {
                         // Point sizing includes units
@@ -238,9 +238,9 @@ namespace MileNor.Visio.Helpers
             }
             foreach (var row in textBlockMargins)
             {
-                if (shape.get_CellsSRCExists((short)1, (short)11, row, (short)0) != 0)
+                if (shape.get_CellsSRCExists(1, 11, row, 0) != 0)
                 {
-                    var cell = shape.get_CellsSRC((short)1, (short)11, row);
+                    var cell = shape.get_CellsSRC(1, 11, row);
                     if (cell != null)
                     {
                         // Point sizing includes units
@@ -335,15 +335,15 @@ namespace MileNor.Visio.Helpers
         /// </summary>
         public void ResizeShape(Shape shape)
         {
-            if (shape.get_CellsSRCExists((short)1, (short)4, (short)0, (short)0) != 0)
+            if (shape.get_CellsSRCExists(1, 4, 0, 0) != 0)
             {
                 ShapeHelper.ShapeTo2D(shape, true);
             }
             foreach (var row in shapeSizes)
             {
-                if (shape.get_CellsSRCExists((short)1, (short)1, row, (short)0) != 0)
+                if (shape.get_CellsSRCExists(1, 1, row, 0) != 0)
                 {
-                    var cell = shape.get_CellsSRC((short)1, (short)1, row);
+                    var cell = shape.get_CellsSRC(1, 1, row);
                     var original = cell.ResultIU;
                     cell.ResultIUForce = original * FontMultiplier;
                     Marshal.ReleaseComObject(cell);
@@ -385,7 +385,7 @@ namespace MileNor.Visio.Helpers
         {
             short r = 0;
             // Rows are checked in order from 0 and the loop stops at the first missing row.
-            while (shape.get_CellsSRCExists(visSectionControls, (short)(visRowControl + r), visCtlX, (short)0) != 0)
+            while (shape.get_CellsSRCExists(visSectionControls, (short)(visRowControl + r), visCtlX, 0) != 0)
             {
                 var xCell = shape.get_CellsSRC(visSectionControls, (short)(visRowControl + r), visCtlX);
                 var yCell = shape.get_CellsSRC(visSectionControls, (short)(visRowControl + r), visCtlY);
@@ -432,9 +432,9 @@ namespace MileNor.Visio.Helpers
         private bool IsLinePattern(Shape shape)
         {
             bool isPattern = false;
-            if (shape.get_CellsSRCExists((short)1, (short)2, (short)2, (short)0) != 0)
+            if (shape.get_CellsSRCExists(1, 2, 2, 0) != 0)
             {
-                var cell = shape.get_CellsSRC((short)1, (short)2, (short)2);
+                var cell = shape.get_CellsSRC(1, 2, 2);
                 if (cell != null)
                 {
                     var formula = cell.FormulaU;
@@ -448,9 +448,9 @@ namespace MileNor.Visio.Helpers
         private bool IsCustomLineEnd(Shape shape, short end)
         {
             bool isCustom = false;
-            if (shape.get_CellsSRCExists((short)1, (short)2, end, (short)0) != 0)
+            if (shape.get_CellsSRCExists(1, 2, end, 0) != 0)
             {
-                var cell = shape.get_CellsSRC((short)1, (short)2, end);
+                var cell = shape.get_CellsSRC(1, 2, end);
                 if (cell != null)
                 {
                     var formula = cell.FormulaU;
@@ -467,9 +467,9 @@ namespace MileNor.Visio.Helpers
             // lines.
             if (IsLinePattern(shape))
             {
-                if (shape.get_CellsSRCExists((short)1, (short)2, (short)0, (short)0) != 0)
+                if (shape.get_CellsSRCExists(1, 2, 0, 0) != 0)
                 {
-                    var cell = shape.get_CellsSRC((short)1, (short)2, (short)0);
+                    var cell = shape.get_CellsSRC(1, 2, 0);
                     if (cell != null)
                     {
                         var original = cell.ResultIU;
@@ -482,9 +482,9 @@ namespace MileNor.Visio.Helpers
             }
             else
             {
-                if (shape.get_CellsSRCExists((short)1, (short)2, (short)0, (short)0) != 0)
+                if (shape.get_CellsSRCExists(1, 2, 0, 0) != 0)
                 {
-                    var cell = shape.get_CellsSRC((short)1, (short)2, (short)0);
+                    var cell = shape.get_CellsSRC(1, 2, 0);
                     if (cell != null)
                     {
                         var original = cell.ResultIU;
@@ -495,9 +495,9 @@ namespace MileNor.Visio.Helpers
             }
             if (!IsCustomLineEnd(shape, 5))
             {
-                if (shape.get_CellsSRCExists((short)1, (short)2, (short)8, (short)0) != 0)
+                if (shape.get_CellsSRCExists(1, 2, 8, 0) != 0)
                 {
-                    var cell = shape.get_CellsSRC((short)1, (short)2, (short)8);
+                    var cell = shape.get_CellsSRC(1, 2, 8);
                     if (cell != null)
                     {
                         var original = cell.ResultIU;
@@ -514,9 +514,9 @@ namespace MileNor.Visio.Helpers
             // Row 6 being custom decides whether row 4 is scaled, just as row 5 decides for row 8.
             if (!IsCustomLineEnd(shape, 6))
             {
-                if (shape.get_CellsSRCExists((short)1, (short)2, (short)4, (short)0) != 0)
+                if (shape.get_CellsSRCExists(1, 2, 4, 0) != 0)
                 {
-                    var cell = shape.get_CellsSRC((short)1, (short)2, (short)4);
+                    var cell = shape.get_CellsSRC(1, 2, 4);
                     if (cell != null)
                     {
                         var original = cell.ResultIU;

@@ -234,7 +234,7 @@ internal static class ShapeHelper
         {
             for (int i = 1; i <= shapes.Count; i++)
             {
-                var subShape = shapes[i] as IVisio.Shape;
+                var subShape = shapes[i];
                 var subSizePosition = new SizePosition(subShape);
 
                 sizePosition.Apply(subSizePosition);
@@ -277,7 +277,7 @@ internal static class ShapeHelper
             double? totalPinY = 0.0;
             for (int s = 1; s <= shapes.Count; s++)
             {
-                var subShape = shapes[s] as IVisio.Shape;
+                var subShape = shapes[s];
                 if (isFirst)
                 {
                     sizePosition = new SizePosition(subShape);
@@ -403,7 +403,7 @@ internal static class ShapeHelper
         {
             for (int i = 1; i <= selection.Count; i++)
             {
-                var shape = selection[i] as IVisio.Shape;
+                var shape = selection[i];
                 shapes.Add(shape);
                 var shapePos = new SizePosition(shape);
                 // Shape Type 2 is counted as having sub-shapes, the same as a shape with children.
@@ -786,7 +786,7 @@ internal static class ShapeHelper
         yCenter = (container.Top.Value + container.Bottom.Value) / 2;
         for (int s = 1; s <= selection.Count; s++)
         {
-            var sub = selection[s] as IVisio.Shape;
+            var sub = selection[s];
 
             var subSize = new SizePosition(sub);
             // Reflects the shape's box through the center. For a box from Left 1 to Right 3 with
@@ -935,7 +935,7 @@ internal static class ShapeHelper
         {
             for (int i = 1; i <= shapes.Count; i++)
             {
-                Shape subShape = shapes[i] as Shape;
+                Shape subShape = shapes[i];
                 list.Add(subShape);
                 GetAllShapes(subShape.Shapes, ref list);
             }
@@ -1007,7 +1007,7 @@ internal static class ShapeHelper
         {
             for (int i = 1; i <= shapes.Count; i++)
             {
-                Shape subShape = shapes[i] as Shape;
+                Shape subShape = shapes[i];
                 AllowSelectResize(subShape);
                 Marshal.ReleaseComObject(subShape);
             }
@@ -1031,7 +1031,7 @@ internal static class ShapeHelper
         List<Shape> deleteShapes = new List<Shape>();
         for (int i = 1; i <= shapes.Count; i++)
         {
-            Shape subShape = shapes[i] as Shape;
+            Shape subShape = shapes[i];
             if (subShape.Type == (short)VisShapeTypes.visTypeGuide)
             {
                 deleteShapes.Add(subShape);
@@ -1174,7 +1174,7 @@ internal static class ShapeHelper
 
         for (int i = 1; i <= shapes.Count; i++)
         {
-            Shape shape = shapes[i] as Shape;
+            Shape shape = shapes[i];
             retVal.AddRange(ShapeTo2DInternal(shape, ensureLineStyle));
             Marshal.ReleaseComObject(shape);
         }
@@ -1212,7 +1212,7 @@ internal static class ShapeHelper
 
         for (int i = 1; i <= shapes.Count; i++)
         {
-            Shape shape = shapes[i] as Shape;
+            Shape shape = shapes[i];
             retVal.AddRange(ShapeTo2DInternal(shape, ensureLineStyle));
             Marshal.ReleaseComObject(shape);
         }
@@ -1256,7 +1256,7 @@ internal static class ShapeHelper
 
         for (int i = 1; i <= shapes.Count; i++)
         {
-            Shape shape = shapes[i] as Shape;
+            Shape shape = shapes[i];
             // Patterns are matched by NameU, so shapes sharing a universal name get the first
             // recorded pattern. Only top-level shapes of the collection are restored here.
             var result = shapeLineStyles.FirstOrDefault(x => x.NameU == shape.NameU);
@@ -1415,7 +1415,7 @@ internal static class ShapeHelper
         {
             for (int s = 1; s <= selection.Count; s++)
             {
-                var item = selection[s] as Shape;
+                var item = selection[s];
                 var itemType = item.Shapes is not null && item.Shapes.Count > 0;
                 Marshal.ReleaseComObject(item);
                 if (itemType)
@@ -1438,7 +1438,7 @@ internal static class ShapeHelper
         {
             for (int s = 1; s <= selection.Count; s++)
             {
-                var item = selection[s] as Shape;
+                var item = selection[s];
                 if (item.Shapes is not null && item.Shapes.Count > 0)
                 {
                     var master = item.Master;
@@ -1465,7 +1465,7 @@ internal static class ShapeHelper
         {
             for (int s = 1; s <= shapes.Count; s++)
             {
-                var subShape = shapes[s] as Shape;
+                var subShape = shapes[s];
                 var innerShapes = subShape.Shapes;
                 if (innerShapes.Count > 0)
                 {
@@ -1854,7 +1854,7 @@ internal static class ShapeHelper
         {
             for (int s = 1; s <= shapes.Count; s++)
             {
-                var item = shapes[s] as Shape;
+                var item = shapes[s];
                 item.ClearUserDefinedCells(clear);
                 Marshal.ReleaseComObject(item);
             }
@@ -2242,7 +2242,7 @@ internal static class ShapeHelper
         var result = 0;
         if (selection is not null && selection.Count > 0)
         {
-            var shape = selection[1] as IVisio.Shape;
+            var shape = selection[1];
             var cell = shape.get_CellsSRC((short)VisSectionIndices.visSectionObject, (short)VisRowIndices.visRowShapeLayout, sloDisplayLevel);
             result = (int)cell.ResultIU;
             Marshal.ReleaseComObject(cell);
@@ -2254,7 +2254,7 @@ internal static class ShapeHelper
     {
         for (int i = 1; i <= selection.Count; i++)
         {
-            var shape = selection[i] as IVisio.Shape;
+            var shape = selection[i];
             var cell = shape.get_CellsSRC((short)VisSectionIndices.visSectionObject, (short)VisRowIndices.visRowShapeLayout, sloDisplayLevel);
             cell.ResultIU = zOrder;
             Marshal.ReleaseComObject(cell);
@@ -2305,7 +2305,7 @@ internal static class ShapeHelper
             {
                 for (int s = 1; s <= shapes.Count; s++)
                 {
-                    var sub = shapes[s] as Shape;
+                    var sub = shapes[s];
                     var check = ShapeIsInLayer(sub, layerNames);
                     Marshal.ReleaseComObject(sub);
                     if (check)
@@ -2328,7 +2328,7 @@ internal static class ShapeHelper
         var retVal = false;
         for (int s = 1; s <= groupShapes.Count; s++)
         {
-            var sub = groupShapes[s] as Shape;
+            var sub = groupShapes[s];
             var ls = GetLineStyle(sub);
             retVal = ls == 1;
             Marshal.ReleaseComObject(sub);

@@ -103,7 +103,7 @@ namespace MileNor.Visio.Models
         {
             // The copy location is the centre of the bounding box, captured just before the shape
             // is copied.
-            shape.BoundingBox((short)flags, out double beginX, out double beginY, out double endX, out double endY);
+            shape.BoundingBox(flags, out double beginX, out double beginY, out double endX, out double endY);
             var x = (float)(endX + beginX) / 2;
             var y = (float)(endY + beginY) / 2;
             _copyLocation = new System.Drawing.PointF(x, y);
@@ -209,7 +209,7 @@ namespace MileNor.Visio.Models
 
         private static System.Drawing.PointF GetLocation(Shape shape)
         {
-            shape.BoundingBox((short)flags, out double beginX, out double beginY, out double endX, out double endY);
+            shape.BoundingBox(flags, out double beginX, out double beginY, out double endX, out double endY);
             var x = (endX + beginX) / 2;
             var y = (endY + beginY) / 2;
             return new System.Drawing.PointF((float)x, (float)y);
@@ -670,7 +670,7 @@ namespace MileNor.Visio.Models
             {
                 for (int i = 1; i <= shapes.Count; i++)
                 {
-                    var child = shapes[i] as Shape;
+                    var child = shapes[i];
                     list.AddRange(GetLinePoints(child));
                     Marshal.ReleaseComObject(child);
                 }

@@ -650,15 +650,15 @@ namespace MileNor.Visio.Models
                     {
                         VIO.Selection groupShapes = page.CreateSelection(VIO.VisSelectionTypes.visSelTypeEmpty, VIO.VisSelectMode.visSelModeSkipSuper, Type.Missing);
 
-                        foreach (VIO.Shape group in segments)
+                        foreach (VIO.Shape segment in segments)
                         {
-                            groupShapes.Select(group, (short)VIO.VisSelectArgs.visSelect);
+                            groupShapes.Select(segment, (short)VIO.VisSelectArgs.visSelect);
                         }
 
-                        VIO.Shape bob = groupShapes.Group();
+                        VIO.Shape routeGroup = groupShapes.Group();
 
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(groupShapes);
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(bob);
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(routeGroup);
                     }
 
                     //Dispose Objects

@@ -313,9 +313,9 @@ namespace MileNor.PlayEditor.Controllers
 
         bool IPlayEditorController.HandleKeyDown(int keyDown)
         {
-            // Only key code 220 is handled here. Returning true tells the caller the key was
+            // Only the FocusShape key is handled here. Returning true tells the caller the key was
             // consumed.
-            if (keyDown == 220)
+            if (keyDown == VirtualKeys.FocusShape)
             {
                 _app.RefocusSlide();
                 return true;

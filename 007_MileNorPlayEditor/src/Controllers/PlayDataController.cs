@@ -35,7 +35,7 @@ namespace MileNor.PlayEditor.Controllers
         protected abstract string ActiveFileName { get; }
         protected abstract bool LastDocument { get; }
         protected abstract PlayDataThumbnails Thumbnails { get; }
-        protected abstract bool TryGetSlideNameForIndex(int v, out string slideName);
+        protected abstract bool TryGetSlideNameForIndex(int idx, out string slideName);
         protected abstract int GetIndexForSelected();
         protected abstract bool TrySelectSlide(int index);
         protected abstract int ImageIndex { get; }

@@ -999,9 +999,9 @@ namespace MileNor.PlayEditor.Pages
             barButtonItemColorDefault.Down = _settings.LineColor == "Default";
             barButtonItemColorMatch.Down = _settings.LineColor == "Match";
 
-            var flag = _settings.LineColor != "Default" && _settings.LineColor != "Match";
-            barButtonItemColorCustom.Down = flag;
-            if (flag)
+            var isCustom = _settings.LineColor != "Default" && _settings.LineColor != "Match";
+            barButtonItemColorCustom.Down = isCustom;
+            if (isCustom)
             {
                 System.Drawing.Color c;
                 if (TryParseColor(_settings.LineColor, out c))
@@ -1025,14 +1025,14 @@ namespace MileNor.PlayEditor.Pages
         {
             barButtonItemThicknessDefault.Down = _settings.LineThickness == "Default";
 
-            var flag = _settings.LineThickness != "Default";
-            barButtonItemThicknessCustom.Down = flag;
-            if (flag)
+            var isCustom = _settings.LineThickness != "Default";
+            barButtonItemThicknessCustom.Down = isCustom;
+            if (isCustom)
             {
-                float num;
-                if (float.TryParse(_settings.LineThickness, out num))
+                float thickness;
+                if (float.TryParse(_settings.LineThickness, out thickness))
                 {
-                    barButtonItemThicknessCustom.Caption = string.Format("{0:0.00}", num);
+                    barButtonItemThicknessCustom.Caption = string.Format("{0:0.00}", thickness);
                     barButtonItemThicknessCustom.Down = true;
                     barButtonItemThicknessDefault.Down = false;
 
@@ -1188,21 +1188,21 @@ namespace MileNor.PlayEditor.Pages
         /// </summary>
         private void barButtonItemThicknessCustom_ItemClick(object sender, ItemClickEventArgs e)
         {
-            double? num = null;
+            double? currentThickness = null;
             if (_settings.LineThickness != "Default")
             {
-                float a;
-                if (float.TryParse(_settings.LineThickness, out a))
+                float savedThickness;
+                if (float.TryParse(_settings.LineThickness, out savedThickness))
                 {
-                    num = (double)a;
+                    currentThickness = (double)savedThickness;
                 }
             }
-            double? d;
-            if (MileNor.Core.Forms.Spinner.TryGetName(num, out d))
+            double? newThickness;
+            if (MileNor.Core.Forms.Spinner.TryGetName(currentThickness, out newThickness))
             {
                 // A null result is stored as null, which SetThicknessChecks then treats as
                 // unparsable and resets to "Default".
-                _settings.LineThickness = d.HasValue ? d.GetValueOrDefault().ToString() : null;
+                _settings.LineThickness = newThickness.HasValue ? newThickness.GetValueOrDefault().ToString() : null;
                 _settings.Save();
                 SetThicknessChecks();
             }

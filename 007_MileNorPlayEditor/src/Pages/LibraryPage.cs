@@ -1194,7 +1194,7 @@ namespace MileNor.PlayEditor.Pages
                 float savedThickness;
                 if (float.TryParse(_settings.LineThickness, out savedThickness))
                 {
-                    currentThickness = (double)savedThickness;
+                    currentThickness = savedThickness;
                 }
             }
             double? newThickness;

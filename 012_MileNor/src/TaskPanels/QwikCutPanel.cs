@@ -225,13 +225,13 @@ namespace MileNor.TaskPanels
                 playIdColumn = new DataColumn("jalritec.playid", typeof(string));
                 playDataTable.Columns.Add(playIdColumn);
 
-                List<Core.Models.PlayVideoData.DataColumn> _fields = Fields;
-                playDataTable.Columns.AddRange(_fields.Select(x => new DataColumn(x.FieldKey, PlayDataTypes.Types[x.DataType])
+                List<Core.Models.PlayVideoData.DataColumn> fields = Fields;
+                playDataTable.Columns.AddRange(fields.Select(x => new DataColumn(x.FieldKey, PlayDataTypes.Types[x.DataType])
                 {
                     Caption = x.Name,
                 }).ToArray());
 
-                dataGridViewPlays.Columns.AddRange(_fields.Select(x => new DataGridViewTextBoxColumn()
+                dataGridViewPlays.Columns.AddRange(fields.Select(x => new DataGridViewTextBoxColumn()
                 {
                     DataPropertyName = x.FieldKey,
                     Name = x.FieldKey,
@@ -323,8 +323,8 @@ namespace MileNor.TaskPanels
 
                                         dr["jalritec.playid"] = play.Id;
 
-                                        var _fields = Fields;
-                                        foreach (var df in _fields)
+                                        var fields = Fields;
+                                        foreach (var df in fields)
                                         {
                                             if (play.PlayFieldValues.ContainsKey(df.FieldKey))
                                             {
@@ -405,7 +405,7 @@ namespace MileNor.TaskPanels
             if(playIdColumn != null)
             {
                 DataTable playDataTable = dataSet.Tables["PlayData"];
-                var _fields = Fields;
+                var fields = Fields;
                 var playData = TwoMinuteWarningAPIService.GetPlaysData(playIds);
                 Invoke(new Action(() =>
                 {
@@ -434,7 +434,7 @@ namespace MileNor.TaskPanels
                                         if (!play.PlayFieldValues.ContainsKey(pfv.Key))
                                             play.PlayFieldValues.Add(pfv.Key, pfv.Value);
                                     }
-                                    foreach (var df in _fields)
+                                    foreach (var df in fields)
                                     {
                                         if (details.PlayFieldValues.ContainsKey(df.FieldKey))
                                         {
@@ -1041,17 +1041,17 @@ namespace MileNor.TaskPanels
                                 this.Cursor = Cursors.WaitCursor;
                                 try
                                 {
-                                    var _fields = Fields;
+                                    var fields = Fields;
                                     if (playDataExport.ExportAllColumns)
                                     {
-                                        _fields = QwikCutAPIService.Columns.ToList();
+                                        fields = QwikCutAPIService.Columns.ToList();
                                         if (playBookController.LicenseManager.Allow2MWExtension)
                                         {
-                                            _fields.AddRange(TwoMinuteWarningAPIService.Columns);
+                                            fields.AddRange(TwoMinuteWarningAPIService.Columns);
                                         }
                                     }
                                     DataTable playDataTable = new DataTable();
-                                    playDataTable.Columns.AddRange(_fields.Select(x => new DataColumn(x.FieldKey, PlayDataTypes.Types[x.DataType])
+                                    playDataTable.Columns.AddRange(fields.Select(x => new DataColumn(x.FieldKey, PlayDataTypes.Types[x.DataType])
                                     {
                                         Caption = playDataExport.ExportFieldName ? x.Name : x.FieldKey,
                                     }).ToArray());
@@ -1065,7 +1065,7 @@ namespace MileNor.TaskPanels
                                             Core.Models.PlayVideoData.Play play = row.Cells["jalritec.qwikcut"].Value as Core.Models.PlayVideoData.Play;
                                             DataRow dr = playDataTable.NewRow();
 
-                                            foreach (var df in _fields)
+                                            foreach (var df in fields)
                                             {
                                                 if (play.PlayFieldValues.ContainsKey(df.FieldKey))
                                                 {

@@ -182,9 +182,8 @@ internal class PlayEditorDrawingsItem : IPlayEditorItem
     /// </summary>
     private PointF GetPosition(bool horizontal, bool vertical, bool c)
     {
-        var position = _position;
-        var x = position.X;
-        var y = position.Y;
+        var x = _position.X;
+        var y = _position.Y;
         if (horizontal && !vertical) x = (float)_slideSize.Width - _position.X - _size.Width;
 
         if (vertical)

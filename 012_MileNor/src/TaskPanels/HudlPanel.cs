@@ -662,10 +662,9 @@ namespace MileNor.TaskPanels
     private FileHelper GetFieldBackgroundDiagram(Play play, string name)
     {
       var outFolder = BuildOutputFolder();
-      var fileName = name;
 
       var pageSize = Settings.Default.GetPageSizeForBackroundImage(72);
-      var pptPath = playBookController.BuildFieldBackgroundPlay(outFolder, fileName, Settings.Default.BackgroundImage, pageSize, play.PlayFieldValues);
+      var pptPath = playBookController.BuildFieldBackgroundPlay(outFolder, name, Settings.Default.BackgroundImage, pageSize, play.PlayFieldValues);
 
       return new FileHelper(pptPath);
     }
@@ -753,10 +752,9 @@ namespace MileNor.TaskPanels
           MessageHandler.HandleWarning(Utility.HostTypeToString(), "No 2MW Play Data exists for this play, can't render play diagram.");
           return null;
         }
-        var name2MW = name;
 
         importOptions.InitializeField(Settings.Default.TwoMinuteWarningSettings.GetFieldType());
-        var pptFilePath = twoMWImportController.ImportPlay(playTrackingData, playData, name2MW, importOptions, play.PlayFieldValues);
+        var pptFilePath = twoMWImportController.ImportPlay(playTrackingData, playData, name, importOptions, play.PlayFieldValues);
         fileHelper = new FileHelper(pptFilePath);
         fileHelper.ImportOptions = importOptions;
       }

@@ -49,11 +49,11 @@ namespace MileNor.Playbook.Addin
 
             if(!String.IsNullOrEmpty(assembly.Location) && System.IO.File.Exists(assembly.Location))
             {
-                var FVI = FileVersionInfo.GetVersionInfo(assembly?.Location);
+                var versionInfo = FileVersionInfo.GetVersionInfo(assembly?.Location);
                 // ProductName or FileVersion can be null in the version resource, so the same
                 // fallbacks apply to each of them.
-                AddInName = FVI.ProductName ?? "JALRITEC Playbook";
-                AddInVersion = FVI.FileVersion ?? "??.??.??.??";
+                AddInName = versionInfo.ProductName ?? "JALRITEC Playbook";
+                AddInVersion = versionInfo.FileVersion ?? "??.??.??.??";
             }
             else
             {
@@ -367,10 +367,10 @@ namespace MileNor.Playbook.Addin
             if (ServiceRegistry.LicensingService.HasExtension(MileNor.Core.Enums.ExtensionTypes.PlayGenius))
             {
                 ServiceRegistry.Add<MileNor.Integrations.Core.Interfaces.IGoRoutSettings>(Settings.Default);
-                IGoRoutAPIService goACCAPIService = new GoRoutAPIService();
-                ServiceRegistry.Add<IGoRoutAPIService>(goACCAPIService);
-                IGoRoutController goACCController = new GoRoutPBController();
-                ServiceRegistry.Add<IGoRoutController>(goACCController);
+                IGoRoutAPIService goRoutAPIService = new GoRoutAPIService();
+                ServiceRegistry.Add<IGoRoutAPIService>(goRoutAPIService);
+                IGoRoutController goRoutController = new GoRoutPBController();
+                ServiceRegistry.Add<IGoRoutController>(goRoutController);
             }
 
             // GoArmyEdge Controller

@@ -33,7 +33,7 @@ namespace MileNor.Shared.ClientAPIs
         /// The key is sent as the license header for this request only, letting a caller fetch with
         /// a different license than the configured one.
         /// </summary>
-        string GetPackageAsJson(string key, int file);
+        string GetPackageAsJson(string key, int fileId);
         bool PackageExists(int folderId, string packageName);
 
         EmailPartnersResponse GetPartnersForEmail(string email);

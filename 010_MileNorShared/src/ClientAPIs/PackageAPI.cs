@@ -191,10 +191,10 @@ namespace MileNor.Shared.ClientAPIs
             return response.Data.Exists;
         }
 
-        string IPackageAPI.GetPackageAsJson(string? key, int file)
+        string IPackageAPI.GetPackageAsJson(string? key, int fileId)
         {
             // The path is just the file id, so this resolves directly under the packages root.
-            var request = new RestRequest($"{file}");
+            var request = new RestRequest($"{fileId}");
             // Sends the caller's key per request, on top of any license header set as a client
             // default, for this call only.
             request.AddHeader("x-lic-id", key);

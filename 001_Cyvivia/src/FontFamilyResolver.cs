@@ -59,7 +59,7 @@ class FontFamilyResolver {
         bool useAnchor = true;
         // A tspan or text run honours text-anchor only when its own x is set.
         // Otherwise it keeps Near alignment.
-        if ((object)styled is SvgTSpanElement || (object)styled is SvgTextContainer) {
+        if (styled is SvgTSpanElement || styled is SvgTextContainer) {
             if (!((SvgTextContainer)(object)styled).X.IsSet) {
                 useAnchor = false;
             }

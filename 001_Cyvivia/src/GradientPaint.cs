@@ -133,7 +133,7 @@ internal class GradientPaint : PaintSource
 		{
 			// With spread value 0, the horizontal extent is always the full bounds width, whatever
 			// x1 and x2 are.
-			if (gradient.SpreadMethod.EnumValue.Equals((ushort)0))
+			if (gradient.SpreadMethod.EnumValue.Equals(0))
 			{
 				endX = bounds.Right;
 				startX = bounds.Left;
@@ -200,15 +200,15 @@ internal class GradientPaint : PaintSource
 		linearGradientBrush.InterpolationColors = colorBlend;
 		// Spread 1 reflects (TileFlipXY), while 2 and 0 both tile. Any other value keeps the brush
 		// default.
-		if (gradient.SpreadMethod.EnumValue.Equals((ushort)1))
+		if (gradient.SpreadMethod.EnumValue.Equals(1))
 		{
 			linearGradientBrush.WrapMode = WrapMode.TileFlipXY;
 		}
-		else if (gradient.SpreadMethod.EnumValue.Equals((ushort)2))
+		else if (gradient.SpreadMethod.EnumValue.Equals(2))
 		{
 			linearGradientBrush.WrapMode = WrapMode.Tile;
 		}
-		else if (gradient.SpreadMethod.EnumValue.Equals((ushort)0))
+		else if (gradient.SpreadMethod.EnumValue.Equals(0))
 		{
 			linearGradientBrush.WrapMode = WrapMode.Tile;
 		}
@@ -234,7 +234,7 @@ internal class GradientPaint : PaintSource
 		{
 			return new Matrix(1f, 0f, 0f, 1f, 0f, 0f);
 		}
-		TransformElement transformElement = gradient.GradientTransform.BaseVal as TransformElement;
+		TransformElement transformElement = gradient.GradientTransform.BaseVal;
 		if (transformElement == null)
 		{
 			return new Matrix(1f, 0f, 0f, 1f, 0f, 0f);

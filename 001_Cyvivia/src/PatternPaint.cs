@@ -59,9 +59,9 @@ internal class PatternPaint : PaintSource
 	/// </summary>
 	private void RestoreChildren(SvgRootElement root)
 	{
-		while (((SvgElementBase)root).Children.Count > 0)
+		while (root.Children.Count > 0)
 		{
-			_originalParent.AppendChild(((SvgElementBase)root).Children[0]);
+			_originalParent.AppendChild(root.Children[0]);
 		}
 		_pattern.RemoveChild(root);
 	}
@@ -93,17 +93,17 @@ internal class PatternPaint : PaintSource
 	private RectangleF GetTileBounds(RectangleF bounds)
 	{
 		var result = new RectangleF(0f, 0f, 0f, 0f);
-		result.Width = ResolveLength(_pattern.Width.AnimVal as SvgLength, LengthUsage.Horizontal, bounds);
-		result.Height = ResolveLength(_pattern.Height.AnimVal as SvgLength, LengthUsage.Vertical, bounds);
+		result.Width = ResolveLength(_pattern.Width.AnimVal, LengthUsage.Horizontal, bounds);
+		result.Height = ResolveLength(_pattern.Height.AnimVal, LengthUsage.Vertical, bounds);
 		return result;
 	}
 
 	private System.Drawing.Drawing2D.Matrix GetPatternTransform(RectangleF bounds)
 	{
-		TransformMatrix values = ((TransformElement)_pattern.PatternTransform.AnimVal).Matrix;
+		TransformMatrix values = _pattern.PatternTransform.AnimVal.Matrix;
 		System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix((float)values.A, (float)values.B, (float)values.C, (float)values.D, (float)values.E, (float)values.F);
-		float offsetX = ResolveLength(_pattern.X.AnimVal as SvgLength, LengthUsage.Horizontal, bounds);
-		float offsetY = ResolveLength(_pattern.Y.AnimVal as SvgLength, LengthUsage.Vertical, bounds);
+		float offsetX = ResolveLength(_pattern.X.AnimVal, LengthUsage.Horizontal, bounds);
+		float offsetY = ResolveLength(_pattern.Y.AnimVal, LengthUsage.Vertical, bounds);
 		// The x/y offset is prepended, so it applies before the pattern transform.
 		matrix.Translate(offsetX, offsetY, MatrixOrder.Prepend);
 		return matrix;
@@ -139,7 +139,7 @@ internal class PatternPaint : PaintSource
 					{
 						if (_pattern.PatternTransform != null && _pattern.PatternTransform.BaseVal != null)
 						{
-							System.Windows.Media.Matrix transform = TransformReader.ToMatrix(_pattern.PatternTransform.BaseVal as TransformElement);
+							System.Windows.Media.Matrix transform = TransformReader.ToMatrix(_pattern.PatternTransform.BaseVal);
 							referencedBrush.Transform = new MatrixTransform(transform);
 						}
 						return referencedBrush;
@@ -166,7 +166,7 @@ internal class PatternPaint : PaintSource
 			System.Windows.Media.Matrix transformMatrix;
 			if (_pattern.PatternTransform != null && _pattern.PatternTransform.BaseVal != null)
 			{
-				transformMatrix = TransformReader.ToMatrix(_pattern.PatternTransform.BaseVal as TransformElement);
+				transformMatrix = TransformReader.ToMatrix(_pattern.PatternTransform.BaseVal);
 			}
 			else
 			{

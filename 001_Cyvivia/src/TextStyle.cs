@@ -55,7 +55,7 @@ internal class TextStyle
         // StrokeWidth stays 0 when the attribute is missing or its length does not parse.
         if (!string.IsNullOrEmpty(strokeWidthText))
         {
-            strokeWidthLength = new SvgLength((SvgElementBase)styledElement, "stroke-width", LengthUsage.Other, strokeWidthText);
+            strokeWidthLength = new SvgLength(styledElement, "stroke-width", LengthUsage.Other, strokeWidthText);
             if (strokeWidthLength.IsSet)
             {
                 StrokeWidth = strokeWidthLength.Value;

@@ -357,7 +357,7 @@ namespace Cyvivia
                     throw new Exception("Windows Runtime does not support DrawingGeometries! Call GetXaml with WpfXamlWriterSettings instead!");
 
                 if (settings is WpfXamlWriterSettings)
-                    xamlWriter = new WpfXamlWriter((WpfXamlWriterSettings)settings, (IResourceXamlWriterSettings)_geometryConverter.Settings);
+                    xamlWriter = new WpfXamlWriter((WpfXamlWriterSettings)settings, _geometryConverter.Settings);
                 else
                     throw new Exception("Not supported XamlWriter type!");
 

@@ -159,7 +159,7 @@ internal class ShapeTransformer
             var rectangle = _shape as Rectangle;
             result = rectangle != null
                 ? new Rectangle { RadiusX = rectangle.RadiusX * Math.Abs(m.M11), RadiusY = rectangle.RadiusY * Math.Abs(m.M22) }
-                : (Shape)new Ellipse();
+                : new Ellipse();
             result.Width = box.Width;
             result.Height = box.Height;
             left = (double.IsNaN(left) ? 0 : left) + box.X;

@@ -267,7 +267,7 @@ internal class BrushFactory
 			if (gradientPaint.Element is LinearGradientElement)
 			{
 				LinearGradientElement gradient = gradientPaint.Element as LinearGradientElement;
-				if (gradient.GradientUnits.EnumValue == 1)
+				if (gradient.GradientUnits.EnumValue == CoordinateUnits.UserSpaceOnUse)
 				{
 					linearBrush.MappingMode = System.Windows.Media.BrushMappingMode.Absolute;
 				}

@@ -129,7 +129,7 @@ internal class GradientPaint : PaintSource
 		float endY = y2;
 		// Units value 2 maps fractions into the shape bounds. Example: x1 = 0.25 with Left 10 and
 		// Width 40 gives startX = 20.
-		if (gradient.GradientUnits.EnumValue.Equals((ushort)2) && !isAbsolute)
+		if (gradient.GradientUnits.EnumValue.Equals(CoordinateUnits.ObjectBoundingBox) && !isAbsolute)
 		{
 			// With spread value 0, the horizontal extent is always the full bounds width, whatever
 			// x1 and x2 are.

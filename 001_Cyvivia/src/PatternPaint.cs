@@ -153,7 +153,7 @@ internal class PatternPaint : PaintSource
 			visualBrush.Viewport = new System.Windows.Rect(0.0, 0.0, canvas.Width, canvas.Height);
 			// Units value 2 stretches the content into a viewport relative to the bounding box.
 			// Other values keep absolute size.
-			if (_pattern.PatternContentUnits.EnumValue == 2)
+			if (_pattern.PatternContentUnits.EnumValue == CoordinateUnits.ObjectBoundingBox)
 			{
 				visualBrush.Stretch = Stretch.Fill;
 				visualBrush.ViewportUnits = BrushMappingMode.RelativeToBoundingBox;

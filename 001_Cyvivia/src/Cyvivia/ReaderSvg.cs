@@ -2082,7 +2082,7 @@ namespace Cyvivia
                         {
                             // For this units value, the clip is shifted by the element's negative
                             // Canvas position so it lines up with the element's local coordinates.
-                            if (clipPathElement.ClipPathUnits.EnumValue == 1)
+                            if (clipPathElement.ClipPathUnits.EnumValue == CoordinateUnits.UserSpaceOnUse)
                             {
                                 double left = Canvas.GetLeft(element);
                                 double top = Canvas.GetTop(element);

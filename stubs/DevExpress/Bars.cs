@@ -168,7 +168,7 @@ namespace DevExpress.XtraBars
 
         protected virtual ToolStripItem CreateToolStripItem(bool inMenu, BarItemLink link)
         {
-            ToolStripItem tsi = inMenu ? new ToolStripMenuItem() : (ToolStripItem)new ToolStripButton();
+            ToolStripItem tsi = inMenu ? new ToolStripMenuItem() : new ToolStripButton();
             tsi.Click += (s, e) => PerformClick(link);
             return tsi;
         }
@@ -313,7 +313,7 @@ namespace DevExpress.XtraBars
 
         protected override ToolStripItem CreateToolStripItem(bool inMenu, BarItemLink link)
         {
-            ToolStripDropDownItem tsi = inMenu ? new ToolStripMenuItem() : (ToolStripDropDownItem)new ToolStripDropDownButton();
+            ToolStripDropDownItem tsi = inMenu ? new ToolStripMenuItem() : new ToolStripDropDownButton();
             tsi.DropDownOpening += (s, e) => { Popup?.Invoke(this, EventArgs.Empty); PerformClick(link); };
             BarManager.FillItems(tsi.DropDownItems, LinksPersistInfo, true);
             return tsi;
@@ -383,7 +383,7 @@ namespace DevExpress.XtraBars
 
         protected override ToolStripItem CreateToolStripItem(bool inMenu, BarItemLink link)
         {
-            ToolStripDropDownItem tsi = inMenu ? new ToolStripMenuItem() : (ToolStripDropDownItem)new ToolStripDropDownButton();
+            ToolStripDropDownItem tsi = inMenu ? new ToolStripMenuItem() : new ToolStripDropDownButton();
             tsi.DropDownOpening += (s, e) =>
             {
                 tsi.DropDownItems.Clear();
@@ -680,7 +680,7 @@ namespace DevExpress.XtraBars.Alerter
         public object Images { get; set; }
         public event AlertHtmlElementMouseEventHandler HtmlElementMouseClick;
 
-        public void Show(Form owner, string caption, string text) => Show(owner, caption, text, (Image)null);
+        public void Show(Form owner, string caption, string text) => Show(owner, caption, text, null);
         public void Show(Form owner, AlertInfo info) => Show(owner, info.Caption, info.Text, info.Image ?? info.SvgImage?.Render(new Size(32, 32)));
 
         public void Show(Form owner, string caption, string text, Image image)

@@ -705,7 +705,7 @@ namespace DevExpress.XtraEditors
         public override object EditValue
         {
             get => base.EditValue;
-            set => base.EditValue = value == null || value == DBNull.Value ? value : (object)ToDecimal(value);
+            set => base.EditValue = value == null || value == DBNull.Value ? value : ToDecimal(value);
         }
 
         private static decimal ToDecimal(object value)
@@ -889,11 +889,11 @@ namespace DevExpress.XtraEditors
         {
             var list = new CheckedListBox { CheckOnClick = true, Width = Math.Max(120, Width), Height = Math.Min(200, 18 * Math.Max(1, Properties.Items.Count) + 4) };
             foreach (var item in Properties.Items) list.Items.Add(item, item.CheckState == CheckState.Checked);
-            list.ItemCheck += (s, e) => BeginInvoke((Action)(() =>
+            list.ItemCheck += (s, e) => BeginInvoke(() =>
             {
                 for (int i = 0; i < Properties.Items.Count; i++) Properties.Items[i].CheckState = list.GetItemCheckState(i);
                 EditValue = string.Join(RepositoryItemCheckedComboBoxEdit.SeparatorChar + " ", Properties.Items.Where(x => x.CheckState == CheckState.Checked).Select(x => x.Value));
-            }));
+            });
             var drop = new ToolStripDropDown { Padding = Padding.Empty };
             drop.Items.Add(new ToolStripControlHost(list) { Padding = Padding.Empty, Margin = Padding.Empty });
             drop.Show(this, new Point(0, Height));

@@ -1525,7 +1525,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                         else foreach (var i in cb.Items) combo.Items.Add(i);
                         col = combo; break;
                     default:
-                        col = c.ImageOptions.Image != null || c.ColumnType == typeof(Image) || typeof(Image).IsAssignableFrom(c.ColumnType) ? (DataGridViewColumn)new DataGridViewImageColumn { ImageLayout = DataGridViewImageCellLayout.Zoom } : new DataGridViewTextBoxColumn();
+                        col = c.ImageOptions.Image != null || c.ColumnType == typeof(Image) || typeof(Image).IsAssignableFrom(c.ColumnType) ? new DataGridViewImageColumn { ImageLayout = DataGridViewImageCellLayout.Zoom } : new DataGridViewTextBoxColumn();
                         break;
                 }
                 col.Tag = c;
@@ -1679,7 +1679,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             FocusedRowHandle = e.RowIndex;
             FocusedColumn = column;
             if (!RaiseShowingEditor()) return;
-            var edit = (BaseEdit)XtraBars.RepositoryEditors.Create(item);
+            var edit = XtraBars.RepositoryEditors.Create(item);
             edit.EditValue = GetRowCellValue(e.RowIndex, column);
             ButtonEditor = edit; ButtonEditorRow = e.RowIndex; ButtonEditorColumn = column;
             item.RaiseButtonPressed(edit, item.Buttons[0]);

@@ -300,7 +300,7 @@ namespace DevExpress.XtraSplashScreen
         {
             if (current is XtraWaitForm.WaitForm w && !w.IsDisposed)
             {
-                if (w.InvokeRequired) w.Invoke((Action)(() => w.ProcessCommand(cmd, arg))); else w.ProcessCommand(cmd, arg);
+                if (w.InvokeRequired) w.Invoke(() => w.ProcessCommand(cmd, arg)); else w.ProcessCommand(cmd, arg);
                 w.Refresh();
             }
         }

@@ -618,7 +618,7 @@ namespace DevExpress.XtraTreeList
         {
             if (NodeCellStyle == null || stylesScheduled || !IsHandleCreated) return;
             stylesScheduled = true;
-            BeginInvoke((Action)RefreshStyles);
+            BeginInvoke(RefreshStyles);
         }
 
         protected override void OnHandleCreated(EventArgs e)

@@ -513,7 +513,7 @@ namespace Microsoft.Office.Interop.PowerPoint
                 Title = Title
             };
             CopyFormatTo(copy);
-            ((TextFrame)TextFrame).CopyTo(copy.TextFrame);
+            TextFrame.CopyTo(copy.TextFrame);
             copy.PlaceholderFormat.Type = PlaceholderFormat.Type;
             Adjustments.CopyTo(copy.Adjustments);
             Tags.CopyTo(copy.Tags);

@@ -274,7 +274,7 @@ namespace Syncfusion.Presentation
 
         private readonly Fill lineFill;
 
-        internal static ISlideItem Wrap(PShape s) { return (ISlideItem)(s.Facade as Shape ?? (Shape)(s.Facade = new Shape(s))); }
+        internal static ISlideItem Wrap(PShape s) { return s.Facade as Shape ?? (Shape)(s.Facade = new Shape(s)); }
 
         public string ShapeName { get { return Data.Name; } set { Data.Name = value ?? ""; } }
 

@@ -2878,7 +2878,7 @@ namespace Cyvivia
                             {
                                 x += textElement.TextLength.BaseVal.Value;
 
-                                if (textElement.LengthAdjust == TextAnchor.SpacingAndGlyphs)
+                                if (textElement.LengthAdjust == LengthAdjustType.SpacingAndGlyphs)
                                 {
                                     double elementWidth = GetElementWidth(element);
                                     element.RenderTransform = new ScaleTransform(textElement.TextLength.BaseVal.Value / elementWidth, 1);
@@ -3241,7 +3241,7 @@ namespace Cyvivia
                             {
                                 x = x + tspan.TextLength.BaseVal.Value;
 
-                                if (tspan.LengthAdjust == TextAnchor.SpacingAndGlyphs)
+                                if (tspan.LengthAdjust == LengthAdjustType.SpacingAndGlyphs)
                                 {
                                     double elementWidth = GetElementWidth(element);
                                     element.RenderTransform = new ScaleTransform(tspan.TextLength.BaseVal.Value / elementWidth, 1);

@@ -529,9 +529,9 @@ internal class ScalableTextElement : SvgTransformable
     public SvgAnimated<SvgLength> TextLength { get { return Length("textLength", LengthUsage.Horizontal); } }
     public SvgAnimated<SvgNumberList> Rotate { get { return new SvgAnimated<SvgNumberList>(new SvgNumberList(GetAttribute("rotate"))); } }
 
-    public TextAnchor LengthAdjust
+    public LengthAdjustType LengthAdjust
     {
-        get { return GetAttribute("lengthAdjust") == "spacingAndGlyphs" ? TextAnchor.SpacingAndGlyphs : TextAnchor.Spacing; }
+        get { return GetAttribute("lengthAdjust") == "spacingAndGlyphs" ? LengthAdjustType.SpacingAndGlyphs : LengthAdjustType.Spacing; }
     }
 
     /// <summary>

@@ -48,7 +48,7 @@ internal static class CoordinateUnits
 /// <summary>
 /// Values of lengthAdjust.
 /// </summary>
-internal enum TextAnchor
+internal enum LengthAdjustType
 {
     Spacing = 0,
     SpacingAndGlyphs = 1

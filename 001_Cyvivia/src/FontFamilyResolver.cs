@@ -43,7 +43,7 @@ class FontFamilyResolver {
                 // default font size
                 return 12.0f;
             }
-            return (float)new SvgLength(element, "font-size", (LengthUsage)2, sizeText, "12px").Value;
+            return (float)new SvgLength(element, "font-size", LengthUsage.Other, sizeText, "12px").Value;
         } catch {
             // default font size
             return 12.0f;

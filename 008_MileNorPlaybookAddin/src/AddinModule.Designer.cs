@@ -1350,7 +1350,7 @@ namespace MileNor.Playbook.Addin
             this.adxPowerPointTaskPanesCollectionItemPlaybook.Enabled = false;
             this.adxPowerPointTaskPanesCollectionItemPlaybook.IsHiddenStateAllowed = false;
             this.adxPowerPointTaskPanesCollectionItemPlaybook.IsMinimizedStateAllowed = false;
-            this.adxPowerPointTaskPanesCollectionItemPlaybook.Position = (AddinExpress.PP.ADXPowerPointTaskPanePosition)3;
+            this.adxPowerPointTaskPanesCollectionItemPlaybook.Position = AddinExpress.PP.ADXPowerPointTaskPanePosition.RIGHT;
             this.adxPowerPointTaskPanesCollectionItemPlaybook.TaskPaneClassName = "MileNor.Playbook.Addin.Taskpanes.PlaybookTaskPane";
             // 
             // adxPowerPointTaskPanesCollectionItemPlayEditor
@@ -1358,7 +1358,7 @@ namespace MileNor.Playbook.Addin
             this.adxPowerPointTaskPanesCollectionItemPlayEditor.Enabled = false;
             this.adxPowerPointTaskPanesCollectionItemPlayEditor.IsHiddenStateAllowed = false;
             this.adxPowerPointTaskPanesCollectionItemPlayEditor.IsMinimizedStateAllowed = false;
-            this.adxPowerPointTaskPanesCollectionItemPlayEditor.Position = (AddinExpress.PP.ADXPowerPointTaskPanePosition)6;
+            this.adxPowerPointTaskPanesCollectionItemPlayEditor.Position = AddinExpress.PP.ADXPowerPointTaskPanePosition.FLOATING;
             this.adxPowerPointTaskPanesCollectionItemPlayEditor.TaskPaneClassName = "MileNor.Playbook.Addin.Taskpanes.PlayEditorTaskPane";
             this.adxPowerPointTaskPanesCollectionItemPlayEditor.UseOfficeThemeForBackground = false;
             // 
@@ -1367,7 +1367,7 @@ namespace MileNor.Playbook.Addin
             this.adxPowerPointTaskPanesCollectionItemPlayData.Enabled = false;
             this.adxPowerPointTaskPanesCollectionItemPlayData.IsHiddenStateAllowed = false;
             this.adxPowerPointTaskPanesCollectionItemPlayData.IsMinimizedStateAllowed = false;
-            this.adxPowerPointTaskPanesCollectionItemPlayData.Position = (AddinExpress.PP.ADXPowerPointTaskPanePosition)2;
+            this.adxPowerPointTaskPanesCollectionItemPlayData.Position = AddinExpress.PP.ADXPowerPointTaskPanePosition.LEFT;
             this.adxPowerPointTaskPanesCollectionItemPlayData.TaskPaneClassName = "MileNor.Playbook.Addin.TaskPanes.PlayDataTaskPane";
             // 
             // adxPowerPointTaskPanesCollectionItemIntegration
@@ -1375,7 +1375,7 @@ namespace MileNor.Playbook.Addin
             this.adxPowerPointTaskPanesCollectionItemIntegration.Enabled = false;
             this.adxPowerPointTaskPanesCollectionItemIntegration.IsHiddenStateAllowed = false;
             this.adxPowerPointTaskPanesCollectionItemIntegration.IsMinimizedStateAllowed = false;
-            this.adxPowerPointTaskPanesCollectionItemIntegration.Position = (AddinExpress.PP.ADXPowerPointTaskPanePosition)2;
+            this.adxPowerPointTaskPanesCollectionItemIntegration.Position = AddinExpress.PP.ADXPowerPointTaskPanePosition.LEFT;
             this.adxPowerPointTaskPanesCollectionItemIntegration.TaskPaneClassName = "MileNor.Playbook.Addin.Taskpanes.IntegrationTaskPane";
             // 
             // adxPowerPointAppEvents

@@ -173,8 +173,7 @@ internal class GeometryConverter
     private static Geometry ToStreamGeometry(Geometry geometry)
     {
         var pathGeometry = PathGeometry.CreateFromGeometry(geometry);
-        var stream = Geometry.Parse(pathGeometry.ToString(CultureInfo.InvariantCulture));
-        return stream;
+        return Geometry.Parse(pathGeometry.ToString(CultureInfo.InvariantCulture));
     }
 
     private void AddResources(Drawing drawing)

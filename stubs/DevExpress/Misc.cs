@@ -291,7 +291,8 @@ namespace DevExpress.XtraSplashScreen
             if (current == null) { if (throwExceptionIfAlreadyClosed) throw new InvalidOperationException("No wait form is shown."); return; }
             var f = current; current = null; Default = null;
             Action close = () => { f.Close(); f.Dispose(); };
-            if (f.InvokeRequired) f.Invoke(close); else close();
+            // A form left by a thread that has ended has no handle to invoke on: it is closed here.
+            if (f.InvokeRequired && f.IsHandleCreated) f.Invoke(close); else close();
         }
 
         public static void CloseForm() => CloseForm(true);

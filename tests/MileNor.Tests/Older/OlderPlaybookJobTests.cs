@@ -282,10 +282,12 @@ namespace MileNor.Tests.Older
             }
         }
 
-        // B3 in Visio: the start number is kept with the drawing: after switching to another drawing and back, the plays
-        // are numbered on from it.
-        [Fact]
-        public void B3_StartNumber_SurvivesSwitchingWindowsInVisio()
+        // B3 in Visio: the start number, or with lettering the start letter, is kept with the drawing: after switching to
+        // another drawing and back, the plays are numbered on from it.
+        [Theory]
+        [InlineData(false, "7", "7", "8")]
+        [InlineData(true, "C", "3", "4")]
+        public void B3_StartNumber_SurvivesSwitchingWindowsInVisio(bool useLettering, string start, string first, string second)
         {
             using (var older = new Older(new VisioApp()))
             {
@@ -293,7 +295,8 @@ namespace MileNor.Tests.Older
                 var playbook = app.ActiveWindow;
                 var drawing = app.ActiveDocument;
                 var play = AddVisioPlay(older.Jobs, older.Folder);
-                older.Control<ADXRibbonEditBox>("adxRibbonEditBoxStartNumber").Change("7");
+                if (useLettering) older.Control<ADXRibbonCheckBox>("adxRibbonCheckBoxUseLettering").Pressed = true;
+                older.Control<ADXRibbonEditBox>("adxRibbonEditBoxStartNumber").Change(start);
                 app.Documents.Add("").Pages[1].DrawRectangle(1, 1, 2, 2);
                 app.ActiveWindow.SelectAll();
                 playbook.Activate();
@@ -301,32 +304,7 @@ namespace MileNor.Tests.Older
 
                 older.Click("adxRibbonButtonAddTemplate");
                 older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
-                Assert.Equal(new[] { "7", "8" }, new[] { 2, 3 }.Select(i => drawing.Pages[i].Shapes["Plain.2"].Text));
-                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
-            }
-        }
-
-        // B3 in Visio with lettering: a start letter is kept with the drawing as its number, so after switching to another
-        // drawing and back the plays are numbered on from it.
-        [Fact]
-        public void B3_StartLetter_SurvivesSwitchingWindowsInVisio()
-        {
-            using (var older = new Older(new VisioApp()))
-            {
-                var app = (Microsoft.Office.Interop.Visio.Application)older.Host.App.Application;
-                var playbook = app.ActiveWindow;
-                var drawing = app.ActiveDocument;
-                var play = AddVisioPlay(older.Jobs, older.Folder);
-                older.Control<ADXRibbonCheckBox>("adxRibbonCheckBoxUseLettering").Pressed = true;
-                older.Control<ADXRibbonEditBox>("adxRibbonEditBoxStartNumber").Change("C");
-                app.Documents.Add("").Pages[1].DrawRectangle(1, 1, 2, 2);
-                app.ActiveWindow.SelectAll();
-                playbook.Activate();
-                playbook.Select(playbook.Page.Shapes[1], (short)Microsoft.Office.Interop.Visio.VisSelectArgs.visSelect);
-
-                older.Click("adxRibbonButtonAddTemplate");
-                older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
-                Assert.Equal(new[] { "3", "4" }, new[] { 2, 3 }.Select(i => drawing.Pages[i].Shapes["Plain.2"].Text));
+                Assert.Equal(new[] { first, second }, new[] { 2, 3 }.Select(i => drawing.Pages[i].Shapes["Plain.2"].Text));
                 Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
             }
         }

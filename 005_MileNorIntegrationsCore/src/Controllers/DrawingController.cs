@@ -186,6 +186,12 @@ namespace MileNor.Integrations.Core.Controllers
         }
 
         /// <summary>
+        /// The motionEnd flag for a player's own box and shade: its snap spot when motion is drawn at the end or not
+        /// drawn at all.
+        /// </summary>
+        protected static bool PlayerAtSnap(MileNor.Core.Models.PlayDiagramSettings settings) => settings.MotionAtEnd || !settings.DisplayMotion;
+
+        /// <summary>
         /// The shaded part of a player's box: the lineman's gap (a centered strip) for head-up, the whole
         /// box for a circular player (its half is cut by the host's shape), else the shaded half.
         /// </summary>

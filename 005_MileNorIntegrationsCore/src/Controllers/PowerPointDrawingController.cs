@@ -195,12 +195,12 @@ namespace MileNor.Integrations.Core.Controllers
                                         DrawShade(
                                             player,
                                             shapes,
-                                            settings.MotionAtEnd || !settings.DisplayMotion,
+                                            PlayerAtSnap(settings),
                                             playerOptions,
                                             shadeColor);
                                     }
 
-                                    DrawPlayer(player, shapes, settings.MotionAtEnd || !settings.DisplayMotion, playerOptions, shadeGlyph);
+                                    DrawPlayer(player, shapes, PlayerAtSnap(settings), playerOptions, shadeGlyph);
 
                                     if (!FastPath)
                                     {

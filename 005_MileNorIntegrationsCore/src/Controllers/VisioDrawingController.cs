@@ -110,7 +110,7 @@ namespace MileNor.Integrations.Core.Controllers
                             bool shadeGlyph = settings.DisplayShade && player.Shade.HasValue && SupportsShadeGlyph(playerOptions.Shape);
                             if (shadeGlyph) DrawShade(player, page, settings, playerOptions);
 
-                            DrawPlayer(player, page, settings.MotionAtEnd || !settings.DisplayMotion, playerOptions, shadeGlyph);
+                            DrawPlayer(player, page, PlayerAtSnap(settings), playerOptions, shadeGlyph);
 
                             if (player.IsOffense && playerOptions.DisplaySplit) DrawSplit(player, page, settings);
                         }
@@ -343,7 +343,7 @@ namespace MileNor.Integrations.Core.Controllers
         /// </summary>
         private void DrawShade(IPlayer player, Page page, PlayDiagramSettings settings, PlayerRenderOptions options)
         {
-            System.Windows.Rect posHolder = GetPlayerBounds(player, settings.MotionAtEnd || !settings.DisplayMotion);
+            System.Windows.Rect posHolder = GetPlayerBounds(player, PlayerAtSnap(settings));
             ShadeSide side = player.Shade.Value;
             bool circular = options.Shape == PlayerShape.Circle || options.Shape == PlayerShape.Oval;
 

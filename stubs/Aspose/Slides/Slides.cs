@@ -141,14 +141,19 @@ namespace Aspose.Slides
         {
             if (format == SaveFormat.Pdf)
                 Doc.SavePdf(stream, Doc.Slides, (options as PdfOptions)?.SufficientResolution ?? 150);
-            else if (format == SaveFormat.Pptx)
-                Doc.Save(stream);
-            else if (format == SaveFormat.Ppsx || format == SaveFormat.Pptm || format == SaveFormat.Ppsm || format == SaveFormat.Potx)
-                Doc.Save(stream, format == SaveFormat.Ppsx ? PresentationDocumentType.Slideshow : format == SaveFormat.Pptm ? PresentationDocumentType.MacroEnabledPresentation
-                    : format == SaveFormat.Ppsm ? PresentationDocumentType.MacroEnabledSlideshow : PresentationDocumentType.Template);
+            else if (PackageTypes.TryGetValue(format, out var type))
+                Doc.Save(stream, type);
             else
                 throw new NotSupportedException("Save format " + format + " is not written by this stand-in.");
         }
+
+        /// <summary>The package kind of each format written as a package: presentations, slide shows and templates, plain or with macros.</summary>
+        private static readonly Dictionary<SaveFormat, PresentationDocumentType> PackageTypes = new Dictionary<SaveFormat, PresentationDocumentType>
+        {
+            [SaveFormat.Pptx] = PresentationDocumentType.Presentation, [SaveFormat.Pptm] = PresentationDocumentType.MacroEnabledPresentation,
+            [SaveFormat.Ppsx] = PresentationDocumentType.Slideshow, [SaveFormat.Ppsm] = PresentationDocumentType.MacroEnabledSlideshow,
+            [SaveFormat.Potx] = PresentationDocumentType.Template,
+        };
 
         public void Dispose() { }
     }

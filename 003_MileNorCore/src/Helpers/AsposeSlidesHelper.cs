@@ -487,8 +487,6 @@ namespace MileNor.Core.Helpers
                                     // Save the slide directly to the file
                                     if (fileType.ToLower() == "pdf")
                                     {
-                                        // PNG and SVG keep their own formats below; only PPTX
-                                        // falls into the Pptx save here.
                                         targetPres.Save(fnameMatches, SaveFormat.Pdf, retryPdfOptions);
                                     }
                                     else if (fileType.ToLower() == "png")
@@ -512,6 +510,8 @@ namespace MileNor.Core.Helpers
                                     }
                                     else
                                     {
+                                        // PNG and SVG keep their own formats above; only PPTX
+                                        // falls into the Pptx save here.
                                         targetPres.Save(fnameMatches, SaveFormat.Pptx);
                                     }
                                     

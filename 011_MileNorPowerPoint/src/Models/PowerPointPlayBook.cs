@@ -1062,11 +1062,6 @@ namespace MileNor.PowerPoint.Models
             foreach (var slot in slots)
             {
                 var video = slot.GetVideoInfo();
-                if (video != null && video.VideoType != VideoTypes.Catapult)
-                {
-                    videoSlots.Add(slot, video);
-                    totalVideos++;
-                }
                 if (video != null && video.VideoType == VideoTypes.Catapult)
                 {
                     // A slot that appeared twice would make Add throw. GetSlots returns each slot
@@ -1081,6 +1076,11 @@ namespace MileNor.PowerPoint.Models
                 }
                 else
                 {
+                    if (video != null)
+                    {
+                        videoSlots.Add(slot, video);
+                        totalVideos++;
+                    }
                     if (group != null)
                     {
                         slotGroups.Add(group);

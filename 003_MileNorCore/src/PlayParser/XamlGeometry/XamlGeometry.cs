@@ -549,9 +549,10 @@ public abstract class XamlGeometry
     /// </returns>
     protected static RotateTransform GetRotateTransform(Transform transform, Point center)
     {
-        // The angle comes from M11 and the negated M21 of the matrix; it is named sin but holds
-        // the angle in radians.
-        var sin = Math.Atan2(-transform.Value.M21, transform.Value.M11);
+        // The angle comes from M11 and M12 of the matrix with the sign of M11, which
+        // GetScaleTransform puts into ScaleX, taken out, so a half turn or a mirror is not counted
+        // in both; it is named sin but holds the angle in radians.
+        var sin = Math.Atan2(Math.Sign(transform.Value.M11) * transform.Value.M12, Math.Abs(transform.Value.M11));
         var angle = (sin * 180) / Math.PI;
 
         return new RotateTransform(angle, center.X, center.Y);

@@ -132,8 +132,7 @@ internal class TextStyle
         {
             result.FillBrush = parentStyle.FillBrush;
         }
-        // A stroke of "none" counts as undeclared here, so the parent's stroke brush is inherited.
-        if (styledElement.GetStyleValue("stroke") != "" && styledElement.GetStyleValue("stroke") != "none")
+        if (styledElement.GetStyleValue("stroke") != "")
         {
             result.StrokeBrush = elementStyle.StrokeBrush;
         }

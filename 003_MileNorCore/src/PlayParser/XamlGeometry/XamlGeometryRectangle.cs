@@ -170,8 +170,7 @@ namespace MileNor.Integrations.Core.Models.PlayParser.XamlGeometry
 
             Center = CenterFromBounds(Bounds);
 
-            // This path-based rectangle reports itself as circular, not as a rectangle.
-            ShapeType = ShapeType.Circular;
+            ShapeType = ShapeType.Rectangle;
 
             // The area is the area of the bounding box, not of the path's actual outline.
             Area = GetArea();

@@ -542,5 +542,32 @@ namespace MileNor.Tests.Playbook
                 Directory.Delete(folder, true);
             }
         }
+
+        // Applying a template to the open drawing (the template service's ActiveFileToTemplate) leaves the
+        // drawing open, its first page holding the template's slot.
+        [Fact]
+        public void ActiveFileToTemplateKeepsTheDrawingOpen()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a10t-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = Start("vis");
+            var restore = UseTemplateLibrary(folder, "vis", 1);
+            try
+            {
+                var visio = (Vis.Application)host.App.Application;
+                var drawing = visio.ActiveDocument;
+                var service = ServiceRegistry.Get<ITemplateExportService>();
+                service.GetType().GetMethod("ActiveFileToTemplate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(service, new object[] { Path.Combine(folder, "One Up.vsdx"), null, new MileNor.Playbook.Core.Models.FillOptions() });
+
+                Assert.Contains(drawing, visio.Documents.Cast<Vis.Document>());
+                Assert.Equal(1, drawing.Pages[1].Shapes.Cast<Vis.Shape>().Count(x => x.GetUserPropertyAsString("MileNorType") == "Drawing"));
+            }
+            finally
+            {
+                restore();
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }

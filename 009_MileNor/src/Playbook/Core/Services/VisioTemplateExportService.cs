@@ -415,11 +415,9 @@ namespace MileNor.Playbook.Core.Services
             {
                 // Release COM interfaces
                 if (newPage != null) Marshal.ReleaseComObject(newPage);
-                // Closing here closes the user's active document after the template is applied,
-                // without saving it first.
+                // The user's active document stays open with the template applied.
                 if (activeDocument != null)
                 {
-                    activeDocument.Close();
                     Marshal.ReleaseComObject(activeDocument);
                 }
             }

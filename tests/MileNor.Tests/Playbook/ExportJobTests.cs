@@ -543,6 +543,37 @@ namespace MileNor.Tests.Playbook
             }
         }
 
+        // Go Army Edge's SVG export of a Visio play with Use Notes: the page name is the title, as in the
+        // other exports, not the play's title shape. The export opens the play in a hidden Visio, which the
+        // service finds through a ProgID lookup that Mono lacks: the test hands it the stand-in's.
+        [Fact]
+        public void SvgExportWithNotesTitlesThePlayByItsPageName()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "milenor-a9s-" + Guid.NewGuid().ToString("N"))).FullName;
+            var host = Start("vis");
+            try
+            {
+                var office = ServiceRegistry.Get<MileNor.Core.Interfaces.IOfficeApplicationService>();
+                office.GetType().GetField("_visioInvisibleApp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(office, new Vis.InvisibleApp());
+                var drawing = new Vis.Application().Documents.Add("");
+                drawing.Pages[1].Name = "Goal Line";
+                drawing.Pages[1].DrawRectangle(1, 6, 5, 7).Text = "Trips Right";
+                var play = Path.Combine(folder, "Trips.vsdx");
+                drawing.SaveAs(play);
+                drawing.Close();
+
+                var item = (ILibraryItem)new VisioItem(play);
+                var exported = item.GenerateSVGExportItem(true, new MileNor.Playbook.Core.Models.FillOptions { UseNotes = true }, new MileNor.Integrations.Core.Models.GoArmyEdge.GAESettings());
+
+                Assert.Equal("Goal Line", exported.Title);
+            }
+            finally
+            {
+                host.Window.Dispose();
+                Directory.Delete(folder, true);
+            }
+        }
+
         // Applying a template to the open drawing (the template service's ActiveFileToTemplate) leaves the
         // drawing open, its first page holding the template's slot.
         [Fact]

@@ -608,7 +608,7 @@ namespace MileNor.Playbook.Core.LibraryItems
                                     }
                                 }
 
-                                if (!options.UseFileName)
+                                if (!options.UseFileName && !options.UseNotes)
                                 {
                                     if (visioPage.TryGetTitleShape(out titleShape))
                                     {

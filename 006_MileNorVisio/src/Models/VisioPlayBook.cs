@@ -802,7 +802,7 @@ namespace MileNor.Visio.Models
         /// <summary>
         /// Numbers filled, numbered, non-skipped slots in slot order, with the count carried across
         /// pages. The count starts at startNumber - 1, so with startNumber 5 the first play shows
-        /// 5. A page whose Resetnumbering property is 1 restarts at 0, so its first play shows 1.
+        /// 5 (E with lettering). A page whose Resetnumbering property is 1 restarts at 0, so its first play shows 1.
         /// Resetting on all pages ignores startNumber and restarts after every page.
         /// </summary>
         private void UpdateNumbering()
@@ -835,7 +835,7 @@ namespace MileNor.Visio.Models
                             if (slot.IsFilled && slot.IsNumbered && !slot.IsNumberingSkipped)
                             {
                                 resetNumberingPoint++;
-                                slot.Counter.Text = resetNumberingPoint.ToString();
+                                slot.SetCounterValue(resetNumberingPoint, useLettering);
                             }
                         }
 

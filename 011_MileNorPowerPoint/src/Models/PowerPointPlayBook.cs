@@ -968,7 +968,8 @@ namespace MileNor.PowerPoint.Models
             {
                 // The counter starts one below startNumber so the first numbered slot shows
                 // startNumber itself: with startNumber 5 the first filled slot reads "5", the next
-                // "6". When every page restarts, the counter starts at 0 so each page begins at 1.
+                // "6" ("E" and "F" with lettering). When every page restarts, the counter starts at 0
+                // so each page begins at 1.
                 int counter = resetNumberingAllPages ? 0 : startNumber - 1;
                 for (int i = 1; i <= slides.Count; i++)
                 {
@@ -988,7 +989,7 @@ namespace MileNor.PowerPoint.Models
                         if (slot.IsFilled && slot.IsNumbered && !slot.Counter.IsSkipped)
                         {
                             counter++;
-                            slot.Counter.Text = counter.ToString();
+                            slot.SetCounterValue(counter, useLettering);
                         }
                     }
                     // Zeroing after each slide makes the next slide begin at 1 as well.

@@ -309,6 +309,36 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // B3 with lettering: the start letter letters the plays, in PowerPoint as in Visio.
+        [Theory]
+        [InlineData("powerpoint")]
+        [InlineData("visio")]
+        public void B3_StartLetter_LettersThePlays(string hostName)
+        {
+            using (var older = new Older(hostName == "visio" ? (HostApp)new VisioApp() : new PowerPointApp()))
+            {
+                Func<string> counter;
+                if (hostName == "visio")
+                {
+                    AddVisioPlay(older.Jobs, older.Folder);
+                    var drawing = ((Microsoft.Office.Interop.Visio.Application)older.Host.App.Application).ActiveDocument;
+                    counter = () => drawing.Pages[2].Shapes["Plain.2"].Text;
+                }
+                else
+                {
+                    var app = Fill(older);
+                    older.Click("adxRibbonButtonAddTemplate");
+                    older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(Play(app, older.Folder, "Trips Right")));
+                    counter = () => app.ActivePresentation.Slides[2].Shapes["Rectangle 6"].TextFrame.TextRange.Text;
+                }
+                older.Control<ADXRibbonCheckBox>("adxRibbonCheckBoxUseLettering").Pressed = true;
+                older.Control<ADXRibbonEditBox>("adxRibbonEditBoxStartNumber").Change("C");
+
+                Assert.Equal("C", counter());
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
         // B11 LearnToWin's Export: each page or slide with shapes is uploaded (five, each storage upload's connection given
         // back) and listed in the folder; one with no shapes is not, and the summary counts the files uploaded.
         [Theory]

@@ -483,9 +483,9 @@ namespace MileNor.PowerPoint.Models
                     this.startNumber = 1;
                 }
             }
-            // The tag keeps the text as entered, not the converted number. The constructor later
-            // reads it back as an int.
-            TagHelper.SetTag(Presentation.Tags, "User.StartNumber", startNumber);
+            // The tag keeps the converted number, not the text as entered, so that the constructor
+            // reads a start letter back as its number.
+            TagHelper.SetTag(Presentation.Tags, "User.StartNumber", this.startNumber.ToString());
             UpdateNumbering();
         }
 

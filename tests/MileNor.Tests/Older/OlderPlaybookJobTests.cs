@@ -339,6 +339,32 @@ namespace MileNor.Tests.Older
             }
         }
 
+        // B3 in PowerPoint: a start letter is kept with the presentation as its number, so after switching to another
+        // presentation and back the plays are numbered on from it, as in Visio.
+        [Fact]
+        public void B3_StartLetter_SurvivesSwitchingPresentations()
+        {
+            using (var older = new Older(new PowerPointApp()))
+            {
+                var app = Fill(older);
+                var playbook = app.ActiveWindow;
+                var presentation = app.ActivePresentation;
+                var play = Play(app, older.Folder, "Trips Right");
+                older.Click("adxRibbonButtonAddTemplate");
+                older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+                older.Control<ADXRibbonCheckBox>("adxRibbonCheckBoxUseLettering").Pressed = true;
+                older.Control<ADXRibbonEditBox>("adxRibbonEditBoxStartNumber").Change("C");
+                app.Presentations.Add().Slides.Add(1, PPT.PpSlideLayout.ppLayoutBlank).Shapes.AddShape(Microsoft.Office.Core.MsoAutoShapeType.msoShapeOval, 1, 1, 9, 9).Select();
+                playbook.Activate();
+                presentation.Slides[2].Shapes["Rectangle 6"].Select();
+
+                older.Click("adxRibbonButtonAddTemplate");
+                older.Module.PlaybookController.AddPlayToNextEmptySlot(new MileNor.Core.Helpers.FileHelper(play));
+                Assert.Equal(new[] { "3", "4" }, new[] { 2, 3 }.Select(i => presentation.Slides[i].Shapes["Rectangle 6"].TextFrame.TextRange.Text));
+                Assert.True(older.Messages.Count == 0, string.Join("\n", older.Messages));
+            }
+        }
+
         // B11 LearnToWin's Export: each page or slide with shapes is uploaded (five, each storage upload's connection given
         // back) and listed in the folder; one with no shapes is not, and the summary counts the files uploaded.
         [Theory]

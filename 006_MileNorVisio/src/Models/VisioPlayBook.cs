@@ -980,7 +980,7 @@ namespace MileNor.Visio.Models
                                         if (!slideSlots[index].Counter.IsSkipped)
                                         {
                                             counter++;
-                                            slideSlots[index].Counter.Text = counter.ToString();
+                                            slideSlots[index].SetCounterValue(counter, useLettering);
                                         }
                                     }
                                     if (emfExport != null)

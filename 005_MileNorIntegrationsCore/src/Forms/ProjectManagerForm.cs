@@ -110,9 +110,9 @@ namespace MileNor.Integrations.Core.Forms
             // but the project name and the saved data are not touched.
             if (string.Equals(originalName, newName, StringComparison.OrdinalIgnoreCase)) return;
 
-            // The p.Name != newName term skips the row being edited, which already holds newName.
-            // Any other row matching only when case is ignored counts as a duplicate.
-            if (_projects.Any(p => p.Name != newName && string.Equals(p.Name, newName, StringComparison.OrdinalIgnoreCase)))
+            // The row being edited, which already holds newName, is skipped. Any other row
+            // matching, with case ignored, counts as a duplicate.
+            if (_projects.Any(p => p != gridViewProjects.GetRow(e.RowHandle) && string.Equals(p.Name, newName, StringComparison.OrdinalIgnoreCase)))
             {
                 XtraMessageBox.Show($"A project named '{newName}' already exists.", "Duplicate Name", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 // Puts the grid row back to the old name so the grid matches the controller's

@@ -144,8 +144,10 @@ namespace MileNor.Integrations.Core.Services
 
             // Files are named from the whole "project_definition" string, so what follows the old
             // prefix is the definition part. With "Old" renamed to "New", "Old_Plan.json" becomes
-            // "New_Plan.json".
-            var filesToRename = Directory.GetFiles(folderPath, $"{oldPrefix}*.json");
+            // "New_Plan.json". The files of another project whose name starts with the old prefix
+            // ("Old_Team_Plan.json" of project "Old_Team") stay with that project.
+            var otherPrefixes = new CutupProjectStore().GetProjectNames().Select(n => n + "_").Where(p => p.Length > oldPrefix.Length && p.StartsWith(oldPrefix, StringComparison.OrdinalIgnoreCase)).ToList();
+            var filesToRename = Directory.GetFiles(folderPath, $"{oldPrefix}*.json").Where(f => !otherPrefixes.Any(p => Path.GetFileName(f).StartsWith(p, StringComparison.OrdinalIgnoreCase)));
 
             foreach (var oldFile in filesToRename)
             {

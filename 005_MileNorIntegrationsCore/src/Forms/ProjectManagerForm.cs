@@ -106,9 +106,9 @@ namespace MileNor.Integrations.Core.Forms
             // never saved.
             if (_currentProject == null || string.IsNullOrEmpty(_currentProject.Name)) return;
             string originalName = _currentProject.Name;
-            // A change only in letter case counts as no rename. The grid row keeps the new casing,
-            // but the project name and the saved data are not touched.
-            if (string.Equals(originalName, newName, StringComparison.OrdinalIgnoreCase)) return;
+            // An unchanged name is no rename. A change only in letter case renames the project, so
+            // that the grid row and the project keep the same name.
+            if (originalName == newName) return;
 
             // The row being edited, which already holds newName, is skipped. Any other row
             // matching, with case ignored, counts as a duplicate.

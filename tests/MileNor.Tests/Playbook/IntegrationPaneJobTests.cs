@@ -235,6 +235,64 @@ namespace MileNor.Tests.Playbook
             }
         }
 
+        // A17 cutup generator, its project manager (as Manage Projects opens it for Hudl): a project renamed to another
+        // project's name is refused and its row takes its old name back; a rename leaves the hierarchies of a project
+        // whose name is the old name, an underscore and more with that project; a rename in letter case only renames
+        // the project, whose row then still shows its games.
+        [Fact]
+        public void ProjectManagerRenamesOnlyTheEditedProject()
+        {
+            PaneJobTests.Start(new PowerPointApp());
+            Shown.Clear();
+            System.Windows.Forms.Application.Idle += CloseForms;
+            string stem = "Week " + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string hierarchies = ServiceRegistry.Get<IAddInEnvironment>().CutupHierarchiesPath;
+            ICutupGeneratorController controller = new MileNor.Integrations.Core.Controllers.CutupGeneratorController();
+            controller.Partner = "Hudl";
+            try
+            {
+                foreach (var name in new[] { stem, stem + " B", stem + "_Final" })
+                {
+                    var project = controller.CreateProject(name, "Hudl");
+                    project.Games.Add(new MileNor.Integrations.Core.Models.CutupGenerator.GameSelection { Partner = "Hudl", GameId = name });
+                    controller.SaveProject(project);
+                    System.IO.File.WriteAllText(System.IO.Path.Combine(hierarchies, name + "_All.json"), "{}");
+                }
+                using (var form = (Form)Activator.CreateInstance(typeof(MileNor.Integrations.Core.Forms.ProjectManagerForm), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { controller, "Hudl" }, null))
+                {
+                    form.Show();
+                    var grids = All(form).OfType<DevExpress.XtraGrid.GridControl>().ToList();
+                    var view = (DevExpress.XtraGrid.Views.Grid.GridView)grids.Single(g => g.Name == "gridControlProjects").MainView;
+                    var cells = All(grids.Single(g => g.Name == "gridControlProjects")).OfType<DataGridView>().Single();
+                    int Row(string name) => Enumerable.Range(0, view.RowCount).Single(r => (string)view.GetRowCellValue(r, "Name") == name);
+                    void Rename(string from, string to) { view.FocusedRowHandle = Row(from); cells.Rows[Row(from)].Cells[0].Value = to; }
+                    string GamesOf(string name) => string.Join(",", controller.Projects.Where(p => p.Name == name).SelectMany(p => p.Games).Select(g => g.GameId));
+
+                    Rename(stem, stem + " B");
+                    Assert.Contains(Shown, m => m.StartsWith("Duplicate Name"));
+                    Assert.Equal(new[] { stem, stem + " B" }, new[] { GamesOf(stem), GamesOf(stem + " B") });
+                    Assert.Equal(stem, view.GetRowCellValue(view.FocusedRowHandle, "Name"));
+
+                    Rename(stem, "Opener " + stem);
+                    Assert.True(System.IO.File.Exists(System.IO.Path.Combine(hierarchies, "Opener " + stem + "_All.json")));
+                    Assert.True(System.IO.File.Exists(System.IO.Path.Combine(hierarchies, stem + "_Final_All.json")));
+
+                    Rename("Opener " + stem, "opener " + stem);
+                    Assert.Equal(stem, GamesOf("opener " + stem));
+                    view.FocusedRowHandle = Row(stem + " B");
+                    view.FocusedRowHandle = Row("opener " + stem);
+                    Assert.Equal(1, ((DevExpress.XtraGrid.Views.Grid.GridView)grids.Single(g => g.Name == "gridControlGames").MainView).RowCount);
+                }
+            }
+            finally
+            {
+                System.Windows.Forms.Application.Idle -= CloseForms;
+                foreach (var folder in new[] { hierarchies, ServiceRegistry.Get<IAddInEnvironment>().CutupProjectsPath })
+                    foreach (var file in System.IO.Directory.GetFiles(folder, "*" + stem.Substring(5) + "*")) System.IO.File.Delete(file);
+                PaneJobTests.Stop();
+            }
+        }
+
         // A17 Hudl IQ: its sign-in is the HudlIq licence check, which the licence server stand-in refuses; from behind it
         // (what the integration UI runs after the check, on the Broker's Dev endpoint), the page asks for games from the
         // Broker stand-in's library, and the game the coach picks for the team shows the plays held for it, of the side picked.

@@ -95,7 +95,7 @@ namespace MileNor.Integrations.Core.Controllers
                         temp = shapes.AddShape(
                             MsoAutoShapeType.msoShapeRectangle,
                             0,
-                            9,
+                            0,
                             (float)playCard.Size.Width,
                             (float)playCard.Size.Height);
                         temp.NoFill();

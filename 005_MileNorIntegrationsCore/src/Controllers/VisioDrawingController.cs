@@ -69,7 +69,7 @@ namespace MileNor.Integrations.Core.Controllers
 
                     // The play-card-sized invisible rectangle anchors the placement below, as the
                     // PowerPoint drawing's does; it is deleted once the layout is done.
-                    Shape temp = DrawBox(page, new System.Windows.Rect(0, 9, playCard.Size.Width, playCard.Size.Height), false);
+                    Shape temp = DrawBox(page, new System.Windows.Rect(0, 0, playCard.Size.Width, playCard.Size.Height), false);
                     temp.NoFill();
                     temp.HideBorder();
 

@@ -55,7 +55,7 @@ namespace MileNor.PowerPoint.Models
 
                 // This invisible rectangle of the play's size is placed first so that alignment
                 // and grouping work against the play area; it is deleted again before saving.
-                var backgroundShape = shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 0, 9, (float)Size.Width, (float)Size.Height);
+                var backgroundShape = shapes.AddShape(MsoAutoShapeType.msoShapeRectangle, 0, 0, (float)Size.Width, (float)Size.Height);
                 backgroundShape.NoFill();
                 backgroundShape.HideLine();
 

@@ -57,42 +57,14 @@ namespace MileNor.Core.Helpers
                 // block ends, because the zip is only complete once the package is closed.
                 using (Package package = Package.Open(resultStream, FileMode.Create, FileAccess.ReadWrite))
                 {
-                    try
-                    {
-                        Uri contentTypesUri = PackUriHelper.CreatePartUri(new Uri("[Content_Types].xml", UriKind.Relative));
-                        PackagePart contentTypesPart = package.CreatePart(contentTypesUri, "application/xml+contentTypes", CompressionOption.Maximum);
-                        using (var writer = new StreamWriter(contentTypesPart.GetStream()))
-                        {
-                            ClipboardXMLHelper.ContentTypesXml.Save(writer);
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        Console.WriteLine($"Error creating [Content_Types].xml part: {ex.Message}");
-                        throw;
-                    }
-
-                    var relsUri = new Uri("/_rels/.rels", UriKind.Relative);
-                    var relsPart = package.CreatePart(relsUri, "application/vnd.openxmlformats-package.relationships+xml", CompressionOption.Maximum);
-                    using (var writer = new StreamWriter(relsPart.GetStream()))
-                    {
-                        ClipboardXMLHelper.RelsXml.Save(writer);
-                    }
-
                     // These part URIs must match the overrides and relationship targets in
-                    // ClipboardXMLHelper.
+                    // ClipboardXMLHelper. The package writes [Content_Types].xml and the .rels
+                    // parts itself, from the parts' content types and the relationships below.
                     var drawingUri = new Uri("/clipboard/drawings/drawing1.xml", UriKind.Relative);
                     var drawingPart = package.CreatePart(drawingUri, "application/vnd.openxmlformats-officedocument.drawingml.main+xml", CompressionOption.Maximum);
                     using (var writer = new StreamWriter(drawingPart.GetStream()))
                     {
                         writer.Write(drawingML);
-                    }
-
-                    var drawingRelsUri = new Uri("/clipboard/drawings/_rels/drawing1.xml.rels", UriKind.Relative);
-                    var drawingRelsPart = package.CreatePart(drawingRelsUri, "application/vnd.openxmlformats-package.relationships+xml", CompressionOption.Maximum);
-                    using (var writer = new StreamWriter(drawingRelsPart.GetStream()))
-                    {
-                        ClipboardXMLHelper.DrawingRelsXml.Save(writer);
                     }
 
                     var themeUri = new Uri("/clipboard/theme/theme1.xml", UriKind.Relative);
@@ -102,8 +74,8 @@ namespace MileNor.Core.Helpers
                         writer.Write(themeXml);
                     }
 
-                    package.CreateRelationship(drawingUri, TargetMode.Internal, "http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument");
-                    drawingPart.CreateRelationship(new Uri("../theme/theme1.xml", UriKind.Relative), TargetMode.Internal, "http://schemas.openxmlformats.org/officeDocument/2006/relationships/theme");
+                    package.CreateRelationship(drawingUri, TargetMode.Internal, "http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument", "rId1");
+                    drawingPart.CreateRelationship(new Uri("../theme/theme1.xml", UriKind.Relative), TargetMode.Internal, "http://schemas.openxmlformats.org/officeDocument/2006/relationships/theme", "rId1");
                     package.Close();
                 }
 

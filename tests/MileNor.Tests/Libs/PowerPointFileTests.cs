@@ -6,6 +6,7 @@ using DocumentFormat.OpenXml.Packaging;
 using MileNor.Playbook.Core.Template;
 using Xunit;
 using P = DocumentFormat.OpenXml.Presentation;
+using Packaging = System.IO.Packaging;
 
 namespace MileNor.Tests.Libs
 {
@@ -53,6 +54,38 @@ namespace MileNor.Tests.Libs
                     .SelectMany(t => t.TagList.Elements<P.Tag>()).ToDictionary(t => t.Name.Value, t => t.Val.Value);
                 Assert.Equal(@"D:\Archive\Trips.pptx", tags["User.MileNorFileName"]);
                 Assert.Equal(@"D:\Archive\Grid.pptx", tags["User.MileNorTemplateFile"]);
+            }
+        }
+
+        // Copy to clipboard packs the slide's shape and the theme into a package that the packaging
+        // API writes with its own content types and relationship parts; it opens again with the
+        // drawing as its main part and the theme beside it.
+        [Fact]
+        public void CreateClipboardPackage_PacksTheShapeAndTheTheme()
+        {
+            var pptx = new MemoryStream();
+            using (var pres = new Presentation())
+            {
+                pres.Slides[0].Shapes.AddAutoShape(ShapeType.Rectangle, 10, 10, 100, 50).Name = "Trips";
+                pres.Save(pptx, SaveFormat.Pptx);
+            }
+
+            byte[] bytes = MileNor.Core.Helpers.ShapeToClipboardConverter.CreateClipboardPackage(pptx);
+
+            using (var package = Packaging.Package.Open(new MemoryStream(bytes), FileMode.Open, FileAccess.Read))
+            {
+                var main = package.GetRelationshipsByType("http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument").Single();
+                Assert.Equal("rId1", main.Id);
+                var drawing = package.GetPart(Packaging.PackUriHelper.ResolvePartUri(main.SourceUri, main.TargetUri));
+                Assert.Equal("/clipboard/drawings/drawing1.xml", drawing.Uri.ToString());
+                Assert.Equal("application/vnd.openxmlformats-officedocument.drawingml.main+xml", drawing.ContentType);
+                using (var reader = new StreamReader(drawing.GetStream()))
+                    Assert.Contains("name=\"Trips\"", reader.ReadToEnd());
+                var themeRel = drawing.GetRelationshipsByType("http://schemas.openxmlformats.org/officeDocument/2006/relationships/theme").Single();
+                Assert.Equal("rId1", themeRel.Id);
+                var theme = package.GetPart(Packaging.PackUriHelper.ResolvePartUri(drawing.Uri, themeRel.TargetUri));
+                Assert.Equal("/clipboard/theme/theme1.xml", theme.Uri.ToString());
+                Assert.Equal("application/vnd.openxmlformats-officedocument.theme+xml", theme.ContentType);
             }
         }
     }

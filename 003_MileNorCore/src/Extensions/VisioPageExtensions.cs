@@ -3389,6 +3389,7 @@ namespace MileNor.Core.Extensions
             Application application = null;
             ApplicationSettings settings = null;
             var undoScopeId = -1;
+            var backgroundUndoScopeId = -1;
 
             var extension = Path.GetExtension(fileName);
             var isEmf = string.Equals(extension, ".emf", StringComparison.OrdinalIgnoreCase);
@@ -3403,11 +3404,16 @@ namespace MileNor.Core.Extensions
 
             try
             {
-                if (isEmf || isRaster)
+                if (isEmf || isRaster || excludeBackground)
                     application = page.Application;
 
                 if (excludeBackground)
+                {
+                    // The layer goes with its shapes only inside this undo scope, which the finally
+                    // ends without keeping its changes, so the page gets its background back.
+                    backgroundUndoScopeId = application.BeginUndoScope("ExcludeBackground");
                     page.RemoveLayer("Background");
+                }
 
                 if (isEmf)
                 {
@@ -3485,6 +3491,11 @@ namespace MileNor.Core.Extensions
                 if (undoScopeId >= 0)
                 {
                     application.EndUndoScope(undoScopeId, false);
+                }
+
+                if (backgroundUndoScopeId >= 0)
+                {
+                    application.EndUndoScope(backgroundUndoScopeId, false);
                 }
 
                 if (application != null) Marshal.ReleaseComObject(application);

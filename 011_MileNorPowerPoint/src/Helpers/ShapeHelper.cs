@@ -1143,12 +1143,12 @@ namespace MileNor.PowerPoint.Helpers
         }
 
         /// <summary>
-        /// Deselects shapes on the named layer. Deselecting while indexing can shift the items
+        /// Deselects shapes on the named layer. Walks backward because deselecting shifts the items
         /// after it.
         /// </summary>
         public static void RemoveLayerFromSelection(this Visio.Selection selection, string layerName)
         {
-            for (int i = 1; i <= selection.Count; i++)
+            for (int i = selection.Count; i >= 1; i--)
             {
                 var shape = selection[i];
                 if (InLayer(shape, layerName))

@@ -710,5 +710,29 @@ namespace MileNor.Tests.Older
                 Assert.Equal(2, older.Messages.Count); // the file dialogs, answered
             }
         }
+
+        /// <summary>Runs the PowerPoint line's ShapeHelper method (internal) that takes these types.</summary>
+        private static object PowerPointShapeHelper(string method, Type[] types, params object[] args) =>
+            typeof(MileNor.PowerPoint.Controllers.PowerPointPanelMenuController).Assembly.GetType("MileNor.PowerPoint.Helpers.ShapeHelper")
+                .GetMethod(method, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, types, null)
+                .Invoke(null, args);
+
+        // B4 Flip Drawing over the hash, of a Visio play in PowerPoint: every shape of the play's Background layer is
+        // left out of the selection that is turned, two of them side by side as well.
+        [Fact]
+        public void B4_FlipDrawingHash_LeavesEveryBackgroundShapeOut()
+        {
+            var app = new Microsoft.Office.Interop.Visio.Application();
+            var page = app.Documents.Add("").Pages[1];
+            var background = page.Layers.Add("Background");
+            var player = page.DrawRectangle(1, 1, 2, 2);
+            for (int i = 0; i < 2; i++) background.Add(page.DrawRectangle(3 + i, 1, 4 + i, 2), 0);
+            app.ActiveWindow.SelectAll();
+            var selection = app.ActiveWindow.Selection;
+
+            PowerPointShapeHelper("RemoveLayerFromSelection", new[] { typeof(Microsoft.Office.Interop.Visio.Selection), typeof(string) }, selection, "Background");
+
+            Assert.Equal(new[] { player.Name }, selection.Cast<Microsoft.Office.Interop.Visio.Shape>().Select(s => s.Name));
+        }
     }
 }

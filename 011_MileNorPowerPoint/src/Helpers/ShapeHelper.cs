@@ -597,8 +597,8 @@ namespace MileNor.PowerPoint.Helpers
         }
 
         /// <summary>
-        /// Returns the User-section value with its first and last characters stripped. Returns null
-        /// when the shape or name is missing or the row does not exist.
+        /// Returns the User-section value with its enclosing quotes stripped. Returns null when the
+        /// shape or name is missing or the row does not exist.
         /// </summary>
         public static string GetUserProperyAsString(Visio.Shape container, string property)
         {
@@ -640,11 +640,12 @@ namespace MileNor.PowerPoint.Helpers
         }
 
         /// <summary>
-        /// Strips exactly one character from each end without checking them. A string shorter than
-        /// 2 characters makes StringBuilder.Remove throw.
+        /// Strips one quote from each end; a value not enclosed in quotes (a plain number, an empty
+        /// formula) is returned as it stands.
         /// </summary>
         internal static string UnQuoteString(string value)
         {
+            if (value.Length < 2 || !value.StartsWith("\"") || !value.EndsWith("\"")) return value;
             var sb = new System.Text.StringBuilder(value);
             sb.Remove(0, 1);
             sb.Remove(sb.Length - 1, 1);

@@ -734,5 +734,22 @@ namespace MileNor.Tests.Older
 
             Assert.Equal(new[] { player.Name }, selection.Cast<Microsoft.Office.Interop.Visio.Shape>().Select(s => s.Name));
         }
+
+        // B3/B4 plays from Visio files: a play's user cell is read without its quotes, and a formula that is no quoted
+        // text (a plain number, or none) as it stands.
+        [Theory]
+        [InlineData("\"Trips\"", "Trips")]
+        [InlineData("7", "7")]
+        [InlineData("12", "12")]
+        [InlineData("", "")]
+        public void PlayCell_IsReadWithoutItsQuotesOnly(string formula, string value)
+        {
+            var app = new Microsoft.Office.Interop.Visio.Application();
+            var shape = app.Documents.Add("").Pages[1].DrawRectangle(1, 1, 2, 2);
+            shape.AddNamedRow(242, "PlayInfo", 0);
+            shape.get_CellsU("User.PlayInfo").FormulaU = formula;
+
+            Assert.Equal(value, PowerPointShapeHelper("GetUserProperyAsString", new[] { typeof(Microsoft.Office.Interop.Visio.Shape), typeof(string) }, shape, "PlayInfo"));
+        }
     }
 }

@@ -373,11 +373,12 @@ namespace MileNor.Visio.Controllers
         #region "Private Methods"
 
         /// <summary>
-        /// Removes the first and last characters without checking them; input shorter than 2
-        /// characters throws.
+        /// Removes one quote from each end; a value not enclosed in quotes (a plain number, an
+        /// empty formula) is returned as it stands.
         /// </summary>
         private string UnQuoteString(string value)
         {
+            if (value.Length < 2 || !value.StartsWith("\"") || !value.EndsWith("\"")) return value;
             StringBuilder sb = new StringBuilder(value);
             sb.Remove(0, 1);
             sb.Remove(sb.Length - 1, 1);

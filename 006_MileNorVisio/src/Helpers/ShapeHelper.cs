@@ -1897,11 +1897,12 @@ internal static class ShapeHelper
     }
 
     /// <summary>
-    /// Drops the first and last characters without checking that they are quotes. It throws on
-    /// strings shorter than two characters, and on null.
+    /// Drops one quote from each end; a value not enclosed in quotes (a plain number, an empty
+    /// formula) is returned as it stands. It throws on null.
     /// </summary>
     internal static string UnQuoteString(this string value)
     {
+        if (value.Length < 2 || !value.StartsWith("\"") || !value.EndsWith("\"")) return value;
         var sb = new StringBuilder(value);
         sb.Remove(0, 1);
         sb.Remove(sb.Length - 1, 1);

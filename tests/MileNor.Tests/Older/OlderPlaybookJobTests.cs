@@ -711,10 +711,12 @@ namespace MileNor.Tests.Older
             }
         }
 
-        /// <summary>Runs the PowerPoint line's ShapeHelper method (internal) that takes these types.</summary>
-        private static object PowerPointShapeHelper(string method, Type[] types, params object[] args) =>
-            typeof(MileNor.PowerPoint.Controllers.PowerPointPanelMenuController).Assembly.GetType("MileNor.PowerPoint.Helpers.ShapeHelper")
-                .GetMethod(method, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, types, null)
+        private const string PowerPointShapeHelper = "MileNor.PowerPoint.Helpers.ShapeHelper, 011_MileNorPowerPoint";
+        private const string VisioShapeHelper = "MileNor.Visio.Helpers.ShapeHelper, 006_MileNorVisio";
+
+        /// <summary>Runs the older line's helper method (its class internal) that takes these types.</summary>
+        private static object OlderHelper(string type, string method, Type[] types, params object[] args) =>
+            Type.GetType(type, true).GetMethod(method, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, types, null)
                 .Invoke(null, args);
 
         // B4 Flip Drawing over the hash, of a Visio play in PowerPoint: every shape of the play's Background layer is
@@ -730,13 +732,13 @@ namespace MileNor.Tests.Older
             app.ActiveWindow.SelectAll();
             var selection = app.ActiveWindow.Selection;
 
-            PowerPointShapeHelper("RemoveLayerFromSelection", new[] { typeof(Microsoft.Office.Interop.Visio.Selection), typeof(string) }, selection, "Background");
+            OlderHelper(PowerPointShapeHelper, "RemoveLayerFromSelection", new[] { typeof(Microsoft.Office.Interop.Visio.Selection), typeof(string) }, selection, "Background");
 
             Assert.Equal(new[] { player.Name }, selection.Cast<Microsoft.Office.Interop.Visio.Shape>().Select(s => s.Name));
         }
 
-        // B3/B4 plays from Visio files: a play's user cell is read without its quotes, and a formula that is no quoted
-        // text (a plain number, or none) as it stands.
+        // B3/B4 plays from Visio files, in PowerPoint and in Visio: a play's user cell is read without its quotes, and a
+        // formula that is no quoted text (a plain number, or none) as it stands.
         [Theory]
         [InlineData("\"Trips\"", "Trips")]
         [InlineData("7", "7")]
@@ -749,7 +751,9 @@ namespace MileNor.Tests.Older
             shape.AddNamedRow(242, "PlayInfo", 0);
             shape.get_CellsU("User.PlayInfo").FormulaU = formula;
 
-            Assert.Equal(value, PowerPointShapeHelper("GetUserProperyAsString", new[] { typeof(Microsoft.Office.Interop.Visio.Shape), typeof(string) }, shape, "PlayInfo"));
+            var types = new[] { typeof(Microsoft.Office.Interop.Visio.Shape), typeof(string) };
+            Assert.Equal(value, OlderHelper(PowerPointShapeHelper, "GetUserProperyAsString", types, shape, "PlayInfo"));
+            Assert.Equal(value, OlderHelper(VisioShapeHelper, "GetUserProperyAsString", types, shape, "PlayInfo"));
         }
     }
 }

@@ -47,5 +47,23 @@ namespace MileNor.Tests.Visio
             Assert.Equal("Down", controller.ActiveTypePlayInfo);
             Assert.Equal("3", controller.ActiveGroupNo);
         }
+
+        // Template Editor on a shape whose type cell holds no quoted text (left empty): its type reads as it
+        // stands, empty.
+        [Fact]
+        public void SelectionChanged_ReadsAnEmptyTypeCellAsItStands()
+        {
+            var app = new Application();
+            app.Documents.Add("");
+            var shape = app.ActivePage.DrawRectangle(1, 1, 2, 2);
+            shape.AddNamedRow((short)VisSectionIndices.visSectionUser, "MileNorType", 0);
+            shape.get_CellsU("User.MileNorType").FormulaU = "";
+            app.ActiveWindow.Select(shape, (short)VisSelectArgs.visSelect);
+            ITemplateController controller = new VisioTemplateController(app, null, null);
+            controller.SelectionChanged(app.ActiveWindow);
+
+            Assert.Equal("", controller.ActiveType);
+            Assert.Equal("", controller.ActiveTypePlayInfo);
+        }
     }
 }

@@ -667,7 +667,7 @@ namespace MileNor.PowerPoint.Helpers
         /// </summary>
         internal static PowerPoint.Slide GetContainingSlide(this PowerPoint.Shape shape)
         {
-            var parent = shape.Parent;
+            var parent = shape?.Parent;
             if (parent != null)
             {
                 if (parent is PowerPoint.Slide)

@@ -755,5 +755,20 @@ namespace MileNor.Tests.Older
             Assert.Equal(value, OlderHelper(PowerPointShapeHelper, "GetUserProperyAsString", types, shape, "PlayInfo"));
             Assert.Equal(value, OlderHelper(VisioShapeHelper, "GetUserProperyAsString", types, shape, "PlayInfo"));
         }
+
+        // B3 plays in PowerPoint: a play's title box is on the slide that holds it, and a shape on the slide master
+        // is on none.
+        [Fact]
+        public void PlayTitle_IsOnTheSlideThatHoldsIt_AndAMasterShapeOnNone()
+        {
+            var presentation = new PPT.Application().Presentations.Add();
+            var slide = presentation.Slides.Add(1, PPT.PpSlideLayout.ppLayoutBlank);
+            var types = new[] { typeof(PPT.Shape) };
+            var title = slide.Shapes.AddTextbox(Microsoft.Office.Core.MsoTextOrientation.msoTextOrientationHorizontal, 10, 10, 200, 40);
+            var logo = presentation.SlideMaster.Shapes.AddTextbox(Microsoft.Office.Core.MsoTextOrientation.msoTextOrientationHorizontal, 10, 10, 200, 40);
+
+            Assert.Same(slide, OlderHelper(PowerPointShapeHelper, "GetContainingSlide", types, title));
+            Assert.Null(OlderHelper(PowerPointShapeHelper, "GetContainingSlide", types, logo));
+        }
     }
 }

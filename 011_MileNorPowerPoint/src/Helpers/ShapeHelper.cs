@@ -1391,7 +1391,7 @@ namespace MileNor.PowerPoint.Helpers
         /// <summary>
         /// Lock cell columns of the object-lock row that AllowSelectResize clears.
         /// </summary>
-        static readonly short[] resizeCellLocks = new short[] { 1, 0, 2, 3, 5, 4 };
+        static readonly short[] resizeCellLocks = new short[] { 1, 0, 2, 3, 5, 4, 15 };
 
         static short visLayerVisible = 4;
     }

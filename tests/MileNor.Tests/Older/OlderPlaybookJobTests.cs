@@ -770,5 +770,20 @@ namespace MileNor.Tests.Older
             Assert.Same(slide, OlderHelper(PowerPointShapeHelper, "GetContainingSlide", types, title));
             Assert.Null(OlderHelper(PowerPointShapeHelper, "GetContainingSlide", types, logo));
         }
+
+        // B3/B4 plays from Visio files: Allow Select Resize frees a play's shapes locked against selection, size and
+        // delete, so that they can be selected.
+        [Fact]
+        public void PlayShapes_LockedAgainstSelection_AreFreedBeforeTheyAreSelected()
+        {
+            var app = new Microsoft.Office.Interop.Visio.Application();
+            var shape = app.Documents.Add("").Pages[1].DrawRectangle(1, 1, 2, 2);
+            var locks = new[] { "LockSelect", "LockWidth", "LockDelete" };
+            foreach (var cell in locks) shape.get_CellsU(cell).FormulaU = "1";
+
+            OlderHelper(PowerPointShapeHelper, "AllowSelectResize", new[] { typeof(Microsoft.Office.Interop.Visio.Shape) }, shape);
+
+            Assert.All(locks, cell => Assert.Equal(0, shape.get_CellsU(cell).ResultIU));
+        }
     }
 }

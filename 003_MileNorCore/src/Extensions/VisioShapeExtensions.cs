@@ -20,7 +20,8 @@ namespace MileNor.Core.Extensions
         private static readonly short[] ResizeLocks =
         {
             (short)VisCellIndices.visLockHeight, (short)VisCellIndices.visLockWidth, (short)VisCellIndices.visLockMoveX,
-            (short)VisCellIndices.visLockMoveY, (short)VisCellIndices.visLockDelete, (short)VisCellIndices.visLockAspect
+            (short)VisCellIndices.visLockMoveY, (short)VisCellIndices.visLockDelete, (short)VisCellIndices.visLockAspect,
+            15 /* visLockSelect */
         };
 
         // ─── User cells ─────────────────
@@ -728,7 +729,7 @@ namespace MileNor.Core.Extensions
         }
 
         /// <summary>
-        /// Clears the size, move and delete locks of the shapes and of the shapes inside them.
+        /// Clears the size, move, delete and select locks of the shapes and of the shapes inside them.
         /// </summary>
         public static void AllowSelectResize(this Shapes shapes)
         {

@@ -18,7 +18,8 @@ namespace MileNor.Core.Helpers
 			(short)VisCellIndices.visLockMoveX,
 			(short)VisCellIndices.visLockMoveY,
 			(short)VisCellIndices.visLockDelete,
-			(short)VisCellIndices.visLockAspect];
+			(short)VisCellIndices.visLockAspect,
+			15 /* visLockSelect */];
 
 		static readonly short[] textBlockMargins = [
 			(short)VisCellIndices.visTxtBlkLeftMargin,
@@ -53,7 +54,7 @@ namespace MileNor.Core.Helpers
 
 		public void AllowSelectResize()
 		{
-			// Six lock cells per shape, in the order of resizeCellLocks.
+			// Seven lock cells per shape, in the order of resizeCellLocks.
 			Array sectionRowColumns = BulidSectionRowColumn(sectionObject, rowLock, resizeCellLocks);
 			Array units = new object[] { VisUnitCodes.visNoCast };
 			page.GetResults(ref sectionRowColumns, 0, ref units, out Array results);

@@ -19,7 +19,7 @@ internal static class ShapeHelper
 {
     #region Private Fields
 
-    private static readonly short[] resizeCellLocks = { 1, 0, 2, 3, 5, 4 };
+    private static readonly short[] resizeCellLocks = { 1, 0, 2, 3, 5, 4, 15 };
 
     private static readonly short rowXFormOut = 1;
     private static readonly short rowLine = 2;

@@ -771,19 +771,30 @@ namespace MileNor.Tests.Older
             Assert.Null(OlderHelper(PowerPointShapeHelper, "GetContainingSlide", types, logo));
         }
 
-        // B3/B4 plays from Visio files: Allow Select Resize frees a play's shapes locked against selection, size and
-        // delete, so that they can be selected.
+        // B3/B4 plays from Visio files, in PowerPoint and in Visio (and the core's copies, shape by shape and in one
+        // page call): Allow Select Resize frees a play's shapes locked against selection, size and delete, so that
+        // they can be selected.
         [Fact]
         public void PlayShapes_LockedAgainstSelection_AreFreedBeforeTheyAreSelected()
         {
-            var app = new Microsoft.Office.Interop.Visio.Application();
-            var shape = app.Documents.Add("").Pages[1].DrawRectangle(1, 1, 2, 2);
+            var document = new Microsoft.Office.Interop.Visio.Application().Documents.Add("");
             var locks = new[] { "LockSelect", "LockWidth", "LockDelete" };
-            foreach (var cell in locks) shape.get_CellsU(cell).FormulaU = "1";
+            var shapes = new List<Microsoft.Office.Interop.Visio.Shape>();
+            Microsoft.Office.Interop.Visio.Page Locked(Microsoft.Office.Interop.Visio.Page page)
+            {
+                shapes.Add(page.DrawRectangle(1, 1, 2, 2));
+                foreach (var cell in locks) shapes[shapes.Count - 1].get_CellsU(cell).FormulaU = "1";
+                return page;
+            }
+            var types = new[] { typeof(Microsoft.Office.Interop.Visio.Shape) };
 
-            OlderHelper(PowerPointShapeHelper, "AllowSelectResize", new[] { typeof(Microsoft.Office.Interop.Visio.Shape) }, shape);
+            OlderHelper(PowerPointShapeHelper, "AllowSelectResize", types, Locked(document.Pages[1]).Shapes[1]);
+            OlderHelper(VisioShapeHelper, "AllowSelectResize", types, Locked(document.Pages.Add()).Shapes[1]);
+            MileNor.Core.Extensions.VisioShapeExtensions.AllowSelectResize(Locked(document.Pages.Add()).Shapes);
+            var page = Locked(document.Pages.Add());
+            new MileNor.Core.Helpers.ShapePropertyHelper(page, page.Shapes).AllowSelectResize();
 
-            Assert.All(locks, cell => Assert.Equal(0, shape.get_CellsU(cell).ResultIU));
+            Assert.All(shapes, shape => Assert.All(locks, cell => Assert.Equal(0, shape.get_CellsU(cell).ResultIU)));
         }
     }
 }

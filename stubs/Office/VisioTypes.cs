@@ -34,7 +34,7 @@ namespace Microsoft.Office.Interop.Visio
         visUserValue = 0, visUserPrompt = 1,
         visCustPropsValue = 0, visCustPropsPrompt = 1, visCustPropsLabel = 2,
         visLayerColor = 2, visLayerVisible = 4, visLayerPrint = 5, visLayerActive = 6, visLayerLock = 7,
-        visLockWidth = 0, visLockHeight = 1, visLockMoveX = 2, visLockMoveY = 3, visLockAspect = 4, visLockDelete = 5,
+        visLockWidth = 0, visLockHeight = 1, visLockMoveX = 2, visLockMoveY = 3, visLockAspect = 4, visLockDelete = 5, visLockSelect = 15,
         visPageWidth = 0, visPageHeight = 1, visPageScale = 4, visPageDrawingScale = 5, visPageDrawSizeType = 6,
         visPageDrawResizeType = 38,
         visPrintPropertiesPageOrientation = 16,

@@ -21,7 +21,7 @@ namespace MileNor.Core.Extensions
         {
             (short)VisCellIndices.visLockHeight, (short)VisCellIndices.visLockWidth, (short)VisCellIndices.visLockMoveX,
             (short)VisCellIndices.visLockMoveY, (short)VisCellIndices.visLockDelete, (short)VisCellIndices.visLockAspect,
-            15 /* visLockSelect */
+            (short)VisCellIndices.visLockSelect
         };
 
         // ─── User cells ─────────────────

@@ -19,7 +19,7 @@ namespace MileNor.Core.Helpers
 			(short)VisCellIndices.visLockMoveY,
 			(short)VisCellIndices.visLockDelete,
 			(short)VisCellIndices.visLockAspect,
-			15 /* visLockSelect */];
+			(short)VisCellIndices.visLockSelect];
 
 		static readonly short[] textBlockMargins = [
 			(short)VisCellIndices.visTxtBlkLeftMargin,
